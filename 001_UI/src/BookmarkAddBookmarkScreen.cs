@@ -1,0 +1,21 @@
+using QUATELOR.Screens;
+using UI.NScreens.NSearch;
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour.
+/// </summary>
+public class BookmarkAddBookmarkScreen : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

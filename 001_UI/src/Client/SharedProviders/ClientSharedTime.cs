@@ -1,0 +1,7 @@
+namespace Client.SharedProviders
+{
+	using SA.Common.SharedProviders;
+
+	public sealed class ClientSharedTime: SharedTimeProviderBase
+	{}
+}

@@ -1,0 +1,68 @@
+using System.Collections;
+
+using Common.Constants;
+using Common.Models.Local;
+using Core;
+using Core.Health;
+using Core.Resources.Dynamic;
+using DG.Tweening;
+using Game.Common.Providing;
+using Game.Common.Visual;
+using Game.Debugs;
+using Game.LocalMode.Entities;
+using Game.LocalMode.Mechanics;
+using Game.LocalMode.UI.ComingUnits;
+using Game.LocalMode.UI.HighlightManager;
+using Game.LocalMode.UI.QueueButtons;
+using Game.LocalMode.UI.TopSurfaceWidgets;
+using Game.LocalMode.Visual.LocalGrid.Controllers;
+using SA.Shared.Data;
+using Sirenix.OdinInspector;
+using UI.Canvases.LocalMode;
+
+using UnityEngine;
+
+namespace Game.LocalMode.Visual.Rover
+{
+    public class RoverSystem : MonoBehaviour
+    {
+        public RoverWaypoint RoverSpawnWaypotint;
+
+        #region MonoBehaviour
+
+        protected void Start()
+        {
+            // Started by name, so renaming StartRovers breaks it without a compile error.
+            StartCoroutine("StartRovers");
+        }
+
+        protected IEnumerator StartRovers()
+        {
+            // Spawns two rovers at the same waypoint one minute apart, so they trail each other on
+            // the path.
+            SpawnRover(RoverSpawnWaypotint);
+         
+            yield return new WaitForSeconds(60f);
+           
+            SpawnRover(RoverSpawnWaypotint);
+        }
+
+        #endregion
+
+        public void SpawnRover(RoverWaypoint roverStartWaypoint)
+        {
+            var mainApplication = MainApplication.Instance;
+            var mr = mainApplication.MainResources;
+            // The world position is written to localPosition before the rover is parented, so this
+            // relies on the new instance having no parent yet.
+            var go = mr.GetAndCreate("DynamicContent/LocalMap/BuildingsObjects/Effects/Rover").Instance;
+            go.transform.localPosition = roverStartWaypoint.transform.position;
+            go.transform.localRotation = roverStartWaypoint.transform.rotation;
+            var roverController = go.GetComponent<RoverController>();
+            // The rover aims at the waypoint after the spawn point, since it already stands on the
+            // spawn point.
+            roverController.NextRoverWaypoint = roverStartWaypoint.NextWaypoint;
+            roverController.transform.parent = transform;
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using Client.Wrappers.Corporations;
+using Core;
+using JetBrains.Annotations;
+using QUATELOR.Localization;
+using SA.Globals;
+using SA.Shared.Client.Corporations;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Storable.Corporations;
+using UI.NScreens;
+using UI.NScreens.NCorporationMainScreen.SubViews;
+using UI.NScreens.NCorporationMembersScreen;
+using UI.NScreens.NCorporationMainMissionsScreen;
+using UI.Utilities.Extensions;
+using UnityEngine;
+using Client.Base.GameClientController;
+using QUATELOR.Screens;
+using QUATELOR.Widgets;
+using QUATELOR;
+using SA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation;
+using SA.Shared.Logic.Modules.World.Corporations;
+using UI.NScreens.NCorporationMissionHallScreen;
+using UI.NScreens.NMainScreen.Menu;
+using UI.NWidgets;
+using UI.Helpers;
+
+/// <summary>
+/// Shows the joint attack count; clicking opens the rally list filtered to rallies.
+/// </summary>
+[UsedImplicitly]
+public class NCorporationRallyShortView : NCorporationShortView
+{
+	[SerializeField] private UILabel _rallyCountLabel;
+
+	public override void Init()
+	{
+		base.Init ();
+
+		RefreshRallyCount ();
+	}
+
+
+	public void RefreshRallyCount () {
+		_rallyCountLabel.text = RallyHelper.RallyCount.ToString ();
+	}
+
+	protected override void Clicked()
+	{
+		// Does not call base.Clicked, so the locked "coming soon" handling is skipped for this
+		// block.
+		ShowUIScreen.ShowRallyListScreen(JointMissionType.Rally);
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using DG.Tweening;
+using QUATELOR.Common.NAnimation.AnimationWidgets;
+using SA.Shared.Data;
+
+/// <summary>
+/// Empty MonoBehaviour that adds no behaviour of its own.
+/// </summary>
+public class NQuestWidgetV2 : MonoBehaviour
+{
+    
+}

@@ -1,0 +1,118 @@
+using Core.Parameters.Fonts.TextsGameParams.Types.WarBase;
+using Core.Utilities;
+using Core.Utilities.Other;
+using Game.LocalMode.Api;
+using Game.LocalMode.Behaviour.Buildings;
+using QUATELOR.DataSources;
+using QUATELOR.Events;
+using QUATELOR.Screens;
+using SACore.Rooms.Abstract;
+using SACore.Screens.Abstract;
+using UI.NScreens.NLocalMapScreen;
+using UnityEngine;
+using Debug = UnityEngine.Debug;
+
+namespace QUATELOR.Navigation
+{
+    /// <summary>
+    /// Highlights one tutorial target and wires the events that advance the tutorial when the
+    /// player acts on it. Highlighting starts in the constructor, so creating an instance is enough
+    /// to show it.
+    /// </summary>
+    public class HighlightedElement
+    {
+        public readonly ElementTarget ElementTarget;
+        public readonly UINavigationSystem UINavigationSystem;
+
+        private readonly bool _updateResize;
+        private readonly bool _finalStep;
+
+        public HighlightedElement(ElementTarget elementTarget, UINavigationSystem uiNavigationSystem, bool updateResize = false, bool finalStep = false)
+        {
+            UINavigationSystem = uiNavigationSystem;
+            ElementTarget = elementTarget;
+            _updateResize = updateResize;
+            _finalStep = finalStep;
+            
+            SafeInvokers.Safe(StartHighlight);
+            
+        }
+
+        /// <summary>
+        /// Removes the highlight only; the click and menu handlers added in StartHighlight stay
+        /// attached.
+        /// </summary>
+        public void Pause()
+        {
+            UINavigationSystemHelper.RemoveHighlight(this);
+        }
+
+        /// <summary>
+        /// Each call adds the click and menu handlers again, so a Pause/Resume cycle leaves one
+        /// more subscription per call.
+        /// </summary>
+        public void Resume()
+        {
+            SafeInvokers.Safe(StartHighlight);
+        }
+
+        /// <summary>
+        /// A ButtonTarget and a BuildingTarget are handled by separate checks, so a target that is
+        /// both gets both setups.
+        /// </summary>
+        void StartHighlight()
+        {
+            //==Building click
+            var buildingTarget = ElementTarget as ButtonTarget;
+            if (buildingTarget != null)
+            {
+                QUATELORSystem.Instance.ParticleSystem.SetupTutorialHighlight(buildingTarget.Button, _updateResize, uiMask: 15);
+                if (UINavigationSystem != null)
+                {
+                    // On the final step a click ends navigation through Uninit instead of
+                    // advancing to another step.
+                    EventDelegate debugUninit = _finalStep ? 
+                        new EventDelegate(UINavigationSystem.Uninit) : 
+                        new EventDelegate(QUATELORSystem.Instance.NavigationSystem.GoToNextStepInSequence);
+                    buildingTarget.Button.onClick.Add(debugUninit);
+                }
+                
+                //---Screen on Building click
+                var baseScreen = QUATELORSystem.Instance.FindOrCreateScreen(ScreenType.Base) as BaseScreen;
+                if (baseScreen != null)
+                {
+                    // Closing the building menu also advances the step, covering a click that
+                    // opens the menu rather than going straight to the next screen.
+                    baseScreen.BuildingMenu.OnHidden += QUATELORSystem.Instance.NavigationSystem.GoToNextStepInSequence;
+                }
+            }
+
+            //==Building highlight
+            var buildingTarget1 = ElementTarget as BuildingTarget;
+            if (buildingTarget1 != null)
+            {
+                var trans = buildingTarget1.Building.transform;
+                var filter = buildingTarget1.Building.GetMainMesh();
+                // Without a mesh there is nothing to outline, so only a warning is logged, but the
+                // menu handler below is still attached.
+                if (filter != null)
+                {
+                    QUATELORSystem.Instance.ParticleSystem.SetupBuildingTutorialHighlight(trans, filter, uiMask: 15);
+                }
+                else
+                {
+                    uLogger.Log($"Null mesh filter for {buildingTarget1.Building.name}", uLogLevel.Warning);
+                }
+
+                //---Building menu on local map screen
+                var baseScreen = QUATELORSystem.Instance.FindOrCreateScreen(ScreenType.Base) as BaseScreen;
+                if (baseScreen != null)
+                {
+                    // For a building target the step advances when its menu opens, not when the
+                    // building is clicked.
+                    baseScreen.BuildingMenu.OnShown += QUATELORSystem.Instance.NavigationSystem.GoToNextStepInSequence;
+                }
+            }
+        }
+    }
+}

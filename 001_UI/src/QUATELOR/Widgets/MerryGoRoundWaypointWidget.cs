@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace QUATELOR.Widgets
+{
+	public class MerryGoRoundWaypointWidget : MonoBehaviour
+	{
+	}
+}

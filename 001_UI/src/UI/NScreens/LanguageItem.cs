@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace UI.NScreens
+{
+	/// <summary>
+	/// Empty marker component.
+	/// </summary>
+	public class LanguageItem : MonoBehaviour
+	{
+
+	}
+}

@@ -1,0 +1,11 @@
+namespace UI.NScreens.LeagueScreen
+{
+    /// <summary>
+    /// Tabs of the league screen.
+    /// </summary>
+    public enum LeagueTabMode
+    {
+        System,
+        Details
+    }
+}

@@ -1,0 +1,43 @@
+using Client.Helpers;
+using QUATELOR.Additional;
+using QUATELOR.NAdditional.PopupScreen;
+using QUATELOR.Navigation;
+using QUATELOR.Screens;
+using SA.Shared.Logic.Modules.User.UserVesselLogic;
+using SA.Shared.Logic.Modules.Vessels;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Security;
+using StaticData;
+using UI.NScreens.NLocalMapScreen;
+using SA.Shared.Logic.ParsedData;
+using GameData.Resources;
+using GameData.Resources.Drop;
+using QUATELOR.Common.BaseMVVM;
+using QUATELOR.Widgets.Dialogs;
+using SA.Shared.Architecture.Locale;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
+using SA.Shared.Logic.Modules.Vessels.SpyVessel;
+using SA.Shared.Logic.Storable.World;
+using SA.Shared.Structure;
+using UI.Dialog;
+
+namespace UI.NScreens.NFleetSendScreen {
+/// <summary>
+/// Input for the fleet-send screen; the view also writes DetailsUnitId back so the open details
+/// unit is tracked here.
+/// </summary>
+public class NSendFleetScreenParameters : BaseScreenParameters {
+public GalaxyEntity GalaxyEntity;
+public FlightMissionType MissionType;
+/// <summary>
+/// Set to null when the details panel closes; when set on open, the screen opens straight into that
+/// unit's details.
+/// </summary>
+public string DetailsUnitId;
+
+public NSendFleetScreenParameters(GalaxyEntity galaxyEntity, FlightMissionType missionType) {
+GalaxyEntity = galaxyEntity;
+MissionType = missionType;
+}
+}
+}

@@ -1,0 +1,198 @@
+using System.Runtime.InteropServices;
+using Core;
+using Core.ErrorHandling;
+using Core.Raycast;
+using Game;
+using Game.Common.Input;
+using Game.GlobalMode.Behaviour.Controllers;
+using Game.GlobalMode.Objects.Entities;
+using Game.GlobalMode.Viewport;
+using Game.GlobalMode.Visual.Fleets;
+using UI.NScreens.NGlobalMapScreen.Entities;
+using UI.NScreens.NGlobalMapScreen.Visual.Clusters;
+using UI.NWidgets.NScreens.NGlobalMapScreen;
+using UnityEngine;
+using QUATELOR;
+using QUATELOR.Deprecated.Dialogs;
+using QUATELOR.Navigation;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+
+namespace UI.NScreens.NGlobalMapScreen
+{
+    // Token: 0x02000777 RID: 1911
+    public class InputReceiver : MonoBehaviour
+    {
+        // Token: 0x04002559 RID: 9561
+        private PopupController _popupController;
+
+        // Token: 0x0400255A RID: 9562
+        private InputSignalsHandler _inputHandler;
+
+        // Token: 0x0400255B RID: 9563
+        private GlobalMapCameraViewport _viewport;
+
+        // Token: 0x02000778 RID: 1912
+        [StructLayout(LayoutKind.Sequential, Size = 1)]
+        private struct TouchState
+        {
+            // Token: 0x06002885 RID: 10373 RVA: 0x0004CF68 File Offset: 0x0004B168
+            public TouchState(Vector2 touchPosition, bool touchOrClickEnded)
+            {
+                // The struct is zeroed first so that the auto-property backing fields are assigned
+                // before the setters run.
+                this = default;
+
+                this.TouchPosition = touchPosition;
+                this.TouchOrClickEnded = touchOrClickEnded;
+            }
+
+            // Token: 0x1700064D RID: 1613
+            // (get) Token: 0x06002887 RID: 10375 RVA: 0x0004CF78 File Offset: 0x0004B178
+            // (set) Token: 0x06002888 RID: 10376 RVA: 0x0004CF80 File Offset: 0x0004B180
+            public Vector2 TouchPosition { get; private set; }
+
+            // Token: 0x1700064E RID: 1614
+            // (get) Token: 0x06002889 RID: 10377 RVA: 0x0004CF89 File Offset: 0x0004B189
+            // (set) Token: 0x0600288A RID: 10378 RVA: 0x0004CF91 File Offset: 0x0004B191
+            public bool TouchOrClickEnded { get; private set; }
+        }
+
+        // Token: 0x0600289A RID: 10394 RVA: 0x0004D34C File Offset: 0x0004B54C
+        public void Init(PopupController popupController, InputSignalsHandler inputHandler, GlobalMapCameraViewport viewport)
+        {
+            this._popupController = popupController;
+            this._inputHandler = inputHandler;
+            this._viewport = viewport;
+        }
+
+        // Token: 0x0600289B RID: 10395 RVA: 0x0004D364 File Offset: 0x0004B564
+        private void Update()
+        {
+            // Map input stops completely while only UI is interactable, including the back key.
+            if (QUATELORSystem.OnlyUIIsInteractable)
+                return;
+            InputReceiver.TouchState touchState = this.GetTouchState();
+            if (touchState.TouchOrClickEnded)
+            {
+                var gameClientController = GameClient.Instance;
+                bool passedTutorial = gameClientController.User.PassedTutorial;
+                bool overUI = UICamera.isOverUI;
+                // Map taps count only after the tutorial is passed; before that, only the back key
+                // is handled.
+                bool comfirmInput = InputHelper.GetTapNew(true);
+                if (passedTutorial)
+                {
+                    if (comfirmInput)
+                    {
+                        if (!overUI)
+                        {
+                            // An open popup blocks opening a map object, and the tap then closes
+                            // it through PlainCellPressed.
+                            if (!this._popupController.IsPopupShown() && this.TryOpen(touchState))
+                            {
+                                // A hit on an entity or fleet line returns early, so the back key
+                                // is not checked in that frame.
+                                return;
+                            }
+
+                            this._inputHandler.PlainCellPressed();
+                        }
+                        else
+                        {
+                            // A tap over UI only informs the viewport and opens nothing on the
+                            // map.
+                            this._viewport.OnInterfaceInteraction();
+                        }
+                    }
+                }
+            }
+
+            this.TryConsumeBackKey();
+        }
+
+        // Token: 0x0600289F RID: 10399 RVA: 0x0004D4E1 File Offset: 0x0004B6E1
+        public void LabelPressed(PlanetId planetId)
+        {
+            // A drag that ends on a label is not a press.
+            if (InputHelper.DragThresholdCrossed())
+                return;
+            this._viewport.OnInterfaceInteraction();
+            this._inputHandler.EntityPressed(planetId);
+        }
+
+        // Token: 0x060028A0 RID: 10400 RVA: 0x0004D500 File Offset: 0x0004B700
+        private bool TryOpen(InputReceiver.TouchState state)
+        {
+            if (InputHelper.DragThresholdCrossed())
+            {
+                // A drag that crossed the threshold opens nothing, and the caller then treats it
+                // as a tap on an empty cell.
+                return false;
+            }
+
+            var mainApplication = MainApplication.Instance;
+            var touchPosition = new Vector3(state.TouchPosition.x, state.TouchPosition.y);
+            Ray ray = Camera.main.ScreenPointToRay(touchPosition);
+            if (Physics.Raycast(ray, out var raycastHit, float.PositiveInfinity))
+            {
+                HabitableMapEntityCollider component =
+                    raycastHit.collider.gameObject.GetComponent<HabitableMapEntityCollider>();
+                if (component != null)
+                {
+                    this._inputHandler.EntityPressed(component.HabitableMapEntity.PlanetId);
+                    return true;
+                }
+
+                // The fleet line comes from the shared raycast cache and not from this hit, so it
+                // is checked only after a physics hit that is not an entity.
+                FleetLine fleetLine = (FleetLine) mainApplication.MainRaycast.Get(RaycastableType.FleetLine);
+                if (fleetLine != null)
+                {
+                    this._inputHandler.FleetLinePressed(fleetLine);
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        // Token: 0x060028A1 RID: 10401 RVA: 0x0004D5F0 File Offset: 0x0004B7F0
+        private void TryConsumeBackKey()
+        {
+            var mainApplication = MainApplication.Instance;
+            // The back key is consumed only when the main screen stands alone with no dialog open,
+            // so other screens can still receive it.
+            if (QUATELORSystem.Instance.IsOnlyMainScreenOpened() && !QUATELORDialog.DialogIsOpened &&
+                mainApplication.BackKey.ConsumeBackKey())
+            {
+                this._inputHandler.BackKeyPresed();
+            }
+        }
+
+        // Token: 0x060028A2 RID: 10402 RVA: 0x0004D63C File Offset: 0x0004B83C
+        private InputReceiver.TouchState GetTouchState()
+        {
+            InputHelper.GetInfo();
+            var flag = false;
+            var position = Vector2.zero;
+            if (InputHelper.InputMode == DeviceInput.Touch)
+            {
+                // Only the first touch counts; with no touches, the state has zero position and is
+                // not ended.
+                if (Input.touchCount > 0)
+                {
+                    var touch = Input.GetTouch(0);
+                    flag = touch.phase == TouchPhase.Ended;
+                    position = touch.position;
+                }
+            }
+            else
+            {
+                flag = DragMouseInput.IsTouchEnded;
+                position = Input.mousePosition;
+            }
+
+            return new InputReceiver.TouchState(position, flag);
+        }
+    }
+}

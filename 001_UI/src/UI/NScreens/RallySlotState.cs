@@ -1,0 +1,11 @@
+namespace UI.NScreens
+{
+    /// <summary>
+    /// Whether a rally slot has a user in it.
+    /// </summary>
+    public enum RallySlotState
+    { 
+        Empty,
+        HasUser
+    }
+}

@@ -1,0 +1,30 @@
+using System.Std.Extensions;
+using QUATELOR;
+using QUATELOR.Common.BaseMVVM;
+using QUATELOR.Common.BaseMVVM.Views;
+using QUATELOR.Common.Pools;
+using QUATELOR.Localization;
+using QUATELOR.Screens;
+using NUtils.Extensions;
+using NUtils.WebUtils;
+using SA.Shared.Logic.Texts;
+using SA.Shared.Logic.Utilities;
+using Sale.Promo.Common.Structures;
+using Sale.Widgets;
+using UI.NWidgets.V2;
+using UnityEngine;
+
+namespace UI.NSubScreens.EventRulesSubScreen
+{
+    /// <summary>
+    /// Event rules sub-screen; the rows are EventRulesListItem entries showing either text or
+    /// buttons.
+    /// </summary>
+    public class EventRulesSubScreen : QUATELORSubScreenMVVM<EventRulesSubScreenViewParams>
+    {
+        public override ScreenType ScreenType
+        {
+            get { return ScreenType.EventRules; }
+        }
+    }
+}

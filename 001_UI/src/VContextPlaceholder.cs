@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no fields or behaviour.
+/// </summary>
+public class VContextPlaceholder : MonoBehaviour
+{
+}

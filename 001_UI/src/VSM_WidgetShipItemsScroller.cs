@@ -1,0 +1,18 @@
+using VirtualStateManager;
+
+public static class VSM_WidgetShipItemsScroller
+{
+    public enum Managers
+    {
+        WorkshopScrollViewSize
+    }
+
+    /// <summary>
+    /// Default is 0, so default(WorkshopScrollViewSize) equals WorkshopScrollViewSize.Default.
+    /// </summary>
+    public enum WorkshopScrollViewSize
+    {
+        Default,
+        WithSingleSelector
+    }
+}

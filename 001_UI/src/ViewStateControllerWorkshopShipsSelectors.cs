@@ -1,0 +1,11 @@
+using VSM.Scripts;
+using Nordanor.VSM;
+using UnityEngine;
+
+/// <summary>
+/// Uses the base behaviour unchanged, including queuing states before init.
+/// </summary>
+public class ViewStateControllerWorkshopShipsSelectors : ViewStateControllerWithPresetup
+{
+   
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace JALMENIA.Network.Common
+{
+    public class HandledException : Exception
+    {
+        public HandledException()
+        {
+
+        }
+
+        /// <summary>
+        /// Passes a null message so the base class supplies its default text; the wrapped exception
+        /// carries the detail.
+        /// </summary>
+        public HandledException(Exception inner): base(null, inner)
+        {
+        }
+    }
+}

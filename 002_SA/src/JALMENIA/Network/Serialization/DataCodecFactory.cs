@@ -1,0 +1,26 @@
+using JALMENIA.Network.Framing.Abstract;
+using System;
+
+namespace JALMENIA.Network.Serialization
+{
+    public static class DataCodecFactory
+    {
+        /// <summary>
+        /// The codec for every protocol defaults to MessengerCodec.
+        /// </summary>
+        public static IDataCodec Create(params ProtocolContract[] protocols)
+        {
+            var separator = new ProtocolSeparator(null, protocols);
+            return separator;
+        }
+
+        /// <summary>
+        /// The factory is called once per protocol, and a null result falls back to MessengerCodec.
+        /// </summary>
+        public static IDataCodec Create(Func<IDataCodec> codecFactory, params ProtocolContract[] protocols)
+        {
+            var separator = new ProtocolSeparator(codecFactory, protocols);
+            return separator;
+        }
+    }
+}

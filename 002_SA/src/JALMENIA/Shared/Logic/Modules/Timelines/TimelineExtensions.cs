@@ -1,0 +1,53 @@
+using System;
+using JALMENIA.Shared.Logic.Modules.UserLogic.Timelines;
+using JALMENIA.Shared.Logic.Parameters;
+using JALMENIA.Shared.Logic.Storable.UserLogic;
+
+namespace JALMENIA.Shared.Logic.Modules.Timelines
+{
+    /// <summary>
+    /// Both ToInfo overloads return null for an uninited timeline, so callers must handle null.
+    /// </summary>
+    public static class TimelineExtensions
+    {
+        public static bool IsActive<T>(this Timeline<T>? timeline) where T : IEquatable<T>
+        {
+            return timeline.HasValue && timeline.Value.IsActive;
+        }
+
+        /// <summary>
+        /// The original stop time is passed in because StopTime already reflects any speed up
+        /// applied.
+        /// </summary>
+        public static TimelineProcessInfo ToInfo(this Timeline<UserTimelineId> timeline, 
+            DateTime originalStopTime, GameParameters.SpeedUpParams.Sufs speedUpType = GameParameters.SpeedUpParams.Sufs.None)
+        {
+            return timeline.IsInited 
+                ? new TimelineProcessInfo
+                {
+                    Id = timeline.Id.TimelineId,
+                    Name = timeline.Name,
+                    IsStarted = timeline.IsActive,
+                    StartTime = timeline.StartTime,
+                    StopTime = timeline.StopTime,
+                    OriginalStopTime = originalStopTime,
+                    SpeedUpType = speedUpType
+                } 
+                : null;
+        }
+        
+        public static GlobalTimelineProcessInfo ToInfo(this Timeline<Guid> timeline)
+        {
+            return timeline.IsInited 
+                ? new GlobalTimelineProcessInfo()
+                {
+                    Id = timeline.Id,
+                    Name = timeline.Name,
+                    IsStarted = timeline.IsActive,
+                    StartTime = timeline.StartTime,
+                    StopTime = timeline.StopTime,
+                } 
+                : null;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+
+namespace JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners
+{
+    /// <summary>
+    /// Owner for units in the player's inventory, with no place attached.
+    /// </summary>
+    public sealed class InventoryUnitOwner : IUnitOwner
+    {
+        public int UserId { get; set; }
+    }
+}

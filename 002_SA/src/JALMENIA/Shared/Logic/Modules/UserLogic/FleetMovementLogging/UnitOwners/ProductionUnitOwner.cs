@@ -1,0 +1,12 @@
+using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+
+namespace JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners
+{
+    /// <summary>
+    /// Owner for units coming from the player's production.
+    /// </summary>
+    public sealed class ProductionUnitOwner : IUnitOwner
+    {
+        public int UserId { get; set; }
+    }
+}

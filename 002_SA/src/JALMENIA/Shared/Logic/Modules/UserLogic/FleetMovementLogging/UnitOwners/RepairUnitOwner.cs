@@ -1,0 +1,12 @@
+using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+
+namespace JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners
+{
+    /// <summary>
+    /// Owner for units under repair, without a planet.
+    /// </summary>
+    public sealed class RepairUnitOwner : IUnitOwner
+    {
+        public int UserId { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+using JALMENIA.Shared.Logic.Modules.World.GalaxyLogic;
+
+namespace JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners
+{
+    /// <summary>
+    /// Owner for units stationed on one of the player's planets.
+    /// </summary>
+    public sealed class UserPlanetUnitOwner : IUnitOwner
+    {
+        public int UserId { get; set; }
+        public PlanetId PlanetId { get; set; }
+    }
+}

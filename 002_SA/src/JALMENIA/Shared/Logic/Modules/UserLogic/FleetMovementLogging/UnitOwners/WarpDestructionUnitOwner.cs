@@ -1,0 +1,12 @@
+using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+
+namespace JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners
+{
+    /// <summary>
+    /// Owner recording why units in a warp slot were destroyed; it names no player.
+    /// </summary>
+    public sealed class WarpDestructionUnitOwner : IUnitOwner
+    {
+        public WarpSlotUnitDestructionReason Reason { get; set; }
+    }
+}

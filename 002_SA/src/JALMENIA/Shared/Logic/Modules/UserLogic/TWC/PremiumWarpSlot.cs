@@ -1,0 +1,25 @@
+using JALMENIA.Shared.Logic.Parameters;
+using JALMENIA.Shared.Logic.Storable.UserLogic;
+
+namespace JALMENIA.Shared.Logic.Modules.UserLogic.TWC
+{
+	/// <summary>
+	/// Has no stored occupancy of its own; it is in use exactly while the player has an active
+	/// premium slot boost.
+	/// </summary>
+	public class PremiumWarpSlot : WarpSlot
+	{
+		private readonly User _user;
+		public PremiumWarpSlot(User user) => _user = user;
+		public PremiumWarpSlot(User user, WarpSlotInfo info) : base(info) => _user = user;
+
+		public override WarpSlotType Type => WarpSlotType.Premium;
+
+		/// <summary>
+		/// Any count above zero means InUse, and when the boost expires the slot reads Empty.
+		/// </summary>
+		public override WarpSlotState State => _user.Buffs.GetBuffsOfType(GameParameters.BoostTypes.TwcPremiumSlot).Count > 0
+			? WarpSlotState.InUse
+			: WarpSlotState.Empty;
+	}
+}

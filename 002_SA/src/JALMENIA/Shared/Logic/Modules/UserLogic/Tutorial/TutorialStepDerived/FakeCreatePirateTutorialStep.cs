@@ -1,0 +1,15 @@
+using MessagePack;
+using JALMENIA.Shared.Storable.Common;
+
+namespace JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
+{
+    /// <summary>
+    /// Marker step with no data of its own; only the fields inherited from TutorialStep are
+    /// serialized.
+    /// </summary>
+    [MessagePackObject]
+    public sealed class FakeCreatePirateTutorialStep : TutorialStep
+    {
+        public FakeCreatePirateTutorialStep() { }
+    }
+}

@@ -1,0 +1,15 @@
+using MessagePack;
+using JALMENIA.Shared.Storable.Common;
+
+
+namespace JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
+{
+    /// <summary>
+    /// Marker step with no data of its own; only the inherited TutorialStep fields are serialized.
+    /// </summary>
+    [MessagePackObject]
+    public sealed class FakeSetPredictionPanelTutorialStep : TutorialStep
+    {
+        public FakeSetPredictionPanelTutorialStep() { }
+    }
+}

@@ -1,0 +1,14 @@
+using MessagePack;
+using JALMENIA.Shared.Storable.Common;
+
+namespace JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
+{
+    /// <summary>
+    /// Marker step with no data of its own; replay skips it because it is not a milestone.
+    /// </summary>
+    [MessagePackObject]
+    public sealed class SetConstructionToOneUnitTutorialStep : TutorialStep
+    {
+        public SetConstructionToOneUnitTutorialStep() { }
+    }
+}

@@ -1,0 +1,15 @@
+using MessagePack;
+using JALMENIA.Shared.Storable.Common;
+
+
+namespace JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
+{
+    /// <summary>
+    /// Left unsealed, so it may be subclassed; processor lookup uses the exact runtime type.
+    /// </summary>
+    [MessagePackObject]
+    public class ShowTextTutorialStep : TutorialStep
+    {
+        public ShowTextTutorialStep() { }
+    }
+}

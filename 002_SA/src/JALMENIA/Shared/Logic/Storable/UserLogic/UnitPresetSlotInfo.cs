@@ -1,0 +1,31 @@
+#region
+
+using MessagePack;
+
+#endregion
+
+namespace JALMENIA.Shared.Logic.Storable.UserLogic
+{
+    /// <summary>
+    /// One numbered slot holding an array of unit presets; Units may be null after deserialization.
+    /// </summary>
+    [MessagePackObject]
+    public sealed class UnitPresetSlotInfo
+    {
+        public UnitPresetSlotInfo()
+        {
+        }
+
+        /// <summary>
+        /// Èäåíòèôèêàöèîííûé íîìåð
+        /// </summary>
+        [Key(0)]
+        public int Id { get; set; }
+
+        /// <summary>
+        /// Ñîñòàâ ïðåñåòà - ìàññèâ ïàð "òèï åäèíèöû - êîëè÷åñòâî"
+        /// </summary>
+        [Key(1)]
+        public UnitPresetInfo[] Units { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace SA.Shared.Logic.Modules.UserLogic.Flights
+{
+    /// <summary>
+    /// Explicit values keep the numeric codes stable, so do not reorder them.
+    /// </summary>
+    public enum FlightEventType
+    {
+        None       = 0,
+        ToTargetDone = 1,
+        ToHome     = 2,
+        ToHomeDone = 3,
+    }
+}

@@ -1,0 +1,18 @@
+using MessagePack;
+using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams.Abstract;
+
+namespace SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams
+{
+    /// <summary>
+    /// Action that needs a target id and a quantity.
+    /// </summary>
+    [MessagePackObject]
+    public sealed class IdQntActionParams : QuestActionParams, IQntQuestActionParams, IIdActionParams
+    {
+        [Key(0)]
+        public string TargetId { get; set; }
+        
+        [Key(1)]
+        public int Quantity { get; set; }
+    }
+}

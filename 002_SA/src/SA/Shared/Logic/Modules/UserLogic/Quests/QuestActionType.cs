@@ -1,0 +1,39 @@
+namespace SA.Shared.Logic.Modules.UserLogic.Quests
+{
+    /// <summary>
+    /// Persisted or transmitted quest action codes. Keep each number fixed, and add new actions
+    /// with new numbers rather than reusing freed ones.
+    /// </summary>
+    public enum QuestActionType
+    {
+        None = 0,
+        Build = 1,
+        Research = 2,
+        Produce = 3,
+        ExtractResources = 4,
+        IncreaseExtraction = 5,
+        Teleport = 6,
+        /// <summary>
+        /// Kept only so that stored value 7 still maps to a name. Marked obsolete so new quests
+        /// stop using it.
+        /// </summary>
+        [System.Obsolete] Colonize = 7,
+        HideUnits = 8,
+        ReviveUnits = 9,
+        KillUnit = 10,
+        Kill = 11,
+        Attack = 12,
+        Rob = 13,
+        Spy = 14,
+        JoinOrCreateCorporation = 15,
+        SendFinancialAssistance = 16,
+        AskForHelpFromCorporation = 17,
+        GatherDebris = 18,
+        GatherResources = 19,
+        TutorialFakePirateAttack = 20,
+        StartProduction = 21,
+        RecallAllUnits = 22,
+        HideAllUnits = 23,
+        VisitFaceBookGroup = 24,
+    }
+}

@@ -1,0 +1,12 @@
+namespace SA.Shared.Logic.Modules.UserLogic.Quests
+{
+    /// <summary>
+    /// None = 0 is what an unset field defaults to.
+    /// </summary>
+    public enum TutorialType
+    {
+        None = 0,
+        Hard = 1,
+        Soft = 2,
+    }
+}

@@ -1,0 +1,22 @@
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic.Universe.Module;
+using SA.Shared.Logic.Storable.Planet.Module;
+
+namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic
+{
+    /// <summary>
+    /// Base for modules tied to one planet. The user is read through the planet each time, not
+    /// cached.
+    /// </summary>
+    public abstract class PlanetModuleBase
+    {
+        private readonly UserPlanet _planet;
+        protected PlanetModuleBase(UserPlanet planet)
+        {
+            _planet = planet;
+        }
+        
+        public UserPlanet Planet => _planet;
+        public User User => _planet.User;
+    }
+}

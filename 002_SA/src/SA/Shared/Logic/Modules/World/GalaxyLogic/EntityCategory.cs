@@ -1,0 +1,19 @@
+using System;
+
+namespace SA.Shared.Logic.Modules.World.GalaxyLogic
+{
+    /// <summary>
+    /// Values are sequential rather than single bits, so combining them with bitwise OR gives
+    /// another member's value. For example, Ally | OtherPlayer is 7.
+    /// </summary>
+    [Flags]
+    public enum EntityCategory : byte
+    {
+        Unknown = 0,
+        Empty = 1,
+        NPC = 2,
+        Ally = 3,
+        OtherPlayer = 4,
+        Own = 5
+    }
+}

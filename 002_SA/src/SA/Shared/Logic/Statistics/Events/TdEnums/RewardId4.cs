@@ -1,0 +1,14 @@
+using System.ComponentModel;
+using SA.Shared.Logic.Statistics.Events.Abstract;
+
+namespace SA.Shared.Logic.Statistics.Events.TdEnums
+{
+    /// <summary>
+    /// Key for the fourth reward slot. It is a separate type so it maps to a distinct key.
+    /// </summary>
+    [DisplayName("reward_id_4/td32")]
+    public sealed class RewardId4 : StringEnum
+    {
+	    
+    }
+}

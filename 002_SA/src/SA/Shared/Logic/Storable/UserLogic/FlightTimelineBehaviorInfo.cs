@@ -1,0 +1,18 @@
+using MessagePack;
+
+namespace SA.Shared.Logic.Storable.UserLogic {
+    [MessagePackObject]
+    public sealed class FlightTimelineBehaviorInfo : FlightBehaviorInfo {
+        public FlightTimelineBehaviorInfo() {
+        }
+
+        /// <summary>
+        /// Keys 0 to 4 are used by FlightBehaviorInfo.
+        /// </summary>
+        [Key(5)]
+        public TimelineProcessInfo TimelineProcess {
+            get;
+            set;
+        }
+    }
+}
