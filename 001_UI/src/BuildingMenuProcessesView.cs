@@ -10,7 +10,7 @@ using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Parameters.GameParameters;
 using UI.NDialogs;
 using UnityEngine;
-using UI.Common;
+using QUATELOR.Common;
 using UI.Common.TimelineView;
 using UI.Helpers;
 using UI.Timelines;

@@ -15,7 +15,6 @@ using SA.Shared.Logic.Storable.Reports.Flight;
 using SA.Shared.Logic.Utilities;
 using UnityEngine;
 using System.Linq;
-using uLogger;
 using DG.Tweening;
 
 public class FleetVisualController : MonoBehaviour

@@ -1,5 +1,5 @@
 using System;
-using Client.Core;
+using Core;
 using Core;
 using SA.Resources;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using QUATELOR.Common.Pools;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Raises Icon3D briefly, then flies it along a cubic Bezier to the end point, drives the trail

@@ -1,5 +1,5 @@
 using Client.Base;
-using Client.Game;
+using Game;
 using Client.Game.Tutorial;
 using UnityEngine;
 

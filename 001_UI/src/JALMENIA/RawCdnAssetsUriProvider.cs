@@ -3,7 +3,7 @@ using System.Text;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 
-namespace JALMENIA
+namespace SA
 {
   public class RawCdnAssetsUriProvider
   {

@@ -20,7 +20,6 @@ using Core.Storage;
 using Core.Utilities;
 using Core.Utilities.Other;
 using DG.Tweening;
-using DotNetty.Codecs.MessagePack;
 using DotNetty.Transport.Channels;
 using GameSettings;
 using MessagePack;

@@ -2,8 +2,8 @@
 
 using System;
 using System.Collections.Generic;
-using Client.Core;
-using Client.QUATELOR.Widgets;
+using Core;
+using QUATELOR.Widgets;
 using NStores.NDictionary;
 using QUATELOR;
 using QUATELOR.Common;

@@ -2,7 +2,7 @@
 
 using System.Collections.Generic;
 using System.Linq;
-using Client.Core;
+using Core;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Client.Core;
+using Core;
 using SA.Common.MathUtilities;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;

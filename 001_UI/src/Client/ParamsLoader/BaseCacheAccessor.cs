@@ -2,7 +2,6 @@ using System;
 using Core;
 using Core.Storage;
 using UnityEngine;
-using uLogger = Core.uDebug;
 
 namespace Client.ParamsLoader
 {

@@ -4,7 +4,6 @@ using System.Collections;
 using Core;
 using SA.ParamsManager;
 using SA.Shared.Logic.Parameters.GameParameters;
-using uLogger = Core.uDebug;
 
 namespace Client.ParamsLoader
 {

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using JALMENIA.Common;
-using JALMENIA.Common.Resources;
+using SA.Common;
+using SA.Common.Resources;
 
-namespace JALMENIA.Resources
+namespace SA.Resources
 {
     /// <summary>
     /// Base for a package of assets; subclasses decide where the package comes from. Tracks

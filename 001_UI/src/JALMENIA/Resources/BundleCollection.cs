@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace JALMENIA.Resources
+namespace SA.Resources
 {
     /// <summary>
     /// Holds the packages of one source and maps each asset name to the package that contains it.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace JALMENIA.Resources
+namespace SA.Resources
 {
     /// <summary>
     /// Package description filled from the manifest or from a folder scan.

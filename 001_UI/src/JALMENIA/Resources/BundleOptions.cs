@@ -1,4 +1,4 @@
-namespace JALMENIA.Resources
+namespace SA.Resources
 {
     public class BundleOptions
     {

@@ -1,6 +1,6 @@
 using System.Text;
 
-namespace JALMENIA.Resources
+namespace SA.Resources
 {
     /// <summary>
     /// Turns a source path plus content into a BundleCollection; each subclass reads _content in

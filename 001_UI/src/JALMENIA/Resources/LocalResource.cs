@@ -1,8 +1,8 @@
 using System;
-using JALMENIA.Common.Resources;
+using SA.Common.Resources;
 using UnityEngine;
 
-namespace JALMENIA.Resources
+namespace SA.Resources
 {
     /// <summary>
     /// Resource read from Unity's Resources folders and loaded on first access.

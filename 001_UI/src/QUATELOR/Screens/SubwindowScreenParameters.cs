@@ -1,6 +1,6 @@
 using QUATELOR.Navigation;
-using QUATELOR.UI.NStandalones;
-using QUATELOR.UI.NStandalones.Header;
+using UI.NStandalones;
+using UI.NStandalones.Header;
 
 namespace QUATELOR.Screens
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using Core.Resources.Dynamic;
 using DG.Tweening;
 using Fields;
-using I2.Loc;
 using Json;
 using NGUI.CustomItems;
 using NGUI.CustomWidgetsContainers;

@@ -30,7 +30,8 @@ using SA.Shared.Logic.Static.GameBalance;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Vessel.Unit;
 using UI.NScreens.NLocalMapScreen;
-using UI.Widgets;
+using QUATELOR.Widgets;
+using QUATELOR;
 
 namespace UI.NScreens
 {

@@ -5,7 +5,7 @@ using Core.Utilities.Extensions;
 using DG.Tweening;
 using NDialogs;
 using QUATELOR.Deprecated.Dialogs;
-using QUATELOR.Helpers;
+using UI.Helpers;
 using QUATELOR.Localization;
 using QUATELOR.Screens;
 using SA.Shared.Logic.Shared;

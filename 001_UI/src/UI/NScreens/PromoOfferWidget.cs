@@ -8,7 +8,7 @@ using Core.Utilities.GameObject;
 using DG.Tweening;
 using Game.LocalMode.Helpers;
 using QUATELOR.Common.BaseMVVM;
-using QUATELOR.NScreens;
+using UI.NScreens;
 using UI.NScreens.NPromoScreen;
 using UI.NScreens.ShipyardScreen.States;
 using UI.NWidgets.V2;

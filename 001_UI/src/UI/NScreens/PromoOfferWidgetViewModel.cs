@@ -1,5 +1,5 @@
 using QUATELOR.Common.BaseMVVM;
-using QUATELOR.NScreens;
+using UI.NScreens;
 using UI.NScreens.NPromoScreen;
 using UI.NScreens.ShipyardScreen.States;
 using SA.ExtensionMethods;

@@ -22,7 +22,6 @@ using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle.QuantumPortal;
 using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
 using SA.Shared.Logic.Storable.Reports.Participants;
-using Zenject;
 using UI.NScreens.NMessengerScreen.Services.SeenService;
 using SA.Shared.Client.Commands;
 using SA.Shared.Logic.Commands.Battles.Pvp.World;

@@ -34,7 +34,7 @@ using UI.NScreens.NMccScreen.Model;
 using UnityEngine;
 using VSM_Espionage;
 using VSM_HasData;
-using Belrirex.Core.ErrorHandling;
+using Core.ErrorHandling;
 
 namespace UI.NScreens
 {

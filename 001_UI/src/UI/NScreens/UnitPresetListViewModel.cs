@@ -21,8 +21,6 @@ using UI.UIComponents;
 using UI.UIComponents.PresetItem;
 using UI.WindowsManager;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
 
 namespace UI.NScreens
 {

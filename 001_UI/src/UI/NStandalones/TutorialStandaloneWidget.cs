@@ -5,7 +5,6 @@ using QUATELOR.Localization;
 using QUATELOR.Widgets;
 using SA.Shared.Client;
 using UnityEngine;
-using Vectrosity;
 
 namespace UI.NStandalones
 {

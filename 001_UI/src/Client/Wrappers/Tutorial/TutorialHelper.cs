@@ -65,7 +65,6 @@ using UI.NScreens.NNebula;
 using UI.NScreens.NTradeAuction;
 using UI.NStandalones;
 using uLocalization;
-using uLogger;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -226,7 +225,7 @@ namespace Client.Wrappers.Tutorial
                     GameClient.Instance.Commander.RequestUserNameChange(newName,
                         (result) =>
                         {
-                            uLogger.uLogger.Log("Nickname change result " + result, LogLevel.Full);
+                            uLogger.Log("Nickname change result " + result, LogLevel.Full);
 
                             // The funnel end event and the Facebook app event go out only when the
                             // server reports the name was changed.
@@ -480,7 +479,7 @@ namespace Client.Wrappers.Tutorial
                 return;
             }
 
-            uLogger.uLogger.Log("Unrecognized MileStone", LogLevel.Null);
+            uLogger.Log("Unrecognized MileStone", LogLevel.Null);
         }
 
         #endregion

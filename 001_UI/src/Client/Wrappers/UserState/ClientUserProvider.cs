@@ -10,7 +10,6 @@ using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.UserLogic.Tutorial;
 using SA.Shared.Logic.Transferable.GalaxyLogic;
 using SA.Shared.Logic.Utilities.Serialization;
-using uLogger;
 using QUATELOR.Widgets;
 using UI.NScreens.NFleetSendScreen;
 using uLocalization;

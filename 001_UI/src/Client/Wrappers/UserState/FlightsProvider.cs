@@ -4,7 +4,6 @@ using System.Linq;
 using Game.GlobalMode.Visual.Fleets;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Utilities;
-using uLogger;
 
 namespace Client.Wrappers.UserState
 {
@@ -90,7 +89,7 @@ namespace Client.Wrappers.UserState
                 return;
             }
 
-            uLogger.uLogger.Log("Clearing FakeBattleReport flights: " + _fakeFlights.Count, LogLevel.Full);
+            uLogger.Log("Clearing FakeBattleReport flights: " + _fakeFlights.Count, LogLevel.Full);
             // Only clears the local list; the flights are not removed from FlightsStore here.
             _fakeFlights.Clear();
         }

@@ -7,7 +7,6 @@ using Core.Resources.LowLevelResourceLoaders;
 using Core.Timer;
 using Facebook.Unity;
 using UnityEngine;
-using uLink;
 
 namespace Core.SceneLoader.CommonTasks
 {

@@ -11,7 +11,6 @@ using SA.Shared.Logic.SharedLogic.Transferable;
 using SA.Shared.Logic.Transferable;
 using SA.Shared.Logic.Transferable.Notices;
 using SA.Shared.Logic.Utility;
-using UnityEngine.UI;
 
 namespace Core.Utilities.Other
 {

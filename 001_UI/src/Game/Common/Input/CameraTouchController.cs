@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using QUATELOR;
-using JALMENIA.Shared.Client;
-using JALMENIA.Shared.Logic.Utilities;
+using SA.Shared.Client;
+using SA.Shared.Logic.Utilities;
 using UnityEngine;
 using DG.Tweening;
 

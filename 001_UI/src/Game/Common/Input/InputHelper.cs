@@ -1,4 +1,4 @@
-using JALMENIA.Shared.Logic.Utilities;
+using SA.Shared.Logic.Utilities;
 using UnityEngine;
 
 namespace Game.Common.Input

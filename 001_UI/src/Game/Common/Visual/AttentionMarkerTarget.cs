@@ -1,6 +1,4 @@
-using HighlightingSystem;
 using UnityEngine;
-using ModestTree;
 using Core.Utilities.GameObject;
 
 namespace Game.Common.Visual

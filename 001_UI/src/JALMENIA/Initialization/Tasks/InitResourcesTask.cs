@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Reflection;
 using Core.SceneLoader.TaskManager;
 using MelveLia.UnityLogClient;
-using JALMENIA.Configuration;
-using JALMENIA.Network;
-using JALMENIA.Network.WebRequestBridge;
-using JALMENIA.Resources;
+using SA.Configuration;
+using SA.Network;
+using SA.Network.WebRequestBridge;
+using SA.Resources;
 using UnityEngine;
 
-namespace JALMENIA.Initialization.Tasks
+namespace SA.Initialization.Tasks
 {
   public class InitResourcesTask : BaseBackgroundTaskWithResult
   {
@@ -20,8 +20,8 @@ namespace JALMENIA.Initialization.Tasks
     private readonly Dictionary<ResourceLoaderType, Type>
       _resLoaderTypes = new Dictionary<ResourceLoaderType, Type>
       {
-        {ResourceLoaderType.Cdn, typeof(JALMENIA.Resources.CDN.BundleProvider)},
-        {ResourceLoaderType.Remote, typeof(JALMENIA.Resources.Remote.BundleProvider)},
+        {ResourceLoaderType.Cdn, typeof(SA.Resources.CDN.BundleProvider)},
+        {ResourceLoaderType.Remote, typeof(SA.Resources.Remote.BundleProvider)},
       };
 
     public InitResourcesTask(LoadManifestTask manifest)

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using JALMENIA.Common;
+using SA.Common;
 
-namespace JALMENIA.Resources.CDN
+namespace SA.Resources.CDN
 {
     /// <summary>
     /// Concurrency ramps through threadsList. Each entry is both the limit for its step and the

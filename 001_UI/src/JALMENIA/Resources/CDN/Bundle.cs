@@ -1,18 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using JALMENIA.Common;
-using JALMENIA.Network;
-using JALMENIA.Network.WebRequestBridge;
+using SA.Common;
+using SA.Network;
+using SA.Network.WebRequestBridge;
 using UnityEngine;
 
-namespace JALMENIA.Resources.CDN
+namespace SA.Resources.CDN
 {
     /// <summary>
     /// Package downloaded from the content server through the shared adaptive queue, with retries
     /// after delays taken from the retry list.
     /// </summary>
-    internal class Bundle : JALMENIA.Resources.Bundle
+    internal class Bundle : SA.Resources.Bundle
     {
         private List<float> _retryTiming;
         private int _currentLoadingAttempt;

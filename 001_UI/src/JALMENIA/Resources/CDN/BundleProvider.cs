@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-namespace JALMENIA.Resources.CDN
+namespace SA.Resources.CDN
 {
     /// <summary>
     /// Builds CDN packages from a JSON manifest. All packages share one adaptive queue and one
     /// retry list.
     /// </summary>
-    public class BundleProvider : JALMENIA.Resources.BundleProvider
+    public class BundleProvider : SA.Resources.BundleProvider
     {
         private List<int> _adaptiveThreadList;
         private List<float> _reloadTimeList;

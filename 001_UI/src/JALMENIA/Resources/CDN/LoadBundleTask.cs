@@ -1,9 +1,9 @@
 using System;
-using JALMENIA.Common;
-using JALMENIA.Network;
-using JALMENIA.Network.WebRequestBridge;
+using SA.Common;
+using SA.Network;
+using SA.Network.WebRequestBridge;
 
-namespace JALMENIA.Resources.CDN
+namespace SA.Resources.CDN
 {
     /// <summary>
     /// Queue task wrapping one download. The start time passed in lets a retry be put off until a

@@ -1,15 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using JALMENIA.Common;
+using SA.Common;
 using Debug = UnityEngine.Debug;
 
-namespace JALMENIA.Resources.Local
+namespace SA.Resources.Local
 {
     /// <summary>
     /// Package made from a local folder. It is ready at once, with no download.
     /// </summary>
-    internal class Bundle : JALMENIA.Resources.Bundle
+    internal class Bundle : SA.Resources.Bundle
     {
         private readonly Dictionary<string, string> _nameToFileDictionary = new Dictionary<string, string>();
         private bool _bundleWasLoaded;

@@ -3,13 +3,13 @@ using System.Linq;
 using System.Text;
 using JsonFx.Json;
 
-namespace JALMENIA.Resources.Local
+namespace SA.Resources.Local
 {
     /// <summary>
     /// Builds packages by scanning a folder under the working directory; the content argument is
     /// not read.
     /// </summary>
-    public class BundleProvider : JALMENIA.Resources.BundleProvider
+    public class BundleProvider : SA.Resources.BundleProvider
     {
         public BundleProvider(string remotePath, StringBuilder content) : base(remotePath, content)
         {

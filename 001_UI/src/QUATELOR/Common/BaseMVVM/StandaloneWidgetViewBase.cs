@@ -1,4 +1,4 @@
-using QUATELOR.UI.NStandalones;
+using UI.NStandalones;
 
 namespace QUATELOR.Common.BaseMVVM
 {

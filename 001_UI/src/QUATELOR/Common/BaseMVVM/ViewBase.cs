@@ -1,4 +1,4 @@
-using QUATELOR.Core.ErrorHandling;
+using Core.ErrorHandling;
 using UnityEngine;
 
 namespace QUATELOR.Common.BaseMVVM

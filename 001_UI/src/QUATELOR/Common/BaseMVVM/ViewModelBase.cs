@@ -1,5 +1,5 @@
-using QUATELOR.Client.ModelsProviders;
-using QUATELOR.Core.ErrorHandling;
+using Client.ModelsProviders;
+using Core.ErrorHandling;
 using UnityEngine;
 
 namespace QUATELOR.Common.BaseMVVM

@@ -1,4 +1,4 @@
-using QUATELOR.Core.ErrorHandling;
+using Core.ErrorHandling;
 
 namespace QUATELOR.Common.BaseMVVM
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using Core;
 using Core.Utilities.GameObject;
 using QUATELOR.Common.Deprecated;
-using QUATELOR.UI.NDialogs.DialogError;
+using UI.NDialogs.DialogError;
 using UnityEngine;
 
 namespace QUATELOR.Deprecated.Dialogs

@@ -1,5 +1,5 @@
 using Assets.Scripts.QUATELOR.Common.ViewComponents;
-using Assets.Scripts.QUATELOR.Widgets;
+using QUATELOR.Widgets;
 using Core.Utilities.Extensions;
 using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;

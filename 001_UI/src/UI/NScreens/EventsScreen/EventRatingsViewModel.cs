@@ -1,7 +1,7 @@
 namespace UI.NScreens.EventsScreen
 {
 	using System.Collections.Generic;
-	using Assets.Scripts.QUATELOR.Widgets;
+	using QUATELOR.Widgets;
 	using Assets.Scripts.UI.NWidgets.V2.WidgetRatingListItem.ContextMenuOptions;
 	using Client.ModelsProviders;
 	using Client.Monitors;
@@ -10,9 +10,9 @@ namespace UI.NScreens.EventsScreen
 	using QUATELOR;
 	using QUATELOR.Common.BaseMVVM;
 	using QUATELOR.Common.Pools;
-	using QUATELOR.NScreens.EventsScreen;
-	using QUATELOR.NSubScreens.EventCorpRatingsSubScreen;
-	using QUATELOR.NWidgets.V2;
+	using UI.NScreens.EventsScreen;
+	using UI.NSubScreens.EventCorpRatingsSubScreen;
+	using UI.NWidgets.V2;
 	using QUATELOR.Screens;
 	using QUATELOR.Screens.Background;
 	using QUATELOR.Screens.Root;

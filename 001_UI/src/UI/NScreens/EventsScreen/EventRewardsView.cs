@@ -15,6 +15,7 @@ using UI.NScreens.LeagueRewardSubScreen;
 using UI.NScreens.LeagueScreen.Widgets;
 using UI.NSubScreens.EventRulesSubScreen;
 using UnityEngine;
+using QUATELOR;
 
 namespace UI.NScreens.EventsScreen
 {

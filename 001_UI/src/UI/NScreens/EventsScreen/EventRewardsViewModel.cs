@@ -1,6 +1,6 @@
 #region Preamble
 
-using QUATELOR.NScreens.EventsScreen;
+using UI.NScreens.EventsScreen;
 using SA.Shared.Configuration;
 using UI.NScreens.EventsScreen;
 using SA.Shared.Logic.Parameters;

@@ -1,6 +1,6 @@
 namespace UI.NScreens.EventsScreen
 {
-	using QUATELOR.NScreens.EventsScreen;
+	using UI.NScreens.EventsScreen;
 	using QUATELOR.Screens;
 	using SA.Shared.Configuration;
 

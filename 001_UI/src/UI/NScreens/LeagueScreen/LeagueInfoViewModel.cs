@@ -2,7 +2,6 @@ using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Localization;
 using UI.Helpers;
 using UnityEngine;
-using DarkTonic.MasterAudio;
 using UI.NScreens.LeagueScreen.Model;
 
 namespace UI.NScreens.LeagueScreen

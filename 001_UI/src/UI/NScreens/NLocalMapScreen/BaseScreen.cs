@@ -20,7 +20,7 @@ using QUATELOR;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Common.NAnimation.AnimationWidgets;
 using QUATELOR.Navigation;
-using QUATELOR.NWidgets.NMisc;
+using UI.NWidgets.NMisc;
 using QUATELOR.Screens;
 using NUtils;
 using SA.Shared.Client;

@@ -19,6 +19,7 @@ using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Quests.Quests;
 using SA.Shared.Logic.Parameters;
 using UnityEngine;
+using QUATELOR;
 
 namespace UI.NScreens.NLocalMapScreen
 {

@@ -18,7 +18,7 @@ using UI.NDialogs;
 using UnityEngine;
 using Client.Helpers;
 using Game.LocalMode;
-using UI.Common;
+using QUATELOR.Common;
 using UI.Common.TimelineView;
 using QUATELOR.Common;
 using Game.LocalMode.Behaviour.Effects;

@@ -24,7 +24,6 @@ using UI.NDialogs;
 using UnityEngine;
 using Game.LocalMode;
 using IoCC;
-using Ionic.Zlib;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Commands.Shared;
 using SA.Shared.Logic.Utilities;

@@ -6,7 +6,6 @@ using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Scripts.Utilities.Extensions;
-using RoboRyanTron.SearchableEnum;
 using SA.Shared.Client.Commands;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Common;

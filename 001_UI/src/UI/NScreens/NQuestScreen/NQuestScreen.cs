@@ -9,7 +9,7 @@ using Game;
 using Game.Engine;
 using Game.LocalMode.Helpers;
 using Game.Modules.Autocontrol.Quests;
-using Game.Modules.QUATELOR.Widgets;
+using QUATELOR.Widgets;
 using QUATELOR;
 using QUATELOR.Screens;
 using QUATELOR.Widgets;

@@ -28,7 +28,7 @@ using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Parameters.GameParameters;
-using UI.Deprecated;
+using QUATELOR.Deprecated;
 using UI.Dialogs;
 using UI.Helpers;
 using UI.NDialogs;

@@ -9,7 +9,6 @@ using UI.NScreens.NLocalMapScreen;
 using UI.NScreens.NTechnologiesScreen.Items;
 using UI.NScreens.NTechnologiesScreen.Model;
 using UnityEngine;
-using UnityEngine.UI;
 #endregion
 
 namespace UI.NScreens.NTechnologiesScreen

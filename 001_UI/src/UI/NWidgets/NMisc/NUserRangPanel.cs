@@ -1,5 +1,5 @@
 using Client;
-using Client.Assets.Scripts.UI.NWidgets.NMisc;
+using UI.NWidgets.NMisc;
 using Client.Helpers;
 using Client.Monitors;
 using QUATELOR.Common.NAnimation.NAnimationController;

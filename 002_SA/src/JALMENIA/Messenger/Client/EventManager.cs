@@ -1,9 +1,9 @@
 using Comfort.Common;
-using JALMENIA.Messenger.Common;
-using JALMENIA.Messenger.Models;
+using SA.Messenger.Common;
+using SA.Messenger.Models;
 using System;
 
-namespace JALMENIA.Messenger.Client
+namespace SA.Messenger.Client
 {
     /// <summary>
     /// Relays in two directions. On* methods pass server notices to subscribers of the notice

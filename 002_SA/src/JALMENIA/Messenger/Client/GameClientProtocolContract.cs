@@ -1,9 +1,9 @@
-using JALMENIA.Network.Common;
-using JALMENIA.Network.Serialization;
-using JALMENIA.Shared.Protocol;
+using SA.Network.Common;
+using SA.Network.Serialization;
+using SA.Shared.Protocol;
 using System;
 
-namespace JALMENIA.Messenger.Client
+namespace SA.Messenger.Client
 {
     public sealed class GameClientProtocolContract : ProtocolContract
     {

@@ -1,6 +1,6 @@
-using JALMENIA.Messenger.Models;
+using SA.Messenger.Models;
 
-namespace JALMENIA.Messenger.Client
+namespace SA.Messenger.Client
 {
     /// <summary>
     /// The readonly fields make the pair immutable. A default instance holds a null Message and

@@ -1,13 +1,13 @@
 using DotNetty.Common.Internal.Logging;
 using Microsoft.Extensions.Logging;
-using JALMENIA.Network.Abstract;
-using JALMENIA.Network.Common;
-using JALMENIA.Network.Framing;
-using JALMENIA.Network.Framing.Abstract;
-using JALMENIA.Network.Receivers;
+using SA.Network.Abstract;
+using SA.Network.Common;
+using SA.Network.Framing;
+using SA.Network.Framing.Abstract;
+using SA.Network.Receivers;
 using UnityEngine;
 
-namespace JALMENIA.Network.Client
+namespace SA.Network.Client
 {
     public sealed class ClientFactory
     {

@@ -1,7 +1,7 @@
 using Microsoft.Extensions.Logging;
-using JALMENIA.Logging;
+using SA.Logging;
 
-namespace JALMENIA.Network.Client
+namespace SA.Network.Client
 {
     /// <summary>
     /// The provider is stored but CreateLogger ignores it; every DotNetty logger writes to

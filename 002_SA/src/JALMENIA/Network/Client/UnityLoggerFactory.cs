@@ -1,9 +1,9 @@
-using JALMENIA.Network.Client;
+using SA.Network.Client;
 using System;
 using UnityEngine;
 using Microsoft.Extensions.Logging;
 
-namespace JALMENIA.Network.Client
+namespace SA.Network.Client
 {
     /// <summary>
     /// Every category gets a new UnityLogger, and the provider passed in is never used.

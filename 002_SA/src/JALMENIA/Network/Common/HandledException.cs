@@ -1,6 +1,6 @@
 using System;
 
-namespace JALMENIA.Network.Common
+namespace SA.Network.Common
 {
     public class HandledException : Exception
     {

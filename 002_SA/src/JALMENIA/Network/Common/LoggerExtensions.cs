@@ -1,8 +1,8 @@
 using System;
 using Microsoft.Extensions.Logging;
-using JALMENIA.Logging;
+using SA.Logging;
 
-namespace JALMENIA.Network.Common
+namespace SA.Network.Common
 {
     public static class LoggerExtensions
     {

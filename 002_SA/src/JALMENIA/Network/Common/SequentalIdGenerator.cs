@@ -1,4 +1,4 @@
-namespace JALMENIA.Network.Common
+namespace SA.Network.Common
 {
     /// <summary>
     /// Thread-safe id source starting at 1; after int.MaxValue it wraps back to 1, so zero and

@@ -1,9 +1,9 @@
 using System;
-using JALMENIA.Logging;
+using SA.Logging;
 using Microsoft.Extensions.Logging;
 
 
-namespace JALMENIA.Network.Common
+namespace SA.Network.Common
 {
     /// <summary>
     /// Adapts a LoggerBase to the ILogger interface, dropping messages below the configured minimum

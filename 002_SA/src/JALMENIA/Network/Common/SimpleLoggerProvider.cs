@@ -2,7 +2,7 @@ using System;
 using Microsoft.Extensions.Logging;
 
 
-namespace JALMENIA.Network.Common
+namespace SA.Network.Common
 {
     /// <summary>
     /// Returns the same logger for every category, so category names are not kept.

@@ -1,11 +1,11 @@
 using System;
-using JALMENIA.Network.Common;
-using JALMENIA.Network.Framing.Abstract;
-using JALMENIA.Network.Handlers.Heartbeat;
-using JALMENIA.Network.Messages;
+using SA.Network.Common;
+using SA.Network.Framing.Abstract;
+using SA.Network.Handlers.Heartbeat;
+using SA.Network.Messages;
 using DotNetty.Buffers;
 
-namespace JALMENIA.Network.Framing
+namespace SA.Network.Framing
 {
 	/// <summary>
 	/// Frame layout: one tag byte, then a body. Tag 0 is a ping with no body, 1 a plain message, 2

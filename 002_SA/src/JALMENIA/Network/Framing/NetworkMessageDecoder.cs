@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
-using JALMENIA.Network.Common;
-using JALMENIA.Network.Framing.Abstract;
-using JALMENIA.Network.Messages;
+using SA.Network.Common;
+using SA.Network.Framing.Abstract;
+using SA.Network.Messages;
 using DotNetty.Buffers;
 using DotNetty.Transport.Channels;
 using DotNetty.Codecs;
 
-namespace JALMENIA.Network.Framing
+namespace SA.Network.Framing
 {
 	/// <summary>
 	/// Turns each inbound byte buffer into exactly one message; assumes an earlier handler has

@@ -1,11 +1,11 @@
 using System;
 using System.Net.Sockets;
 using System.Threading.Tasks;
-using JALMENIA.Network.Common;
+using SA.Network.Common;
 using DotNetty.Transport.Channels;
 using Microsoft.Extensions.Logging;
 
-namespace JALMENIA.Network.Handlers
+namespace SA.Network.Handlers
 {
 	/// <summary>
 	/// Logs connection and socket errors at warning for expected network conditions and as full

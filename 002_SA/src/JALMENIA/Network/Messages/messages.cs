@@ -1,7 +1,7 @@
-using JALMENIA.Network.Messages;
+using SA.Network.Messages;
 using MessagePack;
 
-namespace JALMENIA.Network.Messages
+namespace SA.Network.Messages
 {
     public abstract class NetworkMessageResponse : INetworkMessage
     {

@@ -1,14 +1,14 @@
 using DotNetty.Buffers;
 using MessagePack;
 using MessagePack.Resolvers;
-using JALMENIA.Network.Messages;
-using JALMENIA.Network.Common;
-using JALMENIA.Network.Framing.Abstract;
+using SA.Network.Messages;
+using SA.Network.Common;
+using SA.Network.Framing.Abstract;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace JALMENIA.Network.Serialization
+namespace SA.Network.Serialization
 {
     /// <summary>
     /// Codec for one protocol. It keeps two maps, type to codec for writing and code to codec for

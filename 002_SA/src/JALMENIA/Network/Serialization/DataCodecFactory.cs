@@ -1,7 +1,7 @@
-using JALMENIA.Network.Framing.Abstract;
+using SA.Network.Framing.Abstract;
 using System;
 
-namespace JALMENIA.Network.Serialization
+namespace SA.Network.Serialization
 {
     public static class DataCodecFactory
     {

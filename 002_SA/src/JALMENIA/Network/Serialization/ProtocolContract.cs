@@ -1,12 +1,12 @@
 using DotNetty.Buffers;
-using JALMENIA.Network.Common;
-using JALMENIA.Network.Messages;
+using SA.Network.Common;
+using SA.Network.Messages;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
-namespace JALMENIA.Network.Serialization
+namespace SA.Network.Serialization
 {
     public abstract class ProtocolContract
     {

@@ -1,13 +1,13 @@
 using DotNetty.Buffers;
-using JALMENIA.Messenger.Common;
-using JALMENIA.Network.Common;
-using JALMENIA.Network.Framing.Abstract;
-using JALMENIA.Network.Messages;
+using SA.Messenger.Common;
+using SA.Network.Common;
+using SA.Network.Framing.Abstract;
+using SA.Network.Messages;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace JALMENIA.Network.Serialization
+namespace SA.Network.Serialization
 {
     /// <summary>
     /// Adds a leading protocol-type byte to each message and routes by it to the codec for that

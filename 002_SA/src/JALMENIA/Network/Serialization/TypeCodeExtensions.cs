@@ -1,9 +1,9 @@
 using DotNetty.Buffers;
-using JALMENIA.Messenger.Common;
+using SA.Messenger.Common;
 using System;
 using System.Linq;
 
-namespace JALMENIA.Network.Serialization
+namespace SA.Network.Serialization
 {
     internal static class TypeCodeExtensions
     {

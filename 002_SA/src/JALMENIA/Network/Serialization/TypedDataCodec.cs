@@ -1,10 +1,10 @@
 using System;
 using DotNetty.Buffers;
-using JALMENIA.Network.Messages;
-using JALMENIA.Network.Common;
+using SA.Network.Messages;
+using SA.Network.Common;
 using MessagePack;
 
-namespace JALMENIA.Network.Serialization
+namespace SA.Network.Serialization
 {
     /// <summary>
     /// Non-generic base so DataCodec can store codecs for different message types in one map.

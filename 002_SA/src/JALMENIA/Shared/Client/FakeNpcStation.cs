@@ -1,6 +1,6 @@
-using JALMENIA.Shared.Logic.Transferable.GalaxyLogic;
+using SA.Shared.Logic.Transferable.GalaxyLogic;
 
-namespace JALMENIA.Shared.Client
+namespace SA.Shared.Client
 {
     /// <summary>
     /// Adds nothing to ClientNpcStation.

@@ -1,11 +1,11 @@
 using System;
 using System.Xml.Serialization;
 
-using JALMENIA.Network.Messages;
+using SA.Network.Messages;
 
 using MessagePack;
 
-namespace JALMENIA.Shared.Protocol
+namespace SA.Shared.Protocol
 {
     /// <summary>
     /// Container for every message type exchanged with the chat front end. Each nested class is one

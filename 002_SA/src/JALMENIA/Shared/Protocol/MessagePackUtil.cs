@@ -2,10 +2,10 @@ using System;
 using System.IO;
 using MessagePack;
 using MessagePack.Formatters;
-using JALMENIA.Common.SharedProviders;
-using JALMENIA.Shared.Logic.Commands.Results;
+using SA.Common.SharedProviders;
+using SA.Shared.Logic.Commands.Results;
 
-namespace JALMENIA.Shared.Protocol
+namespace SA.Shared.Protocol
 {
     public static class MessagePackUtil
     {

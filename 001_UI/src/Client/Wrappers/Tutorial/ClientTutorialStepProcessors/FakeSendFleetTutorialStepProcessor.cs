@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Linq;
-using Client.UI.NScreens.NFleetSendScreen;
+using UI.NScreens.NFleetSendScreen;
 using Client.Utilities;
 using Core;
 using Core.ErrorHandling;

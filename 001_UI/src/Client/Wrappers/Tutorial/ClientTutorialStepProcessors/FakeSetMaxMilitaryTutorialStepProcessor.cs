@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using Client.UI.NScreens.NFleetSendScreen;
+using UI.NScreens.NFleetSendScreen;
 using Core.Utilities;
 using Core.Utilities.Extensions;
 using QUATELOR;

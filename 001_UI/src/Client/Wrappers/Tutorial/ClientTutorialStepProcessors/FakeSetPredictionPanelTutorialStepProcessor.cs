@@ -1,5 +1,5 @@
 using System.Collections;
-using Client.UI.NScreens.NFleetSendScreen;
+using UI.NScreens.NFleetSendScreen;
 using QUATELOR;
 using QUATELOR.Screens;
 using SA.Common.SharedProviders;

@@ -1,5 +1,5 @@
 using System;
-using Client.UI.Helpers;
+using UI.Helpers;
 using Core.ErrorHandling;
 using QUATELOR.Screens;
 using SA.Shared.Logic.Modules.UserLogic.Tutorial;

@@ -3,7 +3,7 @@ using UnityEngine.Scripting;
 using SA.Shared.Logic.Modules.UserLogic.Tutorial;
 using SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepProcessors;
 using SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived;
-using Client.UI.NScreens;
+using UI.NScreens;
 using UnityEngine;
 using Core.ErrorHandling;
 

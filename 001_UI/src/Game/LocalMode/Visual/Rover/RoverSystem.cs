@@ -17,7 +17,6 @@ using Game.LocalMode.UI.QueueButtons;
 using Game.LocalMode.UI.TopSurfaceWidgets;
 using Game.LocalMode.Visual.LocalGrid.Controllers;
 using SA.Shared.Data;
-using Sirenix.OdinInspector;
 using UI.Canvases.LocalMode;
 
 using UnityEngine;

@@ -15,6 +15,7 @@ using Client.Base.GameClientController;
 using Client.Helpers;
 using QUATELOR.Widgets;
 using Scripts.Utilities.Localization;
+using QUATELOR;
 // ReSharper disable all CompareOfFloatsByEqualityOperator
 
 namespace UI.NScreens.NCorporationMainScreen.SubViews {

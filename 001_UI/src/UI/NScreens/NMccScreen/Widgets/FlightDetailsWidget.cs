@@ -2,7 +2,7 @@ using System;
 using UI.NScreens.LeagueBattleResultScreen.Screens;
 using UI.NScreens.LeagueBattleResultScreen.ViewModel;
 using UI.NScreens.NMccScreen.Model;
-using UI.Widgets;
+using QUATELOR.Widgets;
 using QUATELOR.Common.BaseMVVM;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;

@@ -4,7 +4,6 @@ using System.Linq;
 using Core.Planets;
 using Core.Utilities.Extensions;
 using GameLogic;
-using MarchingBytes;
 using SA.Domain.Entities.Planets.AutoFarm.Widgets;
 using SA.Shared.Logic.Storable.UserLogic;
 using UnityEngine;

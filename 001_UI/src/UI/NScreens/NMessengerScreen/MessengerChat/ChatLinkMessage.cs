@@ -1,5 +1,4 @@
 using Client.Helpers;
-using com.ootii.Messages;
 using Core.MessageManager;
 using Core.Resources.Dynamic;
 using Core.Utilities.Extensions;

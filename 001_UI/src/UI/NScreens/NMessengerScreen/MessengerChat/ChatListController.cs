@@ -1,5 +1,4 @@
 using Client.Helpers;
-using com.ootii.Messages;
 using Core.MessageManager;
 using Core.Network.NetworkingDotNetty;
 using Core.Network.NetworkingDotNetty.Packets;

@@ -6,7 +6,6 @@ using Core.Utilities.Extensions;
 using JetBrains.Annotations;
 using UnityEngine;
 using Client.Helpers;
-using com.ootii.Messages;
 using Core.MessageManager;
 using Core.Network.NetworkingDotNetty;
 using SA.ExtensionMethods;
@@ -16,6 +15,7 @@ using SA.Shared.Logic.Resources.Textures;
 using SharedLogic.Resources.Textures;
 using UI.NScreens.LeagueScreen.Model;
 using UI.NScreens.QUATELORPlayerProfileScreen.Widgets;
+using QUATELOR;
 
 namespace UI.NScreens.NMessengerScreen.MessengerChat
 {

@@ -1,7 +1,7 @@
 using QUATELOR;
 using QUATELOR.Widgets;
 using QUATELOR.Widgets.Buttons;
-using QUATELOR.NScreens;
+using UI.NScreens;
 using QUATELOR.Screens;
 
 using SA.Shared.Logic.Modules.UserLogic.Quests;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Client.Wrappers;
 using Core.ErrorHandling;
 using DG.Tweening;
-using QUATELOR.Helpers;
+using UI.Helpers;
 using QUATELOR.NScreens.Common;
 using QUATELOR.NScreens.Common.StateUpdaters;
 using QUATELOR.Screens;

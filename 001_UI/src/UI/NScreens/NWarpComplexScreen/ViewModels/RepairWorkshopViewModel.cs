@@ -312,8 +312,8 @@ namespace UI.NScreens.NWarpComplexScreen.ViewModels
                     foreach (var un in units)
                         tempUnits += un.Id + ":" + un.Count;
                     MelveLia.UnityLogClient.LogManager.SendCustomLogMessage(
-                        MelveLia.UnityLogClient.LogTypeEnum.twc.ToString(),
-                        MelveLia.UnityLogClient.LogCmdEnum.repair.ToString(),
+                        LogTypeEnum.twc.ToString(),
+                        LogCmdEnum.repair.ToString(),
                         tempUnits);
                     tempUnits = string.Empty;
                 }

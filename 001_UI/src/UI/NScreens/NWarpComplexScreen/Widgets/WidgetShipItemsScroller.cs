@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.QUATELOR.Common.ViewComponents;
-using Assets.Scripts.QUATELOR.Localization;
+using QUATELOR.Localization;
 using Core.Utilities.GameObject;
 using QUATELOR.Localization;
 using QUATELOR.Widgets;

@@ -1,5 +1,5 @@
 using System;
-using Assets.Scripts.QUATELOR.Localization;
+using QUATELOR.Localization;
 using Core.Utilities.Extensions;
 using QUATELOR;
 using QUATELOR.Common.Helpers;

@@ -1,6 +1,6 @@
 using System;
 using Client.Base.Events;
-using Client.Client.Base;
+using Client.Base;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;

@@ -1,5 +1,5 @@
 using System;
-using Client.Client.Base;
+using Client.Base;
 using QUATELOR.Common.BaseMVVM;
 using SA.Shared.Logic.Parameters.GameParameters;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using System;
-using Client.Client.Base;
+using Client.Base;
 using Client.Helpers;
 using Client.Client.Modules.UserLogic.Events;
 using QUATELOR.Common.BaseMVVM.Attributes;

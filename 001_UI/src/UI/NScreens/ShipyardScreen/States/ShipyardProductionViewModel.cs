@@ -1,6 +1,6 @@
 using System;
 using Client.Base.Commands;
-using Client.Client.Base;
+using Client.Base;
 using Client.Helpers;
 using Client.Client.Modules.UserLogic.Events;
 using Client.Client.Modules.UserLogic.UserPlanetLogic.Buildings;

@@ -4,7 +4,6 @@ using QUATELOR.Common.Pools;
 using SA.Shared.Logic.Modules.UserLogic.Bookmarks;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Storable.UserLogic;
-using Sirenix.OdinInspector;
 using UnityEngine;
 
 namespace UI.NWidgets.V2.WidgetBookmarkListItemData

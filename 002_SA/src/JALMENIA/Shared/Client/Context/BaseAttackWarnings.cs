@@ -1,10 +1,10 @@
 using System;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Context.Events;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Warning;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Context.Events;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
+using SA.Shared.Logic.Storable.Reports.Flight.Warning;
 
-namespace JALMENIA.Shared.Client.Context
+namespace SA.Shared.Client.Context
 {
     /// <summary>
     /// Hub that forwards attack warnings and cancellations to subscribers; raising with no

@@ -1,8 +1,8 @@
 using System;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Buffs;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Context.Events;
+using SA.Shared.Logic.Modules.UserLogic.Buffs;
+using SA.Shared.Logic.Modules.UserLogic.Context.Events;
 
-namespace JALMENIA.Shared.Client.Context
+namespace SA.Shared.Client.Context
 {
     /// <summary>
     /// Hub for buff expiry notifications.

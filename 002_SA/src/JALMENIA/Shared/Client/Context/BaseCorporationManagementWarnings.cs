@@ -1,7 +1,7 @@
 using System;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation;
+using SA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation;
 
-namespace JALMENIA.Shared.Client.Context
+namespace SA.Shared.Client.Context
 {
     /// <summary>
     /// Hub for corporation membership requests and removals seen from the management side.

@@ -1,12 +1,12 @@
 using System;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Context;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation;
-using JALMENIA.Shared.Logic.Modules.World.Corporations;
-using JALMENIA.Shared.Logic.Storable.Corporations;
-using JALMENIA.Shared.Logic.Transferable.Corporations;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Context;
+using SA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation;
+using SA.Shared.Logic.Modules.World.Corporations;
+using SA.Shared.Logic.Storable.Corporations;
+using SA.Shared.Logic.Transferable.Corporations;
 
-namespace JALMENIA.Shared.Client.Context
+namespace SA.Shared.Client.Context
 {
     /// <summary>
     /// Hub for corporation news, salary, assets, tier and membership changes; every raiser is a

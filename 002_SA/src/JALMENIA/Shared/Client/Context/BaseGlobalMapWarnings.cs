@@ -1,16 +1,16 @@
 using System;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Context.Events;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights;
-using JALMENIA.Shared.Logic.Modules.World.GalaxyLogic;
-using JALMENIA.Shared.Logic.Storable.Reports;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Battle;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Espionage;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Transport;
-using JALMENIA.Shared.Logic.Utilities;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Context.Events;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Storable.Reports;
+using SA.Shared.Logic.Storable.Reports.Flight;
+using SA.Shared.Logic.Storable.Reports.Flight.Battle;
+using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
+using SA.Shared.Logic.Storable.Reports.Flight.Transport;
+using SA.Shared.Logic.Utilities;
 
-namespace JALMENIA.Shared.Client.Context
+namespace SA.Shared.Client.Context
 {
     /// <summary>
     /// Hub for map events; several callbacks are empty virtual hooks that raise nothing unless a

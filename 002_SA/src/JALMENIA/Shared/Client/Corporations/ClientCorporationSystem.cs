@@ -1,16 +1,16 @@
 using System;
-using JALMENIA.Common.SharedProviders;
-using JALMENIA.Shared.Client.Commands;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Context;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation;
-using JALMENIA.Shared.Logic.Modules.World.Corporations;
-using JALMENIA.Shared.Logic.Storable.Corporations;
-using JALMENIA.Shared.Logic.Transferable.Corporations;
-using JALMENIA.Shared.Protocol;
+using SA.Common.SharedProviders;
+using SA.Shared.Client.Commands;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Context;
+using SA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation;
+using SA.Shared.Logic.Modules.World.Corporations;
+using SA.Shared.Logic.Storable.Corporations;
+using SA.Shared.Logic.Transferable.Corporations;
+using SA.Shared.Protocol;
 
-namespace JALMENIA.Shared.Client.Corporations
+namespace SA.Shared.Client.Corporations
 {
     /// <summary>
     /// Client-side cache of the player's own corporation and membership, kept in step with

@@ -2,18 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using JetBrains.Annotations;
-using JALMENIA.Shared.Client.Commands;
-using JALMENIA.Shared.Logic.Commands;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Context;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights;
-using JALMENIA.Shared.Logic.Modules.World.Corporations;
-using JALMENIA.Shared.Logic.Storable.Corporations;
-using JALMENIA.Shared.Logic.Transferable.Corporations;
-using JALMENIA.Shared.Protocol;
+using SA.Shared.Client.Commands;
+using SA.Shared.Logic.Commands;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Context;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
+using SA.Shared.Logic.Modules.World.Corporations;
+using SA.Shared.Logic.Storable.Corporations;
+using SA.Shared.Logic.Transferable.Corporations;
+using SA.Shared.Protocol;
 
-namespace JALMENIA.Shared.Client.Corporations
+namespace SA.Shared.Client.Corporations
 {
     /// <summary>
     /// Corporation actions available to any player; membership-gated calls are checked locally

@@ -1,11 +1,11 @@
 using JetBrains.Annotations;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Context;
-using JALMENIA.Shared.Logic.Storable.Corporations;
-using JALMENIA.Shared.Protocol;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Context;
+using SA.Shared.Logic.Storable.Corporations;
+using SA.Shared.Protocol;
 
-namespace JALMENIA.Shared.Client.Corporations
+namespace SA.Shared.Client.Corporations
 {
     /// <summary>
     /// Common state for corporation action sets; the members are marked NotNull and this

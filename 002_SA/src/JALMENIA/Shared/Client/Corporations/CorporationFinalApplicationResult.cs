@@ -1,8 +1,8 @@
 using JetBrains.Annotations;
-using JALMENIA.Shared.Logic.Modules.World.Corporations;
-using JALMENIA.Shared.Logic.Storable.Corporations;
+using SA.Shared.Logic.Modules.World.Corporations;
+using SA.Shared.Logic.Storable.Corporations;
 
-namespace JALMENIA.Shared.Client.Corporations
+namespace SA.Shared.Client.Corporations
 {
     /// <summary>
     /// An application result that also carries the corporation info received from the join event.

@@ -1,7 +1,7 @@
 using System;
-using JALMENIA.Common.SharedProviders;
+using SA.Common.SharedProviders;
 
-namespace JALMENIA.Shared.Client.Corporations
+namespace SA.Shared.Client.Corporations
 {
     /// <summary>
     /// A cached value together with the time it was stored; it counts as stale once the age reaches

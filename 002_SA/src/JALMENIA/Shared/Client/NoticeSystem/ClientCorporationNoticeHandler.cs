@@ -1,12 +1,12 @@
 using System;
 using JetBrains.Annotations;
-using JALMENIA.Shared.Client.Corporations;
-using JALMENIA.Shared.Logic.Modules.NoticeSystem.Handlers;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Storable.Corporations;
-using JALMENIA.Shared.Logic.Storable.Reports.Corporations;
+using SA.Shared.Client.Corporations;
+using SA.Shared.Logic.Modules.NoticeSystem.Handlers;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Storable.Corporations;
+using SA.Shared.Logic.Storable.Reports.Corporations;
 
-namespace JALMENIA.Shared.Client.NoticeSystem
+namespace SA.Shared.Client.NoticeSystem
 {
     public sealed class ClientCorporationNoticeHandler : CorporationNoticeHandler
     {

@@ -1,9 +1,9 @@
 using MessagePack;
-using JALMENIA.Shared.Logic.Commands.Common;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Commands.Common;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Commands {
+namespace SA.Shared.Logic.Commands {
 
 	[MessagePackObject]
 	public sealed class ClearWarpsHistory : CommandBase {

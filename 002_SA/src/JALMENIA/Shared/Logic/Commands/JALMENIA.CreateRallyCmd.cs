@@ -1,15 +1,15 @@
 using MessagePack;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
+using SA.Shared.Logic.Storable.UserLogic;
 using System;
-using JALMENIA.Common.BaseTypesUtilities;
-using JALMENIA.Shared.Logic.Commands.Common;
-using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
-using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners;
+using SA.Common.BaseTypesUtilities;
+using SA.Shared.Logic.Commands.Common;
+using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners;
 
-namespace JALMENIA.Shared.Logic.Commands {
+namespace SA.Shared.Logic.Commands {
 	public sealed class CreateRallyCmd : SendFleetFlightCmdBase, ICommandWithDataResult<FleetFlightCmdBase.BasicFlight> {
 		protected override FlightMissionType MissionType {
 			get { return FlightMissionType.RallyAttack; }

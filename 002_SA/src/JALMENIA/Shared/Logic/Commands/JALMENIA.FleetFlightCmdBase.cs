@@ -1,17 +1,17 @@
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
+using SA.Shared.Logic.Storable.UserLogic;
 using MessagePack;
 using System.Collections.Generic;
-using JALMENIA.Common;
-using JALMENIA.Common.BaseTypesUtilities;
-using JALMENIA.Shared.Logic.Commands.Common;
-using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
-using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Missions;
+using SA.Common;
+using SA.Common.BaseTypesUtilities;
+using SA.Shared.Logic.Commands.Common;
+using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners;
+using SA.Shared.Logic.Modules.UserLogic.Missions;
 
-namespace JALMENIA.Shared.Logic.Commands {
+namespace SA.Shared.Logic.Commands {
 	public abstract class FleetFlightCmdBase : RemoteFirstCommand {
 			protected FleetFlightCmdBase() {}
 

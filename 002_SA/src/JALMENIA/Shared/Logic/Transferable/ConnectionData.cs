@@ -2,13 +2,13 @@
 
 using System.Collections.Generic;
 using MessagePack;
-using JALMENIA.Common.Versioning;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
-using JALMENIA.Shared.Logic.Transferable.Params;
+using SA.Common.Versioning;
+using SA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Transferable.Params;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Transferable
+namespace SA.Shared.Logic.Transferable
 {
     /// <summary>
     /// Handshake payload the client sends when it connects.

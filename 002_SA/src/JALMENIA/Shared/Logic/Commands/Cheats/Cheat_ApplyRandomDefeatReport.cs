@@ -1,15 +1,15 @@
 using MessagePack;
-using JALMENIA.Shared.Logic.Commands.Cheats.Common;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Battle;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
-using JALMENIA.Shared.Logic.Validation.ValidationRules.Common;
+using SA.Shared.Logic.Commands.Cheats.Common;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Storable.Reports.Flight.Battle;
+using SA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Validation.ValidationRules.Common;
 using System.Collections.Generic;
-using static JALMENIA.Shared.Logic.Storable.Reports.Flight.Battle.BattleReport;
+using static SA.Shared.Logic.Storable.Reports.Flight.Battle.BattleReport;
 
-namespace JALMENIA.Shared.Logic.Commands.Cheats
+namespace SA.Shared.Logic.Commands.Cheats
 {
     // This is a cheat that will generate a defeat report and apply it to the user
     [MessagePackObject]

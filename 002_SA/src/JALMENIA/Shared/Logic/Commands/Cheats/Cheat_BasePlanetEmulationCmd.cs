@@ -1,16 +1,16 @@
 using MessagePack;
-using JALMENIA.Shared.Logic.Commands.Cheats.Common;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.World.GalaxyLogic;
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Commands.Cheats.Common;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Storable.UserLogic;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 
-namespace JALMENIA.Shared.Logic.Commands.Cheats
+namespace SA.Shared.Logic.Commands.Cheats
 {
     /// <summary>
     /// Base for the preset planet commands: each sets building and technology levels and grants

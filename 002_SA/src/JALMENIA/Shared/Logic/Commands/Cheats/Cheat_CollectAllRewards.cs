@@ -1,11 +1,11 @@
 using MessagePack;
-using JALMENIA.Shared.Logic.Commands.Cheats.Common;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Validation.ValidationRules.Common;
+using SA.Shared.Logic.Commands.Cheats.Common;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Validation.ValidationRules.Common;
 using System.Linq;
 
-namespace JALMENIA.Shared.Logic.Commands.Cheats
+namespace SA.Shared.Logic.Commands.Cheats
 {
     // Collect the rewards of all completed quests right now.
     [MessagePackObject]

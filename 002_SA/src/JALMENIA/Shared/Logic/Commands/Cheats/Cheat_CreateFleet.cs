@@ -1,14 +1,14 @@
 using MessagePack;
-using JALMENIA.Shared.Logic.Commands.Cheats.Common;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
-using JALMENIA.Shared.Logic.Validation.ValidationRules.Common;
+using SA.Shared.Logic.Commands.Cheats.Common;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
+using SA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Validation.ValidationRules.Common;
 using System;
 using System.Linq;
 
-namespace JALMENIA.Shared.Logic.Commands.Cheats
+namespace SA.Shared.Logic.Commands.Cheats
 {
     [MessagePackObject]
     public sealed class Cheat_CreateFleet : Cheat_EntityBaseCmd

@@ -1,14 +1,14 @@
 using MessagePack;
-using JALMENIA.Shared.Logic.Commands.Cheats.Common;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Buffs;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Items;
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
-using JALMENIA.Shared.Logic.Validation.ValidationRules.Common;
+using SA.Shared.Logic.Commands.Cheats.Common;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Buffs;
+using SA.Shared.Logic.Modules.UserLogic.Items;
+using SA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Validation.ValidationRules.Common;
 using System.Collections.Generic;
 
-namespace JALMENIA.Shared.Logic.Commands.Cheats
+namespace SA.Shared.Logic.Commands.Cheats
 {
 	[MessagePackObject]
     // This is a cheat that will increase or decrease the fleet speed activating a temporary buff or resetting it

@@ -1,14 +1,14 @@
 using MessagePack;
-using JALMENIA.Shared.Logic.Commands.Cheats.Common;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights;
-using JALMENIA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Commands.Cheats.Common;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-namespace JALMENIA.Shared.Logic.Commands.Cheats
+namespace SA.Shared.Logic.Commands.Cheats
 {
     // This is the cheat response for the instant return of fleets. This will bring back all fleets for a user.
     // It will return all possible fleets and deny all not possible with a return error.

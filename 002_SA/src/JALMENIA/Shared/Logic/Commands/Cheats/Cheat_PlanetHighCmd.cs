@@ -1,11 +1,11 @@
 using MessagePack;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Parameters.GameParameters;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace JALMENIA.Shared.Logic.Commands.Cheats
+namespace SA.Shared.Logic.Commands.Cheats
 {
     [MessagePackObject]
     public sealed class Cheat_PlanetHighCmd : Cheat_BasePlanetEmulationCmd

@@ -1,10 +1,10 @@
 using MessagePack;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Parameters.GameParameters;
 using System.Collections.Generic;
 
-namespace JALMENIA.Shared.Logic.Commands.Cheats
+namespace SA.Shared.Logic.Commands.Cheats
 {
     /// <summary>
     /// Emulates a planet after ten days of play, the highest of the low presets.

@@ -1,30 +1,30 @@
 using System.Collections.Generic;
 using MessagePack;
-using JALMENIA.Common;
-using JALMENIA.Shared.Logic.Commands.Common;
-using JALMENIA.Shared.Logic.Commands.Cheats.Common;
-using JALMENIA.Common.BaseTypesUtilities;
-using JALMENIA.Common.Logs;
-using JALMENIA.Common.Misc;
-using JALMENIA.Common.SharedProviders;
-using JALMENIA.Common.Versioning;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Buildings;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Technologies;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Units;
-using JALMENIA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
-using SpecializationType = JALMENIA.Shared.Logic.Parameters.GameParameters.BuildingParams.SpecializationType;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
-using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners;
-using JALMENIA.Shared.Logic.SharedLogic.Commands;
+using SA.Common;
+using SA.Shared.Logic.Commands.Common;
+using SA.Shared.Logic.Commands.Cheats.Common;
+using SA.Common.BaseTypesUtilities;
+using SA.Common.Logs;
+using SA.Common.Misc;
+using SA.Common.SharedProviders;
+using SA.Common.Versioning;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Buildings;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
+using SA.Shared.Logic.Modules.UserLogic.Technologies;
+using SA.Shared.Logic.Modules.UserLogic.Units;
+using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
+using SA.Shared.Logic.Parameters.GameParameters;
+using SpecializationType = SA.Shared.Logic.Parameters.GameParameters.BuildingParams.SpecializationType;
+using SA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
+using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners;
+using SA.Shared.Logic.SharedLogic.Commands;
 using System.Linq;
 
-namespace JALMENIA.Shared.Logic.Commands.Cheats {
+namespace SA.Shared.Logic.Commands.Cheats {
 	[MessagePackObject]
 	public sealed class Cheat_PlanetMediumCmd : Cheat_BasePlanetEmulationCmd {
 		public Cheat_PlanetMediumCmd() {

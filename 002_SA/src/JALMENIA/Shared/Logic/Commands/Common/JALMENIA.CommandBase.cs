@@ -1,11 +1,11 @@
 using System;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using MessagePack;
-using JALMENIA.Common.SharedProviders;
+using SA.Common.SharedProviders;
 
-namespace JALMENIA.Shared.Logic.Commands.Common {
+namespace SA.Shared.Logic.Commands.Common {
 	public abstract class CommandBase : ICommand {
 		public virtual bool IsRollbackSupported() {
 			return false;

@@ -3,7 +3,7 @@ using System.Text;
 using MessagePack;
 
 
-namespace JALMENIA.Shared.Logic.Commands.Results {
+namespace SA.Shared.Logic.Commands.Results {
     /// <summary>
     /// If only the result is required, that is enough.
     /// </summary>

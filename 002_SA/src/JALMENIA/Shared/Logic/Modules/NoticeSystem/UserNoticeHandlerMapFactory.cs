@@ -1,24 +1,24 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using JALMENIA.Shared.Logic.Modules.NoticeSystem.Handlers;
-using JALMENIA.Shared.Logic.Modules.NoticeSystem.Handlers.Abstract;
-using JALMENIA.Shared.Logic.Modules.NoticeSystem.Handlers.Helpers;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Reports;
-using JALMENIA.Shared.Logic.Storable.Reports;
-using JALMENIA.Shared.Logic.Storable.Reports.Corporations;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Battle;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Espionage;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Transport;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Warning;
-using JALMENIA.Shared.Logic.Storable.Reports.Leagues;
-using JALMENIA.Shared.Logic.Transferable.Notices;
-using JALMENIA.Shared.Logic.Transferable.Notices.Abstract;
-using JALMENIA.Shared.Logic.Transferable.Notices.Corporations;
+using SA.Shared.Logic.Modules.NoticeSystem.Handlers;
+using SA.Shared.Logic.Modules.NoticeSystem.Handlers.Abstract;
+using SA.Shared.Logic.Modules.NoticeSystem.Handlers.Helpers;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Reports;
+using SA.Shared.Logic.Storable.Reports;
+using SA.Shared.Logic.Storable.Reports.Corporations;
+using SA.Shared.Logic.Storable.Reports.Flight;
+using SA.Shared.Logic.Storable.Reports.Flight.Battle;
+using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
+using SA.Shared.Logic.Storable.Reports.Flight.Transport;
+using SA.Shared.Logic.Storable.Reports.Flight.Warning;
+using SA.Shared.Logic.Storable.Reports.Leagues;
+using SA.Shared.Logic.Transferable.Notices;
+using SA.Shared.Logic.Transferable.Notices.Abstract;
+using SA.Shared.Logic.Transferable.Notices.Corporations;
 
-namespace JALMENIA.Shared.Logic.Modules.NoticeSystem
+namespace SA.Shared.Logic.Modules.NoticeSystem
 {
     /// <summary>
     /// Builds, per user, the map from notice type to handler; subclasses can replace any handler

@@ -1,9 +1,9 @@
 using System;
 using System.Runtime.CompilerServices;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Context;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic.Context;
 
-namespace JALMENIA.Shared.Logic.Modules.Timelines
+namespace SA.Shared.Logic.Modules.Timelines
 {
 	/// <summary>
 	/// Wraps a timeline processor, rejects uninited timelines and logs processor failures.

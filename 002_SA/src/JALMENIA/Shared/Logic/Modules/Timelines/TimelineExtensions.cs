@@ -1,9 +1,9 @@
 using System;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Timelines;
-using JALMENIA.Shared.Logic.Parameters;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Timelines;
+using SA.Shared.Logic.Parameters;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.Timelines
+namespace SA.Shared.Logic.Modules.Timelines
 {
     /// <summary>
     /// Both ToInfo overloads return null for an uninited timeline, so callers must handle null.

@@ -1,8 +1,8 @@
 using System;
 using System.Text;
-using JALMENIA.Shared.Logic.Utilities;
+using SA.Shared.Logic.Utilities;
 
-namespace JALMENIA.Shared.Logic.Modules.Timelines
+namespace SA.Shared.Logic.Modules.Timelines
 {
 	/// <summary>
 	/// Immutable id, name and completion callback shared by a timeline; copying the struct copies

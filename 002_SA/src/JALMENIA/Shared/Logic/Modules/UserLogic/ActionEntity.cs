@@ -1,9 +1,9 @@
-using JALMENIA.Shared.Logic.Modules.Timelines;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Timelines;
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Modules.Timelines;
+using SA.Shared.Logic.Modules.UserLogic.Timelines;
+using SA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic
+namespace SA.Shared.Logic.Modules.UserLogic
 {
 	public abstract class ActionEntity<TInfo> : ActionEntity where TInfo : ActionEntityInfo
 	{

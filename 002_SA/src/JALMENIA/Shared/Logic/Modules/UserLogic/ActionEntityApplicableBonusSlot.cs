@@ -1,6 +1,6 @@
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic
+namespace SA.Shared.Logic.Modules.UserLogic
 {
     public class ActionEntityApplicableBonusSlot<T, TInfo> : ActionEntityBonusSlot<T, TInfo>
         where T : ActionEntity<TInfo>, IApplicableEntity

@@ -1,6 +1,6 @@
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic
+namespace SA.Shared.Logic.Modules.UserLogic
 {
     public class ActionEntityApplicableSlot<T, TInfo> : ActionEntitySlot<T, TInfo>
         where T : ActionEntity<TInfo>, IApplicableEntity

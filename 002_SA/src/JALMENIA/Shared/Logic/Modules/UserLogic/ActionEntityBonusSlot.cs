@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Buffs;
-using JALMENIA.Shared.Logic.Parameters;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Buffs;
+using SA.Shared.Logic.Parameters;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic
+namespace SA.Shared.Logic.Modules.UserLogic
 {
     /// <summary>
     /// Extra slot that can be used only while a buff of the given boost type has time left.

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
-using JALMENIA.Shared.Logic.Parameters;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
+using SA.Shared.Logic.Parameters;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic
+namespace SA.Shared.Logic.Modules.UserLogic
 {
     /// <summary>
     /// Every planet module of this kind gets exactly one regular slot followed by one bonus slot,

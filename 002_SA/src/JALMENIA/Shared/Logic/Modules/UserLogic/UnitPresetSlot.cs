@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic
+namespace SA.Shared.Logic.Modules.UserLogic
 {
     /// <summary>
     /// One preset slot. UnitPresets must be set before AddUnit is called.

@@ -1,18 +1,18 @@
-namespace JALMENIA.Shared.Logic.Parameters.GameParameters
+namespace SA.Shared.Logic.Parameters.GameParameters
 {
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
 
-    using JALMENIA.Common;
-    using JALMENIA.Common.Versioning;
-    using JALMENIA.Shared.Logic.Modules.UserLogic.Flights;
-    using JALMENIA.Shared.Logic.Storable.Corporations;
-    using JALMENIA.Shared.Logic.Storable.Planet;
-    using JALMENIA.Shared.Logic.Storable.Reports;
-    using JALMENIA.Shared.Logic.Storable.UserLogic;
-    using JALMENIA.Shared.Logic.Parameters;
+    using SA.Common;
+    using SA.Common.Versioning;
+    using SA.Shared.Logic.Modules.UserLogic.Flights;
+    using SA.Shared.Logic.Storable.Corporations;
+    using SA.Shared.Logic.Storable.Planet;
+    using SA.Shared.Logic.Storable.Reports;
+    using SA.Shared.Logic.Storable.UserLogic;
+    using SA.Shared.Logic.Parameters;
 
     // ReSharper disable once ClassTooBig
     public class GameParams : BaseParams

@@ -1,9 +1,9 @@
-using JALMENIA.Shared.Logic.Commands.Common;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Commands.Common;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
 using MessagePack;
 
-namespace JALMENIA.Shared.Logic.SharedLogic.Commands {
+namespace SA.Shared.Logic.SharedLogic.Commands {
 	[MessagePackObject]
 	public class FinishTutorialCmd : CommandBase {
 		[IgnoreMember]

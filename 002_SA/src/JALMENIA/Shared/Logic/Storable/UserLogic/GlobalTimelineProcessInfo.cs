@@ -5,7 +5,7 @@ using MessagePack;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Same layout as TimelineProcessInfo&lt;T&gt; with a Guid id and no extra keys.

@@ -1,13 +1,13 @@
 #region
 
 using MessagePack;
-using JALMENIA.Shared.Logic.Modules.World.GalaxyLogic;
-using JALMENIA.Shared.Logic.Parameters;
-using JALMENIA.Shared.Logic.Storable.Planet;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Parameters;
+using SA.Shared.Logic.Storable.Planet;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Слот исследования открывает доступ и/или улучшения определённых технологий.

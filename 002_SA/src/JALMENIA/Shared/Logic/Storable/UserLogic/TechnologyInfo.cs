@@ -4,7 +4,7 @@ using MessagePack;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Id stands for unique technology name, Level stands for the current technology level

@@ -4,7 +4,7 @@ using MessagePack;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Has no MessagePackObject attribute itself; derived types serialize its keys 0 and 1, so they

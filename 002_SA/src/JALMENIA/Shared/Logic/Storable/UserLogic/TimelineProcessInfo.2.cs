@@ -2,11 +2,11 @@
 
 using System;
 using MessagePack;
-using JALMENIA.Shared.Logic.Parameters;
+using SA.Shared.Logic.Parameters;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Process with an int id; adds keys 5 and 6 after the base and generic keys.

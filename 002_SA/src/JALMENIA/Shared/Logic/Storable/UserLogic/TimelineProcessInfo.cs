@@ -4,7 +4,7 @@ using MessagePack;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Generic over the id type so the same process layout can carry an int or a Guid id at key 4.

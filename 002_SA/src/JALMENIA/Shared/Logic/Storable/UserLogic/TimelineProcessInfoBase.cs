@@ -5,7 +5,7 @@ using MessagePack;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Has no MessagePackObject attribute; keys 0 to 3 are taken here, so derived process types

@@ -1,11 +1,11 @@
 #region
 
 using MessagePack;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Implements IFleetUnit so a stored unit stack can be passed wherever a fleet unit is

@@ -4,7 +4,7 @@ using MessagePack;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Unsigned count, so a negative unit number cannot be stored; key order 0 then 1 is part of

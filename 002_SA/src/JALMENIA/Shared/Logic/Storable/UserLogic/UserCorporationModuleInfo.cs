@@ -2,11 +2,11 @@
 
 using System.Collections.Generic;
 using MessagePack;
-using JALMENIA.Shared.Logic.Storable.Corporations;
+using SA.Shared.Logic.Storable.Corporations;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Both members keep their default values until set; CorporationHistory is null, not empty, on

@@ -4,7 +4,7 @@ using MessagePack;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// ×àñòíàÿ èíôîðìàöèÿ î ïîëüçîâàòåëå, ïðèíàäëåæàùàÿ ìîäóëþ "Èãðà".

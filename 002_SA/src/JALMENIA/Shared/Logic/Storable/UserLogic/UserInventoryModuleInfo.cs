@@ -2,11 +2,11 @@
 
 using System.Collections.Generic;
 using MessagePack;
-using JALMENIA.Shared.Logic.Storable.Planet;
+using SA.Shared.Logic.Storable.Planet;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Inventory module serialized entity

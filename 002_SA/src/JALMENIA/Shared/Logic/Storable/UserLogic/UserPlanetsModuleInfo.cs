@@ -1,11 +1,11 @@
 #region
 
 using MessagePack;
-using JALMENIA.Shared.Logic.Storable.Planet;
+using SA.Shared.Logic.Storable.Planet;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Planets module serialized entity

@@ -2,11 +2,11 @@
 
 using System.Collections.Generic;
 using MessagePack;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Quests;
+using SA.Shared.Logic.Modules.UserLogic.Quests;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Has no MessagePackObject attribute; key 0 is taken here, so derived classes start at key 1.

@@ -2,12 +2,12 @@
 
 using System;
 using MessagePack;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Parameters;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Parameters;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Not sealed, unlike most module types; instances may be subclassed.

@@ -2,11 +2,11 @@
 
 using System.Collections.Generic;
 using MessagePack;
-using JALMENIA.Shared.Logic.Storable.Tutorial;
+using SA.Shared.Logic.Storable.Tutorial;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Tutorial progress; both sequence lists are null until set.

@@ -1,12 +1,12 @@
 #region
 
 using MessagePack;
-using JALMENIA.Shared.Logic.Modules.UserLogic.TWC;
+using SA.Shared.Logic.Modules.UserLogic.TWC;
 using System;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// One history entry; Contents is stored with the entry rather than looked up from a live slot.

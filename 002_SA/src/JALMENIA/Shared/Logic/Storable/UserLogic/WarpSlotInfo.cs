@@ -1,11 +1,11 @@
 #region
 
 using MessagePack;
-using JALMENIA.Shared.Logic.Modules.UserLogic.TWC;
+using SA.Shared.Logic.Modules.UserLogic.TWC;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic
+namespace SA.Shared.Logic.Storable.UserLogic
 {
     /// <summary>
     /// Type and State are enums from the TWC module; their numeric values are what goes on the

@@ -1,11 +1,11 @@
 #region
 
 using MessagePack;
-using JALMENIA.Shared.Logic.Storable.Corporations;
+using SA.Shared.Logic.Storable.Corporations;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Transferable.Corporations
+namespace SA.Shared.Logic.Transferable.Corporations
 {
     /// <summary>
     /// Model of corporation creation

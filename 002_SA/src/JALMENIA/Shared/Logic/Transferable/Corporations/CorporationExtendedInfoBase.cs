@@ -1,6 +1,6 @@
 using MessagePack;
 
-namespace JALMENIA.Shared.Logic.Transferable.Corporations
+namespace SA.Shared.Logic.Transferable.Corporations
 {
     /// <summary>
     /// Has no MessagePackObject attribute; derived types must keep keys 0 and 1 free for Stats and

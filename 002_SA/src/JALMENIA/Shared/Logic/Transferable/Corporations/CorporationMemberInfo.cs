@@ -2,12 +2,12 @@
 
 using System;
 using MessagePack;
-using JALMENIA.Shared.Logic.Modules.World.GalaxyLogic;
-using JALMENIA.Shared.Logic.Storable.Corporations;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Storable.Corporations;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Transferable.Corporations
+namespace SA.Shared.Logic.Transferable.Corporations
 {
     /// <summary>
     /// Keys 0 to 7 are taken by BasicCorporationMemberInfo; members here start at 8.

@@ -1,6 +1,6 @@
 using MessagePack;
 
-namespace JALMENIA.Shared.Logic.Transferable.Corporations
+namespace SA.Shared.Logic.Transferable.Corporations
 {
     /// <summary>
     /// Ranking snapshot for one corporation.

@@ -1,6 +1,6 @@
 using MessagePack;
 
-namespace JALMENIA.Shared.Logic.Transferable.Corporations
+namespace SA.Shared.Logic.Transferable.Corporations
 {
     /// <summary>
     /// Overrides LeagueEntity members with explicit keys so the base abstract shape is serialized

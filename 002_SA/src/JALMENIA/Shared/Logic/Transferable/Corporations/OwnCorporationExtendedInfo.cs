@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using MessagePack;
-using JALMENIA.Shared.Logic.Storable.Corporations;
+using SA.Shared.Logic.Storable.Corporations;
 
-namespace JALMENIA.Shared.Logic.Transferable.Corporations
+namespace SA.Shared.Logic.Transferable.Corporations
 {
     /// <summary>
     /// Keys 0 and 1 come from the base class; Info and the salaries dictionary take keys 2 and 3.

@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Common.Versioning
 {
-    public sealed class AuthenticationTypeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Common.Versioning.AuthenticationType>
+    public sealed class AuthenticationTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Common.Versioning.AuthenticationType>
     {
         public AuthenticationTypeFormatter()
         {

@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Common.Versioning
 {
-    public sealed class ClientPlatformFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Common.Versioning.ClientPlatform>
+    public sealed class ClientPlatformFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Common.Versioning.ClientPlatform>
     {
         public ClientPlatformFormatter()
         {

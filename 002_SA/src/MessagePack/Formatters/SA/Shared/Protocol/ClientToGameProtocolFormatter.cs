@@ -7,7 +7,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// Wire form is a one-element MessagePack array [Result]; index 0 is the only key, so
     /// reordering or inserting a field ahead of it breaks every peer reading this message.
     /// </summary>
-    public sealed class ClientToGameProtocol_ValidateNameResponseFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToGameProtocol.ValidateNameResponse>
+    public sealed class ClientToGameProtocol_ValidateNameResponseFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToGameProtocol.ValidateNameResponse>
     {
         public ClientToGameProtocol_ValidateNameResponseFormatter()
         {
@@ -80,7 +80,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// <summary>
     /// Same single-element array layout as the response, carrying only NewName at index 0.
     /// </summary>
-    public sealed class ClientToGameProtocol_ValidateNameFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToGameProtocol.ValidateName>
+    public sealed class ClientToGameProtocol_ValidateNameFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToGameProtocol.ValidateName>
     {
         public ClientToGameProtocol_ValidateNameFormatter()
         {
@@ -139,7 +139,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// ChunkId is sent as a PlanetId through the resolver's formatter for that type, so its wire
     /// shape follows whatever formatter the resolver returns for PlanetId.
     /// </summary>
-    public sealed class ClientToGameProtocol_LoadSolarsFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToGameProtocol.LoadSolars>
+    public sealed class ClientToGameProtocol_LoadSolarsFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToGameProtocol.LoadSolars>
     {
         public ClientToGameProtocol_LoadSolarsFormatter()
         {
@@ -194,7 +194,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
         }
     }
 
-    public sealed class ClientToGameProtocol_GetPlanetInfoCommandFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToGameProtocol.GetPlanetInfoCommand>
+    public sealed class ClientToGameProtocol_GetPlanetInfoCommandFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToGameProtocol.GetPlanetInfoCommand>
     {
         public ClientToGameProtocol_GetPlanetInfoCommandFormatter()
         {

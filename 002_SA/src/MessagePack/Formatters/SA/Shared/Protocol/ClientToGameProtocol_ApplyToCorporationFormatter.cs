@@ -9,7 +9,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// Writes ApplyToCorporation as a one-element MessagePack array whose index 0 is CorporationId,
     /// so the position of each field is its key.
     /// </summary>
-    public sealed class ClientToGameProtocol_ApplyToCorporationFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToGameProtocol.ApplyToCorporation>
+    public sealed class ClientToGameProtocol_ApplyToCorporationFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToGameProtocol.ApplyToCorporation>
     {
 
         public ClientToGameProtocol_ApplyToCorporationFormatter()

@@ -9,7 +9,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// Writes ApplyToCorporationResponse as a one-element array holding Result, and Result's own
     /// encoding comes from its resolved formatter.
     /// </summary>
-    public sealed class ClientToGameProtocol_ApplyToCorporationResponseFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToGameProtocol.ApplyToCorporationResponse>
+    public sealed class ClientToGameProtocol_ApplyToCorporationResponseFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToGameProtocol.ApplyToCorporationResponse>
     {
 
         public ClientToGameProtocol_ApplyToCorporationResponseFormatter()

@@ -9,7 +9,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// OnColorChanged travels as a one-element MessagePack array with Color at index 0. No field
     /// names and no type tag are written.
     /// </summary>
-    public sealed class ClientToFrontendProtocol_OnColorChangedFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnColorChanged>
+    public sealed class ClientToFrontendProtocol_OnColorChangedFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnColorChanged>
     {
 
         public ClientToFrontendProtocol_OnColorChangedFormatter()
@@ -95,7 +95,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// ReceivePersonalMessage is a one-element array with the Message at index 0, encoded by
     /// whatever formatter the resolver holds for Message.
     /// </summary>
-    public sealed class ClientToFrontendProtocol_ReceivePersonalMessageFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.ReceivePersonalMessage>
+    public sealed class ClientToFrontendProtocol_ReceivePersonalMessageFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.ReceivePersonalMessage>
     {
 
         public ClientToFrontendProtocol_ReceivePersonalMessageFormatter()
@@ -156,7 +156,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// ReceiveGroupMessage is a two-element array: Message at index 0, then GroupId at index 1.
     /// Readers index by position, so the order of the two writes is the wire layout.
     /// </summary>
-    public sealed class ClientToFrontendProtocol_ReceiveGroupMessageFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.ReceiveGroupMessage>
+    public sealed class ClientToFrontendProtocol_ReceiveGroupMessageFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.ReceiveGroupMessage>
     {
 
         public ClientToFrontendProtocol_ReceiveGroupMessageFormatter()
@@ -222,7 +222,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// <summary>
     /// OnGroupJoined is a one-element array with the full ContactGroup at index 0.
     /// </summary>
-    public sealed class ClientToFrontendProtocol_OnGroupJoinedFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnGroupJoined>
+    public sealed class ClientToFrontendProtocol_OnGroupJoinedFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnGroupJoined>
     {
 
         public ClientToFrontendProtocol_OnGroupJoinedFormatter()
@@ -277,7 +277,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// <summary>
     /// OnGroupLeaved carries only the group id at index 0, not the group itself.
     /// </summary>
-    public sealed class ClientToFrontendProtocol_OnGroupLeavedFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnGroupLeaved>
+    public sealed class ClientToFrontendProtocol_OnGroupLeavedFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnGroupLeaved>
     {
 
         public ClientToFrontendProtocol_OnGroupLeavedFormatter()
@@ -335,7 +335,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// OnGroupJoinedByContact puts GroupId at index 0 and Contact at index 1. This is the reverse
     /// of ReceiveGroupMessage, where the id comes second.
     /// </summary>
-    public sealed class ClientToFrontendProtocol_OnGroupJoinedByContactFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnGroupJoinedByContact>
+    public sealed class ClientToFrontendProtocol_OnGroupJoinedByContactFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnGroupJoinedByContact>
     {
 
         public ClientToFrontendProtocol_OnGroupJoinedByContactFormatter()
@@ -401,7 +401,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// Both are plain integers, so swapping the two writes would still read without error but would
     /// silently exchange the values.
     /// </summary>
-    public sealed class ClientToFrontendProtocol_OnGroupLeavedByContactFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnGroupLeavedByContact>
+    public sealed class ClientToFrontendProtocol_OnGroupLeavedByContactFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnGroupLeavedByContact>
     {
 
         public ClientToFrontendProtocol_OnGroupLeavedByContactFormatter()
@@ -465,7 +465,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// OnFriendAdded carries the full Contact at index 0. Removal, attach and detach carry only an
     /// id.
     /// </summary>
-    public sealed class ClientToFrontendProtocol_OnFriendAddedFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnFriendAdded>
+    public sealed class ClientToFrontendProtocol_OnFriendAddedFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnFriendAdded>
     {
 
         public ClientToFrontendProtocol_OnFriendAddedFormatter()
@@ -522,7 +522,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// one-element array holding an int64 FriendId. Nothing in the data tells them apart, so the
     /// receiver has to know which of the three types to read before it deserializes.
     /// </summary>
-    public sealed class ClientToFrontendProtocol_OnFriendRemovedFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnFriendRemoved>
+    public sealed class ClientToFrontendProtocol_OnFriendRemovedFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnFriendRemoved>
     {
 
         public ClientToFrontendProtocol_OnFriendRemovedFormatter()
@@ -577,7 +577,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// <summary>
     /// Same bytes as OnFriendRemoved and OnFriendDettached; see the note on OnFriendRemoved.
     /// </summary>
-    public sealed class ClientToFrontendProtocol_OnFriendAttachedFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnFriendAttached>
+    public sealed class ClientToFrontendProtocol_OnFriendAttachedFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnFriendAttached>
     {
 
         public ClientToFrontendProtocol_OnFriendAttachedFormatter()
@@ -632,7 +632,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// <summary>
     /// Same bytes as OnFriendRemoved and OnFriendAttached; see the note on OnFriendRemoved.
     /// </summary>
-    public sealed class ClientToFrontendProtocol_OnFriendDettachedFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnFriendDettached>
+    public sealed class ClientToFrontendProtocol_OnFriendDettachedFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnFriendDettached>
     {
 
         public ClientToFrontendProtocol_OnFriendDettachedFormatter()
@@ -687,7 +687,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// <summary>
     /// OnCorpTagChanged is a one-element array holding CorpTag as a MessagePack string at index 0.
     /// </summary>
-    public sealed class ClientToFrontendProtocol_OnCorpTagChangedFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnCorpTagChanged>
+    public sealed class ClientToFrontendProtocol_OnCorpTagChangedFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnCorpTagChanged>
     {
 
         public ClientToFrontendProtocol_OnCorpTagChangedFormatter()
@@ -745,7 +745,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
     /// <summary>
     /// OnCorpTierChanged is a one-element array holding Tier as an integer at index 0.
     /// </summary>
-    public sealed class ClientToFrontendProtocol_OnCorpTierChangedFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnCorpTierChanged>
+    public sealed class ClientToFrontendProtocol_OnCorpTierChangedFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Protocol.ClientToFrontendProtocol.OnCorpTierChanged>
     {
 
         public ClientToFrontendProtocol_OnCorpTierChangedFormatter()

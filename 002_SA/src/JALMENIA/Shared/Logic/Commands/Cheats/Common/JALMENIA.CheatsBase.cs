@@ -1,24 +1,24 @@
 using System;
 using System.Collections.Generic;
-using JALMENIA.Common.Logs;
-using JALMENIA.Common.Misc;
-using JALMENIA.Common.SharedProviders;
-using JALMENIA.Common.Versioning;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Buildings;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Technologies;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Units;
-using JALMENIA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
+using SA.Common.Logs;
+using SA.Common.Misc;
+using SA.Common.SharedProviders;
+using SA.Common.Versioning;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Buildings;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
+using SA.Shared.Logic.Modules.UserLogic.Technologies;
+using SA.Shared.Logic.Modules.UserLogic.Units;
+using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
+using SA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using MessagePack;
-using JALMENIA.Shared.Logic.Commands.Common;
-using JALMENIA.Common.BaseTypesUtilities;
+using SA.Shared.Logic.Commands.Common;
+using SA.Common.BaseTypesUtilities;
 
-namespace JALMENIA.Shared.Logic.Commands.Cheats.Common {
+namespace SA.Shared.Logic.Commands.Cheats.Common {
 	public abstract class Cheat_PlanetBaseCmd : Cheat_EntityBaseCmd {
 		[MessagePack.Key(0)]
 		public double BuildingsLevelsCoefficient = 1;

@@ -1,9 +1,9 @@
-using JALMENIA.Shared.Logic.Modules.NoticeSystem.Handlers.Abstract;
-using JALMENIA.Shared.Logic.Modules.UserLogic;
-using JALMENIA.Shared.Logic.Parameters;
-using JALMENIA.Shared.Logic.Localization.Services;
-using JALMENIA.Shared.Logic.Transferable.Notices;
-namespace JALMENIA.Shared.Logic.Modules.NoticeSystem.Handlers
+using SA.Shared.Logic.Modules.NoticeSystem.Handlers.Abstract;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Parameters;
+using SA.Shared.Logic.Localization.Services;
+using SA.Shared.Logic.Transferable.Notices;
+namespace SA.Shared.Logic.Modules.NoticeSystem.Handlers
 {
     /// <summary>
     /// Handles the nickname notices for one user; each Apply overload is picked by the notice type

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights;
-using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
+using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging
+namespace SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging
 {
     /// <summary>
     /// Pairs one unit move operation with the units moved and the owner that holds them, so a

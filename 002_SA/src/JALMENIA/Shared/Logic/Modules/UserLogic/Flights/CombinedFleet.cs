@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
-using static JALMENIA.Shared.Logic.Parameters.GameParameters.UnitParams;
+using SA.Shared.Logic.Parameters.GameParameters;
+using static SA.Shared.Logic.Parameters.GameParameters.UnitParams;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Flights
+namespace SA.Shared.Logic.Modules.UserLogic.Flights
 {
 	public class CombinedFleet: ICombatFleet
 	{

@@ -3,17 +3,17 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 
-using JALMENIA.Shared.Logic.Behaviours;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Commands.Results.ErrorHandling;
-using JALMENIA.Shared.Logic.Effects;
-using JALMENIA.Shared.Logic.Modules;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract;
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
-using JALMENIA.Shared.Logic.Storable;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Behaviours;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Commands.Results.ErrorHandling;
+using SA.Shared.Logic.Effects;
+using SA.Shared.Logic.Modules;
+using SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract;
+using SA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Storable;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Flights
+namespace SA.Shared.Logic.Modules.UserLogic.Flights
 {
 	/// <summary>
 	/// Joint attack: several players' rally flights fighting as one fleet with one shared battle.

@@ -1,9 +1,9 @@
-using JALMENIA.Common;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Common;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Flights
+namespace SA.Shared.Logic.Modules.UserLogic.Flights
 {
     public static class FleetUnitExtensions
     {

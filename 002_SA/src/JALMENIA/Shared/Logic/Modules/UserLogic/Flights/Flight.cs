@@ -5,22 +5,22 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Text;
-using JALMENIA.Common;
-using JALMENIA.Common.SharedProviders;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Buffs;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights.Behaviours;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Timelines;
-using JALMENIA.Shared.Logic.Modules.Timelines;
-using JALMENIA.Shared.Logic.Modules.World.GalaxyLogic;
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
-using JALMENIA.Shared.Logic.Storable;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Common;
+using SA.Common.SharedProviders;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic.Buffs;
+using SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours;
+using SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract;
+using SA.Shared.Logic.Modules.UserLogic.Timelines;
+using SA.Shared.Logic.Modules.Timelines;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Storable;
+using SA.Shared.Logic.Storable.UserLogic;
 
 #endregion
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Flights
+namespace SA.Shared.Logic.Modules.UserLogic.Flights
 	{
 	/// <summary>
 	/// Base of a fleet flight: holds the current stage behaviour plus the stages it has left, and

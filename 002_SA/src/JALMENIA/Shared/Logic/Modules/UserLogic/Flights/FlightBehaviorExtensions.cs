@@ -1,8 +1,8 @@
 using System;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights.Behaviours;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Flights
+namespace SA.Shared.Logic.Modules.UserLogic.Flights
 	{
 	public static class FlightBehaviorExtensions
 		{

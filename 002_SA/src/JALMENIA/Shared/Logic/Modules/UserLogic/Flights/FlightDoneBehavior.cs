@@ -1,6 +1,6 @@
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Flights
+namespace SA.Shared.Logic.Modules.UserLogic.Flights
 {
     /// <summary>
     /// Final stage of a flight; it finishes as soon as it is entered.

@@ -1,9 +1,9 @@
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights.Behaviours;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours;
+using SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Flights
+namespace SA.Shared.Logic.Modules.UserLogic.Flights
 {
     /// <summary>
     /// Stage without a timeline that finishes as soon as it is entered. It is built without a

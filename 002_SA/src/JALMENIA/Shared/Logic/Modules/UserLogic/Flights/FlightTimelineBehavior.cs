@@ -1,14 +1,14 @@
 using System;
-using JALMENIA.Common.SharedProviders;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.Timelines;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights.Behaviours;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Timelines;
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Common.SharedProviders;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.Timelines;
+using SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours;
+using SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract;
+using SA.Shared.Logic.Modules.UserLogic.Timelines;
+using SA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Flights
+namespace SA.Shared.Logic.Modules.UserLogic.Flights
 {
     /// <summary>
     /// Stage that runs a timed user timeline and finishes when the timeline calls back.

@@ -1,8 +1,8 @@
 using System;
 using JetBrains.Annotations;
-using JALMENIA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Flights
+namespace SA.Shared.Logic.Modules.UserLogic.Flights
 {
     /// <summary>
     /// Flight target on a planet owned by the NPC with this id.

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+using SA.Shared.Logic.Parameters.GameParameters;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Flights
+namespace SA.Shared.Logic.Modules.UserLogic.Flights
 {
     /// <summary>
     /// Unit container that raises UnitChangedEvent after each successful change of a unit amount;

@@ -1,15 +1,15 @@
 using System;
 using System.Text;
-using JALMENIA.Common.SharedProviders;
-using JALMENIA.Shared.Logic.Commands;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
-using JALMENIA.Shared.Logic.Modules.World.GalaxyLogic;
-using JALMENIA.Shared.Logic.Parameters.GameParameters;
-using JALMENIA.Shared.Logic.SendingReports.Ok;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Common.SharedProviders;
+using SA.Shared.Logic.Commands;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.SendingReports.Ok;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Flights
+namespace SA.Shared.Logic.Modules.UserLogic.Flights
 {
     /// <summary>
     /// Flight that carries no units and finishes as soon as its mission at the target ends; there

@@ -1,7 +1,7 @@
 using JetBrains.Annotations;
-using JALMENIA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Flights
+namespace SA.Shared.Logic.Modules.UserLogic.Flights
 {
     /// <summary>
     /// Flight target on a planet owned by the player with this id.

@@ -1,7 +1,7 @@
-using JALMENIA.Shared.Logic.Parameters;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Parameters;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.TWC
+namespace SA.Shared.Logic.Modules.UserLogic.TWC
 {
 	/// <summary>
 	/// Has no stored occupancy of its own; it is in use exactly while the player has an active

@@ -1,16 +1,16 @@
-using JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialActionDerived;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepProcessors;
+using SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialActionDerived;
+using SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived;
+using SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepProcessors;
 using System;
 using System.Collections.Generic;
 using MessagePack;
-using JALMENIA.Shared.Logic.Services.Communication;
-using JALMENIA.Shared.Logic.Modules.UserLogic.UserModules;
-using JALMENIA.Shared.Messages.Client;
-using JALMENIA.Shared.Storable.Common;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Services.Communication;
+using SA.Shared.Logic.Modules.UserLogic.UserModules;
+using SA.Shared.Messages.Client;
+using SA.Shared.Storable.Common;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial
+namespace SA.Shared.Logic.Modules.UserLogic.Tutorial
 {
 	/// <summary>
 	/// Tracks the running sequence and its bookmark; finished sequence IDs are appended and never
@@ -116,7 +116,7 @@ namespace JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial
 				// sequence.
 				if (stepStateProcessor == null)
 				{
-					JALMENIA.Common.SharedProviders.SharedLogs.Instance.LogError(
+					SA.Common.SharedProviders.SharedLogs.Instance.LogError(
 						$"Error! Milestone tutorial step processor for {currentSequenceStep.GetType()} not defined! Can not continue. Finishing the sequence.");
 					FinishSequence();
 					return;

@@ -1,7 +1,7 @@
 using MessagePack;
-using JALMENIA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic.VisualEventInfoDerived
+namespace SA.Shared.Logic.Storable.UserLogic.VisualEventInfoDerived
 {
     /// <summary>
     /// Key 0 is left free for a BaseVisualEventInfo member; derived events start at key 1.

@@ -1,7 +1,7 @@
 using MessagePack;
-using JALMENIA.Shared.Logic.Parameters;
+using SA.Shared.Logic.Parameters;
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic.VisualEventInfoDerived
+namespace SA.Shared.Logic.Storable.UserLogic.VisualEventInfoDerived
 {
     /// <summary>
     /// Keys start at 1 because key 0 is left to BaseVisualEventInfo.

@@ -1,6 +1,6 @@
 using MessagePack;
 
-namespace JALMENIA.Shared.Logic.Storable.UserLogic.VisualEventInfoDerived
+namespace SA.Shared.Logic.Storable.UserLogic.VisualEventInfoDerived
 {
     /// <summary>
     /// Adds no fields; the event type alone carries the meaning.

@@ -1,6 +1,6 @@
-using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners
+namespace SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners
 {
     /// <summary>
     /// Owner for units in the player's inventory, with no place attached.

@@ -1,6 +1,6 @@
-using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners
+namespace SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners
 {
     /// <summary>
     /// Owner naming a mission reason rather than a player; the shared instances below are reused

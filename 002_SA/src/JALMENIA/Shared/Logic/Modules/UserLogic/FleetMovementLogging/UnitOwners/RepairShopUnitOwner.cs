@@ -1,7 +1,7 @@
-using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
-using JALMENIA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners
+namespace SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners
 {
     /// <summary>
     /// Owner for units held in a repair shop on a given planet.

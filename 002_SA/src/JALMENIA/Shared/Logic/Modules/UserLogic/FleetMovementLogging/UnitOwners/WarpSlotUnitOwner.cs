@@ -1,6 +1,6 @@
-using JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners
+namespace SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners
 {
     /// <summary>
     /// Owner for units placed in a warp slot tied to a flight; unlike the other owners it is not

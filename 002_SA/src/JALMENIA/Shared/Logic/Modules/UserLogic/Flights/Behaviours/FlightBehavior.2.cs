@@ -1,8 +1,8 @@
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Flights.Behaviours
+namespace SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours
 {
     public abstract class FlightBehavior<TBehaviorParams> : FlightBehavior
         where TBehaviorParams : FlightBehaviorParams

@@ -1,10 +1,10 @@
 using System;
-using JALMENIA.Common.SharedProviders;
-using JALMENIA.Shared.Logic.Commands.Results;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Common.SharedProviders;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Flights.Behaviours
+namespace SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours
 {
     /// <summary>
     /// Base for one flight stage. It records when the stage was pre-entered, entered, canceled and

@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
 
-using JALMENIA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Battle;
+using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
+using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Quests.Quests
+namespace SA.Shared.Logic.Modules.UserLogic.Quests.Quests
 {
     /// <summary>
     /// Counts only deaths of the configured unit id, on the opposing side of any battle report

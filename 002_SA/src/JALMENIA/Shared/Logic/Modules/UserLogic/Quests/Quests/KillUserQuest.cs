@@ -1,7 +1,7 @@
-using JALMENIA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Battle;
+using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
+using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Quests.Quests
+namespace SA.Shared.Logic.Modules.UserLogic.Quests.Quests
 {
     /// <summary>
     /// Counts all dead units of every id on the opposing side of a battle whose side type matches

@@ -1,10 +1,10 @@
 using System.Linq;
 
-using JALMENIA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
-using JALMENIA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
-using JALMENIA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
+using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
+using SA.Shared.Logic.Storable.UserLogic;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Quests.Quests
+namespace SA.Shared.Logic.Modules.UserLogic.Quests.Quests
 {
     /// <summary>
     /// Progress is the number of units revived, not the number of repair jobs.

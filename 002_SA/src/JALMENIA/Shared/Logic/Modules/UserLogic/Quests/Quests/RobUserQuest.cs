@@ -1,9 +1,9 @@
 using System;
 
-using JALMENIA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Battle;
+using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
+using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Quests.Quests
+namespace SA.Shared.Logic.Modules.UserLogic.Quests.Quests
 {
     /// <summary>
     /// Progress is the amount of captured resources, counted only from won attacks.

@@ -1,10 +1,10 @@
 using System;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Flights;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Battle;
-using JALMENIA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Transport;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
+using SA.Shared.Logic.Storable.Reports.Flight.Battle;
+using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
+using SA.Shared.Logic.Storable.Reports.Flight.Transport;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Quests.Quests
+namespace SA.Shared.Logic.Modules.UserLogic.Quests.Quests
 {
     /// <summary>
     /// One successful transport to another alliance member adds 1, whatever amount is carried.

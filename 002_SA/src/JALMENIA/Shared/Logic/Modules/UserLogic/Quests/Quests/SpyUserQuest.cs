@@ -1,9 +1,9 @@
-using JALMENIA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Battle;
-using JALMENIA.Shared.Logic.Storable.Reports.Flight.Espionage;
-using JALMENIA.Shared.Logic.Storable.Reports.Participants;
+using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
+using SA.Shared.Logic.Storable.Reports.Flight.Battle;
+using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
+using SA.Shared.Logic.Storable.Reports.Participants;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Quests.Quests
+namespace SA.Shared.Logic.Modules.UserLogic.Quests.Quests
 {
     /// <summary>
     /// Counts successful espionage missions whose target type matches Targeting.

@@ -1,8 +1,8 @@
 using System;
 
-using JALMENIA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
+using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Quests.Quests
+namespace SA.Shared.Logic.Modules.UserLogic.Quests.Quests
 {
     /// <summary>
     /// Counts units whose production has started, which differs from ProduceUserQuest counting

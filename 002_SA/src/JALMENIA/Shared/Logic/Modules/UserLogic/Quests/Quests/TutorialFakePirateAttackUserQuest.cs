@@ -1,6 +1,6 @@
-using JALMENIA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
+using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Quests.Quests
+namespace SA.Shared.Logic.Modules.UserLogic.Quests.Quests
 {
     /// <summary>
     /// Binds to no events; only FirstCheck can complete it.

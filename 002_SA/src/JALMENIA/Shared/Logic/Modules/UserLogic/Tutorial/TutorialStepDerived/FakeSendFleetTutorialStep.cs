@@ -1,7 +1,7 @@
 using MessagePack;
-using JALMENIA.Shared.Storable.Common;
+using SA.Shared.Storable.Common;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
+namespace SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
 {
     /// <summary>
     /// Marker step with no data of its own; only the fields inherited from TutorialStep are

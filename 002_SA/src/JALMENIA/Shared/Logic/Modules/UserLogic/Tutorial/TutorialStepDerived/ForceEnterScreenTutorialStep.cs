@@ -1,7 +1,7 @@
 using MessagePack;
-using JALMENIA.Shared.Storable.Common;
+using SA.Shared.Storable.Common;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
+namespace SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
 {
     /// <summary>
     /// Left unsealed, unlike most steps, so it may be subclassed; a subclass gets its own processor

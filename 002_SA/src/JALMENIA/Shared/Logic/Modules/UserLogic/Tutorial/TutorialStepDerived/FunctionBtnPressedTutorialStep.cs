@@ -1,6 +1,6 @@
 using MessagePack;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
+namespace SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
 {
     /// <summary>
     /// Not a milestone, so replay from a bookmark never starts on this step.

@@ -1,6 +1,6 @@
 using MessagePack;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
+namespace SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
 {
     /// <summary>
     /// Not a milestone; replay jumps over it to the next milestone.

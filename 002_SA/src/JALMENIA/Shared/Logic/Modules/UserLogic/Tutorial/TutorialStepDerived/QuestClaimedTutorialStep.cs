@@ -1,6 +1,6 @@
 using MessagePack;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
+namespace SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
 {
     /// <summary>
     /// Milestone step; PlayFromStep builds a QuestClaimedTutorialStepProcessor for it on demand.

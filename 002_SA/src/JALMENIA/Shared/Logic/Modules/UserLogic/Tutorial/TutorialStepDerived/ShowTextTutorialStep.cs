@@ -1,8 +1,8 @@
 using MessagePack;
-using JALMENIA.Shared.Storable.Common;
+using SA.Shared.Storable.Common;
 
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
+namespace SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
 {
     /// <summary>
     /// Left unsealed, so it may be subclassed; processor lookup uses the exact runtime type.

@@ -1,6 +1,6 @@
 using MessagePack;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
+namespace SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
 {
     /// <summary>
     /// Milestone step; replay may resume here and creates its processor on demand.

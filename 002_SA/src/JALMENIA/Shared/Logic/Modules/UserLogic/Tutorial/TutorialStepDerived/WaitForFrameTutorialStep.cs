@@ -1,6 +1,6 @@
 using MessagePack;
-using JALMENIA.Shared.Storable.Common;
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
+using SA.Shared.Storable.Common;
+namespace SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
 {
     /// <summary>
     /// Marker step with no data; replay skips it because it is not a milestone.

@@ -1,7 +1,7 @@
 using System;
-using JALMENIA.Common.SharedProviders;
+using SA.Common.SharedProviders;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepProcessors
+namespace SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepProcessors
 {
 	/// <summary>
 	/// Runs one step at a time: Execute stores the step, and Finish or OnStepTriggered moves the

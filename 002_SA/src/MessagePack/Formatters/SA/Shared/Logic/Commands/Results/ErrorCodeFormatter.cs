@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Commands.Results
 {
-    public sealed class ErrorCodeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Commands.Results.ErrorCode>
+    public sealed class ErrorCodeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Commands.Results.ErrorCode>
     {
         public ErrorCodeFormatter()
         {

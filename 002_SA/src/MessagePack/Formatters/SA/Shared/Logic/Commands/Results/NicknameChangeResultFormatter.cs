@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Commands.Results
 {
-    public sealed class NicknameChangeResultFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Commands.Results.NicknameChangeResult>
+    public sealed class NicknameChangeResultFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Commands.Results.NicknameChangeResult>
     {
         public NicknameChangeResultFormatter()
         {

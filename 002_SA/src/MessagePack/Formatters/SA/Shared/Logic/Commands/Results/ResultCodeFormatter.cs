@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Commands.Results
 {
-    public sealed class ResultCodeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Commands.Results.ResultCode>
+    public sealed class ResultCodeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Commands.Results.ResultCode>
     {
         public ResultCodeFormatter()
         {

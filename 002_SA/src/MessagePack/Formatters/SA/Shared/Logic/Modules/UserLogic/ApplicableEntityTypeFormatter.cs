@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic
 {
-    public sealed class ApplicableEntityTypeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.ApplicableEntityType>
+    public sealed class ApplicableEntityTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.ApplicableEntityType>
     {
         public ApplicableEntityTypeFormatter()
         {

@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic
 {
-    public sealed class BoostableEntityTypeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.BoostableEntityType>
+    public sealed class BoostableEntityTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.BoostableEntityType>
     {
         public BoostableEntityTypeFormatter()
         {

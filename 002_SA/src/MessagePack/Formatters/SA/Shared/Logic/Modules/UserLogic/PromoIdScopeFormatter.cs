@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic
 {
-    public sealed class PromoIdScopeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.PromoParam.PromoIdScope>
+    public sealed class PromoIdScopeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.PromoParam.PromoIdScope>
     {
         public PromoIdScopeFormatter()
         {

@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Parameters.GameParameters
 {
-    public sealed class BoostTypesFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Parameters.GameParameters.BoostTypes>
+    public sealed class BoostTypesFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Parameters.GameParameters.BoostTypes>
     {
         public BoostTypesFormatter()
         {

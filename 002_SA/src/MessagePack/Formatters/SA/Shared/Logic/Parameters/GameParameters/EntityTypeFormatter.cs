@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Parameters.GameParameters
 {
-    public sealed class EntityTypeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Parameters.GameParameters.EntityParams.EntityType>
+    public sealed class EntityTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Parameters.GameParameters.EntityParams.EntityType>
     {
         public EntityTypeFormatter()
         {

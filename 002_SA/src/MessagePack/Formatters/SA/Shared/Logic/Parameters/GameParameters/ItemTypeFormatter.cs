@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Parameters.GameParameters
 {
-    public sealed class ItemTypeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Parameters.GameParameters.ItemParams.ItemType>
+    public sealed class ItemTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Parameters.GameParameters.ItemParams.ItemType>
     {
         public ItemTypeFormatter()
         {

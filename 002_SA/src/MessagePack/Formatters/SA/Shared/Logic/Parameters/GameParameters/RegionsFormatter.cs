@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Parameters.GameParameters
 {
-    public sealed class RegionsFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Parameters.GameParameters.Regions>
+    public sealed class RegionsFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Parameters.GameParameters.Regions>
     {
         public RegionsFormatter()
         {

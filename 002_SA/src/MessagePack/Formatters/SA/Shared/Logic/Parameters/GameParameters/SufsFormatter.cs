@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Parameters.GameParameters
 {
-    public sealed class SufsFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Parameters.GameParameters.SpeedUpParams.Sufs>
+    public sealed class SufsFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Parameters.GameParameters.SpeedUpParams.Sufs>
     {
         public SufsFormatter()
         {

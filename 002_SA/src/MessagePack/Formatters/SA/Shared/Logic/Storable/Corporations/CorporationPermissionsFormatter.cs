@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Storable.Corporations
 {
-    public sealed class CorporationPermissionsFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.Corporations.CorporationPermissions>
+    public sealed class CorporationPermissionsFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.Corporations.CorporationPermissions>
     {
         public CorporationPermissionsFormatter()
         {

@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Storable.Corporations
 {
-    public sealed class CorporationRankFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.Corporations.CorporationRank>
+    public sealed class CorporationRankFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.Corporations.CorporationRank>
     {
         public CorporationRankFormatter()
         {

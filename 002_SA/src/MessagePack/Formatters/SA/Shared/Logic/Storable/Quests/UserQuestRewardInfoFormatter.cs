@@ -20,7 +20,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Storable.Quests
     /// rebuilt on decode. Keys 0–3 are fixed by the data already stored or sent, so they must not
     /// be renumbered or reused.
     /// </summary>
-    public sealed class UserQuestRewardInfoFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.Quests.UserQuestRewardInfo>
+    public sealed class UserQuestRewardInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.Quests.UserQuestRewardInfo>
     {
         /// <summary>
         /// Matches only the exact runtime type. A type derived from a listed reward is not found

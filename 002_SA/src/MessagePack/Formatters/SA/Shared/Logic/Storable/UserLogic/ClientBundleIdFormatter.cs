@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Storable.UserLogic
 {
-    public sealed class ClientBundleIdFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.ClientBundleId>
+    public sealed class ClientBundleIdFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.ClientBundleId>
     {
         public ClientBundleIdFormatter()
         {

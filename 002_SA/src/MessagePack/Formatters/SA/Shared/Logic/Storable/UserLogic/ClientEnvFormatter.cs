@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Storable.UserLogic
 {
-    public sealed class ClientEnvFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.ClientEnv>
+    public sealed class ClientEnvFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.ClientEnv>
     {
         public ClientEnvFormatter()
         {

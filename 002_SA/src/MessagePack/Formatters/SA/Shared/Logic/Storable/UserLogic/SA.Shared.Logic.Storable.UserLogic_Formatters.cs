@@ -9,7 +9,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Storable.UserLogic
     /// Serializes PlainFlightInfo as a positional array of eight elements: Id, Home, Mission,
     /// Target, BehaviorHistory, Behavior, AppliedBuffs and ActionResult.
     /// </summary>
-    public sealed class PlainFlightInfoFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.PlainFlightInfo>
+    public sealed class PlainFlightInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.PlainFlightInfo>
     {
         public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Storable.UserLogic.PlainFlightInfo value, global::MessagePack.IFormatterResolver formatterResolver)
         {
@@ -138,7 +138,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Storable.UserLogic
     /// <summary>
     /// Serializes a computer-run flight target as a two-element array of planet and NPC id.
     /// </summary>
-    public sealed class FlightNpcTargetInfoFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.FlightNpcTargetInfo>
+    public sealed class FlightNpcTargetInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.FlightNpcTargetInfo>
     {
         public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Storable.UserLogic.FlightNpcTargetInfo value, global::MessagePack.IFormatterResolver formatterResolver)
         {
@@ -205,7 +205,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Storable.UserLogic
     /// Serializes a player flight target as a two-element array of planet and user id. It has the
     /// same planet position as the NPC target, but a different second element type.
     /// </summary>
-    public sealed class FlightPlayerTargetInfoFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.FlightPlayerTargetInfo>
+    public sealed class FlightPlayerTargetInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.FlightPlayerTargetInfo>
     {
         public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Storable.UserLogic.FlightPlayerTargetInfo value, global::MessagePack.IFormatterResolver formatterResolver)
         {
@@ -271,7 +271,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Storable.UserLogic
     /// Serializes a behaviour with no timeline as five positional elements: Status followed by four
     /// nullable timestamps.
     /// </summary>
-    public sealed class FlightEmptyBehaviorInfoFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.FlightEmptyBehaviorInfo>
+    public sealed class FlightEmptyBehaviorInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.FlightEmptyBehaviorInfo>
     {
         public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Storable.UserLogic.FlightEmptyBehaviorInfo value, global::MessagePack.IFormatterResolver formatterResolver)
         {
@@ -355,7 +355,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Storable.UserLogic
     /// at index 5. Keep the shared prefix identical in both formatters so stored behaviours line up
     /// field for field.
     /// </summary>
-    public sealed class FlightTimelineBehaviorInfoFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.FlightTimelineBehaviorInfo>
+    public sealed class FlightTimelineBehaviorInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.FlightTimelineBehaviorInfo>
     {
         public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Storable.UserLogic.FlightTimelineBehaviorInfo value, global::MessagePack.IFormatterResolver formatterResolver)
         {
@@ -441,7 +441,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Storable.UserLogic
     /// <summary>
     /// Serializes the daily free income as DayStartTime followed by an unsigned Value.
     /// </summary>
-    public sealed class FreeDailyIncomeInfoFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.FreeDailyIncomeInfo>
+    public sealed class FreeDailyIncomeInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.FreeDailyIncomeInfo>
     {
         public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Storable.UserLogic.FreeDailyIncomeInfo value, global::MessagePack.IFormatterResolver formatterResolver)
         {
@@ -509,7 +509,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Storable.UserLogic
     /// Serializes installation details as nine positional elements: two enums followed by seven
     /// strings.
     /// </summary>
-    public sealed class InstallationDataFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.InstallationData>
+    public sealed class InstallationDataFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.InstallationData>
     {
         public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Storable.UserLogic.InstallationData value, global::MessagePack.IFormatterResolver formatterResolver)
         {

@@ -3,7 +3,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Storable.UserLogic
 {
-    public sealed class TypeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.Resources.Type>
+    public sealed class TypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.Resources.Type>
     {
         public TypeFormatter()
         {

@@ -10,7 +10,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Transferable.GalaxyLogic
     /// Written as a 3-element array of NodesAddresses as byte[][], Timestamps as long[], and the
     /// LimitLoadedEntities flag.
     /// </summary>
-    public sealed class LoadQuadsCmdInfoFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.GalaxyLogic.LoadQuadsCmdInfo>
+    public sealed class LoadQuadsCmdInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.GalaxyLogic.LoadQuadsCmdInfo>
     {
 
         public LoadQuadsCmdInfoFormatter()

@@ -10,7 +10,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Transferable.GalaxyLogic
     /// A one-element array wrapping the QuadInfo list; the wrapper array lets fields be appended
     /// later without breaking older readers.
     /// </summary>
-    public sealed class LoadQuadsInfoFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.GalaxyLogic.LoadQuadsInfo>
+    public sealed class LoadQuadsInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.GalaxyLogic.LoadQuadsInfo>
     {
 
         public LoadQuadsInfoFormatter()

@@ -11,7 +11,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Transferable.GalaxyLogic
     /// Writes an NpcInfo as a 10-element array keyed by position; indices 0 to 2 match the shared
     /// PlanetId, Score and TimeStamp layout used by PlanetInfoDynamic.
     /// </summary>
-    public sealed class NpcInfoFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.GalaxyLogic.NpcInfo>
+    public sealed class NpcInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.GalaxyLogic.NpcInfo>
     {
 
         public NpcInfoFormatter()

@@ -11,7 +11,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Transferable.GalaxyLogic
     /// Writes a PlanetInfoDynamic as a 17-element MessagePack array whose element index is the
     /// field key, so reordering the writes changes the wire format for every peer.
     /// </summary>
-    public sealed class PlanetInfoDynamicFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.GalaxyLogic.PlanetInfoDynamic>
+    public sealed class PlanetInfoDynamicFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.GalaxyLogic.PlanetInfoDynamic>
     {
         
         public PlanetInfoDynamicFormatter()

@@ -10,7 +10,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Transferable.GalaxyLogic
     /// A map section is written as a 3-element array of planet infos, NPC infos and a long
     /// timestamp, keyed by position.
     /// </summary>
-    public sealed class QuadInfoFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.GalaxyLogic.QuadInfo>
+    public sealed class QuadInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.GalaxyLogic.QuadInfo>
     {
 
         public QuadInfoFormatter()

@@ -10,7 +10,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Transferable.GalaxyLogic
     /// Written as a one-element array holding RangeByLevel, which is a list of IntKvp pairs encoded
     /// by their own formatter.
     /// </summary>
-    public sealed class RadarInfoFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.GalaxyLogic.RadarInfo>
+    public sealed class RadarInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.GalaxyLogic.RadarInfo>
     {
 
         public RadarInfoFormatter()

@@ -10,7 +10,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Transferable.GalaxyLogic
     /// Describes a window written as a 3-element array: the LeftTop coordinate, then Width and
     /// Height as ushorts.
     /// </summary>
-    public sealed class ZoomCmdInfoFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.GalaxyLogic.ZoomCmdInfo>
+    public sealed class ZoomCmdInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.GalaxyLogic.ZoomCmdInfo>
     {
 
         public ZoomCmdInfoFormatter()

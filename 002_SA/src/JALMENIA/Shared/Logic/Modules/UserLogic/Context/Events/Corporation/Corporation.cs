@@ -1,6 +1,6 @@
 using Game.Common.Gui.Base;
 
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation
+namespace SA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation
 {
 	/// <summary>
 	/// Adds no state; the distinct type lets handlers tell cancelled join requests from joins.

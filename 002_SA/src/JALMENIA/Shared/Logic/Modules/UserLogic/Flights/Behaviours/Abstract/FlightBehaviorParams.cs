@@ -1,4 +1,4 @@
-namespace JALMENIA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract
+namespace SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract
 {
     /// <summary>
     /// Base for the arguments passed to a stage's PreEnter and Enter.

@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.Flights
 {
-    public sealed class FlightActionResultFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Flights.FlightActionResult>
+    public sealed class FlightActionResultFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Flights.FlightActionResult>
     {
         public FlightActionResultFormatter()
         {

@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.Flights
 {
-    public sealed class FlightMissionTypeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Flights.FlightMissionType>
+    public sealed class FlightMissionTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Flights.FlightMissionType>
     {
         public FlightMissionTypeFormatter()
         {

@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.Flights
 {
-    public sealed class FlightStatusTypeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Flights.FlightStatusType>
+    public sealed class FlightStatusTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Flights.FlightStatusType>
     {
         public FlightStatusTypeFormatter()
         {

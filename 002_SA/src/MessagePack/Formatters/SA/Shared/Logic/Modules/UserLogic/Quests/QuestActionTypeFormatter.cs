@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.Quests
 {
-    public sealed class QuestActionTypeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Quests.QuestActionType>
+    public sealed class QuestActionTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Quests.QuestActionType>
     {
         public QuestActionTypeFormatter()
         {

@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.Quests
 {
-    public sealed class QuestTargetingFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Quests.QuestTargeting>
+    public sealed class QuestTargetingFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Quests.QuestTargeting>
     {
         public QuestTargetingFormatter()
         {

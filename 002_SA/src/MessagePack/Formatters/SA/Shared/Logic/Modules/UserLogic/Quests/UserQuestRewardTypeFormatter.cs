@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.Quests
 {
-    public sealed class UserQuestRewardTypeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Quests.UserQuestRewardType>
+    public sealed class UserQuestRewardTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Quests.UserQuestRewardType>
     {
         public UserQuestRewardTypeFormatter()
         {

@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.Stat
 {
-    public sealed class FunnelDataTypeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Stat.FunnelDataType>
+    public sealed class FunnelDataTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Stat.FunnelDataType>
     {
         public FunnelDataTypeFormatter()
         {

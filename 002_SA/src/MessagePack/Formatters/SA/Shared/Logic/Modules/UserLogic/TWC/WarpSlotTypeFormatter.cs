@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.TWC
 {
-    public sealed class WarpSlotTypeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.TWC.WarpSlotType>
+    public sealed class WarpSlotTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.TWC.WarpSlotType>
     {
         public WarpSlotTypeFormatter()
         {

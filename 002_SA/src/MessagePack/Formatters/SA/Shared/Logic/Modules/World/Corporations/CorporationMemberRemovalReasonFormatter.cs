@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Modules.World.Corporations
 {
-    public sealed class CorporationMemberRemovalReasonFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.World.Corporations.CorporationMemberRemovalReason>
+    public sealed class CorporationMemberRemovalReasonFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.World.Corporations.CorporationMemberRemovalReason>
     {
         public CorporationMemberRemovalReasonFormatter()
         {

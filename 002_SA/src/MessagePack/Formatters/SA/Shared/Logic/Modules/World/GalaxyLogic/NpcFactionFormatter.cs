@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Modules.World.GalaxyLogic
 {
-    public sealed class NpcFactionFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.World.GalaxyLogic.NpcFaction>
+    public sealed class NpcFactionFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.World.GalaxyLogic.NpcFaction>
     {
         public NpcFactionFormatter()
         {

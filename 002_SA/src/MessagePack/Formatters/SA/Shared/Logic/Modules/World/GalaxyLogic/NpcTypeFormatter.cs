@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Modules.World.GalaxyLogic
 {
-    public sealed class NpcTypeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.World.GalaxyLogic.NpcType>
+    public sealed class NpcTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.World.GalaxyLogic.NpcType>
     {
         public NpcTypeFormatter()
         {

@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Storable.Reports.Flight
 {
-    public sealed class MissionImpossibleCodeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.Reports.Flight.MissionImpossibleCode>
+    public sealed class MissionImpossibleCodeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.Reports.Flight.MissionImpossibleCode>
     {
         public MissionImpossibleCodeFormatter()
         {

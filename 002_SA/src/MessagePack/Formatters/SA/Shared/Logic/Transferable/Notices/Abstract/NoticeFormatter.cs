@@ -14,7 +14,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Transferable.Notices.Abstract
     /// format shared with the server, so an existing key must never be renumbered or reused for
     /// another type, or stored and received data will be rebuilt as the wrong type.
     /// </summary>
-    public sealed class NoticeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.Notices.Abstract.Notice>
+    public sealed class NoticeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.Notices.Abstract.Notice>
     {
         /// <summary>
         /// Maps each concrete type to its wire key and to the switch case that writes it. Both

@@ -20,7 +20,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Transferable.Quests.Abstract
     /// part of the client–server format. Changing one breaks agreement with any side still using
     /// the old numbering.
     /// </summary>
-    public sealed class QuestDependencyInfoFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.Quests.Abstract.QuestDependencyInfo>
+    public sealed class QuestDependencyInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.Quests.Abstract.QuestDependencyInfo>
     {
         /// <summary>
         /// Keyed on the exact runtime type handle. Instances of derived types are not matched and

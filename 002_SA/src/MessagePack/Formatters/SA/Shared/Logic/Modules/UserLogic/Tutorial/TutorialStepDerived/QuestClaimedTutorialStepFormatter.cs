@@ -10,7 +10,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.Tutorial.Tuto
     /// Converts a QuestClaimedTutorialStep to and from a seven-element MessagePack array. Each
     /// element is matched to a property by its position, not by name.
     /// </summary>
-    public sealed class QuestClaimedTutorialStepFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.QuestClaimedTutorialStep>
+    public sealed class QuestClaimedTutorialStepFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.QuestClaimedTutorialStep>
     {
 
         public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.QuestClaimedTutorialStep value, global::MessagePack.IFormatterResolver formatterResolver)

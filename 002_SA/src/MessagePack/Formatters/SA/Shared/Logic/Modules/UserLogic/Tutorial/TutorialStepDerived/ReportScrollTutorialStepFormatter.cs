@@ -10,7 +10,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.Tutorial.Tuto
     /// Converts a ReportScrollTutorialStep to and from a six-element MessagePack array that holds
     /// only the fields shared by all step types.
     /// </summary>
-    public sealed class ReportScrollTutorialStepFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.ReportScrollTutorialStep>
+    public sealed class ReportScrollTutorialStepFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.ReportScrollTutorialStep>
     {
 
         public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.ReportScrollTutorialStep value, global::MessagePack.IFormatterResolver formatterResolver)

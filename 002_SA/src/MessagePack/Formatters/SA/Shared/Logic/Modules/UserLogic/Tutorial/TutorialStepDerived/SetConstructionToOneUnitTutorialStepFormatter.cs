@@ -10,7 +10,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.Tutorial.Tuto
     /// Converts a SetConstructionToOneUnitTutorialStep to and from a six-element MessagePack array
     /// of the shared step fields, keyed by position.
     /// </summary>
-    public sealed class SetConstructionToOneUnitTutorialStepFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.SetConstructionToOneUnitTutorialStep>
+    public sealed class SetConstructionToOneUnitTutorialStepFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.SetConstructionToOneUnitTutorialStep>
     {
 
         public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.SetConstructionToOneUnitTutorialStep value, global::MessagePack.IFormatterResolver formatterResolver)

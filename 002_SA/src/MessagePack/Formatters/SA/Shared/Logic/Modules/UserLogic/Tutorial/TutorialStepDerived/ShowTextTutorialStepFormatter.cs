@@ -10,7 +10,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.Tutorial.Tuto
     /// Converts a ShowTextTutorialStep to and from a six-element MessagePack array, mapping each
     /// position to one property.
     /// </summary>
-    public sealed class ShowTextTutorialStepFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.ShowTextTutorialStep>
+    public sealed class ShowTextTutorialStepFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.ShowTextTutorialStep>
     {
 
         public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.ShowTextTutorialStep value, global::MessagePack.IFormatterResolver formatterResolver)

@@ -10,7 +10,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.Tutorial.Tuto
     /// Converts a StartBuildingTutorialStep to and from an eight-element MessagePack array: the six
     /// shared step fields, then TargetID and Level.
     /// </summary>
-    public sealed class StartBuildingTutorialStepFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.StartBuildingTutorialStep>
+    public sealed class StartBuildingTutorialStepFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.StartBuildingTutorialStep>
     {
 
         public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.StartBuildingTutorialStep value, global::MessagePack.IFormatterResolver formatterResolver)

@@ -10,7 +10,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.Tutorial.Tuto
     /// Converts a StartResearchingTutorialStep to and from an eight-element MessagePack array:
     /// shared fields at 0 to 5, TargetID at 6 and Level at 7.
     /// </summary>
-    public sealed class StartResearchingTutorialStepFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.StartResearchingTutorialStep>
+    public sealed class StartResearchingTutorialStepFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.StartResearchingTutorialStep>
     {
 
         public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.StartResearchingTutorialStep value, global::MessagePack.IFormatterResolver formatterResolver)

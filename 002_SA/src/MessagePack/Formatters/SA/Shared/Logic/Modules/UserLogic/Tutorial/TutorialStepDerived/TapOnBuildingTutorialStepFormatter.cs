@@ -10,7 +10,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.Tutorial.Tuto
     /// Converts a TapOnBuildingTutorialStep to and from a seven-element MessagePack array: the
     /// shared step fields followed by TargetID.
     /// </summary>
-    public sealed class TapOnBuildingTutorialStepFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.TapOnBuildingTutorialStep>
+    public sealed class TapOnBuildingTutorialStepFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.TapOnBuildingTutorialStep>
     {
 
         public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived.TapOnBuildingTutorialStep value, global::MessagePack.IFormatterResolver formatterResolver)

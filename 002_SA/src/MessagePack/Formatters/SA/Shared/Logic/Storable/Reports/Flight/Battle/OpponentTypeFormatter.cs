@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Storable.Reports.Flight.Battle
 {
-    public sealed class OpponentTypeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.Reports.Flight.Battle.BattleReport.OpponentType>
+    public sealed class OpponentTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.Reports.Flight.Battle.BattleReport.OpponentType>
     {
         public OpponentTypeFormatter()
         {

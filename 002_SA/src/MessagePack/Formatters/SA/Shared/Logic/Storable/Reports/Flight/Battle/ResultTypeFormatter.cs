@@ -2,7 +2,7 @@ using MessagePack;
 
 namespace MessagePack.Formatters.SA.Shared.Logic.Storable.Reports.Flight.Battle
 {
-    public sealed class ResultTypeFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Storable.Reports.Flight.Battle.BattleReport.ResultType>
+    public sealed class ResultTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.Reports.Flight.Battle.BattleReport.ResultType>
     {
         public ResultTypeFormatter()
         {

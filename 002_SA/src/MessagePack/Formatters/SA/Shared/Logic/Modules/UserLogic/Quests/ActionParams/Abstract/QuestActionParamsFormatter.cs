@@ -20,7 +20,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Modules.UserLogic.Quests.Action
     /// the concrete kind survives the round trip. The keys 0–4 are part of the exchanged format, so
     /// renumbering or reusing one makes existing data decode as a different kind.
     /// </summary>
-    public sealed class QuestActionParamsFormatter : global::MessagePack.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams.Abstract.QuestActionParams>
+    public sealed class QuestActionParamsFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams.Abstract.QuestActionParams>
     {
         /// <summary>
         /// Lookup is by the exact runtime type, so a subclass of a listed kind is not found and is
