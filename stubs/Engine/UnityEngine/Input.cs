@@ -1,0 +1,89 @@
+// Stand-in for UnityEngine.Input (touches, mouse, keys, gyro): plain state that a host may set; no device is read.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchType { Direct, Indirect, Stylus }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 rawPosition { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
+        public int tapCount { get; set; }
+        public TouchPhase phase { get; set; }
+        public TouchType type { get; set; }
+        public float pressure { get; set; }
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Delete = 127,
+        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9, KeypadPeriod, KeypadDivide,
+        KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals, UpArrow, DownArrow, RightArrow, LeftArrow, Insert, Home, End,
+        PageUp, PageDown, F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt, LeftCommand = 310, Menu = 319,
+        Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
+    }
+
+    public class Gyroscope
+    {
+        public bool enabled { get; set; }
+        public Vector3 rotationRate { get; set; }
+        public Vector3 rotationRateUnbiased { get; set; }
+        public Vector3 gravity { get; set; } = new Vector3(0, -1, 0);
+        public Vector3 userAcceleration { get; set; }
+        public Quaternion attitude { get; set; } = Quaternion.identity;
+        public float updateInterval { get; set; }
+    }
+
+    public static class Input
+    {
+        /// <summary>Touches of the current frame (a host may fill them).</summary>
+        public static readonly List<Touch> Touches = new List<Touch>();
+        /// <summary>Keys and mouse buttons held / pressed / released this frame (a host may fill them).</summary>
+        public static readonly HashSet<KeyCode> KeysHeld = new HashSet<KeyCode>(), KeysDown = new HashSet<KeyCode>(), KeysUp = new HashSet<KeyCode>();
+        public static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
+
+        public static Vector3 mousePosition { get; set; }
+        public static Vector2 mouseScrollDelta { get; set; }
+        public static bool mousePresent => true;
+        public static bool touchSupported => true;
+        public static bool multiTouchEnabled { get; set; } = true;
+        public static bool simulateMouseWithTouches { get; set; }
+        public static int touchCount => Touches.Count;
+        public static Touch[] touches => Touches.ToArray();
+        public static Touch GetTouch(int index) => Touches[index];
+        public static Gyroscope gyro { get; } = new Gyroscope();
+        public static Vector3 acceleration { get; set; }
+        public static bool anyKey => KeysHeld.Count > 0;
+        public static bool anyKeyDown => KeysDown.Count > 0;
+        public static string inputString { get; set; } = "";
+        public static IMECompositionMode imeCompositionMode { get; set; }
+        public static string compositionString => "";
+        public static Vector2 compositionCursorPos { get; set; }
+
+        public static bool GetKey(KeyCode k) => KeysHeld.Contains(k);
+        public static bool GetKeyDown(KeyCode k) => KeysDown.Contains(k);
+        public static bool GetKeyUp(KeyCode k) => KeysUp.Contains(k);
+        public static bool GetKey(string k) => false;
+        public static bool GetKeyDown(string k) => false;
+        public static bool GetKeyUp(string k) => false;
+        public static bool GetMouseButton(int b) => KeysHeld.Contains(KeyCode.Mouse0 + b);
+        public static bool GetMouseButtonDown(int b) => KeysDown.Contains(KeyCode.Mouse0 + b);
+        public static bool GetMouseButtonUp(int b) => KeysUp.Contains(KeyCode.Mouse0 + b);
+        public static bool GetButton(string name) => false;
+        public static bool GetButtonDown(string name) => false;
+        public static bool GetButtonUp(string name) => false;
+        public static float GetAxis(string name) => Axes.TryGetValue(name, out var v) ? v : 0f;
+        public static float GetAxisRaw(string name) => GetAxis(name);
+        public static void ResetInputAxes() => Axes.Clear();
+    }
+
+    public enum IMECompositionMode { Auto, On, Off }
+}

@@ -1,0 +1,130 @@
+// Stand-in for UnityEngine.Resources, TextAsset, AssetBundle and Caching: text assets are read from a folder on disk that the host
+// sets (Resources.Root); art that is missing comes back as a blank placeholder object of the asked type.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        readonly byte[] m_Bytes;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
+        internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
+        public string text => Encoding.UTF8.GetString(m_Bytes);
+        public byte[] bytes => m_Bytes;
+        public override string ToString() => text;
+    }
+
+    public static class Resources
+    {
+        static string s_Root;
+        /// <summary>Folder that Resources.Load reads from (default: EngineLoop.DataRoot/Resources).</summary>
+        public static string Root { get => s_Root ?? Path.Combine(EngineLoop.DataRoot, "Resources"); set => s_Root = value; }
+        static readonly string[] s_TextExt = { ".txt", ".json", ".bytes", ".xml", ".csv", ".html", ".htm", ".yaml", ".fnt", "" };
+        static readonly Dictionary<(string, Type), Object> s_Cache = new Dictionary<(string, Type), Object>();
+
+        static string FindFile(string path)
+        {
+            var basePath = Path.Combine(Root, path.Replace('\\', '/'));
+            foreach (var ext in s_TextExt) { var f = basePath + ext; if (File.Exists(f)) return f; }
+            return null;
+        }
+
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static Object Load(string path, Type type)
+        {
+            if (path == null) return null;
+            lock (s_Cache)
+            {
+                if (s_Cache.TryGetValue((path, type), out var cached) && cached) return cached;
+                return s_Cache[(path, type)] = LoadNew(path, type);
+            }
+        }
+
+        static Object LoadNew(string path, Type type)
+        {
+            var name = Path.GetFileName(path);
+            if (type == typeof(TextAsset) || type == typeof(Object))
+            {
+                var file = FindFile(path);
+                if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = name };
+                if (type == typeof(TextAsset)) return null;
+            }
+            return Placeholder(type, name);
+        }
+
+        /// <summary>A blank object of the asked type (a prefab is an inactive-asset GameObject; a component type comes on one).</summary>
+        internal static Object Placeholder(Type type, string name)
+        {
+            if (type == typeof(Object) || type == typeof(GameObject)) return new GameObject(name, true);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract) return null;
+                var go = new GameObject(name, true);
+                return go.AddComponent(type);
+            }
+            if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null) return null;
+            var o = (Object)Activator.CreateInstance(type);
+            o.name = name;
+            return o;
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).OfType<T>().ToArray();
+        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
+        public static Object[] LoadAll(string path, Type type)
+        {
+            var dir = Path.Combine(Root, path ?? "");
+            if (!Directory.Exists(dir)) return new Object[0];
+            return Directory.GetFiles(dir).Where(f => !f.EndsWith(".meta"))
+                .Select(f => Load(Path.Combine(path ?? "", Path.GetFileNameWithoutExtension(f)), type)).Where(o => o != null).ToArray();
+        }
+
+        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            var r = new ResourceRequest { m_Asset = Load(path, type) };
+            EngineLoop.Post(r.Complete);
+            return r;
+        }
+        public static void UnloadAsset(Object asset) { lock (s_Cache) foreach (var k in s_Cache.Where(p => ReferenceEquals(p.Value, asset)).Select(p => p.Key).ToArray()) s_Cache.Remove(k); }
+        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
+    }
+
+    public class AssetBundle : Object
+    {
+        public static AssetBundle LoadFromFile(string path) => File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null;
+        public static AssetBundle LoadFromMemory(byte[] binary) => new AssetBundle();
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; r.Complete(); return r; }
+        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest { assetBundle = new AssetBundle() }; r.Complete(); return r; }
+        public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
+        public bool isStreamedSceneAssetBundle => false;
+        public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
+        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
+        public Object LoadAsset(string name, Type type) => Resources.Placeholder(type, Path.GetFileNameWithoutExtension(name));
+        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => LoadAssetAsync(name, typeof(T));
+        public AssetBundleRequest LoadAssetAsync(string name, Type type) { var r = new AssetBundleRequest { m_Asset = LoadAsset(name, type) }; r.Complete(); return r; }
+        public T[] LoadAllAssets<T>() where T : Object => new T[0];
+        public Object[] LoadAllAssets() => new Object[0];
+        public string[] GetAllAssetNames() => new string[0];
+        public string[] GetAllScenePaths() => new string[0];
+        public bool Contains(string name) => false;
+        public void Unload(bool unloadAllLoadedObjects) { }
+    }
+    public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
+    public class AssetBundleRequest : ResourceRequest { public Object[] allAssets => new[] { asset }; }
+
+    public static class Caching
+    {
+        public static bool ClearCache() => true;
+        public static bool ready => true;
+        public static bool compressionEnabled { get; set; }
+        public static long maximumAvailableDiskSpace { get; set; } = long.MaxValue;
+        public static bool IsVersionCached(string url, int version) => false;
+    }
+}
