@@ -1,0 +1,15 @@
+using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+
+namespace SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners
+{
+	/// <summary>
+	/// Units repairing in the repair shop of a user's planet.
+	/// </summary>
+	public sealed class RepairShopUnitOwner : IUnitOwner
+	{
+		public int UserId { get; set; }
+
+		public PlanetId PlanetId { get; set; }
+	}
+}
