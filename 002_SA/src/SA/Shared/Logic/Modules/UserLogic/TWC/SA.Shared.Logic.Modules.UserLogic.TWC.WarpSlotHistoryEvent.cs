@@ -1,3 +1,4 @@
+using JetBrains.Annotations;
 using System;
 using SA.Common;
 using SA.Shared.Logic.Storable.UserLogic;
