@@ -38,7 +38,7 @@ public class SubSystemLogger : ILoggerPublic
         TrySend(message, uLogLevel.Error);
     }
     
-    public bool CanSendLog(uLogLevel level)
+    public bool CanSendLog(uLogLevel level = uLogLevel.Debug)
     {
         // Null settings block every level; otherwise a message must pass both this logger's own
         // level and uLogger's global level.

@@ -28,7 +28,7 @@ namespace AdvancedBinary
         /// <summary>
         /// Returns null when no writer is registered for the type; callers must handle that case.
         /// </summary>
-        internal static Action<BinaryWriter, object> FindSerializeMethod(Type type)
+        internal static Action<BinaryWriter, object> FindSerializeMethod(this Type type)
         {
             Action<BinaryWriter, object> action;
             // Lookups take the same lock as Register so a lookup never runs while a registration
@@ -38,7 +38,7 @@ namespace AdvancedBinary
             return action;
         }
 
-        internal static Func<BinaryReader, object> FindDeserializeMethod(Type type)
+        internal static Func<BinaryReader, object> FindDeserializeMethod(this Type type)
         {
             Func<BinaryReader, object> func;
             lock (Type2ReadMethod)

@@ -1,4 +1,5 @@
 using System.IO;
+using Comfort.Communication.Core;
 
 namespace Comfort.Communication
 {

@@ -1,4 +1,4 @@
-using Comfort.ConnectionManager.Persistent.Common;
+using ConnectionManager.Persistent.Common;
 using Comfort.Dispatching;
 using Comfort.Net.Dispatching;
 using Comfort.Net.Monitoring;

@@ -1,7 +1,8 @@
 namespace System.ComponentModel
 {
 
-    using JsonPreserve = Newtonsoft.Json.Shims.Preserve;
+    using JsonPreserve = Newtonsoft.Json.Shims.PreserveAttribute;
+    using NotifyCollectionChangedEventArgs = System.Collections.Specialized.NotifyCollectionChangedEventArgs;
 
     // Summary:
     //     Notifies clients that a collection has changed.

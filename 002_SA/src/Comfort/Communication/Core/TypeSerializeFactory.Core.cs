@@ -11,7 +11,6 @@ using Comfort.Communication;
 using Comfort.Communication.Core;
 using Comfort.Communication.Wrappers;
 using Comfort.Communication.Proxies;
-using Comfort.Communication.Callbacks;
 using IPipe = Comfort.Communication.Core.IPipe;
 #pragma warning disable 1591, 0219, 0414
 

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using Comfort.Common;
-using Comfort.Communication.Callbacks;
 using Comfort.Communication.Proxies;
 using Comfort.Communication.Wrappers;
 using CommunicatorDefinition = Comfort.Communication.Core.CommunicatorDefinition;

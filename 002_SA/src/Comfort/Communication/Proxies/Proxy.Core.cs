@@ -1,15 +1,8 @@
 using System;
 using System.IO;
-using UnityEngine.Assertions;
 using Comfort.Common;
 using Comfort.Communication.Core;
-using Comfort.Communication.Callbacks;
 using CommunicationException = Comfort.Communication.Core.CommunicationException;
-using CommunicationErrorCode = Comfort.Communication.Core.CommunicationErrorCode;
-using EntityState = Comfort.DB.EntityState;
-using Vector2Ext = Comfort.Common.Vector2Ext;
-using Vector3Ext = Comfort.Common.Vector3Ext;
-using QuaternionExt = Comfort.Common.QuaternionExt;
 #pragma warning disable 1591, 0219, 0414
 
 namespace Comfort.Communication.Proxies

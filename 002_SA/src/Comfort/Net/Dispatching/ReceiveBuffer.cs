@@ -77,6 +77,67 @@ namespace Comfort.Net.Dispatching
             _received = received;
         }
         /// <summary>
+        /// Reserves the free tail of the buffer for incoming bytes. The callback commits the bytes
+        /// actually written. Only one reservation may be open at a time.
+        /// </summary>
+        public bool Reserve(out ArraySegment<byte> segment, out Action<int> callback)
+        {
+            lock (this)
+            {
+                if (_blocked)
+                {
+                    segment = EmptySegment;
+                    callback = null;
+                    return false;
+                }
+                ReserveBuffer();
+                var offset = _readOffset + _readCount;
+                segment = new ArraySegment<byte>(_buffer, offset, _buffer.Length - offset);
+                _blocked = true;
+                callback = Commit;
+                return true;
+            }
+        }
+        private void Commit(int count)
+        {
+            lock (this)
+            {
+                _readCount += count;
+                _received += (ulong)count;
+                _blocked = false;
+            }
+        }
+        /// <summary>
+        /// Hands out every unread byte. The callback reports how many were consumed; the rest stay
+        /// for the next Pop. Only one pop may be open at a time.
+        /// </summary>
+        public bool Pop(out ArraySegment<byte> segment, out Action<int> callback)
+        {
+            lock (this)
+            {
+                if (_locked || _readCount == 0)
+                {
+                    segment = EmptySegment;
+                    callback = null;
+                    return false;
+                }
+                segment = new ArraySegment<byte>(_buffer, _readOffset, _readCount);
+                _locked = true;
+                callback = Consume;
+                return true;
+            }
+        }
+        private void Consume(int count)
+        {
+            lock (this)
+            {
+                _readOffset += count;
+                _readCount -= count;
+                _readed += count;
+                _locked = false;
+            }
+        }
+        /// <summary>
         /// Unless the buffer is locked, unread bytes are first moved to the front. If the free tail
         /// is then smaller than _whiteSpace, the array grows by _whiteSpace. Example: 32768 bytes
         /// with 20000 unread leaves 12768 free, which is under 16384, so the array grows to 49152.

@@ -61,7 +61,8 @@ namespace Comfort.Net.Dispatching
         public void Unlock(ulong correction)
         {
             // correction is the received-byte count to rewind to. Example: _sended 1000,
-            // correction 900 and _offset 300 give cutLength 100, then _offset 200 and _sended 900.
+            // correction 900 and _offset 300 give cutLength 100, then _offset 200, _sended 900 and
+            // 100 more bytes pending again.
             // It throws if correction exceeds _sended or the backup holds fewer than cutLength
             // bytes. _locked is cleared in every case.
             lock (this)
@@ -77,6 +78,7 @@ namespace Comfort.Net.Dispatching
                     if (_offset >= cutLength)
                     {
                         _offset -= cutLength;
+                        _count += cutLength;
                         _sended = correction;
                         return;
                     }
@@ -111,6 +113,48 @@ namespace Comfort.Net.Dispatching
                 Buffer.BlockCopy(segment.Array, segment.Offset, _buffer, offset, segment.Count);
                 _count += segment.Count;
                 return segment.Count;
+            }
+        }
+        /// <summary>
+        /// Hands out every pending byte for sending. The callback reports how many were sent;
+        /// those move into the backup. Only one pop may be open at a time.
+        /// </summary>
+        public bool Pop(out ArraySegment<byte> segment, out Action<int> callback)
+        {
+            lock (this)
+            {
+                if (_locked || _count == 0)
+                {
+                    segment = EmptySegment;
+                    callback = null;
+                    return false;
+                }
+                segment = new ArraySegment<byte>(_buffer, _offset, _count);
+                _locked = true;
+                callback = Sent;
+                return true;
+            }
+        }
+        /// <summary>
+        /// True while bytes are waiting to be sent or a send is in flight.
+        /// </summary>
+        public bool Pending
+        {
+            get
+            {
+                lock (this)
+                {
+                    return _locked || _count > 0;
+                }
+            }
+        }
+        private void Sent(int count)
+        {
+            lock (this)
+            {
+                _sended += (ulong)count;
+                ReduceBuffer(count);
+                _locked = false;
             }
         }
         /// <summary>

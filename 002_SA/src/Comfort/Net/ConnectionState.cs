@@ -1,0 +1,10 @@
+namespace Comfort.Net
+{
+    public enum ConnectionState
+    {
+        Opened,
+        Losted,
+        Closing,
+        Closed,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Comfort.Net.Monitoring
+{
+    public interface INetClientMonitor
+    {
+        ConnectionPerformance ConnectionPerformance { get; }
+        NetClientPerformance Performance { get; }
+        NetLog NetLog { get; }
+    }
+}
