@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using Comfort.Net.Dispatching;
 using System.Net.Sockets;
 
 namespace Comfort.Net.Tcp
@@ -24,20 +23,5 @@ namespace Comfort.Net.Tcp
     {
         public string Edition;
         public IPEndPoint EndPoint;
-    }
-
-    /// <summary>
-    /// What a dispatcher sees of its client peer.
-    /// </summary>
-    public interface IClientPeerAccessor
-    {
-        ErrorCode ErrorCode { get; set; }
-        IDispatchingScheduler Scheduler { get; }
-        Status Status { get; }
-        ITransport Transport { get; }
-        void SetConnected();
-        void SetReconnecting();
-        void SetDisconnecting(ConnectionClosingEventArgs args);
-        void SetDisconnected();
     }
 }

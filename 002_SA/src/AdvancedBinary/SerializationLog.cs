@@ -1,6 +1,6 @@
 using System;
 
-namespace Comfort.Logs
+namespace AdvancedBinary
 {
     /// <summary>
     /// The log that RPC serialization errors go to.
