@@ -37,7 +37,7 @@ namespace Game
             {
                 // Without a master server entry, a master-server id is emulated so that the later
                 // login tasks still have one.
-                bool hasMasterServer = application.ConnectionInfos.Infos.ContainsKey(ApplicationSettings.ServerType.MasterServer);
+                bool hasMasterServer = application.ConnectionInfos.Infos.ContainsKey(ApplicationSettings.ServerType.Master);
                 if (hasMasterServer)
                 {
                     tasks.Add(new LoginTaskInitializePushNotifications());

@@ -128,14 +128,14 @@ namespace Game
             SceneAmbientControl.Uninit();
         }
 
-        public void ActivateLocalMapMode(bool clearHistory, bool showUI)
+        public void ActivateLocalMapMode(bool clearHistory = true, bool showUI = true)
         {
             // The base mode receives its options as a bool array of clearHistory and showUI, in
             // that order.
             ActivateMode(GameModeType.Base, new bool[] { clearHistory, showUI });
         }
 
-        public void ActivateGlobalMapMode(GlobalMapScreenParameters parameters)
+        public void ActivateGlobalMapMode(GlobalMapScreenParameters parameters = null)
         {
             ActivateMode(GameModeType.GlobalMap, parameters);
         }

@@ -119,8 +119,8 @@ namespace Login
             tasks.Add(new LoginTaskSessionReady());
             tasks.Add(new LoginTaskInitOtherSystems());
             
-            // The cache is only prepared for the Baz switch type.
-            if (SwitchType == PreloaderManager.SwitchSceneType.Baz)
+            // The cache is only prepared on a common switch (a normal login).
+            if (SwitchType == PreloaderManager.SwitchSceneType.Common)
             {
                 tasks.Add(new LoginTaskPrepareCache());
             }

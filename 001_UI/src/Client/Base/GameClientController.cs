@@ -601,7 +601,7 @@ namespace Client.Base
             {
                 // With no active game mode the global map is fully reset. Otherwise only its
                 // providers are reset and the mode controller is told to reconnect.
-                if (GameSceneManager.CurrentGameModeType == GameModeType.None)
+                if (GameSceneManager.CurrentGameMode == null || !GameSceneManager.CurrentGameMode.Active)
                 {
                     globalMap.Reset(false);
                 }

@@ -137,8 +137,8 @@ namespace Core.Audio
                 return;
             }
 
-            // Any mode other than Desert plays the cosmo ambience.
-            _ambientChannel.clip = GameSceneManager.CurrentGameModeType == GameModeType.Desert
+            // The base (planet surface) plays the desert ambience; any other mode the cosmo one.
+            _ambientChannel.clip = GameSceneManager.CurrentGameModeType == GameModeType.Base
                 ? _ambientClips[SoundId.AmbientDesert].Clip
                 : _ambientClips[SoundId.AmbientCosmo].Clip;
             _ambientChannel.loop = true;

@@ -137,7 +137,7 @@ namespace Core.SceneLoader
         /// <summary>
         /// Only this overload records _currentScene. The other overloads leave it unchanged.
         /// </summary>
-        public void SwitchScene(string newSceneName, BaseSceneParameters parameters, float startProgress)
+        public void SwitchScene(string newSceneName, BaseSceneParameters parameters = null, float startProgress = 0f)
         {
             _currentScene = newSceneName;
             SwitchScene(newSceneName, SwitchSceneType.Common, parameters, startProgress);
@@ -357,7 +357,7 @@ namespace Core.SceneLoader
             var errorName = GameErrorType.TaskFailedErr + "_" + taskName;
             var text = "Task " + taskName + " failed. " + args.Message + ". " + args.Result.Message;
 
-            if (args.Result.ReportType == TaskErrorReportType.GameReport)
+            if (args.Result.ReportType == TaskErrorReportType.Report)
             {
                 ErrorHandler.Process(new ReloadableException(GameErrorType.TaskFailedErr, errorName, errorName, text));    
             }

@@ -28,7 +28,7 @@ namespace Game.Tasks
 
             var tutorialBookmark = GameClient.Instance.User.TutorialSystem.TutorialBookmark;
             // An active tutorial bookmark forces the base map, whatever the current mode.
-            if (tutorialBookmark != null || mode == GameModeType.LocalMode)
+            if (tutorialBookmark != null || mode == GameModeType.Base)
             {
                 MainApplication.Instance.GetScene<GameSceneManager>().ActivateLocalMapMode();
             }

@@ -93,7 +93,7 @@ namespace Login.Tasks
             MainApplication.Instance.ConnectionInfos.Infos[GameSettings.ApplicationSettings.ServerType.Game] =
                 new Core.Network.ConnectionSettings.ConnectionInfo(gameServerAddress.Host, gameServerAddress.Port, gameServerAddress.Schema);
             var clanServerAddress = registrationData.GameServerStatus.MessengerFrontendAddress;
-            MainApplication.Instance.ConnectionInfos.Infos[GameSettings.ApplicationSettings.ServerType.ChatFrontend] =
+            MainApplication.Instance.ConnectionInfos.Infos[GameSettings.ApplicationSettings.ServerType.MessengerFrontend] =
                 new Core.Network.ConnectionSettings.ConnectionInfo(clanServerAddress.Host, clanServerAddress.Port, clanServerAddress.Schema);
             SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.LoginMasterSuccess);
             Result = TaskExecuteResult.Succeded;

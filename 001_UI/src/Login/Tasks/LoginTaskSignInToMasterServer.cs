@@ -29,7 +29,7 @@ namespace Login.Tasks
 			ConnectionInfo connectionInfo;
 			// Without a master-server entry in the connection infos the task fails at once instead
 			// of posting.
-			if (!_mainApp.ConnectionInfos.Infos.TryGetValue(GameSettings.ApplicationSettings.ServerType.MasterServer,
+			if (!_mainApp.ConnectionInfos.Infos.TryGetValue(GameSettings.ApplicationSettings.ServerType.Master,
 				out connectionInfo))
 			{
 				Result = new TaskExecuteResult(TaskExecuteResultType.Failed, "No connection info");

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using GameSettings;
-using GameSettings.ApplicationSettings;
+using static GameSettings.ApplicationSettings;
 
 namespace Core.Network.ConnectionSettings
 {
