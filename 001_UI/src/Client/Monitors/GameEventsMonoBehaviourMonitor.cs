@@ -13,12 +13,12 @@ namespace Client.Monitors
         /// <summary>
         /// Gets current user.
         /// </summary>
-        protected User User { get { return Client.GameClient.Instance.User; } }
+        protected User User { get { return GameClient.Instance.User; } }
 
         /// <summary>
         /// Gets current planet of the <see cref="User"/>.
         /// </summary>
-        protected UserPlanet UserPlanet { get { return Client.GameClient.Instance.PlanetProvider.UserPlanet; } }
+        protected UserPlanet UserPlanet { get { return GameClient.Instance.PlanetProvider.UserPlanet; } }
 
         /// <summary>
         /// Gets instance of <see cref="Client.LogicContext.ClientLogicContext"/>.

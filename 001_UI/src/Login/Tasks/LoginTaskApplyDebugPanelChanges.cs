@@ -40,7 +40,7 @@ namespace Login.Tasks
         private static void SetChatRegion()
         {
             GameParameters.Regions chatReg = MainApplication.Instance.Preferences.ChatRegion;
-            if (chatReg == GameParameters.Regions.None)
+            if (chatReg == GameParameters.Regions.RegionNone)
             {
                 MainApplication.Instance.Preferences.ChatRegion = ChatHelper.GetDefaultChatRegion().Region;
             }
