@@ -5,7 +5,7 @@ using Client.Events;
 using Core.Resources.Atlases;
 using QUATELOR.Common;
 using QUATELOR.Common.Helpers.NConstants;
-using QUATELOR.Common.Helpers.NFormatHelperEnums;
+using static QUATELOR.Common.Helpers.NFormatHelperEnums;
 using QUATELOR.Localization;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Parameters.GameParameters;

@@ -2,7 +2,7 @@ using Core;
 using System;
 using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;
-using QUATELOR.Common.Helpers.NFormatHelperEnums;
+using static QUATELOR.Common.Helpers.NFormatHelperEnums;
 using QUATELOR.Localization;
 using QUATELOR.Screens;
 using QUATELOR.Widgets;

@@ -6,7 +6,7 @@ using UI.Helpers;
 using UI.NScreens.NMccScreen.Widgets;
 using QUATELOR.Localization;
 using QUATELOR.Common.BaseMVVM;
-using QUATELOR.Common.Helpers.NFormatHelperEnums;
+using static QUATELOR.Common.Helpers.NFormatHelperEnums;
 using UI.NScreens.NMessengerScreen.Model;
 using UI.NScreens.NMessengerScreen.Services.SeenService;
 using QUATELOR.Widgets;

@@ -1,6 +1,6 @@
 using System;
 using QUATELOR.Common.Helpers.BBCode;
-using QUATELOR.Common.Helpers.NFormatHelperEnums;
+using static QUATELOR.Common.Helpers.NFormatHelperEnums;
 using QUATELOR.Localization;
 using SA.Common;
 using SA.Shared.Logic.Parameters.GameParameters;

@@ -6,7 +6,7 @@ namespace UI.NScreens.NCorporationSelectionScreen
     using UI.Helpers;
     using UI.NDialogs.DialogMessage;
     using QUATELOR.Common;
-    using QUATELOR.Common.Helpers.NFormatHelperEnums;
+    using static QUATELOR.Common.Helpers.NFormatHelperEnums;
     using QUATELOR.Deprecated.Dialogs;
     using QUATELOR.Localization;
     using QUATELOR.Widgets.Buttons;

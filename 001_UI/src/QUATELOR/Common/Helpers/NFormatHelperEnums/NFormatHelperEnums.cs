@@ -1,5 +1,7 @@
-namespace QUATELOR.Common.Helpers.NFormatHelperEnums
+namespace QUATELOR.Common.Helpers
 {
+    public static class NFormatHelperEnums
+    {
     /// <summary>
     /// Units for shortening large numbers. Any lets the formatter choose the unit itself.
     /// </summary>
@@ -68,5 +70,6 @@ namespace QUATELOR.Common.Helpers.NFormatHelperEnums
         UpToHours,
         UpToDays,
         Max
+    }
     }
 }

@@ -9,7 +9,7 @@ using Core.Utilities.Helper;
 using MelveLia.UnityLogClient;
 using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM.Attributes;
-using QUATELOR.Common.Helpers.NFormatHelperEnums;
+using static QUATELOR.Common.Helpers.NFormatHelperEnums;
 using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Localization;
 using SA.Shared.Logic.Commands;

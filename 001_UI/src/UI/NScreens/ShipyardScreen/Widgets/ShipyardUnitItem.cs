@@ -1,5 +1,5 @@
 using QUATELOR.Common.BaseMVVM;
-using QUATELOR.Common.Helpers.NFormatHelperEnums;
+using static QUATELOR.Common.Helpers.NFormatHelperEnums;
 using QUATELOR.Widgets;
 using SA.Shared.Logic.Parameters.GameParameters;
 using System;
