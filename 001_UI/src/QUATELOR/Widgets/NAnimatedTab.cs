@@ -224,8 +224,18 @@ namespace QUATELOR.Widgets
             Unregister();
         }
 
+        /// <summary>
+        /// Pressing the selected tab again reports it as selected once more (for "reload" handling); OnSwitch is not
+        /// raised for that.
+        /// </summary>
         private void OnClick()
         {
+            if (IsSelected)
+            {
+                RaiseStateChange(true);
+                return;
+            }
+
             Select();
         }
 
