@@ -9,7 +9,6 @@ using SA.Common.BaseTypesUtilities;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
 using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners;
-using SA.Shared.Logic.Modules.UserLogic.Missions;
 
 namespace SA.Shared.Logic.Commands {
 	public abstract class FleetFlightCmdBase : RemoteFirstCommand {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Manipulators;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Context;
 using SA.Shared.Logic.Modules.World.Corporations;

@@ -2,7 +2,6 @@ using MessagePack;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
-using SA.Shared.Logic.Modules.UserLogic.Unit;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Storable.UserLogic;
 

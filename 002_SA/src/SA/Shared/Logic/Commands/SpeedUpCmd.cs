@@ -1,13 +1,9 @@
 using SA.Common;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Managers;
-using SA.Shared.Logic.Models.UserLogic;
-using SA.Shared.Logic.Modules.BaseEntities;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Static;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Messages;
 using UnityEngine;

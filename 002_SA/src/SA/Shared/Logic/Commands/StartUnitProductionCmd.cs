@@ -1,10 +1,7 @@
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Models.UserLogic;
-using SA.Shared.Logic.Modules.BaseEntities;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
-using SA.Shared.Logic.Static;
 using SA.Shared.Messages;
 using UnityEngine;
 using MessagePack;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Models.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Messages;

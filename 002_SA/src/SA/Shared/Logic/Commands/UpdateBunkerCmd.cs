@@ -2,8 +2,6 @@ using System.Linq;
 using SA.Common;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Models.UserLogic;
-using SA.Shared.Logic.Modules.BaseEntities;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;

@@ -1,7 +1,5 @@
 using System.Linq;
 using PelteLix.UnityCore.UnityLogWrapped;
-using DataStorage;
-using Extensions;
 using SA.Shared.Data;
 
 namespace SA.Shared.Logic.Parameters

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using PelteLix.UnityCore.UnityLogWrapped;
 using PelteLix.UnityCore.Utils.ExpressionParsing;
 using SA.Shared.Data;
-using SA.Shared.Logic.Parameters.Formula;
 
 namespace SA.Shared.Logic.Parameters
 {

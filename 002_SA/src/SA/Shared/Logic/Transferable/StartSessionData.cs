@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using MessagePack;
-using SA.Shared.Logic.Modules.World.Base;
 using SA.Shared.Logic.Modules.World.Corporations;
 using SA.Shared.Logic.Storable.UserLogic;
-using SA.Shared.Logic.Storable.UserLogic.Bonuses;
-using SA.Shared.Logic.Storable.UserLogic.Boosters;
 using SA.Shared.Logic.Transferable.GalaxyLogic;
 
 #pragma warning disable

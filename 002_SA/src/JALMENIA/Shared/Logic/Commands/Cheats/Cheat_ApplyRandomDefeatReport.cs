@@ -5,7 +5,6 @@ using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 using SA.Shared.Logic.Storable.UserLogic;
-using SA.Shared.Logic.Validation.ValidationRules.Common;
 using System.Collections.Generic;
 using static SA.Shared.Logic.Storable.Reports.Flight.Battle.BattleReport;
 

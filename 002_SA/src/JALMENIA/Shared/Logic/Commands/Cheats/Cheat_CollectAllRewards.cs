@@ -2,7 +2,6 @@ using MessagePack;
 using SA.Shared.Logic.Commands.Cheats.Common;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
-using SA.Shared.Logic.Validation.ValidationRules.Common;
 using System.Linq;
 
 namespace SA.Shared.Logic.Commands.Cheats

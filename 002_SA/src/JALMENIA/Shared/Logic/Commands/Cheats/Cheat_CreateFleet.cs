@@ -4,7 +4,6 @@ using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Validation.ValidationRules.Common;
 using System;
 using System.Linq;
 

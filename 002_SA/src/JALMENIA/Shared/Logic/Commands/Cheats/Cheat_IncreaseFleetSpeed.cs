@@ -5,7 +5,6 @@ using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Buffs;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Validation.ValidationRules.Common;
 using System.Collections.Generic;
 
 namespace SA.Shared.Logic.Commands.Cheats

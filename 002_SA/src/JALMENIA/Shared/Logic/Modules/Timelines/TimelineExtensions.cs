@@ -2,6 +2,7 @@ using System;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Storable.UserLogic;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace SA.Shared.Logic.Modules.Timelines
 {

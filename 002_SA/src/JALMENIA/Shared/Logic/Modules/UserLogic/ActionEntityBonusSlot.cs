@@ -3,6 +3,7 @@ using System.Linq;
 using SA.Shared.Logic.Modules.UserLogic.Buffs;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Storable.UserLogic;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace SA.Shared.Logic.Modules.UserLogic
 {

@@ -4,6 +4,7 @@ using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Storable.UserLogic;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace SA.Shared.Logic.Modules.UserLogic
 {

@@ -3,6 +3,7 @@
 using System;
 using MessagePack;
 using SA.Shared.Logic.Parameters;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 #endregion
 

@@ -2,7 +2,6 @@ using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
-using SA.Types;
 
 
 namespace SA.Shared.Logic.Modules.UserLogic

@@ -4,7 +4,6 @@ using System.Globalization;
 using PelteLix.UnityCore.UnityLogWrapped;
 using SA.Common.Collections.Specific;
 using SA.Common;
-using SA.Shared.Logic.Logs;
 using UnityEngine;
 
 namespace SA.Shared.Logic.Parameters.GameParameters

@@ -4,7 +4,6 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 	using System.Collections.Generic;
 	using System.Linq;
 	using Common;
-	using Invasion;
 	using Logic.Modules.UserLogic;
 	using Modules.UserLogic.UserPlanetLogic.Buildings;
 	using Storable.UserLogic;

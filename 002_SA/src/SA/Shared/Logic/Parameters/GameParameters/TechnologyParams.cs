@@ -1,5 +1,4 @@
 using SA.Common;
-using SA.Shared.Logic.Parameters.Abstract;
 using SA.Shared.Logic.Storable.UserLogic;
 using System.Linq;
 

@@ -1,5 +1,4 @@
 using SA.Common.Extensions;
-using SA.Shared.Logic.Parameters.Abstract;
 using System.Collections.Generic;
 using System.Linq;
 

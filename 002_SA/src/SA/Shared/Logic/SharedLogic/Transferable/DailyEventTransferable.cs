@@ -1,7 +1,6 @@
 using System;
 using MessagePack;
 using SA.Shared.Logic.Parameters;
-using SA.Shared.Logic.Storable.Logics;
 using SA.Shared.Logic.Transferable;
 
 namespace SA.Shared.Logic.SharedLogic.Transferable

@@ -1,5 +1,4 @@
 using MessagePack;
-using SA.Shared.Logic.Models.Items;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic.VisualEventInfoDerived;
 

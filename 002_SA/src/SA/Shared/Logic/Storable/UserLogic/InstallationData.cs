@@ -1,5 +1,4 @@
 using MessagePack;
-using SA.Shared.Logic.Models.Promos;
 using System;
 
 namespace SA.Shared.Logic.Storable.UserLogic {

@@ -1,5 +1,4 @@
 using MessagePack;
-using SA.Shared.Logic.SharedLogic.Server.Generator;
 
 #pragma warning disable
 

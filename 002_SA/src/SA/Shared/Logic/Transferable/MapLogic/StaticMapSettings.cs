@@ -1,5 +1,4 @@
 using MessagePack;
-using SA.Shared.Logic.SharedLogic.Server.Generator;
 using SA.Shared.Logic.Transferable.MapLogic;
 
 #pragma warning disable

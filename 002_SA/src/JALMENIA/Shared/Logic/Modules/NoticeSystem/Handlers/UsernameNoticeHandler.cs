@@ -1,8 +1,8 @@
 using SA.Shared.Logic.Modules.NoticeSystem.Handlers.Abstract;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Parameters;
-using SA.Shared.Logic.Localization.Services;
 using SA.Shared.Logic.Transferable.Notices;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 namespace SA.Shared.Logic.Modules.NoticeSystem.Handlers
 {
     /// <summary>

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 
-using SA.Shared.Logic.Behaviours;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Commands.Results.ErrorHandling;
-using SA.Shared.Logic.Effects;
 using SA.Shared.Logic.Modules;
 using SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract;
 using SA.Shared.Logic.Parameters.GameParameters;

@@ -7,6 +7,7 @@ using SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace SA.Shared.Logic.Modules.UserLogic.Flights
 {

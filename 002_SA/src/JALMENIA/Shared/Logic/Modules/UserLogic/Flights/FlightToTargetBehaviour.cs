@@ -1,7 +1,6 @@
 using System;
 
 using SA.Common.SharedProviders;
-using SA.Shared.Logic.Behaviours;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules;
 using SA.Shared.Logic.Modules.UserLogic.Flights.Behaviours.Abstract;

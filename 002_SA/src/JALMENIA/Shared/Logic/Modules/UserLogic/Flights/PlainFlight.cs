@@ -6,7 +6,6 @@ using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.SendingReports.Ok;
 using SA.Shared.Logic.Storable.UserLogic;
 
 namespace SA.Shared.Logic.Modules.UserLogic.Flights

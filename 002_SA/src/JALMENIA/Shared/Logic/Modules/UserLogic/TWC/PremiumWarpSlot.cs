@@ -1,5 +1,6 @@
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Storable.UserLogic;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace SA.Shared.Logic.Modules.UserLogic.TWC
 {

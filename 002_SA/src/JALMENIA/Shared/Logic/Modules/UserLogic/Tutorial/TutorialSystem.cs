@@ -1,11 +1,8 @@
-using SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialActionDerived;
 using SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived;
 using SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepProcessors;
 using System;
 using System.Collections.Generic;
 using MessagePack;
-using SA.Shared.Logic.Services.Communication;
-using SA.Shared.Logic.Modules.UserLogic.UserModules;
 using SA.Shared.Messages.Client;
 using SA.Shared.Storable.Common;
 using SA.Shared.Logic.Storable.UserLogic;

@@ -1,5 +1,6 @@
 using MessagePack;
 using SA.Shared.Logic.Parameters;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace SA.Shared.Logic.Storable.UserLogic.VisualEventInfoDerived
 {

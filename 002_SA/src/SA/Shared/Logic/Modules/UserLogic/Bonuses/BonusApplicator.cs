@@ -11,7 +11,6 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.SharedLogic.Modules.UserLogic;
-using SA.Shared.Logic.Storable.Context;
 using SA.Shared.Logic.Utilities;
 
 

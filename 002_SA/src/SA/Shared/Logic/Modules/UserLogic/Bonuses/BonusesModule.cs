@@ -5,7 +5,6 @@ using SA.Shared.Logic.Modules.UserLogic.Buffs;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.SharedLogic.Modules.UserLogic;
-using SA.Shared.Logic.Storable.Context;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Common.SharedProviders;
 

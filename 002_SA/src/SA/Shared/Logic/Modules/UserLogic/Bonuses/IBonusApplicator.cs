@@ -1,6 +1,7 @@
 using System;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.SharedLogic.Modules.UserLogic;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace SA.Shared.Logic.Modules.UserLogic.Bonuses {
     /// <summary>

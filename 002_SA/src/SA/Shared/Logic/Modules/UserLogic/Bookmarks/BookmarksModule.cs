@@ -4,7 +4,6 @@ using System.Linq;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Storable.Tasks;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Utilities;
 

@@ -6,14 +6,9 @@ using SA.Common;
 using SA.Common.BaseTypesUtilities;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Runtime.Storable.MessagePack.Class;
-using SA.Shared.Logic.Storable.Modules.UserLogic.Buffs;
 using SA.Shared.Logic.Storable.Planet;
-using SA.Shared.Logic.Storable.Planet.Buffs;
 using SA.Shared.Logic.Storable.Reports;
 using SA.Shared.Logic.Storable.UserLogic;
-using SA.Shared.Logic.Storable.UserLogic.Messages;
-using SA.Shared.Logic.Storable.UserLogic.Pvp;
 using JetBrains.Annotations;
 
 namespace SA.Shared.Logic.Modules.UserLogic.Buffs

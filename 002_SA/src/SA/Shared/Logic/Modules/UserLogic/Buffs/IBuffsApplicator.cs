@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using SA.Shared.Logic.Parameters;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace SA.Shared.Logic.Modules.UserLogic.Buffs {
     public interface IBuffsApplicator {

@@ -1,5 +1,4 @@
 using MessagePack;
-using SA.Shared.Logic.Storable.Planet.Buffs;
 using System;
 
 namespace SA.Shared.Logic.Modules.UserLogic.Buffs

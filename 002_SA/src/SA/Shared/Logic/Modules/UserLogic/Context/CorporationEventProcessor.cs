@@ -4,7 +4,6 @@ using SA.Shared.Logic.Modules.UserLogic.Corporations;
 using SA.Shared.Logic.Modules.World.Corporations;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Storable.Corporations;
-using SA.Shared.Logic.Storable.Messenger;
 using SA.Shared.Logic.Transferable.Corporations;
 
 namespace SA.Shared.Logic.Modules.UserLogic.Context

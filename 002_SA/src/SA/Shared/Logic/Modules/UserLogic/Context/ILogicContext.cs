@@ -9,7 +9,6 @@ using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
 using SA.Shared.Logic.Storable.Reports.Flight.Transport;
 using SA.Shared.Logic.Storable.Reports.Flight.Warning;
 using SA.Shared.Logic.Transferable.GalaxyLogic;
-using SA.Shared.Logic.Transferable.Notices.System;
 
 namespace SA.Shared.Logic.Modules.UserLogic.Context {
     /// <summary>

@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Linq;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Parameters.GameParameters.UnitParams;
+using static SA.Shared.Logic.Parameters.GameParameters.UnitParams;
 
 namespace SA.Shared.Logic.Modules.UserLogic.Flights
 {

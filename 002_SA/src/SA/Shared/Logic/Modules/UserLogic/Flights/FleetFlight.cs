@@ -10,7 +10,6 @@ using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;
 using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
-using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Resources;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;

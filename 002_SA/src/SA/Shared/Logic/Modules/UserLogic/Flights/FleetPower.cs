@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SA.Shared.Logic.Modules.UserLogic.Bonuses;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Parameters.GameParameters.UnitParams;
+using static SA.Shared.Logic.Parameters.GameParameters.UnitParams;
 using SA.Shared.Logic.Storable.UserLogic;
 
 namespace SA.Shared.Logic.Modules.UserLogic.Flights

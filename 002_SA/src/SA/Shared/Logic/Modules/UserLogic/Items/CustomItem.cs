@@ -3,7 +3,6 @@ using SA.Shared.Logic.Storable.Planet;
 namespace SA.Shared.Logic.Modules.UserLogic.Items
 {
 	using Parameters.GameParameters;
-	using UserLogic.Resources;
 
 	/// <summary>
 	/// Base for reward items built at runtime, which describe themselves through GetItemParams.

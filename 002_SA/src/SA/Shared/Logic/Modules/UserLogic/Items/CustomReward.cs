@@ -6,7 +6,6 @@ using SA.Shared.Logic.Storable.Planet;
 namespace SA.Shared.Logic.Modules.UserLogic.Items
 {
 	using Parameters.GameParameters;
-	using UserLogic.Resources;
 
 	/// <summary>
 	/// A reward grouping item infos under one id, with a description and a receive date.

@@ -4,7 +4,6 @@ using System.Linq;
 using SA.Common.Models;
 using SA.Common.SharedProviders;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.FromClientCommands;
 using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;

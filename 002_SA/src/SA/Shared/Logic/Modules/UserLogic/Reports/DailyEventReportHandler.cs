@@ -1,6 +1,5 @@
 using System.Linq;
 using SA.Common.SharedProviders;
-using SA.Shared.Logic.Modules.GameEventLogic;
 using SA.Shared.Logic.Modules.NoticeSystem.Handlers.Abstract;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Parameters;

@@ -13,7 +13,7 @@ using SA.Shared.Logic.Storable.Reports.Participants;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Common.Extensions;
 using SA.Shared.Logic.Storable.Reports.Flight;
-using SA.Shared.Logic.Storable.Reports.Report;
+using static SA.Shared.Logic.Storable.Reports.Report;
 namespace SA.Shared.Logic.Modules.UserLogic.Reports
 {
     /// <summary>

@@ -5,9 +5,6 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Common;
-using SA.Shared.WarpGates;
-using SA.Shared.Logic.Modules.UserLogic.QuestLogic;
-using SA.Shared.Logic.Parameters.GameParameters.QuestParams;
 
 namespace SA.Shared.Logic.Modules.UserLogic.TWC
 {

@@ -1,15 +1,11 @@
 using System;
 
-using SA.Shared.Logic.Infrastructure;
-using SA.Shared.Logic.Infrastructure.Storable;
 using SA.Shared.Logic.Modules.Timelines;
 using SA.Shared.Logic.Modules.UserLogic.Buffs;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
-using SA.Shared.Logic.Modules.UserLogic.Logs;
-using SA.Shared.Logic.Debug;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Commands.Results;
 using GameParameters = SA.Shared.Logic.Parameters.GameParameters;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using SA.Common;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Data;
 using SA.Shared.Logic.Modules.Timelines;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;

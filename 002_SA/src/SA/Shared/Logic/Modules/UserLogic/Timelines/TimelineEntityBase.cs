@@ -1,5 +1,4 @@
 using System;
-using SA.Shared.Logic.Constants;
 using SA.Shared.Logic.Modules.Timelines;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;

@@ -6,8 +6,6 @@ using SA.Common.Logging;
 using SA.Common.SharedProviders;
 using SA.Shared.Data.Config;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Constants;
-using SA.Shared.Logic.Data.Config;
 using SA.Shared.Logic.Modules.Timelines;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;

@@ -1,6 +1,5 @@
 using System;
 using SA.Common.SharedProviders;
-using SA.Shared.Logic.Constants;
 using SA.Shared.Logic.Modules.Timelines;
 using SA.Shared.Logic.Parameters.GameParameters;
 

@@ -1,6 +1,4 @@
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Modules.UserLogic.Universe.Module;
-using SA.Shared.Logic.Storable.Planet.Module;
 
 namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic
 {

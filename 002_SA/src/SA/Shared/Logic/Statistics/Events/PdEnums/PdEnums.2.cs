@@ -1,9 +1,6 @@
  using System;
  using SA.Shared.Data;
  using SA.Shared.Logic.Utilities;
- using SA.Shared.Logic.Utilities.Converters;
- using SA.Shared.Logic.Utilities.Enums;
- using SA.Shared.Logic.Utilities.Extensions;
  using System.Runtime.Serialization;
  
  namespace SA.Shared.Logic.Statistics.Events.PdEnums {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using MessagePack;
-using SA.Shared.Logic.Modules.UserLogic.PromoParam;
+using static SA.Shared.Logic.Modules.UserLogic.PromoParam;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.UserLogic;
 

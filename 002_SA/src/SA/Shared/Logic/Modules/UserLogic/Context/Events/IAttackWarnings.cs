@@ -1,11 +1,8 @@
 using System;
-using SA.Shared.Logic.Collections.TimelineCollections.Impl.Bunker;
 using SA.Shared.Logic.Modules.Timelines;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Storable;
 using SA.Shared.Logic.Storable.Reports.Flight.Warning;
-using SA.Shared.Logic.Utils;
-using SA.Shared.Logic.Utils.Commands;
 
 
 namespace SA.Shared.Logic.Modules.UserLogic.Context.Events {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using SA.Shared.Logic.Parameters.GameParameters;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
     /// <summary>

@@ -8,11 +8,11 @@ using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
-using SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
-using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings.ActionEntities;
+using static SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
 using SA.Shared.Logic.Storable;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.UserLogic;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
     /// <summary>

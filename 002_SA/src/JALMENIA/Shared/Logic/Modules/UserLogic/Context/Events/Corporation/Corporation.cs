@@ -1,4 +1,3 @@
-using Game.Common.Gui.Base;
 
 namespace SA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation
 {
