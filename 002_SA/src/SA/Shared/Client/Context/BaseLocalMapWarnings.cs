@@ -7,6 +7,7 @@ using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Utilities;
+using TWC = SA.Shared.Logic.Modules.UserLogic.TWC;
 
 namespace SA.Shared.Client.Context
 {

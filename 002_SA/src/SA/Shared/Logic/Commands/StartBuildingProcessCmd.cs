@@ -5,7 +5,6 @@ using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
-using SA.Shared.Messages;
 using UnityEngine;
 using MessagePack;
 

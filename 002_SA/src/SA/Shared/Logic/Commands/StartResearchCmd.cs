@@ -3,7 +3,6 @@ using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Messages;
 using MessagePack;
 
 namespace SA.Shared.Logic.Commands

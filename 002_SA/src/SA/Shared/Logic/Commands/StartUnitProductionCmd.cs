@@ -2,7 +2,6 @@ using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
-using SA.Shared.Messages;
 using UnityEngine;
 using MessagePack;
 

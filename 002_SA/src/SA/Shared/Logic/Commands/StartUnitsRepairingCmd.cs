@@ -3,7 +3,6 @@ using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Storable.UserLogic;
-using SA.Shared.Messages;
 using UnityEngine;
 using MessagePack;
 

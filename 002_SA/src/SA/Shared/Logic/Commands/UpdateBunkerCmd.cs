@@ -7,7 +7,6 @@ using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Storable.UserLogic;
-using SA.Shared.Messages;
 using System.Collections.Generic;
 using MessagePack;
 

@@ -3,8 +3,6 @@ using SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepProcessors;
 using System;
 using System.Collections.Generic;
 using MessagePack;
-using SA.Shared.Messages.Client;
-using SA.Shared.Storable.Common;
 using SA.Shared.Logic.Storable.UserLogic;
 
 namespace SA.Shared.Logic.Modules.UserLogic.Tutorial

@@ -1,5 +1,4 @@
 using MessagePack;
-using SA.Shared.Storable.Common;
 
 namespace SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived
 {
