@@ -26,13 +26,13 @@ namespace SA.Common
                 {
                     task.Exception.Handle(ex =>
                     {
-                        Logging.Logger.Instance.WriteError(ex);
+                        SA.Logging.Logger.Instance.WriteError(ex);
                         return true;
                     });
                 }
                 else
                 {
-                    Logging.Logger.Instance.WriteError("Unknown task failed");
+                    SA.Logging.Logger.Instance.WriteError("Unknown task failed");
                 }
                 
                 return false;
@@ -70,7 +70,7 @@ namespace SA.Common
                     }
                     catch (Exception ex)
                     {
-                        Logging.LoggerWorkers.Instance.WriteError(ex);
+                        SA.Logging.LoggerWorkers.Instance.WriteError(ex);
                     }
                 }, TaskCreationOptions.LongRunning);
             }
@@ -83,7 +83,7 @@ namespace SA.Common
                 }
                 catch (Exception ex)
                 {
-                    Logging.Logger.Instance.WriteError(ex);
+                    SA.Logging.Logger.Instance.WriteError(ex);
                 }
             });
         }
@@ -108,7 +108,7 @@ namespace SA.Common
                 }
                 catch (Exception ex)
                 {
-                    Logging.Logger.Instance.WriteError(ex);
+                    SA.Logging.Logger.Instance.WriteError(ex);
                 }
             });
         }
@@ -125,11 +125,11 @@ namespace SA.Common
             }
             catch (Exception ex)
             {
-                Logging.Logger.Instance.WriteError(ex);
+                SA.Logging.Logger.Instance.WriteError(ex);
             }
         }
         
-        public static async void VoidAwait<T1>(T1 arg1, Func<T1, Task> awaitableAction)
+        public static async void VoidAwait<T1>(this T1 arg1, Func<T1, Task> awaitableAction)
         {
             try
             {
@@ -137,7 +137,7 @@ namespace SA.Common
             }
             catch (Exception ex)
             {
-                Logging.Logger.Instance.WriteError(ex);
+                SA.Logging.Logger.Instance.WriteError(ex);
             }
         }
         
@@ -149,7 +149,7 @@ namespace SA.Common
             }
             catch (Exception ex)
             {
-                Logging.Logger.Instance.WriteError(ex);
+                SA.Logging.Logger.Instance.WriteError(ex);
             }
         }
         
@@ -161,7 +161,7 @@ namespace SA.Common
             }
             catch (Exception ex)
             {
-                Logging.Logger.Instance.WriteError(ex);
+                SA.Logging.Logger.Instance.WriteError(ex);
             }
         }
     }

@@ -39,7 +39,7 @@ namespace SA.Network.Serialization
             // deserializing.
             buffer.WriteTypeCode(TypeCode);
 
-            var stream = new ByteBufferStream(buffer, addToBuffer: true);
+            var stream = new ByteBufferStream(buffer, canWrite: true);
 
             MessagePackSerializer.Serialize(stream, networkMessage);
         }
@@ -48,7 +48,7 @@ namespace SA.Network.Serialization
         {
             // Assumes the type code has already been consumed and the reader sits at the start of
             // the body.
-            var stream = new ByteBufferStream(buffer, addToBuffer: false);
+            var stream = new ByteBufferStream(buffer, canWrite: false);
 
             var message = (INetworkMessage)MessagePackSerializer.Deserialize<TNetworkMessage>(stream);
             return message;

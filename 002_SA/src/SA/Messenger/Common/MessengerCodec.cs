@@ -2,7 +2,7 @@ using System;
 using SA.Network.Common;
 using SA.Network.Framing.Abstract;
 using SA.Network.Messages;
-using SA.Shared.Protocol.ClientToFrontendProtocol;
+using static SA.Shared.Protocol.ClientToFrontendProtocol;
 
 using DotNetty.Buffers;
 using MessagePack;
@@ -25,9 +25,9 @@ namespace SA.Messenger.Common
         public void Write(INetworkMessage networkMessage, IByteBuffer buffer)
         {
             // The stream wraps the same buffer that the type byte goes into, so the payload lands
-            // directly after that byte. It is created with leaveOpen true and is not disposed
+            // directly after that byte. It is created for writing and is not disposed
             // here.
-            var bufferStream = new ByteBufferStream(buffer, leaveOpen: true);
+            var bufferStream = new ByteBufferStream(buffer, canWrite: true);
             // These checks are separate ifs rather than an else-if chain. A message that matched
             // two of them would write two headers and two payloads, so the types must stay
             // unrelated by inheritance.
@@ -289,9 +289,9 @@ namespace SA.Messenger.Common
             // when the deserializer starts. Reading the header after the stream was made would
             // feed the type byte into LZ4 decoding.
             var opcode = buffer.ReadByte();
-            // Unlike in Write, leaveOpen is false here, so disposing this stream is not left to
-            // the buffer's owner in the same way. The stream is never disposed in this method.
-            var bufferStream = new ByteBufferStream(buffer, leaveOpen: false);
+            // Unlike in Write, this stream reads from the buffer. It is never disposed in this
+            // method.
+            var bufferStream = new ByteBufferStream(buffer, canWrite: false);
             // Every case returns immediately, so each type number yields exactly one packet. Any
             // bytes after the decoded payload are not examined here.
             switch (opcode)

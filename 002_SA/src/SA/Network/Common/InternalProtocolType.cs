@@ -13,6 +13,7 @@ namespace SA.Network.Common
         AdminToGame = 4,
         AdminToMaster = 5,
         Notificator = 6,
-        GameClient = 7
+        GameClient = 7,
+        Internal = 8
     }
 }
