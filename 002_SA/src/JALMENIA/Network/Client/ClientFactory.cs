@@ -5,7 +5,6 @@ using SA.Network.Common;
 using SA.Network.Framing;
 using SA.Network.Framing.Abstract;
 using SA.Network.Receivers;
-using UnityEngine;
 
 namespace SA.Network.Client
 {

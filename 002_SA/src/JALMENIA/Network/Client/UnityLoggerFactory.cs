@@ -1,6 +1,5 @@
 using SA.Network.Client;
 using System;
-using UnityEngine;
 using Microsoft.Extensions.Logging;
 
 namespace SA.Network.Client
