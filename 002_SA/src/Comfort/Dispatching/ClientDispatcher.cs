@@ -233,14 +233,24 @@ namespace Comfort.Dispatching
 
         private void OnTransportClosed()
         {
+            // Packets that came in before the socket went are handled first; a close packet
+            // among them ends the session here.
+            var link = _link;
+            if (link != null)
+                link.Deliver();
             StopLink();
             var context = _context;
             switch (_peer.Status)
             {
                 case Status.Connected:
+                    if (context == null || context.State == ConnectionState.Closing || context.State == ConnectionState.Closed)
+                    {
+                        _context = null;
+                        _peer.SetDisconnected();
+                        break;
+                    }
                     // The session survives the socket: it waits for a reconnect.
-                    if (context != null)
-                        context.SenderUnset(ErrorCode.Timeout);
+                    context.SenderUnset(ErrorCode.Timeout);
                     _peer.SetReconnecting();
                     break;
                 case Status.Connecting:

@@ -222,7 +222,11 @@ namespace Comfort.Dispatching
                 var link = _link;
                 _link = null;
                 if (link != null)
+                {
+                    // Packets that came in before the socket went are handled first.
+                    link.Deliver();
                     link.Stop();
+                }
                 var session = _session;
                 _session = null;
                 if (session == null || session.Channel != this)
