@@ -219,7 +219,7 @@ namespace Client.Wrappers.Tutorial.ClientTutorialStepProcessors
                 }
                 GameClient.Instance.ReportStore.OnReport(report, true);
                 // The report is stored first and then immediately marked as popup-viewed.
-                GameClient.Instance.ReportStore.MarkAsRead(report, ClientReportStatus.PopupViewed);
+                GameClient.Instance.ReportStore.MarkAsRead(report, ClientReportStatus.SeenInList);
 
                 // Only on normal completion is a second flight drawn, already in Returned status.
                 // On cleanup, fake flights are cleared right after this call.
