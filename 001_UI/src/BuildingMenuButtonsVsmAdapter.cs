@@ -2,7 +2,6 @@ using System;
 using SA.Shared.Logic.Parameters.GameParameters;
 using UnityEngine;
 using DG.Tweening;
-using VSM_Base;
 
 /// <summary>
 /// Picks which building-specific function buttons the menu shows by switching the

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Core.Resources.Dynamic;
 using Core.Resources;
-using VSM_RecommendedCorporationsVSM;
+using static VSM_RecommendedCorporationsVSM;
 using Game.Common;
 using Game.Common.Visual;
 
