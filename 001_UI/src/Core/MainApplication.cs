@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using ConnectionManager.Rest;
+using GameSettings;
 using Client;
 using UnityEngine;
 using Core;
