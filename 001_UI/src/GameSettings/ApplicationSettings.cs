@@ -159,6 +159,16 @@ namespace GameSettings
         public bool FilterIncomingMessages = true;
         public bool FilterOutgoingMessages = true;
 
+        /// <summary>
+        /// Names of MainVersioning.Functionality values that this build does not offer.
+        /// </summary>
+        public List<string> UnavailableFunctionalities = new List<string>();
+
+        /// <summary>
+        /// The store page that the update dialog opens.
+        /// </summary>
+        public string StoreUrl;
+
         #endregion
 
         #region SDKs and statistics
