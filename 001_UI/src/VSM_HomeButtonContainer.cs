@@ -1,5 +1,3 @@
-using VirtualStateManager;
-
 public static class VSM_HomeButtonContainer
 {
     public enum Managers

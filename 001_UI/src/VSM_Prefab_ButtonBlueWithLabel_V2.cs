@@ -1,5 +1,3 @@
-using VirtualStateManager;
-
 public static class VSM_Prefab_ButtonBlueWithLabel_V2
 {
     public enum Managers

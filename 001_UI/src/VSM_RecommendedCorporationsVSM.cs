@@ -1,5 +1,3 @@
-using VirtualStateManager;
-
 public static class VSM_RecommendedCorporationsVSM
 {
 	public enum Managers

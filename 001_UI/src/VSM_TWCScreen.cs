@@ -1,5 +1,3 @@
-using VirtualStateManager;
-
 /// <summary>
 /// Virtual state manager modes for TWC
 /// </summary>

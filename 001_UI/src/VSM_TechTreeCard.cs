@@ -1,5 +1,3 @@
-using VirtualStateManager;
-
 public static class VSM_TechTreeCard
 {
     public enum Managers

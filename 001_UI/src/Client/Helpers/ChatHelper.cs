@@ -107,7 +107,7 @@ namespace Client.Helpers {
         /// <summary>
         /// Read from preferences on every access, so a changed setting shows on the next call.
         /// </summary>
-        public static GameParameters.Regions ChatRegion => Client.Core.MainApplication.Instance.Preferences.ChatRegion;
+        public static GameParameters.Regions ChatRegion => Core.MainApplication.Instance.Preferences.ChatRegion;
 
         private static readonly Dictionary<string, string> DefaultGroupIdForLangGroup = new Dictionary<string, string> {
             {"ru", "RUSSIA_GROUP"},
@@ -258,7 +258,7 @@ namespace Client.Helpers {
             // text goes through the profanity filter, and only when the setting is on.
             var messageText = IsLink(messageType) 
                 ? text.Substring(LinkPrefix.Length, text.Length - LinkPrefix.Length)
-                : Client.Core.MainApplication.Instance.ApplicationSettings.FilterIncomingMessages
+                : Core.MainApplication.Instance.ApplicationSettings.FilterIncomingMessages
                     ? ProfanityFilter.Instance.RemoveBadWords(text)
                     : text;
             return messageText;
