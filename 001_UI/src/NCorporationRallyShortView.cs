@@ -12,7 +12,6 @@ using UI.NScreens.NCorporationMembersScreen;
 using UI.NScreens.NCorporationMainMissionsScreen;
 using UI.Utilities.Extensions;
 using UnityEngine;
-using Client.Base.GameClientController;
 using QUATELOR.Screens;
 using QUATELOR.Widgets;
 using QUATELOR;

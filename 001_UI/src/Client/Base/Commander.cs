@@ -18,7 +18,6 @@ using SA.Shared.Protocol.Protocol;
 using SA.Shared.Utils;
 using Core;
 using Core.ErrorHandling;
-using Core.GameClientController;
 using Core.Tasks.Timelines;
 using Client.Base.CommandsProcessor;
 using Client.Base.Utils;

@@ -1,5 +1,5 @@
 using Core;
-using Core.Hardware.MainPerformance;
+using static Core.Hardware.MainPerformance;
 using Core.SceneLoader.TaskManager;
 using System.Collections;
 

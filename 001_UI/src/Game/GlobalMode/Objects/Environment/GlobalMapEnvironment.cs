@@ -1,6 +1,6 @@
 using Core;
 using Core.Hardware.Base;
-using Core.Hardware.MainPerformance;
+using static Core.Hardware.MainPerformance;
 using Game.GlobalMode.Visual.EntityVisuals;
 using Game.GlobalMode.Visual.MaterialsController;
 using Game.GlobalMode.Visual.Miscellaneous;
