@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.UI.NScreens.NCorporationMembersScreen.CorporationMembersContextMenuOptions;
 using QUATELOR;
 using QUATELOR.Common.Deprecated;
 using SA.Shared.Logic.Storable.Corporations;
