@@ -319,7 +319,7 @@ namespace UI.NStandalones
             }
 
             var storageType =
-                _currentMode == ChatMode.Private ? SessionStorageType.Contact : SessionStorageType.Group;
+                _currentMode == ChatMode.Private ? SessionStorageType.Contact : SessionStorageType.Channel;
 
             // The messages are read from the store's history, not from the result object.
             var messages = Messenger.Store.GetHistory(storageType, _followingId);

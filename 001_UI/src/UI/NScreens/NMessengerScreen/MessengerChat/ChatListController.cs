@@ -245,7 +245,8 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat
             WorldGroup,
             CorporationGroup,
             PublicGroup,
-            PrivateContact
+            PrivateContact,
+            PrivateGroup
         }
 
         public enum MessageType
