@@ -221,7 +221,7 @@ namespace QUATELOR.Common
             return ReductFormat(Convert.ToDouble(value), false, startToShortFrom);
         }
 
-        private static string ReductFormat(
+        internal static string ReductFormat(
             double value,
             bool noDecimal = false,
             NFormatHelperEnums.NumberShorting startToShortFrom = NFormatHelperEnums.NumberShorting.Any)
