@@ -42,7 +42,7 @@ namespace UI.NScreens.ShipyardScreen.Widgets
         public bool IsActivated => Model.UserPlanet.UnitProductionBuildings.IsUnitActivated(UnitParams.Id);
         public string DefaultSpriteName => IconsHelper.GetDefaultEntitySpriteName(UnitParams);
         public string SpriteName => IconsHelper.GetUnitSpriteName(UnitParams, IconsHelper.SpriteSizeType.XLarge, IsLocked ? IconsHelper.SpriteColorType.Locked : IconsHelper.SpriteColorType.Default);
-        public Color SpriteTint => NColoursHelper.Colour(IsLocked ? ColourCode.LockedUnitColor : ColourCode.White);
+        public Color SpriteTint => NColoursHelper.Colour(IsLocked ? ColourCode.LockedShip : ColourCode.White);
         
 
         public void Select(bool selected)
