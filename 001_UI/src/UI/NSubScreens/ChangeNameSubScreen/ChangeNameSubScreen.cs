@@ -10,6 +10,7 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using QUATELOR;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
+using UI.Helpers;
 using UnityEngine;
 
 namespace UI.NSubScreens.ChangeNameSubScreen
