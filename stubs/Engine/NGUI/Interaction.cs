@@ -392,23 +392,24 @@ public class UIToggle : UIWidgetContainer
     [NonSerialized] bool mIsActive = true;
     [NonSerialized] bool mStarted;
 
-    public bool value { get => mStarted ? mIsActive : startsActive; set { if (!mStarted) startsActive = value; else if (group == 0 || value || optionCanBeNone || !mStarted) Set(value, true); } }
+    public bool value { get => mStarted ? mIsActive : startsActive; set { if (!mStarted) startsActive = value; else if (group == 0 || value || optionCanBeNone || !mStarted) Apply(value, true, false); } }
     [Obsolete] public bool isChecked { get => value; set => this.value = value; }
     public bool isColliderEnabled { get { var c = GetComponent<Collider>(); return c == null || c.enabled; } }
     public static UIToggle GetActiveToggle(int group) { foreach (var t in list) if (t != null && t.group == group && t.mIsActive) return t; return null; }
 
     protected virtual void OnEnable() { list.Add(this); }
     protected virtual void OnDisable() { list.Remove(this); }
-    public void Start() { if (mStarted) return; mIsActive = !startsActive; mStarted = true; Set(startsActive, false); }
+    public void Start() { if (mStarted) return; mIsActive = !startsActive; mStarted = true; Apply(startsActive, false, false); }
     protected virtual void OnClick() { if (enabled && isColliderEnabled && UICamera.currentTouch?.clickNotification != UICamera.ClickNotification.None) value = !value; }
-    public void Set(bool state) => Set(state, true);
-    public void Set(bool state, bool notify)
+    /// <summary>Sets the state and notifies onChange; with force the change is applied and notified even when the state is unchanged.</summary>
+    public void Set(bool value, bool force = false) => Apply(value, true, force);
+    void Apply(bool state, bool notify, bool force)
     {
         if (validator != null && !validator(state)) return;
         if (!mStarted) { mIsActive = state; startsActive = state; if (activeSprite != null) activeSprite.alpha = invertSpriteState ? (state ? 0f : 1f) : (state ? 1f : 0f); return; }
-        if (mIsActive == state) return;
+        if (mIsActive == state && !force) return;
         if (group != 0 && state)
-            foreach (var t in list.ToArray()) if (t != this && t != null && t.group == group) t.Set(false);
+            foreach (var t in list.ToArray()) if (t != this && t != null && t.group == group) t.Apply(false, true, false);
         mIsActive = state;
         if (activeSprite != null) activeSprite.alpha = invertSpriteState ? (state ? 0f : 1f) : (state ? 1f : 0f);
         if (notify && current == null)

@@ -71,7 +71,7 @@ public class UIScrollView : MonoBehaviour
     protected virtual void OnDisable() { list.Remove(this); mPressed = false; }
 
     public bool RestrictWithinBounds(bool instant) => RestrictWithinBounds(instant, true, true);
-    public bool RestrictWithinBounds(bool instant, bool horizontal, bool vertical)
+    public virtual bool RestrictWithinBounds(bool instant, bool horizontal, bool vertical)
     {
         if (mPanel == null) return false;
         var b = bounds;
@@ -516,6 +516,17 @@ public class SpringPanel : MonoBehaviour
         if (mPanel != null) { var cr = mPanel.clipOffset; cr.x -= offset.x; cr.y -= offset.y; mPanel.clipOffset = cr; }
         if (mDrag != null) mDrag.UpdateScrollbars(false);
         if (trigger && onFinished != null) { current = this; onFinished(); current = null; }
+    }
+    /// <summary>Jumps to the target at once and reports the spring finished.</summary>
+    public void Finish()
+    {
+        if (!enabled) return;
+        if (mTrans == null) Start();
+        var offset = target - mTrans.localPosition;
+        mTrans.localPosition = target;
+        if (mPanel != null) { var cr = mPanel.clipOffset; cr.x -= offset.x; cr.y -= offset.y; mPanel.clipOffset = cr; }
+        enabled = false;
+        if (onFinished != null) { current = this; onFinished(); current = null; }
     }
     public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
     {

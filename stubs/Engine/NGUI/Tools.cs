@@ -65,7 +65,13 @@ public static class NGUITools
     public static GameObject AddChild(this Transform parent, GameObject prefab) => AddChild(parent != null ? parent.gameObject : null, prefab);
     public static T AddChild<T>(GameObject parent) where T : Component { var go = AddChild(parent); go.name = typeof(T).Name; return go.AddComponent<T>(); }
     public static T AddChild<T>(GameObject parent, bool undo) where T : Component => AddChild<T>(parent);
-    public static GameObject AddInstanceChild(GameObject parent, GameObject prefab) => AddChild(parent, prefab);
+    /// <summary>Puts an existing instance under the parent (local position, rotation and scale kept) and gives it the parent's layer or the one asked.</summary>
+    public static GameObject AddInstanceChild(GameObject parent, GameObject instance, int layer = -1)
+    {
+        if (instance == null) return null;
+        if (parent != null) { instance.transform.SetParent(parent.transform, false); SetLayer(instance, layer == -1 ? parent.layer : layer); }
+        return instance;
+    }
     public static T AddWidget<T>(GameObject go) where T : UIWidget { var w = AddChild<T>(go); w.depth = CalculateNextDepth(go); return w; }
     public static T AddWidget<T>(GameObject go, int depth) where T : UIWidget { var w = AddChild<T>(go); w.depth = depth; return w; }
     public static UISprite AddSprite(GameObject go, UIAtlas atlas, string spriteName) { var s = AddWidget<UISprite>(go); s.atlas = atlas; s.spriteName = spriteName; return s; }
@@ -89,6 +95,7 @@ public static class NGUITools
     public static void SetParent(Transform t) => SetParent(t, (Transform)null);
     public static void SetParent(Transform t, GameObject parent) => SetParent(t, parent != null ? parent.transform : null);
     public static void SetParent(Transform t, Transform parent) { t.SetParent(parent, false); }
+    public static void SetParent(GameObject child, GameObject parent) => SetParent(child.transform, parent);
     public static void MarkParentAsChanged(GameObject go) { foreach (var r in go.GetComponentsInChildren<UIRect>()) r.ParentHasChanged(); }
     public static Camera FindCameraForLayer(int layer)
     {

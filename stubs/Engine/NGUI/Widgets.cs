@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 
 public abstract class UIRect : MonoBehaviour
 {
-    public enum AnchorUpdate { OnEnable, OnUpdate, OnStart }
+    public enum AnchorUpdate { OnEnable, OnUpdate, OnStart, OnDemand }
 
     [Serializable]
     public class AnchorPoint
@@ -76,6 +76,16 @@ public abstract class UIRect : MonoBehaviour
         leftAnchor.absolute = left; bottomAnchor.absolute = bottom; rightAnchor.absolute = right; topAnchor.absolute = top;
     }
     public void SetAnchor(GameObject go, float left, float bottom, float right, float top) => SetAnchor(go, (int)left, (int)bottom, (int)right, (int)top);
+    public void SetAnchor(GameObject go, float left, int leftOffset, float bottom, int bottomOffset, float right, int rightOffset, float top, int topOffset)
+    {
+        var t = go != null ? go.transform : null;
+        leftAnchor.target = rightAnchor.target = bottomAnchor.target = topAnchor.target = t;
+        leftAnchor.relative = left; leftAnchor.absolute = leftOffset;
+        bottomAnchor.relative = bottom; bottomAnchor.absolute = bottomOffset;
+        rightAnchor.relative = right; rightAnchor.absolute = rightOffset;
+        topAnchor.relative = top; topAnchor.absolute = topOffset;
+        ResetAnchors();
+    }
     public void SetLeftAnchor(Transform t, float relative, float absolute) => leftAnchor.Set(t, relative, absolute);
     public void SetRightAnchor(Transform t, float relative, float absolute) => rightAnchor.Set(t, relative, absolute);
     public void SetBottomAnchor(Transform t, float relative, float absolute) => bottomAnchor.Set(t, relative, absolute);
@@ -232,6 +242,11 @@ public abstract class UIBasicSprite : UIWidget
     [SerializeField] protected bool mInvert;
     [SerializeField] protected Flip mFlip = Flip.Nothing;
     [NonSerialized] protected Rect mInnerUV, mOuterUV;
+    [SerializeField, Range(0, 1)] protected float mFillStart;
+    public bool applyGradient;
+    public Color gradientTop = Color.white, gradientBottom = new Color(0.7f, 0.7f, 0.7f);
+    /// <summary>Where a radial/linear fill starts (0..1).</summary>
+    public float fillStart { get => mFillStart; set { var v = Mathf.Clamp01(value); if (mFillStart != v) { mFillStart = v; mChanged = true; } } }
     public AdvancedType centerType = AdvancedType.Sliced, leftType = AdvancedType.Sliced, rightType = AdvancedType.Sliced, bottomType = AdvancedType.Sliced, topType = AdvancedType.Sliced;
     protected static Vector2[] mTempPos = new Vector2[4];
     protected static Vector2[] mTempUVs = new Vector2[4];
@@ -309,7 +324,6 @@ public class UISprite : UIBasicSprite
         var sp = GetAtlasSprite();
         if (sp != null && (type == Type.Simple || type == Type.Filled || !sp.hasBorder)) { width = Mathf.RoundToInt(sp.width * pixelSize) + sp.paddingLeft + sp.paddingRight; height = Mathf.RoundToInt(sp.height * pixelSize) + sp.paddingTop + sp.paddingBottom; }
     }
-    public void SetWidgetColor(Color c) => color = c;
 }
 
 public class UITexture : UIBasicSprite
@@ -430,6 +444,8 @@ public class UILabel : UIWidget
         if (mOverflow == Overflow.ResizeFreely) { var s = printedSize; mWidth = Math.Max(minWidth, Mathf.RoundToInt(s.x)); mHeight = Math.Max(minHeight, Mathf.RoundToInt(s.y)); }
         else if (mOverflow == Overflow.ResizeHeight) { mHeight = Math.Max(minHeight, Mathf.RoundToInt(printedSize.y)); }
     }
+    /// <summary>Raises the widget's onChange notification.</summary>
+    public void InvokeOnChange() => onChange?.Invoke();
     public void UpdateNGUIText() { NGUIText.fontSize = mFontSize; NGUIText.regionWidth = mWidth; NGUIText.regionHeight = mHeight; }
     public bool Wrap(string text, out string final) { final = text; return true; }
     public bool Wrap(string text, out string final, int height) { final = text; return true; }

@@ -30,6 +30,7 @@ namespace Helpshift
         public void showSingleFAQ(string questionPublishId) { }
         public void showSingleFAQWithMeta(string questionPublishId, Dictionary<string, object> configMap) => ShownWithMeta.Add(configMap);
         public void showConversation() { }
+        public void showDynamicForm(string title, Dictionary<string, object>[] flows) { }
         public void showConversationWithMeta(Dictionary<string, object> configMap) => ShownWithMeta.Add(configMap);
         public void registerDeviceToken(string deviceToken) { }
         public void setSDKLanguage(string locale) { }

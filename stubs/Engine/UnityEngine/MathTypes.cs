@@ -301,6 +301,8 @@ namespace UnityEngine
         public void Set(float nx, float ny, float w, float h) { x = nx; y = ny; width = w; height = h; }
         public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
         public bool Contains(Vector3 p) => Contains((Vector2)p);
+        public bool Contains(Vector3 p, bool allowInverse) => allowInverse ? p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax : Contains(p) && width >= 0 && height >= 0;
+        public bool Overlaps(Rect o, bool allowInverse) => Overlaps(o);
         public bool Overlaps(Rect o) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
         public static bool operator ==(Rect a, Rect b) => a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height;
         public static bool operator !=(Rect a, Rect b) => !(a == b);

@@ -386,6 +386,18 @@ namespace UnityEngine
             public bool applyShapeToPosition { get; set; }
         }
 
+        public class ShapeModule
+        {
+            public bool enabled { get; set; } = true;
+            public float radius { get; set; } = 1;
+            public float angle { get; set; } = 25;
+            public float arc { get; set; } = 360;
+            public Vector3 scale { get; set; } = Vector3.one;
+            public Vector3 position { get; set; }
+            public Vector3 rotation { get; set; }
+        }
+        readonly ShapeModule m_Shape = new ShapeModule();
+        public ShapeModule shape => m_Shape;
         public MainModule main => m_Main;
         public EmissionModule emission => m_Emission;
         public bool isPlaying => m_Playing && !m_Paused;

@@ -366,7 +366,8 @@ namespace UnityEngine
         }
         public void CombineMeshes(CombineInstance[] combine) => CombineMeshes(combine, true, true);
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) => CombineMeshes(combine, mergeSubMeshes, true);
-        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
+        public void CombineMeshes(CombineInstance[] combine, bool combineMeshes, bool useMatrices) => Combine(combine, combineMeshes, useMatrices);
+        void Combine(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
         {
             var verts = new List<Vector3>(); var norms = new List<Vector3>(); var uvs = new List<Vector2>(); var cols = new List<Color>(); var subs = new List<List<int>>();
             foreach (var c in combine)
