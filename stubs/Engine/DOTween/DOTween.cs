@@ -175,6 +175,9 @@ namespace DG.Tweening
             => TweenManager.Add(new TweenerCore<Color, Color, ColorOptions>(getter, setter, endValue, duration, Color.LerpUnclamped, (a, b) => a + b));
         public static TweenerCore<Quaternion, Quaternion, NoOptions> To(DOGetter<Quaternion> getter, DOSetter<Quaternion> setter, Quaternion endValue, float duration)
             => TweenManager.Add(new TweenerCore<Quaternion, Quaternion, NoOptions>(getter, setter, endValue, duration, Quaternion.SlerpUnclamped, (a, b) => a * b));
+        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> To(DOGetter<Quaternion> getter, DOSetter<Quaternion> setter, Vector3 endValue, float duration)
+            => TweenManager.Add(new TweenerCore<Quaternion, Vector3, QuaternionOptions>(getter, setter, endValue, duration,
+                (a, b, t) => Quaternion.SlerpUnclamped(Quaternion.Euler(a), Quaternion.Euler(b), t), (a, b) => a + b, q => q.eulerAngles));
         public static TweenerCore<Color, Color, ColorOptions> ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration)
         {
             var c = getter(); c.a = endValue;
@@ -416,15 +419,17 @@ namespace DG.Tweening.Core
         internal float duration;
         readonly Func<T2, T2, float, T1> m_Lerp;
         readonly Func<T2, T2, T2> m_Add;
+        readonly Func<T1, T2> m_Convert;
         public override float BaseDuration => duration;
 
-        internal TweenerCore(DOGetter<T1> getter, DOSetter<T1> setter, T2 endValue, float duration, Func<T2, T2, float, T1> lerp, Func<T2, T2, T2> add)
+        internal TweenerCore(DOGetter<T1> getter, DOSetter<T1> setter, T2 endValue, float duration, Func<T2, T2, float, T1> lerp, Func<T2, T2, T2> add, Func<T1, T2> convert = null)
         {
             this.getter = getter; this.setter = setter; this.endValue = endValue; this.duration = Math.Max(0, duration); m_Lerp = lerp; m_Add = add;
+            m_Convert = convert ?? (v => (T2)(object)v);
         }
         internal override void Startup()
         {
-            var cur = (T2)(object)getter();
+            var cur = m_Convert(getter());
             if (isRelative) endValue = m_Add(cur, endValue);
             if (isFrom) { startValue = endValue; endValue = cur; setter(m_Lerp(startValue, endValue, 0)); }
             else startValue = cur;
@@ -440,7 +445,7 @@ namespace DG.Tweening.Core
         {
             endValue = (T2)newEndValue;
             if (newDuration > 0) duration = newDuration;
-            if (snapStartValue || !startupDone) { startupDone = true; startValue = (T2)(object)getter(); }
+            if (snapStartValue || !startupDone) { startupDone = true; startValue = m_Convert(getter()); }
             position = 0; isComplete = false;
             return this;
         }

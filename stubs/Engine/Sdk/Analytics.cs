@@ -172,6 +172,7 @@ public abstract class HitBuilder<T> where T : HitBuilder<T>
     public T SetCustomDimension(int dimensionNumber, string value) { m_Dimensions[dimensionNumber] = value; return (T)this; }
     public Dictionary<int, string> GetCustomDimensions() => m_Dimensions;
     public T SetCustomMetric(int metricNumber, string value) { float.TryParse(value, out var f); m_Metrics[metricNumber] = f; return (T)this; }
+    public T SetCustomMetric(int metricNumber, float value) { m_Metrics[metricNumber] = value; return (T)this; }
     public Dictionary<int, float> GetCustomMetrics() => m_Metrics;
     public T SetCampaignName(string v) => Set("campaignName", v);
     public T SetCampaignSource(string v) => Set("campaignSource", v);

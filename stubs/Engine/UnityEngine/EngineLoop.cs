@@ -4,6 +4,7 @@
 //   EngineLoop.BuildScene = name => { ... };        // called by SceneManager.LoadScene(Async) to build that scene's objects
 //   EngineLoop.Step();  / EngineLoop.Step(dt);     // one frame: Start, FixedUpdate, Update, coroutines, tweens, LateUpdate, end of frame, destroys
 //   EngineLoop.Run(seconds);                        // frames of FrameTime until the time is spent or Application.Quit was called
+//   EngineLoop.RealTime = true;                     // Run/RunUntil then pace the frames by the wall clock (for network waits)
 // Messages (Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit ...) are found by reflection.
 using System;
 using System.Collections;
@@ -30,6 +31,8 @@ namespace UnityEngine
         public static string[] SceneNames = new string[0];
         /// <summary>Length of a frame for Step() and Run().</summary>
         public static float FrameTime = 1f / 60f;
+        /// <summary>When set, Run and RunUntil wait out each frame's time on the wall clock instead of running frames back to back.</summary>
+        public static bool RealTime;
         public static bool QuitRequested { get; internal set; }
         /// <summary>Raised once per frame after the coroutines (the tweens and timers of the stand-ins run here).</summary>
         public static event Action Ticked;
@@ -81,7 +84,7 @@ namespace UnityEngine
         public static bool Run(float seconds)
         {
             var end = Time.unscaledTime + seconds;
-            while (!QuitRequested && Time.unscaledTime < end - 1e-6f) Step(FrameTime);
+            while (!QuitRequested && Time.unscaledTime < end - 1e-6f) PacedStep();
             return !QuitRequested;
         }
 
@@ -92,9 +95,16 @@ namespace UnityEngine
             while (!condition())
             {
                 if (QuitRequested || Time.unscaledTime >= end) return false;
-                Step(FrameTime);
+                PacedStep();
             }
             return true;
+        }
+
+        static void PacedStep()
+        {
+            var sw = System.Diagnostics.Stopwatch.StartNew();
+            Step(FrameTime);
+            if (RealTime) { var left = FrameTime - (float)sw.Elapsed.TotalSeconds; if (left > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(left)); }
         }
 
         /// <summary>Destroys every object and clears the loop (between runs of a host).</summary>
