@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources, TextAsset, AssetBundle and Caching: text assets are read from a folder on disk that the host
-// sets (Resources.Root); art that is missing comes back as a blank placeholder object of the asked type.
+// sets (Resources.Root); a ScriptableObject is filled from a JSON file of its fields there; art that is missing comes back
+// as a blank placeholder object of the asked type.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -54,6 +55,19 @@ namespace UnityEngine
                 var file = FindFile(path);
                 if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = name };
                 if (type == typeof(TextAsset)) return null;
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
+            {
+                // a ScriptableObject asset comes from a JSON file of its fields when the folder has one
+                var so = ScriptableObject.CreateInstance(type);
+                so.name = name;
+                var file = FindFile(path);
+                if (file != null)
+                {
+                    try { JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so); }
+                    catch (Exception e) { Debug.LogWarning($"Resources: {path}: {e.Message}"); }
+                }
+                return so;
             }
             return Placeholder(type, name);
         }
