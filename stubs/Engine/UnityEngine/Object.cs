@@ -98,6 +98,8 @@ namespace UnityEngine
             var srcGo = original as GameObject ?? (original as Component)?.gameObject;
             if (srcGo == null)
             {
+                if (original is Material mat) return new Material(mat) { name = original.name + "(Clone)" };
+                if (original is Mesh mesh) { var m = new Mesh { name = original.name + "(Clone)" }; m.CopyFrom(mesh); return m; }
                 var copy = (Object)original.MemberwiseClone();
                 typeof(Object).GetField("m_Id", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(copy, ++s_NextId);
                 copy.name = original.name + "(Clone)";
@@ -121,11 +123,16 @@ namespace UnityEngine
             lock (s_Fields)
             {
                 if (s_Fields.TryGetValue(type, out var f)) return f;
+                // Unity's rule: public or [SerializeField] fields that are not [NonSerialized]; the engine's own built-in
+                // components (UnityEngine namespaces) keep all their state.
                 var list = new List<FieldInfo>();
-                for (var t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+                for (var t = type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+                {
+                    bool builtIn = t.Assembly == typeof(Object).Assembly && (t.Namespace ?? "").StartsWith("UnityEngine");
                     foreach (var fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!fi.IsInitOnly && !fi.IsNotSerialized && (fi.IsPublic || fi.IsDefined(typeof(SerializeField), true) || t.Assembly == typeof(Object).Assembly))
+                        if (!fi.IsInitOnly && !fi.IsNotSerialized && (builtIn || fi.IsPublic || fi.IsDefined(typeof(SerializeField), true)) && !typeof(Delegate).IsAssignableFrom(fi.FieldType))
                             list.Add(fi);
+                }
                 return s_Fields[type] = list.ToArray();
             }
         }
@@ -133,7 +140,7 @@ namespace UnityEngine
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
             foreach (var f in SerializedFields(src.GetType()))
-                if (f.DeclaringType != typeof(Component)) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
+                f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
@@ -159,7 +166,8 @@ namespace UnityEngine
                 var copy = Activator.CreateInstance(t);
                 for (var bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
                     foreach (var fi in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!fi.IsInitOnly) fi.SetValue(copy, CopyValue(fi.GetValue(v), map, depth + 1));
+                        if (!fi.IsInitOnly && !fi.IsNotSerialized && (fi.IsPublic || fi.IsDefined(typeof(SerializeField), true)) && !typeof(Delegate).IsAssignableFrom(fi.FieldType))
+                            fi.SetValue(copy, CopyValue(fi.GetValue(v), map, depth + 1));
                 return copy;
             }
             return v;
