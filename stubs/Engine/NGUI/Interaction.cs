@@ -480,6 +480,20 @@ public class UIProgressBar : UIWidgetContainer
         }
     }
     protected virtual void SetThumbPosition(Vector3 worldPos) { if (thumb != null) thumb.position = worldPos; }
+    /// <summary>The value under a screen position, along the foreground widget (or the background when there is none).</summary>
+    protected float ScreenToValue(Vector2 screenPos)
+    {
+        var w = mFG != null ? mFG : mBG;
+        if (w == null) return value;
+        var cam = mCam != null ? mCam : cachedCamera;
+        var plane = new Plane(w.cachedTransform.rotation * Vector3.back, w.cachedTransform.position);
+        var ray = cam != null ? cam.ScreenPointToRay(screenPos) : new Ray(new Vector3(screenPos.x, screenPos.y, -1), Vector3.forward);
+        if (!plane.Raycast(ray, out var dist)) return value;
+        var local = w.cachedTransform.InverseTransformPoint(ray.GetPoint(dist));
+        var c = w.localCorners;
+        float v = isHorizontal ? Mathf.InverseLerp(c[0].x, c[2].x, local.x) : Mathf.InverseLerp(c[0].y, c[1].y, local.y);
+        return isInverted ? 1f - v : v;
+    }
     protected virtual void Start() { ForceUpdate(); }
     protected virtual void Update() { if (mIsDirty) ForceUpdate(); }
     protected virtual void OnValidate() { }

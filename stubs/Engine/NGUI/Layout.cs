@@ -190,6 +190,8 @@ public class UIDragScrollView : MonoBehaviour
     [NonSerialized] UIScrollView mScroll;
     [NonSerialized] bool mAutoFind, mStarted, mPressed;
     public UIScrollView dragScrollView { get => scrollView; set => scrollView = value; }
+    /// <summary>Whether a drag over this object is moving the scroll view.</summary>
+    public bool IsDragging { get; protected set; }
     protected virtual void OnEnable() { mTrans = transform; if (scrollView == null) mAutoFind = true; if (mStarted) FindScrollView(); }
     protected virtual void Start() { mStarted = true; FindScrollView(); }
     void FindScrollView()
@@ -202,10 +204,11 @@ public class UIDragScrollView : MonoBehaviour
     protected virtual void OnPress(bool pressed)
     {
         mPressed = pressed;
+        if (!pressed) IsDragging = false;
         if (mAutoFind && mScroll != scrollView) { mScroll = scrollView; mAutoFind = false; }
         if (scrollView && enabled && NGUITools.GetActive(gameObject)) { scrollView.Press(pressed); if (!pressed && mAutoFind) { scrollView = NGUITools.FindInParents<UIScrollView>(mTrans); mScroll = scrollView; } }
     }
-    protected virtual void OnDrag(Vector2 delta) { if (scrollView && NGUITools.GetActive(this)) scrollView.Drag(); }
+    protected virtual void OnDrag(Vector2 delta) { if (scrollView && NGUITools.GetActive(this)) { scrollView.Drag(); IsDragging = true; } }
     protected virtual void OnScroll(float delta) { if (scrollView && NGUITools.GetActive(this)) scrollView.Scroll(delta); }
 }
 
@@ -417,10 +420,12 @@ public class UIWrapContent : MonoBehaviour
     protected virtual void OnValidate() { if (maxIndex < minIndex) maxIndex = minIndex; if (minIndex > maxIndex) maxIndex = minIndex; }
     protected virtual void UpdateItem(Transform item, int index)
     {
-        if (onInitializeItem == null) return;
+        if (!HasOnInitializeItemSubscribers()) return;
         int realIndex = mHorizontal ? Mathf.RoundToInt(item.localPosition.x / itemSize) : Mathf.RoundToInt(-item.localPosition.y / itemSize);
-        onInitializeItem(item.gameObject, index, realIndex);
+        InvokeOnInitializeItem(item.gameObject, index, realIndex);
     }
+    protected bool HasOnInitializeItemSubscribers() => onInitializeItem != null;
+    protected void InvokeOnInitializeItem(GameObject go, int wrapIndex, int realIndex) => onInitializeItem?.Invoke(go, wrapIndex, realIndex);
 }
 
 public class UICenterOnChild : MonoBehaviour

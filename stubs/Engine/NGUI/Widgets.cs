@@ -197,6 +197,8 @@ public class UIWidget : UIRect
     public float CalculateCumulativeAlpha(int frameID) => CalculateFinalAlpha(frameID);
     public override void Invalidate(bool includeChildren) { mChanged = true; CalculateFinalAlpha(Time.frameCount); }
     public void SetDirty() { mChanged = true; }
+    /// <summary>Leaves the panel that draws this widget (it is found again when the widget next changes).</summary>
+    public void RemoveFromPanel() { if (panel != null) { panel.RemoveWidget(this); panel = null; } drawCall = null; }
     public virtual void MarkAsChanged() { mChanged = true; }
     public virtual void MakePixelPerfect() { var p = cachedTransform.localPosition; cachedTransform.localPosition = new Vector3(Mathf.Round(p.x), Mathf.Round(p.y), Mathf.Round(p.z)); }
     public void SetDimensions(int w, int h) { mWidth = Math.Max(w, minWidth); mHeight = Math.Max(h, minHeight); OnDimensions(); }
