@@ -4,6 +4,7 @@
 //   EngineLoop.BuildScene = name => { ... };        // called by SceneManager.LoadScene(Async) to build that scene's objects
 //   EngineLoop.Step();  / EngineLoop.Step(dt);     // one frame: Start, FixedUpdate, Update, coroutines, tweens, LateUpdate, end of frame, destroys
 //   EngineLoop.Run(seconds);                        // frames of FrameTime until the time is spent or Application.Quit was called
+//   EngineLoop.SendToAll("OnApplicationPause", true); // a message to every live component (pause/focus from the host)
 //   EngineLoop.RealTime = true;                     // Run/RunUntil then pace the frames by the wall clock (for network waits)
 // Messages (Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit ...) are found by reflection.
 using System;
@@ -49,10 +50,22 @@ namespace UnityEngine
         /// <summary>Runs an action on the loop's thread during the next frame (used by HTTP completions).</summary>
         public static void Post(Action a) => s_Posted.Enqueue(a);
 
+        static int s_MainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
+        /// <summary>Whether the caller runs on the thread that drives the frames.</summary>
+        public static bool IsMainThread => System.Threading.Thread.CurrentThread.ManagedThreadId == s_MainThread;
+
+        /// <summary>Sends a message (e.g. OnApplicationPause, OnApplicationFocus) to every awake component of the live objects.</summary>
+        public static void SendToAll(string message, object arg = null)
+        {
+            foreach (var go in GameObject.s_Live.ToArray())
+                foreach (var c in go.m_Components.ToArray()) if (c.m_Awoken && !c.m_Destroyed) Send(c, message, arg);
+        }
+
         public static void Step() => Step(FrameTime);
         public static void Step(float dt)
         {
             if (QuitRequested) return;
+            s_MainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
             s_InFrame = true;
             try
             {

@@ -237,7 +237,10 @@ namespace UnityEngine
         internal static void RaiseLog(string message, string stack, LogType type)
         {
             logMessageReceivedThreaded?.Invoke(message, stack, type);
-            logMessageReceived?.Invoke(message, stack, type);
+            var main = logMessageReceived;
+            if (main == null) return;
+            if (EngineLoop.IsMainThread) main(message, stack, type);
+            else EngineLoop.Post(() => main(message, stack, type));
         }
         internal static void RaiseQuitting() { quitting?.Invoke(); PlayerPrefs.Save(); }
 
