@@ -64,7 +64,7 @@ namespace UnityEngine
         public static void Step() => Step(FrameTime);
         public static void Step(float dt)
         {
-            if (QuitRequested) return;
+            if (QuitRequested) { Quit(); return; }
             s_MainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
             s_InFrame = true;
             try
@@ -126,12 +126,15 @@ namespace UnityEngine
             foreach (var go in GameObject.s_Live.ToArray()) if (go.transform.parent == null) go.DestroyNow();
             s_Coroutines.Clear(); s_Timers.Clear(); s_DestroyQueue.Clear();
             while (s_Posted.TryDequeue(out _)) { }
-            QuitRequested = false;
+            QuitRequested = false; s_QuitDone = false;
             Time.Reset();
         }
 
+        static bool s_QuitDone;
         static void Quit()
         {
+            if (s_QuitDone) return;
+            s_QuitDone = true;
             foreach (var go in GameObject.s_Live.ToArray())
                 foreach (var c in go.m_Components.ToArray()) if (c.m_Awoken) Send(c, "OnApplicationQuit");
             Application.RaiseQuitting();
