@@ -289,7 +289,7 @@ public class UIButtonColor : UIWidgetContainer
     public void ResetDefaultColor() => defaultColor = mStartingColor;
     public void CacheDefaultColor() { if (!mInitDone) OnInit(); }
 
-    protected virtual void Start() { if (!mInitDone) OnInit(); if (!isEnabled) SetState(State.Disabled, true); }
+    void Start() { if (!mInitDone) OnInit(); if (!isEnabled) SetState(State.Disabled, true); }
     protected virtual void OnInit()
     {
         mInitDone = true;
@@ -495,7 +495,7 @@ public class UIProgressBar : UIWidgetContainer
         return isInverted ? 1f - v : v;
     }
     protected virtual void Start() { ForceUpdate(); }
-    protected virtual void Update() { if (mIsDirty) ForceUpdate(); }
+    void Update() { if (mIsDirty) ForceUpdate(); }
     protected virtual void OnValidate() { }
 }
 

@@ -67,7 +67,7 @@ public class UIScrollView : MonoBehaviour
 
     protected virtual void Awake() { mTrans = transform; mPanel = GetComponent<UIPanel>(); }
     protected virtual void OnEnable() { list.Add(this); }
-    protected virtual void Start() { }
+    void Start() { }
     protected virtual void OnDisable() { list.Remove(this); mPressed = false; }
 
     public bool RestrictWithinBounds(bool instant) => RestrictWithinBounds(instant, true, true);
@@ -192,24 +192,24 @@ public class UIDragScrollView : MonoBehaviour
     public UIScrollView dragScrollView { get => scrollView; set => scrollView = value; }
     /// <summary>Whether a drag over this object is moving the scroll view.</summary>
     public bool IsDragging { get; protected set; }
-    protected virtual void OnEnable() { mTrans = transform; if (scrollView == null) mAutoFind = true; if (mStarted) FindScrollView(); }
-    protected virtual void Start() { mStarted = true; FindScrollView(); }
+    void OnEnable() { mTrans = transform; if (scrollView == null) mAutoFind = true; if (mStarted) FindScrollView(); }
+    void Start() { mStarted = true; FindScrollView(); }
     void FindScrollView()
     {
         var sv = NGUITools.FindInParents<UIScrollView>(mTrans);
         if (scrollView == null || mAutoFind && sv != scrollView) { scrollView = sv; mAutoFind = true; }
         mScroll = scrollView;
     }
-    protected virtual void OnDisable() { if (mPressed && mScroll != null) { mScroll.Press(false); mScroll = null; } }
-    protected virtual void OnPress(bool pressed)
+    void OnDisable() { if (mPressed && mScroll != null) { mScroll.Press(false); mScroll = null; } }
+    void OnPress(bool pressed)
     {
         mPressed = pressed;
         if (!pressed) IsDragging = false;
         if (mAutoFind && mScroll != scrollView) { mScroll = scrollView; mAutoFind = false; }
         if (scrollView && enabled && NGUITools.GetActive(gameObject)) { scrollView.Press(pressed); if (!pressed && mAutoFind) { scrollView = NGUITools.FindInParents<UIScrollView>(mTrans); mScroll = scrollView; } }
     }
-    protected virtual void OnDrag(Vector2 delta) { if (scrollView && NGUITools.GetActive(this)) { scrollView.Drag(); IsDragging = true; } }
-    protected virtual void OnScroll(float delta) { if (scrollView && NGUITools.GetActive(this)) scrollView.Scroll(delta); }
+    void OnDrag(Vector2 delta) { if (scrollView && NGUITools.GetActive(this)) { scrollView.Drag(); IsDragging = true; } }
+    void OnScroll(float delta) { if (scrollView && NGUITools.GetActive(this)) scrollView.Scroll(delta); }
 }
 
 public class UIGrid : UIWidgetContainer
