@@ -94,8 +94,6 @@ namespace UnityEngine.Purchasing
 
     public interface IStoreExtension { }
     public interface IExtensionProvider { T GetExtension<T>() where T : IStoreExtension; }
-    public interface IAppleExtensions : IStoreExtension { void RestoreTransactions(Action<bool> callback); }
-    public interface IGooglePlayStoreExtensions : IStoreExtension { }
 
     public class IDs : IEnumerable<KeyValuePair<string, string>>
     {
@@ -109,7 +107,6 @@ namespace UnityEngine.Purchasing
 
     public static class AppleAppStore { public const string Name = "AppleAppStore"; }
     public static class GooglePlay { public const string Name = "GooglePlay"; }
-    public static class MacAppStore { public const string Name = "MacAppStore"; }
 
     public class ConfigurationBuilder
     {
@@ -137,11 +134,9 @@ namespace UnityEngine.Purchasing
         public static StandardPurchasingModule Instance(AppStore store) => Instance();
         public AppStore appStore => AppStore.NotSpecified;
         public bool useFakeStoreAlways { get; set; }
-        public FakeStoreUIMode useFakeStoreUIMode { get; set; }
         internal string StoreName => Application.platform == RuntimePlatform.IPhonePlayer ? AppleAppStore.Name : GooglePlay.Name;
         public void Configure(IPurchasingBinder binder) { }
     }
-    public enum FakeStoreUIMode { Default, StandardUser, DeveloperUser }
 
     /// <summary>Entry point. The store initialises on the next frame; purchases are refused unless TestPurchaseApprover is set.</summary>
     public static class UnityPurchasing

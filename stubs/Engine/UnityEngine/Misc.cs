@@ -237,7 +237,6 @@ namespace UnityEngine
         public bool Play(string name) { var s = State(name); if (s == null) return false; m_Playing = s; m_Started = Time.time; s.enabled = true; return true; }
         public bool Play(string name, PlayMode mode) => Play(name);
         public void CrossFade(string name, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) => Play(name);
-        public AnimationState PlayQueued(string name, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer) { Play(name); return m_Playing; }
         public void Stop() { m_Playing = null; }
         public void Stop(string name) { if (m_Playing?.name == name) m_Playing = null; }
         public void Rewind() { m_Started = Time.time; }
@@ -251,7 +250,6 @@ namespace UnityEngine
         public void RemoveClip(AnimationClip c) => m_States.RemoveAll(s => s.clip == c);
         public void Blend(string name, float targetWeight = 1, float fadeLength = 0.3f) { }
     }
-    public enum QueueMode { CompleteOthers, PlayNow = 2 }
     public enum AnimationCullingType { AlwaysAnimate, BasedOnRenderers }
 
     // ---- audio
@@ -288,12 +286,6 @@ namespace UnityEngine
         public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
         public static void PlayClipAtPoint(AudioClip c, Vector3 p, float volume) { }
     }
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1;
-        public static bool pause { get; set; }
-    }
-
     // ---- particles
     public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
     public enum ParticleSystemSimulationSpace { Local, World, Custom }
@@ -473,27 +465,12 @@ namespace UnityEngine
             }
         }
     }
-    public class SphereCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; }
-    public class CapsuleCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; public float height { get; set; } = 2; }
     public class MeshCollider : Collider { public Mesh sharedMesh { get; set; } public bool convex { get; set; } }
-    public class Rigidbody : Component
-    {
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public float mass { get; set; } = 1;
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public void AddForce(Vector3 f) { }
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion r) => transform.rotation = r;
-    }
-
     public struct RaycastHit
     {
         internal Collider m_Collider;
         public Collider collider => m_Collider;
         public Transform transform => m_Collider?.transform;
-        public Rigidbody rigidbody => m_Collider?.GetComponent<Rigidbody>();
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
         public float distance { get; set; }
@@ -535,9 +512,6 @@ namespace UnityEngine
         public MissingReferenceException() { }
         public MissingReferenceException(string message) : base(message) { }
     }
-    public class MissingComponentException : Exception { public MissingComponentException(string message) : base(message) { } }
-    public class UnassignedReferenceException : Exception { public UnassignedReferenceException(string message) : base(message) { } }
-
     // ---- platform helpers
     public class AndroidJavaObject : IDisposable
     {

@@ -182,21 +182,6 @@ namespace UnityEngine
         public void SetOverrideTag(string tag, string value) { }
     }
 
-    public class MaterialPropertyBlock
-    {
-        readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
-        public void Clear() => m_Props.Clear();
-        public void SetFloat(string n, float v) => m_Props[n] = v;
-        public void SetFloat(int id, float v) => m_Props["#" + id] = v;
-        public void SetColor(string n, Color v) => m_Props[n] = v;
-        public void SetColor(int id, Color v) => m_Props["#" + id] = v;
-        public void SetVector(string n, Vector4 v) => m_Props[n] = v;
-        public void SetVector(int id, Vector4 v) => m_Props["#" + id] = v;
-        public void SetTexture(string n, Texture v) => m_Props[n] = v;
-        public void SetTexture(int id, Texture v) => m_Props["#" + id] = v;
-        public bool isEmpty => m_Props.Count == 0;
-    }
-
     public class Renderer : Component
     {
         Material[] m_Shared = new Material[0];
@@ -226,8 +211,6 @@ namespace UnityEngine
             if (m_Shared.Length == 0) m_Shared = new[] { new Material() };
             for (int i = 0; i < m_Shared.Length; i++) if (m_Shared[i] != null) m_Shared[i] = new Material(m_Shared[i]) { name = m_Shared[i].name + " (Instance)" };
         }
-        public void SetPropertyBlock(MaterialPropertyBlock b) { }
-        public void GetPropertyBlock(MaterialPropertyBlock b) { }
     }
 
     public class MeshRenderer : Renderer { public Mesh additionalVertexStreams { get; set; } }
@@ -255,7 +238,6 @@ namespace UnityEngine
         public void SetWidth(float s, float e) { startWidth = s; endWidth = e; }
         public void SetColors(Color s, Color e) { startColor = s; endColor = e; }
     }
-    public class TrailRenderer : Renderer { public float time { get; set; } = 5; public void Clear() { } public bool emitting { get; set; } = true; }
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
@@ -450,8 +432,6 @@ namespace UnityEngine
         public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize = 2048, bool makeNoLongerReadable = false) => textures.Select(_ => new Rect(0, 0, 1, 1)).ToArray();
     }
 
-    public class Cubemap : Texture { }
-
     public class RenderTexture : Texture
     {
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
@@ -523,22 +503,6 @@ namespace UnityEngine
         public static RenderTexture activeRenderTexture => RenderTexture.active;
     }
 
-    public static class GL
-    {
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
-        public static void PushMatrix() { }
-        public static void PopMatrix() { }
-        public static void LoadOrtho() { }
-        public static void Begin(int mode) { }
-        public static void End() { }
-        public static void Vertex3(float x, float y, float z) { }
-        public static void TexCoord2(float x, float y) { }
-        public static void Color(Color c) { }
-        public static void Flush() { }
-        public static void IssuePluginEvent(IntPtr callback, int eventID) { }
-        public const int TRIANGLES = 4, QUADS = 7, LINES = 1;
-    }
-
     public static class RenderSettings
     {
         public static bool fog { get; set; }
@@ -584,8 +548,6 @@ namespace UnityEngine.Rendering
 {
     public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
     public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
-    public enum BlendMode { Zero, One, DstColor, SrcColor, OneMinusDstColor, SrcAlpha, OneMinusSrcColor, DstAlpha, OneMinusDstAlpha, SrcAlphaSaturate, OneMinusSrcAlpha }
-    public enum CompareFunction { Disabled, Never, Less, Equal, LessEqual, Greater, NotEqual, GreaterEqual, Always }
 }
 
 namespace UnityEngine.U2D

@@ -114,15 +114,11 @@ namespace UnityEngine
     {
         public static AssetBundle LoadFromFile(string path) => File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null;
         public static AssetBundle LoadFromMemory(byte[] binary) => new AssetBundle();
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; r.Complete(); return r; }
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest { assetBundle = new AssetBundle() }; r.Complete(); return r; }
         public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
         public bool isStreamedSceneAssetBundle => false;
         public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public Object LoadAsset(string name, Type type) => Resources.Placeholder(type, Path.GetFileNameWithoutExtension(name));
-        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => LoadAssetAsync(name, typeof(T));
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) { var r = new AssetBundleRequest { m_Asset = LoadAsset(name, type) }; r.Complete(); return r; }
         public T[] LoadAllAssets<T>() where T : Object => new T[0];
         public Object[] LoadAllAssets() => new Object[0];
         public string[] GetAllAssetNames() => new string[0];
@@ -130,8 +126,6 @@ namespace UnityEngine
         public bool Contains(string name) => false;
         public void Unload(bool unloadAllLoadedObjects) { }
     }
-    public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
-    public class AssetBundleRequest : ResourceRequest { public Object[] allAssets => new[] { asset }; }
 
     public static class Caching
     {

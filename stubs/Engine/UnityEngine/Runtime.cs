@@ -41,13 +41,13 @@ namespace UnityEngine
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
-    public interface ILogHandler
+    internal interface ILogHandler
     {
         void LogFormat(LogType logType, Object context, string format, params object[] args);
         void LogException(Exception exception, Object context);
     }
 
-    public class Logger : ILogHandler
+    internal class Logger : ILogHandler
     {
         public ILogHandler logHandler { get; set; }
         public bool logEnabled { get; set; } = true;
@@ -70,7 +70,7 @@ namespace UnityEngine
                 => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
         }
         static readonly object s_Lock = new object();
-        public static ILogger unityLogger { get; } = new DebugLogger(new ConsoleHandler());
+        internal static ILogger unityLogger { get; } = new DebugLogger(new ConsoleHandler());
         public static bool isDebugBuild => true;
         public static bool developerConsoleVisible { get; set; }
 
@@ -111,7 +111,7 @@ namespace UnityEngine
         public static void ClearDeveloperConsole() { }
     }
 
-    public interface ILogger : ILogHandler
+    internal interface ILogger : ILogHandler
     {
         ILogHandler logHandler { get; set; }
         bool logEnabled { get; set; }
@@ -191,7 +191,6 @@ namespace UnityEngine
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum ApplicationInstallMode { Unknown, Store, DeveloperBuild, Adhoc, Enterprise, Editor }
 
     public static class Application
     {
@@ -210,7 +209,6 @@ namespace UnityEngine
         public static string companyName { get; set; } = "Company";
         public static string unityVersion => "2018.4.0f1";
         public static string cloudProjectId => "";
-        public static ApplicationInstallMode installMode => ApplicationInstallMode.DeveloperBuild;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
