@@ -1,6 +1,5 @@
 using System.Linq;
 using PelteLix.UnityCore.UnityLogWrapped;
-using SA.Shared.Data;
 
 namespace SA.Shared.Logic.Parameters
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using PelteLix.UnityCore.UnityLogWrapped;
 using PelteLix.UnityCore.Utils.ExpressionParsing;
-using SA.Shared.Data;
 
 namespace SA.Shared.Logic.Parameters
 {

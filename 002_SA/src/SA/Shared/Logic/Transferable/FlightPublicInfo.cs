@@ -35,6 +35,14 @@ namespace SA.Shared.Logic.Transferable
 		public bool Fake => true;
 
 		/// <summary>
+		/// A copy shown to others has no stored form; only a player's own flights are saved.
+		/// </summary>
+		public FlightInfoBase ToInfo()
+		{
+			throw new NotSupportedException("A flight copy cannot be stored");
+		}
+
+		/// <summary>
 		/// Throws if Units is null; Create only leaves it null for flights that are not
 		/// FleetFlight.
 		/// </summary>

@@ -4,7 +4,6 @@ using SA.Messenger;
 using SA.Messenger.Models;
 using SA.Shared.Protocol;
 using static SA.Shared.Protocol.ClientToFrontendProtocol;
-using SA.Shared.Rpc;
 
 namespace MessagePack.Formatters.SA.Shared.Protocol
 {

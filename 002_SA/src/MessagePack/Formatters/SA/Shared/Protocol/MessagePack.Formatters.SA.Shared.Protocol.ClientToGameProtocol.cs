@@ -1,5 +1,3 @@
-using SA.Shared.Data;
-using SA.Shared.Db;
 using SA.Shared.Logic.Transferable.Corporations;
 using MessagePack;
 using System.Collections.Generic;
@@ -7,7 +5,6 @@ using SA.Messenger;
 using SA.Messenger.Models;
 using SA.Shared.Protocol;
 using static SA.Shared.Protocol.ClientToGameProtocol;
-using SA.Shared.Rpc;
 
 namespace MessagePack.Formatters.SA.Shared.Protocol
 {

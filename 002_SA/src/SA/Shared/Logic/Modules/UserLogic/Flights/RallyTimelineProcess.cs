@@ -2,6 +2,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 {
 	using System;
 	using Timelines;
+	using SA.Shared.Logic.Modules.Timelines;
 
 	/// <summary>
 	/// Wraps one timeline by id and runs queued continuations once it completes.

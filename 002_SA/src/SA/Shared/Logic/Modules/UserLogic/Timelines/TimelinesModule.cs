@@ -4,7 +4,6 @@ using System.Linq;
 using SA.Common;
 using SA.Common.Logging;
 using SA.Common.SharedProviders;
-using SA.Shared.Data.Config;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.Timelines;
 using SA.Shared.Logic.Parameters.GameParameters;

@@ -1,5 +1,4 @@
  using System;
- using SA.Shared.Data;
  using SA.Shared.Logic.Utilities;
  using System.Runtime.Serialization;
  

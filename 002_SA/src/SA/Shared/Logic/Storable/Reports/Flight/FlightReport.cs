@@ -34,6 +34,14 @@ namespace SA.Shared.Logic.Storable.Reports.Flight
         public bool Fake => true;
 
         /// <summary>
+        /// A copy shown to others has no stored form; only a player's own flights are saved.
+        /// </summary>
+        public FlightInfoBase ToInfo()
+        {
+            throw new NotSupportedException("A flight copy cannot be stored");
+        }
+
+        /// <summary>
         /// This throws if Units is null, and gives 0 when the list is empty.
         /// </summary>
         [JsonIgnore]
