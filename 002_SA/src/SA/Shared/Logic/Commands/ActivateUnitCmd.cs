@@ -28,9 +28,9 @@ namespace SA.Shared.Logic.Commands
         /// </summary>
         protected override VoidResult Validate(User user, UserPlanet planet)
         {
-            // Any code other than Success becomes a failed validation that carries that code.
+            // Any code other than None becomes a failed validation that carries that code.
             var result = planet.UnitProductionBuildings.CanActivateUnit(EntityId);
-            if (result == ErrorCode.Success)
+            if (result == ErrorCode.None)
             {
                 return VoidResult.CreateSuccess();
             }

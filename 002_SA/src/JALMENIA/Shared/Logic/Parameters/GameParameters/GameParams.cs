@@ -637,7 +637,7 @@ namespace SA.Shared.Logic.Parameters.GameParameters
                         curIter = nextIter;
                     }
 
-                    cacheValue = resultTechnologies.Values.ToArray().AsReadOnly();
+                    cacheValue = Array.AsReadOnly(resultTechnologies.Values.ToArray());
                     _techsPerBudget.Add(researchBudget, cacheValue);
                 }
             }

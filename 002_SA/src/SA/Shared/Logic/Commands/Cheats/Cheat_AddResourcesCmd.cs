@@ -25,7 +25,7 @@ namespace SA.Shared.Logic.Commands.Cheats
                 return result;
 
             UserPlanet userPlanetLogic = user.Planets.Planet;
-            userPlanetLogic.AddResources(Resources, GalaxyLogic.AddResourcesReason.Cheat);
+            userPlanetLogic.AddResources(Resources, Modules.World.GalaxyLogic.AddResourcesReason.Cheat);
             return VoidResult.CreateSuccess(null);
         }
 

@@ -112,6 +112,8 @@ namespace SA.Shared.Logic.Commands.Results {
         Flight_TargetPowerIsNotInRange = 911,
         Flight_NotAllowedWhileBeingTeleported = 912,
         Flight_MissionNotSupported = 913,
+        Flight_TargetNotAvailable = 914,
+        Flight_CantReturnFromNpc = 915,
 
         Colonization_LimitReached = 1000,
         Colonization_Unsupported = 1001,

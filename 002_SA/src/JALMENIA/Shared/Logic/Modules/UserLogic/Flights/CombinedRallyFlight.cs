@@ -15,7 +15,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 	/// <summary>
 	/// Joint attack: several players' rally flights fighting as one fleet with one shared battle.
 	/// </summary>
-	public sealed class CombinedRallyFlight : FleetBase, ICombinedFleetFlight
+	public sealed class CombinedRallyFlight : FleetBase, ICombinedFleetFlight, ICombatFleet
 	{
 		public ICombatFleet CombinedFleet => this;
 		public long TotalUnitsPower { get; private set; }

@@ -36,8 +36,8 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
         /// timeline ends.
         /// </summary>
         public override FlightStatusType Status => _hasPerformed
-            ? FlightStatusType.ToHomeFromTarget
-            : FlightStatusType.InTarget;
+            ? FlightStatusType.OnMission
+            : FlightStatusType.Performing;
 
         protected override string TimelineName => "FlightMission";
 

@@ -11,7 +11,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
     /// </summary>
     public static class FlightValidator
     {
-        public static ErrorCode ValidateFlightParams(User user, FlightMissionType mission, GalaxyEntity targetGalaxyEntity, List<UnitInfo> units)
+        public static ErrorCode ValidateFlightParams(User user, FlightMissionType mission, GalaxyEntity targetGalaxyEntity, List<UnitInfo> units = null)
         {
             // Missions not listed here, and Attack when the target allows it, return None.
             switch (mission)

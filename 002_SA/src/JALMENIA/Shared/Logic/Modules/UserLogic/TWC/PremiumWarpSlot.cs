@@ -17,10 +17,10 @@ namespace SA.Shared.Logic.Modules.UserLogic.TWC
 		public override WarpSlotType Type => WarpSlotType.Premium;
 
 		/// <summary>
-		/// Any count above zero means InUse, and when the boost expires the slot reads Empty.
+		/// Any count above zero means Unlocked, and when the boost expires the slot reads Locked.
 		/// </summary>
 		public override WarpSlotState State => _user.Buffs.GetBuffsOfType(GameParameters.BoostTypes.TwcPremiumSlot).Count > 0
-			? WarpSlotState.InUse
-			: WarpSlotState.Empty;
+			? WarpSlotState.Unlocked
+			: WarpSlotState.Locked;
 	}
 }

@@ -61,7 +61,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Bonuses
         /// <param name="defaultValue">Значение по умолчанию</param>
         /// <returns>Значение бонуса</returns>
         [Pure]
-        public decimal GetBonus(BoostTypes type, string entityId, decimal defaultValue)
+        public decimal GetBonus(BoostTypes type, string entityId = null, decimal defaultValue = 0m)
         {
             decimal baseBonus = GetApplicatorBonus(type, entityId, defaultValue);
             decimal buffBonus = GetBuffBonus(type, entityId, defaultValue);
@@ -93,7 +93,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Bonuses
         /// Takes the larger of the two sources, with no compounding. With base 0.2 and buff 0.1 the
         /// result is 0.2.
         /// </summary>
-        public decimal GetBonusReplaceable(BoostTypes type, string entityId, decimal defaultValue)
+        public decimal GetBonusReplaceable(BoostTypes type, string entityId = null, decimal defaultValue = 0m)
         {
             decimal baseBonus = GetApplicatorBonus(type, entityId, defaultValue);
             decimal buffBonus = GetBuffBonus(type, entityId, defaultValue);
@@ -224,6 +224,12 @@ namespace SA.Shared.Logic.Modules.UserLogic.Bonuses
         /// <param name="bonusType">Тип бонуса</param>
         /// <param name="entityId">Идентификатор сущности</param>
         /// <returns>Значение примененнего бонуса</returns>
+        [Pure]
+        public decimal ApplyBonusTo(decimal value, BoostTypes bonusType)
+        {
+            return ApplyBonusTo(value, bonusType, string.Empty);
+        }
+
         [Pure]
         public decimal ApplyBonusTo(decimal value, BoostTypes bonusType, string entityId)
         {

@@ -42,12 +42,12 @@ namespace SA.Shared.Logic.Modules.UserLogic.Bonuses
             return _bonusApplicator;
         }
 
-        public decimal GetBonus(BoostTypes type, string entityId, decimal defaultValue)
+        public decimal GetBonus(BoostTypes type, string entityId = null, decimal defaultValue = 0m)
         {
             return _bonusApplicator.GetBonus(type, entityId, defaultValue);
         }
 
-        public decimal GetBonusReplaceable(BoostTypes type, string entityId, decimal defaultValue)
+        public decimal GetBonusReplaceable(BoostTypes type, string entityId = null, decimal defaultValue = 0m)
         {
             return _bonusApplicator.GetBonusReplaceable(type, entityId, defaultValue);
         }
@@ -70,6 +70,11 @@ namespace SA.Shared.Logic.Modules.UserLogic.Bonuses
         public long ApplyBonusTo(long value, BoostTypes bonusType, string entityId)
         {
             return _bonusApplicator.ApplyBonusTo(value, bonusType, entityId);
+        }
+
+        public decimal ApplyBonusTo(decimal value, BoostTypes bonusType)
+        {
+            return _bonusApplicator.ApplyBonusTo(value, bonusType);
         }
 
         public decimal ApplyBonusTo(decimal value, BoostTypes bonusType, string entityId)

@@ -16,6 +16,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Bonuses {
         /// </summary>
         long ApplyBonusTo(long value, GameParameters.BoostTypes bonusType);
         int ApplyBonusTo(int value, GameParameters.BoostTypes bonusType);
+        decimal ApplyBonusTo(decimal value, GameParameters.BoostTypes bonusType);
 
         long ApplyBonusTo(long value, GameParameters.BoostTypes bonusType, string entityId);
         int ApplyBonusTo(int value, GameParameters.BoostTypes bonusType, string entityId);

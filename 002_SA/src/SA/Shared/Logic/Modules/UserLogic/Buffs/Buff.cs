@@ -72,7 +72,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Buffs
                 case BoostTypes.PlanetShield:
                     // A shield counts as Novice only when the item id contains the Novice name. It
                     // expires when the timeline stops.
-                    User.Planets.Planet.ActivateShield(Params.Id.Contains(PlanetShieldType.Novice.ToString()) ? PlanetShieldType.Novice : PlanetShieldType.Normal, Timeline.StopTime);
+                    User.Planets.Planet.ActivateShield(Params.Id.Contains(PlanetShieldType.Novice.ToString()) ? PlanetShieldType.Novice : PlanetShieldType.Bought, Timeline.StopTime);
                     break;
                 case BoostTypes.TwcPremiumSlot:
                     User.Warp.PremiumSlotUnlocked();

@@ -206,7 +206,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 			return ErrorCode.None;
 		}
 
-		public VoidResult AddFleet(Fleet sourceFleet, bool removeFromAdded)
+		public VoidResult AddFleet(Fleet sourceFleet, bool removeFromAdded = false)
 		{
 			if(sourceFleet == null)
 				return ErrorCode.Fleet_Null;
@@ -476,7 +476,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 
 		private decimal GetUnitCapacityWithBonus(UnitParams unitParams)
 		{
-			return Math.Floor(BonusApplicator.ApplyBonusTo(unitParams.Capacity, BoostTypes.FleetResourceCapacity));
+			return Math.Floor(BonusApplicator.ApplyBonusTo((decimal)unitParams.Capacity, BoostTypes.FleetResourceCapacity));
 		}
 
 		/// <summary>

@@ -327,13 +327,13 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 				case FlightMissionType.GeneralEspionage:
 				case FlightMissionType.FleetEspionage:
 					// A counter that is not there yet starts from 0.
-					if (isPvpFlight) _user.MissionCounters[MissionType.EspionagePlayer] = _user.MissionCounters.GetValueOrDefault(MissionType.EspionagePlayer, 0u) + 1u;
-					else _user.MissionCounters[MissionType.EspionageNpc] = _user.MissionCounters.GetValueOrDefault(MissionType.EspionageNpc, 0u) + 1u;
+					if (isPvpFlight) _user.MissionCounters[MissionType.ColonyEspionage] = _user.MissionCounters.GetValueOrDefault(MissionType.ColonyEspionage, 0u) + 1u;
+					else _user.MissionCounters[MissionType.NpcEspionage] = _user.MissionCounters.GetValueOrDefault(MissionType.NpcEspionage, 0u) + 1u;
 					break;
 				case FlightMissionType.Attack:
 				case FlightMissionType.RallyAttack:
-					if (isPvpFlight) _user.MissionCounters[MissionType.AttackPlayer] = _user.MissionCounters.GetValueOrDefault(MissionType.AttackPlayer, 0u) + 1u;
-					else _user.MissionCounters[MissionType.AttackNpc] = _user.MissionCounters.GetValueOrDefault(MissionType.AttackNpc, 0u) + 1u;
+					if (isPvpFlight) _user.MissionCounters[MissionType.ColonyAttack] = _user.MissionCounters.GetValueOrDefault(MissionType.ColonyAttack, 0u) + 1u;
+					else _user.MissionCounters[MissionType.NpcAttack] = _user.MissionCounters.GetValueOrDefault(MissionType.NpcAttack, 0u) + 1u;
 					break;
 				default:
 					break;

@@ -1,4 +1,6 @@
+using System.Linq;
 using SA.Common.SharedProviders;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
 
 namespace SA.Shared.Logic.Modules.UserLogic.Flights
 {
@@ -26,6 +28,26 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
             ActionResult = result;
             OnMissionEnded();
             return true;
+        }
+
+        /// <summary>
+        /// As for a fleet flight: the units taken from the bunker go back to the bunker first,
+        /// and the rest of the fleet to the planet.
+        /// </summary>
+        private void AddFleetToUserPlanet(PlanetId planetId)
+        {
+            var userPlanet = User.Planets.Planet;
+            if (TakenFromBunker.Any())
+            {
+                var bunkerBuilding = userPlanet.BunkerBuilding;
+                if (bunkerBuilding.ValidateAdd(TakenFromBunker).Failure ||
+                    bunkerBuilding.Fleet.AddFleet(Fleet, TakenFromBunker).Failure)
+                {
+                    SharedLogs.Instance.LogError($"Failed to take fleet from rally flight {Id} for bunker");
+                }
+            }
+
+            userPlanet.AddFleet(Fleet);
         }
     }
 }

@@ -8,5 +8,6 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
         None = 0,
         Add = 1,
         Remove = 2,
+        Destroyed = 3,
     }
 }

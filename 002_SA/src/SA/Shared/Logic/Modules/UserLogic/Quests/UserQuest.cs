@@ -41,6 +41,8 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests
 
         public int Id => QuestId.Id;
 
+        public string StringId => QuestId.StringId;
+
         public QuestActionType Type => QuestId.ActionType;
 
         public QuestConfigInfo QuestConfig => _info.QuestConfig;

@@ -87,7 +87,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Reports
                 if (customItem != null)
                 {
                     itemParams = customItem.GetItemParams();
-                    User.Inventory.AddCustomItem(customItem);
+                    User.Inventory.AddCustomItem(customItem, customItem.Count);
                 }
                 else
                 {

@@ -55,9 +55,9 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests.Quests
 
         public void Check( EspionageReport report )
         {
-            // Only a UserParticipantInfo is a User; every other participant type is treated as
-            // Ally.
-            BattleReport.OpponentType opType = report.OpponentParticipant is UserParticipantInfo ? BattleReport.OpponentType.User : BattleReport.OpponentType.Ally;
+            // Only a UserParticipantInfo is a Player; every other participant type is treated as
+            // Npc.
+            BattleReport.OpponentType opType = report.OpponentParticipant is UserParticipantInfo ? BattleReport.OpponentType.Player : BattleReport.OpponentType.Npc;
 
             // A failed spy mission adds nothing even when the target type matches.
             if ( !report.Success || !Targeting.Matches( opType ) )
