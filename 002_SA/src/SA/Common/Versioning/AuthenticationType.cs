@@ -11,5 +11,6 @@ namespace SA.Common.Versioning
 		GC = 3,
 		FB = 4,
 		DebugId = 5,
+		QuickGuest = 6,
 	}
 }
