@@ -158,7 +158,10 @@ namespace Comfort.Dispatching
             StartLink(context);
 
             _acceptor(context.Connection);
-            _peer.SetConnected();
+            // Packets that came with the answer may already have closed the connection (a
+            // protocol mismatch, for one); the peer then goes on to Disconnected instead.
+            if (context.State == ConnectionState.Opened)
+                _peer.SetConnected();
         }
 
         private void OnReconnectAnswer(BinaryReader reader, ArraySegment<byte> rest)
