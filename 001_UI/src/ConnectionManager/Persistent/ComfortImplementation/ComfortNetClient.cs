@@ -48,7 +48,7 @@ namespace ConnectionManager.Persistent.ComfortImplementation
             Status = NetClientStatus.NoConnection;
 
             _scheduler = new DispatchingScheduler4Unity(updateBehaviour);
-            _communicator = CommunicatorFactory.Create(TypesRegistryFactory.CreateRegistry<RemoteProcedureAttribute>());
+            _communicator = CommunicatorFactory.Create(TypesRegistryFactory.CreateRegistry<GERRPC.RPCFunctionAttribute>());
             _communicator.OnError += OnCommunicationError;
             _tcpClient = TcpClientFactory.CreateClient(_scheduler, OnConnectionAccepted, true, settings.Timeouts);
             _tcpClient.StatusChangedEvent += OnPeerStatusChanged;
