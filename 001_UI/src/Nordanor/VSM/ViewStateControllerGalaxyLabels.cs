@@ -182,8 +182,8 @@ namespace Nordanor.VSM
             }
             // Reaching here means the pair was not matched above, including a cast failure or an
             // unknown property name.
-            if (Nordanor.uLogger.CanSendLog())
-                Nordanor.uLogger.Log(componentName + " " + property + " is not optimized");
+            if (uLogger.CanSendLog())
+                uLogger.Log(componentName + " " + property + " is not optimized");
             return base.GetTweenTo(component, componentName, property, value, mask, tweenTime, ease);
         }
 
