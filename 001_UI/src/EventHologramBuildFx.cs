@@ -1,5 +1,5 @@
 using Client;
-using Client.Wrappers.ClientEventsStore;
+using static Client.Wrappers.ClientEventsStore;
 using Core;
 using Game.Common.Visual;
 using SA.Common.Resources;

@@ -12,7 +12,7 @@ using Game.Common.Visual;
 using SA.Shared.Logic.Utilities;
 using UI.NScreens.NGlobalMapScreen;
 using UnityEngine;
-using QUATELOR.QUATELORSystem;
+using static QUATELOR.QUATELORSystem;
 using QUATELOR.QUATELORSystem.Views;
 
 namespace Game

@@ -8,7 +8,7 @@ using Core.Network.Tasks;
 using Core.SceneLoader;
 using GameSettings;
 using UI.NScreens.NLoginScreen;
-using UI.NScreens.NLoginScreen.LoginScreen;
+using static UI.NScreens.NLoginScreen.LoginScreen;
 using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Deprecated.Screens;
 using SA.Common.Debug;

@@ -3,7 +3,7 @@ using Client.Base.CommandsProcessor;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Protocol;
-using SA.Shared.Protocol.ClientToGameProtocol;
+using static SA.Shared.Protocol.ClientToGameProtocol;
 using ProtocolExecuteCommand = SA.Shared.Protocol.Protocol.ExecuteCommand;
 
 namespace Client.Base

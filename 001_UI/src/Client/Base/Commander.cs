@@ -14,7 +14,7 @@ using SA.Shared.Logic.Transferable.Corporations;
 using SA.Shared.Logic.Transferable.GalaxyLogic;
 using SA.Shared.Logic.Transferable.GraphsData;
 using SA.Shared.Protocol;
-using SA.Shared.Protocol.Protocol;
+using static SA.Shared.Protocol.Protocol;
 using SA.Shared.Utils;
 using Core;
 using Core.ErrorHandling;

@@ -4,7 +4,7 @@ using SA.Shared.Data;
 using SA.Shared.Logic.Modules.UserLogic.Buffs;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Storable.UserLogic.Resources;
+using static SA.Shared.Logic.Storable.UserLogic.Resources;
 
 namespace Client.Helpers
 {

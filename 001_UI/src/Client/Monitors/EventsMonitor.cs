@@ -5,7 +5,7 @@ using Client.ModelsProviders;
 using Client.Utilities;
 using SA.Shared.Logic.Modules.UserLogic.Context.Events;
 using SA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation;
-using SA.Shared.Logic.Modules.UserLogic.User;
+using static SA.Shared.Logic.Modules.UserLogic.User;
 
 namespace Client.Monitors
 {

@@ -2,7 +2,7 @@ using Core;
 using Core.ErrorHandling;
 using Core.Resources.Dynamic;
 using Core.SceneLoader.TaskManager;
-using Core.Utilities.Other.ProfanityFilter;
+using static Core.Utilities.Other.ProfanityFilter;
 using QUATELOR.Localization;
 using SA.Common.SharedProviders;
 using System;

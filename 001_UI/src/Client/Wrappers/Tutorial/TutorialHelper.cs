@@ -44,7 +44,7 @@ using SA.Shared.Logic.Modules.UserLogic.Tutorial.Installations;
 using SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepDerived;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
+using static SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
 using SA.Shared.Logic.Services.BattleReportService;
 using SA.Shared.Logic.Statistics.Events;
 using SA.Shared.Logic.Storable.UserLogic;

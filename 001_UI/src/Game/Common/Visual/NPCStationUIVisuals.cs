@@ -1,7 +1,7 @@
 using Core.Versioning;
 using Game.GlobalMode;
 using Game.GlobalMode.Helpers;
-using Game.GlobalMode.MapVisualSettings;
+using static Game.GlobalMode.MapVisualSettings;
 using SA.Common.SharedProviders;
 using SA.Shared.Data;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;

@@ -13,7 +13,7 @@ using SA.Shared.Logic.Modules.UserLogic.Corporation;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Utilities;
 using UI.NScreens.NFleetSendScreen;
-using UI.NScreens.NFleetSendScreen.FlightFakeProvider;
+using static UI.NScreens.NFleetSendScreen.FlightFakeProvider;
 using UnityEngine;
 
 namespace Game.GlobalMode.Visual.Fleets {

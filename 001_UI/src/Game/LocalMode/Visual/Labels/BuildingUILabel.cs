@@ -27,7 +27,7 @@ using SA.Shared.Logic.Modules.UserLogic.Technologies;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
-using SA.Shared.Logic.Parameters.GameParameters.UnitParams;
+using static SA.Shared.Logic.Parameters.GameParameters.UnitParams;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.UserLogic;
 using UI;
