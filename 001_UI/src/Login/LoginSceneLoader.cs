@@ -19,7 +19,7 @@ using Core.Network.ConnectionSettings;
 using Core.Session.StartData;
 using SA.Common.Versioning;
 using Core.ErrorHandling;
-using static QUATELOR.Managers;
+using QUATELOR.Managers;
 using Stores;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.Abstract;

@@ -22,7 +22,7 @@ using SA.Shared.Logic.Modules.UserLogic.Quests.Quests;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Modules.UserLogic.Technologies;
 using SA.Shared.Logic.Parameters.GameParameters;
-using static SA.Shared.Logic.Resources;
+using SA.Shared.Logic.Resources;
 using SA.Shared.Logic.Storable.Quests;
 using SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;

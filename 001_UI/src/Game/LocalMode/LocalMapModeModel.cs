@@ -13,7 +13,7 @@ using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Modules.World.BattleLogic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using static SA.Shared.Logic.Params;
+using SA.Shared.Logic.Params;
 using SA.Shared.Logic.Params.CountRules;
 using SA.Shared.Logic.Params.Times;
 using UI.NScreens.NLocalMapScreen;

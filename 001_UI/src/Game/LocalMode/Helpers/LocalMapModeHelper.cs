@@ -25,7 +25,7 @@ using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Modules.World;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using static SA.Shared.Logic.Params;
+using SA.Shared.Logic.Params;
 using SA.Shared.Logic.Utilities;
 
 using UI.NScreens.NLocalMapScreen;
