@@ -2,14 +2,11 @@ using System.Linq;
 using SA.Common;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Models.UserLogic;
-using SA.Shared.Logic.Modules.BaseEntities;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Storable.UserLogic;
-using SA.Shared.Messages;
 using System.Collections.Generic;
 using MessagePack;
 
