@@ -1,6 +1,6 @@
 using DG.Tweening;
 using QUATELOR.Common;
-using QUATELOR.Common.Helpers.NFormatHelperEnums;
+using static QUATELOR.Common.Helpers.NFormatHelperEnums;
 using QUATELOR.Common.NAnimation.Animated;
 using QUATELOR.Widgets.Buttons;
 using SA.Shared.Logic.Storable.UserLogic;

@@ -3,7 +3,6 @@ using Core.Logger;
 using QUATELOR.Navigation;
 using QUATELOR.Screens;
 using QUATELOR.Screens.Deprecated;
-using UI.NScreens.NCommon;
 
 using System;
 using System.Collections;

@@ -6,7 +6,7 @@ using UI.NScreens.LeagueRewardSubScreen.Model;
 using UI.NScreens.NShopScreen;
 using UI.NWidgets.V2;
 using UnityEngine;
-using VSM_Container.Managers;
+using static VSM_Container.Managers;
 
 namespace QUATELOR.Common
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using Core;
-using UI.Dialogs;
 using UI.NDialogs;
 using UI.NDialogs.DialogError;
 using UnityEngine;

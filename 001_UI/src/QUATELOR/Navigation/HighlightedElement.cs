@@ -3,8 +3,6 @@ using Core.Utilities;
 using Core.Utilities.Other;
 using Game.LocalMode.Api;
 using Game.LocalMode.Behaviour.Buildings;
-using QUATELOR.DataSources;
-using QUATELOR.Events;
 using QUATELOR.Screens;
 using SACore.Rooms.Abstract;
 using SACore.Screens.Abstract;

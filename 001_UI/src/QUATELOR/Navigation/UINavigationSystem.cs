@@ -15,7 +15,6 @@ using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
 using SA.Shared.Logic.Modules.UserLogic.Quests.Quests;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using UI.NComponents.NButton;
 using UI.NScreens.NBuildingScreen;
 using UI.NScreens.NFleetConstructionScreen;
 using UI.NScreens.NLocalMapScreen;

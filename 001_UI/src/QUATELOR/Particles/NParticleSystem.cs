@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using Core;
 using SA.Shared.Logic.Storable.Quests;
 using UI;
-using UI.Common.Components.CommonElements.Button;
-using UI.Common.Components.CommonElements.Label;
 using UI.NParticles;
 using UI.NStandalones;
 using UnityEngine;

@@ -17,7 +17,7 @@ namespace QUATELOR.Popups
     using UI.NWidgets.NMisc;
     using UnityEngine;
     using VSM.Scripts;
-    using VSM_NotificationCustomEventPointsReceived;
+    using static VSM_NotificationCustomEventPointsReceived;
 
     /// <summary>
     /// Fills one place-change notice: league badge, owner state, avatars and the overtaken rivals,

@@ -7,7 +7,7 @@ namespace QUATELOR.Popups
     using UnityEngine;
     using VSM;
     using VSM.Scripts;
-    using VSM_InfoNotification;
+    using static VSM_InfoNotification;
 
     /// <summary>
     /// Coloured info banners. The display time comes from the params, capped at 2 seconds, or from

@@ -13,7 +13,6 @@ namespace QUATELOR.Popups
     using UI.NScreens;
     using UI.NScreens.LeagueRewardSubScreen.Model;
     using UI.NScreens.LeagueScreen.Model;
-    using UI.NScreens.MilestonesSubScreen.Model;
     using UI.NStandalones;
     using UnityEngine;
     using VSM.Scripts;

@@ -8,8 +8,6 @@ using DG.Tweening;
 using QUATELOR.Common.NAnimation.NAnimationController;
 using QUATELOR.Common.NTextureProcessing;
 using QUATELOR.Navigation;
-using QUATELOR.UI.Base;
-using QUATELOR.Utilities;
 using SA.Shared.Logic.Utilities;
 using UnityEngine;
 using System.Collections;

@@ -3,8 +3,6 @@ using Core.Utilities.Extensions;
 using DG.Tweening;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Navigation;
-using QUATELOR.UI.Base;
-using QUATELOR.Utilities;
 using UnityEngine;
 
 namespace QUATELOR.Screens

@@ -1,7 +1,6 @@
 using Core.Resources;
 using Core.Utilities.Extensions;
 using DG.Tweening;
-using QUATELOR.Widgets.Components;
 using UI.NScreens.NQuestScreen;
 using UnityEngine;
 

@@ -14,7 +14,6 @@ using SA.Shared.Logic.Storable.UserLogic;
 using UI.NScreens;
 using UI.NScreens.NBuildingScreen;
 using Client.Wrappers;
-using QUATELOR.Common.Helpers.NAtlasCacheHelper;
 
 namespace UI.Helpers
 {

@@ -16,7 +16,6 @@ using System.Collections.Generic;
 using System.Linq;
 using SA.Shared.Logic.Generators.GeneratorLogic;
 using Game.LocalMode.Enums;
-using QUATELOR.Effects;
 using UnityEngine;
 using Environment = Game.Common.Visual.Environment;
 using Object = UnityEngine.Object;

@@ -7,7 +7,7 @@ using QUATELOR.Widgets;
 using QUATELOR.Widgets.Labels;
 using UI.Helpers;
 using UnityEngine;
-using VSM_ContainerRewardMetal;
+using static VSM_ContainerRewardMetal;
 
 namespace UI.NPopups
 {

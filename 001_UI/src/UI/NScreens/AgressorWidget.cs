@@ -6,7 +6,6 @@ using Core.Utilities.GameObject;
 using QUATELOR;
 using QUATELOR.Common;
 using QUATELOR.Common.Helpers;
-using QUATELOR.NStandalones.Tooltip;
 
 namespace UI.NScreens
 {

@@ -10,7 +10,7 @@ using SA.Shared.Logic.Storable.Reports;
 using UI.Helpers;
 using UI.NScreens.ShipyardScreen.Tooltips;
 using UnityEngine;
-using VSM_EnemyFleetItem.Managers;
+using static VSM_EnemyFleetItem.Managers;
 
 namespace UI.NScreens
 {

@@ -5,7 +5,6 @@ using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.Reports.Leagues;
 using SA.Shared.Logic.Storable.UserLogic;
 using UI.NScreens.LeagueScreen.Model;
-using UI.NScreens.LeagueScreen.Model.CurrentLeagueChange;
 using UI.NScreens.LeagueScreen;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 

@@ -11,17 +11,14 @@ using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Screens;
-using QUATELOR.Screens.NScreenParameters;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
 using UI.NScreens.NMccScreen.Model;
-using UI.NScreens.NMissionsScreen;
 using Unit = SA.Shared.Logic.Modules.UserLogic.Flights.Fleet.Unit;
 using SA.Shared.Logic.Storable.UserLogic.Presets;
-using QUATELOR.Screens.ScreenParameters;
 using UI.Helpers;
 
 namespace UI.NScreens

@@ -13,7 +13,6 @@ using UI.NDialogs;
 using UI.NDialogs.DialogMessage;
 using UI.NDialogs.DialogYesNo;
 using UI.NSubScreens;
-using UI.NSubScreens.NSendFleetSubScreen;
 using UI.NSubScreens.NUnitInfoSubScreen;
 using UI.NWidgets;
 using UnityEngine;

@@ -14,7 +14,6 @@ using UI.NScreens.ShipyardScreen.States;
 using UI.NWidgets.V2;
 using QUATELOR.Screens;
 using QUATELOR.Widgets.Buttons;
-using QUATELOR.Widgets.Column;
 using SA.ExtensionMethods;
 
 using UnityEngine;

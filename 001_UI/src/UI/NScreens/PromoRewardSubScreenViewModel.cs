@@ -5,7 +5,6 @@ using QUATELOR.Localization;
 using SA.Shared.Logic.Configs;
 using SA.Shared.Logic.Utilities;
 using UI.NScreens.NPromoScreen;
-using UI.NScreens.NPromoScreen.NPromoOfferScreen;
 
 namespace UI.NScreens
 {

@@ -3,9 +3,6 @@ using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using Game.GlobalMode.Helpers;
 using QUATELOR;
 using UI.Helpers;
-using UI.NScreens.DefenseScreen;
-using UI.NScreens.GuildScreen.EnterScreen.Standalones;
-using UI.NScreens.GuildScreen.Widgets;
 using UI.NStandalones;
 using UnityEngine;
 

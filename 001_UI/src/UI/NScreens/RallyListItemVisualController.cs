@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UI.NScreens.NMccScreen.Widgets;
 using UnityEngine;
 
-using static UI.NScreens.VSM_RallyListItem;
+using static VSM_RallyListItem;
 
 namespace UI.NScreens
 {

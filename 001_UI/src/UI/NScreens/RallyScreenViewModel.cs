@@ -7,7 +7,6 @@ using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 using SA.Shared.Logic.Storable.UserLogic;
-using UI.NScreens.FlightReportScreen;
 using UI.NScreens.NFleetSendScreen;
 
 namespace UI.NScreens

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UnityEngine;
-using VSM_RallyScreen;
+using static VSM_RallyScreen;
 
 namespace UI.NScreens
 {

@@ -4,7 +4,6 @@ using MessagePack;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Messaging;
 using SA.Shared.Messaging.Args;
-using UI.NScreens.DefenseScreen.GuildJoining.Commands;
 using UI.NStandalones;
 using UI.NWidgets;
 using UnityEngine;

@@ -6,7 +6,6 @@ using Client.HelperUtilities.RequestStateHandler;
 using Core.Common.Extensions;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle;
-using UI.NScreens.FlightReportScreen;
 using UI.NScreens.NFleetSendScreen;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Core.Utilities.Extensions;
 using Game.GlobalMode.Services;
 using QUATELOR.Common.Helpers.NConstants;
-using QUATELOR.Common.Modules.Localization.Standalones.Calculator;
 using QUATELOR.Localization;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UI.Helpers;

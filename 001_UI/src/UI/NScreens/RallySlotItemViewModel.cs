@@ -6,7 +6,6 @@ using SA.Domain.Model.WorldOperations;
 using SA.Shared.Logic.Globals.Space;
 using SA.Shared.Logic.Storable.UserLogic;
 using UI.Helpers;
-using UI.NScreens.DefenseScreen;
 using UnityEngine;
 using Client.Helpers;
 

@@ -1,5 +1,4 @@
 using System.Globalization;
-using QUATELOR.Common.Modules.Localization;
 using QUATELOR.Localization;
 using UI.Helpers;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using SA.Shared.Logic.Storable.Reports;
-using UI.NScreens.NMessengerScreen.Widgets;
 using UnityEngine;
 
 namespace UI.NScreens {

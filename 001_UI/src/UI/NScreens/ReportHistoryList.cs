@@ -3,7 +3,6 @@ using QUATELOR.Common;
 using QUATELOR.Common.Helpers.NConstants;
 using QUATELOR.Widgets;
 using NUtilities.Extensions;
-using UI.NScreens.NMessengerScreen.Widgets;
 using UnityEngine;
 
 namespace UI.NScreens {

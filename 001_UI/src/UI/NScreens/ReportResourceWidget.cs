@@ -3,9 +3,6 @@ using Core.Utilities.Scheduler;
 using QUATELOR;
 using QUATELOR.Common;
 using QUATELOR.Common.Helpers;
-using QUATELOR.Common.Helpers.Costs;
-using QUATELOR.Common.UIScheduler.Models;
-using QUATELOR.QUATELORTweener;
 using QUATELOR.Screens;
 using QUATELOR.Widgets;
 using SA.Normal.BattleEngine;
@@ -23,11 +20,6 @@ using SA.Shared.Logic.Units.Elements;
 using SA.Shared.Logic.Units.Elements.Tasks;
 using SA.Shared.Logic.Utilities;
 using UI.Helpers;
-using UI.Helpers.Costs;
-using UI.NScreens.NBattleScreen.Models;
-using UI.NScreens.NScrapScreen.Logics;
-using UI.NScreens.ScrapScreen;
-using UI.NScreens.ScrapScreen.Logics;
 using UnityEngine;
 
 namespace UI.NScreens

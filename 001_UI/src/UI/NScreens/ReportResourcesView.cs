@@ -4,7 +4,6 @@ using SA.Shared.Logic.Rewards;
 using SA.Shared.Logic.Storable.Reports;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Utilities;
-using UI.NScreens.NBattleScreen.Models;
 using UnityEngine;
 
 namespace UI.NScreens

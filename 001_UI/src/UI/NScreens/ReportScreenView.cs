@@ -4,7 +4,6 @@ using SA.CoreSystems;
 using SA.Shared.Logic.Storable.Net;
 using SA.Shared.Logic.Storable.Reports;
 using UI.Helpers;
-using UI.Windows;
 using UnityEngine;
 using UnityEngine.Serialization;
 

@@ -13,10 +13,6 @@ using UI.NScreens.NMessengerScreen.MessengerChat;
 using UI.NScreens.NMessengerScreen.Model;
 using System.Linq;
 using QUATELOR.Common.BaseMVVM;
-using QUATELOR.NProperties;
-using UI.NProperty.Implementation;
-using UI.NProperty.Implementation.Contexts;
-using UI.NProperty.Options;
 
 namespace UI.NScreens
 {

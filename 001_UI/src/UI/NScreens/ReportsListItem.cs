@@ -8,7 +8,6 @@ using QUATELOR.Localization;
 using QUATELOR.Common.BaseMVVM;
 using static QUATELOR.Common.Helpers.NFormatHelperEnums;
 using UI.NScreens.NMessengerScreen.Model;
-using UI.NScreens.NMessengerScreen.Services.SeenService;
 using QUATELOR.Widgets;
 using UnityEngine;
 using SA.Shared.Logic.Storable.Planet;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using QUATELOR.Common.StateMachine;
 using System;
 using SA.Shared.Logic.Storable.Reports;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using QUATELOR.Common.BaseMVVM;
 using UI.NScreens.NMessengerScreen.Model;
-using QUATELOR.Common.Helpers.NArguments;
 
 namespace UI.NScreens
 {

@@ -2,7 +2,6 @@ using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Popups;
 using QUATELOR.Screens;
 using UI.NScreens.LeagueRewardSubScreen;
-using UI.NScreens.RateUsSubScreenCall;
 using UnityEngine;
 using static QUATELOR.Popups.UIPopupSystem;
 

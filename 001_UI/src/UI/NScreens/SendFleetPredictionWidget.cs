@@ -9,13 +9,11 @@ using Core.ErrorHandling;
 using Core.Utilities.Extensions;
 using Core.Utilities.Other;
 using Core.Utilities.Other.Threading;
-using QUATELOR.Commands;
 using QUATELOR.Common;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Localization;
 using QUATELOR.Popups;
 using QUATELOR.Screens;
-using QUATELOR.Utilities.Context;
 using QUATELOR.Widgets;
 using QUATELOR.Widgets.Buttons;
 using SA.Common.Helpers;
@@ -32,8 +30,8 @@ using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
 using SA.Shared.Logic.Storable.UserLogic;
 using UI.NScreens.NMccScreen.Model;
 using UnityEngine;
-using VSM_Espionage;
-using VSM_HasData;
+using static VSM_Espionage;
+using static VSM_HasData;
 using Core.ErrorHandling;
 
 namespace UI.NScreens

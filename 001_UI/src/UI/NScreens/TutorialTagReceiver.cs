@@ -1,4 +1,3 @@
-using UI.Tutorial;
 using System.Collections.Generic;
 using UnityEngine;
 

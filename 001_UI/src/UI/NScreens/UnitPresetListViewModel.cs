@@ -11,15 +11,8 @@ using UI.NDialogs;
 using UI.NDialogs.DialogYesNo;
 using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;
-using QUATELOR.Common.Commands;
 using QUATELOR.Deprecated.Dialogs;
 using UI.NScreens.ShipyardScreen.States;
-using UI.NScreens.UserPopUpScreen;
-using UI.NScreens.UserPopUpScreen.States;
-using UI.NViews;
-using UI.UIComponents;
-using UI.UIComponents.PresetItem;
-using UI.WindowsManager;
 using UnityEngine;
 
 namespace UI.NScreens

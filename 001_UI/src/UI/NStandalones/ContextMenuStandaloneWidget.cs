@@ -4,7 +4,7 @@ using QUATELOR.Common.Helpers;
 using QUATELOR.Widgets;
 using SA.Shared.Logic.Utilities;
 using UnityEngine;
-using VSM_ContextMenuStandaloneWidget;
+using static VSM_ContextMenuStandaloneWidget;
 
 namespace UI.NStandalones
 {

@@ -3,7 +3,7 @@ using Core.Utilities.Extensions;
 using DG.Tweening;
 using QUATELOR.Widgets.Buttons;
 using UnityEngine;
-using VSM_ContextMenuItem;
+using static VSM_ContextMenuItem;
 
 namespace UI.NStandalones
 {

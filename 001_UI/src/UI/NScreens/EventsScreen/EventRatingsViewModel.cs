@@ -14,8 +14,6 @@ namespace UI.NScreens.EventsScreen
 	using UI.NSubScreens.EventCorpRatingsSubScreen;
 	using UI.NWidgets.V2;
 	using QUATELOR.Screens;
-	using QUATELOR.Screens.Background;
-	using QUATELOR.Screens.Root;
 	using QUATELOR.Widgets;
 	using SA.Shared.Logic.Modules.UserLogic;
 	using SA.Shared.Logic.Modules.UserLogic.Corporations;
@@ -23,7 +21,6 @@ namespace UI.NScreens.EventsScreen
 	using UI.NStandalones;
 	using UI.NScreens.LeagueScreen;
 	using UI.NScreens.LeagueScreen.Model;
-	using UI.NScreens.LeagueScreen.ViewComponents;
 	using UI.NSubScreens.EventCorpRatingsSubScreen;
 	using UI.NWidgets.V2.WidgetRatingListItemData;
 	using UnityEngine;

@@ -10,12 +10,10 @@ namespace UI.NScreens.EventsScreen
 	using QUATELOR.Common.Helpers;
 	using QUATELOR.Common.Pools;
 	using QUATELOR.Localization;
-	using QUATELOR.Screens.Background;
 	using QUATELOR.Widgets;
 	using QUATELOR.Widgets.Tables;
 	using NWidgets.V2;
 	using UI.NScreens.LeagueScreen.Model;
-	using UI.NScreens.LeagueScreen.ViewComponents;
 	using UnityEngine;
 
 	public class EventRewardsMilestoneRewardView : ViewBase<EventRewardsMilestoneRewardViewModel, EventRewardsMilestoneRewardViewParams>, IRewardBlockMasterView

@@ -6,7 +6,6 @@ using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Storable.Planet;
 using System.Collections.Generic;
 using UI.NScreens.LeagueRewardSubScreen.Model;
-using UI.NScreens.LeagueScreen.Models;
 
 namespace UI.NScreens.EventsScreen
 {

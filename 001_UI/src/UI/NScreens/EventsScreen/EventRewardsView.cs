@@ -2,7 +2,6 @@ using Assets.Scripts.QUATELOR.Common.ViewComponents;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Common.Pools;
 using QUATELOR.Localization;
-using QUATELOR.QUATELORSystem;
 using QUATELOR.Screens;
 using QUATELOR.Widgets;
 using System;

@@ -5,7 +5,7 @@ using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Storable.Planet;
 using UI.NScreens.LeagueRewardSubScreen.Model;
-using UI.NScreens.RateUsSubScreenCall;
+using static RateUsSubScreenCall;
 using UnityEngine;
 using static QUATELOR.Popups.UIPopupSystem;
 

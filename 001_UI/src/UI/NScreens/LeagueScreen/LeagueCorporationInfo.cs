@@ -3,7 +3,6 @@ using SA.Shared.Logic.Storable.Corporations;
 using SA.Shared.Logic.Transferable.Corporations;
 using UI.Helpers;
 using UI.NScreens.LeagueScreen.Model;
-using UI.NScreens.ProfileScreen;
 using UnityEngine;
 
 namespace UI.NScreens.LeagueScreen

@@ -19,7 +19,6 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Utilities;
 using UI.Helpers;
 using UI.NScreens.LeagueRewardSubScreen.Model;
-using UI.NScreens.NDialog.Dialogs;
 using UI.NScreens.NShopScreen;
 using UI.NWidgets.V2;
 using UnityEngine;

@@ -12,7 +12,6 @@ using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Buffs;
 using SA.Shared.Logic.Parameters.GameParameters;
 using UI.Helpers;
-using UI.NScreens.NDialog.Dialogs;
 using UI.NScreens.NShopScreen;
 using UnityEngine;
 using SA.Shared.Logic.Core.Timing;

@@ -22,7 +22,6 @@ using UI.NScreens.NLocalMapScreen;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
-using UI.Core.MainScreen;
 using Core;
 using QUATELOR;
 using SA.Shared.Client.Commands;

@@ -1,6 +1,4 @@
 using QUATELOR.Common;
-using QUATELOR.Common.Configs;
-using QUATELOR.Common.Containers;
 using QUATELOR.Common.Deprecated;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Localization;

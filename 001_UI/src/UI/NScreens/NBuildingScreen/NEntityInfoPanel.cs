@@ -3,7 +3,6 @@ using Core;
 using Core.Resources.Dynamic;
 using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Localization;
-using QUATELOR.Sound;
 using QUATELOR.Widgets;
 using QUATELOR.Widgets.Buttons;
 using SA.ExtensionMethods.SharedBcl;

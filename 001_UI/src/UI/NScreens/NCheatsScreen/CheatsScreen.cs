@@ -32,10 +32,6 @@ namespace UI.NScreens.NCheatsScreen
     using System.Collections.Generic;
     using System.Linq;
     using UI.Helpers;
-    using UI.NScreens.NCheatsScreen.Predefined;
-    using UI.NScreens.NMatchmakingScreen;
-    using UI.NScreens.NMatchmakingScreen.Objects;
-    using UI.NScreens.NProfileShowScreen;
     using Unity.Helpers;
     using UnityEngine;
 

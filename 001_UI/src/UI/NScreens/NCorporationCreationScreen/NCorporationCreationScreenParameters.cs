@@ -1,5 +1,4 @@
 using UI.NScreens.NLocalMapScreen;
-using UI.Widgets.MainMenuHeader.MainMenuHeaderParameters;
 
 namespace UI.NScreens.NCorporationCreationScreen
 {

@@ -15,7 +15,6 @@ using UI.NScreens.NCorporationMainScreen.SubViews;
 using UI.NScreens.NCorporationMainScreen.ViewModel;
 using UI.NScreens.NCorporationMembersScreen;
 using UI.NWidgets;
-using UI.Utilities.Extensions;
 using UnityEngine;
 using Client.LogicContext.Warnings;
 using QUATELOR.Common;

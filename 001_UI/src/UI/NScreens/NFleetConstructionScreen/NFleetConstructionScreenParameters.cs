@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using QUATELOR.Screens;
-using QUATELOR.Widgets.Deprecated.Headers.NHeaderManagerBridge;
 using SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
 using SA.Shared.Logic.Parameters.GameParameters.UnitParams;
 using UI.NScreens.NBuildingScreen;

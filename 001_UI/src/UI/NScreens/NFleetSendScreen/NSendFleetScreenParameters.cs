@@ -1,6 +1,4 @@
 using Client.Helpers;
-using QUATELOR.Additional;
-using QUATELOR.NAdditional.PopupScreen;
 using QUATELOR.Navigation;
 using QUATELOR.Screens;
 using SA.Shared.Logic.Modules.User.UserVesselLogic;
@@ -13,13 +11,11 @@ using SA.Shared.Logic.ParsedData;
 using GameData.Resources;
 using GameData.Resources.Drop;
 using QUATELOR.Common.BaseMVVM;
-using QUATELOR.Widgets.Dialogs;
 using SA.Shared.Architecture.Locale;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.Vessels.SpyVessel;
 using SA.Shared.Logic.Storable.World;
 using SA.Shared.Structure;
-using UI.Dialog;
 
 namespace UI.NScreens.NFleetSendScreen {
 /// <summary>

@@ -4,7 +4,6 @@ namespace UI.NScreens.NFleetSendScreen
     using QUATELOR.Common.NAnimation.Animated;
     using QUATELOR.Widgets;
     using QUATELOR.Widgets.Deprecated;
-    using QUATELOR.Widgets.Events;
     using SA.Shared.Logic.Parameters.GameParameters;
     using SA.Shared.Logic.Storable.UserLogic;
     using Tutorial.Localization;

@@ -1,7 +1,6 @@
 using System;
 using Game.GlobalMode.Objects.Pools;
 using UI.NScreens.NGlobalMapScreen.Widgets;
-using UI.NWidgets.NButtons;
 using UI.NWidgets.NMisc;
 using UnityEngine;
 using QUATELOR;

@@ -9,8 +9,6 @@ using Game.GlobalMode.Objects.Entities;
 using Game.GlobalMode.Viewport;
 using Game.GlobalMode.Visual.Fleets;
 using UI.NScreens.NGlobalMapScreen.Entities;
-using UI.NScreens.NGlobalMapScreen.Visual.Clusters;
-using UI.NWidgets.NScreens.NGlobalMapScreen;
 using UnityEngine;
 using QUATELOR;
 using QUATELOR.Deprecated.Dialogs;

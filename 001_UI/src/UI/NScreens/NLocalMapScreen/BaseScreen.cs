@@ -37,8 +37,6 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
 using UI.Helpers;
 using UI.NWidgets.NMisc;
-using UI.NWidgets.NMisc.TimelineView;
-using UI.Pop_up;
 using UnityEngine;
 using EventType = SA.Shared.Logic.Parameters.EventType;
 

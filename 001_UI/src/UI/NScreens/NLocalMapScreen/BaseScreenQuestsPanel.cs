@@ -8,8 +8,6 @@ using Core.Utilities.Extensions;
 using DG.Tweening;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Localization;
-using QUATELOR.NavigatorSystem.Quests;
-using QUATELOR.NUIGFX;
 using QUATELOR.Widgets;
 using SA.Shared.Client.Commands;
 using SA.Shared.Logic.Commands;

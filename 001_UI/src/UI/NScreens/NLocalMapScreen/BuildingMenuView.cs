@@ -19,7 +19,6 @@ using UnityEngine;
 using Client.Helpers;
 using Game.LocalMode;
 using QUATELOR.Common;
-using UI.Common.TimelineView;
 using QUATELOR.Common;
 using Game.LocalMode.Behaviour.Effects;
 

@@ -11,7 +11,6 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Utilities;
 using UI.NScreens.NLocalMapScreen;
 using UnityEngine;
-using UI.NScreens.NLocalMapScreen.Building;
 using System;
 using QUATELOR.Common.Helpers;
 

@@ -5,7 +5,6 @@ using Client.Monitors;
 using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Common.Helpers;
-using QUATELOR.Scripts.Utilities.Extensions;
 using SA.Shared.Client.Commands;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Common;

@@ -6,7 +6,6 @@ using DG.Tweening.Plugins.Options;
 using jDebug;
 using QUATELOR.Navigation;
 using QUATELOR.Screens;
-using QUATELOR.Screens.Enums;
 using QUATELOR.Widgets;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Quests.Quests;
@@ -14,11 +13,8 @@ using TutorialLogic;
 using SA.ExtensionMethods;
 using QUATELOR.Common.Deprecated;
 using QUATELOR.Localization;
-using QUATELOR.Sounds;
 using QUATELOR.Widgets.Deprecated;
-using UI.Common.Controllers;
 using UI.NScreens.NQuestListScreen.Items;
-using UI.Widgets.ResourceWithUpgradableUnitWidget;
 using UnityEngine;
 
 namespace UI.NScreens.NQuestListScreen

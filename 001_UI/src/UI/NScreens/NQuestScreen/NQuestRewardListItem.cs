@@ -1,7 +1,6 @@
 using Client.Helpers;
 using jDebug;
 using QUATELOR.Common.Helpers;
-using QUATELOR.Sounds;
 using QUATELOR.Widgets;
 using SA.ExtensionMethods;
 using SA.Shared.Logic.Modules.UserLogic.Quests;

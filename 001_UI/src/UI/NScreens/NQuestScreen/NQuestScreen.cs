@@ -14,7 +14,6 @@ using QUATELOR;
 using QUATELOR.Screens;
 using QUATELOR.Widgets;
 using QUATELOR.Widgets.Buttons;
-using QUATELOR.Widgets.Components;
 using QUATELOR.Widgets.Grids;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Common;

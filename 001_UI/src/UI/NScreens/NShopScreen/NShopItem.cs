@@ -18,11 +18,9 @@ using UI.Helpers;
 using UI.NScreens.LeagueRewardSubScreen;
 using UI.NScreens.LeagueRewardSubScreen.Model;
 using UI.NScreens.LeagueScreen.Model;
-using UI.NScreens.NBuffsInformationSubScreen;
-using UI.NScreens.NShopScreen.State;
 using UI.NWidgets.V2;
 using UnityEngine;
-using VSM_Container;
+using static VSM_Container;
 
 namespace UI.NScreens.NShopScreen
 {

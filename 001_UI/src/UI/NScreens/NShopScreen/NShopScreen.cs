@@ -7,7 +7,6 @@ using QUATELOR.Screens;
 using QUATELOR.Widgets.Tables;
 using SA.Shared.Data;
 using SA.Shared.Logic.Storable.Planet;
-using UI.NScreens.NShopScreen.State;
 using UnityEngine;
 
 namespace UI.NScreens.NShopScreen

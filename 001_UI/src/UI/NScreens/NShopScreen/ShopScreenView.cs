@@ -16,10 +16,7 @@ namespace UI.NScreens.NShopScreen
     using DG.Tweening;
     using QUATELOR.Localization;
     using QUATELOR.Common.BaseMVVM;
-    using QUATELOR.Common.NFingerDetectors;
-    using QUATELOR.Common.NPools;
     using QUATELOR.Screens;
-    using QUATELOR.Utils;
     using QUATELOR.Widgets;
     using QUATELOR.Widgets.WrapContent;
     using SA.Shared.Logic.Modules.UserLogic.VisualEvents;

@@ -2,13 +2,11 @@ using Core.Utilities.Extensions;
 using UI.NWidgets.V2;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Common.NAnimation.AnimationWidgets;
-using QUATELOR.Utilities;
 using QUATELOR.Widgets.WrapContent;
 using SA.Shared.Logic.Storable.UserLogic;
 using QUATELOR.Widgets;
 using UI.NWidgets.V2.WidgetBookmarkListItemData;
 using SA.Shared.Logic.Modules.UserLogic.Bookmarks;
-using UI.NScreens.NSubScreens;
 using UnityEngine;
 using EventDelegate = QUATELOR.Widgets.EventDelegate;
 

@@ -1,5 +1,4 @@
 using QUATELOR.Common.BaseMVVM;
-using QUATELOR.Utilities;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UI.NWidgets.V2.WidgetBookmarkListItemData;
 using System;

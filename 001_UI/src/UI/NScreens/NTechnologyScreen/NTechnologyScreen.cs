@@ -8,7 +8,6 @@ using Client.Wrappers.Timelines;
 using Core;
 using MelveLia.UnityLogClient;
 using QUATELOR.Deprecated.Dialogs;
-using QUATELOR.Exceptions;
 using QUATELOR.Localization;
 using QUATELOR.Navigation;
 using SA.Shared.Client.Commands;

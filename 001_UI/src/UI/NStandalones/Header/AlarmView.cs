@@ -3,7 +3,6 @@ using SA.Shared.Logic.Transferable;
 using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;
 using UI.NScreens.NMccScreen.Model;
-using UI.NScreens.NMccScreen.NFleetFlightScreen.Model;
 using QUATELOR.Widgets.Labels;
 using UI.Helpers;
 using UnityEngine;

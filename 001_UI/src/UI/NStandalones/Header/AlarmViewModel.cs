@@ -7,7 +7,6 @@ using SA.Shared.Logic.Utilities;
 using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;
 using UI.NScreens.NMccScreen.Model;
-using UI.NScreens.NMccScreen.NFleetFlightScreen.Model;
 
 namespace UI.NStandalones.Header
 {

@@ -1,7 +1,6 @@
 using System.Std.Extensions;
 using QUATELOR;
 using QUATELOR.Common.BaseMVVM;
-using QUATELOR.Common.BaseMVVM.Views;
 using QUATELOR.Common.Pools;
 using QUATELOR.Localization;
 using QUATELOR.Screens;

@@ -8,7 +8,6 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Utilities;
 using UI.Helpers;
 using Core.Utilities.GameObject;
-using UI.NScreens.NBuilding.Scripts.SubWindows;
 using UnityEngine;
 using SA.ExtensionMethods;
 

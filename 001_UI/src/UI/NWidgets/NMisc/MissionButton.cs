@@ -1,6 +1,5 @@
 using System;
 using UI.Helpers;
-using UI.Shared.Logic.View.Model;
 using UnityEngine;
 
 namespace UI.NWidgets.NMisc

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using QUATELOR.Common.NAnimation.UpdateControllers;
 using QUATELOR.Common.NFSM;
 using QUATELOR.Common.Deprecated;
 using SA.Shared.Logic.Modules.UserLogic;

@@ -4,7 +4,6 @@ using Client.Helpers;
 using Client.Monitors;
 using QUATELOR.Common.NAnimation.NAnimationController;
 using QUATELOR.Common.Helpers;
-using QUATELOR.NonagentTests;
 using QUATELOR.Widgets;
 using SA.Shared.Helpers;
 using SA.Shared.Json;

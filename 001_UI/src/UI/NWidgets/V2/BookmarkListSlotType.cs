@@ -1,6 +1,3 @@
-using QUATELOR.DataBinding;
-using QUATELOR.DataBinding.Filters;
-using QUATELOR.DataBinding.Sorting;
 using SA.Shared.Logic.Modules.UserLogic.Bookmarks;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 

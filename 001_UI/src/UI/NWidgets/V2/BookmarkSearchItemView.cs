@@ -14,13 +14,11 @@ using SA.Shared.Logic.SharedLogic.Commands;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UI.Helpers;
 using UI.NScreens;
-using UI.NScreens.NHaloContextMenu.Locale;
 using UI.NScreens.NSubScreensBookmarks.BookmarkContextMenuOption;
 using UI.NStandalones;
 using UnityEngine;
 using Core.Utilities.Extensions;
 using UI.NWidgets.V2.WidgetBookmarkListItemData;
-using UI.NWidgets.V2.WidgetUserListItemData;
 
 namespace UI.NWidgets.V2
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Core.Utilities.Extensions;
 using QUATELOR.Common.Pools;
 using QUATELOR.Widgets;
-using QUATELOR.Widgets.Components;
 using QUATELOR.Widgets.Tables;
 using SA.Common.Resources;
 using UI.NScreens.LeagueRewardSubScreen;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using UI.Buttons;
 using UnityEngine;
 
 namespace QUATELOR.Common.NAnimation.NAnimationController

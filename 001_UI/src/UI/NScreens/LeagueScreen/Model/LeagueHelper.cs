@@ -3,7 +3,6 @@ using System.Linq;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Storable.Planet;
-using UI.Helpers.IconsHelper;
 using UnityEngine;
 
 namespace UI.NScreens.LeagueScreen.Model

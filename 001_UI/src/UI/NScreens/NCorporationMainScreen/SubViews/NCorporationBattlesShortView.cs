@@ -8,15 +8,12 @@ using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Storable.Corporations;
 using UI.NScreens.NCorporationMainScreen.SubViews;
 using UI.NScreens.NCorporationMembersScreen;
-using UI.NScreens.NCorporationMainMissionsScreen;
-using UI.Utilities.Extensions;
 using UnityEngine;
 using Client.Base.GameClientController;
 using QUATELOR.Screens;
 using QUATELOR.Widgets;
 using SA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation;
 using SA.Shared.Logic.Modules.World.Corporations;
-using UI.NScreens.NCorporationMissionHallScreen;
 using UI.NWidgets;
 
 namespace UI.NScreens.NCorporationMainScreen.SubViews {

@@ -11,8 +11,6 @@ using SA.Shared.Logic.Storable.Corporations;
 using UI.NScreens.NCorporationCreationScreen;
 using UI.NScreens.NCorporationMainScreen.SubViews;
 using UI.NScreens.NCorporationMembersScreen;
-using UI.NScreens.NCorporationMainMissionsScreen;
-using UI.Utilities.Extensions;
 using UnityEngine;
 using Client.Base.GameClientController;
 using QUATELOR.Screens;

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UI.NScreens.NCorporationMainScreen.ViewModel;
 using UI.NScreens.NCorporationMembersScreen;
-using UI.Utilities.Extensions;
 using UI.NWidgets;
 
 namespace UI.NScreens.NCorporationMainScreen.SubViews {

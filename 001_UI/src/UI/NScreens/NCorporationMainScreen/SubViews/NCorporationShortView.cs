@@ -2,7 +2,6 @@ using UnityEngine;
 using QUATELOR;
 using QUATELOR.Localization;
 using UI.NWidgets;
-using UI.Utilities.Extensions;
 using Core;
 using Core.Utilities.Extensions;
 

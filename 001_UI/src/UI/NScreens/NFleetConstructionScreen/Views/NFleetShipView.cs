@@ -13,7 +13,6 @@ using SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
 using SA.Shared.Logic.Parameters.GameParameters.UnitParams;
 using SA.Shared.Logic.Parameters.GameParameters.UnitParams.Weapons;
 using SA.Shared.Logic.Storable.UserLogic;
-using UI.NScreens.NBuildingItemView.Sub_Screen;
 using UI.NScreens.NBuildingScreen;
 using UI.NScreens.NFleetConstructionScreen.Utils;
 using UI.NScreens.ShipyardScreen.Tooltips;

@@ -16,7 +16,6 @@ using SA.Shared.Logic.Modules.World;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters;
 using UI.Helpers;
-using UI.NScreens.Screens.BattlePlanning;
 using UnityEngine;
 
 namespace UI.NScreens.NGlobalMapScreen.Entities

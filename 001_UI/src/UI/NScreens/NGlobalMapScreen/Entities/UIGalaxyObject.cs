@@ -3,9 +3,8 @@ using Core.ErrorHandling;
 using DG.Tweening;
 using QUATELOR.Widgets.Tables;
 using Nordanor.VSM;
-using UI.NWidgets.NScreens.NGlobalMapScreen;
 using UnityEngine;
-using VSM_Prefab_MapObject;
+using static VSM_Prefab_MapObject;
 
 namespace UI.NScreens.NGlobalMapScreen.Entities
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using VSM_Prefab_MapObject;
+using static VSM_Prefab_MapObject;
 
 namespace UI.NScreens.NGlobalMapScreen.Entities
 {

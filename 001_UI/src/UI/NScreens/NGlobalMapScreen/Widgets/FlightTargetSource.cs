@@ -2,7 +2,6 @@ using Fleets;
 using Game.GlobalMode.Visual.Fleets;
 using SA.Common.SharedProviders;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
-using UI.Helpers.NFollowTarget;
 using UnityEngine;
 
 namespace UI.NScreens.NGlobalMapScreen.Widgets

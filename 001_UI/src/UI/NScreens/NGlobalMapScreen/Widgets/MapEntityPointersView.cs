@@ -8,7 +8,6 @@ using Core.Utilities.Extensions;
 using Fleets;
 using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;
-using QUATELOR.Common.Controls;
 using QUATELOR.Common.Helpers.Geometry;
 using QUATELOR.Common.Pools;
 using SA.Shared.Client;

@@ -21,7 +21,6 @@ using UI.Helpers;
 using UI.NDialogs.DialogMessage;
 using UI.NDialogs.DialogYesNo;
 using UI.NScreens.NMessengerScreen.MessengerChat;
-using UI.NScreens.NRallyScreen;
 using UI.NScreens.NShopScreen;
 using UI.NSubScreens.NSpionageInfoSubScreen;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using System;
-using UI.NScreens.LeagueBattleResultScreen.Screens;
-using UI.NScreens.LeagueBattleResultScreen.ViewModel;
 using UI.NScreens.NMccScreen.Model;
 using QUATELOR.Widgets;
 using QUATELOR.Common.BaseMVVM;

@@ -18,7 +18,6 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
     using QUATELOR.Deprecated.Dialogs;
     using QUATELOR.Localization;
     using QUATELOR.Notifications;
-    using QUATELOR.QUATELORManager;
     using QUATELOR.Screens;
     using QUATELOR.Widgets;
     using SA.ExtensionMethods;

@@ -11,7 +11,6 @@ using SharedLogic.Resources.Textures;
 using UI.NScreens.LeagueScreen.Model;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UI.NScreens.NMessengerScreen.MessengerChat.ChatContextMenuOptions;
-using UI.NScreens.QUATELORPlayerProfileScreen.Widgets;
 using UI.NStandalones;
 using UnityEngine;
 

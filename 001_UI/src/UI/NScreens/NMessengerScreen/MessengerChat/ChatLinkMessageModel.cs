@@ -8,7 +8,6 @@ using SA.Messenger.Models;
 using SA.Shared.Logic.Messenger;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UI.Helpers;
-using UI.NScreens.QUATELORPlayerProfileScreen.Widgets;
 using UI.NStandalones;
 using UnityEngine;
 

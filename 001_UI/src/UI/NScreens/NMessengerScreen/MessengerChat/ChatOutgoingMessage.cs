@@ -14,7 +14,6 @@ using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Resources.Textures;
 using SharedLogic.Resources.Textures;
 using UI.NScreens.LeagueScreen.Model;
-using UI.NScreens.QUATELORPlayerProfileScreen.Widgets;
 using QUATELOR;
 
 namespace UI.NScreens.NMessengerScreen.MessengerChat

@@ -1,4 +1,3 @@
-using UI.NScreens.QUATELORPlayerProfileScreen.Widgets;
 using UnityEngine;
 
 namespace UI.NScreens.NMessengerScreen.MessengerChat

@@ -4,7 +4,6 @@ using QUATELOR.Widgets.WrapContent;
 using SA.Messenger.Models;
 using SA.Shared.Logic.Parameters;
 using UI.NScreens.LeagueScreen.Model;
-using UI.NScreens.QUATELORPlayerProfileScreen.Widgets;
 using UnityEngine;
 using GameClient = Client.GameClient;
 

@@ -17,7 +17,6 @@ using QUATELOR;
 
 using SA.ExtensionMethods;
 using SA.Shared.Client;
-using QUATELOR.NScreens.LocalMap;
 using SA.Shared.Logic.Commands;
 
 namespace UI.NScreens.NQuestListScreen.Items

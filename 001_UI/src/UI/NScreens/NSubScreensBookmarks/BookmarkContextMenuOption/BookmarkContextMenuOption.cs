@@ -8,7 +8,6 @@ using UI.Helpers;
 using UI.NScreens;
 using UI.NScreens.NSubScreensBookmarks;
 using UI.NScreens.NSubScreensBookmarks.BookmarkContextMenuOption;
-using UI.NScreens.NTopMenu;
 using UI.NStandalones;
 using UI.NWidgets.V2.WidgetBookmarkListItemData;
 

@@ -19,11 +19,8 @@ using QUATELOR.Common.BaseMVVM;
     using SA.Shared.Logic.Parameters.GameParameters;
     using SA.Shared.Logic.Storable.UserLogic;
     using SA.Shared.Logic.Utilities;
-    using UI.NScreens.QUATELORHelpers.EscRegistrators;
     using UI.NScreens.NWarpComplexScreen;
-    using UI.NScreens.NWarpComplexScreen.PopUps;
     using UI.NScreens.NWarpComplexScreen.Views;
-    using UI.Scripts.NScreens.NWarpComplexScreen.WarpBeacons;
     using Utilities.Other;
 
     /// <summary>

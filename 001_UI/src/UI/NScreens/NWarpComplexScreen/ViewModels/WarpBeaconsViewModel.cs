@@ -12,12 +12,9 @@ namespace UI.NScreens.NWarpComplexScreen.ViewModels
     using SA.Shared.Logic.Parameters.GameParameters;
     using SA.Shared.Logic.Storable.UserLogic;
     using SA.Shared.Logic.Utilities;
-    using UI.NScreens.QUATELORHelpers.EscRegistrators;
     using UI.NScreens.NWarpComplexScreen;
     using UI.NScreens.NWarpComplexScreen.Views;
     using UI.NScreens.NWarpComplexScreen.WarpBeacons;
-    using UI.Scripts.NScreens.NWarpComplexScreen.WarpBeacons;
-    using UI.Scripts.NScreens.NRealmMapScreen;
     using UnityEngine;
 
     /// <summary>

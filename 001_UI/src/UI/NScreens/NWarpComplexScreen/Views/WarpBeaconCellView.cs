@@ -8,7 +8,7 @@ using QUATELOR.Widgets.Labels;
 using QUATELOR.Common.BaseMVVM;
 using Nordanor.VSM;
 using UI.NScreens.NWarpComplexScreen.ViewModels;
-using VSM_TwcWarpBeaconListItemCell;
+using static VSM_TwcWarpBeaconListItemCell;
 
 namespace UI.NScreens.NWarpComplexScreen.Views
 {

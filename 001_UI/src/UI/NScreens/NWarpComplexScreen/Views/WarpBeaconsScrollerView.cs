@@ -5,8 +5,6 @@ using DG.Tweening;
 using QUATELOR;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Common.NAnimation.AnimationWidgets;
-using QUATELOR.Controllers.Input;
-using QUATELOR.NLayoutCore.InputCore;
 using QUATELOR.Screens;
 using QUATELOR.StaticHelpers;
 using QUATELOR.Widgets;

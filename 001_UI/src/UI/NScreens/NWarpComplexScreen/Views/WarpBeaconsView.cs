@@ -2,7 +2,6 @@ using System;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Common.NAnimation;
 using QUATELOR.Common.NAnimation.AnimationWidgets;
-using QUATELOR.Common.NAnimation.AnimatorCoroutines;
 using UI.NScreens.NWarpComplexScreen.ViewModels;
 using UI.NScreens.NWarpComplexScreen.WarpBeacons;
 using UnityEngine;

@@ -14,8 +14,8 @@ using SA.Shared.Logic.Storable.UserLogic;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using VSM_TWCScreen;
-using VSM_TWCScreen.Managers;
+using static VSM_TWCScreen;
+using static VSM_TWCScreen.Managers;
 
 namespace UI.NScreens.NWarpComplexScreen.Views
 {

@@ -12,7 +12,6 @@ using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Utilities;
-using UI.NScreens.NFleetConstructionScreen.Models;
 using UI.NWidgets.V2;
 using UnityEngine;
 

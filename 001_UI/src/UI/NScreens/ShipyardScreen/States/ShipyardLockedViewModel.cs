@@ -2,7 +2,6 @@ using System;
 using Client.Base;
 using Client.Helpers;
 using Client.Client.Modules.UserLogic.Events;
-using QUATELOR.Common.BaseMVVM.Attributes;
 
 namespace UI.NScreens.ShipyardScreen.States
 {

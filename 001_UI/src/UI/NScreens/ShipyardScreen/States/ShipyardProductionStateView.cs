@@ -11,13 +11,11 @@ using QUATELOR.Widgets.Buttons;
 using QUATELOR.Widgets.Sliders;
 using UI.NScreens.ShipyardScreen.Tooltips;
 using UI.NScreens.ShipyardScreen.Widgets;
-using UI.NScreens.ShipyardScreen.Widgets.QueueWidget;
 using UI.NWidgets;
 using UI.NWidgets.V2;
 using UnityEngine;
 using SA.Shared.Logic.Parameters.GameParameters;
-using UI.NScreens.ShipyardScreen.VSM_Production;
-using UI.NWidgets.V2.Base;
+using static VSM_Production;
 using PelteLix.UnityCore.CoroutineSystem;
 
 namespace UI.NScreens.ShipyardScreen.States

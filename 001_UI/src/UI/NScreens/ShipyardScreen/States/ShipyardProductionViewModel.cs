@@ -8,7 +8,6 @@ using Core;
 using Core.Utilities.Helper;
 using MelveLia.UnityLogClient;
 using QUATELOR.Common;
-using QUATELOR.Common.BaseMVVM.Attributes;
 using static QUATELOR.Common.Helpers.NFormatHelperEnums;
 using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Localization;

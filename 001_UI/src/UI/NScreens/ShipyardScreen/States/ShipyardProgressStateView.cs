@@ -6,16 +6,13 @@ using QUATELOR.Widgets;
 using QUATELOR.Widgets.Buttons;
 using UI.NScreens.ShipyardScreen.Tooltips;
 using UI.NScreens.ShipyardScreen.Widgets;
-using UI.NScreens.ShipyardScreen.Widgets.QueueWidget;
 using UI.NWidgets;
 using UI.NWidgets.V2;
 using UnityEngine;
 using F = QUATELOR.Common.Helpers.NFormatHelperEnums.ValueFormatTime;
 using SA.Shared.Logic.Parameters.GameParameters;
 using System.Collections.Generic;
-using UI.NScreens.ShipyardScreen.DataBuilders;
-using UI.NScreens.ShipyardScreen.VSM_Progress;
-using UI.NWidgets.V2.Base;
+using static VSM_Progress;
 
 namespace UI.NScreens.ShipyardScreen.States
 {

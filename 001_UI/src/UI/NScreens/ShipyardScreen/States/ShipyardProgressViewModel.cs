@@ -4,7 +4,6 @@ using Client.Helpers;
 using Client.Client.Modules.UserLogic.UserPlanetLogic;
 using Core;
 using MelveLia.UnityLogClient;
-using QUATELOR.Common.BaseMVVM.Attributes;
 using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Localization;
 using SA.Shared.Logic.Commands;

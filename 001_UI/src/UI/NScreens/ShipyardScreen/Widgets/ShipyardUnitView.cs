@@ -1,6 +1,5 @@
 using Core;
 using Core.Resources.Dynamic;
-using QUATELOR.Widgets.Common;
 using SA.Shared.Logic.Parameters.GameParameters;
 using UI.NScreens.NFleetConstructionScreen.Views;
 using UI.NWidgets.ShipRenderedCard;

@@ -1,7 +1,7 @@
 using DG.Tweening;
 using UI.NScreens.ShipyardScreen.Widgets;
 using UnityEngine;
-using VSM_UnitInfoWidget;
+using static VSM_UnitInfoWidget;
 
 namespace UI.NScreens.ShipyardScreen.Widgets
 {
