@@ -4,6 +4,7 @@ using System.Linq;
 using SA.Shared.Logic.Modules.UserLogic.Bonuses;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.Reports;
+using QUATELOR.Common;
 using QUATELOR.Widgets;
 using UnityEngine;
 using Ease = DG.Tweening.Ease;

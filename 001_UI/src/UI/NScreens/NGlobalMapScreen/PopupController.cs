@@ -3,6 +3,7 @@ using Fleets;
 using Game.GlobalMode.Behaviour.Controllers;
 using Game.GlobalMode.Objects;
 using Game.GlobalMode.Visual.Fleets;
+using QUATELOR.Common;
 using SA.Shared.Client;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
