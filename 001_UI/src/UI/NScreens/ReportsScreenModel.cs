@@ -13,8 +13,8 @@ using UI.NScreens.NMessengerScreen.Model;
 namespace UI.NScreens
 {
     /// <summary>
-    /// The reports of the client's report store split by what they are about: reports on players and reports on
-    /// NPCs. Between Init and Uninit it follows the store, adding new reports to their category and dropping removed
+    /// The reports of the client's report store split by what they are about: reports on players, reports on NPCs,
+    /// and the rest (notices, category None). Between Init and Uninit it follows the store, adding new reports to their category and dropping removed
     /// ones.
     /// </summary>
     public class ReportsScreenModel
@@ -23,6 +23,7 @@ namespace UI.NScreens
         {
             { ReportCategoryTab.Players, new ReportsScreenCategoryModel(ReportCategoryTab.Players) },
             { ReportCategoryTab.Npc, new ReportsScreenCategoryModel(ReportCategoryTab.Npc) },
+            { ReportCategoryTab.None, new ReportsScreenCategoryModel(ReportCategoryTab.None) },
         };
 
         private bool _initialized;

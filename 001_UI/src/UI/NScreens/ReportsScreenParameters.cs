@@ -1,0 +1,17 @@
+using QUATELOR.Screens;
+
+namespace UI.NScreens
+{
+    /// <summary>
+    /// Opens the reports list on one of its tabs (players by default).
+    /// </summary>
+    public class ReportsScreenParameters : AbstractScreenParameters
+    {
+        public ReportsScreenParameters(ReportsListMode mode = ReportsListMode.Players)
+        {
+            Mode = mode;
+        }
+
+        public ReportsListMode Mode { get; set; }
+    }
+}
