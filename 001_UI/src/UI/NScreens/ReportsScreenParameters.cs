@@ -13,5 +13,13 @@ namespace UI.NScreens
         }
 
         public ReportsListMode Mode { get; set; }
+
+        /// <summary>
+        /// One reports screen is like another: the tab is only where it opens.
+        /// </summary>
+        protected override ScreenParametersCompareResult CompareWithImpl(AbstractScreenParameters screenParameters)
+        {
+            return ScreenParametersCompareResult.I_AM_EQUAL;
+        }
     }
 }

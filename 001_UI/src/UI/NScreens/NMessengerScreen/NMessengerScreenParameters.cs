@@ -26,5 +26,16 @@ namespace UI.NScreens.NMessengerScreen
             CurrentView = view;
             Id = id;
         }
+
+        /// <summary>
+        /// The same view of the same chat is equal; another view or chat is another place on the same screen.
+        /// </summary>
+        protected override ScreenParametersCompareResult CompareWithImpl(AbstractScreenParameters screenParameters)
+        {
+            var other = (NMessengerScreenParameters)screenParameters;
+            return other.CurrentView == CurrentView && other.Id == Id
+                ? ScreenParametersCompareResult.I_AM_EQUAL
+                : ScreenParametersCompareResult.I_AM_TOTALLY_DIFFERENT;
+        }
     }
 }
