@@ -135,8 +135,8 @@ namespace UI.NScreens.NBoostCategoriesScreen
         protected override ScreenParametersCompareResult CompareWithImpl(AbstractScreenParameters screenParameters)
         {
             return ((NBoostsCategoriesScreenParameters) screenParameters).StartCategory == StartCategory
-                ? ScreenParametersCompareResult.Equal
-                : ScreenParametersCompareResult.NoEqual;
+                ? ScreenParametersCompareResult.I_AM_EQUAL
+                : ScreenParametersCompareResult.I_AM_TOTALLY_DIFFERENT;
         }
     }
 }

@@ -52,7 +52,7 @@ namespace UI.NScreens.NFleetConstructionScreen
         {
             // This cast assumes the caller passes parameters of the same type.
             var parameters = (NFleetConstructionScreenParameters)screenParameters;
-            return parameters.UnitId == UnitId ? ScreenParametersCompareResult.NotChangedDeeply : ScreenParametersCompareResult.Changed;
+            return parameters.UnitId == UnitId ? ScreenParametersCompareResult.I_AM_EQUAL : ScreenParametersCompareResult.I_AM_TOTALLY_DIFFERENT;
         }
 
     }

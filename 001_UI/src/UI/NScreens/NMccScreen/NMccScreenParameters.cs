@@ -27,7 +27,7 @@ namespace UI.NScreens.NMccScreen
         protected override ScreenParametersCompareResult CompareWithImpl(AbstractScreenParameters screenParameters)
         {
             bool theSame = ((NMccScreenParameters)screenParameters).UserPlanet == UserPlanet;
-            return theSame ? ScreenParametersCompareResult.TheSame : ScreenParametersCompareResult.Different;
+            return theSame ? ScreenParametersCompareResult.I_AM_EQUAL : ScreenParametersCompareResult.I_AM_TOTALLY_DIFFERENT;
         }
     }
 }

@@ -32,8 +32,8 @@ namespace UI.NScreens.NReportScreen
 			var sameReport = parameters.CurrentReport == CurrentReport;
 			var samePrediction = parameters.IsPrediction == IsPrediction;
 			var result = sameReport && samePrediction
-				? ScreenParametersCompareResult.Same
-				: ScreenParametersCompareResult.Different;
+				? ScreenParametersCompareResult.I_AM_EQUAL
+				: ScreenParametersCompareResult.I_AM_TOTALLY_DIFFERENT;
 			return result;
 		}
 	}

@@ -27,7 +27,7 @@ namespace UI.NSubScreens.NChatModerationSubScreen
 			}
 			// Contacts are compared by reference. Another contact counts as more specific, while
 			// the same instance counts as equal.
-			return (nChatModerationSubScreenParameters.Contact != Contact) ? ScreenParametersCompareResult.AM_MORESPECIFIC : ScreenParametersCompareResult.I_HAVE_EQUAL;
+			return (nChatModerationSubScreenParameters.Contact != Contact) ? ScreenParametersCompareResult.I_AM_MORE_DETAILED : ScreenParametersCompareResult.I_AM_EQUAL;
 		}
 	}
 }
