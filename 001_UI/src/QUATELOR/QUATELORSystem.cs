@@ -16,7 +16,7 @@ using Common.Data;
 using Core;
 using Core.ErrorHandling;
 using Core.Hardware;
-using Core.Hardware.MainPerformance;
+using static Core.Hardware.MainPerformance;
 using Core.Versioning;
 using Game;
 using Game.LocalMode.Helpers;

@@ -137,7 +137,7 @@ namespace UI.Helpers
 		
 		public void OnShowMessengerScreenButton()
 		{
-			ShowMessengerScreen(new NMessengerScreen.NMessengerScreenParameters(NMessengerScreen.NMessengerScreenParameters.View.Channels));
+			ShowMessengerScreen(new NMessengerScreenParameters(NMessengerScreenParameters.View.Channels));
 		}
 
 		public static void ShowShareLinkSubScreen(LinkMessage linkMessage)
@@ -160,9 +160,9 @@ namespace UI.Helpers
 			QUATELORSystem.Instance.ShowScreen(ScreenType.QuestsV2, new NQuestScreenV2Parameters());
 		}
 
-		public static void ShowBoostCategoriesScreen(NBoostCategoriesScreen.StartShowingBoostCategoriesFrom category = NBoostCategoriesScreen.StartShowingBoostCategoriesFrom.None)
+		public static void ShowBoostCategoriesScreen(StartShowingBoostCategoriesFrom category = StartShowingBoostCategoriesFrom.None)
 		{
-			QUATELORSystem.Instance.ShowScreen(ScreenType.BoostCategories, new NBoostCategoriesScreen.NBoostsCategoriesScreenParameters(category));
+			QUATELORSystem.Instance.ShowScreen(ScreenType.BoostCategories, new NBoostsCategoriesScreenParameters(category));
 		}
 
 		public void ShowBoostsScreen()
@@ -170,9 +170,9 @@ namespace UI.Helpers
 			QUATELORSystem.Instance.ShowScreen(ScreenType.Boosts);
 		}
 
-		public static void ShowShopScreen(NShopScreen.ShopScreenViewParams.HeaderTab tab = NShopScreen.ShopScreenViewParams.HeaderTab.Shop, NShopScreen.ShopScreenViewParams.CategoryTab category = NShopScreen.ShopScreenViewParams.CategoryTab.Resources, string highlightedItemId = null)
+		public static void ShowShopScreen(ShopScreenViewParams.HeaderTab tab = ShopScreenViewParams.HeaderTab.Shop, ShopScreenViewParams.CategoryTab category = ShopScreenViewParams.CategoryTab.Resources, string highlightedItemId = null)
 		{
-			QUATELORSystem.Instance.ShowScreen(ScreenType.Shop, new NShopScreen.ShopScreenViewParams (tab, category, highlightedItemId));
+			QUATELORSystem.Instance.ShowScreen(ScreenType.Shop, new ShopScreenViewParams (tab, category, highlightedItemId));
 		}
 
 		public static void ShowEventsScreen()
@@ -258,11 +258,11 @@ namespace UI.Helpers
 		/// <summary>
 		/// A null argument falls back to the channels view.
 		/// </summary>
-		public static void ShowMessengerScreen(NMessengerScreen.NMessengerScreenParameters parameters = null)
+		public static void ShowMessengerScreen(NMessengerScreenParameters parameters = null)
 		{
 			if (parameters == null)
 			{
-				parameters = new NMessengerScreen.NMessengerScreenParameters(NMessengerScreen.NMessengerScreenParameters.View.Channels);
+				parameters = new NMessengerScreenParameters(NMessengerScreenParameters.View.Channels);
 			}
 
 			QUATELORSystem.Instance.ShowScreen(ScreenType.Messenger, parameters);

@@ -4,7 +4,7 @@ using System.Linq;
 using Client;
 using Client.Helpers;
 using Client.LogicContext.Warnings;
-using Client.Wrappers.ClientFlightsSender;
+using static Client.Wrappers.ClientFlightsSender;
 using Client.Wrappers.Tutorial;
 using QUATELOR;
 using QUATELOR.Common;

@@ -5,7 +5,7 @@ namespace UI.NScreens.EventsScreen
 	using Assets.Scripts.UI.NWidgets.V2.WidgetRatingListItem.ContextMenuOptions;
 	using Client.ModelsProviders;
 	using Client.Monitors;
-	using Client.Wrappers.ClientEventsStore;
+	using static Client.Wrappers.ClientEventsStore;
 	using DependencyInjection;
 	using QUATELOR;
 	using QUATELOR.Common.BaseMVVM;

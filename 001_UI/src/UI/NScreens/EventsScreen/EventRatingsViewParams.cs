@@ -1,6 +1,6 @@
 namespace UI.NScreens.EventsScreen
 {
-	using Client.Wrappers.ClientEventsStore;
+	using static Client.Wrappers.ClientEventsStore;
 	using QUATELOR.Common.BaseMVVM;
 	using SA.Shared.Logic.SharedLogic.Transferable;
 	using UI.NScreens.LeagueScreen.Model;

@@ -2,7 +2,7 @@ namespace UI.NScreens.EventsScreen
 {
 	using System.Collections.Generic;
 	using Client.ModelsProviders;
-	using Client.Wrappers.ClientEventsStore;
+	using static Client.Wrappers.ClientEventsStore;
 	using UI.NScreens.LeagueRewardSubScreen.Model;
 	using QUATELOR.Common.BaseMVVM;
 	using SA.Shared.Logic.Parameters;

@@ -1,6 +1,6 @@
 namespace UI.NScreens.EventsScreen
 {
-	using Client.Wrappers.ClientEventsStore;
+	using static Client.Wrappers.ClientEventsStore;
 	using QUATELOR.Common.BaseMVVM;
 	using QUATELOR.Common.Pools;
 	using QUATELOR.Widgets;

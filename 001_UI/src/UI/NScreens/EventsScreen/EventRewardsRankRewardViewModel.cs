@@ -1,5 +1,5 @@
 using Client.ModelsProviders;
-using Client.Wrappers.ClientEventsStore;
+using static Client.Wrappers.ClientEventsStore;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Localization;
 using SA.Shared.Logic.Parameters;

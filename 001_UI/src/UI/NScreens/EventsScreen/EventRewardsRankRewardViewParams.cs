@@ -1,4 +1,4 @@
-using Client.Wrappers.ClientEventsStore;
+using static Client.Wrappers.ClientEventsStore;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Common.Pools;
 using QUATELOR.Widgets;

@@ -1,6 +1,6 @@
 using Client.Wrappers.Corporations;
 using Core;
-using Client.Base.GameClientController;
+using static Client.Base.GameClientController;
 using JetBrains.Annotations;
 using SA.Globals;
 using SA.Shared.Client.Corporations;

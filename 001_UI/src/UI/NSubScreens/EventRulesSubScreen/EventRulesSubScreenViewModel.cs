@@ -1,6 +1,6 @@
 using Client.Providers;
 using Client.Wrappers;
-using Client.Wrappers.ClientEventsStore;
+using static Client.Wrappers.ClientEventsStore;
 using QUATELOR;
 using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;

@@ -1,5 +1,5 @@
 using QUATELOR.Screens;
-using Client.Wrappers.ClientEventsStore;
+using static Client.Wrappers.ClientEventsStore;
 
 namespace UI.NSubScreens.EventRulesSubScreen
 {

@@ -144,23 +144,23 @@ namespace UI.NWidgets.NMisc
             }
 
             // Buff types without a case open the screen with None.
-            var startShowingBoostCategoriesFrom = NBoostCategoriesScreen.StartShowingBoostCategoriesFrom.None;
+            var startShowingBoostCategoriesFrom = NScreens.NBoostCategoriesScreen.StartShowingBoostCategoriesFrom.None;
 
             switch (_itemType)
             {
                 case BuffType.Shield:
-                    startShowingBoostCategoriesFrom = NBoostCategoriesScreen.StartShowingBoostCategoriesFrom.Shields;
+                    startShowingBoostCategoriesFrom = NScreens.NBoostCategoriesScreen.StartShowingBoostCategoriesFrom.Shields;
                     break;
                 case BuffType.War:
-                    startShowingBoostCategoriesFrom = NBoostCategoriesScreen.StartShowingBoostCategoriesFrom.War;
+                    startShowingBoostCategoriesFrom = NScreens.NBoostCategoriesScreen.StartShowingBoostCategoriesFrom.War;
                     break;
                 case BuffType.Resources:
-                    startShowingBoostCategoriesFrom = NBoostCategoriesScreen.StartShowingBoostCategoriesFrom.Peace;
+                    startShowingBoostCategoriesFrom = NScreens.NBoostCategoriesScreen.StartShowingBoostCategoriesFrom.Peace;
                     break;
             }
 
             var boostCategoriesStartParams =
-                new NBoostCategoriesScreen.NBoostsCategoriesScreenParameters(startShowingBoostCategoriesFrom);
+                new NScreens.NBoostCategoriesScreen.NBoostsCategoriesScreenParameters(startShowingBoostCategoriesFrom);
 
             QUATELORSystem.Instance.ShowScreen(QUATELOR.Screens.ScreenType.BoostCategories, boostCategoriesStartParams);
         }

@@ -9,7 +9,7 @@ using SA.Shared.Logic.Storable.Corporations;
 using UI.NScreens.NCorporationMainScreen.SubViews;
 using UI.NScreens.NCorporationMembersScreen;
 using UnityEngine;
-using Client.Base.GameClientController;
+using static Client.Base.GameClientController;
 using QUATELOR.Screens;
 using QUATELOR.Widgets;
 using SA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation;

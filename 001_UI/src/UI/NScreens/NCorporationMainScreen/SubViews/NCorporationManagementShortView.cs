@@ -12,7 +12,7 @@ using UI.NScreens.NCorporationCreationScreen;
 using UI.NScreens.NCorporationMainScreen.SubViews;
 using UI.NScreens.NCorporationMembersScreen;
 using UnityEngine;
-using Client.Base.GameClientController;
+using static Client.Base.GameClientController;
 using QUATELOR.Screens;
 using QUATELOR.Widgets;
 using UI.NWidgets;

@@ -1,4 +1,4 @@
-using Client.Base.GameClientController;
+using static Client.Base.GameClientController;
 using Client.Wrappers.Corporations;
 using Core;
 using JetBrains.Annotations;

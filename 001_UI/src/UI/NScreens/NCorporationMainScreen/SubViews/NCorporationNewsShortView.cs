@@ -5,7 +5,7 @@ using UI.NScreens.NCorporationMainScreen.ViewModel;
 using UI.NWidgets;
 using UnityEngine;
 using Utilities.Time;
-using Client.Base.GameClientController;
+using static Client.Base.GameClientController;
 using Client.Helpers;
 using Client.LogicContext.Warnings;
 using JetBrains.Annotations;

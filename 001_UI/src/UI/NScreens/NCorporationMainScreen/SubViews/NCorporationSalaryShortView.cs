@@ -11,7 +11,7 @@ using SA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation;
 using SA.Shared.Logic.Storable.Corporations;
 using Utilities.Other;
 using System;
-using Client.Base.GameClientController;
+using static Client.Base.GameClientController;
 using Client.Helpers;
 using QUATELOR.Widgets;
 using Scripts.Utilities.Localization;
