@@ -10,6 +10,7 @@ using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
+using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 using UI.NScreens.LeagueScreen.Model;
 using UnityEngine;
 

@@ -22,6 +22,7 @@ using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Static.GameBalance;
 using SA.Shared.Logic.Storable.UserLogic;
+using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 using SA.Shared.Logic.Vessel.Unit;
 using UI.NScreens.NLocalMapScreen;
 using QUATELOR.Widgets;

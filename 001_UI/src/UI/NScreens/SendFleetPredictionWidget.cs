@@ -28,6 +28,7 @@ using SA.Shared.Logic.Storable.Reports;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
 using SA.Shared.Logic.Storable.UserLogic;
+using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 using UI.NScreens.NMccScreen.Model;
 using UnityEngine;
 using static VSM_Espionage;

@@ -8,6 +8,7 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using Core.Resources.Dynamic;
 using SA.Shared.Logic.Storable.UserLogic;
+using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 
 namespace UI.NScreens
 {

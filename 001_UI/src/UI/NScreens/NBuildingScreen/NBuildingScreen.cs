@@ -8,6 +8,7 @@ using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Storable.UserLogic;
+using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Screens;
 using QUATELOR.Localization;

@@ -8,6 +8,7 @@ using SA.ExtensionMethods;
 using SA.Shared.Logic.Modules.UserLogic.Buffs;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
+using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 using System.Collections.Generic;
 using System.Linq;
 using UI.Helpers;

@@ -24,6 +24,7 @@ namespace UI.NScreens.NCheatsScreen
     using SA.Shared.Logic.Commands.Results;
     using SA.Shared.Logic.Parameters.GameParameters;
     using SA.Shared.Logic.Storable.UserLogic;
+    using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
     using SA.Shared.Logic.Transferable;
     using SA.Shared.Logic.Transferable.Cheats;
     using SA.Shared.Logic.Transferable.Flights;

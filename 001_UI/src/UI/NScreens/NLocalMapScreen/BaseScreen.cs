@@ -35,6 +35,7 @@ using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
+using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 using UI.Helpers;
 using UI.NWidgets.NMisc;
 using UnityEngine;

@@ -26,6 +26,7 @@ using SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
 using SA.Shared.Logic.Parameters.GameParameters.UnitParams;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.UserLogic;
+using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 using UI.Helpers;
 using UI.NScreens.NBoostCategoriesScreen;
 using UI.NScreens.NMccScreen;

@@ -24,6 +24,7 @@ using UnityEngine;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Modules.UserLogic.Technologies;
 using SA.Shared.Logic.Storable.UserLogic;
+using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 using QUATELOR.Screens;
 using SA.Shared.Logic.Commands.Results;
 using UI.NScreens.NBuildingScreen;

@@ -13,6 +13,7 @@ using SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
 using SA.Shared.Logic.Parameters.GameParameters.UnitParams;
 using SA.Shared.Logic.Parameters.GameParameters.UnitParams.Weapons;
 using SA.Shared.Logic.Storable.UserLogic;
+using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 using UI.NScreens.NBuildingScreen;
 using UI.NScreens.NFleetConstructionScreen.Utils;
 using UI.NScreens.ShipyardScreen.Tooltips;

@@ -20,6 +20,7 @@ using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
 using SA.Shared.Logic.Storable.UserLogic;
+using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 using SA.Shared.Logic.Utilities;
 using System;
 using System.Collections.Generic;
