@@ -3,6 +3,7 @@ using QUATELOR.Common.Helpers;
 using SA.Shared.Client;
 using UnityEngine;
 using UI.Helpers;
+using QUATELOR.Common.Helpers.NConstants;
 
 namespace UI.NWidgets
 {
@@ -71,8 +72,8 @@ namespace UI.NWidgets
 
             // The colour code name is built as "TextRank" plus the band name; Enum.Parse throws if
             // that enum member does not exist.
-            NConstants.ColourCode colorCode = (NConstants.ColourCode) System.Enum.Parse(typeof(NConstants.ColourCode), "TextRank" + _userScoreRang);
-            Color textColor = NConstants.NColoursHelper.Colour(colorCode);
+            ColourCode colorCode = (ColourCode) System.Enum.Parse(typeof(ColourCode), "TextRank" + _userScoreRang);
+            Color textColor = NColoursHelper.Colour(colorCode);
 
             SetLabelColor(_rankLabel, _rankLabelAnimatedColor, textColor);
             SetLabelColor(_bpLabel, _bpLabelAnimatedColor, textColor);

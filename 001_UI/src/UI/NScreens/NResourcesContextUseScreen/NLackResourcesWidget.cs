@@ -1,8 +1,9 @@
 using UI.Helpers;
 using UnityEngine;
-using SA.Shared.Logic.Storable.UserLogic.Resources;
+using static SA.Shared.Logic.Storable.UserLogic.Resources;
 using QUATELOR.Common.Helpers;
 using SA.ExtensionMethods;
+using QUATELOR.Common.Helpers.NConstants;
 
 namespace UI.NScreens.NResourcesContextUseScreen
 {
@@ -19,14 +20,14 @@ namespace UI.NScreens.NResourcesContextUseScreen
         
         // ---------------------------------------------------------------------------------------
         
-        public void Setup(Type rType, double amountRequired, NConstants.ColourCode color = NConstants.ColourCode.White, bool glowing = false)
+        public void Setup(Type rType, double amountRequired, ColourCode color = ColourCode.White, bool glowing = false)
         {
             _icon.SetSpriteResizeToHeightAndSnapWidthByAspect(CommonUIHelpers.GetIconResource(rType, CommonUIHelpers.SizeChart.L), _icon.width);
             
             Setup(amountRequired, color, glowing);
         }
 
-        public void Setup(double amountRequired, NConstants.ColourCode color = NConstants.ColourCode.White, bool glowing = false)
+        public void Setup(double amountRequired, ColourCode color = ColourCode.White, bool glowing = false)
         {
             // Amounts closer than 0.001 to the current one are ignored, so the label and width are
             // not updated again.
@@ -39,11 +40,11 @@ namespace UI.NScreens.NResourcesContextUseScreen
 
             // NGUI colour markup: the hex code opens the colour and [-] closes it; 1234.6 shows as
             // -1,235.
-            _label.text = "[" + NConstants.NColoursHelper.ColourHex(color) + "]-" + CommonUIHelpers.DivideWithCommas(System.Math.Round(amountRequired)) + "[-]";
+            _label.text = "[" + NColoursHelper.ColourHex(color) + "]-" + CommonUIHelpers.DivideWithCommas(System.Math.Round(amountRequired)) + "[-]";
             
             if (glowing && _glow != null)
             {
-                _glow.color = NConstants.NColoursHelper.Colour(color);
+                _glow.color = NColoursHelper.Colour(color);
                 _glow.alpha = 0.5f;
             }
             else if(!glowing && _glow != null)

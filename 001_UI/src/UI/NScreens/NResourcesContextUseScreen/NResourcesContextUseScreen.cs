@@ -15,6 +15,7 @@ using UI.Helpers;
 using UI.NScreens.NLocalMapScreen;
 using UI.NScreens.NShopScreen;
 using UnityEngine;
+using QUATELOR.Common.Helpers.NConstants;
 using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 
 namespace UI.NScreens.NResourcesContextUseScreen
@@ -188,7 +189,7 @@ namespace UI.NScreens.NResourcesContextUseScreen
 				lacksAny = true;
 				if (_lackResourcesWidgets.ContainsKey(type))
 				{
-					_lackResourcesWidgets[type].Setup(value, NConstants.ColourCode.TextRed, true);
+					_lackResourcesWidgets[type].Setup(value, ColourCode.TextRed, true);
 				}
 				else
 				{
@@ -305,7 +306,7 @@ namespace UI.NScreens.NResourcesContextUseScreen
 			GameObject widgetObject = NGUITools.AddChild(_lackResourcesWidgetTable.gameObject, _lackOfResourcesWidget);
 			NLackResourcesWidget widget = widgetObject.GetComponent<NLackResourcesWidget>();
 			_lackResourcesWidgets.Add(resourceType, widget);
-			widget.Setup(resourceType, value, NConstants.ColourCode.TextRed, true);
+			widget.Setup(resourceType, value, ColourCode.TextRed, true);
 		}
 	}
 
