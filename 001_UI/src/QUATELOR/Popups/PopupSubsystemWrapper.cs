@@ -25,7 +25,7 @@ namespace QUATELOR.Popups
         private Transform Parent => _initParams.Parent;
 
 
-        public UIPopupSubSystem.PopupNotificationType[] ApplicableNotificationTypes => _initParams.Prefab.ApplicableNotificationTypes;
+        public UIPopupSystem.PopupNotificationType[] ApplicableNotificationTypes => _initParams.Prefab.ApplicableNotificationTypes;
         /// <summary>
         /// Reads from the prefab until an instance exists.
         /// </summary>

@@ -11,7 +11,7 @@ using QUATELOR.Screens;
 using SA.Shared.Logic.Modules.Timelines;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
-using SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
+using static SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Modules.UserLogic.ProcessTypes;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;

@@ -1,7 +1,7 @@
 using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Localization;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using SA.Shared.Logic.Storable.UserLogic.Resources;
+using static SA.Shared.Logic.Storable.UserLogic.Resources;
 using UI.Helpers;
 using UI.NDialogs.DialogMessage;
 using UI.NDialogs.DialogYesNo;

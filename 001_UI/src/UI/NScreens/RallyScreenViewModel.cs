@@ -4,7 +4,7 @@ using QUATELOR.Common.BaseMVVM;
 using Client.Wrappers;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
-using SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
+using static SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 using SA.Shared.Logic.Storable.UserLogic;
 using UI.NScreens.NFleetSendScreen;

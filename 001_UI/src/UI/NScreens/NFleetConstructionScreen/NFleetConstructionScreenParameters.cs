@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using QUATELOR.Screens;
-using SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
-using SA.Shared.Logic.Parameters.GameParameters.UnitParams;
+using static SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
+using static SA.Shared.Logic.Parameters.GameParameters.UnitParams;
 using UI.NScreens.NBuildingScreen;
 using UI.NStandalones;
 using UI.NStandalones.Header;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
-using SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
+using static SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;

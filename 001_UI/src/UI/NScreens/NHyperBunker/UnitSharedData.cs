@@ -1,5 +1,5 @@
 using System;
-using SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
+using static SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Utilities;
 

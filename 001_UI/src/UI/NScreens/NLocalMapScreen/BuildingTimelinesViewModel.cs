@@ -8,7 +8,7 @@ using QUATELOR.Common.BaseMVVM;
 using SA.Shared.Client.Commands;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Modules.UserLogic.Buffs;
-using SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
+using static SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Utilities;

@@ -5,7 +5,7 @@ using System.Linq;
 using UI.Helpers;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Storable.Planet;
-using SA.Shared.Logic.Storable.UserLogic.Resources;
+using static SA.Shared.Logic.Storable.UserLogic.Resources;
 using Client.Helpers;
 using QUATELOR.Common.Deprecated;
 using QUATELOR.Common.Helpers;

@@ -2,7 +2,7 @@ using System;
 using QUATELOR.Localization;
 using QUATELOR.Widgets.WrapContent.NWrapContentBridge;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Parameters.GameParameters.UnitParams;
+using static SA.Shared.Logic.Parameters.GameParameters.UnitParams;
 using SA.Shared.Logic.Transferable.Information;
 using UI.Helpers;
 using UI.NScreens.ShipyardScreen.Tooltips;

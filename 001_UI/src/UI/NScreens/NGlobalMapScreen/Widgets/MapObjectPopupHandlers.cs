@@ -13,7 +13,7 @@ using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Parameters.GameParameters.ItemParams;
+using static SA.Shared.Logic.Parameters.GameParameters.ItemParams;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
 using SA.Shared.Logic.Storable.UserLogic;

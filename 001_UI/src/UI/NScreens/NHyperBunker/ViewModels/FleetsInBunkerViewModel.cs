@@ -7,7 +7,7 @@ using SA.Shared.Client.Commands;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
-using SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
+using static SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Utilities;

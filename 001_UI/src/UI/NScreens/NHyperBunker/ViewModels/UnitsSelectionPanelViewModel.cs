@@ -4,7 +4,7 @@ using System.Linq;
 using Client.ModelsProviders;
 using QUATELOR.Common.BaseMVVM;
 using SA.Shared.Logic.Commands;
-using SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
+using static SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
 using UnityEngine;

@@ -11,7 +11,7 @@ using QUATELOR.Widgets.Buttons;
 using QUATELOR.Widgets.Sliders;
 using SA.Shared.Logic.Modules.UserLogic.Bonuses;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
-using SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
+using static SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Utilities;
 using UI.NScreens.NFleetConstructionScreen.Views;

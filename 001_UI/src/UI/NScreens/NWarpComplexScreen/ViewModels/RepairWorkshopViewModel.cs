@@ -18,7 +18,7 @@ using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
+using static SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
 using SA.Shared.Logic.Storable.UserLogic;
 using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 using SA.Shared.Logic.Utilities;
