@@ -3,7 +3,6 @@ using Core.Logger;
 using QUATELOR.Navigation;
 using QUATELOR.Screens;
 using QUATELOR.Screens.Deprecated;
-using UI.NScreens.NCommon;
 
 using System;
 using System.Collections;
@@ -17,7 +16,7 @@ using Common.Data;
 using Core;
 using Core.ErrorHandling;
 using Core.Hardware;
-using Core.Hardware.MainPerformance;
+using static Core.Hardware.MainPerformance;
 using Core.Versioning;
 using Game;
 using Game.LocalMode.Helpers;

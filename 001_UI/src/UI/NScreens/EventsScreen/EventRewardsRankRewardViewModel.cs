@@ -1,12 +1,11 @@
 using Client.ModelsProviders;
-using Client.Wrappers.ClientEventsStore;
+using static Client.Wrappers.ClientEventsStore;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Localization;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Storable.Planet;
 using System.Collections.Generic;
 using UI.NScreens.LeagueRewardSubScreen.Model;
-using UI.NScreens.LeagueScreen.Models;
 
 namespace UI.NScreens.EventsScreen
 {

@@ -35,10 +35,9 @@ using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
+using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 using UI.Helpers;
 using UI.NWidgets.NMisc;
-using UI.NWidgets.NMisc.TimelineView;
-using UI.Pop_up;
 using UnityEngine;
 using EventType = SA.Shared.Logic.Parameters.EventType;
 
