@@ -1,0 +1,207 @@
+// Stand-in for the Unity player, the host that runs the built client. It does the host's part and no more:
+// sets the application folders, points Resources at the client's resources folder (001_UI/Resources), loads the
+// start scene, builds each scene's root object as the scene file would (the scene's MonoBehaviour with its
+// serialized fields wired to blank objects of their declared types; no scene file, no art), and drives the
+// frames in real time until Application.Quit or for --seconds N. Everything the client logs goes to stdout.
+// Usage (from the repository's root): dotnet run --project stubs/Player -- [--seconds N]
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using GameSettings;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Debug = UnityEngine.Debug;
+using Object = UnityEngine.Object;
+
+namespace Player
+{
+    public static class Program
+    {
+        /// <summary>Scene name (PreloaderManager.*SceneName) -> the MonoBehaviour on the scene's root object, as
+        /// MainScenesListener and PreloaderManager look it up (FindObjectOfType&lt;BaseSceneManager&gt;). Scenes not
+        /// listed (PreloaderScene, GameDestroyer's ClearScene) are empty.</summary>
+        static readonly Dictionary<string, string> SceneRoots = new Dictionary<string, string>
+        {
+            { "StartScene", "Start.StartSceneManager" },
+            { "LoginScene", "Login.LoginSceneManager" },
+            { "GameScene", "Game.GameSceneManager" },
+        };
+
+        /// <summary>Internal levels: prefab path (MainInternalLevelsLoader.*PrefabPath) -> the game mode on its root,
+        /// as GameSceneManager takes it with GetComponent.</summary>
+        static readonly Dictionary<string, string> LevelRoots = new Dictionary<string, string>
+        {
+            { "InternalLevels/LocalMap", "Game.LocalMode.LocalMapGameMode" },
+            { "InternalLevels/GlobalMap", "Game.GlobalMode.GlobalMapGameMode" },
+        };
+
+        /// <summary>What the scene files hold beyond blank objects, keyed "Type" (the root object) or "Type.field":
+        /// the object's name, the field whose object is its parent, and the components that the code takes from it.</summary>
+        static readonly Dictionary<string, (string Name, string Parent, string[] Components)> Wiring =
+            new Dictionary<string, (string, string, string[])>
+            {
+                // GetComponent<QUATELORSettings>() in Awake
+                { "Start.StartSceneManager", (null, null, new[] { "QUATELOR.Screens.QUATELORSettings" }) },
+                // _uiCommon.GetComponent<UIRoot>(); QUATELORSystem finds "-UICommon/UICamera"
+                { "Start.StartSceneManager._uiCommon", ("-UICommon", null, new[] { "UIRoot" }) },
+                { "Start.StartSceneManager._uiCamera", ("UICamera", "_uiCommon", new string[0]) },
+                // _audioSystem.GetComponent<AudioSystem>()
+                { "Start.StartSceneManager._audioSystem", ("AudioSystem", null, new[] { "Core.Audio.AudioSystem" }) },
+            };
+
+        /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
+        static readonly Dictionary<string, Func<ApplicationSettings, string>> Addresses =
+            new Dictionary<string, Func<ApplicationSettings, string>>
+            {
+                { "NetworkOnlineChecker.ResourceAddress", s => string.Format("{0}://{1}:{2}/",
+                    s.ReleaseStatusServer.Scheme, s.ReleaseStatusServer.Host, s.ReleaseStatusServer.Port) },
+            };
+
+        static readonly Assembly[] Assemblies = { Load("UI"), Load("SA"), typeof(GameObject).Assembly };
+        static ApplicationSettings s_Settings;
+
+        public static int Main(string[] args)
+        {
+            Console.SetError(Console.Out);
+            var seconds = double.PositiveInfinity;
+            var i = Array.IndexOf(args, "--seconds");
+            if (i >= 0 && i + 1 < args.Length) seconds = double.Parse(args[i + 1], CultureInfo.InvariantCulture);
+
+            var root = FindRoot();
+            EngineLoop.DataRoot = Path.Combine(root, ".player-data");
+            Resources.Root = Path.Combine(root, "001_UI", "Resources");
+            EngineLoop.SceneNames = new[] { "StartScene", "PreloaderScene", "LoginScene", "GameScene", "ClearScene" };
+            EngineLoop.BuildScene = BuildScene;
+            AppDomain.CurrentDomain.UnhandledException += (s, e) => Say("unhandled exception: " + e.ExceptionObject);
+            System.Threading.Tasks.TaskScheduler.UnobservedTaskException += (s, e) => Say("unobserved task exception: " + e.Exception);
+            Say("data " + EngineLoop.DataRoot + ", resources " + Resources.Root);
+
+            s_Settings = ApplicationSettings.Deserialize();
+            foreach (var level in LevelRoots) BuildLevel(level.Key, level.Value);
+            SceneManager.LoadScene("StartScene");
+
+            var clock = Stopwatch.StartNew();
+            var last = 0.0;
+            while (!EngineLoop.QuitRequested && clock.Elapsed.TotalSeconds < seconds)
+            {
+                var now = clock.Elapsed.TotalSeconds;
+                if (now - last < EngineLoop.FrameTime) { Thread.Sleep(1); continue; }
+                EngineLoop.Step((float)(now - last));
+                last = now;
+            }
+            Say(EngineLoop.QuitRequested ? "Application.Quit after " + clock.Elapsed.TotalSeconds.ToString("0.0") + " s"
+                                         : "stopped after " + seconds + " s");
+            PlayerPrefs.Save();
+            Console.Out.Flush();
+            Environment.Exit(Application.ExitCode);
+            return Application.ExitCode;
+        }
+
+        /// <summary>EngineLoop.BuildScene: the named scene's root object with its manager.</summary>
+        static void BuildScene(string scene)
+        {
+            Say("loading scene " + scene);
+            if (!SceneRoots.TryGetValue(scene, out var typeName)) return;
+            var type = Find(typeName);
+            if (type == null) { Say(scene + ": " + typeName + " is not in the build; the scene stays empty"); return; }
+
+            var go = new GameObject(type.Name);
+            go.SetActive(false);
+            var made = new List<GameObject>();
+            Wire(go.AddComponent(type), typeName, null, made);
+            Carry(go, typeName);
+            foreach (var m in made) m.SetActive(true);
+            go.SetActive(true); // Awake and OnEnable now, as the scene's objects are woken on load
+            // StartSceneManager.Awake lets uLogger pass exceptions only (its settings switch); the player's console
+            // takes every level from Debug up.
+            if (scene == "StartScene") uLogger.SetSettings(new uLogCommonSettings((int)uLogLevel.Debug));
+        }
+
+        /// <summary>An internal level's prefab (a Resources asset) gets its game mode, wired the same way, before
+        /// MainInternalLevelsLoader loads and instantiates it.</summary>
+        static void BuildLevel(string path, string typeName)
+        {
+            var type = Find(typeName);
+            if (type == null) { Say(path + ": " + typeName + " is not in the build"); return; }
+            var prefab = Resources.Load<GameObject>(path);
+            Wire(prefab.AddComponent(type), typeName, prefab, null);
+        }
+
+        static void Carry(GameObject go, string key)
+        {
+            if (!Wiring.TryGetValue(key, out var w)) return;
+            foreach (var name in w.Components)
+            {
+                var t = Find(name);
+                if (t == null) Say(key + ": " + name + " is not in the build");
+                else if (go.GetComponent(t) == null) go.AddComponent(t);
+            }
+        }
+
+        /// <summary>Fills each serialized field of an object type (a GameObject or a component) with a blank object of
+        /// that type: inactive scene objects (woken by the caller) or, for a prefab, children of the prefab.</summary>
+        static void Wire(Component c, string typeName, GameObject prefab, List<GameObject> made)
+        {
+            var byField = new Dictionary<string, GameObject>();
+            for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var ft = f.FieldType;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+                    if (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)) continue;
+                    if (f.GetValue(c) is Object current && current != null) continue;
+
+                    var key = typeName + "." + f.Name;
+                    Wiring.TryGetValue(key, out var w);
+                    var name = w.Name ?? f.Name.TrimStart('_');
+                    GameObject go;
+                    if (prefab != null)
+                    {
+                        go = Resources.Load<GameObject>(prefab.name + "/" + name);
+                        go.transform.SetParent(prefab.transform);
+                    }
+                    else
+                    {
+                        go = new GameObject(name);
+                        go.SetActive(false);
+                        made.Add(go);
+                    }
+                    var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? go.AddComponent(ft);
+                    Carry(go, key);
+                    foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
+                        value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
+                    f.SetValue(c, value);
+                    byField[f.Name] = go;
+                }
+            }
+            foreach (var field in byField)
+                if (Wiring.TryGetValue(typeName + "." + field.Key, out var w) && w.Parent != null && byField.TryGetValue(w.Parent, out var parent))
+                    field.Value.transform.SetParent(parent.transform);
+        }
+
+        static Type Find(string fullName) => Assemblies.Select(a => a?.GetType(fullName)).FirstOrDefault(t => t != null);
+
+        static Assembly Load(string name)
+        {
+            try { return Assembly.Load(name); }
+            catch (Exception e) { Console.WriteLine("[Player] cannot load " + name + ": " + e.Message); return null; }
+        }
+
+        /// <summary>The repository's root: the folder above this program that holds 001_UI/Resources.</summary>
+        static string FindRoot()
+        {
+            foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+                for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
+                    if (Directory.Exists(Path.Combine(d.FullName, "001_UI", "Resources"))) return d.FullName;
+            throw new DirectoryNotFoundException("001_UI/Resources not found above " + Directory.GetCurrentDirectory());
+        }
+
+        static void Say(string line) => Console.WriteLine("[Player] " + line);
+    }
+}
