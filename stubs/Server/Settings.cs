@@ -1,0 +1,89 @@
+// Stand-in for the game's servers: reads the client's own settings file
+// (001_UI/Resources/EmbeddedSettings/ApplicationSettings.*) for the addresses to listen on, so the
+// client and the stand-in always agree. Only the members that name servers are read here.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+
+namespace StandInServer
+{
+    public sealed class ServerEntry
+    {
+        public string Name;
+        public string Type;
+        public string Scheme;
+        public string Host;
+        public string Port;
+        public string File;
+
+        public int PortNumber => int.TryParse(Port, out var port) ? port : 0;
+    }
+
+    public sealed class Settings
+    {
+        public const string SettingsPath = "001_UI/Resources/EmbeddedSettings/ApplicationSettings";
+
+        public ServerEntry ReleaseServer;
+        public List<ServerEntry> PreReleaseServers = new List<ServerEntry>();
+        public List<ServerEntry> Servers = new List<ServerEntry>();
+        public ServerEntry ReleaseStatusServer;
+        public ServerEntry ReleaseLogServer;
+        public string CdnUrl;
+        public string ManifestUrl;
+        public string SharedLogicVersion;
+
+        /// <summary>
+        /// The file the client reads through Resources.Load (any of the text extensions it tries).
+        /// </summary>
+        public static string FindFile(string root)
+        {
+            foreach (var ext in new[] { ".json", ".txt", ".bytes", "" })
+            {
+                var path = Path.Combine(root, SettingsPath + ext);
+                if (File.Exists(path))
+                    return path;
+            }
+            return null;
+        }
+
+        public static Settings Load(string root)
+        {
+            var path = FindFile(root);
+            if (path == null)
+                throw new Exception("No settings file at " + Path.Combine(root, SettingsPath) + ".*");
+            return JsonConvert.DeserializeObject<Settings>(File.ReadAllText(path));
+        }
+
+        /// <summary>
+        /// The game server: the release server, else the first listed server of type Game.
+        /// </summary>
+        public ServerEntry GameServer => ReleaseServer ?? AllServers.FirstOrDefault(s => s.Type == "Game");
+
+        public ServerEntry MessengerServer => AllServers.FirstOrDefault(s => s.Type == "MessengerFrontend");
+
+        private IEnumerable<ServerEntry> AllServers =>
+            (Servers ?? new List<ServerEntry>()).Concat(PreReleaseServers ?? new List<ServerEntry>()).Where(s => s != null);
+
+        /// <summary>
+        /// Every HTTP address the client is told about: status, log, manifest and CDN.
+        /// </summary>
+        public IEnumerable<Uri> HttpAddresses
+        {
+            get
+            {
+                foreach (var entry in new[] { ReleaseStatusServer, ReleaseLogServer })
+                {
+                    if (entry != null && entry.Host != null && entry.PortNumber != 0)
+                        yield return new Uri((entry.Scheme ?? "http") + "://" + entry.Host + ":" + entry.PortNumber + "/");
+                }
+                foreach (var url in new[] { ManifestUrl, CdnUrl })
+                {
+                    if (!string.IsNullOrEmpty(url) && Uri.TryCreate(url, UriKind.Absolute, out var uri))
+                        yield return uri;
+                }
+            }
+        }
+    }
+}
