@@ -24,6 +24,7 @@ namespace UI.NScreens.NCheatsScreen
     using SA.Shared.Logic.Commands.Results;
     using SA.Shared.Logic.Parameters.GameParameters;
     using SA.Shared.Logic.Storable.UserLogic;
+    using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
     using SA.Shared.Logic.Transferable;
     using SA.Shared.Logic.Transferable.Cheats;
     using SA.Shared.Logic.Transferable.Flights;
@@ -32,10 +33,6 @@ namespace UI.NScreens.NCheatsScreen
     using System.Collections.Generic;
     using System.Linq;
     using UI.Helpers;
-    using UI.NScreens.NCheatsScreen.Predefined;
-    using UI.NScreens.NMatchmakingScreen;
-    using UI.NScreens.NMatchmakingScreen.Objects;
-    using UI.NScreens.NProfileShowScreen;
     using Unity.Helpers;
     using UnityEngine;
 
