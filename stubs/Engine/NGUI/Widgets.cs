@@ -229,6 +229,13 @@ public class UIWidget : UIRect
     public void WriteToBuffers(List<Vector3> v, List<Vector2> u, List<Color> c, List<Vector3> n, List<Vector4> t, List<Vector4> u2) { }
     public bool UpdateTransform(int frame) => true;
     protected override void OnStart() { CalculateFinalAlpha(Time.frameCount); }
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+        if (panel == null) { var p = GetComponentInParent<UIPanel>(); if (p != null) p.AddWidget(this); }
+    }
+    protected override void OnDisable() { RemoveFromPanel(); base.OnDisable(); }
+    public override void ParentHasChanged() { base.ParentHasChanged(); var p = GetComponentInParent<UIPanel>(); if (p != panel) { RemoveFromPanel(); if (p != null && isActiveAndEnabled) p.AddWidget(this); } }
 }
 
 public abstract class UIBasicSprite : UIWidget
