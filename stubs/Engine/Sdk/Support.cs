@@ -1,6 +1,6 @@
 // Stand-ins for Helpshift (HelpshiftSdk), eageramoeba.DeviceRating, the Google Play Games plugin types that the tree lacks
 // (PlayGamesLocalUser, PlayGamesClientConfiguration, PlatformConfiguration, CommonStatusCodes, PlayerStats and the JNI binding's
-// PendingResult/GoogleApiClient/Stats_LoadPlayerStatsResultObject) and Unity Standard Assets' BloomOptimized.
+// PendingResult/GoogleApiClient/Status/Stats_LoadPlayerStatsResultObject) and Unity Standard Assets' BloomOptimized.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -139,29 +139,25 @@ namespace GooglePlayGames.Native.PInvoke
 
 namespace Com.Google.Android.Gms.Common.Api
 {
-    /// <summary>JNI-binding handle of a pending Google API result (nothing is pending on the host).</summary>
-    public class PendingResult<R>
+    /// <summary>JNI-binding handles of the Google API client: nothing is connected or pending on the host.</summary>
+    public class PendingResult<R> { }
+    public class GoogleApiClient { }
+
+    /// <summary>Status of a Google API call; on the host every call reports "API not connected".</summary>
+    public class Status
     {
-        public R await() => default;
-        public bool isCanceled() => true;
-        public void cancel() { }
-    }
-    public class GoogleApiClient
-    {
-        public bool isConnected() => false;
-        public void connect() { }
-        public void disconnect() { }
+        public int getStatusCode() => 17;
+        public string getStatusMessage() => "API not connected";
+        public bool isSuccess() => false;
+        public bool isCanceled() => false;
+        public bool isInterrupted() => false;
     }
 }
 
 namespace Com.Google.Android.Gms.Games.Stats
 {
-    /// <summary>JNI-binding object for the loaded player stats result (empty on the host).</summary>
-    public class Stats_LoadPlayerStatsResultObject
-    {
-        public object getPlayerStats() => null;
-        public object getStatus() => null;
-    }
+    /// <summary>JNI-binding object for a loaded player stats result (never produced on the host).</summary>
+    public class Stats_LoadPlayerStatsResultObject { }
 }
 
 namespace UnityStandardAssets.ImageEffects
