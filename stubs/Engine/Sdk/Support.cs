@@ -8,7 +8,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace Helpshift
 {
-    /// <summary>Support-desk SDK: keeps the login and answers "no unread messages".</summary>
+    /// <summary>Support-desk SDK: keeps the install settings and login, records what was shown, answers "no unread messages".</summary>
     public class HelpshiftSdk
     {
         static HelpshiftSdk s_Instance;
@@ -18,22 +18,15 @@ namespace Helpshift
         public string AppId { get; private set; }
         public string UserId { get; private set; }
         public string UserName { get; private set; }
-        public readonly List<Dictionary<string, object>> ShownWithMeta = new List<Dictionary<string, object>>();
-        public void install(string apiKey, string domainName, string appId) => install(apiKey, domainName, appId, null);
+        public readonly List<object> Shown = new List<object>();
         public void install(string apiKey, string domainName, string appId, Dictionary<string, object> configMap) { ApiKey = apiKey; Domain = domainName; AppId = appId; }
-        public void install() { }
         public void login(string identifier, string name, string email) { UserId = identifier; UserName = name; }
         public void logout() { UserId = null; UserName = null; }
         public int requestUnreadMessagesCount(bool isAsync) => 0;
-        public void showFAQs() { }
-        public void showFAQsWithMeta(Dictionary<string, object> configMap) => ShownWithMeta.Add(configMap);
-        public void showSingleFAQ(string questionPublishId) { }
-        public void showSingleFAQWithMeta(string questionPublishId, Dictionary<string, object> configMap) => ShownWithMeta.Add(configMap);
-        public void showConversation() { }
-        public void showDynamicForm(string title, Dictionary<string, object>[] flows) { }
-        public void showConversationWithMeta(Dictionary<string, object> configMap) => ShownWithMeta.Add(configMap);
-        public void registerDeviceToken(string deviceToken) { }
-        public void setSDKLanguage(string locale) { }
+        public void showFAQsWithMeta(Dictionary<string, object> configMap) => Shown.Add(configMap);
+        public void showSingleFAQWithMeta(string questionPublishId, Dictionary<string, object> configMap) => Shown.Add(configMap);
+        public void showConversationWithMeta(Dictionary<string, object> configMap) => Shown.Add(configMap);
+        public void showDynamicForm(string title, Dictionary<string, object>[] flows) => Shown.Add(flows);
     }
 }
 
@@ -42,14 +35,13 @@ namespace eageramoeba.DeviceRating
     /// <summary>Device benchmark: scores this host from its processor count and memory (a desktop scores high).</summary>
     public class DeviceRating : MonoBehaviour
     {
+        const float LowDeviceScore = 30;
         public float averageScore = -1;
-        public float lowDeviceScore = 30;
         public static bool IsLowDevice { get; private set; }
-        public bool scoreDetected => averageScore >= 0;
         public void DetectScore()
         {
             averageScore = Mathf.Clamp(SystemInfo.processorCount * 10f + SystemInfo.systemMemorySize / 256f, 0, 100);
-            IsLowDevice = averageScore < lowDeviceScore;
+            IsLowDevice = averageScore < LowDeviceScore;
         }
         public string GetDeviceInfo() => $"{SystemInfo.deviceModel}; {SystemInfo.operatingSystem}; cpu {SystemInfo.processorCount}; mem {SystemInfo.systemMemorySize}; score {averageScore}";
     }
@@ -61,9 +53,6 @@ namespace GooglePlayGames
     public class PlayGamesLocalUser : LocalUser
     {
         public string AvatarURL => "";
-        public string Email => "";
-        public string GetIdToken() => null;
-        public void GetStats(Action<BasicApi.CommonStatusCodes, BasicApi.PlayerStats> callback) => callback?.Invoke(BasicApi.CommonStatusCodes.SignInRequired, new BasicApi.PlayerStats());
     }
 }
 
@@ -73,68 +62,20 @@ namespace GooglePlayGames.BasicApi
     {
         SuccessCached = -1, Success = 0, ServiceMissing = 1, ServiceVersionUpdateRequired = 2, ServiceDisabled = 3, SignInRequired = 4,
         InvalidAccount = 5, ResolutionRequired = 6, NetworkError = 7, InternalError = 8, ServiceInvalid = 9, DeveloperError = 10,
-        LicenseCheckFailed = 11, Error = 13, Interrupted = 14, Timeout = 15, Canceled = 16, ApiNotConnected = 17, AuthApiInvalidCredentials = 3000,
-        AuthApiAccessForbidden = 3001, AuthApiClientError = 3002, AuthApiServerError = 3003, AuthTokenError = 3004, AuthUrlResolution = 3005
+        LicenseCheckFailed = 11, Error = 13, Interrupted = 14, Timeout = 15, Canceled = 16, ApiNotConnected = 17
     }
 
-    public class PlayerStats
-    {
-        public int NumberOfPurchases { get; set; }
-        public float AvgSessonLength { get; set; }
-        public int DaysSinceLastPlayed { get; set; }
-        public int NumberOfSessions { get; set; }
-        public float SessPercentile { get; set; }
-        public float SpendPercentile { get; set; }
-        public float SpendProbability { get; set; }
-        public float ChurnProbability { get; set; }
-        public float HighSpenderProbability { get; set; }
-        public float TotalSpendNext28Days { get; set; }
-        public bool Valid => false;
-    }
+    /// <summary>Player statistics (the host has none).</summary>
+    public class PlayerStats { }
 
-    public struct PlayGamesClientConfiguration
-    {
-        public static readonly PlayGamesClientConfiguration DefaultConfiguration = new Builder().Build();
-        public bool EnableSavedGames { get; private set; }
-        public bool IsRequestingIdToken { get; private set; }
-        public bool IsRequestingEmail { get; private set; }
-        public bool IsRequestingAuthCode { get; private set; }
-        public bool IsForcingRefresh { get; private set; }
-        public bool IsHidingPopups { get; private set; }
-        public string AccountName { get; private set; }
-        public string[] Scopes { get; private set; }
-        public class Builder
-        {
-            readonly List<string> m_Scopes = new List<string>();
-            bool m_Saved, m_IdToken, m_Email, m_AuthCode, m_Refresh, m_Hide; string m_Account;
-            public Builder EnableSavedGames() { m_Saved = true; return this; }
-            public Builder RequestIdToken() { m_IdToken = true; return this; }
-            public Builder RequestEmail() { m_Email = true; return this; }
-            public Builder RequestServerAuthCode(bool forceRefresh) { m_AuthCode = true; m_Refresh = forceRefresh; return this; }
-            public Builder AddOauthScope(string scope) { m_Scopes.Add(scope); return this; }
-            public Builder SetAccountName(string accountName) { m_Account = accountName; return this; }
-            public Builder WithInvitationDelegate(Delegate d) => this;
-            public Builder WithMatchDelegate(Delegate d) => this;
-            public Builder HidePopups() { m_Hide = true; return this; }
-            public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration
-            {
-                EnableSavedGames = m_Saved, IsRequestingIdToken = m_IdToken, IsRequestingEmail = m_Email, IsRequestingAuthCode = m_AuthCode,
-                IsForcingRefresh = m_Refresh, IsHidingPopups = m_Hide, AccountName = m_Account, Scopes = m_Scopes.ToArray()
-            };
-        }
-    }
+    /// <summary>Sign-in configuration of the Play Games client.</summary>
+    public struct PlayGamesClientConfiguration { }
 }
 
 namespace GooglePlayGames.Native.PInvoke
 {
     /// <summary>Native platform configuration handle (no native library on the host).</summary>
-    public abstract class PlatformConfiguration : IDisposable
-    {
-        protected PlatformConfiguration(IntPtr selfPointer) { SelfPtr = selfPointer; }
-        protected IntPtr SelfPtr { get; }
-        public IntPtr AsHandle() => SelfPtr;
-        public void Dispose() { }
-    }
+    public abstract class PlatformConfiguration { }
 }
 
 namespace Com.Google.Android.Gms.Common.Api
@@ -175,6 +116,5 @@ namespace UnityStandardAssets.ImageEffects
         [Range(1, 4)] public int blurIterations = 1;
         public BlurType blurType = BlurType.Standard;
         public Shader fastBloomShader;
-        public bool CheckResources() => true;
     }
 }
