@@ -39,21 +39,23 @@ namespace Comfort.Dispatching
         }
 
         /// <summary>
-        /// Sends the whole message, continuing after partial sends. Returns false if the transport
-        /// refused the send; it is then closed or closing.
+        /// Sends the whole message, continuing after partial sends, then calls sent. Returns false
+        /// if the transport refused the send; it is then closed or closing.
         /// </summary>
-        internal static bool Send(ITransport transport, byte[] message)
+        internal static bool Send(ITransport transport, byte[] message, Action sent = null)
         {
-            return Send(transport, message, 0);
+            return Send(transport, message, 0, sent);
         }
 
-        private static bool Send(ITransport transport, byte[] message, int offset)
+        private static bool Send(ITransport transport, byte[] message, int offset, Action onSent)
         {
             var segment = new ArraySegment<byte>(message, offset, message.Length - offset);
             return transport.Send(ref segment, sent =>
             {
                 if (offset + sent < message.Length)
-                    Send(transport, message, offset + sent);
+                    Send(transport, message, offset + sent, onSent);
+                else if (onSent != null)
+                    onSent();
             });
         }
     }

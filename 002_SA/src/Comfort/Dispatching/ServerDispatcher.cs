@@ -176,9 +176,9 @@ namespace Comfort.Dispatching
 
             private void Refuse(ErrorCode code)
             {
-                Handshake.Send(_transport, Handshake.Build(writer => writer.Write((byte)code)));
-                // The answer is small; the socket is closed once it has gone out.
-                _owner._scheduler.ScheduleExecution(_transport.Close);
+                // The socket is closed once the answer has gone out.
+                if (!Handshake.Send(_transport, Handshake.Build(writer => writer.Write((byte)code)), _transport.Close))
+                    _transport.Close();
             }
 
             private void Attach(Session session, ArraySegment<byte> rest)
