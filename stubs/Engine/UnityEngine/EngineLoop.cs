@@ -4,6 +4,8 @@
 //   EngineLoop.BuildScene = name => { ... };        // called by SceneManager.LoadScene(Async) to build that scene's objects
 //   EngineLoop.Step();  / EngineLoop.Step(dt);     // one frame: Start, FixedUpdate, Update, coroutines, tweens, LateUpdate, end of frame, destroys
 //   EngineLoop.Run(seconds);                        // frames of FrameTime until the time is spent or Application.Quit was called
+//   EngineLoop.SendToAll("OnApplicationPause", true); // a message to every live component (pause/focus from the host)
+//   EngineLoop.RealTime = true;                     // Run/RunUntil then pace the frames by the wall clock (for network waits)
 // Messages (Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit ...) are found by reflection.
 using System;
 using System.Collections;
@@ -30,6 +32,8 @@ namespace UnityEngine
         public static string[] SceneNames = new string[0];
         /// <summary>Length of a frame for Step() and Run().</summary>
         public static float FrameTime = 1f / 60f;
+        /// <summary>When set, Run and RunUntil wait out each frame's time on the wall clock instead of running frames back to back.</summary>
+        public static bool RealTime;
         public static bool QuitRequested { get; internal set; }
         /// <summary>Raised once per frame after the coroutines (the tweens and timers of the stand-ins run here).</summary>
         public static event Action Ticked;
@@ -46,10 +50,22 @@ namespace UnityEngine
         /// <summary>Runs an action on the loop's thread during the next frame (used by HTTP completions).</summary>
         public static void Post(Action a) => s_Posted.Enqueue(a);
 
+        static int s_MainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
+        /// <summary>Whether the caller runs on the thread that drives the frames.</summary>
+        public static bool IsMainThread => System.Threading.Thread.CurrentThread.ManagedThreadId == s_MainThread;
+
+        /// <summary>Sends a message (e.g. OnApplicationPause, OnApplicationFocus) to every awake component of the live objects.</summary>
+        public static void SendToAll(string message, object arg = null)
+        {
+            foreach (var go in GameObject.s_Live.ToArray())
+                foreach (var c in go.m_Components.ToArray()) if (c.m_Awoken && !c.m_Destroyed) Send(c, message, arg);
+        }
+
         public static void Step() => Step(FrameTime);
         public static void Step(float dt)
         {
-            if (QuitRequested) return;
+            if (QuitRequested) { Quit(); return; }
+            s_MainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
             s_InFrame = true;
             try
             {
@@ -81,7 +97,7 @@ namespace UnityEngine
         public static bool Run(float seconds)
         {
             var end = Time.unscaledTime + seconds;
-            while (!QuitRequested && Time.unscaledTime < end - 1e-6f) Step(FrameTime);
+            while (!QuitRequested && Time.unscaledTime < end - 1e-6f) PacedStep();
             return !QuitRequested;
         }
 
@@ -92,9 +108,16 @@ namespace UnityEngine
             while (!condition())
             {
                 if (QuitRequested || Time.unscaledTime >= end) return false;
-                Step(FrameTime);
+                PacedStep();
             }
             return true;
+        }
+
+        static void PacedStep()
+        {
+            var sw = System.Diagnostics.Stopwatch.StartNew();
+            Step(FrameTime);
+            if (RealTime) { var left = FrameTime - (float)sw.Elapsed.TotalSeconds; if (left > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(left)); }
         }
 
         /// <summary>Destroys every object and clears the loop (between runs of a host).</summary>
@@ -103,12 +126,15 @@ namespace UnityEngine
             foreach (var go in GameObject.s_Live.ToArray()) if (go.transform.parent == null) go.DestroyNow();
             s_Coroutines.Clear(); s_Timers.Clear(); s_DestroyQueue.Clear();
             while (s_Posted.TryDequeue(out _)) { }
-            QuitRequested = false;
+            QuitRequested = false; s_QuitDone = false;
             Time.Reset();
         }
 
+        static bool s_QuitDone;
         static void Quit()
         {
+            if (s_QuitDone) return;
+            s_QuitDone = true;
             foreach (var go in GameObject.s_Live.ToArray())
                 foreach (var c in go.m_Components.ToArray()) if (c.m_Awoken) Send(c, "OnApplicationQuit");
             Application.RaiseQuitting();
