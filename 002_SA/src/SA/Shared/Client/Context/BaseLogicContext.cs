@@ -34,6 +34,8 @@ namespace SA.Shared.Client.Context
         public ICorporationMemberInfoProvider CorporationMemberInfoProvider { get; protected set; }
         public ISocialNetworksEvents SocialNetworksEvents { get; protected set; }
         public ISocialNetworksEventRiser SocialNetworksEventRiser { get; protected set; }
+
+        public IUserRewarder UserRewarder { get; protected set; }
         
         /// <summary>
         /// Each call builds a new social-network hub. Handlers attached to the earlier instance

@@ -45,6 +45,8 @@ namespace SA.Shared.Logic.Modules.UserLogic.Context {
 
         ISocialNetworksEvents SocialNetworksEvents { get; }
         ISocialNetworksEventRiser SocialNetworksEventRiser { get; }
+
+        IUserRewarder UserRewarder { get; }
     }
 
     /// <summary>

@@ -25,6 +25,12 @@ namespace SA.Shared.Logic.Modules.UserLogic.Items
         public HashSet<int> GainedCorpLeagueRewards { get; private set; }
         public HashSet<string> UniqueRewards { get; private set; }
 
+        /// <summary>
+        /// The buff of the first transit coupon while the user holds one; User rewards the end of
+        /// the coupon once it is no longer active.
+        /// </summary>
+        public Buffs.Buff FirstTransitCoupon { get; set; }
+
         public int LastRewardId { get { return _lastRewardIndex; } }
 
         private int _lastRewardIndex;
