@@ -4,10 +4,9 @@ using QUATELOR.Common.BaseMVVM;
 using Client.Wrappers;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
-using SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
+using static SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 using SA.Shared.Logic.Storable.UserLogic;
-using UI.NScreens.FlightReportScreen;
 using UI.NScreens.NFleetSendScreen;
 
 namespace UI.NScreens

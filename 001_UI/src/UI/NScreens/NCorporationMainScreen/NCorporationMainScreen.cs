@@ -1,6 +1,6 @@
 using Client.Wrappers.Corporations;
 using Core;
-using Client.Base.GameClientController;
+using static Client.Base.GameClientController;
 using JetBrains.Annotations;
 using SA.Globals;
 using SA.Shared.Client.Corporations;
@@ -15,7 +15,6 @@ using UI.NScreens.NCorporationMainScreen.SubViews;
 using UI.NScreens.NCorporationMainScreen.ViewModel;
 using UI.NScreens.NCorporationMembersScreen;
 using UI.NWidgets;
-using UI.Utilities.Extensions;
 using UnityEngine;
 using Client.LogicContext.Warnings;
 using QUATELOR.Common;
