@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MessagePack;
-using SA.Common.CSV.Attributes;
 
 namespace SA.Shared.Logic.Modules.UserLogic
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using PelteLix.UnityCore.UnityLogWrapped;
-using SA.Common.Collections.Specific;
 using SA.Common;
 using UnityEngine;
 

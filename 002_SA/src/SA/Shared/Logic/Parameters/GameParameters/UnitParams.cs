@@ -1,4 +1,3 @@
-using SA.Common.Extensions;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SA.Common.Models;
 using SA.Common.SharedProviders;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners;

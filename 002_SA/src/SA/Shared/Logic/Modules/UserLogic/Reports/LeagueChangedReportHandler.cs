@@ -1,4 +1,3 @@
-using SA.Common.Extensions;
 using SA.Common.SharedProviders;
 using SA.Shared.Logic.Modules.NoticeSystem.Handlers.Abstract;
 using SA.Shared.Logic.Parameters;

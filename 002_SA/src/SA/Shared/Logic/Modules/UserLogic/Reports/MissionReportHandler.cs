@@ -11,7 +11,6 @@ using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
 using SA.Shared.Logic.Storable.Reports.Flight.Transport;
 using SA.Shared.Logic.Storable.Reports.Participants;
 using SA.Shared.Logic.Storable.UserLogic;
-using SA.Common.Extensions;
 using SA.Shared.Logic.Storable.Reports.Flight;
 using static SA.Shared.Logic.Storable.Reports.Report;
 namespace SA.Shared.Logic.Modules.UserLogic.Reports

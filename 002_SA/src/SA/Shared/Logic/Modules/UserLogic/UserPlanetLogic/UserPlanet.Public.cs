@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SA.Common;
-using SA.Common.CollectionExtensions;
 using SA.Common.SharedProviders;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic.Bonuses;
