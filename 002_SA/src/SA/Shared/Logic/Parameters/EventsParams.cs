@@ -1,5 +1,4 @@
 using System.Linq;
-using PelteLix.UnityCore.UnityLogWrapped;
 
 namespace SA.Shared.Logic.Parameters
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PelteLix.UnityCore.UnityLogWrapped;
 using PelteLix.UnityCore.Utils.ExpressionParsing;
 
 namespace SA.Shared.Logic.Parameters

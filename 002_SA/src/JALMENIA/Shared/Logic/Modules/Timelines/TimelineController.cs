@@ -21,7 +21,7 @@ namespace SA.Shared.Logic.Modules.Timelines
 
 		public DataResult<Timeline<TTimelineId>> StartTimelineProcess(TTimelineId timelineId, TimeSpan duration, Action callback, string name)
 		{
-			var now = Common.SharedProviders.SharedTime.Instance.Now;
+			var now = SA.Common.SharedProviders.SharedTime.Instance.Now;
 			return StartTimelineProcess(timelineId, duration, callback, now, name);
 		}
 
@@ -45,7 +45,7 @@ namespace SA.Shared.Logic.Modules.Timelines
 			var result = _timelinesProcessor.AddTimelineProcess(timeline);
 			if (result.Failure)
             {
-				Common.SharedProviders.SharedLogs.Instance.LogWarning($"Failed to start timeline {timeline}: {result}");
+				SA.Common.SharedProviders.SharedLogs.Instance.LogWarning($"Failed to start timeline {timeline}: {result}");
             }
 			return result;
         }
@@ -60,7 +60,7 @@ namespace SA.Shared.Logic.Modules.Timelines
 			var result = _timelinesProcessor.UpdateTimelineProcess(newTimeline);
 			if (result.Failure)
 			{
-				Common.SharedProviders.SharedLogs.Instance.LogWarning($"Failed to start timeline {timeline}: {result}");
+				SA.Common.SharedProviders.SharedLogs.Instance.LogWarning($"Failed to start timeline {timeline}: {result}");
 				return result;
 			}
 			return newTimeline;

@@ -149,7 +149,7 @@ namespace SA.Shared.Logic.Modules.Timelines
 		/// </summary>
 		public TimeSpan ElapsedAfterStopping
         {
-			get { return Common.SharedProviders.SharedTime.Instance.Now - StopTime; }
+			get { return SA.Common.SharedProviders.SharedTime.Instance.Now - StopTime; }
         }
 
 		public float Progress
@@ -187,7 +187,7 @@ namespace SA.Shared.Logic.Modules.Timelines
 
 		public TimeSpan GetRemainingTime(DateTime stoptime)
         {
-			return TimeSpan.FromTicks(Math.Max(0, (stoptime - Common.SharedProviders.SharedTime.Instance.Now).Ticks));
+			return TimeSpan.FromTicks(Math.Max(0, (stoptime - SA.Common.SharedProviders.SharedTime.Instance.Now).Ticks));
 		}
 
 		public bool CheckIfTimeOver(DateTime stopTime)

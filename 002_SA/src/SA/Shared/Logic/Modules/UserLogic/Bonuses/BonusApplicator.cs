@@ -22,7 +22,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Bonuses
     /// </summary>
     public class BonusApplicator : IBonusApplicator, IPowerApplicator
     {
-        static readonly int BonusCount = Common.BaseTypesUtilities.Utility.GetEnumCountWithoutDefault<BoostTypes>();
+        static readonly int BonusCount = SA.Common.BaseTypesUtilities.Utility.GetEnumCountWithoutDefault<BoostTypes>();
         /// <summary>
         /// Бонусы
         /// </summary>

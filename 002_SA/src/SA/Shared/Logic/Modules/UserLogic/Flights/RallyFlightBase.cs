@@ -59,7 +59,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
             get
             {
                 var currentTP = CurrentTP;
-                return currentTP.IsInited ? currentTP.StartTime : Common.SharedProviders.SharedTime.Instance.Now;
+                return currentTP.IsInited ? currentTP.StartTime : SA.Common.SharedProviders.SharedTime.Instance.Now;
             }
         }
 
@@ -68,7 +68,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
             get
             {
                 var currentTP = CurrentTP;
-                return currentTP.IsInited ? currentTP.StopTime : Common.SharedProviders.SharedTime.Instance.Now;
+                return currentTP.IsInited ? currentTP.StopTime : SA.Common.SharedProviders.SharedTime.Instance.Now;
             }
         }
 

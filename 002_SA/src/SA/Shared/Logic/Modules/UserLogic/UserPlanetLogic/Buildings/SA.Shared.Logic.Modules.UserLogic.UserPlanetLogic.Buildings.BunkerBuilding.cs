@@ -297,7 +297,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings
 
             var availableSpaceNow = _planet.ProtectedFleet - Fleet.Units.Sum(u => u.Params.Units * u.Count);
 
-            Common.SharedProviders.SharedLogs.Instance.LogWarning(
+            SA.Common.SharedProviders.SharedLogs.Instance.LogWarning(
                 $"Fixing bunker of user {_planet.User.Id}. " +
                 $"Previous av.:{availableSpace} Current av.: {availableSpaceNow}. Recall result: {recallResult}");
 
