@@ -191,5 +191,14 @@ namespace SA.Shared.Client.Corporations
             return new SharedCachedEntry<TValue>(SharedTime.Instance.Now, value);
         }
 
+        /// <summary>
+        /// Drops the cached value; a default entry has the minimum time stamp, so it reads as
+        /// timed out and the next request goes to the server.
+        /// </summary>
+        private static void Invlidate<TValue>(ref SharedCachedEntry<TValue> entry)
+        {
+            entry = default(SharedCachedEntry<TValue>);
+        }
+
     }
 }

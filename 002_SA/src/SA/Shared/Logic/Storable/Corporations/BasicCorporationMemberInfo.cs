@@ -4,9 +4,9 @@ using MessagePack;
 namespace SA.Shared.Logic.Storable.Corporations
 {
     /// <summary>
-    /// A member of a corporation: who, with what rank, since when, and the efficiency tier the
-    /// member's salary follows. CorporationMemberInfo adds its own members from key 8; keys 6 and
-    /// 7 are not used by any caller here.
+    /// A member of a corporation: who, with what rank, since when, the efficiency tier the
+    /// member's salary follows, the salary ready to take and the last news the member has seen.
+    /// CorporationMemberInfo adds its own members from key 8.
     /// </summary>
     [MessagePackObject]
     public class BasicCorporationMemberInfo
@@ -28,5 +28,11 @@ namespace SA.Shared.Logic.Storable.Corporations
 
         [Key(5)]
         public long Efficiency { get; set; }
+
+        [Key(6)]
+        public int AvailableSalary { get; set; }
+
+        [Key(7)]
+        public int LastSeenNewsId { get; set; }
     }
 }
