@@ -513,12 +513,10 @@ public class UIInput : MonoBehaviour
     public enum InputType { Standard, AutoCorrect, Password }
     public enum Validation { None, Integer, Float, Alphanumeric, Username, Name, Filename }
     public enum KeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
-    public enum OnReturnKey { Default, Submit, NewLine }
     public delegate char OnValidate(string text, int charIndex, char addedChar);
     public static UIInput current, selection;
     public UILabel label;
     public InputType inputType = InputType.Standard;
-    public OnReturnKey onReturnKey = OnReturnKey.Default;
     public KeyboardType keyboardType = KeyboardType.Default;
     public bool hideInput, selectAllTextOnFocus = true, submitOnUnselect;
     public Validation validation = Validation.None;

@@ -9,7 +9,6 @@ public class UIScrollView : MonoBehaviour
 {
     public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
     public enum DragEffect { None, Momentum, MomentumAndSpring }
-    public enum ShowCondition { Always, OnlyIfNeeded, WhenDragging }
     public delegate void OnDragNotification();
 
     public static readonly BetterList<UIScrollView> list = new BetterList<UIScrollView>();
@@ -18,7 +17,6 @@ public class UIScrollView : MonoBehaviour
     public bool restrictWithinPanel = true, constrainOnDrag, disableDragIfFits, smoothDragStart = true, iOSDragEmulation = true;
     public float scrollWheelFactor = 0.25f, momentumAmount = 35f, dampenStrength = 9f;
     public UIProgressBar horizontalScrollBar, verticalScrollBar;
-    public ShowCondition showScrollBars = ShowCondition.OnlyIfNeeded;
     public Vector2 customMovement = new Vector2(1f, 0f);
     public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
     public OnDragNotification onDragStarted, onDragFinished, onMomentumMove, onStoppedMoving;

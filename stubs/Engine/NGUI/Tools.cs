@@ -229,7 +229,6 @@ public static class NGUIMath
 public static class NGUIText
 {
     public enum Alignment { Automatic, Left, Center, Right, Justified }
-    public enum SymbolStyle { None, Normal, Colored }
     public static UIFont bitmapFont;
     public static Font dynamicFont;
     public static int fontSize = 16;

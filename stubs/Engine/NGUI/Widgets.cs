@@ -364,7 +364,6 @@ public class UILabel : UIWidget
 {
     public enum Effect { None, Shadow, Outline, Outline8 }
     public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
-    public enum Crispness { Never, OnDesktop, Always }
     public enum Modifier { None, ToUppercase, ToLowercase, Custom = 255 }
 
     [SerializeField] protected string mText = "";
@@ -384,7 +383,6 @@ public class UILabel : UIWidget
     [SerializeField] protected bool mUseFloatSpacing;
     [SerializeField] protected UIFont mFont;
     [SerializeField] protected Font mTrueTypeFont;
-    public Crispness keepCrispWhenShrunk = Crispness.OnDesktop;
     public Modifier modifier = Modifier.None;
     string mProcessed;
 
@@ -483,7 +481,6 @@ public class Font : Object
 public class UIDrawCall : MonoBehaviour
 {
     public enum Clipping { None = 0, TextureMask = 1, SoftClip = 3, ConstrainButDontClip = 4 }
-    public enum ShadowMode { None, Receive, CastAndReceive }
     public static readonly BetterList<UIDrawCall> list = new BetterList<UIDrawCall>();
     public static BetterList<UIDrawCall> activeList => list;
     public static BetterList<UIDrawCall> inactiveList { get; } = new BetterList<UIDrawCall>();
@@ -505,18 +502,12 @@ public class UIDrawCall : MonoBehaviour
 
 public class UIPanel : UIRect
 {
-    public enum RenderQueue { Automatic, StartAt, Explicit }
-    public delegate void OnGeometryUpdated();
     public delegate void OnClippingMoved(UIPanel panel);
-    public delegate Vector3 OnCreateMaterial(UIWidget widget, Material mat);
 
     public static readonly List<UIPanel> list = new List<UIPanel>();
-    public OnGeometryUpdated onGeometryUpdated;
     public OnClippingMoved onClipMove;
     public bool showInPanelTool = true, generateNormals, widgetsAreStatic, cullWhileDragging = true, alwaysOnScreen, anchorOffset, softBorderPadding = true;
     public bool roundWidgetPositions;
-    public RenderQueue renderQueue = RenderQueue.Automatic;
-    public int startingRenderQueue = 3000;
     [NonSerialized] public List<UIWidget> widgets = new List<UIWidget>();
     [NonSerialized] public List<UIDrawCall> drawCalls = new List<UIDrawCall>();
     [NonSerialized] public Vector4 drawCallClipRange = new Vector4(0, 0, 1, 1);
@@ -624,12 +615,10 @@ public class UIPanel : UIRect
 public class UIRoot : MonoBehaviour
 {
     public enum Scaling { Flexible, Constrained, ConstrainedOnMobiles }
-    public enum Constraint { Fit, Fill, FitWidth, FitHeight }
     public static readonly List<UIRoot> list = new List<UIRoot>();
     public Scaling scalingStyle = Scaling.Flexible;
     public int manualWidth = 1280, manualHeight = 720, minimumHeight = 320, maximumHeight = 1536;
     public bool fitWidth, fitHeight = true, adjustByDPI, shrinkPortraitUI;
-    public Constraint constraint => fitWidth ? (fitHeight ? Constraint.Fit : Constraint.FitWidth) : fitHeight ? Constraint.FitHeight : Constraint.Fill;
     public int activeHeight
     {
         get
