@@ -84,7 +84,7 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal int m_Hash; internal float m_Time, m_Length, m_Speed; internal bool m_Loop;
+        internal int m_Hash; internal float m_Time, m_Length, m_Speed;
         public int fullPathHash => m_Hash;
         public int shortNameHash => m_Hash;
         public int nameHash => m_Hash;
@@ -93,7 +93,6 @@ namespace UnityEngine
         public float length => m_Length;
         public float speed => m_Speed;
         public float speedMultiplier => 1;
-        public bool loop => m_Loop;
         public bool IsName(string name) => Animator.StringToHash(name) == m_Hash || Animator.StringToHash(name.Substring(name.LastIndexOf('.') + 1)) == m_Hash;
         public bool IsTag(string tag) => false;
     }
@@ -216,7 +215,7 @@ namespace UnityEngine
     public class Animation : Behaviour, System.Collections.IEnumerable
     {
         readonly List<AnimationState> m_States = new List<AnimationState>();
-        AnimationState m_Playing; float m_Started;
+        AnimationState m_Playing; float m_PlayStart;
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
@@ -230,16 +229,16 @@ namespace UnityEngine
             return s;
         }
         public System.Collections.IEnumerator GetEnumerator() => m_States.ToArray().GetEnumerator();
-        public bool isPlaying => m_Playing != null && (m_Playing.wrapMode == WrapMode.Loop || m_Playing.clip?.wrapMode == WrapMode.Loop || Time.time - m_Started < m_Playing.length / Math.Max(0.0001f, Math.Abs(m_Playing.speed)));
+        public bool isPlaying => m_Playing != null && (m_Playing.wrapMode == WrapMode.Loop || m_Playing.clip?.wrapMode == WrapMode.Loop || Time.time - m_PlayStart < m_Playing.length / Math.Max(0.0001f, Math.Abs(m_Playing.speed)));
         public bool IsPlaying(string name) => isPlaying && m_Playing.name == name;
         public bool Play() => clip != null && Play(clip.name);
         public bool Play(PlayMode mode) => Play();
-        public bool Play(string name) { var s = State(name); if (s == null) return false; m_Playing = s; m_Started = Time.time; s.enabled = true; return true; }
+        public bool Play(string name) { var s = State(name); if (s == null) return false; m_Playing = s; m_PlayStart = Time.time; s.enabled = true; return true; }
         public bool Play(string name, PlayMode mode) => Play(name);
         public void CrossFade(string name, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) => Play(name);
         public void Stop() { m_Playing = null; }
         public void Stop(string name) { if (m_Playing?.name == name) m_Playing = null; }
-        public void Rewind() { m_Started = Time.time; }
+        public void Rewind() { m_PlayStart = Time.time; }
         public void Rewind(string name) => Rewind();
         public void Sample() { }
         public int GetClipCount() => m_States.Count;
@@ -264,7 +263,7 @@ namespace UnityEngine
     }
     public class AudioSource : Behaviour
     {
-        float m_Started = -1;
+        float m_PlayStart = -1;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
@@ -274,14 +273,14 @@ namespace UnityEngine
         public float spatialBlend { get; set; }
         public int priority { get; set; } = 128;
         public float time { get; set; }
-        public bool isPlaying => m_Started >= 0 && (loop || clip == null || Time.unscaledTime - m_Started < clip.length);
-        public void Play() { m_Started = Time.unscaledTime; }
+        public bool isPlaying => m_PlayStart >= 0 && (loop || clip == null || Time.unscaledTime - m_PlayStart < clip.length);
+        public void Play() { m_PlayStart = Time.unscaledTime; }
         public void Play(ulong delay) => Play();
         public void PlayDelayed(float delay) => Play();
         public void PlayOneShot(AudioClip c) { }
         public void PlayOneShot(AudioClip c, float volumeScale) { }
-        public void Stop() { m_Started = -1; }
-        public void Pause() { m_Started = -1; }
+        public void Stop() { m_PlayStart = -1; }
+        public void Pause() { m_PlayStart = -1; }
         public void UnPause() => Play();
         public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
         public static void PlayClipAtPoint(AudioClip c, Vector3 p, float volume) { }

@@ -229,8 +229,6 @@ namespace UnityEngine
         public static event LogCallback logMessageReceivedThreaded;
         public static event Action quitting;
         public static event Func<bool> wantsToQuit;
-        public static event Action<bool> focusChanged;
-        public static event Action lowMemory;
 
         internal static void RaiseLog(string message, string stack, LogType type)
         {
