@@ -1,9 +1,10 @@
 // Stand-in for Unity's player loop (the engine's frame driver). The host program drives the game with it:
 //   EngineLoop.DataRoot = "/some/folder";          // Application.dataPath/persistentDataPath/... and Resources.Root live under it
-//   Resources.Root = "/project/Resources";          // optional: where Resources.Load reads text assets
+//   Resources.Root = "/project/Resources";          // optional: where Resources.Load reads text assets (Resources.Provider: a hook for any asset)
 //   EngineLoop.BuildScene = name => { ... };        // called by SceneManager.LoadScene(Async) to build that scene's objects
 //   EngineLoop.Step();  / EngineLoop.Step(dt);     // one frame: Start, FixedUpdate, Update, coroutines, tweens, LateUpdate, end of frame, destroys
 //   EngineLoop.Run(seconds);                        // frames of FrameTime until the time is spent or Application.Quit was called
+//   EngineLoop.NewPrefab("Name");                  // a prefab (asset object: not in the scene, its components sleep until Instantiate)
 //   EngineLoop.SendToAll("OnApplicationPause", true); // a message to every live component (pause/focus from the host)
 //   EngineLoop.RealTime = true;                     // Run/RunUntil then pace the frames by the wall clock (for network waits)
 // Messages (Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit ...) are found by reflection.
@@ -53,6 +54,9 @@ namespace UnityEngine
         static int s_MainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
         /// <summary>Whether the caller runs on the thread that drives the frames.</summary>
         public static bool IsMainThread => System.Threading.Thread.CurrentThread.ManagedThreadId == s_MainThread;
+
+        /// <summary>A prefab: a GameObject that lives outside the scene (no messages) until it is instantiated.</summary>
+        public static GameObject NewPrefab(string name) => new GameObject(name, true);
 
         /// <summary>Sends a message (e.g. OnApplicationPause, OnApplicationFocus) to every awake component of the live objects.</summary>
         public static void SendToAll(string message, object arg = null)

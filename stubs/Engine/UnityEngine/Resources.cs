@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Resources, TextAsset, AssetBundle and Caching: text assets are read from a folder on disk that the host
-// sets (Resources.Root); a ScriptableObject is filled from a JSON file of its fields there; art that is missing comes back
+// sets (Resources.Root) or that its Provider hook supplies; a ScriptableObject is filled from a JSON file of its fields there; art that is missing comes back
 // as a blank placeholder object of the asked type.
 using System;
 using System.Collections.Generic;
@@ -25,6 +25,8 @@ namespace UnityEngine
         static string s_Root;
         /// <summary>Folder that Resources.Load reads from (default: EngineLoop.DataRoot/Resources).</summary>
         public static string Root { get => s_Root ?? Path.Combine(EngineLoop.DataRoot, "Resources"); set => s_Root = value; }
+        /// <summary>Host hook asked first for any asset (path, asked type); null lets the folder / placeholder rules apply.</summary>
+        public static Func<string, Type, Object> Provider;
         static readonly string[] s_TextExt = { ".txt", ".json", ".bytes", ".xml", ".csv", ".html", ".htm", ".yaml", ".fnt", "" };
         static readonly Dictionary<(string, Type), Object> s_Cache = new Dictionary<(string, Type), Object>();
 
@@ -49,6 +51,8 @@ namespace UnityEngine
 
         static Object LoadNew(string path, Type type)
         {
+            var provided = Provider?.Invoke(path, type);
+            if (provided != null) return provided;
             var name = Path.GetFileName(path);
             if (type == typeof(TextAsset) || type == typeof(Object))
             {
