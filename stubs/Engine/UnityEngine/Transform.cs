@@ -37,12 +37,28 @@ namespace UnityEngine
                 var ps = p != null ? p.lossyScale : Vector3.one;
                 m_LocalScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
             }
-            if (p != null && !p.gameObject.m_IsAsset && gameObject.m_IsAsset) { gameObject.m_IsAsset = false; GameObject.s_Live.Add(gameObject); }
+            if (p != null && p.gameObject.m_IsAsset != gameObject.m_IsAsset) SetAsset(this, p.gameObject.m_IsAsset);
             if (states != null) GameObject.ApplyTransitions(states);
             hasChanged = true;
             foreach (var c in gameObject.m_Components.ToArray()) EngineLoop.Send(c, "OnTransformParentChanged");
         }
         static float Div(float a, float b) => b == 0 ? a : a / b;
+
+        // an object put under a prefab becomes part of the prefab (leaves the scene); one taken out of a prefab joins the scene
+        static void SetAsset(Transform t, bool asset)
+        {
+            var go = t.gameObject;
+            if (asset)
+            {
+                foreach (var c in go.m_Components.ToArray())
+                    if (c.m_EnabledCalled) { c.m_EnabledCalled = false; EngineLoop.Send(c, "OnDisable"); }
+                GameObject.s_Live.Remove(go);
+            }
+            else GameObject.s_Live.Add(go);
+            go.m_IsAsset = asset;
+            foreach (var child in t.m_Children.ToArray()) SetAsset(child, asset);
+            if (!asset) go.Activate(false);
+        }
 
         public void DetachChildren() { foreach (var c in m_Children.ToArray()) c.SetParent(null); }
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
