@@ -471,7 +471,7 @@ namespace SA.Shared.Logic.Modules.UserLogic
         public int WinsCount { get; set; }
         public int DefeatsCount { get; set; }
         public bool Donated { get; set; }
-        public IDictionary<MissionType, uint> MissionCounters => _missionCounters;
+        public Dictionary<MissionType, uint> MissionCounters => _missionCounters;
         public ILogicContext Context { get; private set; }
         public IGalaxy Galaxy { get; private set; }
         #endregion
@@ -499,7 +499,7 @@ namespace SA.Shared.Logic.Modules.UserLogic
         public int ExpectedLoyalty { get; set; }
         public TimeSpan SumPlayedTime { get; set; }
 
-        private readonly IDictionary<MissionType, uint> _missionCounters;
+        private readonly Dictionary<MissionType, uint> _missionCounters;
         #endregion
 
         #region Quest

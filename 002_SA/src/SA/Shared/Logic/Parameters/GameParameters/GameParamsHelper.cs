@@ -3,7 +3,7 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using Common;
+	using SA.Common;
 	using Logic.Modules.UserLogic;
 	using Modules.UserLogic.UserPlanetLogic.Buildings;
 	using Storable.UserLogic;

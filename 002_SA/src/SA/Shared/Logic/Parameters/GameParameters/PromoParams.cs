@@ -1,7 +1,7 @@
 namespace SA.Shared.Logic.Parameters.GameParameters
 {
 	using System.Collections.Generic;
-	using Common;
+	using SA.Common;
 	using Modules.UserLogic;
 	using static Modules.UserLogic.PromoParam;
 
