@@ -41,6 +41,7 @@ using UnityEngine;
 using Core.Utilities;
 using Core.Meta;
 using Core.Meta.Background;
+using Core.Analytics;
 using SA.Shared.Logic.Modules.UserLogic.Stat;
 
 namespace Login
