@@ -14,7 +14,7 @@ namespace Client.Wrappers.Messenger
     /// each private chat (by contact) and channel (by group), filled by requests to the messenger
     /// and by the messages that arrive, and the unread count of each. Messages of the contact whose
     /// chat is open (SetLockOnContactNotifications) count as read. The events repeat the
-    /// messenger's on the main thread of the caller, after the store is updated.
+    /// messenger's (on the thread the messenger raises them on), after the store is updated.
     /// </summary>
     public sealed class ClientMessagesStore
     {
