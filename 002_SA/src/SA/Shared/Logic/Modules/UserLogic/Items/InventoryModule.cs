@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SA.Common.Models;
 using SA.Common.SharedProviders;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic.FleetMovementLogging.UnitOwners;
@@ -24,6 +23,12 @@ namespace SA.Shared.Logic.Modules.UserLogic.Items
         public HashSet<int> GainedLeagueRewards { get; private set; }
         public HashSet<int> GainedCorpLeagueRewards { get; private set; }
         public HashSet<string> UniqueRewards { get; private set; }
+
+        /// <summary>
+        /// The buff of the first transit coupon while the user holds one; User rewards the end of
+        /// the coupon once it is no longer active.
+        /// </summary>
+        public Buffs.Buff FirstTransitCoupon { get; set; }
 
         public int LastRewardId { get { return _lastRewardIndex; } }
 
