@@ -18,12 +18,6 @@ namespace UI.NWidgets
 
         public void Setup(CorporationFlag flag)
         {
-            if (flag == null)
-            {
-                SetupNonCorpPlayer();
-                return;
-            }
-
             SetContent(true);
             if (_flag != null)
             {
