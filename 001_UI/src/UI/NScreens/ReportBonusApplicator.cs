@@ -132,6 +132,11 @@ namespace UI.NScreens
 			return 0;
 		}
 
+		public decimal ApplyBonusTo(decimal value, BoostTypes bonusType)
+		{
+			return 0;
+		}
+
 		#endregion
 
 		public long ApplyBonusTo(long value, BoostTypes bonusType, string entityId)
