@@ -5,6 +5,7 @@ using QUATELOR.Common;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Common.NAnimation.AnimationStateControllers;
 using QUATELOR.Widgets.Labels;
+using LabelWidget = QUATELOR.Widgets.Labels.LabelWidget;
 using SA.Shared.Logic.Utilities;
 using UI.NScreens.NLocalMapScreen;
 

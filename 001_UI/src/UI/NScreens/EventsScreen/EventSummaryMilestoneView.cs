@@ -2,6 +2,7 @@ using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Widgets;
 using QUATELOR.Widgets.Labels;
+using LabelWidget = QUATELOR.Widgets.Labels.LabelWidget;
 using QUATELOR.Widgets.Tables;
 using SA.Shared.Logic.Parameters;
 using UI.Helpers;

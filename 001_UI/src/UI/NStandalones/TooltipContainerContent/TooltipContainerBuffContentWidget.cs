@@ -6,6 +6,7 @@ using QUATELOR.Common.Helpers;
 using QUATELOR.Localization;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Buffs;
+using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Parameters.GameParameters;
 using UI.Helpers;
 using UI.NScreens;

@@ -12,6 +12,7 @@ using QUATELOR.Localization;
 using QUATELOR.Screens;
 using QUATELOR.Widgets.Buttons;
 using SA.ExtensionMethods;
+using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
 using UI.Helpers;

@@ -4,6 +4,7 @@ using QUATELOR.Common.BaseMVVM;
 using UI.NScreens.NHyperBunker.ViewModels;
 using QUATELOR.Widgets.Buttons;
 using QUATELOR.Widgets.Labels;
+using LabelWidget = QUATELOR.Widgets.Labels.LabelWidget;
 using UnityEngine;
 
 namespace UI.NScreens.NHyperBunker.Views
