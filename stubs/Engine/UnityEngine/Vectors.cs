@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's vector math (Vector2, Vector3, Vector4, Vector2Int, Vector3Int), written from the project's callers.
+// Stand-in for UnityEngine's vector math (Vector2, Vector3, Vector4), written from the project's callers.
 using System;
 
 namespace UnityEngine
