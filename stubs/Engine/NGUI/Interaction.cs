@@ -392,23 +392,24 @@ public class UIToggle : UIWidgetContainer
     [NonSerialized] bool mIsActive = true;
     [NonSerialized] bool mStarted;
 
-    public bool value { get => mStarted ? mIsActive : startsActive; set { if (!mStarted) startsActive = value; else if (group == 0 || value || optionCanBeNone || !mStarted) Set(value, true); } }
+    public bool value { get => mStarted ? mIsActive : startsActive; set { if (!mStarted) startsActive = value; else if (group == 0 || value || optionCanBeNone || !mStarted) Apply(value, true, false); } }
     [Obsolete] public bool isChecked { get => value; set => this.value = value; }
     public bool isColliderEnabled { get { var c = GetComponent<Collider>(); return c == null || c.enabled; } }
     public static UIToggle GetActiveToggle(int group) { foreach (var t in list) if (t != null && t.group == group && t.mIsActive) return t; return null; }
 
     protected virtual void OnEnable() { list.Add(this); }
     protected virtual void OnDisable() { list.Remove(this); }
-    public void Start() { if (mStarted) return; mIsActive = !startsActive; mStarted = true; Set(startsActive, false); }
+    public void Start() { if (mStarted) return; mIsActive = !startsActive; mStarted = true; Apply(startsActive, false, false); }
     protected virtual void OnClick() { if (enabled && isColliderEnabled && UICamera.currentTouch?.clickNotification != UICamera.ClickNotification.None) value = !value; }
-    public void Set(bool state) => Set(state, true);
-    public void Set(bool state, bool notify)
+    /// <summary>Sets the state and notifies onChange; with force the change is applied and notified even when the state is unchanged.</summary>
+    public void Set(bool value, bool force = false) => Apply(value, true, force);
+    void Apply(bool state, bool notify, bool force)
     {
         if (validator != null && !validator(state)) return;
         if (!mStarted) { mIsActive = state; startsActive = state; if (activeSprite != null) activeSprite.alpha = invertSpriteState ? (state ? 0f : 1f) : (state ? 1f : 0f); return; }
-        if (mIsActive == state) return;
+        if (mIsActive == state && !force) return;
         if (group != 0 && state)
-            foreach (var t in list.ToArray()) if (t != this && t != null && t.group == group) t.Set(false);
+            foreach (var t in list.ToArray()) if (t != this && t != null && t.group == group) t.Apply(false, true, false);
         mIsActive = state;
         if (activeSprite != null) activeSprite.alpha = invertSpriteState ? (state ? 0f : 1f) : (state ? 1f : 0f);
         if (notify && current == null)
@@ -479,6 +480,20 @@ public class UIProgressBar : UIWidgetContainer
         }
     }
     protected virtual void SetThumbPosition(Vector3 worldPos) { if (thumb != null) thumb.position = worldPos; }
+    /// <summary>The value under a screen position, along the foreground widget (or the background when there is none).</summary>
+    protected float ScreenToValue(Vector2 screenPos)
+    {
+        var w = mFG != null ? mFG : mBG;
+        if (w == null) return value;
+        var cam = mCam != null ? mCam : cachedCamera;
+        var plane = new Plane(w.cachedTransform.rotation * Vector3.back, w.cachedTransform.position);
+        var ray = cam != null ? cam.ScreenPointToRay(screenPos) : new Ray(new Vector3(screenPos.x, screenPos.y, -1), Vector3.forward);
+        if (!plane.Raycast(ray, out var dist)) return value;
+        var local = w.cachedTransform.InverseTransformPoint(ray.GetPoint(dist));
+        var c = w.localCorners;
+        float v = isHorizontal ? Mathf.InverseLerp(c[0].x, c[2].x, local.x) : Mathf.InverseLerp(c[0].y, c[1].y, local.y);
+        return isInverted ? 1f - v : v;
+    }
     protected virtual void Start() { ForceUpdate(); }
     protected virtual void Update() { if (mIsDirty) ForceUpdate(); }
     protected virtual void OnValidate() { }

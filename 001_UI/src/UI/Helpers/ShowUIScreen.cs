@@ -11,7 +11,7 @@ using QUATELOR.Screens;
 using SA.Shared.Logic.Modules.Timelines;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
-using SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
+using static SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Modules.UserLogic.ProcessTypes;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
@@ -40,7 +40,6 @@ using UI.NScreens.NMccScreen;
 using UI.NScreens.NMessengerScreen;
 using UI.NScreens.NMessengerScreen.MessengerChat;
 using UI.NScreens.NPromoScreen;
-using UI.NScreens.NQuestScreenV2;
 using UI.NScreens.NReportScreen;
 using UI.NScreens.NShopScreen;
 using UI.NScreens.NSpeedupContextUseScreen;
@@ -49,7 +48,6 @@ using UI.NScreens.NWarpComplexScreen;
 using UI.NScreens.NWarpComplexScreen.Views;
 using UI.NSubScreens.NShareLinkSubScreen;
 using UI.NSubScreens.NTwcCurrentRepairSubScreen;
-using UI.Screens.ResourcesContextUseScreen;
 using UnityEngine;
 using QUATELOR.Localization;
 using QUATELOR;
@@ -139,7 +137,7 @@ namespace UI.Helpers
 		
 		public void OnShowMessengerScreenButton()
 		{
-			ShowMessengerScreen(new NMessengerScreen.NMessengerScreenParameters(NMessengerScreen.NMessengerScreenParameters.View.Channels));
+			ShowMessengerScreen(new NMessengerScreenParameters(NMessengerScreenParameters.View.Channels));
 		}
 
 		public static void ShowShareLinkSubScreen(LinkMessage linkMessage)
@@ -162,9 +160,9 @@ namespace UI.Helpers
 			QUATELORSystem.Instance.ShowScreen(ScreenType.QuestsV2, new NQuestScreenV2Parameters());
 		}
 
-		public static void ShowBoostCategoriesScreen(NBoostCategoriesScreen.StartShowingBoostCategoriesFrom category = NBoostCategoriesScreen.StartShowingBoostCategoriesFrom.None)
+		public static void ShowBoostCategoriesScreen(StartShowingBoostCategoriesFrom category = StartShowingBoostCategoriesFrom.None)
 		{
-			QUATELORSystem.Instance.ShowScreen(ScreenType.BoostCategories, new NBoostCategoriesScreen.NBoostsCategoriesScreenParameters(category));
+			QUATELORSystem.Instance.ShowScreen(ScreenType.BoostCategories, new NBoostsCategoriesScreenParameters(category));
 		}
 
 		public void ShowBoostsScreen()
@@ -172,9 +170,9 @@ namespace UI.Helpers
 			QUATELORSystem.Instance.ShowScreen(ScreenType.Boosts);
 		}
 
-		public static void ShowShopScreen(NShopScreen.ShopScreenViewParams.HeaderTab tab = NShopScreen.ShopScreenViewParams.HeaderTab.Shop, NShopScreen.ShopScreenViewParams.CategoryTab category = NShopScreen.ShopScreenViewParams.CategoryTab.Resources, string highlightedItemId = null)
+		public static void ShowShopScreen(ShopScreenViewParams.HeaderTab tab = ShopScreenViewParams.HeaderTab.Shop, ShopScreenViewParams.CategoryTab category = ShopScreenViewParams.CategoryTab.Resources, string highlightedItemId = null)
 		{
-			QUATELORSystem.Instance.ShowScreen(ScreenType.Shop, new NShopScreen.ShopScreenViewParams (tab, category, highlightedItemId));
+			QUATELORSystem.Instance.ShowScreen(ScreenType.Shop, new ShopScreenViewParams (tab, category, highlightedItemId));
 		}
 
 		public static void ShowEventsScreen()
@@ -260,11 +258,11 @@ namespace UI.Helpers
 		/// <summary>
 		/// A null argument falls back to the channels view.
 		/// </summary>
-		public static void ShowMessengerScreen(NMessengerScreen.NMessengerScreenParameters parameters = null)
+		public static void ShowMessengerScreen(NMessengerScreenParameters parameters = null)
 		{
 			if (parameters == null)
 			{
-				parameters = new NMessengerScreen.NMessengerScreenParameters(NMessengerScreen.NMessengerScreenParameters.View.Channels);
+				parameters = new NMessengerScreenParameters(NMessengerScreenParameters.View.Channels);
 			}
 
 			QUATELORSystem.Instance.ShowScreen(ScreenType.Messenger, parameters);

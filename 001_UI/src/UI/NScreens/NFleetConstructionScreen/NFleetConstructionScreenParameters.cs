@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using QUATELOR.Screens;
-using QUATELOR.Widgets.Deprecated.Headers.NHeaderManagerBridge;
-using SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
-using SA.Shared.Logic.Parameters.GameParameters.UnitParams;
+using static SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
+using static SA.Shared.Logic.Parameters.GameParameters.UnitParams;
 using UI.NScreens.NBuildingScreen;
 using UI.NStandalones;
 using UI.NStandalones.Header;
@@ -53,7 +52,7 @@ namespace UI.NScreens.NFleetConstructionScreen
         {
             // This cast assumes the caller passes parameters of the same type.
             var parameters = (NFleetConstructionScreenParameters)screenParameters;
-            return parameters.UnitId == UnitId ? ScreenParametersCompareResult.NotChangedDeeply : ScreenParametersCompareResult.Changed;
+            return parameters.UnitId == UnitId ? ScreenParametersCompareResult.I_AM_EQUAL : ScreenParametersCompareResult.I_AM_TOTALLY_DIFFERENT;
         }
 
     }
