@@ -24,7 +24,7 @@ namespace StandInServer
             AddMapBundle();
 
             var entry = _settings.GameServer;
-            if (entry == null || !Log.IsLoopback(entry.Host) || entry.PortNumber == 0)
+            if (entry == null || !Log.IsLoopback(entry.HostName) || entry.PortNumber == 0)
             {
                 Log.Write("main", "no game server on 127.0.0.1 in the settings");
                 return;

@@ -32,7 +32,7 @@ namespace StandInServer
         partial void StartMessenger()
         {
             var entry = _settings.MessengerServer;
-            if (entry == null || !Log.IsLoopback(entry.Host) || entry.PortNumber == 0)
+            if (entry == null || !Log.IsLoopback(entry.HostName) || entry.PortNumber == 0)
             {
                 Log.Write("main", "no messenger frontend on 127.0.0.1 in the settings");
                 return;

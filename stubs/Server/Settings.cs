@@ -18,7 +18,13 @@ namespace StandInServer
         public string Port;
         public string File;
 
-        public int PortNumber => int.TryParse(Port, out var port) ? port : 0;
+        /// <summary>
+        /// The host without a port that the entry may carry in it ("127.0.0.1:7080").
+        /// </summary>
+        public string HostName => Host != null && Host.Contains(':') ? Host.Substring(0, Host.IndexOf(':')) : Host;
+
+        public int PortNumber => int.TryParse(Port, out var port) ? port
+            : Host != null && Host.Contains(':') && int.TryParse(Host.Substring(Host.IndexOf(':') + 1), out port) ? port : 0;
     }
 
     public sealed class Settings
@@ -75,13 +81,14 @@ namespace StandInServer
             {
                 foreach (var entry in new[] { ReleaseStatusServer, ReleaseLogServer })
                 {
-                    if (entry != null && entry.Host != null && entry.PortNumber != 0)
-                        yield return new Uri((entry.Scheme ?? "http") + "://" + entry.Host + ":" + entry.PortNumber + "/");
+                    if (entry != null && entry.HostName != null && entry.PortNumber != 0
+                        && Uri.TryCreate((entry.Scheme ?? "http") + "://" + entry.HostName + ":" + entry.PortNumber + "/", UriKind.Absolute, out var uri))
+                        yield return uri;
                 }
                 foreach (var url in new[] { ManifestUrl, CdnUrl })
                 {
-                    if (!string.IsNullOrEmpty(url) && Uri.TryCreate(url, UriKind.Absolute, out var uri))
-                        yield return uri;
+                    if (!string.IsNullOrEmpty(url) && Uri.TryCreate(url, UriKind.Absolute, out var address))
+                        yield return address;
                 }
             }
         }
