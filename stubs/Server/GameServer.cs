@@ -1,12 +1,11 @@
 // Stand-in for the game's servers: the game server's TCP side. Sockets are accepted on 127.0.0.1
 // at the port of the settings' game server and handed to the shared part's Comfort
 // ServerDispatcher (the same handshake and packets as the client's TcpClientPeer); each connection
-// it opens gets a GameSession with a communicator over the registry that the client builds too.
+// it opens gets a GameSession (GameSession.cs).
 using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using Comfort.Communication;
 using Comfort.Dispatching;
 using Comfort.Net;
 
@@ -14,29 +13,19 @@ namespace StandInServer
 {
     public sealed partial class Host
     {
-        private World _world;
         private GameServer _gameServer;
 
         partial void StartGame()
         {
-            SA.Shared.SharedProtocol.Init();
-            _world = new World(_root);
-            AddMapBundle();
-
             var entry = _settings.GameServer;
             if (entry == null || !Log.IsLoopback(entry.HostName) || entry.PortNumber == 0)
             {
                 Log.Write("main", "no game server on 127.0.0.1 in the settings");
                 return;
             }
-            _gameServer = new GameServer(_world, entry.PortNumber);
+            _gameServer = new GameServer(entry.PortNumber);
             Log.Write("main", "game server on 127.0.0.1:" + entry.PortNumber);
         }
-
-        /// <summary>
-        /// The map bundle from the world's map (MapBundle.cs).
-        /// </summary>
-        partial void AddMapBundle();
 
         partial void StopGame()
         {
@@ -46,17 +35,12 @@ namespace StandInServer
 
     public sealed class GameServer : IDisposable
     {
-        private readonly World _world;
         private readonly ThreadScheduler _scheduler = new ThreadScheduler();
         private readonly ServerDispatcher _dispatcher;
         private readonly TcpListener _listener;
-        private readonly ITypesRegistry _registry;
 
-        public GameServer(World world, int port)
+        public GameServer(int port)
         {
-            _world = world;
-            // Built from the same protocol types of the shared assembly as the client's registry.
-            _registry = TypesRegistryFactory.CreateRegistry<RemoteProcedureAttribute>();
             _dispatcher = new ServerDispatcher(_scheduler, OnConnection, null);
             _listener = new TcpListener(IPAddress.Loopback, port);
             _listener.Start();
@@ -82,9 +66,21 @@ namespace StandInServer
             }
         }
 
+        /// <summary>
+        /// Puts a session on a connection; set by the host once the world is there.
+        /// </summary>
+        public Action<IConnection> SessionFactory { get; set; }
+
         private void OnConnection(IConnection connection)
         {
-            new GameSession(_world, connection, _registry);
+            var factory = SessionFactory;
+            if (factory == null)
+            {
+                Log.Write("game", "connection " + connection.Id + " of profile " + connection.ProfileId + " closed: no game sessions in this build");
+                connection.Close(ErrorCode.ClosedByServer);
+                return;
+            }
+            factory(connection);
         }
 
         public void Dispose()

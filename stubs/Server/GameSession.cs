@@ -18,6 +18,18 @@ using ResultErrorCode = SA.Shared.Logic.Commands.Results.ErrorCode;
 
 namespace StandInServer
 {
+    public sealed partial class Host
+    {
+        partial void OpenSessions()
+        {
+            if (_gameServer == null || _world == null)
+                return;
+            // Built from the same protocol types of the shared assembly as the client's registry.
+            var registry = TypesRegistryFactory.CreateRegistry<RemoteProcedureAttribute>();
+            _gameServer.SessionFactory = connection => new GameSession(_world, connection, registry);
+        }
+    }
+
     public sealed class GameSession
     {
         private readonly World _world;

@@ -54,9 +54,12 @@ namespace StandInServer
             return null;
         }
 
-        public static Settings Load(string root)
+        /// <summary>
+        /// The client's settings file, or the one given.
+        /// </summary>
+        public static Settings Load(string root, string file = null)
         {
-            var path = FindFile(root);
+            var path = file ?? FindFile(root);
             if (path == null)
                 throw new Exception("No settings file at " + Path.Combine(root, SettingsPath) + ".*");
             return JsonConvert.DeserializeObject<Settings>(File.ReadAllText(path));

@@ -15,6 +15,23 @@ using SA.Shared.Logic.Transferable.MapLogic;
 
 namespace StandInServer
 {
+    public sealed partial class Host
+    {
+        private World _world;
+
+        partial void LoadWorld()
+        {
+            SA.Shared.SharedProtocol.Init();
+            _world = new World(_root);
+            AddMapBundle();
+        }
+
+        /// <summary>
+        /// The map bundle from the world's map (MapBundle.cs).
+        /// </summary>
+        partial void AddMapBundle();
+    }
+
     /// <summary>
     /// The plain form of World.json: positions are "x;y" as the shared MapParseUtils reads them.
     /// </summary>
