@@ -49,6 +49,11 @@ namespace StandInServer
 
         public int LastReportNumber { get; set; }
 
+        /// <summary>
+        /// Brings the user's timelines up to now; set with the User.
+        /// </summary>
+        public Action Advance { get; set; }
+
         public bool Ready { get; set; }
 
         /// <summary>

@@ -98,6 +98,9 @@ namespace StandInServer
                 return;
             }
 
+            // A returning user's timelines catch up before its state goes out.
+            _account.Advance?.Invoke();
+            _account.Save();
             var result = new VerificationResult
             {
                 // The stand-in serves the same params files that the client loads.
@@ -208,6 +211,7 @@ namespace StandInServer
             {
                 try
                 {
+                    _account.Advance?.Invoke();
                     result = command.Validate(user);
                     if (result.Success)
                         result = command.Execute(user);
