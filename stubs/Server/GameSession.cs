@@ -269,7 +269,7 @@ namespace StandInServer
             {
                 PlanetDynamicInfos = planets,
                 NpcInfos = new NpcInfo[0],
-                Flights = new SA.Shared.Logic.Storable.Reports.FlightReportInfo[0],
+                Flights = new SA.Shared.Logic.Storable.Reports.Flight.FlightReportInfo[0],
             }.MessagePackSerialize());
             Log.Write("game", "GetZoom answered: " + planets.Length + " planets");
         }
