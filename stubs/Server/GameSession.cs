@@ -58,6 +58,9 @@ namespace StandInServer
             _communicator.Add(new Protocol.LoadDataForQuads(LoadDataForQuads));
             _communicator.Add(new Protocol.GetZoom(GetZoom));
             _communicator.Add(new Protocol.GetPlanetInfoCommand(GetPlanetInfoCommand));
+            _communicator.Add(new Protocol.GetForeignFlights(GetForeignFlights));
+            _communicator.Add(new Protocol.EmptyPing(EmptyPing));
+            _communicator.Add(new Protocol.BuyPromo(BuyPromo));
 
             connection.ClosedEvent += args =>
             {
@@ -282,6 +285,29 @@ namespace StandInServer
                 : new GalaxyPlanet(planetId).ToPlanetDynamicInfo();
             callback(info.MessagePackSerialize());
             Log.Write("game", "GetPlanetInfoCommand " + planetId.X + ";" + planetId.Y + " answered");
+        }
+
+        /// <summary>
+        /// The stand-in's world runs no flights, so none comes at the user.
+        /// </summary>
+        private void GetForeignFlights(Action<byte[]> callback)
+        {
+            callback(new FlightPublicInfo[0].MessagePackSerialize());
+        }
+
+        private void EmptyPing(Action<byte[]> callback)
+        {
+            callback(VoidResult.CreateSuccess().MessagePackSerialize());
+        }
+
+        /// <summary>
+        /// The stand-in checks no store receipt: every purchase is answered as not paid.
+        /// </summary>
+        private void BuyPromo(byte[] data, Action<byte[]> callback)
+        {
+            var request = data.MessagePackDeserialize<ClientToGameProtocol.BuyPromo>();
+            callback(VoidResult.CreateFailed(ResultErrorCode.None, "unpaid").MessagePackSerialize());
+            Log.Write("game", "BuyPromo " + request.PromoId + " answered: unpaid");
         }
     }
 
