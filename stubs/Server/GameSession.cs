@@ -1,20 +1,12 @@
 // Stand-in for the game's servers: one client's session on the game server. Its handlers are the
-// Protocol delegates of the shared part, put up on the client's Comfort connection; each answers
-// from the stand-in's world and the shared logic.
+// Protocol delegates of the shared part, put up on the client's Comfort connection. This part
+// needs only the Comfort RPC stack; the handlers that answer from the world and the shared logic
+// are in GameSessionWorld.cs.
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using Comfort.Communication;
 using Comfort.Net;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using SA.Shared.Logic.Parameters;
-using SA.Shared.Logic.SharedLogic.Transferable;
-using SA.Shared.Logic.Transferable;
-using SA.Shared.Logic.Transferable.GalaxyLogic;
-using SA.Shared.Logic.Transferable.MapLogic;
 using SA.Shared.Protocol;
-using ResultErrorCode = SA.Shared.Logic.Commands.Results.ErrorCode;
 
 namespace StandInServer
 {
@@ -22,410 +14,57 @@ namespace StandInServer
     {
         partial void OpenSessions()
         {
-            if (_gameServer == null || _world == null)
+            if (_gameServer == null)
                 return;
             // Built from the same protocol types of the shared assembly as the client's registry.
             var registry = TypesRegistryFactory.CreateRegistry<RemoteProcedureAttribute>();
-            _gameServer.SessionFactory = connection => new GameSession(_world, connection, registry);
+            _gameServer.SessionFactory = connection => new GameSession(this, connection, registry);
         }
     }
 
-    public sealed class GameSession
+    public sealed partial class GameSession
     {
-        private readonly World _world;
+        private readonly Host _host;
         private readonly IConnection _connection;
         private readonly ICommunicator _communicator;
-        private Account _account;
-        private LoadQuadsCmdInfo _listenedQuads;
 
-        public GameSession(World world, IConnection connection, ITypesRegistry registry)
+        public GameSession(Host host, IConnection connection, ITypesRegistry registry)
         {
-            _world = world;
+            _host = host;
             _connection = connection;
             _communicator = CommunicatorFactory.Create(registry);
             _communicator.OnError += e => Log.Write("game", "connection " + connection.Id + ": " + e.Message);
 
             // The handlers go up before the connection is set, so that the first Register that
             // the client gets names all of them.
-            _communicator.Add(new Protocol.ClientConnectAndVerify(ClientConnectAndVerify));
-            _communicator.Add(new Protocol.ClientReconnect(ClientReconnect));
-            _communicator.Add(new Protocol.ClientUserReady(ClientUserReady));
             _communicator.Add(new Protocol.GetServerTime(GetServerTime));
-            _communicator.Add(new Protocol.GetCurrentEvents(GetCurrentEvents));
-            _communicator.Add(new Protocol.GetNextEvents(GetNextEvents));
-            _communicator.Add(new Protocol.ExecuteCommand(ExecuteCommand));
-            _communicator.Add(new Protocol.ListenToQuadChanges(ListenToQuadChanges));
-            _communicator.Add(new Protocol.LoadDataForQuads(LoadDataForQuads));
-            _communicator.Add(new Protocol.GetZoom(GetZoom));
-            _communicator.Add(new Protocol.GetPlanetInfoCommand(GetPlanetInfoCommand));
-            _communicator.Add(new Protocol.GetForeignFlights(GetForeignFlights));
             _communicator.Add(new Protocol.EmptyPing(EmptyPing));
-            _communicator.Add(new Protocol.BuyPromo(BuyPromo));
+            AddWorldHandlers();
 
             connection.ClosedEvent += args =>
             {
                 Log.Write("game", "connection " + connection.Id + " closed (" + args.ErrorCode + ")");
-                if (_account != null)
-                    _account.Ready = false;
+                OnClosed();
             };
             _communicator.Connection = connection;
             Log.Write("game", "connection " + connection.Id + " opened for profile " + connection.ProfileId);
         }
 
-        private void ClientConnectAndVerify(byte[] data, Action<byte[]> callback)
-        {
-            var request = data.MessagePackDeserialize<ClientToGameProtocol.ClientConnectAndVerify>();
-            var connection = request.ConnectionData;
-            Log.Write("game", "ClientConnectAndVerify from profile " + _connection.ProfileId + ", protocol " + connection?.ClientGameProtocolVersion);
+        /// <summary>
+        /// The handlers that answer from the world (GameSessionWorld.cs).
+        /// </summary>
+        partial void AddWorldHandlers();
 
-            // A client of another game protocol is told to update.
-            if (connection == null || connection.ClientGameProtocolVersion != Protocol.GameProtocolVersion)
-            {
-                callback(DataResult<VerificationResult>.CreateSuccessData(new VerificationResult
-                {
-                    Result = false,
-                    Message = "UPDATE_NEEDED",
-                }).MessagePackSerialize());
-                return;
-            }
-
-            if (!_world.Accounts.TryGetValue(_connection.ProfileId ?? string.Empty, out _account))
-                _account = Account.Create(_world, _connection.ProfileId ?? string.Empty, connection);
-            if (_account == null)
-            {
-                callback(DataResult<VerificationResult>.CreateSuccessData(new VerificationResult
-                {
-                    Result = false,
-                    Message = "No free planet left in the galaxy",
-                }).MessagePackSerialize());
-                return;
-            }
-
-            // A returning user's timelines catch up before its state goes out.
-            _account.Advance?.Invoke();
-            _account.Save();
-            var result = new VerificationResult
-            {
-                // The stand-in serves the same params files that the client loads.
-                UpdateParams = false,
-                Result = true,
-                StartData = _account.StartSessionData(_world),
-                MapStatus = new StaticMapStatus
-                {
-                    SettingsUpdate = _world.Data.MapSettings,
-                    GalaxyCenter = _world.Map.GalaxyCenter,
-                    GalaxyRadius = _world.Map.GalaxyRadius,
-                    Hash = _world.Map.Hash,
-                },
-                Realm = _world.Data.Realm,
-                MapType = _world.Data.MapType,
-            };
-            callback(DataResult<VerificationResult>.CreateSuccessData(result).MessagePackSerialize());
-            Log.Write("game", "ClientConnectAndVerify answered: user " + _account.Id + ", map " + result.MapType);
-        }
-
-        private void ClientReconnect(byte[] data, Action<byte[]> callback)
-        {
-            data.MessagePackDeserialize<ClientToGameProtocol.ClientReconnect>();
-            if (_account == null)
-                _world.Accounts.TryGetValue(_connection.ProfileId ?? string.Empty, out _account);
-            var result = _account != null
-                ? DataResult<StartSessionData>.CreateSuccessData(_account.StartSessionData(_world))
-                : DataResult<StartSessionData>.CreateFailedData(ResultErrorCode.None, "No user for profile " + _connection.ProfileId);
-            callback(result.MessagePackSerialize());
-            Log.Write("game", "ClientReconnect answered: " + (_account != null ? "user " + _account.Id : "no user"));
-        }
-
-        private void ClientUserReady(byte[] data, Action<byte[]> callback)
-        {
-            var request = data.MessagePackDeserialize<ClientToGameProtocol.ClientUserReady>();
-            VoidResult result;
-            if (_account == null)
-            {
-                result = VoidResult.CreateFailed(ResultErrorCode.None, "Not verified");
-            }
-            else
-            {
-                _account.Ready = true;
-                _account.LastReportNumber = Math.Max(_account.LastReportNumber, request.LastReportNumber);
-                result = VoidResult.CreateSuccess();
-            }
-            callback(result.MessagePackSerialize());
-            Log.Write("game", "ClientUserReady answered: " + result.Result + (request.Reconnect ? " (reconnect)" : ""));
-        }
+        partial void OnClosed();
 
         private void GetServerTime(Action<byte[]> callback)
         {
             callback(DateTime.UtcNow.MessagePackSerialize());
         }
 
-        private void GetCurrentEvents(Action<byte[]> callback)
-        {
-            var now = DateTime.UtcNow;
-            var current = EventSchedule.Starts(now)
-                .Where(start => start.Time <= now && now < start.Time.AddMinutes(start.Params.DurationM))
-                .Select(start => new PersonalDailyEventTransferable
-                {
-                    EventId = start.Params.EventId,
-                    StartTime = start.Time,
-                    LeagueId = start.Params.LeagueIds != null && start.Params.LeagueIds.Length > 0 ? start.Params.LeagueIds[0] : 0,
-                    UniqueId = EventSchedule.UniqueId(start),
-                    Milestones = start.Params.Milestones,
-                    Rewards = start.Params.Rewards,
-                })
-                .ToList();
-            callback(new ClientToGameProtocol.GetCurrentEventsResponse { CurrentEvents = current }.MessagePackSerialize());
-            Log.Write("game", "GetCurrentEvents answered: " + current.Count);
-        }
-
-        private void GetNextEvents(byte[] data, Action<byte[]> callback)
-        {
-            var request = data.MessagePackDeserialize<ClientToGameProtocol.GetNextEvents>();
-            var now = DateTime.UtcNow;
-            var next = EventSchedule.Starts(now)
-                .Where(start => start.Time > now)
-                .OrderBy(start => start.Time)
-                .Take(Math.Max(0, request.Count))
-                .Select(start => new DailyEventTransferable { EventId = start.Params.EventId, StartTime = start.Time })
-                .ToList();
-            callback(new ClientToGameProtocol.GetNextEventsResponse { NextEvents = next }.MessagePackSerialize());
-            Log.Write("game", "GetNextEvents(" + request.Count + ") answered: " + next.Count);
-        }
-
-        /// <summary>
-        /// The command runs on the stand-in's copy of the user, through the same shared logic as on
-        /// the client; its result goes back.
-        /// </summary>
-        private void ExecuteCommand(byte[] data, Action<byte[]> callback)
-        {
-            var request = data.MessagePackDeserialize<ClientToGameProtocol.ExecuteCommand>();
-            var command = request.Command;
-            VoidResult result;
-            var user = _account?.GetUser(_world);
-            if (command == null)
-            {
-                result = VoidResult.CreateFailed(ResultErrorCode.None, "No command");
-            }
-            else if (user == null)
-            {
-                result = VoidResult.CreateFailed(ResultErrorCode.None, "No user to run " + command.GetType().Name + " on");
-            }
-            else
-            {
-                try
-                {
-                    _account.Advance?.Invoke();
-                    result = command.Validate(user);
-                    if (result.Success)
-                        result = command.Execute(user);
-                    if (result.Success)
-                        _account.Save();
-                }
-                catch (Exception e)
-                {
-                    Log.Write("game", command.GetType().Name + " crashed: " + e);
-                    result = VoidResult.CreateCrashed(ResultErrorCode.None, e.Message);
-                }
-            }
-            callback(result.MessagePackSerialize());
-            Log.Write("game", "ExecuteCommand " + (command != null ? command.GetType().Name : "null") + ": " + result);
-        }
-
-        private void ListenToQuadChanges(byte[] data)
-        {
-            _listenedQuads = data.MessagePackDeserialize<ClientToGameProtocol.ListenToQuadChanges>().Data;
-            Log.Write("game", "ListenToQuadChanges: " + (_listenedQuads?.NodesAddresses?.Length ?? 0) + " quads");
-        }
-
-        private void LoadDataForQuads(byte[] data, Action<byte[]> callback)
-        {
-            var info = data.MessagePackDeserialize<ClientToGameProtocol.LoadDataForQuads>().Data;
-            var addresses = info?.NodesAddresses ?? new byte[0][];
-            var quads = new QuadInfo[addresses.Length];
-            for (var i = 0; i < addresses.Length; i++)
-            {
-                var rect = Quads.RectOf(addresses[i]);
-                var planets = _world.Planets.Values.Where(planet => rect.Contains(planet.Id)).ToArray();
-                var timestamp = planets.Length > 0 ? planets.Max(planet => planet.DynamicTimeStamp.Ticks) : 0;
-                var known = info.Timestamps != null && i < info.Timestamps.Length ? info.Timestamps[i] : 0;
-                quads[i] = new QuadInfo
-                {
-                    // A quad that the client holds at its latest change goes without entities.
-                    PlanetInfos = known != 0 && known >= timestamp
-                        ? new PlanetInfoDynamic[0]
-                        : planets.Select(planet => planet.ToPlanetDynamicInfo()).ToArray(),
-                    NpcInfos = new NpcInfo[0],
-                    Timestamp = timestamp,
-                };
-            }
-            callback(new LoadQuadsInfo { QuadInfos = quads }.MessagePackSerialize());
-            Log.Write("game", "LoadDataForQuads answered: " + quads.Length + " quads, " + quads.Sum(q => q.PlanetInfos.Length) + " planets");
-        }
-
-        private void GetZoom(byte[] data, Action<byte[]> callback)
-        {
-            var info = data.MessagePackDeserialize<ClientToGameProtocol.GetZoom>().Data;
-            var rect = new Quads.Area(info.LeftTop.X, info.LeftTop.Y, info.LeftTop.X + info.Width, info.LeftTop.Y + info.Height);
-            var planets = _world.Planets.Values.Where(planet => rect.Contains(planet.Id))
-                .Select(planet => planet.ToPlanetDynamicInfo()).ToArray();
-            callback(new ZoomInfo
-            {
-                PlanetDynamicInfos = planets,
-                NpcInfos = new NpcInfo[0],
-                Flights = new SA.Shared.Logic.Storable.Reports.Flight.FlightReportInfo[0],
-            }.MessagePackSerialize());
-            Log.Write("game", "GetZoom answered: " + planets.Length + " planets");
-        }
-
-        private void GetPlanetInfoCommand(byte[] data, Action<byte[]> callback)
-        {
-            var planetId = data.MessagePackDeserialize<ClientToGameProtocol.GetPlanetInfoCommand>().PlanetId;
-            DynamicInfo info = _world.Planets.TryGetValue(planetId, out var planet)
-                ? planet.ToPlanetDynamicInfo()
-                : new GalaxyPlanet(planetId).ToPlanetDynamicInfo();
-            callback(info.MessagePackSerialize());
-            Log.Write("game", "GetPlanetInfoCommand " + planetId.X + ";" + planetId.Y + " answered");
-        }
-
-        /// <summary>
-        /// The stand-in's world runs no flights, so none comes at the user.
-        /// </summary>
-        private void GetForeignFlights(Action<byte[]> callback)
-        {
-            callback(new FlightPublicInfo[0].MessagePackSerialize());
-        }
-
         private void EmptyPing(Action<byte[]> callback)
         {
             callback(VoidResult.CreateSuccess().MessagePackSerialize());
-        }
-
-        /// <summary>
-        /// The stand-in checks no store receipt: every purchase is answered as not paid.
-        /// </summary>
-        private void BuyPromo(byte[] data, Action<byte[]> callback)
-        {
-            var request = data.MessagePackDeserialize<ClientToGameProtocol.BuyPromo>();
-            callback(VoidResult.CreateFailed(ResultErrorCode.None, "unpaid").MessagePackSerialize());
-            Log.Write("game", "BuyPromo " + request.PromoId + " answered: unpaid");
-        }
-    }
-
-    /// <summary>
-    /// The repeatable events of EventsParams laid on the calendar: each starts its period's
-    /// StartTimeFromPeriodStartM minutes after the period begins.
-    /// </summary>
-    public static class EventSchedule
-    {
-        public struct Start
-        {
-            public RepeatableEventParams Params;
-            public DateTime Time;
-        }
-
-        /// <summary>
-        /// The starts in the period before the current one, the current one and the next one.
-        /// </summary>
-        public static IEnumerable<Start> Starts(DateTime now)
-        {
-            var events = EventsParams.Instance?.Events;
-            if (events == null)
-                yield break;
-            var period = PeriodStart(now);
-            var length = TimeSpan.FromMinutes(EventsParams.Instance.WholePeriodM > 0 ? EventsParams.Instance.WholePeriodM : PeriodLength().TotalMinutes);
-            for (var shift = -1; shift <= 1; shift++)
-            {
-                foreach (var repeatable in events.OfType<RepeatableEventParams>())
-                    yield return new Start { Params = repeatable, Time = period + TimeSpan.FromTicks(length.Ticks * shift) + TimeSpan.FromMinutes(repeatable.StartTimeFromPeriodStartM) };
-            }
-        }
-
-        public static Guid UniqueId(Start start)
-        {
-            var bytes = new byte[16];
-            BitConverter.GetBytes(start.Params.EventId).CopyTo(bytes, 0);
-            BitConverter.GetBytes(start.Time.Ticks).CopyTo(bytes, 8);
-            return new Guid(bytes);
-        }
-
-        private static TimeSpan PeriodLength()
-        {
-            switch (EventsParams.Instance.PeriodType)
-            {
-                case EventsParams.EventPeriodType.Week:
-                    return TimeSpan.FromDays(7);
-                case EventsParams.EventPeriodType.Hour:
-                    return TimeSpan.FromHours(1);
-                default:
-                    return TimeSpan.FromDays(1);
-            }
-        }
-
-        private static DateTime PeriodStart(DateTime now)
-        {
-            switch (EventsParams.Instance.PeriodType)
-            {
-                case EventsParams.EventPeriodType.Week:
-                    return now.Date.AddDays(-(((int)now.DayOfWeek + 6) % 7));
-                case EventsParams.EventPeriodType.Hour:
-                    return new DateTime(now.Year, now.Month, now.Day, now.Hour, 0, 0, DateTimeKind.Utc);
-                default:
-                    return now.Date;
-            }
-        }
-    }
-
-    /// <summary>
-    /// The client's map quad tree: the root covers the whole map in planet coordinates, and each
-    /// byte of an address picks a child (0 right-low, 1 left-low, 2 left-high, 3 right-high).
-    /// </summary>
-    public static class Quads
-    {
-        public struct Area
-        {
-            public float XMin, YMin, XMax, YMax;
-
-            public Area(float xMin, float yMin, float xMax, float yMax)
-            {
-                XMin = xMin;
-                YMin = yMin;
-                XMax = xMax;
-                YMax = yMax;
-            }
-
-            public bool Contains(PlanetId id)
-            {
-                return id.X >= XMin && id.X <= XMax && id.Y >= YMin && id.Y <= YMax;
-            }
-        }
-
-        public static Area RectOf(byte[] address)
-        {
-            var min = GalaxyUtils.ArrayCoordToPlanetId(0, 0);
-            var max = GalaxyUtils.ArrayCoordToPlanetId(SA.Shared.Logic.Modules.World.MapLogic.Map.Settings.XMapDimension - 1,
-                SA.Shared.Logic.Modules.World.MapLogic.Map.Settings.YMapDimension - 1);
-            var area = new Area(min.X, min.Y, max.X, max.Y);
-            foreach (var index in address ?? new byte[0])
-            {
-                var midX = (area.XMin + area.XMax) / 2f;
-                var midY = (area.YMin + area.YMax) / 2f;
-                switch (index)
-                {
-                    case 0:
-                        area = new Area(midX, area.YMin, area.XMax, midY);
-                        break;
-                    case 1:
-                        area = new Area(area.XMin, area.YMin, midX, midY);
-                        break;
-                    case 2:
-                        area = new Area(area.XMin, midY, midX, area.YMax);
-                        break;
-                    default:
-                        area = new Area(midX, midY, area.XMax, area.YMax);
-                        break;
-                }
-            }
-            return area;
         }
     }
 }
