@@ -23,6 +23,7 @@ namespace StandInServer
         public void Start()
         {
             _cdn.AddFolders(Path.Combine(_root, "stubs", "Server", "Cdn"));
+            InitProtocol();
             LoadWorld();
             StartGame();
             OpenSessions();
@@ -33,6 +34,11 @@ namespace StandInServer
             foreach (var prefix in _http.Prefixes)
                 Log.Write("main", "HTTP on " + prefix);
         }
+
+        /// <summary>
+        /// The MessagePack resolvers of the shared protocol, as the client sets them (Protocol.cs).
+        /// </summary>
+        partial void InitProtocol();
 
         /// <summary>
         /// Loads the game world: params, galaxy, and the map bundle for the CDN (World.cs).

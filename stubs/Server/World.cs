@@ -21,7 +21,6 @@ namespace StandInServer
 
         partial void LoadWorld()
         {
-            SA.Shared.SharedProtocol.Init();
             _world = new World(_root);
             AddMapBundle();
         }
