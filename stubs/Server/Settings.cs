@@ -18,7 +18,13 @@ namespace StandInServer
         public string Port;
         public string File;
 
-        public int PortNumber => int.TryParse(Port, out var port) ? port : 0;
+        /// <summary>
+        /// The host without a port that the entry may carry in it ("127.0.0.1:7080").
+        /// </summary>
+        public string HostName => Host != null && Host.Contains(':') ? Host.Substring(0, Host.IndexOf(':')) : Host;
+
+        public int PortNumber => int.TryParse(Port, out var port) ? port
+            : Host != null && Host.Contains(':') && int.TryParse(Host.Substring(Host.IndexOf(':') + 1), out port) ? port : 0;
     }
 
     public sealed class Settings
@@ -48,9 +54,12 @@ namespace StandInServer
             return null;
         }
 
-        public static Settings Load(string root)
+        /// <summary>
+        /// The client's settings file, or the one given.
+        /// </summary>
+        public static Settings Load(string root, string file = null)
         {
-            var path = FindFile(root);
+            var path = file ?? FindFile(root);
             if (path == null)
                 throw new Exception("No settings file at " + Path.Combine(root, SettingsPath) + ".*");
             return JsonConvert.DeserializeObject<Settings>(File.ReadAllText(path));
@@ -75,13 +84,14 @@ namespace StandInServer
             {
                 foreach (var entry in new[] { ReleaseStatusServer, ReleaseLogServer })
                 {
-                    if (entry != null && entry.Host != null && entry.PortNumber != 0)
-                        yield return new Uri((entry.Scheme ?? "http") + "://" + entry.Host + ":" + entry.PortNumber + "/");
+                    if (entry != null && entry.HostName != null && entry.PortNumber != 0
+                        && Uri.TryCreate((entry.Scheme ?? "http") + "://" + entry.HostName + ":" + entry.PortNumber + "/", UriKind.Absolute, out var uri))
+                        yield return uri;
                 }
                 foreach (var url in new[] { ManifestUrl, CdnUrl })
                 {
-                    if (!string.IsNullOrEmpty(url) && Uri.TryCreate(url, UriKind.Absolute, out var uri))
-                        yield return uri;
+                    if (!string.IsNullOrEmpty(url) && Uri.TryCreate(url, UriKind.Absolute, out var address))
+                        yield return address;
                 }
             }
         }
