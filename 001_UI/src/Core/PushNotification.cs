@@ -19,6 +19,11 @@ namespace Core
             get { return _instance ?? (_instance = new PushNotification()); }
         }
 
+        private PushNotification()
+        {
+            Firebase.Messaging.FirebaseMessaging.TokenReceived += (sender, args) => ReceiveToken(args.Token);
+        }
+
         public string Token { get; private set; }
 
         /// <summary>
