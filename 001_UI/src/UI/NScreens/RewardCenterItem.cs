@@ -1,6 +1,7 @@
 using System;
 using Core.Utilities.Extensions;
 using DG.Tweening;
+using UI.NScreens.LeagueRewardSubScreen;
 using UnityEngine;
 
 namespace UI.NScreens

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Core.Utilities.Extensions;
 using QUATELOR.Widgets;
 using QUATELOR.Widgets.WrapContent;
+using UI.NScreens.LeagueRewardSubScreen;
 using UnityEngine;
 
 namespace UI.NScreens

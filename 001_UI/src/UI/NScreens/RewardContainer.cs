@@ -5,6 +5,7 @@ using SA.ExtensionMethods;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Parameters;
 using UI.Helpers;
+using UI.NScreens.LeagueRewardSubScreen;
 using UnityEngine;
 
 namespace UI.NScreens

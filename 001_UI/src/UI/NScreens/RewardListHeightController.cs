@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SA.Shared.Logic.Modules.UserLogic.Items;
+using UI.NScreens.LeagueRewardSubScreen;
 using UnityEngine;
 
 namespace UI.NScreens

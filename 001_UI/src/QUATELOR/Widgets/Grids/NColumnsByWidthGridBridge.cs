@@ -2,6 +2,7 @@ using Core;
 using Core.Resources.Dynamic;
 using Core.Utilities.GameObject;
 using QUATELOR.Widgets.WrapContent;
+using NWrapContentBridge = QUATELOR.Widgets.WrapContent.NWrapContentBridge;
 using System.Collections.Generic;
 using UnityEngine;
 

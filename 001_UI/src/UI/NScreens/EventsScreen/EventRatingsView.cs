@@ -6,6 +6,7 @@ using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Localization;
 using QUATELOR.Widgets.WrapContent;
+using NWrapContentBridge = QUATELOR.Widgets.WrapContent.NWrapContentBridge;
 using UI.NWidgets.V2;
 using UnityEngine;
 

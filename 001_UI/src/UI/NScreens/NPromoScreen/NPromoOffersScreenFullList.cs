@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using QUATELOR.Widgets;
 using QUATELOR.Widgets.WrapContent;
+using NWrapContentBridge = QUATELOR.Widgets.WrapContent.NWrapContentBridge;
 using UnityEngine;
 
 namespace UI.NScreens.NPromoScreen

@@ -1,5 +1,6 @@
 using QUATELOR.Widgets;
 using QUATELOR.Widgets.WrapContent;
+using NWrapContentBridge = QUATELOR.Widgets.WrapContent.NWrapContentBridge;
 using UnityEngine;
 
 namespace UI.NScreens.NPromoScreen

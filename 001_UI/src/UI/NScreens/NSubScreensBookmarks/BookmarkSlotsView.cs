@@ -3,6 +3,7 @@ using UI.NWidgets.V2;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Common.NAnimation.AnimationWidgets;
 using QUATELOR.Widgets.WrapContent;
+using NWrapContentBridge = QUATELOR.Widgets.WrapContent.NWrapContentBridge;
 using SA.Shared.Logic.Storable.UserLogic;
 using QUATELOR.Widgets;
 using UI.NWidgets.V2.WidgetBookmarkListItemData;

@@ -10,6 +10,7 @@ using UI.NScreens.NSubScreensBookmarks;
 using UI.NWidgets.V2;
 using UI.NWidgets.V2.WidgetBookmarkListItemData;
 using QUATELOR.Widgets.WrapContent;
+using NWrapContentBridge = QUATELOR.Widgets.WrapContent.NWrapContentBridge;
 using TimeSpan = System.TimeSpan;
 using QUATELOR.Widgets;
 using UnityEngine;

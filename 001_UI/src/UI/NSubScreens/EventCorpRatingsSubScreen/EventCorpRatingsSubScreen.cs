@@ -13,6 +13,7 @@ using QUATELOR.Common.NAnimation.AnimationWidgets;
 using QUATELOR.Localization;
 using QUATELOR.Widgets;
 using QUATELOR.Widgets.WrapContent;
+using NWrapContentBridge = QUATELOR.Widgets.WrapContent.NWrapContentBridge;
 using SA.Shared.Logic.SharedLogic.Transferable;
 using SA.Shared.Logic.Texts;
 using Sale.Promo.Common.Structures;

@@ -8,6 +8,7 @@ using QUATELOR.Common;
 using QUATELOR.Localization;
 using QUATELOR.Screens;
 using QUATELOR.Widgets.WrapContent;
+using NWrapContentBridge = QUATELOR.Widgets.WrapContent.NWrapContentBridge;
 using SA.Shared.Client;
 using SA.Shared.Client.Commands;
 using SA.Shared.Logic.SharedLogic.Commands;

@@ -4,6 +4,7 @@ using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Storable.Planet;
 using UnityEngine;
+using static UI.Helpers.IconsHelper;
 
 namespace UI.NScreens.LeagueScreen.Model
 {

@@ -3,6 +3,7 @@ using Game.GlobalMode.Visual.Fleets;
 using SA.Common.SharedProviders;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using UnityEngine;
+using static UI.Helpers.NFollowTarget;
 
 namespace UI.NScreens.NGlobalMapScreen.Widgets
 {

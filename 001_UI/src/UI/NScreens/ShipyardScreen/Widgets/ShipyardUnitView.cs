@@ -4,6 +4,7 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using UI.NScreens.NFleetConstructionScreen.Views;
 using UI.NWidgets.ShipRenderedCard;
 using UnityEngine;
+using DG.Tweening;
 using Client.Helpers;
 
 
