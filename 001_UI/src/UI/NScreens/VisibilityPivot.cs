@@ -1,6 +1,5 @@
 namespace UI.NScreens {
     using UnityEngine;
-    using NWidgets.Common.Static;
 
     /// <summary>
     /// Each frame, makes the target's active state follow the pivot widget's visibility. SetActive

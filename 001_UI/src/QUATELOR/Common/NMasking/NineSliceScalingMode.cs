@@ -1,12 +1,12 @@
 namespace QUATELOR.Common.NMasking
 {
     /// <summary>
-    /// How nine-slice masks scale. NoScale leaves the image untouched. Point and Bilinear choose
+    /// How nine-slice masks scale. HardCutToCenter leaves the image untouched. Point and Bilinear choose
     /// the filtering used.
     /// </summary>
     public enum NineSliceScalingMode
     {
-        NoScale,
+        HardCutToCenter,
         RescaleAndCopyCorners,
         Point,
         Bilinear

@@ -6,7 +6,6 @@ using QUATELOR.Localization;
 using QUATELOR.Screens;
 using QUATELOR.Widgets.Buttons;
 using UnityEngine;
-using Hint = QUATELOR.Widgets.Hints.Hint;
 using SA.Shared.Logic.SharedLogic.Modules.UserLogic.News;
 
 namespace UI.NScreens.NLocalMapScreen

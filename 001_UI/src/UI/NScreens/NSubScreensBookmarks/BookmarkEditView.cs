@@ -4,7 +4,6 @@ using SA.Shared.Logic.SharedLogic.Commands;
 using QUATELOR.Widgets;
 using SA.Shared.Logic.Modules.UserLogic.Bookmarks;
 using UnityEngine;
-using EventDelegate = QUATELOR.Widgets.EventDelegate;
 
 namespace UI.NScreens.NSubScreensBookmarks
 {

@@ -9,7 +9,6 @@ using QUATELOR.Widgets;
 using UI.NWidgets.V2.WidgetBookmarkListItemData;
 using SA.Shared.Logic.Modules.UserLogic.Bookmarks;
 using UnityEngine;
-using EventDelegate = QUATELOR.Widgets.EventDelegate;
 
 namespace UI.NScreens.NSubScreensBookmarks
 {
