@@ -14,16 +14,19 @@ namespace StandInServer
         private readonly Cdn _cdn = new Cdn();
         private HttpFront _http;
 
-        public Host(string root)
+        public Host(string root, string settingsFile = null)
         {
             _root = root;
-            _settings = Settings.Load(root);
+            _settings = Settings.Load(root, settingsFile);
         }
 
         public void Start()
         {
             _cdn.AddFolders(Path.Combine(_root, "stubs", "Server", "Cdn"));
+            InitProtocol();
+            LoadWorld();
             StartGame();
+            OpenSessions();
             StartMessenger();
 
             _http = new HttpFront(_settings, _cdn);
@@ -33,9 +36,25 @@ namespace StandInServer
         }
 
         /// <summary>
-        /// Loads the world (adding the map bundle to the CDN) and opens the game server's port.
+        /// The MessagePack resolvers of the shared protocol, as the client sets them (Protocol.cs).
+        /// </summary>
+        partial void InitProtocol();
+
+        /// <summary>
+        /// Loads the game world: params, galaxy, and the map bundle for the CDN (World.cs).
+        /// </summary>
+        partial void LoadWorld();
+
+        /// <summary>
+        /// Opens the game server's port: the Comfort transport (GameServer.cs).
         /// </summary>
         partial void StartGame();
+
+        /// <summary>
+        /// Puts the game sessions on the game server's connections (GameSession.cs); without
+        /// them a connection is closed right after its handshake.
+        /// </summary>
+        partial void OpenSessions();
 
         partial void StopGame();
 

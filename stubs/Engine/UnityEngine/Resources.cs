@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Resources, TextAsset, AssetBundle and Caching: text assets are read from a folder on disk that the host
-// sets (Resources.Root); a ScriptableObject is filled from a JSON file of its fields there; art that is missing comes back
+// sets (Resources.Root) or that its Provider hook supplies; a ScriptableObject is filled from a JSON file of its fields there; art that is missing comes back
 // as a blank placeholder object of the asked type.
 using System;
 using System.Collections.Generic;
@@ -25,6 +25,8 @@ namespace UnityEngine
         static string s_Root;
         /// <summary>Folder that Resources.Load reads from (default: EngineLoop.DataRoot/Resources).</summary>
         public static string Root { get => s_Root ?? Path.Combine(EngineLoop.DataRoot, "Resources"); set => s_Root = value; }
+        /// <summary>Host hook asked first for any asset (path, asked type); null lets the folder / placeholder rules apply.</summary>
+        public static Func<string, Type, Object> Provider;
         static readonly string[] s_TextExt = { ".txt", ".json", ".bytes", ".xml", ".csv", ".html", ".htm", ".yaml", ".fnt", "" };
         static readonly Dictionary<(string, Type), Object> s_Cache = new Dictionary<(string, Type), Object>();
 
@@ -49,6 +51,8 @@ namespace UnityEngine
 
         static Object LoadNew(string path, Type type)
         {
+            var provided = Provider?.Invoke(path, type);
+            if (provided != null) return provided;
             var name = Path.GetFileName(path);
             if (type == typeof(TextAsset) || type == typeof(Object))
             {
@@ -114,15 +118,11 @@ namespace UnityEngine
     {
         public static AssetBundle LoadFromFile(string path) => File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null;
         public static AssetBundle LoadFromMemory(byte[] binary) => new AssetBundle();
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; r.Complete(); return r; }
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest { assetBundle = new AssetBundle() }; r.Complete(); return r; }
         public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
         public bool isStreamedSceneAssetBundle => false;
         public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public Object LoadAsset(string name, Type type) => Resources.Placeholder(type, Path.GetFileNameWithoutExtension(name));
-        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => LoadAssetAsync(name, typeof(T));
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) { var r = new AssetBundleRequest { m_Asset = LoadAsset(name, type) }; r.Complete(); return r; }
         public T[] LoadAllAssets<T>() where T : Object => new T[0];
         public Object[] LoadAllAssets() => new Object[0];
         public string[] GetAllAssetNames() => new string[0];
@@ -130,8 +130,6 @@ namespace UnityEngine
         public bool Contains(string name) => false;
         public void Unload(bool unloadAllLoadedObjects) { }
     }
-    public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
-    public class AssetBundleRequest : ResourceRequest { public Object[] allAssets => new[] { asset }; }
 
     public static class Caching
     {
