@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using QUATELOR.Localization;
 using SA.Shared.Logic.Modules.UserLogic.DailyEvents;
 using SA.Shared.Logic.Parameters;

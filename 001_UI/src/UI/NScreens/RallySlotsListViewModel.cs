@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using QUATELOR.Common.BaseMVVM;
 using SA.Shared.Logic.Modules.World;
+using GalaxyLogic = SA.Shared.Logic.Modules.World.GalaxyLogic;
 
 
 namespace UI.NScreens

@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using Client.Helpers;
 using QUATELOR.Common.BaseMVVM;
 using SA.Shared.Logic.Modules.UserLogic.Items;

@@ -1,8 +1,8 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using UI.NScreens.NBuildingScreen.Items;
 using QUATELOR.Common;
 using QUATELOR.Widgets.Grids;
 using SA.ExtensionMethods;
-using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
 using System;

@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using Core.ErrorHandling;
 using Core.Utilities.Other;
 using QUATELOR.Widgets.Buttons;

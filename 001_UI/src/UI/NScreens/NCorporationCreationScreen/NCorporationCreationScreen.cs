@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using System;
 using UnityEngine;
 using QUATELOR.Localization;

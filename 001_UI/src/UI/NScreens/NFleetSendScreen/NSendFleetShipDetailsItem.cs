@@ -14,6 +14,7 @@ using QUATELOR.Widgets.Tables;
 using SA.Shared.Logic.Modules.UserLogic.Bonuses;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World;
+using GalaxyLogic = SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.Reports;
 using SA.Shared.Logic.Storable.Reports.Flight;

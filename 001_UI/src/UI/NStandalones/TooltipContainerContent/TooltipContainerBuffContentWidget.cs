@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using System.Linq;
 using Assets.Scripts.UI.Helpers;
 using QUATELOR.Common;
@@ -6,7 +7,6 @@ using QUATELOR.Common.Helpers;
 using QUATELOR.Localization;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Buffs;
-using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Parameters.GameParameters;
 using UI.Helpers;
 using UI.NScreens;

@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Storable.Planet;

@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using UnityEngine;
 using Core;
 using SA.Shared.Logic.Modules.UserLogic.Items;

@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using System;
 using System.Linq;
 using SA.Shared.Logic.Modules.UserLogic.Items;

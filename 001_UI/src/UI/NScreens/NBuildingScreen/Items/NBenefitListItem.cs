@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,7 +13,6 @@ using QUATELOR.Localization;
 using QUATELOR.Screens;
 using QUATELOR.Widgets.Buttons;
 using SA.ExtensionMethods;
-using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
 using UI.Helpers;

@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using UnityEngine;
 using DG.Tweening;
 using QUATELOR.Common.BaseMVVM;
