@@ -1,5 +1,4 @@
 using QUATELOR.Widgets;
-using Stores.Messages;
 using UI.NScreens.ShipyardScreen.Tooltips;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using CommonCore;
-using NCommon;
 using QUATELOR.Common.Helpers.NConstants;
 using QUATELOR.Localization;
 using QUATELOR.Widgets.Labels;

@@ -1,4 +1,3 @@
-using NCommon;
 using QUATELOR.Common.Helpers.NConstants;
 using UI.Helpers;
 using UnityEngine;
@@ -7,7 +6,6 @@ namespace QUATELOR.Widgets.Buttons
 {
     using Localization;
     using Widgets.Labels;
-    using NGUI;
     using Common;
 
     [ExecuteInEditMode]

@@ -1,5 +1,4 @@
 using System;
-using NCommon;
 using UI.Helpers;
 
 namespace QUATELOR.Widgets.Buttons

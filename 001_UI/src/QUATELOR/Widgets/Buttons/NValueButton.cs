@@ -1,5 +1,4 @@
 using System;
-using NCommon;
 using QUATELOR.Common.Helpers.NConstants;
 using QUATELOR.Localization;
 using SA.ExtensionMethods;

@@ -6,7 +6,6 @@ namespace UI.NScreens.EventsScreen
 	using Client.ModelsProviders;
 	using Client.Monitors;
 	using static Client.Wrappers.ClientEventsStore;
-	using DependencyInjection;
 	using QUATELOR;
 	using QUATELOR.Common.BaseMVVM;
 	using QUATELOR.Common.Pools;

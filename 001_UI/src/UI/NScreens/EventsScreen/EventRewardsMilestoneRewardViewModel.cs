@@ -7,7 +7,6 @@ namespace UI.NScreens.EventsScreen
 	using QUATELOR.Common.BaseMVVM;
 	using SA.Shared.Logic.Parameters;
 	using SA.Shared.Logic.Storable.Planet;
-	using SubScreens.RewardBlock;
 	using UI.NScreens.LeagueScreen.Model;
 	using UnityEngine;
 

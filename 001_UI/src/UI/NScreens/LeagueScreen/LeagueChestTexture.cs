@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Scripts.PrefabCrushing;
 using UI.NScreens.LeagueScreen.Model;
 using UnityEngine;
 

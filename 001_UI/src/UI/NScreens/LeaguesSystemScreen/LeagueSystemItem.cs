@@ -5,7 +5,6 @@ using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Screens;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Storable.Planet;
-using Tweens;
 using UI.NScreens.LeagueRewardSubScreen;
 using UI.NScreens.LeagueScreen;
 using UI.NScreens.LeagueScreen.Model;

@@ -6,7 +6,6 @@ namespace UI.NScreens.NFleetSendScreen
     using QUATELOR.Widgets.Deprecated;
     using SA.Shared.Logic.Parameters.GameParameters;
     using SA.Shared.Logic.Storable.UserLogic;
-    using Tutorial.Localization;
     using UI.Helpers;
     using UI.NWidgets.V2;
     using UnityEngine;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Widgets.Tables;
-using NUnityEngine;
 using UnityEngine;
 
 namespace UI.NScreens.NLocalMapScreen

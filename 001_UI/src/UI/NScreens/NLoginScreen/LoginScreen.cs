@@ -8,7 +8,6 @@ using GameSettings;
 using QUATELOR.Screens;
 using QUATELOR.Widgets.Buttons;
 using UnityEngine;
-using uLogging;
 using Application = UnityEngine.Application;
 
 namespace UI.NScreens.NLoginScreen

@@ -1,5 +1,4 @@
 using Client.Helpers;
-using jDebug;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Widgets;
 using SA.ExtensionMethods;

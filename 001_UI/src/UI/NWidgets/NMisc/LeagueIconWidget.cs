@@ -1,5 +1,4 @@
 using System;
-using Helpers.Extensions;
 using SA.ExtensionMethods;
 using SA.Shared.Logic.Parameters;
 using UI.Helpers;

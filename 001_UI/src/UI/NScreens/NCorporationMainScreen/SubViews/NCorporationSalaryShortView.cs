@@ -9,12 +9,10 @@ using SA.Shared.Client.Corporations;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation;
 using SA.Shared.Logic.Storable.Corporations;
-using Utilities.Other;
 using System;
 using static Client.Base.GameClientController;
 using Client.Helpers;
 using QUATELOR.Widgets;
-using Scripts.Utilities.Localization;
 using QUATELOR;
 // ReSharper disable all CompareOfFloatsByEqualityOperator
 

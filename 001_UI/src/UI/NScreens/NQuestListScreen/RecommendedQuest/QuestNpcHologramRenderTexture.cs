@@ -1,5 +1,4 @@
 using System.Linq;
-using jDebug;
 using QUATELOR.Common;
 using QUATELOR.Common.Helpers;
 using UnityEngine;

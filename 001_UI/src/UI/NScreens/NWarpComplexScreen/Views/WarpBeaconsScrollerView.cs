@@ -14,7 +14,6 @@ using SA.Shared.Logic.Utilities;
 using UI.NScreens.NWarpComplexScreen.ViewModels;
 using UI.NSubScreens.NTwcWarpLostSubScreen;
 using UnityEngine;
-using Utilities.Other;
 
 namespace UI.NScreens.NWarpComplexScreen.Views
 {
