@@ -1,0 +1,65 @@
+// Generated MessagePack formatter (written from the [Key] and [Union] attributes of the model).
+namespace MessagePack.Formatters.SA.Shared.Logic.Storable.Corporations
+{
+    using System;
+    using System.Collections.Generic;
+    using MessagePack;
+
+    public sealed class UserCorporationMemberInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.Corporations.UserCorporationMemberInfo>
+    {
+        public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Storable.Corporations.UserCorporationMemberInfo value, global::MessagePack.IFormatterResolver formatterResolver)
+        {
+            if (value == null)
+            {
+                return global::MessagePack.MessagePackBinary.WriteNil(ref bytes, offset);
+            }
+
+            var startOffset = offset;
+            offset += global::MessagePack.MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 2);
+            offset += formatterResolver.GetFormatterWithVerify<global::SA.Shared.Logic.Storable.Corporations.CorporationRank>().Serialize(ref bytes, offset, value.Rank, formatterResolver);
+            offset += formatterResolver.GetFormatterWithVerify<global::SA.Shared.Logic.Storable.Corporations.CorporationPermissions>().Serialize(ref bytes, offset, value.Permissions, formatterResolver);
+            return offset - startOffset;
+        }
+
+        public global::SA.Shared.Logic.Storable.Corporations.UserCorporationMemberInfo Deserialize(byte[] bytes, int offset, global::MessagePack.IFormatterResolver formatterResolver, out int readSize)
+        {
+            if (global::MessagePack.MessagePackBinary.IsNil(bytes, offset))
+            {
+                readSize = 1;
+                return null;
+            }
+
+            var startOffset = offset;
+            var length = global::MessagePack.MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            offset += readSize;
+
+            var __Rank__ = default(global::SA.Shared.Logic.Storable.Corporations.CorporationRank);
+            var __Permissions__ = default(global::SA.Shared.Logic.Storable.Corporations.CorporationPermissions);
+
+            for (int i = 0; i < length; i++)
+            {
+                var key = i;
+                switch (key)
+                {
+                    case 0:
+                        __Rank__ = formatterResolver.GetFormatterWithVerify<global::SA.Shared.Logic.Storable.Corporations.CorporationRank>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                        break;
+                    case 1:
+                        __Permissions__ = formatterResolver.GetFormatterWithVerify<global::SA.Shared.Logic.Storable.Corporations.CorporationPermissions>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                        break;
+                    default:
+                        readSize = global::MessagePack.MessagePackBinary.ReadNextBlock(bytes, offset);
+                        break;
+                }
+                offset += readSize;
+            }
+
+            readSize = offset - startOffset;
+
+            var ____result = new global::SA.Shared.Logic.Storable.Corporations.UserCorporationMemberInfo();
+            ____result.Rank = __Rank__;
+            ____result.Permissions = __Permissions__;
+            return ____result;
+        }
+    }
+}

@@ -1,0 +1,65 @@
+// Generated MessagePack formatter (written from the [Key] and [Union] attributes of the model).
+namespace MessagePack.Formatters.SA.Shared.Logic.Storable.Planet
+{
+    using System;
+    using System.Collections.Generic;
+    using MessagePack;
+
+    public sealed class UnitProductionBuildingsInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.Planet.UnitProductionBuildingsInfo>
+    {
+        public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Storable.Planet.UnitProductionBuildingsInfo value, global::MessagePack.IFormatterResolver formatterResolver)
+        {
+            if (value == null)
+            {
+                return global::MessagePack.MessagePackBinary.WriteNil(ref bytes, offset);
+            }
+
+            var startOffset = offset;
+            offset += global::MessagePack.MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 2);
+            offset += formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.IList<global::SA.Shared.Logic.Storable.Planet.UnitProductionSlotInfo>>().Serialize(ref bytes, offset, value.SlotsInfo, formatterResolver);
+            offset += formatterResolver.GetFormatterWithVerify<string[]>().Serialize(ref bytes, offset, value.ActivatedUnits, formatterResolver);
+            return offset - startOffset;
+        }
+
+        public global::SA.Shared.Logic.Storable.Planet.UnitProductionBuildingsInfo Deserialize(byte[] bytes, int offset, global::MessagePack.IFormatterResolver formatterResolver, out int readSize)
+        {
+            if (global::MessagePack.MessagePackBinary.IsNil(bytes, offset))
+            {
+                readSize = 1;
+                return null;
+            }
+
+            var startOffset = offset;
+            var length = global::MessagePack.MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            offset += readSize;
+
+            var __SlotsInfo__ = default(global::System.Collections.Generic.IList<global::SA.Shared.Logic.Storable.Planet.UnitProductionSlotInfo>);
+            var __ActivatedUnits__ = default(string[]);
+
+            for (int i = 0; i < length; i++)
+            {
+                var key = i;
+                switch (key)
+                {
+                    case 0:
+                        __SlotsInfo__ = formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.IList<global::SA.Shared.Logic.Storable.Planet.UnitProductionSlotInfo>>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                        break;
+                    case 1:
+                        __ActivatedUnits__ = formatterResolver.GetFormatterWithVerify<string[]>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                        break;
+                    default:
+                        readSize = global::MessagePack.MessagePackBinary.ReadNextBlock(bytes, offset);
+                        break;
+                }
+                offset += readSize;
+            }
+
+            readSize = offset - startOffset;
+
+            var ____result = new global::SA.Shared.Logic.Storable.Planet.UnitProductionBuildingsInfo();
+            ____result.SlotsInfo = __SlotsInfo__;
+            ____result.ActivatedUnits = __ActivatedUnits__;
+            return ____result;
+        }
+    }
+}

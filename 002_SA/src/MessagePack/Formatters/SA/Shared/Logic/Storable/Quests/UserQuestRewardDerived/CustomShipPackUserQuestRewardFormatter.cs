@@ -1,0 +1,65 @@
+// Generated MessagePack formatter (written from the [Key] and [Union] attributes of the model).
+namespace MessagePack.Formatters.SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived
+{
+    using System;
+    using System.Collections.Generic;
+    using MessagePack;
+
+    public sealed class CustomShipPackUserQuestRewardFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived.CustomShipPackUserQuestReward>
+    {
+        public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived.CustomShipPackUserQuestReward value, global::MessagePack.IFormatterResolver formatterResolver)
+        {
+            if (value == null)
+            {
+                return global::MessagePack.MessagePackBinary.WriteNil(ref bytes, offset);
+            }
+
+            var startOffset = offset;
+            offset += global::MessagePack.MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 2);
+            offset += formatterResolver.GetFormatterWithVerify<int>().Serialize(ref bytes, offset, value.Quantity, formatterResolver);
+            offset += formatterResolver.GetFormatterWithVerify<string>().Serialize(ref bytes, offset, value.ShipId, formatterResolver);
+            return offset - startOffset;
+        }
+
+        public global::SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived.CustomShipPackUserQuestReward Deserialize(byte[] bytes, int offset, global::MessagePack.IFormatterResolver formatterResolver, out int readSize)
+        {
+            if (global::MessagePack.MessagePackBinary.IsNil(bytes, offset))
+            {
+                readSize = 1;
+                return null;
+            }
+
+            var startOffset = offset;
+            var length = global::MessagePack.MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            offset += readSize;
+
+            var __Quantity__ = default(int);
+            var __ShipId__ = default(string);
+
+            for (int i = 0; i < length; i++)
+            {
+                var key = i;
+                switch (key)
+                {
+                    case 0:
+                        __Quantity__ = formatterResolver.GetFormatterWithVerify<int>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                        break;
+                    case 1:
+                        __ShipId__ = formatterResolver.GetFormatterWithVerify<string>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                        break;
+                    default:
+                        readSize = global::MessagePack.MessagePackBinary.ReadNextBlock(bytes, offset);
+                        break;
+                }
+                offset += readSize;
+            }
+
+            readSize = offset - startOffset;
+
+            var ____result = new global::SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived.CustomShipPackUserQuestReward();
+            ____result.Quantity = __Quantity__;
+            ____result.ShipId = __ShipId__;
+            return ____result;
+        }
+    }
+}

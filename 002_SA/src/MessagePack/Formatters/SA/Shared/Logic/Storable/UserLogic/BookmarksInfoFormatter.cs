@@ -1,0 +1,65 @@
+// Generated MessagePack formatter (written from the [Key] and [Union] attributes of the model).
+namespace MessagePack.Formatters.SA.Shared.Logic.Storable.UserLogic
+{
+    using System;
+    using System.Collections.Generic;
+    using MessagePack;
+
+    public sealed class BookmarksInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Storable.UserLogic.BookmarksInfo>
+    {
+        public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Storable.UserLogic.BookmarksInfo value, global::MessagePack.IFormatterResolver formatterResolver)
+        {
+            if (value == null)
+            {
+                return global::MessagePack.MessagePackBinary.WriteNil(ref bytes, offset);
+            }
+
+            var startOffset = offset;
+            offset += global::MessagePack.MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 2);
+            offset += formatterResolver.GetFormatterWithVerify<int>().Serialize(ref bytes, offset, value.AvaibleBookmarks, formatterResolver);
+            offset += formatterResolver.GetFormatterWithVerify<global::SA.Shared.Logic.Storable.UserLogic.BookmarkSlotInfo[]>().Serialize(ref bytes, offset, value.Slots, formatterResolver);
+            return offset - startOffset;
+        }
+
+        public global::SA.Shared.Logic.Storable.UserLogic.BookmarksInfo Deserialize(byte[] bytes, int offset, global::MessagePack.IFormatterResolver formatterResolver, out int readSize)
+        {
+            if (global::MessagePack.MessagePackBinary.IsNil(bytes, offset))
+            {
+                readSize = 1;
+                return null;
+            }
+
+            var startOffset = offset;
+            var length = global::MessagePack.MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            offset += readSize;
+
+            var __AvaibleBookmarks__ = default(int);
+            var __Slots__ = default(global::SA.Shared.Logic.Storable.UserLogic.BookmarkSlotInfo[]);
+
+            for (int i = 0; i < length; i++)
+            {
+                var key = i;
+                switch (key)
+                {
+                    case 0:
+                        __AvaibleBookmarks__ = formatterResolver.GetFormatterWithVerify<int>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                        break;
+                    case 1:
+                        __Slots__ = formatterResolver.GetFormatterWithVerify<global::SA.Shared.Logic.Storable.UserLogic.BookmarkSlotInfo[]>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                        break;
+                    default:
+                        readSize = global::MessagePack.MessagePackBinary.ReadNextBlock(bytes, offset);
+                        break;
+                }
+                offset += readSize;
+            }
+
+            readSize = offset - startOffset;
+
+            var ____result = new global::SA.Shared.Logic.Storable.UserLogic.BookmarksInfo();
+            ____result.AvaibleBookmarks = __AvaibleBookmarks__;
+            ____result.Slots = __Slots__;
+            return ____result;
+        }
+    }
+}

@@ -1,0 +1,65 @@
+// Generated MessagePack formatter (written from the [Key] and [Union] attributes of the model).
+namespace MessagePack.Formatters.SA.Shared.Logic.Transferable.Notices.Corporations
+{
+    using System;
+    using System.Collections.Generic;
+    using MessagePack;
+
+    public sealed class CorporationRequestCanceledNoticeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.Notices.Corporations.CorporationRequestCanceledNotice>
+    {
+        public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Transferable.Notices.Corporations.CorporationRequestCanceledNotice value, global::MessagePack.IFormatterResolver formatterResolver)
+        {
+            if (value == null)
+            {
+                return global::MessagePack.MessagePackBinary.WriteNil(ref bytes, offset);
+            }
+
+            var startOffset = offset;
+            offset += global::MessagePack.MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 2);
+            offset += formatterResolver.GetFormatterWithVerify<int>().Serialize(ref bytes, offset, value.UserId, formatterResolver);
+            offset += formatterResolver.GetFormatterWithVerify<string>().Serialize(ref bytes, offset, value.UserName, formatterResolver);
+            return offset - startOffset;
+        }
+
+        public global::SA.Shared.Logic.Transferable.Notices.Corporations.CorporationRequestCanceledNotice Deserialize(byte[] bytes, int offset, global::MessagePack.IFormatterResolver formatterResolver, out int readSize)
+        {
+            if (global::MessagePack.MessagePackBinary.IsNil(bytes, offset))
+            {
+                readSize = 1;
+                return null;
+            }
+
+            var startOffset = offset;
+            var length = global::MessagePack.MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            offset += readSize;
+
+            var __UserId__ = default(int);
+            var __UserName__ = default(string);
+
+            for (int i = 0; i < length; i++)
+            {
+                var key = i;
+                switch (key)
+                {
+                    case 0:
+                        __UserId__ = formatterResolver.GetFormatterWithVerify<int>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                        break;
+                    case 1:
+                        __UserName__ = formatterResolver.GetFormatterWithVerify<string>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                        break;
+                    default:
+                        readSize = global::MessagePack.MessagePackBinary.ReadNextBlock(bytes, offset);
+                        break;
+                }
+                offset += readSize;
+            }
+
+            readSize = offset - startOffset;
+
+            var ____result = new global::SA.Shared.Logic.Transferable.Notices.Corporations.CorporationRequestCanceledNotice();
+            ____result.UserId = __UserId__;
+            ____result.UserName = __UserName__;
+            return ____result;
+        }
+    }
+}

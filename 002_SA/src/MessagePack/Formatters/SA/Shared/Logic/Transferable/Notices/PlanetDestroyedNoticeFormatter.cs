@@ -1,0 +1,59 @@
+// Generated MessagePack formatter (written from the [Key] and [Union] attributes of the model).
+namespace MessagePack.Formatters.SA.Shared.Logic.Transferable.Notices
+{
+    using System;
+    using System.Collections.Generic;
+    using MessagePack;
+
+    public sealed class PlanetDestroyedNoticeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.Notices.PlanetDestroyedNotice>
+    {
+        public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Transferable.Notices.PlanetDestroyedNotice value, global::MessagePack.IFormatterResolver formatterResolver)
+        {
+            if (value == null)
+            {
+                return global::MessagePack.MessagePackBinary.WriteNil(ref bytes, offset);
+            }
+
+            var startOffset = offset;
+            offset += global::MessagePack.MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 1);
+            offset += formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.IList<global::SA.Shared.Logic.Transferable.GalaxyLogic.PlanetInfoDynamic>>().Serialize(ref bytes, offset, value.PlanetInfo, formatterResolver);
+            return offset - startOffset;
+        }
+
+        public global::SA.Shared.Logic.Transferable.Notices.PlanetDestroyedNotice Deserialize(byte[] bytes, int offset, global::MessagePack.IFormatterResolver formatterResolver, out int readSize)
+        {
+            if (global::MessagePack.MessagePackBinary.IsNil(bytes, offset))
+            {
+                readSize = 1;
+                return null;
+            }
+
+            var startOffset = offset;
+            var length = global::MessagePack.MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            offset += readSize;
+
+            var __PlanetInfo__ = default(global::System.Collections.Generic.IList<global::SA.Shared.Logic.Transferable.GalaxyLogic.PlanetInfoDynamic>);
+
+            for (int i = 0; i < length; i++)
+            {
+                var key = i;
+                switch (key)
+                {
+                    case 0:
+                        __PlanetInfo__ = formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.IList<global::SA.Shared.Logic.Transferable.GalaxyLogic.PlanetInfoDynamic>>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                        break;
+                    default:
+                        readSize = global::MessagePack.MessagePackBinary.ReadNextBlock(bytes, offset);
+                        break;
+                }
+                offset += readSize;
+            }
+
+            readSize = offset - startOffset;
+
+            var ____result = new global::SA.Shared.Logic.Transferable.Notices.PlanetDestroyedNotice();
+            ____result.PlanetInfo = __PlanetInfo__;
+            return ____result;
+        }
+    }
+}

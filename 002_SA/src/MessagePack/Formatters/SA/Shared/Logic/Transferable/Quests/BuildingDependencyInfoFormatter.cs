@@ -1,0 +1,65 @@
+// Generated MessagePack formatter (written from the [Key] and [Union] attributes of the model).
+namespace MessagePack.Formatters.SA.Shared.Logic.Transferable.Quests
+{
+    using System;
+    using System.Collections.Generic;
+    using MessagePack;
+
+    public sealed class BuildingDependencyInfoFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SA.Shared.Logic.Transferable.Quests.BuildingDependencyInfo>
+    {
+        public int Serialize(ref byte[] bytes, int offset, global::SA.Shared.Logic.Transferable.Quests.BuildingDependencyInfo value, global::MessagePack.IFormatterResolver formatterResolver)
+        {
+            if (value == null)
+            {
+                return global::MessagePack.MessagePackBinary.WriteNil(ref bytes, offset);
+            }
+
+            var startOffset = offset;
+            offset += global::MessagePack.MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 2);
+            offset += formatterResolver.GetFormatterWithVerify<string>().Serialize(ref bytes, offset, value.TargetId, formatterResolver);
+            offset += formatterResolver.GetFormatterWithVerify<int>().Serialize(ref bytes, offset, value.Level, formatterResolver);
+            return offset - startOffset;
+        }
+
+        public global::SA.Shared.Logic.Transferable.Quests.BuildingDependencyInfo Deserialize(byte[] bytes, int offset, global::MessagePack.IFormatterResolver formatterResolver, out int readSize)
+        {
+            if (global::MessagePack.MessagePackBinary.IsNil(bytes, offset))
+            {
+                readSize = 1;
+                return null;
+            }
+
+            var startOffset = offset;
+            var length = global::MessagePack.MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
+            offset += readSize;
+
+            var __TargetId__ = default(string);
+            var __Level__ = default(int);
+
+            for (int i = 0; i < length; i++)
+            {
+                var key = i;
+                switch (key)
+                {
+                    case 0:
+                        __TargetId__ = formatterResolver.GetFormatterWithVerify<string>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                        break;
+                    case 1:
+                        __Level__ = formatterResolver.GetFormatterWithVerify<int>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                        break;
+                    default:
+                        readSize = global::MessagePack.MessagePackBinary.ReadNextBlock(bytes, offset);
+                        break;
+                }
+                offset += readSize;
+            }
+
+            readSize = offset - startOffset;
+
+            var ____result = new global::SA.Shared.Logic.Transferable.Quests.BuildingDependencyInfo();
+            ____result.TargetId = __TargetId__;
+            ____result.Level = __Level__;
+            return ____result;
+        }
+    }
+}
