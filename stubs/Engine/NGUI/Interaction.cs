@@ -289,7 +289,7 @@ public class UIButtonColor : UIWidgetContainer
     public void ResetDefaultColor() => defaultColor = mStartingColor;
     public void CacheDefaultColor() { if (!mInitDone) OnInit(); }
 
-    protected virtual void Start() { if (!mInitDone) OnInit(); if (!isEnabled) SetState(State.Disabled, true); }
+    void Start() { if (!mInitDone) OnInit(); if (!isEnabled) SetState(State.Disabled, true); }
     protected virtual void OnInit()
     {
         mInitDone = true;
@@ -495,7 +495,7 @@ public class UIProgressBar : UIWidgetContainer
         return isInverted ? 1f - v : v;
     }
     protected virtual void Start() { ForceUpdate(); }
-    protected virtual void Update() { if (mIsDirty) ForceUpdate(); }
+    void Update() { if (mIsDirty) ForceUpdate(); }
     protected virtual void OnValidate() { }
 }
 
@@ -513,12 +513,10 @@ public class UIInput : MonoBehaviour
     public enum InputType { Standard, AutoCorrect, Password }
     public enum Validation { None, Integer, Float, Alphanumeric, Username, Name, Filename }
     public enum KeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
-    public enum OnReturnKey { Default, Submit, NewLine }
     public delegate char OnValidate(string text, int charIndex, char addedChar);
     public static UIInput current, selection;
     public UILabel label;
     public InputType inputType = InputType.Standard;
-    public OnReturnKey onReturnKey = OnReturnKey.Default;
     public KeyboardType keyboardType = KeyboardType.Default;
     public bool hideInput, selectAllTextOnFocus = true, submitOnUnselect;
     public Validation validation = Validation.None;
