@@ -4,8 +4,9 @@ using SA.Shared.Logic.Modules.World.GalaxyLogic;
 namespace SA.Shared.Logic.Storable.Planet
 {
     /// <summary>
-    /// Stored form of a user's planet. State, Buildings, BunkerBuilding and AnsibleRingBuilding are
-    /// created with the info, because the planet code fills them through nested initializers.
+    /// Stored form of a user's planet. State, Buildings, BunkerBuilding, AnsibleRingBuilding, TWCBuilding
+    /// and UnitProductionBuildings are created with the info, because the planet code fills them
+    /// through nested initializers or reads them without a null check.
     /// </summary>
     [MessagePackObject]
     public sealed class UserPlanetInfo
@@ -29,9 +30,9 @@ namespace SA.Shared.Logic.Storable.Planet
         public AnsibleRingInfo AnsibleRingBuilding { get; set; } = new AnsibleRingInfo();
 
         [Key(6)]
-        public TWCBuildingInfo TWCBuilding { get; set; }
+        public TWCBuildingInfo TWCBuilding { get; set; } = new TWCBuildingInfo();
 
         [Key(7)]
-        public UnitProductionBuildingsInfo UnitProductionBuildings { get; set; }
+        public UnitProductionBuildingsInfo UnitProductionBuildings { get; set; } = new UnitProductionBuildingsInfo();
     }
 }

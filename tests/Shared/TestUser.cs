@@ -1,0 +1,230 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using SA.Common.SharedProviders;
+using SA.Shared.Client;
+using SA.Shared.Client.Context;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.Timelines;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Context;
+using SA.Shared.Logic.Modules.UserLogic.Context.Events;
+using SA.Shared.Logic.Modules.UserLogic.Items;
+using SA.Shared.Logic.Modules.UserLogic.Quests;
+using SA.Shared.Logic.Modules.UserLogic.Timelines;
+using SA.Shared.Logic.Modules.UserLogic.Tutorial;
+using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
+using SA.Shared.Logic.Modules.World.Corporations;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Storable.Quests;
+
+namespace Tests.Shared
+{
+    /// <summary>
+    /// The smallest game data the shared rules accept: a command centre, a lab, a shipyard, one
+    /// technology and two combat ships; and a user on a home planet built as the client builds it.
+    /// </summary>
+    internal static class TestGame
+    {
+        public static readonly Resources StartResources = new Resources { Metal = 10000, Polymer = 10000, AM = 10000 };
+
+        public static GameParams CreateParams()
+        {
+            var gameParams = new GameParams
+            {
+                Buildings = new Dictionary<string, Dictionary<int, BuildingParams>>
+                {
+                    ["Mcc"] = Levels(level => Building("Mcc", level, BuildingParams.SpecializationType.MCC)),
+                    ["Lab"] = Levels(level => Building("Lab", level, BuildingParams.SpecializationType.TechDeveloper,
+                        new Dictionary<BoostTypes, object> { [BoostTypes.ScienceBoost] = 0.0 })),
+                    ["Shipyard"] = Levels(level => Building("Shipyard", level, BuildingParams.SpecializationType.UnitManufacturer,
+                        new Dictionary<BoostTypes, object> { [BoostTypes.ShipUnitProductionLimit] = 10L * level })),
+                },
+                Technologies = new Dictionary<string, Dictionary<int, TechnologyParams>>
+                {
+                    ["Laser"] = Levels(level => new TechnologyParams
+                    {
+                        Id = "Laser", Level = level, Time = 40 * level,
+                        Resources = new Resources { Metal = 200 * level, Polymer = 100 * level },
+                        Entities = new[] { new PrerequisitesParams.Entity { Id = "Lab", Level = level } },
+                        Affected = new List<string>(),
+                    }),
+                },
+                Units = new List<UnitParams>
+                {
+                    Ship("Fighter", hp: 100, damage: 10, metal: 30),
+                    Ship("Cruiser", hp: 1000, damage: 200, metal: 300),
+                },
+                FirstPlanetStartBuildings = new Dictionary<string, int> { ["Mcc"] = 1, ["Lab"] = 1, ["Shipyard"] = 1 },
+                FirstPlanetStartUnits = new Dictionary<string, int>(),
+                Items = new Dictionary<string, ItemParams>(),
+                BuildingProcessesLimit = 1,
+                ResearchProcessesLimit = 1,
+                FleetProcessesLimit = 1,
+            };
+            return gameParams;
+        }
+
+        private static Dictionary<int, T> Levels<T>(Func<int, T> create)
+        {
+            return Enumerable.Range(1, 3).ToDictionary(level => level, create);
+        }
+
+        private static BuildingParams Building(string id, int level, BuildingParams.SpecializationType specialization,
+            Dictionary<BoostTypes, object> boosts = null)
+        {
+            return new BuildingParams
+            {
+                Id = id, Level = level, Time = 30 * level, PrefabName = id,
+                Resources = new Resources { Metal = 100 * level * level, Polymer = 50 * level * level, AM = 10 * level * level },
+                Entities = new PrerequisitesParams.Entity[0],
+                Specialization = specialization,
+                BuildingBoosts = boosts ?? new Dictionary<BoostTypes, object>(),
+            };
+        }
+
+        private static UnitParams Ship(string id, long hp, long damage, int metal)
+        {
+            return new UnitParams
+            {
+                Id = id, Level = 1, Time = 5, PrefabName = id,
+                Resources = new Resources { Metal = metal },
+                Entities = new[] { new PrerequisitesParams.Entity { Id = "Shipyard", Level = 1 } },
+                Category = UnitParams.CategoryType.Combat,
+                Units = 1, Hp = hp, Damage = damage, Capacity = 10, Speed = 10, Fuel = 1,
+                RapidFires = new UnitParams.RapidFire[0],
+            };
+        }
+
+        public static User CreateUser(TestTimelines timelines, int id = 1, short x = 10, short y = 10)
+        {
+            var info = new UserInfo();
+            info.GameStatsModule.Name = "Commander " + id;
+            info.SystemModule.RealmHistory = new[] { "test" };
+            info.SystemModule.LoginTime = SharedTime.Instance.Now;
+            info.PlanetsModule.Planet = UserPlanet.CreateDefaultPlanetInfo(new PlanetId(x, y), StartResources);
+
+            var galaxy = new UserGalaxy();
+            galaxy.AddPlanet(new GalaxyPlanet(new PlanetId(x, y)) { UserId = id }.ToPlanetDynamicInfo(), false);
+            var timelinesModule = new TimelinesModule(info.SystemModule, new TimelineController<UserTimelineId>(timelines), new ClientTimelineEntryPool());
+            var context = new TestLogicContext();
+            var user = new User(id, info, galaxy, new SharedClientQuestSystem(), new TestTutorialSystem(info.TutorialModule),
+                new CorporationData(), context, timelinesModule);
+            user.UserLoadComplete();
+            context.Init(null);
+            user.RecalculatePower();
+            user.Quests.Initialize(user, new List<UserQuestInfo>(), new List<CompletedQuest>());
+            return user;
+        }
+    }
+
+    internal sealed class TestLogicContext : BaseLogicContext
+    {
+        public TestLogicContext()
+        {
+            RadarRangeProvider = new ClientRadarRangeProvider();
+            MissionHandler = new ClientMissionHandler();
+            UserWarnings = new BaseUserWarnings();
+            LocalMapWarnings = new BaseLocalMapWarnings();
+            GlobalMapWarnings = new BaseGlobalMapWarnings();
+            BuffWarnings = new BaseBuffWarnings();
+            IncomingFlightsWarnings = new BaseAttackWarnings();
+            SystemWarnings = new BaseSystemWarnings();
+            ShopWarnings = new TestShopWarnings();
+            var corporationWarnings = new BaseCorporationWarnings();
+            CorporationWarnings = corporationWarnings;
+            CorporationWarningRaiser = corporationWarnings;
+            var managementWarnings = new BaseCorporationManagementWarnings();
+            CorporationManagementWarnings = managementWarnings;
+            CorporationManagementWarningRaiser = managementWarnings;
+            var stateEvents = new BaseUserStateChangeEvents();
+            UserStateChangeEvents = stateEvents;
+            UserStateChangeEventRaiser = stateEvents;
+        }
+    }
+
+    /// <summary>
+    /// The shared part has no base shop warnings (the client's are UI classes): events only.
+    /// </summary>
+    internal sealed class TestShopWarnings : IShopWarnings
+    {
+        public event Action<Item, ItemParams, bool> ItemBoughtEvent;
+        public event Action<Item, ItemParams> ItemUsedEvent;
+        public event Action<Item, ItemParams> ItemActivatedEvent;
+        public event Action<Item, ItemParams> ItemQuestRewardedEvent;
+        public event Action<Item, ItemParams> ItemFromChestEvent;
+        public event Action<Item, ItemParams> ItemLeagueRewardedEvent;
+        public event Action<Item, ItemParams> RewardItemAppliedEvent;
+
+        public void OnApplyItem(UserPlanet userPlanet, string id) { }
+        public void OnItemBought(Item item, ItemParams itemParams, bool isPromo) => ItemBoughtEvent?.Invoke(item, itemParams, isPromo);
+        public void OnItemUsed(Item item, ItemParams itemParams) => ItemUsedEvent?.Invoke(item, itemParams);
+        public void OnItemActivated(Item item, ItemParams itemParams) => ItemActivatedEvent?.Invoke(item, itemParams);
+        public void OnItemQuestRewarded(Item item, ItemParams itemParams) => ItemQuestRewardedEvent?.Invoke(item, itemParams);
+        public void OnItemFromChest(Item item, ItemParams itemParams) => ItemFromChestEvent?.Invoke(item, itemParams);
+        public void OnItemLeagueRewarded(Item item, ItemParams itemParams) => ItemLeagueRewardedEvent?.Invoke(item, itemParams);
+        public void OnRewardItemApplied(Item item, ItemParams itemParams) => RewardItemAppliedEvent?.Invoke(item, itemParams);
+    }
+
+    internal sealed class TestTutorialSystem : TutorialSystem
+    {
+        public TestTutorialSystem(UserTutorialModuleInfo info) : base(info)
+        {
+        }
+
+        public override void NextStep()
+        {
+        }
+
+        public override void SetSequence(TutorialSequence tutorialSequence, TutorialBookmark bookmark)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Holds a user's timelines; RunUntil moves the shared clock to a time and runs the callbacks
+    /// of the timelines due by then, as the game's timeline processor does when their time comes.
+    /// </summary>
+    internal sealed class TestTimelines : ITimelinesProcessor<UserTimelineId>, IDisposable
+    {
+        private readonly Dictionary<UserTimelineId, Timeline<UserTimelineId>> _timelines = new Dictionary<UserTimelineId, Timeline<UserTimelineId>>();
+
+        public IEnumerable<Timeline<UserTimelineId>> Running => _timelines.Values;
+
+        public VoidResult AddTimelineProcess(Timeline<UserTimelineId> timeline)
+        {
+            _timelines[timeline.Id] = timeline;
+            return VoidResult.CreateSuccess();
+        }
+
+        public void RemoveTimelineProcess(UserTimelineId timelineId)
+        {
+            _timelines.Remove(timelineId);
+        }
+
+        public VoidResult UpdateTimelineProcess(Timeline<UserTimelineId> timeline)
+        {
+            _timelines[timeline.Id] = timeline;
+            return VoidResult.CreateSuccess();
+        }
+
+        public void RunUntil(DateTime time)
+        {
+            var now = DateTime.UtcNow;
+            SharedTime.Instance.SetOffset(now, time);
+            foreach (var timeline in _timelines.Values.Where(t => t.StopTime <= time).OrderBy(t => t.StopTime).ToList())
+            {
+                _timelines.Remove(timeline.Id);
+                timeline.Callback?.Invoke();
+            }
+        }
+
+        public void Dispose()
+        {
+            var now = DateTime.UtcNow;
+            SharedTime.Instance.SetOffset(now, now);
+        }
+    }
+}
