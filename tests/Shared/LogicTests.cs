@@ -1,6 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using SA.Shared.Logic.Commands;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.Battle;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Storable.Reports;
+using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Storable.Quests;
 using SA.Shared.Logic.Storable.UserLogic;
@@ -66,6 +74,80 @@ namespace Tests.Shared
             timelines.RunUntil(construction.Timeline.StopTime);
             Assert.Equal(2, planet.BuildingsModule.GetBuildingLevel("Mcc"));
             Assert.Null(planet.BuildingsModule.GetConstruction("Mcc"));
+        }
+    
+        [Fact]
+        public void ResearchTakesItsCostAndRaisesTheTechnologyWhenDone()
+        {
+            var gameParams = TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var planet = user.Planets.Planet;
+            var cost = gameParams.GetTechnology("Laser", 1).Resources;
+            var before = planet.Resources;
+
+            var cmd = new StartResearchCmd { EntityId = "Laser" };
+            Assert.True(cmd.Validate(user).Success);
+            Assert.True(cmd.Execute(user).Success);
+
+            Assert.Equal(before.Metal - cost.Metal, planet.Resources.Metal, 3);
+            var research = user.Technologies.GetResearch("Laser");
+            Assert.Equal(TimeSpan.FromSeconds(40), research.Timeline.StopTime - research.Timeline.StartTime);
+            // A second research of the same technology is refused while the first runs.
+            Assert.False(cmd.Validate(user).Success);
+
+            timelines.RunUntil(research.Timeline.StopTime);
+            Assert.Equal(1, user.Technologies.GetTechnologyLevel("Laser"));
+            Assert.Null(user.Technologies.GetResearch("Laser"));
+        }
+
+        [Fact]
+        public void UnitProductionTakesCountTimesTheCostAndPutsTheShipsInTheFleet()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var planet = user.Planets.Planet;
+            var before = planet.Resources;
+
+            var cmd = new StartUnitProductionCmd { EntityId = "Fighter", Count = 4 };
+            // A unit is built only once it has been unlocked.
+            Assert.Equal(ErrorCode.Unit_NotActivated, cmd.Validate(user).ErrorCode);
+            var activate = new ActivateUnitCmd { EntityId = "Fighter" };
+            Assert.True(activate.Validate(user).Success);
+            Assert.True(activate.Execute(user).Success);
+            Assert.True(cmd.Validate(user).Success);
+            Assert.True(cmd.Execute(user).Success);
+
+            Assert.Equal(before.Metal - 4 * 30, planet.Resources.Metal, 3);
+            var running = timelines.Running.Single();
+            Assert.Equal(TimeSpan.FromSeconds(4 * 5), running.StopTime - running.StartTime);
+            Assert.Equal(0, planet.Fleet.GetUnitCount("Fighter"));
+
+            timelines.RunUntil(running.StopTime);
+            new ApplyEntityCompletion(ApplicableEntityType.UnitProduction).Execute(user);
+            Assert.Equal(4, planet.Fleet.GetUnitCount("Fighter"));
+        }
+
+        [Fact]
+        public void StrongerAttackerWinsTheBattleAndTheDefendersShipsDie()
+        {
+            var gameParams = TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var attackerFleet = new Fleet(user.Bonuses);
+            attackerFleet.AddUnits(new[] { new UnitInfo { Id = "Cruiser", Count = 10 } });
+            var defenderFleet = new Fleet(user.Bonuses);
+            defenderFleet.AddUnits(new[] { new UnitInfo { Id = "Fighter", Count = 5 } });
+
+            var result = new BattleCalculator(gameParams).Battle(
+                new Combatant(new List<TechnologyInfo>(), new List<EntityInfo>(), attackerFleet, new PlanetId(1, 1)),
+                new DefendingCombatant(new List<TechnologyInfo>(), new List<EntityInfo>(), defenderFleet, new PlanetId(2, 2)));
+
+            Assert.Equal(BattleReport.ResultType.Win, result.Result);
+            Assert.True(result.WasBattlePerformed);
+            Assert.Equal(5, result.Defender.DeadUnits.Where(u => u.Id == "Fighter").Sum(u => u.Count));
+            Assert.True(result.Attacker.DeadUnits == null || result.Attacker.DeadUnits.Sum(u => u.Count) < 10);
         }
     }
 }

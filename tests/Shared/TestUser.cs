@@ -63,6 +63,9 @@ namespace Tests.Shared
                 BuildingProcessesLimit = 1,
                 ResearchProcessesLimit = 1,
                 FleetProcessesLimit = 1,
+                KHp = 20,
+                FleetPowerFactor = 1,
+                CivilK = 1,
             };
             return gameParams;
         }
