@@ -4,6 +4,8 @@ using System.Linq;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.DailyEvents;
+using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Modules.Battle;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
@@ -148,6 +150,29 @@ namespace Tests.Shared
             Assert.True(result.WasBattlePerformed);
             Assert.Equal(5, result.Defender.DeadUnits.Where(u => u.Id == "Fighter").Sum(u => u.Count));
             Assert.True(result.Attacker.DeadUnits == null || result.Attacker.DeadUnits.Sum(u => u.Count) < 10);
+        }
+    
+        [Fact]
+        public void DailyEventPointsFollowTheConfiguredFormulas()
+        {
+            var formulas = new FormulaParams();
+            formulas.SetFormulas(new Dictionary<FormulaDailyEvent, string>
+            {
+                [FormulaDailyEvent.Pvp] = "enemyPowerLoss",
+                [FormulaDailyEvent.Pve] = "enemyPowerLoss / 2",
+                [FormulaDailyEvent.BuildingConstruction] = "powerForBuilding",
+                [FormulaDailyEvent.TechUpgrade] = "powerForTech",
+                [FormulaDailyEvent.UnitProduction] = "spentMetal + 2 * spentPolymer + 3*spentAm",
+                [FormulaDailyEvent.UnitRepair] = "-(spentMetal - spentPolymer) ^ 2 / 10 + 2 ^ 3 ^ 2",
+            });
+            formulas.Init();
+
+            Assert.Equal(1000, DailyEventCalculator.ForPvpAttack(1000));
+            // Points are truncated: 25 / 2 gives 12.
+            Assert.Equal(12, DailyEventCalculator.ForNpcAttack(25));
+            Assert.Equal(123, DailyEventCalculator.ForUnitProduction(new Resources { Metal = 100, Polymer = 10, AM = 1 }));
+            // -(10^2)/10 + 2^9
+            Assert.Equal(502, DailyEventCalculator.ForUnitRepair(new Resources { Metal = 30, Polymer = 20 }));
         }
     }
 }
