@@ -8,8 +8,6 @@ using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.Timelines;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Context;
-using SA.Shared.Logic.Modules.UserLogic.Context.Events;
-using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Modules.UserLogic.Tutorial;
@@ -135,7 +133,7 @@ namespace Tests.Shared
             BuffWarnings = new BaseBuffWarnings();
             IncomingFlightsWarnings = new BaseAttackWarnings();
             SystemWarnings = new BaseSystemWarnings();
-            ShopWarnings = new TestShopWarnings();
+            ShopWarnings = new BaseShopWarnings();
             var corporationWarnings = new BaseCorporationWarnings();
             CorporationWarnings = corporationWarnings;
             CorporationWarningRaiser = corporationWarnings;
@@ -146,29 +144,6 @@ namespace Tests.Shared
             UserStateChangeEvents = stateEvents;
             UserStateChangeEventRaiser = stateEvents;
         }
-    }
-
-    /// <summary>
-    /// The shared part has no base shop warnings (the client's are UI classes): events only.
-    /// </summary>
-    internal sealed class TestShopWarnings : IShopWarnings
-    {
-        public event Action<Item, ItemParams, bool> ItemBoughtEvent;
-        public event Action<Item, ItemParams> ItemUsedEvent;
-        public event Action<Item, ItemParams> ItemActivatedEvent;
-        public event Action<Item, ItemParams> ItemQuestRewardedEvent;
-        public event Action<Item, ItemParams> ItemFromChestEvent;
-        public event Action<Item, ItemParams> ItemLeagueRewardedEvent;
-        public event Action<Item, ItemParams> RewardItemAppliedEvent;
-
-        public void OnApplyItem(UserPlanet userPlanet, string id) { }
-        public void OnItemBought(Item item, ItemParams itemParams, bool isPromo) => ItemBoughtEvent?.Invoke(item, itemParams, isPromo);
-        public void OnItemUsed(Item item, ItemParams itemParams) => ItemUsedEvent?.Invoke(item, itemParams);
-        public void OnItemActivated(Item item, ItemParams itemParams) => ItemActivatedEvent?.Invoke(item, itemParams);
-        public void OnItemQuestRewarded(Item item, ItemParams itemParams) => ItemQuestRewardedEvent?.Invoke(item, itemParams);
-        public void OnItemFromChest(Item item, ItemParams itemParams) => ItemFromChestEvent?.Invoke(item, itemParams);
-        public void OnItemLeagueRewarded(Item item, ItemParams itemParams) => ItemLeagueRewardedEvent?.Invoke(item, itemParams);
-        public void OnRewardItemApplied(Item item, ItemParams itemParams) => RewardItemAppliedEvent?.Invoke(item, itemParams);
     }
 
     internal sealed class TestTutorialSystem : TutorialSystem
