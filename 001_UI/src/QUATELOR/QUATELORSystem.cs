@@ -12,7 +12,6 @@ using Client.Config.Helpers;
 using Client.Events.Data;
 using Client.Helpers;
 using Client.Wrappers;
-using Common.Data;
 using Core;
 using Core.ErrorHandling;
 using Core.Hardware;

@@ -1,11 +1,8 @@
 using Core.Parameters.Fonts.TextsGameParams.Types.WarBase;
 using Core.Utilities;
 using Core.Utilities.Other;
-using Game.LocalMode.Api;
 using Game.LocalMode.Behaviour.Buildings;
 using QUATELOR.Screens;
-using SACore.Rooms.Abstract;
-using SACore.Screens.Abstract;
 using UI.NScreens.NLocalMapScreen;
 using UnityEngine;
 using Debug = UnityEngine.Debug;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Core.Utilities;
-using Game.LocalMode.Api;
 using Game.LocalMode.Behaviour.Buildings;
 using QUATELOR.Screens;
 using UnityEngine;

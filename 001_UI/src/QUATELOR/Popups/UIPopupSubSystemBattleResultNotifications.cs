@@ -5,9 +5,7 @@ namespace QUATELOR.Popups
 {
     using Common.NAnimation.AnimationStateControllers;
     using Core;
-    using Core.EventBus;
     using Core.Utilities;
-    using NWidgets.NMisc;
     using System.Collections;
     using UI.NPopups;
     using UnityEngine;

@@ -4,7 +4,6 @@ using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.UserLogic;
 using Core;
-using Client.Stores;
 using QUATELOR.Localization;
 using QUATELOR.Deprecated.Dialogs;
 using UI.NDialogs.DialogYesNo;

@@ -10,7 +10,6 @@ using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 using SA.Shared.Logic.Storable.UserLogic;
 using UI.Helpers;
 using UnityEngine;
-using Utilities.Other;
 
 namespace UI.NPopups
 {

@@ -18,7 +18,6 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
 using UI.NScreens.NMccScreen.Model;
 using Unit = SA.Shared.Logic.Modules.UserLogic.Flights.Fleet.Unit;
-using SA.Shared.Logic.Storable.UserLogic.Presets;
 using UI.Helpers;
 
 namespace UI.NScreens

@@ -1,14 +1,11 @@
 using System;
-using Common.Enums;
 using Core;
 using Core.Utilities.Extensions;
 using DG.Tweening;
-using NDialogs;
 using QUATELOR.Deprecated.Dialogs;
 using UI.Helpers;
 using QUATELOR.Localization;
 using QUATELOR.Screens;
-using SA.Shared.Logic.Shared;
 using UI.NDialogs;
 using UI.NDialogs.DialogMessage;
 using UI.NDialogs.DialogYesNo;

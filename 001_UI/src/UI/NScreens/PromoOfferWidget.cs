@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SA.Shared.Models.PromoOffers;
 using Client;
 using Core.Statistics;
 using Core.Utilities.Extensions;

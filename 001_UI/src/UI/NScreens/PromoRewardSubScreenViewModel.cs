@@ -2,7 +2,6 @@ using System;
 using Core;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Localization;
-using SA.Shared.Logic.Configs;
 using SA.Shared.Logic.Utilities;
 using UI.NScreens.NPromoScreen;
 

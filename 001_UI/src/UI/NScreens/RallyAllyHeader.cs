@@ -1,7 +1,6 @@
 using NGUIExtensions;
 using QUATELOR.Localization;
 using QUATELOR.Widgets;
-using SA.Shared.Logic.Modules.UserLogic.Users;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UI.Helpers;
 using UI.NScreens.NMccScreen.Widgets;

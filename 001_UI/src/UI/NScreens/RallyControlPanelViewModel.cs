@@ -8,7 +8,6 @@ using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Storable.Reports;
 using UI.Helpers;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
-using Client.Wrappers.Flights;
 
 namespace UI.NScreens
 {

@@ -1,7 +1,6 @@
 using System;
 using SA.Common.SharedProviders;
 using SA.Shared.Logic.Parameters;
-using SA.Shared.Logic.Storable.UserLogic.Modules.MemoryCollections;
 using UI.NScreens.NMccScreen.Model;
 
 namespace UI.NScreens

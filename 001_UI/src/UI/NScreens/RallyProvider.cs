@@ -1,7 +1,6 @@
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using System.Collections.Generic;
 using System.Linq;
-using SA.Shared.Logic.Modules.World.GalaxyLogic.Entities;
 
 namespace UI.NScreens
 {

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using Game.GlobalMode.Services;
 using MessagePack;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using SA.Shared.Messaging;
-using SA.Shared.Messaging.Args;
 using UI.NStandalones;
 using UI.NWidgets;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Core.Utilities.Extensions;
-using Game.GlobalMode.Services;
 using QUATELOR.Common.Helpers.NConstants;
 using QUATELOR.Localization;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;

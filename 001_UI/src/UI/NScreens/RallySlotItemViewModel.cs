@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Game.GlobalMode.Services;
 using QUATELOR.Common.BaseMVVM;
-using SA.Domain.Model.WorldOperations;
 using SA.Shared.Logic.Globals.Space;
 using SA.Shared.Logic.Storable.UserLogic;
 using UI.Helpers;

@@ -1,6 +1,4 @@
-using SA.Normal.Logic;
 using SA.Shared.Logic.Parameters;
-using SA.Shared.Logic.Rewards;
 using SA.Shared.Logic.Storable.Reports;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Utilities;

@@ -1,7 +1,5 @@
 using System;
 using Core.Utilities.Extensions;
-using SA.CoreSystems;
-using SA.Shared.Logic.Storable.Net;
 using SA.Shared.Logic.Storable.Reports;
 using UI.Helpers;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Widgets;
-using SA.Normal.Logic;
 using SA.Shared.Logic.Storable.Reports;
 using SA.Shared.Logic.Storable.UserLogic;
 using UI.Helpers;

@@ -1,16 +1,11 @@
-using Client.InventoryManaging;
-using Core.Services.Concrete;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Widgets;
 using System;
 using UI.Helpers;
 using UI.NScreens.NMccScreen.Widgets;
-using Windows;
 using QUATELOR.Localization;
 using UI.NScreens.NMessengerScreen.Model;
 using QUATELOR.Popups;
-using Client.Meta.CommonPopups;
-using SA.Shared.Client.Commands.Socket;
 using SA.Shared.Logic;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Storable.Planet;
@@ -21,13 +16,8 @@ using SA.Shared.Logic.Storable.Reports.Flight.Battle.QuantumPortal;
 using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
 using SA.Shared.Logic.Storable.Reports.Participants;
 using SA.Shared.Client.Commands;
-using SA.Shared.Logic.Commands.Battles.Pvp.World;
-using SA.Shared.Logic.Commands.Espionage;
-using SA.Shared.Logic.Commands.Reports;
 using SA.Shared.Logic.Parameters;
-using SA.Shared.Logic.Services;
 using SA.Shared.Logic.Storable.UserLogic;
-using Client.World.Ships.FlightMechanics;
 using Core;
 
 namespace UI.NScreens

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Common.Models;
 using Core;
 using Core.Utilities.Extensions;
 using QUATELOR.Common;

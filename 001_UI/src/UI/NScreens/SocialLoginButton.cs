@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Client.Helpers;
-using Client.Handlers;
 using SA.Common.Versioning;
 using UI;
 using UI.NDialogs.DialogMessage;

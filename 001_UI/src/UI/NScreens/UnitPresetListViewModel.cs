@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Client.Models.FleetLogic;
-using Client.Models.UnitPresetLogic;
-using Client.Network.Messages.UnitPresets;
 using Core.Log;
 using SA.Shared.Logic.Parameters;
-using SA.Shared.Models.FleetLogic;
-using Stores.DataBindings;
 using UI.NDialogs;
 using UI.NDialogs.DialogYesNo;
 using QUATELOR.Common;

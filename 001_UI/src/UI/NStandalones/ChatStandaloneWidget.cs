@@ -9,8 +9,6 @@ using Core;
 using Core.Messenger;
 using Core.Utilities.ExtendedTypes;
 using Core.Utilities.Extensions;
-using Core.Wrappers;
-using Core.Wrappers.System.Collections.Generic;
 using PelteLix.UnityCore.CoroutineSystem;
 using QUATELOR;
 using QUATELOR.Common.BaseMVVM;
@@ -23,7 +21,6 @@ using SA.Messenger.Models;
 using UI.NWidgets.NMisc;
 using UnityEngine;
 using Client.Wrappers.Tutorial;
-using SA.Shared.Data;
 using Group = SA.Messenger.Models.Group;
 
 namespace UI.NStandalones

@@ -1,7 +1,6 @@
 using System;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 
-using SA.Client.CommonClient.UI.UIController;
 
 namespace QUATELOR.Screens.Deprecated
 {

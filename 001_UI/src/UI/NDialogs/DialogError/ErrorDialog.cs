@@ -6,7 +6,6 @@ using QUATELOR.Deprecated.Dialogs;
 using SA.Common.SharedProviders.Reporter;
 using UI.NScreens;
 using UnityEngine;
-using Core.Utilities.UniPasteBoard;
 using QUATELOR;
 
 namespace UI.NDialogs.DialogError

@@ -1,4 +1,3 @@
-using Game.Util;
 using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Widgets.Buttons;
 using UI.Helpers;

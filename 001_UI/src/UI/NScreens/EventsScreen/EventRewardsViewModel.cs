@@ -1,7 +1,6 @@
 #region Preamble
 
 using UI.NScreens.EventsScreen;
-using SA.Shared.Configuration;
 using UI.NScreens.EventsScreen;
 using SA.Shared.Logic.Parameters;
 
@@ -19,11 +18,9 @@ namespace UI.NScreens.EventsScreen
 	using QUATELOR.Common.Pools;
     using UI.NScreens.LeagueScreen.Widgets;
     using QUATELOR.Widgets;
-	using SA.Strings.Loader.Keys;
 	using SA.Shared.Logic.Parameters;
 	using SA.Shared.Logic.Storable.Corporations;
 	using UI.NScreens.LeagueRewardSubScreen;
-	using Widgets;
 
 	/// <summary>
 	/// View model for one event's reward details; picks ranking and milestone rewards for the

@@ -4,7 +4,6 @@ namespace UI.NScreens.EventsScreen
 	using Client;
 	using QUATELOR.Localization;
 	using QUATELOR.Widgets;
-	using SA.Strings.Loader.Keys;
 	using UnityEngine;
 
 	public class EventsRewardsParticipationWarningWidget : MonoBehaviour

@@ -2,7 +2,6 @@ namespace UI.NScreens.EventsScreen
 {
 	using UI.NScreens.EventsScreen;
 	using QUATELOR.Screens;
-	using SA.Shared.Configuration;
 
 	public class EventsScreen : QUATELORScreenMVVM<EventsScreenViewParams>
 	{

@@ -3,7 +3,6 @@ using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Transferable;
 using SA.Shared.Logic.Transferable.Corporations;
 using System;
-using SA.Shared.Logic.Transferable.Table;
 using UI.NScreens.LeagueScreen.Model;
 using UI.NScreens.ShipyardScreen.States;
 

@@ -1,7 +1,6 @@
 using System;
 using Client.Helpers;
 using Core;
-using PelteLix.UnityCore.PandaSecurity;
 using QUATELOR;
 using QUATELOR.Common;
 using QUATELOR.Common.Deprecated;
@@ -10,8 +9,6 @@ using QUATELOR.Common.NAnimation.Generated;
 using QUATELOR.Localization;
 using QUATELOR.Widgets;
 using SA.Shared.Logic.DTO.Config.ApplicationConfig;
-using SA.Shared.Logic.Modules.Analytics.Const;
-using SA.Shared.Logic.Modules.ApplicationBase;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Buffs;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
@@ -22,7 +19,6 @@ using UI.NScreens.LeagueRewardSubScreen.Model;
 using UI.NScreens.NShopScreen;
 using UI.NWidgets.V2;
 using UnityEngine;
-using SA.Shared.Logic.Core.Timing;
 
 namespace UI.NScreens.NBoostsScreen
 {

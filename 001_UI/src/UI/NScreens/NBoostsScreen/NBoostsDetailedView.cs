@@ -14,7 +14,6 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using UI.Helpers;
 using UI.NScreens.NShopScreen;
 using UnityEngine;
-using SA.Shared.Logic.Core.Timing;
 
 namespace UI.NScreens.NBoostsScreen
 {

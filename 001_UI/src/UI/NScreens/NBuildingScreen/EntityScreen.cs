@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using PelteLix.UnityCore.PandaSecurity;
 using QUATELOR;
 using QUATELOR.Localization;
 using QUATELOR.Navigation;
@@ -15,7 +14,6 @@ using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Utilities;
 using UnityEngine;
-using SA.Shared.Logic.Core.Timing;
 
 namespace UI.NScreens.NBuildingScreen
 {

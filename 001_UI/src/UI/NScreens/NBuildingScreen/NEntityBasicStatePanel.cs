@@ -9,7 +9,6 @@ using QUATELOR.Particles;
 using QUATELOR.Widgets.Buttons;
 using SA.ExtensionMethods;
 using SA.ExtensionMethods.SharedBcl;
-using SA.Shared.Base;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Parameters.GameParameters;
 using UI.Helpers;

@@ -6,7 +6,6 @@ using QUATELOR.Localization;
 using QUATELOR.Widgets;
 using QUATELOR.Widgets.Buttons;
 using SA.ExtensionMethods.SharedBcl;
-using SA.Shared.Base;
 using SA.Shared.Logic.Parameters.GameParameters;
 using UI.Helpers;
 using UnityEngine;

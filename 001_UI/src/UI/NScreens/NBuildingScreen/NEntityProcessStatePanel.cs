@@ -10,13 +10,8 @@ using QUATELOR.Widgets;
 using QUATELOR.Widgets.Buttons;
 
 using SA.ExtensionMethods;
-using SA.Shared.Commands;
-using SA.Shared.Common;
 using SA.Shared.Logic.Commands;
-using SA.Shared.Logic.Commands.Finish;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Modules.UserLogic.Buildings;
-using SA.Shared.Logic.Modules.UserLogic.Factories;
 using SA.Shared.Logic.Modules.UserLogic.Resources;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Parameters.GameParameters;

@@ -12,7 +12,6 @@ namespace UI.NScreens.NCheatsScreen
     using Game.GlobalMode.Helpers;
     using Game.GlobalMode.Objects.Environment;
     using Game.LocalMode;
-    using Game.LocalMode.Objects.Environment;
     using Resources;
     using SA.Common.Versioning;
     using SA.Resources;
@@ -26,14 +25,11 @@ namespace UI.NScreens.NCheatsScreen
     using SA.Shared.Logic.Storable.UserLogic;
     using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
     using SA.Shared.Logic.Transferable;
-    using SA.Shared.Logic.Transferable.Cheats;
-    using SA.Shared.Logic.Transferable.Flights;
     using System;
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
     using UI.Helpers;
-    using Unity.Helpers;
     using UnityEngine;
 
     /// <summary>

@@ -1,8 +1,6 @@
-using Client.Wrappers.Corporations;
 using Core;
 using static Client.Base.GameClientController;
 using JetBrains.Annotations;
-using SA.Globals;
 using SA.Shared.Client.Corporations;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.World.Corporations;

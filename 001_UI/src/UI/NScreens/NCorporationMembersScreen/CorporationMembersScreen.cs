@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Client.LogicContext.Warnings;
-using Client.Wrappers.Corporations;
 using Core;
 using QUATELOR.Localization;
 using QUATELOR.Screens;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Core.UiElements.UiDraggablePanel;
 using Core.Utilities.GameObject;
 using DG.Tweening;
 using QUATELOR.Common.Helpers.NConstants;

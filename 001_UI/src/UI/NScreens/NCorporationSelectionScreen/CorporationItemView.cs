@@ -2,7 +2,6 @@ namespace UI.NScreens.NCorporationSelectionScreen
 {
     using System;
     using Core;
-    using Client.Wrappers.Corporations;
     using UI.Helpers;
     using UI.NDialogs.DialogMessage;
     using QUATELOR.Common;

@@ -1,7 +1,6 @@
 namespace UI.NScreens.NCorporationSelectionScreen
 {
     using System;
-    using GameServices.Player;
     using UI.NWidgets;
     using UnityEngine;
 

@@ -1,7 +1,6 @@
 namespace UI.NScreens.NCorporationSelectionScreen
 {
     using System.Collections.Generic;
-    using GameServices.Player;
     using SA.Shared.Logic.Modules.World.Corporations;
     using SA.Shared.Logic.Parameters;
     using SA.Shared.Logic.Transferable.Corporations;

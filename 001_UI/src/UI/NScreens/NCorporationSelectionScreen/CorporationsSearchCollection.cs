@@ -1,7 +1,6 @@
 namespace UI.NScreens.NCorporationSelectionScreen
 {
     using System.Collections.Generic;
-    using GameServices.Player;
     using QUATELOR.Widgets.WrapContent.NWrapContentBridge;
     using SA.Shared.Logic.Transferable.Corporations;
 

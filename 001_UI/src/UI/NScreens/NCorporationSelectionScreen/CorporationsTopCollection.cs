@@ -2,7 +2,6 @@ namespace UI.NScreens.NCorporationSelectionScreen
 {
     using System.Collections.Generic;
     using System.Linq;
-    using GameServices.Player;
     using QUATELOR.Widgets.WrapContent.NWrapContentBridge;
     using SA.Shared.Logic.Transferable.Corporations;
 

@@ -1,6 +1,5 @@
 namespace UI.NScreens.NCorporationSelectionScreen
 {
-    using GameServices.Player;
     using QUATELOR.Widgets.WrapContent.NWrapContentBridge;
 
     /// <summary>

@@ -5,7 +5,6 @@ using static SA.Shared.Logic.Modules.UserLogic.Flights.Fleet;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
-using SA.Shared.Logic.Storable.World;
 
 namespace UI.NScreens.NFleetSendScreen
 {

@@ -1,7 +1,6 @@
 using QUATELOR.Common.Helpers.NConstants;
 using QUATELOR.Widgets;
 using QUATELOR.Widgets.Deprecated;
-using Stores;
 using UI.NScreens.NMccScreen.Widgets;
 using UI.NStandalones;
 using UI.NWidgets.V2;

@@ -1,11 +1,7 @@
-using Core.Disposable;
-using StaticData;
-using StaticData.BalanceConfigs;
 using UI.NScreens.NLocalMapScreen;
 using QUATELOR.Navigation;
 using QUATELOR.Screens;
 using QUATELOR.Widgets.Buttons;
-using SA.Shared.Logic.Factions;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 
 namespace UI.NScreens.NFleetSendScreen {

@@ -2,20 +2,12 @@ using Client.Helpers;
 using QUATELOR.Navigation;
 using QUATELOR.Screens;
 using SA.Shared.Logic.Modules.User.UserVesselLogic;
-using SA.Shared.Logic.Modules.Vessels;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using SA.Shared.Security;
-using StaticData;
 using UI.NScreens.NLocalMapScreen;
-using SA.Shared.Logic.ParsedData;
 using GameData.Resources;
 using GameData.Resources.Drop;
 using QUATELOR.Common.BaseMVVM;
-using SA.Shared.Architecture.Locale;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
-using SA.Shared.Logic.Modules.Vessels.SpyVessel;
-using SA.Shared.Logic.Storable.World;
-using SA.Shared.Structure;
 
 namespace UI.NScreens.NFleetSendScreen {
 /// <summary>

@@ -1,21 +1,12 @@
 using Client.Helpers;
 using Core;
 using Core.Utilities.Extensions;
-using GameData.GameState;
 using GameData.Resources;
-using StaticData;
-using StaticData.BalanceConfigs;
 using QUATELOR;
-using SA.Shared.Architecture;
 using SA.Shared.Logic;
-using SA.Shared.Logic.Configs;
-using SA.Shared.Logic.Factions;
-using SA.Shared.Logic.Modules.Fleets;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters;
-using SA.Shared.Logic.Runes;
-using SA.Shared.Logic.Static.GameBalance;
 using SA.Shared.Logic.Storable.UserLogic;
 using LocalStorageManager = Core.Managers.LocalStorageManager;
 

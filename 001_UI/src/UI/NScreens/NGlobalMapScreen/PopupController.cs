@@ -1,5 +1,4 @@
 using System;
-using Fleets;
 using Game.GlobalMode.Behaviour.Controllers;
 using Game.GlobalMode.Objects;
 using Game.GlobalMode.Visual.Fleets;

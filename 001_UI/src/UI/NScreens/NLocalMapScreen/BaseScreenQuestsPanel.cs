@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Client.Helpers;
-using Client.LogicContext.Warnings.Common;
 using Core;
 using Core.Utilities.Extensions;
 using DG.Tweening;

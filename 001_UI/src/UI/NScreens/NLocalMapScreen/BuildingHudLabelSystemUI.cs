@@ -1,29 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Client.LogicContext.Warnings.Common;
 using Core;
 using Core.Utilities.Extensions;
-using Game.Game.PopupHandler;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Localization;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Settings;
 using SA.Shared.Logic.Transferable;
-using Stores;
 using Client.Helpers;
-using Client.ResourceManager;
 using SA.Shared.Client.Commands;
-using SA.Shared.Logic.Commands.Production;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings.Stats;
 using UnityEngine;
 using Game.LocalMode.Behaviour.Buildings;
-using SA.Shared.Client.Utilumen;
-using SA.Shared.Client.Utilumen.Res;
 
 namespace UI.NScreens.NLocalMapScreen
 {

@@ -6,15 +6,8 @@ using Core.Utilities.Extensions;
 using QUATELOR.Localization;
 using QUATELOR.Screens;
 using SA.Shared.Logic.Transferable;
-using Stores;
 using Core.ElementExtensions.Planet;
-using Game.LocalMode.LogicElements.LogicObjects.Planet;
-using Game.Triggers;
 using QUATELOR.Widgets;
-using SA.Shared.Client.Utilumen;
-using SA.Shared.Client.Utilumen.Res;
-using SA.Shared.Logic.Commands.Cloud;
-using SA.Shared.Logic.Modules.UserLogic.NResourcesLogic;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Quests.Quests;
 

@@ -5,11 +5,9 @@ using Client.Monitors;
 using QUATELOR.Common.BaseMVVM;
 using SA.Shared.Logic;
 using SA.Shared.Logic.Commands;
-using SA.Shared.Logic.Json.UserLogic;
 using SA.Shared.Logic.Json.UserLogic.Construction;
 using SA.Shared.Logic.Modules;
 using SA.Shared.Logic.Modules.UserLogic;
-using SA.Shared.Logic.Modules.UserLogic.GuiMessages;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
@@ -18,14 +16,11 @@ using SA.Shared.Logic.Parameters.Data.Static;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Parameters.Table;
 using SA.Shared.Logic.Parameters.Table.Static.Planet;
-using SA.Shared.Logic.Util;
 using UI.NDialogs;
 
 using UnityEngine;
 using Game.LocalMode;
-using IoCC;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Commands.Shared;
 using SA.Shared.Logic.Utilities;
 
 using Buildings = SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Core.BundlesProvider;
 using Core.Utilities.Extensions;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Widgets;

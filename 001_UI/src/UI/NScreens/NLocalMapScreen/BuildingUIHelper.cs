@@ -10,7 +10,6 @@ using QUATELOR.Screens;
 using QUATELOR.Widgets.Buttons;
 using SA.Shared.Client;
 using SA.Shared.Client.Commands;
-using SA.Shared.Data.Serialization;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Common.Utilities.Identity;
 using Core;
 using Core.ErrorHandling;
-using Core.Services;
 using Core.Session;
 using Core.Versioning;
 using DG.Tweening;
@@ -16,7 +14,6 @@ using QUATELOR.Widgets.Tables;
 using QUATELOR.Widgets.WrapContent;
 using SA.Common.Resources;
 using SA.Resources;
-using SA.Shared.Logic.Entities;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Utilities;
 using UI.NScreens.NLocalMapScreen;

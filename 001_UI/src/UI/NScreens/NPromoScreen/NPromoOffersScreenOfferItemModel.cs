@@ -1,4 +1,3 @@
-using SA.Shared.Logic.Entities;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 
 namespace UI.NScreens.NPromoScreen

@@ -1,11 +1,9 @@
 using Core;
 using DG.Tweening;
-using GameplayAnalytics;
 using QUATELOR.Localization;
 using QUATELOR.Navigation;
 using QUATELOR.Screens;
 using QUATELOR.Widgets.Tables;
-using SA.Shared.Data;
 using SA.Shared.Logic.Storable.Planet;
 using UnityEngine;
 

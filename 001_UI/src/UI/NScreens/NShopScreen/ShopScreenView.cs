@@ -9,8 +9,6 @@ namespace UI.NScreens.NShopScreen
     using Client.Base;
     using Client.Helpers;
     using Client.Wrappers;
-    using Common.Base;
-    using Common.Helpers;
     using QUATELOR.Common.NAnimation.Animated;
     using Core;
     using DG.Tweening;

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UI.NWidgets.V2;
-using Client.Commands;
 using Client.Helpers;
-using Client.Models;
 using Client.Wrappers.Tutorial;
 using Core.ErrorHandling;
 using Game.LocalMode.Helpers;
@@ -22,7 +20,6 @@ using SA.Shared.Client.Commands;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Data.Items;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
@@ -33,7 +30,6 @@ using UI.NDialogs;
 using UI.NScreens.NLocalMapScreen;
 using UI.NScreens.NShopScreen;
 using UnityEngine;
-using Utilities.Other;
 
 namespace UI.NScreens.NSpeedupContextUseScreen
 {

@@ -1,5 +1,4 @@
 using System;
-using Game.Config_tools.PlayModeSystem;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Screens;
 using SA.Shared.Logic.Modules.UserLogic.Bookmarks;

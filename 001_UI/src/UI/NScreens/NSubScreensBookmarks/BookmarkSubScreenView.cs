@@ -1,7 +1,5 @@
 using Core;
 using Core.Utilities.Extensions;
-using Game.GameCommands;
-using Logic.Meta;
 using QUATELOR;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Localization;

@@ -15,7 +15,6 @@ using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Modules.Timelines;
 using SA.Shared.Logic.Modules.UserLogic;
-using SA.Shared.Logic.Modules.UserLogic.BuffLogic.Slots;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Parameters.GameParameters;
 using UI.NDialogs.DialogYesNo;

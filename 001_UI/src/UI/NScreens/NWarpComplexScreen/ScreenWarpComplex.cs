@@ -3,7 +3,6 @@
 using JetBrains.Annotations;
 using QUATELOR.Navigation;
 using QUATELOR.Screens;
-using SA.Shared.Data;
 #endregion
 
 namespace UI.NScreens.NWarpComplexScreen

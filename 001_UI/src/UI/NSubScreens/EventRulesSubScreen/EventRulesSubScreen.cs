@@ -5,11 +5,7 @@ using QUATELOR.Common.Pools;
 using QUATELOR.Localization;
 using QUATELOR.Screens;
 using NUtils.Extensions;
-using NUtils.WebUtils;
-using SA.Shared.Logic.Texts;
 using SA.Shared.Logic.Utilities;
-using Sale.Promo.Common.Structures;
-using Sale.Widgets;
 using UI.NWidgets.V2;
 using UnityEngine;
 

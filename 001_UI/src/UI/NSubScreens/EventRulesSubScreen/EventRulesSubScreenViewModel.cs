@@ -1,4 +1,3 @@
-using Client.Providers;
 using Client.Wrappers;
 using static Client.Wrappers.ClientEventsStore;
 using QUATELOR;

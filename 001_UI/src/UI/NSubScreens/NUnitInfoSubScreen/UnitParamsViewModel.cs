@@ -3,7 +3,6 @@ using Client.Monitors;
 using Core;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Localization;
-using SA.Shared.Logic.Entities;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Bonuses;
 using SA.Shared.Logic.Modules.UserLogic.Buffs;
@@ -12,10 +11,7 @@ using SA.Shared.Logic.Modules.UserLogic.Technologies;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Serializable;
 using SA.Shared.Logic.Utilities;
-using SA.Shared.Logic.Utilities.Statistics;
-using SA.Shared.Tasks;
 using System;
 using UI.Helpers;
 

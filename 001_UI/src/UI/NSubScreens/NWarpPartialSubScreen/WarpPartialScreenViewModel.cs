@@ -1,25 +1,11 @@
 using System;
-using Models;
-using SA.Shared.Entities;
-using SA.Shared.Logic.SharedLogic.Threading;
 using UI.NScreens.NWarpComplexScreen.ViewModels;
 using Client;
-using Client.BillingLogic;
 using Client.Monitors;
-using Client.NetLogic;
 using QUATELOR;
-using SA.Shared.Data;
-using SA.Shared.Diagnostics;
-using SA.Shared.Logic.Interfaces.DataManager;
-using SA.Shared.Logic.Configs;
-using SA.Shared.Logic.Modules.SharedLogic.Money;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.SharedServer;
 using SA.Shared.Logic.Utilities;
-using SA.Shared.Tasks;
-using SA.FriendCode;
 using SA.Shared.Logic.Modules.UserLogic.User.Goods.Contents;
-using ServiceConsts;
 using SA.Shared.Logic.Modules.UserLogic.User.Goods;
 using UI.NScreens.NWarpComplexScreen;
 

@@ -1,6 +1,5 @@
 using QUATELOR.Screens;
 using SA.Shared;
-using SA.Shared.Logic.Serializable;
 using System;
 
 namespace UI.NSubScreens.NWarpPartialSubScreen

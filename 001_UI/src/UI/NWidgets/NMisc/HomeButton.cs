@@ -1,5 +1,4 @@
 using Core;
-using Core.Scenes;
 using DG.Tweening;
 using Game;
 using Game.Common.Modes;

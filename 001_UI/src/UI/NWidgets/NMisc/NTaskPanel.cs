@@ -11,7 +11,6 @@ using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Prototypes.GameParameters.Logics;
 using SA.Shared.Logic.Storable.Corporations;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Transferable.Corporations;

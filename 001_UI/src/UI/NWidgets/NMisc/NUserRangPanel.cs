@@ -5,8 +5,6 @@ using Client.Monitors;
 using QUATELOR.Common.NAnimation.NAnimationController;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Widgets;
-using SA.Shared.Helpers;
-using SA.Shared.Json;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Parameters.GameParameters;

@@ -1,8 +1,6 @@
 using System;
-using SA.Shared.Helpers;
 using QUATELOR.Common.Helpers;
 using UnityEngine;
-using Client.Configuration;
 using UI.Helpers;
 
 namespace UI.NWidgets.NMisc

@@ -1,8 +1,6 @@
 using Core;
-using Game.GameCommands;
 using Game.GameCommands.Parameters;
 using Game.GlobalMode.Helpers;
-using Game.Static;
 using QUATELOR;
 using QUATELOR.Common;
 using QUATELOR.Localization;

@@ -1,6 +1,4 @@
 using System;
-using Core.SceneWindow;
-using Core.SceneWindow.Screens.Items;
 using Core.Utilities.Extensions;
 using DG.Tweening;
 using JetBrains.Annotations;

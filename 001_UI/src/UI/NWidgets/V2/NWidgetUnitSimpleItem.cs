@@ -1,6 +1,4 @@
 using System;
-using Core.SceneWindow;
-using Core.SceneWindow.Screens.Items;
 using Core.Utilities.Extensions;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;

@@ -1,17 +1,13 @@
 namespace UI.NWidgets.V2 {
     using System;
     using Assets.Scripts.UI.NWidgets.V2.WidgetRatingListItem.ContextMenuOptions;
-    using Common;
     using Core.Utilities.Extensions;
     using NScreens.LeagueScreen.Model;
     using NScreens.LeagueScreen.Widgets;
-    using NScreens.UserInfoScreen.ContextMenus;
     using QUATELOR.Common;
     using QUATELOR.Common.Helpers;
     using QUATELOR.Widgets.WrapContent.NWrapContentBridge;
-    using NWidgets.Common.Static;
     using SA.Common;
-    using SA.Client.Logic;
     using UnityEngine;
     using Random = UnityEngine.Random;
 

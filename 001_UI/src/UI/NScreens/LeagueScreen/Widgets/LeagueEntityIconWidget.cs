@@ -1,4 +1,3 @@
-using Assets.Scripts.Galaxy;
 using Client.Helpers;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Storable.Corporations;

@@ -1,8 +1,6 @@
-using Client.Wrappers.Corporations;
 using Core;
 using JetBrains.Annotations;
 using QUATELOR.Localization;
-using SA.Globals;
 using SA.Shared.Client.Corporations;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Storable.Corporations;

@@ -8,7 +8,6 @@ using Utilities.Time;
 using static Client.Base.GameClientController;
 using Client.Helpers;
 using Client.LogicContext.Warnings;
-using Client.Models.HubData;
 using JetBrains.Annotations;
 using QUATELOR.Common.Helpers;
 using SA.Extensions;

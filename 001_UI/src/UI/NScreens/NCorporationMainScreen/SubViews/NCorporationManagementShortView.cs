@@ -1,12 +1,9 @@
-using Client.Wrappers.Corporations;
 using Core;
 using JetBrains.Annotations;
 using QUATELOR;
 using QUATELOR.Localization;
-using SA.Globals;
 using SA.Shared.Client.Corporations;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Missions;
 using SA.Shared.Logic.Storable.Corporations;
 using UI.NScreens.NCorporationCreationScreen;
 using UI.NScreens.NCorporationMainScreen.SubViews;

@@ -1,11 +1,9 @@
 using static Client.Base.GameClientController;
-using Client.Wrappers.Corporations;
 using Core;
 using JetBrains.Annotations;
 using QUATELOR.Localization;
 using QUATELOR.Screens;
 using QUATELOR.Widgets;
-using SA.Globals;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Storable.Corporations;
 using System.Collections.Generic;

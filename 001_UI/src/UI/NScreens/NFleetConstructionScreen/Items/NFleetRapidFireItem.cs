@@ -3,7 +3,6 @@ using QUATELOR.Localization;
 using QUATELOR.Widgets.WrapContent.NWrapContentBridge;
 using SA.Shared.Logic.Parameters.GameParameters;
 using static SA.Shared.Logic.Parameters.GameParameters.UnitParams;
-using SA.Shared.Logic.Transferable.Information;
 using UI.Helpers;
 using UI.NScreens.ShipyardScreen.Tooltips;
 using UnityEngine;

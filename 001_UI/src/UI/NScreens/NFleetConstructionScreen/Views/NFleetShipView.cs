@@ -4,7 +4,6 @@ using Game.Common.Visual;
 using UI.NStandalones.Header;
 using UI.NStandalones;
 using Core.Resources.Controllers;
-using ECS.Scripts.ECS.Systems;
 using QUATELOR.Screens;
 using SA.Shared.Client;
 using SA.Shared.Logic.Modules.UserLogic.Flights;

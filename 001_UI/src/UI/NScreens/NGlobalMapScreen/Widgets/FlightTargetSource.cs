@@ -1,4 +1,3 @@
-using Fleets;
 using Game.GlobalMode.Visual.Fleets;
 using SA.Common.SharedProviders;
 using SA.Shared.Logic.Modules.UserLogic.Flights;

@@ -5,7 +5,6 @@ using Client.Base;
 using Client.Wrappers;
 using Core;
 using Core.Utilities.Extensions;
-using Fleets;
 using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Common.Helpers.Geometry;

@@ -2,7 +2,6 @@ using System.Linq;
 using Client.Base;
 using Client.Helpers;
 using Core;
-using Game.Entities.Factory;
 using JetBrains.Annotations;
 using QUATELOR;
 using QUATELOR.Deprecated.Dialogs;

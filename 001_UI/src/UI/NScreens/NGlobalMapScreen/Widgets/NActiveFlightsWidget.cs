@@ -13,7 +13,6 @@ using UI.Helpers;
 using UI.NScreens.NMccScreen.Model;
 using UnityEngine;
 
-using Common.Helpers;
 
 using Client.Base;
 using SA.Shared.Logic.Transferable;

@@ -5,7 +5,6 @@ using QUATELOR.Common.BaseMVVM;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Transferable;
-using Steel.Common.Settings;
 using UI.Helpers;
 using UI.NScreens.ShipyardScreen.States;
 using UI.NWidgets.V2;

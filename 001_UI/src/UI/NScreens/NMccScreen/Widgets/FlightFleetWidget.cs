@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Core.Planets;
 using Core.Utilities.Extensions;
-using GameLogic;
-using SA.Domain.Entities.Planets.AutoFarm.Widgets;
 using SA.Shared.Logic.Storable.UserLogic;
 using UnityEngine;
 

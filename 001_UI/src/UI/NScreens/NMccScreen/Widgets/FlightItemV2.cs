@@ -1,4 +1,3 @@
-using GameLogic;
 using QUATELOR.Common;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Localization;

@@ -1,5 +1,4 @@
 using System;
-using GameLogic;
 using QUATELOR.Common.BaseMVVM;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;

@@ -1,6 +1,5 @@
 namespace UI.NScreens.NMessengerScreen.MessengerChat {
     using Client.Base;
-    using Client.Commands;
     using Client.Helpers;
     using Core;
     using Core.Resources.Dynamic;
@@ -10,7 +9,6 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
     using Core.Utilities.Other;
     using Game.GlobalMode.Messenger;
     using Game.Messenger.Models;
-    using Models.Rank;
     using NDialogs.DialogMessage;
     using NDialogs.DialogYesNo;
     using NSubScreens.NChatModerationSubScreen;
@@ -22,7 +20,6 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
     using QUATELOR.Widgets;
     using SA.ExtensionMethods;
     using SA.Messenger.Models;
-    using SA.Shared.Data.Abstract;
     using SA.Shared.Logic.Modules.Commander;
     using SA.Shared.Logic.Parameters;
     using System;

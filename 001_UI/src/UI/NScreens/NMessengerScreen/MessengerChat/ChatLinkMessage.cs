@@ -1,5 +1,4 @@
 using Client.Helpers;
-using Core.MessageManager;
 using Core.Resources.Dynamic;
 using Core.Utilities.Extensions;
 using JetBrains.Annotations;

@@ -1,8 +1,6 @@
 using Client.Helpers;
 using Client.Monitors;
 using Core;
-using Core.Network.NetworkingDotNetty;
-using Core.Network.NetworkingDotNetty.Packets;
 using Game.GlobalMode.Objects.Entities;
 using SA.Messenger.Models;
 using SA.Shared.Logic.Messenger;

@@ -6,8 +6,6 @@ using Core.Utilities.Extensions;
 using JetBrains.Annotations;
 using UnityEngine;
 using Client.Helpers;
-using Core.MessageManager;
-using Core.Network.NetworkingDotNetty;
 using SA.ExtensionMethods;
 using SA.Shared.Logic.Messenger;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;

@@ -5,7 +5,6 @@ using UI.NScreens;
 using QUATELOR.Screens;
 
 using SA.Shared.Logic.Modules.UserLogic.Quests;
-using SA.Shared.Models.Quests;
 
 using Client.Helpers;
 

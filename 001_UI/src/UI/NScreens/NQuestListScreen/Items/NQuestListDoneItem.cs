@@ -7,10 +7,8 @@ using SA.Shared.Logic.Modules.UserLogic.Quests;
 using UnityEngine;
 
 using Client;
-using Client.Commands;
 
 using Core;
-using Game.GameSceneModes.LocalMap;
 using Game.LocalMode.Helpers;
 
 using QUATELOR;

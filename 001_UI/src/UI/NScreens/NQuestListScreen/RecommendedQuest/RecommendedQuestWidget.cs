@@ -1,13 +1,10 @@
 using System;
-using Client.Interfaces;
 using Core;
 using Core.Resources.Dynamic;
-using jDebug;
 using QUATELOR.Common;
 using QUATELOR.Screens;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Quests.Quests;
-using TutorialLogic;
 using UnityEngine;
 
 namespace UI.NScreens.NQuestListScreen.RecommendedQuest

@@ -1,5 +1,4 @@
 using Core;
-using Game.GameCommands;
 using QUATELOR;
 using SA.Shared.Client.Commands;
 using SA.Shared.Logic.SharedLogic.Commands;

@@ -6,7 +6,6 @@ using DG.Tweening;
 using UI.Helpers;
 using QUATELOR.Screens;
 using Nordanor.VSM;
-using SA.Shared.Commands.Root;
 using SA.Shared.Logic;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Common;
@@ -18,9 +17,6 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using UI.Helpers;
 using UI.NScreens.NTechnologiesScreen.Model;
 using UnityEngine;
-using Utilities.Other;
-using Client.Commands;
-using Client.Models;
 using QUATELOR;
 
 namespace UI.NScreens.NTechnologiesScreen.Items

@@ -9,7 +9,6 @@ using SA.Shared.Client.Commands;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Configuration;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.UserLogic.Items;

@@ -6,13 +6,10 @@ namespace UI.NScreens.NWarpComplexScreen.ViewModels
     using System.Linq;
     using Client;
     using Client.Monitors;
-    using Core.Messaging.Dispatchers;
     using Core.Resources;
     using Core.Utilities.ExtendedTypes;
 using QUATELOR.Common.BaseMVVM;
     using QUATELOR.Screens;
-    using Screens.Views;
-    using ScriptableScreenFlow.Runtime;
     using SA.Common;
     using SA.Shared.Logic.Modules.UserLogic;
     using SA.Shared.Logic.Modules.UserLogic.TWC;
@@ -21,7 +18,6 @@ using QUATELOR.Common.BaseMVVM;
     using SA.Shared.Logic.Utilities;
     using UI.NScreens.NWarpComplexScreen;
     using UI.NScreens.NWarpComplexScreen.Views;
-    using Utilities.Other;
 
     /// <summary>
     /// Keeps one cell view model per warp slot and a list of content entries that mixes current

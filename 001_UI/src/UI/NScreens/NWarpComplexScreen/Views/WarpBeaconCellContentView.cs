@@ -12,7 +12,6 @@ using QUATELOR.Localization;
 using QUATELOR.Common;
 using QUATELOR.Screens;
 using Nordanor.VSM;
-using SA.Shared.Logic.Modules.UserLogic.Items.Purchases;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Utilities;
 using UI.Helpers;

@@ -1,8 +1,6 @@
-using Client.Client.Common.Helpers;
 using Core.Utilities.Extensions;
 using MelveLia.UnityLogClient;
 using QUATELOR.Common.BaseMVVM;
-using SA.Shared.Logic.Storable.Planet.UserPlanetOperations;
 using UI.NScreens.ShipyardScreen.Widgets;
 using UI.NWidgets.ShipRenderedCard;
 using UnityEngine;

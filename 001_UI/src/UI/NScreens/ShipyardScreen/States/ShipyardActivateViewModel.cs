@@ -5,7 +5,6 @@ using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
-using SA.Shared.Logic.Storable.Planet.UserPlanetOperations;
 
 namespace UI.NScreens.ShipyardScreen.States
 {

@@ -2,8 +2,6 @@ using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Common.Helpers.NConstants;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
-using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Requirements;
-using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.UnitCommands;
 using SA.Shared.Logic.Parameters.GameParameters;
 using System;
 using UI.Helpers;
