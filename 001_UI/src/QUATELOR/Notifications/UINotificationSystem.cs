@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Utilities.Other;
 
 namespace QUATELOR.Notifications
 {

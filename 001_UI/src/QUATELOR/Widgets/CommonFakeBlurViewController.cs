@@ -31,6 +31,18 @@ namespace QUATELOR.Widgets
             StartFade(0f, instant);
         }
 
+        /// <summary>
+        /// Colours the backdrop widget; its alpha stays under the fade's control.
+        /// </summary>
+        public void SetBackgroundTint(Color tint)
+        {
+            var widget = Backdrop as UIWidget;
+            if (widget != null)
+            {
+                widget.color = new Color(tint.r, tint.g, tint.b, widget.color.a);
+            }
+        }
+
         private void StartFade(float targetAlpha, bool instant)
         {
             _targetAlpha = targetAlpha;

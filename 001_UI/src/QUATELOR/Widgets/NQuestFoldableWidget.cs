@@ -98,7 +98,7 @@ namespace QUATELOR.Widgets {
 
         private void ButtonPressed() {
             ToggleFold(IsToggleInstant);
-            OnFoldPressed.Publish(this);
+            OnFoldPressed.Publish(this, false);
         }
     }
 }

@@ -97,7 +97,7 @@ namespace UI.Helpers
 
         #region Numbers and time
 
-        public static string ReductValue(double value, bool noDecimal = false, NFormatHelperEnums.NumberShorting startToShortFrom = NFormatHelperEnums.NumberShorting.Any)
+        public static string ReductValue(this double value, bool noDecimal = false, NFormatHelperEnums.NumberShorting startToShortFrom = NFormatHelperEnums.NumberShorting.Any)
         {
             return ValueFormatHelper.ReductFormat(value, noDecimal, startToShortFrom);
         }
@@ -195,12 +195,12 @@ namespace UI.Helpers
 
         #region Entity names
 
-        public static string GetBuildingName(string buildingId)
+        public static string GetBuildingName(this string buildingId)
         {
             return NLocaleSystem.GetString("Building_Name_" + buildingId);
         }
 
-        public static string GetTechName(string techId)
+        public static string GetTechName(this string techId)
         {
             return NLocaleSystem.GetString("Tech_Name_" + techId);
         }

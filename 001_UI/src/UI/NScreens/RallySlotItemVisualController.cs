@@ -47,7 +47,7 @@ namespace UI.NScreens
             // unit count.
             _foldingWidget.UnfoldedHeight = GetUnfoldedHeight(itemsCount);
             // An emptied slot closes instantly rather than animating shut.
-            if (simpleSlotState != RallySlotState.HasUser) _foldingWidget.SetFold(false, fastly: true);
+            if (simpleSlotState != RallySlotState.HasUser) _foldingWidget.SetFold(false, instant: true);
             SwitchState(manager.ToString(), stateName.ToString());
         }
 
@@ -58,7 +58,7 @@ namespace UI.NScreens
         
         public void FoldInstant()
         {
-            if (_foldingWidget.Unfolded) _foldingWidget.SetFold(false, fastly: true);
+            if (_foldingWidget.Unfolded) _foldingWidget.SetFold(false, instant: true);
         }
 
         public void SetOwnerState(RallySlotOwner ownerState)

@@ -34,7 +34,7 @@ namespace QUATELOR.Widgets.Grids
 		{
 			MainApplication app = MainApplication.Instance;
 			MainResources resources = app.MainResources;
-			var prefab = resources.GetResourceDirect<GameObject>(_resourcePath);
+			var prefab = MainResources.GetResourceDirectStatic<GameObject>(_resourcePath);
 
 			foreach (TSource source in sources)
 			{

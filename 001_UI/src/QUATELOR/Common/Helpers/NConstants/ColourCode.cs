@@ -40,6 +40,7 @@ namespace QUATELOR.Common.Helpers.NConstants
         TextTwcBlueDarker = 24,
         TextTwcBlueLighter,
         TextTwcRed,
+        TextYellow,
         /// <summary>
         /// The map colours start at 50, so new text or UI colours can take 27 to 49 without
         /// clashing.

@@ -41,6 +41,7 @@ namespace QUATELOR.Common.Helpers.NConstants
             { ColourCode.TextTwcBlueDarker, "2f6fb5" },
             { ColourCode.TextTwcBlueLighter, "8fc3ff" },
             { ColourCode.TextTwcRed, "ff4a5e" },
+            { ColourCode.TextYellow, "ffd24a" },
             { ColourCode.MapAlly, "3dde5b" },
             { ColourCode.MapPlayer, "a1cbff" },
             { ColourCode.MapEnemy, "ff0036" },

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using QUATELOR.Common.BaseMVVM;
 using SA.Common;
 using UI.NScreens.LeagueScreen.Model;
