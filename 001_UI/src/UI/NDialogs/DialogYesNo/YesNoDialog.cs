@@ -93,7 +93,7 @@ namespace UI.NDialogs.DialogYesNo
                         case SA.Shared.Logic.Storable.UserLogic.Resources.Type.AM:
                             icon = "content_resource_am_L";
                             break;
-                        case SA.Shared.Logic.Storable.UserLogic.Resources.Type.Poly:
+                        case SA.Shared.Logic.Storable.UserLogic.Resources.Type.Polymer:
                             icon = "content_resource_poly_L";
                             break;
                         case SA.Shared.Logic.Storable.UserLogic.Resources.Type.Metal:

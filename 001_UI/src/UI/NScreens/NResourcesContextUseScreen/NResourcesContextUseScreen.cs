@@ -86,8 +86,8 @@ namespace UI.NScreens.NResourcesContextUseScreen
 			TabPoly.IconId = CommonUIHelpers.GetIconResource(Resources.Type.Polymer, CommonUIHelpers.SizeChart.M);
 			TabMetal.Id = (int)Resources.Type.Metal;
 			TabMetal.IconId = CommonUIHelpers.GetIconResource(Resources.Type.Metal, CommonUIHelpers.SizeChart.M);
-			TabAm.Id = (int)Resources.Type.Antimatter;
-			TabAm.IconId = CommonUIHelpers.GetIconResource(Resources.Type.Antimatter, CommonUIHelpers.SizeChart.M);
+			TabAm.Id = (int)Resources.Type.AM;
+			TabAm.IconId = CommonUIHelpers.GetIconResource(Resources.Type.AM, CommonUIHelpers.SizeChart.M);
 			// With no preferred type, Refresh(true) selects the tab of the first missing resource.
 			// Otherwise the requested tab is forced after the widgets are built.
 			if (!_cachedScreenParameters.RequiredResourceType.HasValue)

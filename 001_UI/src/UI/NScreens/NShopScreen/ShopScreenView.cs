@@ -269,7 +269,7 @@ namespace UI.NScreens.NShopScreen
                                         {
                                             Resources.Type.Polymer,
                                             Resources.Type.Metal,
-                                            Resources.Type.AntiMatter
+                                            Resources.Type.AM
                                         };
                     // In the shop the resource stacks come from the shop source with `true`. In
                     // the inventory they come from the user's items with `false`.

@@ -22,7 +22,7 @@ namespace UI.NWidgets.ResourceLackItem
         {
             switch (type)
             {
-                case SA.Shared.Logic.Storable.UserLogic.Resources.Type.Ammo:
+                case SA.Shared.Logic.Storable.UserLogic.Resources.Type.AM:
                     SetSprite("content_resource_am_L");
                     break;
                 

@@ -6,6 +6,14 @@ namespace UI.NScreens.LeagueScreen.Model
     public enum LeagueType
     {
         Players,
-        Corporations
+        Corporations,
+
+        // Other names that callers use for the same two kinds.
+        Users = Players,
+        Player = Players,
+        Personal = Players,
+        Regular = Players,
+        Corporation = Corporations,
+        Corporate = Corporations
     }
 }

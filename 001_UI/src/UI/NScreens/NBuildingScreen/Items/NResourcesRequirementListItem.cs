@@ -29,7 +29,7 @@ namespace UI.NScreens.NBuildingScreen.Items
                 case Resources.Type.Metal:
                     ResourceIcon.spriteName = "content_resource_metal_S";
                     break;
-                case Resources.Type.AntiMatter:
+                case Resources.Type.AM:
                     ResourceIcon.spriteName = "content_resource_am_S";
                     break;
                 case Resources.Type.Polymer:
