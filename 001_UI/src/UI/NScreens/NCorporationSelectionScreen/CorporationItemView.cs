@@ -5,6 +5,7 @@ namespace UI.NScreens.NCorporationSelectionScreen
     using UI.Helpers;
     using UI.NDialogs.DialogMessage;
     using QUATELOR.Common;
+    using Client.Wrappers;
     using static QUATELOR.Common.Helpers.NFormatHelperEnums;
     using QUATELOR.Deprecated.Dialogs;
     using QUATELOR.Localization;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using User;
 
 namespace UI.NScreens.NPromoScreen
 {
@@ -102,7 +101,7 @@ namespace UI.NScreens.NPromoScreen
 		private List<NPromoOffersScreenOfferModel> GetPromoModels()
 		{
 			List<NPromoOffersScreenOfferModel> promoModels = new List<NPromoOffersScreenOfferModel>(20);
-			foreach (var userPromo in PromoModule.ActualizedPromos)
+			foreach (var userPromo in GameClient.Instance.User.PromoModule.ActualizedPromos)
 			{
 				promoModels.Add(new NPromoOffersScreenOfferModel(userPromo));
 			}
