@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Core.Logger;
 using QUATELOR.Navigation;
 using QUATELOR.Screens;
 using QUATELOR.Screens.Deprecated;
@@ -8,8 +7,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using Client.Base;
-using Client.Config.Helpers;
-using Client.Events.Data;
 using Client.Helpers;
 using Client.Wrappers;
 using Core;

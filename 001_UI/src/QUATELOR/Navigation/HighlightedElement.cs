@@ -1,4 +1,3 @@
-using Core.Parameters.Fonts.TextsGameParams.Types.WarBase;
 using Core.Utilities;
 using Core.Utilities.Other;
 using Game.LocalMode.Behaviour.Buildings;

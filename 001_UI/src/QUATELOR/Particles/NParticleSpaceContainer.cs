@@ -1,4 +1,3 @@
-using SA.Color;
 using UnityEngine;
 
 namespace QUATELOR.Particles

@@ -1,4 +1,3 @@
-using SA.Shared.Logic.Storable.Corporation;
 
 namespace UI.Helpers
 {

@@ -2,7 +2,6 @@ using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Client.Events;
 using Core.Resources.Atlases;
 using QUATELOR.Common;
 using QUATELOR.Common.Helpers.NConstants;

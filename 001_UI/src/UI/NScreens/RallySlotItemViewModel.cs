@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using QUATELOR.Common.BaseMVVM;
-using SA.Shared.Logic.Globals.Space;
 using SA.Shared.Logic.Storable.UserLogic;
 using UI.Helpers;
 using UnityEngine;

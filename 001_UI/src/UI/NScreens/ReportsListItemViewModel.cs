@@ -12,7 +12,6 @@ using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.Reports;
 using SA.Shared.Logic.Storable.Reports.Flight;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle;
-using SA.Shared.Logic.Storable.Reports.Flight.Battle.QuantumPortal;
 using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
 using SA.Shared.Logic.Storable.Reports.Participants;
 using SA.Shared.Client.Commands;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Core.Log;
 using SA.Shared.Logic.Parameters;
 using UI.NDialogs;
 using UI.NDialogs.DialogYesNo;

@@ -6,7 +6,6 @@ using Client.Helpers;
 using Client.Wrappers.Messenger;
 using Comfort.Common;
 using Core;
-using Core.Messenger;
 using Core.Utilities.ExtendedTypes;
 using Core.Utilities.Extensions;
 using PelteLix.UnityCore.CoroutineSystem;

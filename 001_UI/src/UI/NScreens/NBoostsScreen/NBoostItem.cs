@@ -8,7 +8,6 @@ using QUATELOR.Common.NAnimation.NAnimationController;
 using QUATELOR.Common.NAnimation.Generated;
 using QUATELOR.Localization;
 using QUATELOR.Widgets;
-using SA.Shared.Logic.DTO.Config.ApplicationConfig;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Buffs;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;

@@ -12,7 +12,6 @@ using QUATELOR.Widgets.Buttons;
 using SA.ExtensionMethods;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Modules.UserLogic.Resources;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Parameters.GameParameters;
 using UI.Helpers;

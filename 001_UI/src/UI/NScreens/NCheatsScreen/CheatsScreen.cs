@@ -7,12 +7,10 @@ namespace UI.NScreens.NCheatsScreen
     using Game;
     using Game.Common.Input;
     using Game.Common.Modes;
-    using Game.GameMode;
     using Game.GlobalMode;
     using Game.GlobalMode.Helpers;
     using Game.GlobalMode.Objects.Environment;
     using Game.LocalMode;
-    using Resources;
     using SA.Common.Versioning;
     using SA.Resources;
     using SA.Shared.Client;

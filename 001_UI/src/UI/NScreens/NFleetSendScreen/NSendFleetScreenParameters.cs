@@ -1,11 +1,8 @@
 using Client.Helpers;
 using QUATELOR.Navigation;
 using QUATELOR.Screens;
-using SA.Shared.Logic.Modules.User.UserVesselLogic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UI.NScreens.NLocalMapScreen;
-using GameData.Resources;
-using GameData.Resources.Drop;
 using QUATELOR.Common.BaseMVVM;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 

@@ -1,7 +1,6 @@
 using Client.Helpers;
 using Core;
 using Core.Utilities.Extensions;
-using GameData.Resources;
 using QUATELOR;
 using SA.Shared.Logic;
 using SA.Shared.Logic.Modules.UserLogic.Flights;

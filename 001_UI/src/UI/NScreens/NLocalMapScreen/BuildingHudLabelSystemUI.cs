@@ -13,7 +13,6 @@ using SA.Shared.Logic.Transferable;
 using Client.Helpers;
 using SA.Shared.Client.Commands;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings.Stats;
 using UnityEngine;
 using Game.LocalMode.Behaviour.Buildings;
 

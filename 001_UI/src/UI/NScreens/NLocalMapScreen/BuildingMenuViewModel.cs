@@ -5,17 +5,13 @@ using Client.Monitors;
 using QUATELOR.Common.BaseMVVM;
 using SA.Shared.Logic;
 using SA.Shared.Logic.Commands;
-using SA.Shared.Logic.Json.UserLogic.Construction;
 using SA.Shared.Logic.Modules;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
-using SA.Shared.Logic.Parameters.Data.Static;
 using SA.Shared.Logic.Parameters.GameParameters;
-using SA.Shared.Logic.Parameters.Table;
-using SA.Shared.Logic.Parameters.Table.Static.Planet;
 using UI.NDialogs;
 
 using UnityEngine;

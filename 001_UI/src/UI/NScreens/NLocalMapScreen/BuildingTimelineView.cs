@@ -5,8 +5,6 @@ using QUATELOR.Widgets;
 using QUATELOR.Widgets.Buttons;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Modules.UserLogic.Buffs;
-using SA.Shared.Logic.Parameters.Assets;
-using SA.Shared.Logic.Parameters.Assets.Unit;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Utilities;
 using UI.NScreens.NLocalMapScreen;

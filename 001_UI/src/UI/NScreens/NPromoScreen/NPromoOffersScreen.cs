@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Core;
 using Core.ErrorHandling;
-using Core.Session;
 using Core.Versioning;
 using DG.Tweening;
 using QUATELOR;

@@ -1,4 +1,3 @@
-using Client.Features;
 using Client.Monitors;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Parameters.GameParameters;

@@ -1,5 +1,4 @@
 using Core;
-using Game.GameCommands.Parameters;
 using Game.GlobalMode.Helpers;
 using QUATELOR;
 using QUATELOR.Common;

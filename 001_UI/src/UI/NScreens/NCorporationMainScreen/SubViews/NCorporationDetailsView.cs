@@ -4,7 +4,6 @@ using UI.Helpers;
 using UI.NScreens.NCorporationMainScreen.ViewModel;
 using UI.NWidgets;
 using UnityEngine;
-using Utilities.Time;
 using static Client.Base.GameClientController;
 using Client.Helpers;
 using Client.LogicContext.Warnings;

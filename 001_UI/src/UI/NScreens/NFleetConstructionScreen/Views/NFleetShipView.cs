@@ -3,7 +3,6 @@ using Core.Resources.Dynamic;
 using Game.Common.Visual;
 using UI.NStandalones.Header;
 using UI.NStandalones;
-using Core.Resources.Controllers;
 using QUATELOR.Screens;
 using SA.Shared.Client;
 using SA.Shared.Logic.Modules.UserLogic.Flights;

@@ -5,7 +5,6 @@ using SA.Shared.Client.Context;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
-using SA.Shared.Logic.Storable.Reports.Flight.Sabotage;
 using SA.Shared.Logic.Storable.Reports.Flight.Warning;
 using SA.Shared.Logic.Utilities;
 

@@ -1,5 +1,4 @@
 using Client.Monitors;
-using Client.Parameters.UnitData;
 using Core.Utilities.GameObject;
 using QUATELOR.Common.Deprecated;
 using SA.Shared.Logic.Parameters.GameParameters;

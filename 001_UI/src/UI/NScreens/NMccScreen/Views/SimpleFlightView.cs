@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Client.Helpers;
-using Client.Parameters;
-using Client.Parameters.UnitData;
 using Core.Utilities.GameObject;
 using QUATELOR;
 using QUATELOR.Common.Helpers.NConstants;

@@ -7,8 +7,6 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
     using Core.Utilities.Extensions;
     using Core.Utilities.ExtendedTypes;
     using Core.Utilities.Other;
-    using Game.GlobalMode.Messenger;
-    using Game.Messenger.Models;
     using NDialogs.DialogMessage;
     using NDialogs.DialogYesNo;
     using NSubScreens.NChatModerationSubScreen;
@@ -20,7 +18,6 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
     using QUATELOR.Widgets;
     using SA.ExtensionMethods;
     using SA.Messenger.Models;
-    using SA.Shared.Logic.Modules.Commander;
     using SA.Shared.Logic.Parameters;
     using System;
     using System.Collections.Generic;

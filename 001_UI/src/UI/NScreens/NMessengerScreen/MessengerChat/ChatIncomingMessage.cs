@@ -8,7 +8,6 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
     using UI.NScreens.NMessengerScreen.MessengerChat.ChatContextMenuOptions;
     using UI.NSubScreens.NChatModerationSubScreen;
     using SA.Messenger.Models;
-    using SA.Shared.Logic.Modules.Commander;
     using SA.Shared.Logic.Parameters;
     using UI.NStandalones;
     using UnityEngine;

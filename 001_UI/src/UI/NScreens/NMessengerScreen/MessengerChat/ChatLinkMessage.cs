@@ -6,7 +6,6 @@ using QUATELOR;
 using System;
 using System.Collections.Generic;
 using SA.ExtensionMethods;
-using SharedLogic.Resources.Textures;
 using UI.NScreens.LeagueScreen.Model;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UI.NScreens.NMessengerScreen.MessengerChat.ChatContextMenuOptions;

@@ -3,7 +3,6 @@ using Client.Monitors;
 using Core;
 using Game.GlobalMode.Objects.Entities;
 using SA.Messenger.Models;
-using SA.Shared.Logic.Messenger;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UI.Helpers;
 using UI.NStandalones;

@@ -7,10 +7,7 @@ using JetBrains.Annotations;
 using UnityEngine;
 using Client.Helpers;
 using SA.ExtensionMethods;
-using SA.Shared.Logic.Messenger;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using SA.Shared.Logic.Resources.Textures;
-using SharedLogic.Resources.Textures;
 using UI.NScreens.LeagueScreen.Model;
 using QUATELOR;
 

@@ -1,5 +1,4 @@
 using System;
-using Client.Base.Events;
 using Client.Base;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;

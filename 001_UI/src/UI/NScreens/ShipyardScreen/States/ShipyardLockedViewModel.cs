@@ -1,7 +1,6 @@
 using System;
 using Client.Base;
 using Client.Helpers;
-using Client.Client.Modules.UserLogic.Events;
 
 namespace UI.NScreens.ShipyardScreen.States
 {

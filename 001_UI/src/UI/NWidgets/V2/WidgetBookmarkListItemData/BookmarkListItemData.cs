@@ -1,7 +1,6 @@
 using SA.Shared.Logic.Modules.UserLogic.Bookmarks;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using Game.GameCommands.Parameters;
 using SA.Shared.Client;
 using Core;
 using QUATELOR.Localization;
