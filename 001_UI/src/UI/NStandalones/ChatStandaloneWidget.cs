@@ -6,11 +6,8 @@ using Client.Helpers;
 using Client.Wrappers.Messenger;
 using Comfort.Common;
 using Core;
-using Core.Messenger;
 using Core.Utilities.ExtendedTypes;
 using Core.Utilities.Extensions;
-using Core.Wrappers;
-using Core.Wrappers.System.Collections.Generic;
 using PelteLix.UnityCore.CoroutineSystem;
 using QUATELOR;
 using QUATELOR.Common.BaseMVVM;
@@ -23,7 +20,6 @@ using SA.Messenger.Models;
 using UI.NWidgets.NMisc;
 using UnityEngine;
 using Client.Wrappers.Tutorial;
-using SA.Shared.Data;
 using Group = SA.Messenger.Models.Group;
 
 namespace UI.NStandalones

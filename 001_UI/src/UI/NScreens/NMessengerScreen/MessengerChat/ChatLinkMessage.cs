@@ -1,5 +1,4 @@
 using Client.Helpers;
-using Core.MessageManager;
 using Core.Resources.Dynamic;
 using Core.Utilities.Extensions;
 using JetBrains.Annotations;
@@ -7,7 +6,6 @@ using QUATELOR;
 using System;
 using System.Collections.Generic;
 using SA.ExtensionMethods;
-using SharedLogic.Resources.Textures;
 using UI.NScreens.LeagueScreen.Model;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UI.NScreens.NMessengerScreen.MessengerChat.ChatContextMenuOptions;

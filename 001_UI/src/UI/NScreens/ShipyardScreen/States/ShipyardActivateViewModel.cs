@@ -1,11 +1,9 @@
 using System;
-using Client.Base.Events;
 using Client.Base;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
-using SA.Shared.Logic.Storable.Planet.UserPlanetOperations;
 
 namespace UI.NScreens.ShipyardScreen.States
 {
