@@ -52,6 +52,8 @@ namespace Player
                 { "Start.StartSceneManager._uiCamera", ("UICamera", "_uiCommon", new string[0]) },
                 // _audioSystem.GetComponent<AudioSystem>()
                 { "Start.StartSceneManager._audioSystem", ("AudioSystem", null, new[] { "Core.Audio.AudioSystem" }) },
+                // QUATELORDialog.Awake: GetComponent<UIPanel>()
+                { "Start.StartSceneManager._dialogManager", (null, null, new[] { "UIPanel" }) },
             };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
@@ -113,8 +115,8 @@ namespace Player
             var go = new GameObject(type.Name);
             go.SetActive(false);
             var made = new List<GameObject>();
-            Wire(go.AddComponent(type), typeName, null, made);
-            Carry(go, typeName);
+            Wire(go.AddComponent(type), null, made, 0);
+            Carry(go, typeName, null, made, 0);
             foreach (var m in made) m.SetActive(true);
             go.SetActive(true); // Awake and OnEnable now, as the scene's objects are woken on load
             // StartSceneManager.Awake lets uLogger pass exceptions only (its settings switch); the player's console
@@ -129,60 +131,86 @@ namespace Player
             var type = Find(typeName);
             if (type == null) { Say(path + ": " + typeName + " is not in the build"); return; }
             var prefab = Resources.Load<GameObject>(path);
-            Wire(prefab.AddComponent(type), typeName, prefab, null);
+            Wire(prefab.AddComponent(type), prefab, null, 0);
         }
 
-        static void Carry(GameObject go, string key)
+        static void Carry(GameObject go, string key, GameObject prefab, List<GameObject> made, int depth)
         {
             if (!Wiring.TryGetValue(key, out var w)) return;
             foreach (var name in w.Components)
             {
                 var t = Find(name);
                 if (t == null) Say(key + ": " + name + " is not in the build");
-                else if (go.GetComponent(t) == null) go.AddComponent(t);
+                else if (go.GetComponent(t) == null) Wire(go.AddComponent(t), prefab, made, depth);
             }
         }
 
-        /// <summary>Fills each serialized field of an object type (a GameObject or a component) with a blank object of
-        /// that type: inactive scene objects (woken by the caller) or, for a prefab, children of the prefab.</summary>
-        static void Wire(Component c, string typeName, GameObject prefab, List<GameObject> made)
-        {
-            var byField = new Dictionary<string, GameObject>();
-            for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    var ft = f.FieldType;
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
-                    if (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)) continue;
-                    if (f.GetValue(c) is Object current && current != null) continue;
+        static bool IsClient(Type t) => t.Assembly == Assemblies[0] || t.Assembly == Assemblies[1];
 
-                    var key = typeName + "." + f.Name;
-                    Wiring.TryGetValue(key, out var w);
-                    var name = w.Name ?? f.Name.TrimStart('_');
-                    GameObject go;
-                    if (prefab != null)
-                    {
-                        go = Resources.Load<GameObject>(prefab.name + "/" + name);
-                        go.transform.SetParent(prefab.transform);
-                    }
-                    else
-                    {
-                        go = new GameObject(name);
-                        go.SetActive(false);
-                        made.Add(go);
-                    }
-                    var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? go.AddComponent(ft);
-                    Carry(go, key);
-                    foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
-                        value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
-                    f.SetValue(c, value);
-                    byField[f.Name] = go;
+        static IEnumerable<FieldInfo> Serialized(Type type)
+        {
+            for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+                        yield return f;
+        }
+
+        /// <summary>As the scene deserializes a client component: each object field of the scene's manager (depth 0)
+        /// and of the client components on its objects (depth 1) gets a blank object of its declared type (a
+        /// GameObject, or a new GameObject carrying that component): inactive scene objects, woken by the caller, or
+        /// for a prefab, children of the prefab. Null strings, arrays, lists and serializable classes come empty.</summary>
+        static void Wire(Component c, GameObject prefab, List<GameObject> made, int depth)
+        {
+            if (!IsClient(c.GetType())) return;
+            var owner = c.GetType().FullName;
+            var byField = new Dictionary<string, GameObject>();
+            foreach (var f in Serialized(c.GetType()))
+            {
+                var ft = f.FieldType;
+                if (!typeof(Object).IsAssignableFrom(ft)) { if (f.GetValue(c) == null) f.SetValue(c, Empty(ft, 0)); continue; }
+                if (depth > 1 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))) continue;
+                if (f.GetValue(c) is Object current && current != null) continue;
+
+                var key = owner + "." + f.Name;
+                Wiring.TryGetValue(key, out var w);
+                var name = w.Name ?? f.Name.TrimStart('_');
+                GameObject go;
+                if (prefab != null)
+                {
+                    go = Resources.Load<GameObject>(prefab.name + "/" + name);
+                    go.transform.SetParent(prefab.transform);
                 }
+                else
+                {
+                    go = new GameObject(name);
+                    go.SetActive(false);
+                }
+                var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? go.AddComponent(ft);
+                if (value is Component vc) Wire(vc, prefab, made, depth + 1);
+                Carry(go, key, prefab, made, depth + 1);
+                foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
+                    value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
+                f.SetValue(c, value);
+                byField[f.Name] = go;
+                made?.Add(go); // after its own blanks: those are woken first
             }
             foreach (var field in byField)
-                if (Wiring.TryGetValue(typeName + "." + field.Key, out var w) && w.Parent != null && byField.TryGetValue(w.Parent, out var parent))
+                if (Wiring.TryGetValue(owner + "." + field.Key, out var w) && w.Parent != null && byField.TryGetValue(w.Parent, out var parent))
                     field.Value.transform.SetParent(parent.transform);
+        }
+
+        /// <summary>The empty value that deserialization gives a non-object field left null.</summary>
+        static object Empty(Type t, int depth)
+        {
+            if (t == typeof(string)) return "";
+            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+            if (depth > 5 || !t.IsClass || t.IsAbstract || !t.IsDefined(typeof(SerializableAttribute), false) || t.GetConstructor(Type.EmptyTypes) == null || !IsClient(t)) return null;
+            var o = Activator.CreateInstance(t);
+            foreach (var f in Serialized(t))
+                if (!f.FieldType.IsValueType && !typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(o) == null)
+                    f.SetValue(o, Empty(f.FieldType, depth + 1));
+            return o;
         }
 
         static Type Find(string fullName) => Assemblies.Select(a => a?.GetType(fullName)).FirstOrDefault(t => t != null);
