@@ -23,6 +23,7 @@ namespace StandInServer
         public void Start()
         {
             _cdn.AddFolders(Path.Combine(_root, "stubs", "Server", "Cdn"));
+            InitShared();
             InitProtocol();
             LoadWorld();
             StartGame();
@@ -34,6 +35,11 @@ namespace StandInServer
             foreach (var prefix in _http.Prefixes)
                 Log.Write("main", "HTTP on " + prefix);
         }
+
+        /// <summary>
+        /// The host services of the shared code: time, logs, JSON (SharedProviders.cs).
+        /// </summary>
+        partial void InitShared();
 
         /// <summary>
         /// The MessagePack resolvers of the shared protocol, as the client sets them (Protocol.cs).
