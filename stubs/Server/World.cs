@@ -154,6 +154,9 @@ namespace StandInServer
         {
             var resources = Path.Combine(root, "001_UI", "Resources");
             new ServerParamsLoader(new ServerParamsContext(resources)).LoadAll();
+            // As the client does once its params are in (LoginTaskActualizeParams, LoginTaskInitParams).
+            SA.Shared.Logic.Parameters.GameParameters.GameParams.Helper.GetListOfSubsequents(true);
+            SA.Shared.Logic.Parameters.FormulaParams.Instance.Init();
 
             Data = JsonConvert.DeserializeObject<WorldData>(File.ReadAllText(Path.Combine(root, "stubs", "Server", "Data", "World.json")));
             Map = new ServerMap(Data);
