@@ -1,5 +1,4 @@
 using QUATELOR.Screens;
-using UI.NScreens.NSearch;
 using UnityEngine;
 
 /// <summary>

@@ -2,8 +2,6 @@ using QUATELOR;
 using QUATELOR.Common;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Commands.Shared;
-using SA.Shared.Logic.Json.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
@@ -11,9 +9,7 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using UI.NDialogs;
 using UnityEngine;
 using QUATELOR.Common;
-using UI.Common.TimelineView;
 using UI.Helpers;
-using UI.Timelines;
 using UnityEngine.Rendering;
 
 

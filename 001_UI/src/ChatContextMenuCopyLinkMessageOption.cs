@@ -1,4 +1,3 @@
-using Core.Utilities.UniPasteBoard;
 using UI.NScreens.NMessengerScreen.MessengerChat.ChatContextMenuOptions;
 
 public class ChatContextMenuCopyLinkMessageOption: ChatContextMenuBaseLinkOption

@@ -3,7 +3,6 @@ using System.Collections;
 using Client.Wrappers.Messenger;
 using Core;
 using PelteLix.UnityCore.CoroutineSystem;
-using SA.Common.Models;
 using SA.Messenger.Client;
 using SA.Shared.Logic.Modules.UserLogic;
 

@@ -1,7 +1,5 @@
 using AtlasCooker.Core;
 using PelteLix.UnityCore.CoroutineSystem;
-using PelteLix.UnityCore.PathfindingSystem;
-using Game.Modes.Actions.Async.NewAsync;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,14 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Core.Collections;
 using Core.Utilities.GameObject;
 using Game;
 using Game.Common.Modes;
 using Game.GlobalMode;
 using Game.GlobalMode.Viewport;
-using SA.Shared.Data;
-using SA.Shared.Data.Tables;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Storable.Reports;
 using SA.Shared.Logic.Storable.Reports.Flight;

@@ -1,5 +1,3 @@
-using DefaultNamespace.Game.FleetControllers;
-using Game.GlobalMode.Visual.DependentObject;
 using Game.GlobalMode.Visual.Fleets;
 using JetBrains.Annotations;
 using SA.Common.SharedProviders;

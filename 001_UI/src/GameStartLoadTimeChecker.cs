@@ -1,14 +1,9 @@
 using Core;
-using SA.Shared.Logic.Modules.Statistics;
 using SA.Shared.Logic.SharedLogic.Statistics;
-using SA.Shared.Logic.SharedLogic.Statistics.Base;
-using SA.Shared.Logic.SharedLogic.Statistics.Client;
 using SA.Shared.Logic.SharedLogic.Statistics.Events;
-using SA.Common.Pattern;
 using UnityEngine;
 using Core.Statistics;
 using Core.SceneLoader;
-using SA.Shared.Logic.CrossLogic.Notifications;
 
 public class GameStartLoadTimeChecker : MonoBehaviour
 {

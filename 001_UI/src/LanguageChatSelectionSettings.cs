@@ -8,7 +8,6 @@ using Core.Utilities.Extensions;
 using SA.Shared.Logic.Parameters;
 using UI.NScreens;
 using UnityEngine;
-using Utilities.Other;
 
 public class LanguageChatSelectionSettings : MonoBehaviour
 {

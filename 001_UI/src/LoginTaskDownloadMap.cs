@@ -9,10 +9,7 @@ using Object = UnityEngine.Object;
 using SA.Common.Resources;
 using SA.Common.SharedProviders;
 using SA.ParamsManager;
-using Extensions;
-using SA.Data;
 using SA.Shared.Logic.Transferable;
-using Client.Meta;
 
 public class LoginTaskDownloadMap : BaseConnectTaskWithResult
 {

@@ -1,24 +1,18 @@
-using Client.Wrappers.Corporations;
 using Core;
 using JetBrains.Annotations;
 using QUATELOR.Localization;
-using SA.Globals;
 using SA.Shared.Client.Corporations;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Storable.Corporations;
 using UI.NScreens;
 using UI.NScreens.NCorporationMainScreen.SubViews;
 using UI.NScreens.NCorporationMembersScreen;
-using UI.NScreens.NCorporationMainMissionsScreen;
-using UI.Utilities.Extensions;
 using UnityEngine;
 using QUATELOR.Screens;
 using QUATELOR.Widgets;
 using QUATELOR;
 using SA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation;
 using SA.Shared.Logic.Modules.World.Corporations;
-using UI.NScreens.NCorporationMissionHallScreen;
-using UI.NScreens.NMainScreen.Menu;
 using UI.NWidgets;
 using UI.Helpers;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using QUATELOR.Common.NAnimation.AnimationWidgets;
-using SA.Shared.Data;
 
 /// <summary>
 /// Empty MonoBehaviour that adds no behaviour of its own.

@@ -1,6 +1,4 @@
-using Model.Gifts.Impl;
 using UI.NScreens;
-using UI.NScreens.LeagueRewardLogic;
 using UI.NScreens.LeagueRewardScreen;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using Client.Base;
 using Game;
-using Client.Game.Tutorial;
 using UnityEngine;
 
 public class TutorialTouchTarget3d : ITutorialTouchTarget

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Client.Wrappers.Parameters;
 using Core;
 using Core.ErrorHandling;
 using Core.SceneLoader;

@@ -13,7 +13,6 @@ using SA.Shared.Logic.Utilities;
 using UI.NScreens.NGlobalMapScreen;
 using UnityEngine;
 using static QUATELOR.QUATELORSystem;
-using QUATELOR.QUATELORSystem.Views;
 
 namespace Game
 {

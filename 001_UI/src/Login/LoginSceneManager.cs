@@ -1,18 +1,13 @@
 using System;
 using System.Collections;
 using System.Linq;
-using AtlasCooker.Core.Extensions;
 using Core;
 using Core.Network.ConnectionSettings;
-using Core.Network.Tasks;
 using Core.SceneLoader;
 using GameSettings;
 using UI.NScreens.NLoginScreen;
 using static UI.NScreens.NLoginScreen.LoginScreen;
 using QUATELOR.Deprecated.Dialogs;
-using QUATELOR.Deprecated.Screens;
-using SA.Common.Debug;
-using UI.NScreens.NLoginScreen.LoginScreen.FakeServerBehaviours;
 using UnityEngine;
 
 namespace Login

@@ -5,7 +5,6 @@ using Core.SceneLoader.TaskManager;
 using Login.Tasks;
 using SA.Initialization.Tasks;
 using SA.Resources;
-using SA.Shared.Logic.Config;
 using UI.NDialogs.DialogError;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using SA.Shared.Data;
 using SA.Shared.Logic.Modules.UserLogic.Buffs;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Parameters.GameParameters;

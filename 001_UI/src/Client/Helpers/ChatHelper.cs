@@ -10,7 +10,6 @@ using Core;
 using Core.Utilities.Other;
 using QUATELOR.Common.Helpers.BBCode;
 using QUATELOR.Localization;
-using SA.AltExtensions;
 using SA.ExtensionMethods;
 using UI.NScreens.NMessengerScreen.MessengerChat;
 using UI.NScreens.NMessengerScreen.Model;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Common.SocialNetworks;
 using Core;
 using Core.SocialNetworks;
 using Core.Versioning;

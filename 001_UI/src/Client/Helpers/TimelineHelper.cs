@@ -1,10 +1,8 @@
 using System;
 using System.Text;
-using Common.SocialNetworks;
 using Core;
 using Core.ErrorHandling;
 using QUATELOR.Localization;
-using SA.Shared.Client.Modules;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
@@ -13,9 +11,7 @@ using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Utilities;
-using SA.Shared.Logic.Utilities.CodeContracts;
 using UI.Helpers;
-using UI.NScreens.NTimelinesScreen.Asset;
 
 namespace Client.Helpers
 {

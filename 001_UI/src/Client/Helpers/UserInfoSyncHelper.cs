@@ -6,7 +6,6 @@ using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Transferable;
 using UnityEngine;
-using Utilities.Other;
 
 namespace Client.Helpers
 {

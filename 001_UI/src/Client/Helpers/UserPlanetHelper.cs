@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Core;
-using SA.Common.MathUtilities;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;

@@ -1,5 +1,4 @@
 using System;
-using Client.Messenger;
 using Client.Wrappers;
 using SA.Messenger.Models;
 using Core;

@@ -1,5 +1,4 @@
 using Core.Storage;
-using SA.Common.IO;
 using SA.Common.SharedProviders;
 using SA.ParamsManager;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;

@@ -1,6 +1,6 @@
 namespace Client.SharedProviders
 {
-	using SA.Common.SharedProviders.SharedDiagnostics;
+	using static SA.Common.SharedProviders.SharedDiagnostics;
 
 	public class ClientDiagnosticsOutput : IDiagnosticsOutput
 	{

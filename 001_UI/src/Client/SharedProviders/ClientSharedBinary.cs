@@ -1,7 +1,7 @@
 namespace Client.SharedProviders
 {
 	using System.IO;
-	using SA.Common.SharedProviders.SharedBinary;
+	using static SA.Common.SharedProviders.SharedBinary;
 
 	public class ClientSharedBinary : IBinary
 	{

@@ -1,7 +1,7 @@
 namespace Client.SharedProviders
 {
 	using Newtonsoft.Json;
-	using SA.Common.SharedProviders.SharedJson;
+	using static SA.Common.SharedProviders.SharedJson;
 
 	public sealed class ClientSharedJson : IJson
 	{

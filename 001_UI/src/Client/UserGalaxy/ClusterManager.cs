@@ -3,8 +3,7 @@ namespace Client.UserGalaxy
 	using System.Collections.Generic;
 	using System.Linq;
 	using SA.Common.SharedProviders;
-	using Game.GlobalMode.Behaviour.Controllers.Providers.Base.MapProvidersParams;
-	using Logic;
+	using static Game.GlobalMode.Behaviour.Controllers.Providers.Base.MapProvidersParams;
 	using UnityEngine;
 	using SA.Shared.Logic.Modules.World.GalaxyLogic;
 

@@ -4,7 +4,6 @@ namespace Client.Utilities
 	using System.Linq;
 
 	using SA.Shared.Client;
-	using SA.Shared.Logic.Commands.Requests;
 	using SA.Shared.Logic.Commands.Results;
 	using SA.Shared.Logic.Common;
 	using SA.Shared.Logic.Modules.UserLogic.Flights;

@@ -1,9 +1,5 @@
-using SA.Common.Models.Extensions;
 using SA.Messenger.Models;
-using SA.Shared.Logic.Commands.Requests;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Modules.UserLogic.Common.DTO;
-using SA.Shared.Logic.Modules.UserLogic.Common.Extensions;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 
 using QUATELOR;

@@ -27,7 +27,6 @@ using UI.Helpers;
 using UI.NDialogs.DialogMessage;
 using UI.NDialogs.DialogYesNo;
 using UI.NScreens.NFleetSendScreen;
-using UI.NScreens.NFleetSendScreen.Views;
 using UI.NScreens.NWarpComplexScreen.Views;
 
 namespace Client.Wrappers

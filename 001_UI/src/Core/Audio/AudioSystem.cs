@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Core.Utils;
 using Game;
 using SA.Common.Resources;
 using SA.Shared.Logic.Modules.UserLogic.Flights;

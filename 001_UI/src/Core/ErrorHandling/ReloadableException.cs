@@ -1,4 +1,3 @@
-using Game.Plugins;
 using QUATELOR;
 using QUATELOR.Deprecated.Dialogs;
 

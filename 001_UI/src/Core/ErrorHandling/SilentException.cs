@@ -1,5 +1,4 @@
 using System;
-using Game.Plugins.Analytic;
 
 namespace Core.ErrorHandling
 {

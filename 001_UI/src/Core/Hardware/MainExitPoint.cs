@@ -1,4 +1,3 @@
-using Game.Plugins;
 using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Localization;
 using QUATELOR.Popups;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Game.Plugins;
 using UnityEngine;
 
 namespace Core.Hardware

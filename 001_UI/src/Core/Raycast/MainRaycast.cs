@@ -1,5 +1,4 @@
 using System.Linq;
-using Core.LocalMode;
 using Game.GlobalMode.Visual.Fleets;
 using Game.LocalMode.Behaviour.Buildings;
 using UnityEngine;

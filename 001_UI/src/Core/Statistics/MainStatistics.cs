@@ -8,7 +8,6 @@ using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Statistics;
 using SA.Shared.Logic.Statistics.Events.Abstract;
 using SA.Shared.Logic.Statistics.Events.PdEnums;
-using SA.Shared.Logic.Statistics.Serialization;
 using SA.Shared.Logic.Utilities;
 using UnityEngine;
 

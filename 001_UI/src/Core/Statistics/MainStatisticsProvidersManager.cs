@@ -1,4 +1,3 @@
-using Core.Statistics.StatisticsProviders;
 using UnityEngine;
 
 namespace Core.Statistics

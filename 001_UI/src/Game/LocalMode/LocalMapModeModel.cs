@@ -1,21 +1,12 @@
 using Core;
-using Core.Utilities.Throttling;
-using Game.Common.Billing;
 using QUATELOR;
 using QUATELOR.Screens;
-using SA.Common.DataBaseLogic;
-using SA.Common.Models;
 using SA.Common.SharedProviders.Reporter;
 using SA.Shared.Client;
-using SA.Shared.Data;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
-using SA.Shared.Logic.Modules.World.BattleLogic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using SA.Shared.Logic.Params;
-using SA.Shared.Logic.Params.CountRules;
-using SA.Shared.Logic.Params.Times;
 using UI.NScreens.NLocalMapScreen;
 using UnityEngine;
 

@@ -4,14 +4,7 @@ using Core.Statistics;
 using Game.Common.Modes;
 using Game.GlobalMode;
 using Game.LocalMode;
-using Game.LocalMode.Visual.World;
-using Helpers;
-using Security;
-using Security.Debugging;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using Game.UI.Screens.Map.Global;
-using Game.UI.Screens.Map.Local;
-using Game.UI.Screens.Map.Local.Visual;
 
 namespace Game.Tasks
 {

@@ -2,7 +2,6 @@ using Core;
 using Core.ErrorHandling;
 using Core.SceneLoader.TaskManager;
 using Client.Base;
-using Core.Session;
 using Firebase.Analytics;
 using SA.Shared.Logic.Transferable;
 using UnityEngine;

@@ -7,7 +7,6 @@ using SA.Common.SharedProviders;
 using SA.ParamsManager;
 using SA.Resources;
 using UnityEngine;
-using SA.Shared.Logic.Commands.Paranoid;
 using SA.Shared.Logic.Transferable;
 
 namespace Login.Tasks

@@ -3,12 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Core.Resources.Dynamic;
 using DG.Tweening;
-using Fields;
-using Json;
-using NGUI.CustomItems;
-using NGUI.CustomWidgetsContainers;
 using QUATELOR.Widgets;
-using Scenes.Scripts;
 using UnityEngine;
 
 namespace SA.ExtensionMethods

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using SA;
 using SA.Common;
-using SA.Common.Debug;
-using SA.Metrics;
 using SA.Network;
 using SA.Network.WebRequestBridge;
 using Server;

@@ -1,6 +1,5 @@
 using QUATELOR.Common.NAnimation.Animated;
 using QUATELOR.Common;
-using Core.Utilities.Assembly;
 using System;
 using UnityEngine;
 

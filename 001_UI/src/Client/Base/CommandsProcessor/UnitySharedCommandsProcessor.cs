@@ -5,7 +5,6 @@ using Client.Base.Utils;
 using Client.Wrappers.Tutorial;
 using Core;
 using Core.ErrorHandling;
-using Core.ErrorHandling.Definitions;
 using GameSettings;
 using MelveLia.UnityLogClient;
 using SA.Shared.Client.Commands;

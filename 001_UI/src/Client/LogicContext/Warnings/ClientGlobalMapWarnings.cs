@@ -1,7 +1,6 @@
 using System;
 using Client.Extensions;
 using Core;
-using Game.GameSystem;
 using QUATELOR.Common.Deprecated;
 using QUATELOR.Localization;
 using QUATELOR.Popups;
@@ -10,7 +9,6 @@ using SA.Shared.Client.Context;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using SA.Shared.Logic.Modules.World.GalaxyLogic.Missions;
 using SA.Shared.Logic.Storable;
 using SA.Shared.Logic.Storable.Reports.Flight;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle;

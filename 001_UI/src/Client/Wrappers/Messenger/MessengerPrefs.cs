@@ -1,5 +1,4 @@
 using System;
-using SA.Common.Messenger;
 using SA.Messenger.Client;
 
 namespace Client.Wrappers.Messenger

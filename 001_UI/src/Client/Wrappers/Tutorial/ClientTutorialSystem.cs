@@ -17,11 +17,7 @@ namespace Client.Wrappers.Tutorial
     using SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepProcessors;
     using SA.Shared.Logic.SharedLogic.Commands;
     using SA.Shared.Logic.Storable.UserLogic;
-    using UI.NScreens.NAmword;
     using UI.NScreens.NLocalMapScreen;
-    using UI.NScreens.NLocalMapScreen.NHud;
-    using UI.Tutorial.Localization;
-    using UI.Tutorial.TutorialView.View;
     using UnityEngine;
 
     /// <summary>

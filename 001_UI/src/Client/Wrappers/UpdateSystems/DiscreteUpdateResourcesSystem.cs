@@ -5,7 +5,6 @@ using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Utilities;
 using MelveLia.UnityLogClient;
-using SA.Shared.Communications.Events.World;
 
 namespace Client.Wrappers.UpdateSystems
 {

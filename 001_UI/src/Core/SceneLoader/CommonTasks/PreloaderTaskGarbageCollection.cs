@@ -1,5 +1,4 @@
 using System;
-using Core.MemoryManagement;
 
 namespace Core.SceneLoader.CommonTasks
 {

@@ -1,10 +1,6 @@
 using System;
 using System.Collections;
 using Core.ErrorHandling;
-using Core.ErrorHandling.ErrorReporterSubsystem;
-using Core.ErrorHandling.ErrorReporterSubsystem.ErrorAggregators;
-using Core.Resources.LowLevelResourceLoaders;
-using Core.Timer;
 using Facebook.Unity;
 using UnityEngine;
 

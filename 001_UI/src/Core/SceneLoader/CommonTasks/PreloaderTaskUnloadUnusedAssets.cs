@@ -1,6 +1,4 @@
 using Core.ErrorHandling;
-using Core.Resources.LowLevelResourceLoaders;
-using Core.Timer;
 using UnityEngine;
 
 namespace Core.SceneLoader.CommonTasks

@@ -10,8 +10,6 @@ using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Storable.Corporations;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Transferable.Corporations;
-using Core.Services;
-using Core.Services.Simulation.Model;
 using QUATELOR.Localization;
 
 namespace Core.Utilities.Other

@@ -1,5 +1,4 @@
 using System;
-using Client.Miscellaneous.Other;
 using QUATELOR;
 using UnityEngine;
 

@@ -1,16 +1,10 @@
 using Client;
-using Client.MyGameObjects.BallLogic;
-using Client.MyGameObjects.Explosions;
-using Client.Wrappers.Sounds;
-using Core.Sound;
 using DG.Tweening;
-using SA.Shared.Data;
 using UnityEngine;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.SharedLogic.Transferable;
 using SA.Shared.Logic.Transferable;
 using SA.Shared.Logic.Transferable.Notices;
-using SA.Shared.Logic.Utility;
 
 namespace Core.Utilities.Other
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Core.Configuration;
 using Core.Utilities.GameObject;
 
 namespace Game.Common.Visual

@@ -3,7 +3,6 @@ using Game.GlobalMode;
 using Game.GlobalMode.Helpers;
 using static Game.GlobalMode.MapVisualSettings;
 using SA.Common.SharedProviders;
-using SA.Shared.Data;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Modules.World.MapLogic;
 using SA.Shared.Logic.Transferable.MapLogic;

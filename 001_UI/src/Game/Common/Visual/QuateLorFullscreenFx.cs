@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Core;
-using Core.Configuration;
 
 namespace Game.Common.Visual
 {

@@ -1,4 +1,3 @@
-using Core.Utilities.Extentions;
 using Core.Utilities.Other;
 using UnityEngine;
 

@@ -6,10 +6,7 @@ using Core;
 using Game.Common;
 using Game.Common.Input;
 using SA.Shared.Client;
-using SA.Shared.Interaction.Implementation;
-using SA.Shared.Interaction.Service;
 using SA.Shared.Logic.Utilities;
-using UI.NScreens.NGalaxyScreen;
 using UnityEngine;
 using MainApplication = Core.MainApplication;
 

@@ -2,37 +2,24 @@ using System;
 using System.Linq;
 using DG.Tweening;
 using Core;
-using Core.ContentManager;
-using Core.Extensions;
 using Core.Resources;
-using Core.Resources.Models;
-using Core.Resources.Providers;
-using Core.Resources.Providers.Dynamic;
 using Core.Utilities.Other;
 using Core.Versioning;
 using Game.GlobalMode;
 using Game.LocalMode.Behaviour.Buildings;
 using Game.LocalMode.Viewport;
-using SA.Common.Models;
 using SA.Shared.Client;
-using SA.Shared.Data;
-using SA.Shared.Logic.Models;
-using SA.Shared.Logic.Models.ServerObjects;
-using SA.Shared.Logic.Modules.CorporationLogic;
-using SA.Shared.Logic.Modules.UserBonuses.LocationBonuses;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Modules.World;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using SA.Shared.Logic.Params;
 using SA.Shared.Logic.Utilities;
 
 using UI.NScreens.NLocalMapScreen;
 using UnityEngine;
 
 
-using Client.Components.AccelerationSystem;
 using QUATELOR;
 using QUATELOR.Screens;
 

@@ -1,6 +1,5 @@
 using Core;
 using Core.Resources.Dynamic;
-using Core.Util;
 using Game.Common.Visual;
 using UnityEngine;
 

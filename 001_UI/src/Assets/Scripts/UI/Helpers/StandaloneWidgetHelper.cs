@@ -7,8 +7,6 @@ using QUATELOR;
 using QUATELOR.Deprecated.Dialogs;
 using Core.Utilities.GameObject;
 using Core.Utilities.Extensions;
-using Game.LogicMode;
-using Game.Model.MultiCraft;
 using UI.NDialogs.DialogError;
 using UI.NStandalones;
 using UI.NDialogs.DialogYesNo;

@@ -6,14 +6,11 @@ namespace Client.Wrappers.Tutorial.ClientTutorialStepProcessors
 	using QUATELOR.Screens;
 	using SA.Shared.Client;
 	using SA.Shared.Client.Commands;
-	using SA.Shared.Client.Data;
 	using SA.Shared.Logic.Commands;
 	using SA.Shared.Logic.Commands.Common;
 	using SA.Shared.Logic.Commands.Results;
-	using SA.Shared.Logic.Models.Configurations.Description;
 	using SA.Shared.Logic.Modules.UserLogic.Tutorial;
 	using SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepProcessors;
-	using SA.Shared.Logic.Modules.UserLogic.UnitsSetModule;
 	using UI.NScreens.NFleetConstructionScreen;
 	using UnityEngine;
 

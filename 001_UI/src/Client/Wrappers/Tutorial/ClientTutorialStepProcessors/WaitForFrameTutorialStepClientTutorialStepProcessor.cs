@@ -3,9 +3,7 @@ namespace Client.Wrappers.Tutorial.ClientTutorialStepProcessors
 	#region Using
 	using System.Collections;
 	using Core;
-	using DataModels;
 	using Game;
-	using LocalMode;
 	using SA.Shared.Logic.Modules.UserLogic.Tutorial;
 	using SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepProcessors;
 	using UnityEngine;

@@ -1,5 +1,4 @@
 using Client;
-using Client.Quality;
 using UnityEngine;
 
 namespace Core.Utilities.Other.Quality

@@ -8,7 +8,6 @@ using SA.Shared.Client;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Transferable.GalaxyLogic;
 using SA.Shared.Logic.Transferable.MapLogic;
-using Utilities.Other;
 using Game.GlobalMode.Helpers;
 using UnityEngine;
 

@@ -8,7 +8,6 @@ using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Modules.World.MapLogic;
 using SA.Shared.Logic.Transferable.GalaxyLogic;
 using QUATELOR.Common.NAnimation.Animated;
-using Utilities.Other;
 using Game.GlobalMode.Helpers;
 
 namespace Game.GlobalMode.Behaviour.Controllers

@@ -1,9 +1,7 @@
 using Client.UserGalaxy;
-using Common.Experimental.UI.Controls;
 using Core;
 using Core.Utilities.Other;
 using Game.GlobalMode.Behaviour.Controllers.Providers;
-using Game.GlobalMode.Help;
 using Game.GlobalMode.Helpers;
 using Game.GlobalMode.Objects;
 using Game.GlobalMode.Objects.Environment;

@@ -5,7 +5,6 @@ using Client.Base;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Transferable.GalaxyLogic;
 using SA.Shared.Logic.Utilities;
-using Utilities.Other;
 
 namespace Game.GlobalMode.Behaviour.Controllers
 {

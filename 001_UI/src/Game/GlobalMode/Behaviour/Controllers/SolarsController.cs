@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Core;
-using Core.Pools;
 using Game.GlobalMode.Helpers;
 using Game.GlobalMode.Objects.Entities;
 using Game.GlobalMode.Visual;

@@ -3,12 +3,10 @@ using Game.GlobalMode.Behaviour.Controllers;
 using Game.GlobalMode.Helpers;
 using Game.GlobalMode.Objects.Pools;
 using Game.GlobalMode.Visual.Batch;
-using Game.GlobalMode.Visual.Batch.Modes;
 using Game.GlobalMode.Visual.EntityVisuals;
 using Game.GlobalMode.Visual.MaterialsController;
 using Game.GlobalMode.Visual.ZoomVisuals;
 using JetBrains.Annotations;
-using SA.Client.Ufe.Logic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UnityEngine;
 

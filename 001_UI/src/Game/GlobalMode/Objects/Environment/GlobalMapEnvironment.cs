@@ -1,5 +1,4 @@
 using Core;
-using Core.Hardware.Base;
 using static Core.Hardware.MainPerformance;
 using Game.GlobalMode.Visual.EntityVisuals;
 using Game.GlobalMode.Visual.MaterialsController;

@@ -1,6 +1,5 @@
 using Core;
 using DG.Tweening;
-using Engine.GameResources.Resource;
 using Game.Common.Visual;
 using Game.GlobalMode.Behaviour.Controllers;
 using Game.GlobalMode.Viewport;

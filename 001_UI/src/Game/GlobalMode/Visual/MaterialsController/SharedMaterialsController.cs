@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SA.Common.Pattern;
 using UnityEngine;
 
 namespace Game.GlobalMode.Visual.MaterialsController

@@ -1,4 +1,3 @@
-using SA.Common.Pattern;
 using UnityEngine;
 using Game.GlobalMode.Visual.ZoomVisuals;
 

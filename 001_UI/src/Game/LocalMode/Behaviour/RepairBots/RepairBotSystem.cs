@@ -1,4 +1,3 @@
-using Common.Constants;
 using Core;
 using Core.Resources.Dynamic;
 using Game.GlobalMode;

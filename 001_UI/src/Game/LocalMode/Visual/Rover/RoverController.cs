@@ -1,30 +1,11 @@
 using System;
-using Common.Constants;
-using Common.Models.Local;
 using Core;
 using DG.Tweening;
 using Game.Common.Visual;
-using Game.LocalMode.Entities;
-using Game.LocalMode.UI;
-using Game.UI.Widgets.Notifications.PopUps;
-using Helpers;
-using Helpers.EventsStatHelpers;
-using Helpers.Extensions;
-using NGUIExtension.Labels;
-using SA.Shared.Data;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using Security;
-using Security.Debugging;
 using Server;
-using UI.Canvases.LocalMode;
-using UI.CommonProperties;
-using UI.Coordinators.LocalMode;
-using UI.Design.Scripts.Instances.Coordinator.Entities;
 using UI.Helpers;
-using UI.Sounds.Map;
-using UI.UI.Providing;
 using UnityEngine;
-using Utils;
 
 namespace Game.LocalMode.Visual.Rover
 {

@@ -1,23 +1,9 @@
 using System.Collections;
 
-using Common.Constants;
-using Common.Models.Local;
 using Core;
-using Core.Health;
 using Core.Resources.Dynamic;
 using DG.Tweening;
-using Game.Common.Providing;
 using Game.Common.Visual;
-using Game.Debugs;
-using Game.LocalMode.Entities;
-using Game.LocalMode.Mechanics;
-using Game.LocalMode.UI.ComingUnits;
-using Game.LocalMode.UI.HighlightManager;
-using Game.LocalMode.UI.QueueButtons;
-using Game.LocalMode.UI.TopSurfaceWidgets;
-using Game.LocalMode.Visual.LocalGrid.Controllers;
-using SA.Shared.Data;
-using UI.Canvases.LocalMode;
 
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using QUATELOR.Common.BaseMVVM;
-using QUATELOR.Common.NAnimation.Animations.Animation;
 using QUATELOR.Common.NAnimation.AnimationWidgets;
 using UnityEngine;
 

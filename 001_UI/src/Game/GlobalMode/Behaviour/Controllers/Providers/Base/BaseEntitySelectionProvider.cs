@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Client.Common.CluestersUI;
 using SA.Common.Misc;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using Client.UserGalaxy;
@@ -11,7 +10,6 @@ using Game.GlobalMode.Helpers;
 using Game.GlobalMode.Objects.Entities;
 using SA.Shared.Logic.Transferable;
 using SA.Shared.Logic.Transferable.GalaxyLogic;
-using UserLogic;
 using UnityEngine;
 
 namespace Game.GlobalMode.Behaviour.Controllers.Providers.Base

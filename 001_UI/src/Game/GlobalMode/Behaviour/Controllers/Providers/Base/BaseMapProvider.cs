@@ -1,4 +1,3 @@
-using Client.Common.CluestersUI;
 using Game.GlobalMode.Helpers;
 using Core;
 using UnityEngine;
