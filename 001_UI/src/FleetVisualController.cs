@@ -13,6 +13,7 @@ using SA.Shared.Logic.Utilities;
 using UnityEngine;
 using System.Linq;
 using DG.Tweening;
+using SA.Shared.Presentation;
 
 public class FleetVisualController : MonoBehaviour
 {

@@ -2,6 +2,7 @@ using Client.Helpers;
 using JetBrains.Annotations;
 using System;
 using UnityEngine;
+using SA.Shared.Presentation;
 
 [Serializable]
 public class FleetVisualShip

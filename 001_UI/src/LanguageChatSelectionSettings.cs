@@ -8,6 +8,7 @@ using Core.Utilities.Extensions;
 using SA.Shared.Logic.Parameters;
 using UI.NScreens;
 using UnityEngine;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 public class LanguageChatSelectionSettings : MonoBehaviour
 {

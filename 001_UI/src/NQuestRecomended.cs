@@ -12,7 +12,6 @@ using UI.NScreens.NQuestScreen;
 using UI.NScreens.NQuestListScreen.RecommendedQuest;
 using UI.NWidgets.V2.WidgetQuestListItemData;
 using UnityEngine;
-using LanguageManager = Client.Helpers.LanguageManager;
 using QUATELOR;
 using QUATELOR.Widgets;
 using QUATELOR.Widgets.Tables;

@@ -3,6 +3,7 @@ using System.Collections;
 using ConnectionManager.Rest;
 using GameSettings;
 using Client;
+using Client.ParamsLoader;
 using UnityEngine;
 using Core;
 using Core.Analytics;
@@ -429,9 +430,9 @@ public class MainApplication : MonoBehaviour, ITimeProvider
 		}
 
 
-		public NLoginScreen.DebugDataProvider Provider { get; private set; }
+		public UI.NScreens.NLoginScreen.DebugDataProvider Provider { get; private set; }
 
-		public void SetProvider(NLoginScreen.DebugDataProvider provider)
+		public void SetProvider(UI.NScreens.NLoginScreen.DebugDataProvider provider)
 		{
 			Provider = provider;
 		}

@@ -39,8 +39,6 @@ using SA.Shared;
 using SA.Shared.Logic.Storable.Corporations;
 using UI.NDialogs.DialogError;
 using UnityEngine;
-using AnimatorNames = Core.Statistics.AnimatorNames;
-using GameEvents = Core.Statistics.GameEvents;
 using Type = System.Type;
 
 namespace Start

@@ -160,7 +160,7 @@ namespace Client.Base
 
         public UserMap.UserMap Map { get; set; }
 
-        public UserGalaxy UserGalaxy { get; private set; }
+        public SA.Shared.Client.UserGalaxy UserGalaxy { get; private set; }
 
         public User User { get; private set; }
 
@@ -977,7 +977,7 @@ namespace Client.Base
 
         public void InitGalaxy()
         {
-            UserGalaxy = new UserGalaxy();
+            UserGalaxy = new SA.Shared.Client.UserGalaxy();
             // The galaxy must exist before ApplyGameState, which passes UserGalaxy to User and to
             // the notice handlers.
             Map.MakeQuadTrees();

@@ -15,6 +15,7 @@ using UI.NScreens.NMessengerScreen.MessengerChat;
 using UI.NScreens.NMessengerScreen.Model;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace Client.Helpers {
     /// <summary>

@@ -1,4 +1,5 @@
 using SA.Shared.Logic.Parameters;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace Client.Helpers
 {

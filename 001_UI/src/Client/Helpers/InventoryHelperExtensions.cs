@@ -2,6 +2,7 @@ using System;
 using SA.Shared.Logic.Parameters;
 using UI.NScreens.NShopScreen;
 using ResourceType = SA.Shared.Logic.Storable.UserLogic.Resources.Type;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace Client.Helpers
 {

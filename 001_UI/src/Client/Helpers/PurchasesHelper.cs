@@ -2,6 +2,7 @@ using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Localization;
 using UI.NDialogs.DialogYesNo;
 using SA.Shared.Logic.Parameters;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace Client.Helpers
 {

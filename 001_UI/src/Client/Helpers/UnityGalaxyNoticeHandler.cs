@@ -10,7 +10,7 @@ namespace Client.Helpers
 {
 	public class UnityGalaxyNoticeHandler : ClientGalaxyNoticeHandler
 	{
-		public UnityGalaxyNoticeHandler(User user, UserGalaxy galaxy)
+		public UnityGalaxyNoticeHandler(User user, SA.Shared.Client.UserGalaxy galaxy)
 			: base(user, galaxy)
 		{ }
 

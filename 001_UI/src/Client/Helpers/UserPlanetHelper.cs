@@ -16,6 +16,7 @@ using UI.NDialogs.DialogYesNo;
 using UI.NScreens;
 using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Localization;
+using UI.NScreens.NBoostCategoriesScreen;
 
 
 namespace Client.Helpers

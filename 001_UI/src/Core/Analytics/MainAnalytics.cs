@@ -3,6 +3,7 @@ using System.Globalization;
 using Client.Base;
 using Core.ErrorHandling;
 using UnityEngine;
+using QUATELOR.Common;
 
 namespace Core.Analytics
 {

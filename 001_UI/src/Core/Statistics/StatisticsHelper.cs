@@ -19,6 +19,7 @@ using Facebook.Unity;
 using Firebase.Analytics;
 using UnityEngine;
 using Application = UnityEngine.Application;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace Core.Statistics
 {

@@ -10,7 +10,6 @@ using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Protocol.GameToClientProtocol;
 using Core.ErrorHandling;
-using Timer = SA.Shared.Utils.Timer;
 
 namespace Client.Wrappers.Timelines
 {

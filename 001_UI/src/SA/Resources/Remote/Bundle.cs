@@ -4,7 +4,6 @@ using SA.Common.Resources;
 using SA.Network;
 using SA.Network.WebRequestBridge;
 using UnityEngine;
-using Timer = SA.Common.Timer;
 
 namespace SA.Resources.Remote
 {

@@ -7,7 +7,7 @@ using Core;
 using Core.ErrorHandling;
 using UnityEngine;
 
-using TutorialUITag = Executable.UIs.TutorialUITag;
+using TutorialUITag = Client.Wrappers.Tutorial.TutorialUITag;
 
 namespace Client.Wrappers.Tutorial.ClientTutorialStepProcessors
 {

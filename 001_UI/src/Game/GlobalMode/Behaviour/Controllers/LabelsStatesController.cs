@@ -74,7 +74,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
 		/// Returns false only for a null entity; ignored ids, combat entities and existing labels
 		/// all return true with no new label.
 		/// </summary>
-		public bool CreateEntityUI(GalaxyEntity galaxyEntity, MapObjectUI.MapObjectState state)
+		public bool CreateEntityUI(GalaxyEntity galaxyEntity, UIGalaxyObject.MapObjectState state)
 		{
 			if (galaxyEntity == null)
 			{
@@ -86,7 +86,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
 			}
 			// Collapsed gives Short; otherwise Full when the size state is Full, and Medium for
 			// any other state.
-			MapObjectUI.MapObjectSize mapObjectSize = (state != MapObjectUI.MapObjectState.Collapsed) ? ((this._sizeState != LabelsStatesController.SizeState.Full) ? MapObjectUI.MapObjectSize.Medium : MapObjectUI.MapObjectSize.Full) : MapObjectUI.MapObjectSize.Short;
+			UIGalaxyObject.MapObjectSize mapObjectSize = (state != UIGalaxyObject.MapObjectState.Collapsed) ? ((this._sizeState != LabelsStatesController.SizeState.Full) ? UIGalaxyObject.MapObjectSize.Medium : UIGalaxyObject.MapObjectSize.Full) : UIGalaxyObject.MapObjectSize.Short;
 			PlanetId id = galaxyEntity.Id;
 			MapObjectUI mapObjectUI;
 			this._labels.TryGetValue(id, out mapObjectUI);
@@ -123,11 +123,11 @@ namespace Game.GlobalMode.Behaviour.Controllers
 			return true;
 		}
 
-		public void SwitchSizeStates(MapObjectUI.MapObjectSize mapObjectSize)
+		public void SwitchSizeStates(UIGalaxyObject.MapObjectSize mapObjectSize)
 		{
 			// Any size other than Full is stored as ShortMedium, so new uncollapsed labels then
 			// come out Medium while existing ones get exactly the given size.
-			this._sizeState = ((mapObjectSize != MapObjectUI.MapObjectSize.Full) ? LabelsStatesController.SizeState.ShortMedium : LabelsStatesController.SizeState.Full);
+			this._sizeState = ((mapObjectSize != UIGalaxyObject.MapObjectSize.Full) ? LabelsStatesController.SizeState.ShortMedium : LabelsStatesController.SizeState.Full);
 			using (Dictionary<PlanetId, MapObjectUI>.ValueCollection.Enumerator enumerator = this._labels.Values.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
@@ -183,7 +183,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
 			this.RemoveEntityUI(planetId);
 		}
 
-		public void ShowLabel(PlanetId planetId, MapObjectUI.MapObjectState state)
+		public void ShowLabel(PlanetId planetId, UIGalaxyObject.MapObjectState state)
 		{
 			this._ignoredEntities.Remove(planetId);
 			GalaxyEntity entity = GameClient.Instance.UserGalaxy.GetEntity(planetId);

@@ -14,7 +14,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
     public class LabelsVisibilityController
     {
         private readonly LabelsStatesController _labelsStatesController;
-        private readonly Dictionary<PlanetId, MapObjectUI.MapObjectState> _visibleLabels = new Dictionary<PlanetId, MapObjectUI.MapObjectState>();
+        private readonly Dictionary<PlanetId, UIGalaxyObject.MapObjectState> _visibleLabels = new Dictionary<PlanetId, UIGalaxyObject.MapObjectState>();
 
         public event Action<PlanetId> OnCreateLabel;
 
@@ -51,7 +51,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
 
         public void CreateLabel(GalaxyEntity galaxyEntity)
         {
-            MapObjectUI.MapObjectState state = MapObjectUI.MapObjectState.Full;
+            UIGalaxyObject.MapObjectState state = UIGalaxyObject.MapObjectState.Full;
             // Missing ids fall back to the Full state and a warning is logged.
             if (this._visibleLabels.ContainsKey(galaxyEntity.Id))
             {
@@ -72,7 +72,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
             this.CreateLabel(galaxyEntity, state);
         }
 
-        private void CreateLabel(GalaxyEntity galaxyEntity, MapObjectUI.MapObjectState state)
+        private void CreateLabel(GalaxyEntity galaxyEntity, UIGalaxyObject.MapObjectState state)
         {
             if (!this._visibleLabels.ContainsKey(galaxyEntity.Id) || this._visibleLabels[galaxyEntity.Id] != state)
             {
@@ -99,17 +99,17 @@ namespace Game.GlobalMode.Behaviour.Controllers
         /// </summary>
         public void AddCollapsedLabel(GalaxyEntity galaxyEntity)
         {
-            if (!this._visibleLabels.ContainsKey(galaxyEntity.Id) || this._visibleLabels[galaxyEntity.Id] != MapObjectUI.MapObjectState.Collapsed)
+            if (!this._visibleLabels.ContainsKey(galaxyEntity.Id) || this._visibleLabels[galaxyEntity.Id] != UIGalaxyObject.MapObjectState.Collapsed)
             {
-                this._visibleLabels[galaxyEntity.Id] = MapObjectUI.MapObjectState.Collapsed;
+                this._visibleLabels[galaxyEntity.Id] = UIGalaxyObject.MapObjectState.Collapsed;
             }
         }
 
         public void AddUncollapsedLabel(GalaxyEntity galaxyEntity)
         {
-            if (!this._visibleLabels.ContainsKey(galaxyEntity.Id) || this._visibleLabels[galaxyEntity.Id] != MapObjectUI.MapObjectState.Full)
+            if (!this._visibleLabels.ContainsKey(galaxyEntity.Id) || this._visibleLabels[galaxyEntity.Id] != UIGalaxyObject.MapObjectState.Full)
             {
-                this._visibleLabels[galaxyEntity.Id] = MapObjectUI.MapObjectState.Full;
+                this._visibleLabels[galaxyEntity.Id] = UIGalaxyObject.MapObjectState.Full;
             }
         }
 
@@ -161,7 +161,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
 
         public void ShowLabel(PlanetId planetId)
         {
-            var state = MapObjectUI.MapObjectState.Full;
+            var state = UIGalaxyObject.MapObjectState.Full;
             if (this._visibleLabels.ContainsKey(planetId))
             {
                 state = this._visibleLabels[planetId];
@@ -197,7 +197,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
             }
         }
 
-		public void SwitchSizeStates(MapObjectUI.MapObjectSize mapObjectSize)
+		public void SwitchSizeStates(UIGalaxyObject.MapObjectSize mapObjectSize)
 		{
 			_labelsStatesController.SwitchSizeStates(mapObjectSize);
 		}

@@ -27,7 +27,6 @@ using SA.Shared.Logic.Storable.UserLogic;
 using UI;
 using UI.Helpers;
 using UnityEngine;
-using ILogger = SA.Shared.Common.ILogger;
 
 namespace Game.LocalMode.Visual.Labels
 {
