@@ -16,7 +16,7 @@ using UI.NDialogs.DialogYesNo;
 using UI.NScreens;
 using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Localization;
-using UI.NScreens.NBoostCategoriesScreen;
+using NBoostCategoriesScreen = UI.NScreens.NBoostCategoriesScreen;
 
 
 namespace Client.Helpers

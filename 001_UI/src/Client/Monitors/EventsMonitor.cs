@@ -6,6 +6,7 @@ using Client.Utilities;
 using SA.Shared.Logic.Modules.UserLogic.Context.Events;
 using SA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation;
 using static SA.Shared.Logic.Modules.UserLogic.User;
+using SA.Shared.Logic.Modules.UserLogic;
 
 namespace Client.Monitors
 {

@@ -15,6 +15,7 @@ using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Transferable.Corporations;
 using SA.Shared.Logic.Utilities;
+using UserPlanetLogic = SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 
 namespace Client.Monitors
 {

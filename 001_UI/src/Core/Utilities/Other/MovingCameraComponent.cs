@@ -19,7 +19,7 @@ namespace Core.Utilities.Other
         private Vector3 _lastCameraPosition;
         private Vector3 _lastCameraRotation;
 
-        private GameObject _finalComponent;
+        private UnityEngine.GameObject _finalComponent;
         private bool _isMoving;
         private float _time;
         private float _elapsed;
@@ -88,7 +88,7 @@ namespace Core.Utilities.Other
         /// The target's parent must exist, or the parent lookup throws; when that parent has no
         /// spring arm, the field of view is left unchanged.
         /// </summary>
-        public void SetRoute(GameObject finalPointComponent, float time, bool startFromFirstCameraPoint, bool animate = false)
+        public void SetRoute(UnityEngine.GameObject finalPointComponent, float time, bool startFromFirstCameraPoint, bool animate = false)
         {
             _springArmCameraComponent =
                 finalPointComponent.transform.parent.GetComponent<SpringArmCameraComponent>();

@@ -19,8 +19,8 @@ namespace Core.Utilities.Other
         [SerializeField] private Vector3 _renderObjectRotation;
 
 
-        [SerializeField] private GameObject _renderObject;
-        [SerializeField] private GameObject _cameraContainerObject;
+        [SerializeField] private UnityEngine.GameObject _renderObject;
+        [SerializeField] private UnityEngine.GameObject _cameraContainerObject;
 
         [SerializeField] private bool _lockLookOnObject;
 
@@ -43,7 +43,7 @@ namespace Core.Utilities.Other
         /// Walks the whole hierarchy below this object and sets every light's culling mask to only
         /// the mask renderer layer.
         /// </summary>
-        private void SetMaskInLight(GameObject gameObj)
+        private void SetMaskInLight(UnityEngine.GameObject gameObj)
         {
             foreach (Transform child in gameObj.transform)
             {
@@ -57,13 +57,13 @@ namespace Core.Utilities.Other
             }
         }
 
-        public void SetCamera(GameObject cameraContainer)
+        public void SetCamera(UnityEngine.GameObject cameraContainer)
         {
             _cameraContainerObject = cameraContainer;
         }
 
 
-        public void SetCenterObject(GameObject centerObject)
+        public void SetCenterObject(UnityEngine.GameObject centerObject)
         {
             _renderObject = centerObject;
         }
