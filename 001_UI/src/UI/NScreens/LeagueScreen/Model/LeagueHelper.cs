@@ -1,9 +1,11 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using System;
 using System.Linq;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Storable.Planet;
 using UnityEngine;
+using static UI.Helpers.IconsHelper;
 
 namespace UI.NScreens.LeagueScreen.Model
 {
