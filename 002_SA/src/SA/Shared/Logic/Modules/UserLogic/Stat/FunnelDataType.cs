@@ -120,5 +120,6 @@ namespace SA.Shared.Logic.Modules.UserLogic.Stat
         /// Placed after the tutorial end at 99, so it must follow 98 when the list is extended.
         /// </summary>
         nickname_obtain = 99,
+        None, Unknown, SplashScreen, Started, MasterServerAuthorizationFinished, ConnectingToGameServerFinished, GameClientLogInFinished, StartSessionMessageReceived, LoadUserGalaxyInfoFinished, InitOtherSystemsFinished, TutorialEnd, NicknameChange,
     }
 }
