@@ -22,13 +22,15 @@ namespace Client.Wrappers
         {
             if (_editSource != null)
             {
-                _editSource.Changed -= OnEditSourceChanged;
+                _editSource.Changed -= UpdateVisuals;
+                _editSource.Dettached();
             }
 
             _editSource = source;
             if (_editSource != null)
             {
-                _editSource.Changed += OnEditSourceChanged;
+                _editSource.Changed += UpdateVisuals;
+                _editSource.Attached();
             }
 
             UpdateVisuals();
@@ -67,11 +69,6 @@ namespace Client.Wrappers
         {
             DettachEditSource();
             base.Uninit();
-        }
-
-        private void OnEditSourceChanged(EditFlagSource source)
-        {
-            UpdateVisuals();
         }
 
         private void UpdateVisuals()

@@ -9,7 +9,7 @@ namespace Game.LocalMode.Behaviour.Buildings
     /// A corporation flag being edited. Edits change Flag at once; Reset(true) keeps them as the new
     /// starting point and Reset(false) goes back to the last kept flag (none at first).
     /// </summary>
-    public class EditFlagSource
+    public class EditFlagSource : IFlagSource
     {
         private CorporationFlag? _kept;
 
@@ -18,7 +18,22 @@ namespace Game.LocalMode.Behaviour.Buildings
         /// <summary>
         /// Raised after every change of Flag.
         /// </summary>
-        public event Action<EditFlagSource> Changed;
+        public event Action Changed;
+
+        /// <summary>
+        /// Whether a flag provider shows this source now.
+        /// </summary>
+        public bool IsAttached { get; private set; }
+
+        public void Attached()
+        {
+            IsAttached = true;
+        }
+
+        public void Dettached()
+        {
+            IsAttached = false;
+        }
 
         public void Edit(CorporationFlag flag)
         {
@@ -85,7 +100,7 @@ namespace Game.LocalMode.Behaviour.Buildings
 
         private void OnChanged()
         {
-            Changed?.Invoke(this);
+            Changed?.Invoke();
         }
     }
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// Uses the base behaviour unchanged, including queuing states before init.
+/// </summary>
+public class ViewStateControllerBuildingLabel : ViewStateControllerWithPresetup
+{
+}
