@@ -9,6 +9,7 @@ using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UI.NScreens.NLocalMapScreen;
 using UnityEngine;
+using Game.LocalMode.Behaviour.Buildings;
 
 namespace Game.LocalMode
 {
