@@ -3,6 +3,7 @@ using System.Collections;
 using ConnectionManager.Rest;
 using GameSettings;
 using Client;
+using Client.ParamsLoader;
 using UnityEngine;
 using Core;
 using Core.Analytics;
@@ -12,8 +13,6 @@ using Core.Hardware;
 using Core.Utilities;
 using Core.Community;
 using Core.Utilities.Other;
-using Core.Network.Rest;
-using Core.Network.Tcp;
 using Core.Purchasing;
 using Core.Queue;
 using Core.Resources.Atlases;
@@ -27,7 +26,6 @@ using Core.Versioning;
 using Game;
 using Game.Common.Modes;
 using Game.GlobalMode;
-using Game.GlobalMode.InfoPanel;
 using Game.LocalMode;
 using Game.NetworkLogic;
 using DG.Tweening;
@@ -37,9 +35,7 @@ using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Notifications;
 using QUATELOR.Popups;
 using QUATELOR.Screens;
-using SA.Common.Models;
 using SA.Common.SharedProviders;
-using SA.Common.VersionType;
 using SA.Resources;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
@@ -51,17 +47,10 @@ using UI.NScreens;
 using Core.Audio;
 using Core.Network.ConnectionSettings;
 using Core.Raycast;
-using com.melvelia.tectonic.Maintenance;
 using MelveLia.UnityLogClient;
-using Core.Resources.LevelsLoader.Loaders;
-using Futurum.CommonAssets.Avatar;
-using Game.GlobalMode.FleetVisual;
 using Client.Wrappers.Tutorial;
-using Core.Audio.view;
 using Core.SocialNetworks;
 using eageramoeba.DeviceRating;
-using QUATELOR.Deprecated.Dialogs.DataProvider;
-using QUATELOR.Screens.Parameters;
 using SA.Common;
 
 namespace Core
@@ -441,9 +430,9 @@ public class MainApplication : MonoBehaviour, ITimeProvider
 		}
 
 
-		public NLoginScreen.DebugDataProvider Provider { get; private set; }
+		public UI.NScreens.NLoginScreen.DebugDataProvider Provider { get; private set; }
 
-		public void SetProvider(NLoginScreen.DebugDataProvider provider)
+		public void SetProvider(UI.NScreens.NLoginScreen.DebugDataProvider provider)
 		{
 			Provider = provider;
 		}

@@ -28,7 +28,6 @@ using Client.Utilities;
 using Client.Utilities.EventArgs;
 using Client.Wrappers;
 using Client.Wrappers.Battles;
-using Client.Wrappers.Corporations;
 using Client.Wrappers.Timelines;
 using Client.Wrappers.Tutorial;
 using Client.Wrappers.UpdateSystems;
@@ -43,13 +42,11 @@ using SA.Network;
 using SA.Network.Client;
 using SA.Shared.Client;
 using SA.Shared.Client.Commands;
-using SA.Shared.Client.Commands.Data;
 using SA.Shared.Client.Context;
 using SA.Shared.Client.Corporations;
 using SA.Shared.Client.NoticeSystem;
 using SA.Shared.Logic;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Disciplines;
 using SA.Shared.Logic.Modules.NoticeSystem;
 using SA.Shared.Logic.Modules.NoticeSystem.Handlers;
 using SA.Shared.Logic.Modules.NoticeSystem.Handlers.Abstract;
@@ -61,7 +58,6 @@ using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Reports;
 using SA.Shared.Logic.Modules.UserLogic.Tutorial;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using SA.Shared.Logic.Plans;
 using SA.Shared.Logic.Storable.Reports;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Transferable;
@@ -164,7 +160,7 @@ namespace Client.Base
 
         public UserMap.UserMap Map { get; set; }
 
-        public UserGalaxy UserGalaxy { get; private set; }
+        public SA.Shared.Client.UserGalaxy UserGalaxy { get; private set; }
 
         public User User { get; private set; }
 
@@ -981,7 +977,7 @@ namespace Client.Base
 
         public void InitGalaxy()
         {
-            UserGalaxy = new UserGalaxy();
+            UserGalaxy = new SA.Shared.Client.UserGalaxy();
             // The galaxy must exist before ApplyGameState, which passes UserGalaxy to User and to
             // the notice handlers.
             Map.MakeQuadTrees();

@@ -10,12 +10,12 @@ using Core;
 using Core.Utilities.Other;
 using QUATELOR.Common.Helpers.BBCode;
 using QUATELOR.Localization;
-using SA.AltExtensions;
 using SA.ExtensionMethods;
 using UI.NScreens.NMessengerScreen.MessengerChat;
 using UI.NScreens.NMessengerScreen.Model;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace Client.Helpers {
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Core;
-using SA.Common.MathUtilities;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
@@ -17,6 +16,7 @@ using UI.NDialogs.DialogYesNo;
 using UI.NScreens;
 using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Localization;
+using NBoostCategoriesScreen = UI.NScreens.NBoostCategoriesScreen;
 
 
 namespace Client.Helpers

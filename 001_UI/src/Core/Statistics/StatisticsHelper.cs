@@ -1,9 +1,6 @@
 using Core.SocialNetworks;
-using Core.SocialNetworks.Data;
 using Core.Storage;
 using QUATELOR.Screens;
-using SA.Shared.Config.Parser.VkTable;
-using SA.Shared.Logic.Client.Emitter;
 using SA.Shared.Logic.Modules;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Stat;
@@ -12,21 +9,17 @@ using SA.Shared.Logic.Statistics.Events;
 using SA.Shared.Logic.Statistics.Events.Abstract;
 using SA.Shared.Logic.Statistics.Events.PdEnums;
 using SA.Shared.Logic.Statistics.Events.TdEnums;
-using Core.Statistics.AF.Async;
 using System;
 using System.Collections.Generic;
-using Core.User.Boosts;
 using SA.Common;
 using SA.Common.SharedProviders;
 using SA.Common.Versioning;
-using SA.Shared.Logic.Modules.MarketLogic;
-using SA.Shared.Logic.Modules.UserLogic.Requests;
 using Core.Analytics;
-using SA.Shared.Logic.Analytics;
 using Facebook.Unity;
 using Firebase.Analytics;
 using UnityEngine;
 using Application = UnityEngine.Application;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace Core.Statistics
 {

@@ -6,23 +6,17 @@ using Client.Wrappers.Tutorial;
 using Core;
 using Core.Utilities.Extensions;
 using DG.Tweening;
-using Game.Core.UI;
 using Game.LocalMode.Behaviour.Buildings;
 using QUATELOR.Localization;
 using QUATELOR.Widgets;
 using SA.Shared.Logic.Commands;
-using SA.Shared.Logic.Modules.Core.Modules;
 using SA.Shared.Logic.Modules.UserLogic;
-using SA.Shared.Logic.Modules.UserLogic.Buildings;
 using SA.Shared.Logic.Modules.UserLogic.TWC;
-using SA.Shared.Logic.Modules.UserLogic.TWC.BeaconModules;
 using SA.Shared.Logic.Parameters.GameParameters;
 using UI.NScreens.NWarpComplexScreen.Views;
 using Client.Helpers;
-using QUATELOR.Localization.Extensions;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Local.Providers.Players;
 using SA.Shared.Logic.Modules.UserLogic.Technologies;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
@@ -32,9 +26,7 @@ using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.UserLogic;
 using UI;
 using UI.Helpers;
-using UI.NScreens.NTechnologiesTree.Views;
 using UnityEngine;
-using ILogger = SA.Shared.Common.ILogger;
 
 namespace Game.LocalMode.Visual.Labels
 {
