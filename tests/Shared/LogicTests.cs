@@ -18,6 +18,8 @@ using Xunit;
 
 namespace Tests.Shared
 {
+    // GameParams.Instance and SharedTime are static: the shared-logic classes run one at a time.
+    [Collection("Shared logic")]
     public class LogicTests
     {
         [Fact]

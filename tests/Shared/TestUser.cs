@@ -4,6 +4,7 @@ using System.Linq;
 using SA.Common.SharedProviders;
 using SA.Shared.Client;
 using SA.Shared.Client.Context;
+using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.Timelines;
 using SA.Shared.Logic.Modules.UserLogic;
@@ -64,8 +65,17 @@ namespace Tests.Shared
                 KHp = 20,
                 FleetPowerFactor = 1,
                 CivilK = 1,
+                RefundUnitProduction = 0.5f,
+                SpeedUpParams = new SpeedUpParams { SpeedUpCoefK1 = 1, SpeedUpCoefK2 = 1 },
             };
             return gameParams;
+        }
+
+        /// <summary>Runs a command as the client's shared queue entry does: Validate, then Execute on success.</summary>
+        public static VoidResult Run(this User user, ICommand cmd)
+        {
+            var result = cmd.Validate(user);
+            return result.Success ? cmd.Execute(user) : result;
         }
 
         private static Dictionary<int, T> Levels<T>(Func<int, T> create)
