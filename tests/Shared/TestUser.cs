@@ -58,7 +58,12 @@ namespace Tests.Shared
                 },
                 FirstPlanetStartBuildings = new Dictionary<string, int> { ["Mcc"] = 1, ["Lab"] = 1, ["Shipyard"] = 1 },
                 FirstPlanetStartUnits = new Dictionary<string, int>(),
-                Items = new Dictionary<string, ItemParams>(),
+                Items = new Dictionary<string, ItemParams>
+                {
+                    ["Metal_Pack"] = new ItemParams { Id = "Metal_Pack", Type = ItemParams.ItemType.Resource, Resources = new Resources { Metal = 500 }, Cost = 20, IsShopItem = true },
+                    ["Shield_Bought"] = new ItemParams { Id = "Shield_Bought", Type = ItemParams.ItemType.Buff, BuffType = BoostTypes.PlanetShield, BuffDuration = 3600, Cost = 30, IsShopItem = true },
+                },
+                AggressorStatusCooldownM = 30,
                 BuildingProcessesLimit = 1,
                 ResearchProcessesLimit = 1,
                 FleetProcessesLimit = 1,

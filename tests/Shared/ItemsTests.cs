@@ -1,0 +1,82 @@
+using System;
+using SA.Common.SharedProviders;
+using SA.Shared.Logic.Commands;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using Xunit;
+
+namespace Tests.Shared
+{
+    [Collection("Shared logic")]
+    public class ItemsTests
+    {
+        [Fact]
+        public void ApplyingAResourcePackAddsItsResourcesAndUsesItUp()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var before = user.Planets.Planet.Resources.Metal;
+            var apply = new ApplyItemCmd { Id = "Metal_Pack" };
+            Assert.Equal(ErrorCode.Item_Null, user.Run(apply).ErrorCode);
+
+            user.Inventory.AddItem("Metal_Pack", 1);
+            Assert.True(user.Run(apply).Success);
+
+            Assert.Equal(before + 500, user.Planets.Planet.Resources.Metal, 3);
+            Assert.Null(user.Inventory.FindItem("Metal_Pack"));
+        }
+
+        [Fact]
+        public void BuyingItemsSpendsCountTimesTheirPremiumCost()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var buy = new BuyItemCmd { Id = "Metal_Pack", Count = 3 };
+            user.PremiumModule.AddForFree(59);
+            Assert.Equal(ErrorCode.Premium_NotEnough, user.Run(buy).ErrorCode);
+
+            user.PremiumModule.AddForFree(1);
+            Assert.True(user.Run(buy).Success);
+
+            Assert.Equal(0u, user.PremiumModule.Total);
+            Assert.Equal(3, user.Inventory.GetItemCount("Metal_Pack"));
+        }
+
+        [Fact]
+        public void BuyAndApplyTopsUpResourcesForPremiumAndKeepsNoItem()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var before = user.Planets.Planet.Resources.Metal;
+            user.PremiumModule.AddForFree(25);
+
+            Assert.True(user.Run(new BuyAndApplyItemCmd { Id = "Metal_Pack" }).Success);
+
+            Assert.Equal(before + 500, user.Planets.Planet.Resources.Metal, 3);
+            Assert.Equal(5u, user.PremiumModule.Total);
+            Assert.Equal(0, user.Inventory.GetItemCount("Metal_Pack"));
+        }
+
+        [Fact]
+        public void ShieldRaisesThePlanetShieldUnlessTheUserIsAnAggressor()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var planet = (GalaxyPlanet)user.Galaxy.GetEntity(user.Planets.Planet.Id);
+            user.Inventory.AddItem("Shield_Bought", 1);
+            var shield = new ApplyShieldCmd { Id = "Shield_Bought" };
+            user.LastAggressiveActionTime = SharedTime.Instance.Now.AddMinutes(-29);
+            Assert.Equal(ErrorCode.Shield_Aggressor, user.Run(shield).ErrorCode);
+
+            user.LastAggressiveActionTime = SharedTime.Instance.Now.AddMinutes(-31);
+            Assert.True(user.Run(shield).Success);
+
+            Assert.True(planet.IsShieldEnabled());
+            Assert.Equal(SharedTime.Instance.Now.AddHours(1), planet.ShieldDisableUTC, TimeSpan.FromSeconds(5));
+        }
+    }
+}
