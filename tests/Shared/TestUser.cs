@@ -40,6 +40,10 @@ namespace Tests.Shared
                         new Dictionary<BoostTypes, object> { [BoostTypes.ScienceBoost] = 0.0 })),
                     ["Shipyard"] = Levels(level => Building("Shipyard", level, BuildingParams.SpecializationType.UnitManufacturer,
                         new Dictionary<BoostTypes, object> { [BoostTypes.ShipUnitProductionLimit] = 10L * level })),
+                    ["Bunker"] = Levels(level => Building("Bunker", level, BuildingParams.SpecializationType.Bunker,
+                        new Dictionary<BoostTypes, object> { [BoostTypes.Bank] = new Resources(), [BoostTypes.BunkerFleetCapacity] = 100 * level })),
+                    ["Twc"] = Levels(level => Building("Twc", level, BuildingParams.SpecializationType.TWC,
+                        new Dictionary<BoostTypes, object> { [BoostTypes.TwcRepairCapacity] = 100L, [BoostTypes.TwcSlotCount] = 1, [BoostTypes.TwcRepairSpeed] = 0.0 })),
                 },
                 Technologies = new Dictionary<string, Dictionary<int, TechnologyParams>>
                 {
@@ -56,7 +60,7 @@ namespace Tests.Shared
                     Ship("Fighter", hp: 100, damage: 10, metal: 30),
                     Ship("Cruiser", hp: 1000, damage: 200, metal: 300),
                 },
-                FirstPlanetStartBuildings = new Dictionary<string, int> { ["Mcc"] = 1, ["Lab"] = 1, ["Shipyard"] = 1 },
+                FirstPlanetStartBuildings = new Dictionary<string, int> { ["Mcc"] = 1, ["Lab"] = 1, ["Shipyard"] = 1, ["Bunker"] = 1, ["Twc"] = 1 },
                 FirstPlanetStartUnits = new Dictionary<string, int>(),
                 Items = new Dictionary<string, ItemParams>
                 {
@@ -71,6 +75,8 @@ namespace Tests.Shared
                 FleetPowerFactor = 1,
                 CivilK = 1,
                 RefundUnitProduction = 0.5f,
+                TWCDiscountCoef = 0.5,
+                TWCTimeCoef = 1,
                 SpeedUpParams = new SpeedUpParams { SpeedUpCoefK1 = 1, SpeedUpCoefK2 = 1 },
             };
             return gameParams;
