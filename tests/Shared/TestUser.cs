@@ -35,7 +35,8 @@ namespace Tests.Shared
             {
                 Buildings = new Dictionary<string, Dictionary<int, BuildingParams>>
                 {
-                    ["Mcc"] = Levels(level => Building("Mcc", level, BuildingParams.SpecializationType.MCC)),
+                    ["Mcc"] = Levels(level => Building("Mcc", level, BuildingParams.SpecializationType.MCC,
+                        new Dictionary<BoostTypes, object> { [BoostTypes.FlightsLimit] = 2, [BoostTypes.Leadership] = 100L })),
                     ["Lab"] = Levels(level => Building("Lab", level, BuildingParams.SpecializationType.TechDeveloper,
                         new Dictionary<BoostTypes, object> { [BoostTypes.ScienceBoost] = 0.0 })),
                     ["Shipyard"] = Levels(level => Building("Shipyard", level, BuildingParams.SpecializationType.UnitManufacturer,
@@ -77,6 +78,8 @@ namespace Tests.Shared
                 RefundUnitProduction = 0.5f,
                 TWCDiscountCoef = 0.5,
                 TWCTimeCoef = 1,
+                EspPowerCoef = 2,
+                EspLinearCoef = 10,
                 SpeedUpParams = new SpeedUpParams { SpeedUpCoefK1 = 1, SpeedUpCoefK2 = 1 },
             };
             return gameParams;

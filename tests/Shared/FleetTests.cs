@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using SA.Common.SharedProviders;
+using SA.Shared.Client;
+using SA.Shared.Logic.Commands;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Storable.Planet;
+using SA.Shared.Logic.Storable.UserLogic;
+using Xunit;
+
+namespace Tests.Shared
+{
+    [Collection("Shared logic")]
+    public class FleetTests
+    {
+        private static List<UnitInfo> Fighters(int count) => new List<UnitInfo> { new UnitInfo { Id = "Fighter", Count = count } };
+
+        private static GalaxyPlanet AddEnemyPlanet(User user)
+        {
+            var target = new GalaxyPlanet(new PlanetId(20, 10)) { UserId = 2, MccLevel = 2 };
+            ((UserGalaxy)user.Galaxy).AddPlanet(target.ToPlanetDynamicInfo(), false);
+            return (GalaxyPlanet)user.Galaxy.GetEntity(target.Id);
+        }
+
+        [Fact]
+        public void AttackTakesTheShipsOffThePlanetAndRecallBringsThemHome()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var planet = user.Planets.Planet;
+            planet.Fleet.AddUnits(Fighters(10));
+            var target = AddEnemyPlanet(user);
+            var attack = new SendFleetFlightCmd { Units = Fighters(4), TargetPlanet = target.Id, Mission = FlightMissionType.Attack, Resources = new Resources(), TimeStart = SharedTime.Instance.Now };
+            target.ShieldType = PlanetShieldType.Bought;
+            target.ShieldDisableUTC = SharedTime.Instance.Now.AddHours(1);
+            Assert.Equal(ErrorCode.Flight_TargetIsUnderShield, user.Run(attack).ErrorCode);
+
+            target.ShieldType = PlanetShieldType.None;
+            Assert.True(user.Run(attack).Success);
+            Assert.Equal(6, planet.Fleet.GetUnitCount("Fighter"));
+            var flight = user.Flights.FleetFlights.Single();
+            Assert.Equal(FlightStatusType.ToTarget, flight.Status);
+
+            Assert.True(user.Run(new CancelFlightCmd { FlightId = flight.Id }).Success);
+            Assert.Equal(FlightStatusType.ToHome, flight.Status);
+            timelines.RunUntil(timelines.Running.Max(t => t.StopTime));
+            Assert.Equal(10, planet.Fleet.GetUnitCount("Fighter"));
+        }
+    
+        [Fact]
+        public void SpyingCostsAntimatterByTheTargetsLevelAndOneProbeATarget()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var target = AddEnemyPlanet(user);
+            var before = user.Planets.Planet.Resources.AM;
+            var spy = new SendPlainFlightCmd { TargetPlanet = target.Id, Mission = FlightMissionType.GeneralEspionage, StartTime = SharedTime.Instance.Now };
+
+            Assert.True(user.Run(spy).Success);
+
+            // 2 ^ 2 x 10
+            Assert.Equal(before - 40, user.Planets.Planet.Resources.AM, 3);
+            Assert.Equal(target.Id, user.Flights.Flights.Single().TargetPlanetId);
+            Assert.Equal(ErrorCode.Flight_SpyLimitReached, user.Run(spy).ErrorCode);
+        }
+    }
+}
