@@ -6,6 +6,7 @@ using SA.Shared.Client;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.SharedLogic.Commands;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Storable.Planet;
@@ -68,6 +69,44 @@ namespace Tests.Shared
             Assert.Equal(before - 40, user.Planets.Planet.Resources.AM, 3);
             Assert.Equal(target.Id, user.Flights.Flights.Single().TargetPlanetId);
             Assert.Equal(ErrorCode.Flight_SpyLimitReached, user.Run(spy).ErrorCode);
+        }
+    
+        [Fact]
+        public void BookmarksFillOnlyBoughtSlotsAndEachSlotCostsMoreThanTheLast()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var second = new ChangeBookmarkSlotCmd { Slot = new BookmarkSlotInfo { Id = 2, PlanetId = new PlanetId(20, 10), Comment = "enemy" } };
+            Assert.Equal(ErrorCode.NoBookmarkSlot, user.Run(second).ErrorCode);
+            Assert.Equal(ErrorCode.Premium_NotEnough, user.Run(new BuyBookmarkSlotCmd()).ErrorCode);
+
+            user.PremiumModule.AddForFree(10);
+            Assert.True(user.Run(new BuyBookmarkSlotCmd()).Success);
+            Assert.True(user.Run(second).Success);
+
+            Assert.Equal(0u, user.PremiumModule.Total);
+            Assert.Equal(20u, user.Bookmarks.NewSlotPrice());
+            Assert.Equal("enemy", user.Bookmarks.Slots.Single(s => s.Id == 2).Comment);
+        }
+
+        [Fact]
+        public void FleetPresetsAreBoughtForPremiumAndAChangeReplacesTheSlotsUnits()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var change = new ChangeFleetPresetSlotCmd { SlotId = 2, Units = new[] { new UnitPresetInfo { Id = "Fighter", Count = 5 } } };
+            Assert.Equal(ErrorCode.NoPresetSlot, user.Run(change).ErrorCode);
+
+            user.PremiumModule.AddForFree(15);
+            Assert.True(user.Run(new BuyFleetPresetSlotCmd()).Success);
+            Assert.True(user.Run(change).Success);
+            change.Units = new[] { new UnitPresetInfo { Id = "Cruiser", Count = 1 } };
+            Assert.True(user.Run(change).Success);
+
+            Assert.Equal(0u, user.PremiumModule.Total);
+            Assert.Equal(new Dictionary<string, uint> { ["Cruiser"] = 1 }, user.FleetPresets.Slots.Single(s => s.Id == 2).UnitPresets);
         }
     }
 }

@@ -79,6 +79,9 @@ namespace Tests.Shared
                 TWCDiscountCoef = 0.5,
                 TWCTimeCoef = 1,
                 EspPowerCoef = 2,
+                BookmarkDefaultSlotCount = 1,
+                BookmarkSlotCost = 10,
+                FleetPresetSlotCost = 15,
                 EspLinearCoef = 10,
                 SpeedUpParams = new SpeedUpParams { SpeedUpCoefK1 = 1, SpeedUpCoefK2 = 1 },
             };
