@@ -144,6 +144,7 @@ namespace Tests.Shared
             context.Init(null);
             user.RecalculatePower();
             user.Quests.Initialize(user, new List<UserQuestInfo>(), new List<CompletedQuest>());
+            user.TutorialSystem.Initialize(user);
             return user;
         }
     }
