@@ -82,6 +82,7 @@ namespace Tests.Shared
                 BookmarkDefaultSlotCount = 1,
                 BookmarkSlotCost = 10,
                 FleetPresetSlotCost = 15,
+                RateUsScreenReward = 50,
                 EspLinearCoef = 10,
                 SpeedUpParams = new SpeedUpParams { SpeedUpCoefK1 = 1, SpeedUpCoefK2 = 1 },
             };

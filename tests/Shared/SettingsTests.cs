@@ -1,0 +1,78 @@
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Quests;
+using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
+using SA.Shared.Logic.Modules.UserLogic.RateUs;
+using SA.Shared.Logic.SharedLogic.Commands;
+using SA.Shared.Logic.SharedLogic.Modules.UserLogic.News;
+using Xunit;
+
+namespace Tests.Shared
+{
+    [Collection("Shared logic")]
+    public class SettingsTests
+    {
+        [Fact]
+        public void PushSettingsTakeTheChosenPushesAndEnemyPowerThreshold()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+
+            Assert.True(user.Run(new ChangePushSettings { PushTypes = PushTypes.Attack | PushTypes.Twc, MinPower = 5000 }).Success);
+
+            Assert.Equal(PushTypes.Attack | PushTypes.Twc, user.PushSettings.AllowedPushes);
+            Assert.Equal(5000, user.PushSettings.MinEnemyPower);
+        }
+
+        [Fact]
+        public void EachRateUsRewardIsPaidOnce()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var graphics = new ReceiveRateUsRewardCmd { Type = (byte)RateUsType.Graphics };
+
+            Assert.True(user.Run(graphics).Success);
+            Assert.Equal(ErrorCode.RateUs_RewardAlreadyReceived, user.Run(graphics).ErrorCode);
+            Assert.True(user.Run(new ReceiveRateUsRewardCmd { Type = (byte)RateUsType.Gameplay }).Success);
+
+            Assert.Equal(100u, user.PremiumModule.Total);
+        }
+
+        [Fact]
+        public void MergeNewsAreMarkedSeenByTheirType()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+
+            Assert.True(user.Run(new MarkMergeNewsAsSeenCmd { Type = (byte)NewsType.Breaking }).Success);
+
+            Assert.True(user.MergeBreakingNewsSeen);
+            Assert.False(user.MergeNewsSeen);
+        }
+
+        [Fact]
+        public void VisitingTheCommunityCompletesItsQuest()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            user.Quests.StartQuests(new[]
+            {
+                new UserQuestInfo
+                {
+                    QuestId = new QuestIdInfo { Id = 7, ActionType = QuestActionType.VisitFaceBookGroup },
+                    QuestConfig = new QuestConfigInfo { ActionParams = new QntActionParams { Quantity = 1 } },
+                },
+            });
+            Assert.False(user.Quests.IsQuestCompleted(7));
+
+            Assert.True(user.Run(new MarkFaceBookGroupAsVisitedCmd()).Success);
+
+            Assert.True(user.FaceBookGroupVisited);
+            Assert.True(user.Quests.IsQuestCompleted(7));
+        }
+    }
+}
