@@ -107,5 +107,23 @@ namespace Tests.Shared
             Assert.Equal(afterStart + 0.5 * 4 * 30, planet.Resources.Metal, 3);
             Assert.Equal(ErrorCode.Unit_Null, user.Run(new CancelUnitProductionCmd { EntityId = "Fighter" }).ErrorCode);
         }
+    
+        [Fact]
+        public void CancellingAResearchRefundsItsCostAndFreesTheLab()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var before = user.Planets.Planet.Resources.Metal;
+            var cancel = new CancelResearchCmd { EntityId = "Laser" };
+            Assert.Equal(ErrorCode.Research_Null, user.Run(cancel).ErrorCode);
+            Assert.True(user.Run(new StartResearchCmd { EntityId = "Laser" }).Success);
+
+            Assert.True(user.Run(cancel).Success);
+
+            Assert.Equal(before, user.Planets.Planet.Resources.Metal, 3);
+            Assert.Empty(timelines.Running);
+            Assert.Equal(ErrorCode.None, user.Run(new StartResearchCmd { EntityId = "Laser" }).ErrorCode);
+        }
     }
 }

@@ -108,5 +108,24 @@ namespace Tests.Shared
             Assert.Equal(0u, user.PremiumModule.Total);
             Assert.Equal(new Dictionary<string, uint> { ["Cruiser"] = 1 }, user.FleetPresets.Slots.Single(s => s.Id == 2).UnitPresets);
         }
+    
+        [Fact]
+        public void JoiningARallyTakesTheShipsForTheRallyFleet()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            user.Planets.Planet.Fleet.AddUnits(Fighters(10));
+            var join = new JoinRallyCmd { Units = Fighters(4) };
+            Assert.Equal(ErrorCode.ParameterNotProvided, user.Run(join).ErrorCode);
+
+            join.RallyId = Guid.NewGuid();
+            Assert.True(user.Run(join).Success);
+            var fleet = join.ExecuteWithData(user);
+
+            Assert.True(fleet.Success);
+            Assert.Equal(4, fleet.Data.Fleet.GetUnitCount("Fighter"));
+            Assert.Equal(6, user.Planets.Planet.Fleet.GetUnitCount("Fighter"));
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Client.SharedProviders;
 using SA.Common.SharedProviders;
 using SA.Shared.Client;
 using SA.Shared.Client.Context;
@@ -31,6 +32,8 @@ namespace Tests.Shared
 
         public static GameParams CreateParams()
         {
+            // As the client's start scene does before any command can log its arguments.
+            SharedJson.SetConverter(new ClientSharedJson());
             var gameParams = new GameParams
             {
                 Buildings = new Dictionary<string, Dictionary<int, BuildingParams>>
@@ -78,6 +81,8 @@ namespace Tests.Shared
                 RefundUnitProduction = 0.5f,
                 TWCDiscountCoef = 0.5,
                 TWCTimeCoef = 1,
+                TWCMoveCoef = 1,
+                ResourceValues = new Dictionary<Resources.Type, float> { [Resources.Type.Metal] = 1, [Resources.Type.Polymer] = 2, [Resources.Type.AM] = 4 },
                 EspPowerCoef = 2,
                 BookmarkDefaultSlotCount = 1,
                 BookmarkSlotCost = 10,

@@ -70,5 +70,25 @@ namespace Tests.Shared
 
             Assert.Equal(3, user.Warp.HistoryEvents.Single().ConflictingFlightId);
         }
+    
+        [Fact]
+        public void AWarpBeaconMovesItsUnitsToMaintenanceUpToTheWorkshopCapacityOnce()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            user.Warp.AddUnitsToSlot(Fighters(120), 1);
+            var before = user.Planets.Planet.Resources.AM;
+            var move = new MoveUnitsToMaintenenceCmd { FlightId = 1 };
+
+            Assert.True(user.Run(move).Success);
+
+            // The warp price the beacon shows: 30 metal is worth 7.5 AM, for each of the 120 ships.
+            Assert.Equal(before - 900, user.Planets.Planet.Resources.AM, 3);
+            // The workshop holds 100; the other 20 are lost.
+            Assert.True(user.Warp.HasUnits(Fighters(100)));
+            Assert.False(user.Warp.HasUnits(Fighters(101)));
+            Assert.Equal(ErrorCode.TWC_SlotAlreadyUsed, user.Run(move).ErrorCode);
+        }
     }
 }
