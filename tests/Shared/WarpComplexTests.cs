@@ -32,6 +32,10 @@ namespace Tests.Shared
             Assert.True(user.Run(new UpdateBunkerCmd { Id = planet.Id, Add = false, Units = Fighters(30) }).Success);
             Assert.Equal(80, planet.Fleet.GetUnitCount("Fighter"));
             Assert.Equal(70, planet.BunkerBuilding.Fleet.GetUnitCount("Fighter"));
+
+            Assert.True(user.Run(new RecallAllUnitsFromBunkerCmd()).Success);
+            Assert.Equal(150, planet.Fleet.GetUnitCount("Fighter"));
+            Assert.Equal(0, planet.BunkerBuilding.Fleet.GetUnitCount("Fighter"));
         }
 
         [Fact]
