@@ -156,12 +156,12 @@ namespace QUATELOR.Common
             return _valueFormatLongDelegates[ValueFormatLong.Default];
         }
 
-        public static string ApplyFormatFloat(float value, NFormatHelperEnums.ValueFormatDouble valueFormat)
+        public static string ApplyFormatFloat(this float value, NFormatHelperEnums.ValueFormatDouble valueFormat)
         {
             return ApplyFormatDouble(value, valueFormat);
         }
 
-        public static string ApplyFormatDouble(double value, NFormatHelperEnums.ValueFormatDouble valueFormat)
+        public static string ApplyFormatDouble(this double value, NFormatHelperEnums.ValueFormatDouble valueFormat)
         {
             if (_valueFormatDoubleDelegates.ContainsKey(valueFormat))
             {
@@ -172,12 +172,12 @@ namespace QUATELOR.Common
             return ReductFormat(value);
         }
 
-        public static string ApplyFormatInt(int value, NFormatHelperEnums.ValueFormatLong valueFormat)
+        public static string ApplyFormatInt(this int value, NFormatHelperEnums.ValueFormatLong valueFormat)
         {
             return ApplyFormatLong(value, valueFormat);
         }
 
-        public static string ApplyFormatLong(long value, NFormatHelperEnums.ValueFormatLong valueFormat)
+        public static string ApplyFormatLong(this long value, NFormatHelperEnums.ValueFormatLong valueFormat)
         {
             if (_valueFormatLongDelegates.ContainsKey(valueFormat))
             {

@@ -140,7 +140,7 @@ namespace UI.Helpers
         /// <summary>
         /// The time is given in seconds.
         /// </summary>
-        public static string TimeToString(float seconds)
+        public static string TimeToString(this float seconds)
         {
             return TimeFormatHelper.ApplyFormatTime(seconds);
         }

@@ -221,7 +221,7 @@ namespace UI.NScreens.NBuildingScreen.Items
                 case GameParameters.BoostTypes.LevelOfSkills:
                     // LevelOfSkills is stored as a fraction, so 0.15 becomes 15 before percent
                     // formatting.
-                    return Mathf.RoundToInt((float) value * 100).ApplyFormatLong(NFormatHelperEnums.ValueFormatLong.Percent);
+                    return Mathf.RoundToInt((float) value * 100).ApplyFormatInt(NFormatHelperEnums.ValueFormatLong.Percent);
                  default:
                     return CommonUIHelpers.ReductValue(value);
             }
@@ -237,7 +237,7 @@ namespace UI.NScreens.NBuildingScreen.Items
             // LevelOfSkills
             if (boostType == GameParameters.BoostTypes.LevelOfSkills)
             {
-                return Mathf.RoundToInt(diffValue * 100).ApplyFormatLong(NFormatHelperEnums.ValueFormatLong.Percent);
+                return Mathf.RoundToInt(diffValue * 100).ApplyFormatInt(NFormatHelperEnums.ValueFormatLong.Percent);
             }
 
             // Values with a fractional part are printed in full in the current culture; only whole
