@@ -200,11 +200,11 @@ namespace QUATELOR.TrailEffects
                 {
                     PlayAM(from, trails);
                 }
-                else if (item.TargetId == UserResources.Type.METAL)
+                else if (item.TargetId == UserResources.Type.Metal)
                 {
                     PlayMetal(from, trails);
                 }
-                else if (item.TargetId == UserResources.Type.POLYMER)
+                else if (item.TargetId == UserResources.Type.Polymer)
                 {
                     PlayPolymer(from, trails);
                 }
