@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Utilities.Other;
 
 namespace QUATELOR.Notifications
 {
@@ -31,7 +30,7 @@ namespace QUATELOR.Notifications
             // notifications.
             Release();
 
-            _notificationsPrefabs.ForEach(content =>
+            _notificationsPrefabs.ToList().ForEach(content =>
             {
                 var obj = (GameObject)Instantiate(content);
                 obj.transform.parent = _contentContainer.transform;
