@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
+using Comfort.Communication;
 using Comfort.Net;
 using ConnectionManager.Persistent.Common;
 using Newtonsoft.Json.Linq;
@@ -150,6 +151,60 @@ namespace Tests.Server
                     while (!connected && statuses.TryTake(out var status, Wait))
                         connected = status == Status.Connected;
                     Assert.True(connected, "not connected, now " + client.Status);
+                }
+                finally
+                {
+                    client.Destroy();
+                }
+            }
+        }
+
+        [Fact]
+        public void GameServerValidatesTheProtocolAndAnswersAnRpc()
+        {
+            using (var scheduler = new TestScheduler())
+            {
+                var communicator = CommunicatorFactory.Create(TypesRegistryFactory.CreateRegistry<RemoteProcedureAttribute>());
+                var errors = new BlockingCollection<Exception>();
+                communicator.OnError += errors.Add;
+                var closed = new BlockingCollection<ErrorCode>();
+                var client = TcpClientFactory.CreateClient(scheduler, connection =>
+                {
+                    connection.ClosedEvent += args => closed.Add(args.ErrorCode);
+                    communicator.Connection = connection;
+                }, true, new TimeoutsConfig());
+                try
+                {
+                    client.Connect("127.0.0.1:" + _server.GamePort, "profile-2", "test");
+
+                    // The server's Register of its handlers comes after its Validate of ours; a
+                    // protocol mismatch would close the connection with WrongVersion instead.
+                    var answers = new BlockingCollection<byte[]>();
+                    var deadline = DateTime.UtcNow + Wait;
+                    var asked = false;
+                    while (!asked && DateTime.UtcNow < deadline && closed.Count == 0)
+                    {
+                        var done = new ManualResetEventSlim();
+                        scheduler.ScheduleExecution(() =>
+                        {
+                            var getServerTime = communicator.Connection != null ? communicator.Get<SA.Shared.Protocol.Protocol.GetServerTime>() : null;
+                            if (getServerTime != null)
+                            {
+                                getServerTime(answers.Add);
+                                asked = true;
+                            }
+                            done.Set();
+                        });
+                        done.Wait(Wait);
+                        if (!asked)
+                            Thread.Sleep(100);
+                    }
+                    Assert.True(asked, "the server registered no GetServerTime; closed: " + string.Join(",", closed));
+
+                    Assert.True(answers.TryTake(out var answer, Wait), "no answer");
+                    var serverTime = MessagePack.LZ4MessagePackSerializer.Deserialize<DateTime>(answer, MessagePack.Resolvers.BuiltinResolver.Instance);
+                    Assert.True(Math.Abs((DateTime.UtcNow - serverTime).TotalMinutes) < 1, "server time " + serverTime);
+                    Assert.Empty(closed);
                 }
                 finally
                 {
