@@ -175,19 +175,17 @@ namespace StandInServer
             var request = data.MessagePackDeserialize<ClientToGameProtocol.ExecuteCommand>();
             var command = request.Command;
             VoidResult result;
-            var user = _account?.GetUser(_world);
             if (command == null)
             {
                 result = VoidResult.CreateFailed(ResultErrorCode.None, "No command");
-            }
-            else if (user == null)
-            {
-                result = VoidResult.CreateFailed(ResultErrorCode.None, "No user to run " + command.GetType().Name + " on");
             }
             else
             {
                 try
                 {
+                    var user = _account?.GetUser(_world);
+                    if (user == null)
+                        throw new InvalidOperationException("No user to run " + command.GetType().Name + " on");
                     _account.Advance?.Invoke();
                     result = command.Validate(user);
                     if (result.Success)

@@ -52,12 +52,31 @@ namespace StandInServer
     }
 
     /// <summary>
-    /// The logic context of a server-side user: radar ranges from the world; no client warnings.
+    /// The logic context of a server-side user: radar ranges from the world, missions and the
+    /// shared base warnings (which nobody on the server listens to).
     /// </summary>
     public sealed class ServerLogicContext : BaseLogicContext
     {
         public ServerLogicContext(World world)
         {
+            MissionHandler = new ClientMissionHandler();
+            UserWarnings = new BaseUserWarnings();
+            SystemWarnings = new BaseSystemWarnings();
+            LocalMapWarnings = new BaseLocalMapWarnings();
+            GlobalMapWarnings = new BaseGlobalMapWarnings();
+            ShopWarnings = new BaseShopWarnings();
+            BuffWarnings = new BaseBuffWarnings();
+            IncomingFlightsWarnings = new BaseAttackWarnings();
+            var corporationWarnings = new BaseCorporationWarnings();
+            CorporationWarnings = corporationWarnings;
+            CorporationWarningRaiser = corporationWarnings;
+            var corporationManagement = new BaseCorporationManagementWarnings();
+            CorporationManagementWarnings = corporationManagement;
+            CorporationManagementWarningRaiser = corporationManagement;
+            var stateEvents = new BaseUserStateChangeEvents();
+            UserStateChangeEvents = stateEvents;
+            UserStateChangeEventRaiser = stateEvents;
+
             var radar = new ClientRadarRangeProvider();
             radar.SetRadarInfo(new RadarInfo
             {
