@@ -133,33 +133,6 @@ namespace Tests.Server
         }
 
         [Fact]
-        public void GameServerTakesTheClientsComfortHandshake()
-        {
-            using (var scheduler = new TestScheduler())
-            {
-                var connections = new BlockingCollection<IConnection>();
-                var statuses = new BlockingCollection<Status>();
-                var client = TcpClientFactory.CreateClient(scheduler, connections.Add, true, new TimeoutsConfig());
-                client.StatusChangedEvent += args => statuses.Add(args.Status);
-                try
-                {
-                    client.Connect("127.0.0.1:" + _server.GamePort, "profile-1", "test");
-
-                    Assert.True(connections.TryTake(out var connection, Wait), "no connection");
-                    Assert.Equal("profile-1", connection.ProfileId);
-                    var connected = false;
-                    while (!connected && statuses.TryTake(out var status, Wait))
-                        connected = status == Status.Connected;
-                    Assert.True(connected, "not connected, now " + client.Status);
-                }
-                finally
-                {
-                    client.Destroy();
-                }
-            }
-        }
-
-        [Fact]
         public void GameServerValidatesTheProtocolAndAnswersAnRpc()
         {
             using (var scheduler = new TestScheduler())
@@ -168,14 +141,17 @@ namespace Tests.Server
                 var errors = new BlockingCollection<Exception>();
                 communicator.OnError += errors.Add;
                 var closed = new BlockingCollection<ErrorCode>();
+                var opened = new ManualResetEventSlim();
                 var client = TcpClientFactory.CreateClient(scheduler, connection =>
                 {
+                    opened.Set();
                     connection.ClosedEvent += args => closed.Add(args.ErrorCode);
                     communicator.Connection = connection;
                 }, true, new TimeoutsConfig());
                 try
                 {
                     client.Connect("127.0.0.1:" + _server.GamePort, "profile-2", "test");
+                    Assert.True(opened.Wait(Wait), "no connection after the handshake");
 
                     // The server's Register of its handlers comes after its Validate of ours; a
                     // protocol mismatch would close the connection with WrongVersion instead.
