@@ -43,6 +43,8 @@ namespace StandInServer
             _communicator.Add(new Protocol.GetPlanetInfoCommand(GetPlanetInfoCommand));
             _communicator.Add(new Protocol.GetForeignFlights(GetForeignFlights));
             _communicator.Add(new Protocol.BuyPromo(BuyPromo));
+            _communicator.Add(new Protocol.ConfirmTimelineProcessStarted(ConfirmTimelineProcessStarted));
+            _communicator.Add(new Protocol.ConfirmTimelineProcessCompleted(ConfirmTimelineProcessCompleted));
         }
 
         partial void OnClosed()
@@ -257,6 +259,50 @@ namespace StandInServer
                 : new GalaxyPlanet(planetId).ToPlanetDynamicInfo();
             callback(info.MessagePackSerialize());
             Log.Write("game", "GetPlanetInfoCommand " + planetId.X + ";" + planetId.Y + " answered");
+        }
+
+        /// <summary>
+        /// A timeline that the client started is confirmed once the stand-in's copy of the user has
+        /// given out its id.
+        /// </summary>
+        private void ConfirmTimelineProcessStarted(byte[] data, Action<byte[]> callback)
+        {
+            var id = data.MessagePackDeserialize<ClientToGameProtocol.ConfirmTimelineProcessStarted>().TimelineId;
+            callback(ConfirmTimeline(id, false).MessagePackSerialize());
+        }
+
+        /// <summary>
+        /// A timeline is confirmed complete once it has run out on the stand-in's copy of the user.
+        /// </summary>
+        private void ConfirmTimelineProcessCompleted(byte[] data, Action<byte[]> callback)
+        {
+            var id = data.MessagePackDeserialize<ClientToGameProtocol.ConfirmTimelineProcessCompleted>().TimelineId;
+            callback(ConfirmTimeline(id, true).MessagePackSerialize());
+        }
+
+        private VoidResult ConfirmTimeline(int id, bool completed)
+        {
+            VoidResult result;
+            try
+            {
+                var user = _account?.GetUser(_world);
+                if (user == null)
+                    return VoidResult.CreateFailed(ResultErrorCode.None, "Not verified");
+                _account.Advance?.Invoke();
+                _account.Save();
+                var issued = id < user.Timelines.LastTimelineProcessId;
+                var running = user.Timelines.TimelineProcessExists(id);
+                result = issued && (!completed || !running)
+                    ? VoidResult.CreateSuccess()
+                    : VoidResult.CreateFailed(ResultErrorCode.None, "Timeline " + id + (issued ? " still runs" : " not started"));
+            }
+            catch (Exception e)
+            {
+                Log.Write("game", "timeline " + id + ": " + e);
+                result = VoidResult.CreateCrashed(ResultErrorCode.None, e.Message);
+            }
+            Log.Write("game", "ConfirmTimelineProcess" + (completed ? "Completed " : "Started ") + id + ": " + result);
+            return result;
         }
 
         /// <summary>
