@@ -2,10 +2,10 @@ namespace UI.NScreens.NCorporationSelectionScreen
 {
     using System;
     using Core;
-    using Client.Wrappers.Corporations;
     using UI.Helpers;
     using UI.NDialogs.DialogMessage;
     using QUATELOR.Common;
+    using Client.Wrappers;
     using static QUATELOR.Common.Helpers.NFormatHelperEnums;
     using QUATELOR.Deprecated.Dialogs;
     using QUATELOR.Localization;

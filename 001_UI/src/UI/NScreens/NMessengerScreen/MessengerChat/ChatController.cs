@@ -1,6 +1,5 @@
 namespace UI.NScreens.NMessengerScreen.MessengerChat {
     using Client.Base;
-    using Client.Commands;
     using Client.Helpers;
     using Core;
     using Core.Resources.Dynamic;
@@ -8,9 +7,6 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
     using Core.Utilities.Extensions;
     using Core.Utilities.ExtendedTypes;
     using Core.Utilities.Other;
-    using Game.GlobalMode.Messenger;
-    using Game.Messenger.Models;
-    using Models.Rank;
     using NDialogs.DialogMessage;
     using NDialogs.DialogYesNo;
     using NSubScreens.NChatModerationSubScreen;
@@ -22,8 +18,6 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
     using QUATELOR.Widgets;
     using SA.ExtensionMethods;
     using SA.Messenger.Models;
-    using SA.Shared.Data.Abstract;
-    using SA.Shared.Logic.Modules.Commander;
     using SA.Shared.Logic.Parameters;
     using System;
     using System.Collections.Generic;

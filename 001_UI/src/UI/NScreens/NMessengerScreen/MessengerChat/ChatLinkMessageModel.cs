@@ -1,11 +1,8 @@
 using Client.Helpers;
 using Client.Monitors;
 using Core;
-using Core.Network.NetworkingDotNetty;
-using Core.Network.NetworkingDotNetty.Packets;
 using Game.GlobalMode.Objects.Entities;
 using SA.Messenger.Models;
-using SA.Shared.Logic.Messenger;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UI.Helpers;
 using UI.NStandalones;

@@ -6,13 +6,8 @@ using Core.Utilities.Extensions;
 using JetBrains.Annotations;
 using UnityEngine;
 using Client.Helpers;
-using Core.MessageManager;
-using Core.Network.NetworkingDotNetty;
 using SA.ExtensionMethods;
-using SA.Shared.Logic.Messenger;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using SA.Shared.Logic.Resources.Textures;
-using SharedLogic.Resources.Textures;
 using UI.NScreens.LeagueScreen.Model;
 using QUATELOR;
 
