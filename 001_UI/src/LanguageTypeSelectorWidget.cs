@@ -5,6 +5,7 @@ using QUATELOR.Localization;
 using SA.Shared.Logic.Parameters;
 using UI.NScreens;
 using UnityEngine;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 public class LanguageTypeSelectorWidget : MonoBehaviour
 {

@@ -52,6 +52,7 @@ using Client.Wrappers.Tutorial;
 using Core.SocialNetworks;
 using eageramoeba.DeviceRating;
 using SA.Common;
+using TdEnums = SA.Shared.Logic.Statistics.Events.TdEnums;
 
 namespace Core
 {
@@ -233,7 +234,7 @@ public class MainApplication : MonoBehaviour, ITimeProvider
 
 	public static ClientEnv GetClientEnv()
 	{
-		return ClientEnv.FnpsWebGl;
+		return ClientEnv.Editor;
 	}
 
 	public InstallationData GetInstallationData()
@@ -324,7 +325,7 @@ public class MainApplication : MonoBehaviour, ITimeProvider
 		LogManager.SendCustomLogMessage("Exit", "Pause", pause.ToString());
 
 		if(TutorialHelper.IsInTutorialMode)
-			StatisticsHelper.SendFunnel(TutorialHelper.CurStep, TdEnums.ExitAppReason.Inwork);
+			StatisticsHelper.SendFunnel(TutorialHelper.CurStep, TdEnums.ExitAppReason.Pause);
 	}
 
 	public void OnApplicationFocus(bool focus)

@@ -9,6 +9,7 @@ using GameSettings;
 using Login.Tasks;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Modules.UserLogic.Stat;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace Game
 {

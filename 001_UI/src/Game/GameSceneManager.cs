@@ -162,7 +162,7 @@ namespace Game
             StartCoroutine(_request);
 
             // The framerate is set as soon as the switch is requested, not when it completes.
-            Core.MainApplication.Instance.MainHardware.SetTargetFramerate(targetMode == GameModeType.Base ? MainHardware.FramerateType.Global : MainHardware.FramerateType.Space);
+            Core.MainApplication.Instance.MainHardware.SetTargetFramerate(targetMode == GameModeType.Base ? MainHardware.FramerateType.LocalMap : MainHardware.FramerateType.GlobalMap);
         }
 
         public T GetMode<T>(GameModeType type) where T : GameMode

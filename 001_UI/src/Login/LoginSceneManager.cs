@@ -118,7 +118,7 @@ namespace Login
                 // An empty error means the status file was fetched, and that is treated as
                 // maintenance: status becomes 2, the error dialog reloads on close and the action
                 // is not invoked.
-                if (statusRequest.error.IsEmpty())
+                if (string.IsNullOrEmpty(statusRequest.error))
                 {
                     var msg = QUATELOR.Localization.NLocaleSystem.GetString("error_errorcode_8888");
                     var hdr = QUATELOR.Localization.NLocaleSystem.GetString("error_errorcode_8888_title");

@@ -110,7 +110,7 @@ namespace Start
 			}
 
 			// Add execution setting for serialization.
-			DefaultSerializationBinder.Resolver = (assemblyName, typeName) =>
+			ClientSerializationBinder.Resolver = (assemblyName, typeName) =>
 			{
 				// Maps Json.NET assembly names to loaded assemblies. Nullable CorporationFlag
 				// names in mscorlib resolve there, and other names fall back to the shared
@@ -128,6 +128,7 @@ namespace Start
 				// Some objects are only declared in Shared project, so that fallback will work.
 				return typeof(SA.Shared.Logic.Modules.UserLogic.User).Assembly;
 			};
+			Newtonsoft.Json.JsonConvert.DefaultSettings = () => new Newtonsoft.Json.JsonSerializerSettings { SerializationBinder = new ClientSerializationBinder() };
 
 			SharedLogs.Instance.Init(new ClientSharedLog());
 			SharedTime.Instance.Init(new ClientSharedTime());

@@ -108,7 +108,7 @@ namespace Client.Base
             
             // DotNetty's internal logging is routed to Unity's logger. This must be set before the
             // messenger client is created below.
-            InternalLoggerFactory.DefaultLoggerFactory = () => new UnityLoggerFactory();
+            InternalLoggerFactory.DefaultFactory = new UnityLoggerFactory();
             
             _eventManager = new EventManager();
             
@@ -380,7 +380,7 @@ namespace Client.Base
             {
                 try
                 {
-                    await _messengerClientManager.StartAsync();
+                    await _messengerClientManager.StartAsync(System.Threading.CancellationToken.None);
                 } 
                 catch(Exception exception)
                 {
@@ -513,7 +513,7 @@ namespace Client.Base
 
             // A server version mismatch needs a soft reload, not a state rebuild, so it returns
             // before any UI or timer state is touched.
-            if (sessionDataResult.ErrorCode == ErrorCode.ServerVersionMissmatch)
+            if (sessionDataResult.ErrorCode == SA.Shared.Logic.Commands.Results.ErrorCode.ServerVersionMissmatch)
             {
                 MainApplication.Instance.PreloaderManager.ReloadSoft();
                 return;
@@ -571,7 +571,7 @@ namespace Client.Base
             // restored, and the full rebuild below is skipped.
             if (synced)
             {
-                SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.SYNC_SUCCESS);
+                SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.Reconnect);
 
                 Commander?.InitAndOpen();
                 
@@ -608,7 +608,7 @@ namespace Client.Base
                 }
             }
 
-            SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.SYNC_ERROR);
+            SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.ReconnectWithUnsync);
 
             uLogger.Log("Resetting game state.", uLogLevel.Error, "ClientServer");
 
@@ -805,7 +805,7 @@ namespace Client.Base
                 if (User.IsMerged && !User.MergeBreakingNewsSeen)
                 {
                     QUATELORSystem.Instance.ShowScreen(ScreenType.PopUpMergeServer,
-                        new MergeServerPopUpSubwindowScreenParameters { newsType = NewsType.MergeNotice });
+                        new MergeServerPopUpSubwindowScreenParameters { newsType = NewsType.Breaking });
                 }
             }
         }

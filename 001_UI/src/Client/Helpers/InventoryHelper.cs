@@ -21,6 +21,7 @@ using UI.NScreens.LeagueScreen.Model;
 using UI.NScreens.NShopScreen;
 using Type = SA.Shared.Logic.Storable.UserLogic.Resources.Type;
 using Debug = UnityEngine.Debug;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace Client.Helpers
 {

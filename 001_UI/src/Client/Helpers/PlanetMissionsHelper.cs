@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace Client.Helpers
 {

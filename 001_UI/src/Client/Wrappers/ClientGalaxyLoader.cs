@@ -24,7 +24,7 @@ namespace Client.Wrappers
 			{
 				if (quadsInfo != null)
 				{
-					UserGalaxy userGalaxy = gameClient.UserGalaxy;
+					SA.Shared.Client.UserGalaxy userGalaxy = gameClient.UserGalaxy;
 
 					foreach (QuadInfo quadInfo in quadsInfo.QuadInfos)
 					{
@@ -95,7 +95,7 @@ namespace Client.Wrappers
 
 			gameClient.Commander.GetZoom(info, zoomInfo =>
 			{
-				UserGalaxy userGalaxy = GameClient.Instance.UserGalaxy;
+				SA.Shared.Client.UserGalaxy userGalaxy = GameClient.Instance.UserGalaxy;
 
 				if (zoomInfo.PlanetDynamicInfos != null)
 				{

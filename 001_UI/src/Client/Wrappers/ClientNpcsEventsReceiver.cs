@@ -28,7 +28,7 @@ namespace Client.Wrappers
 				&& battleReport.Defender.Type == BattleReport.OpponentType.Npc)
 			{
 				uLogger.Log("Marking Npc destroyed by report signal", uLogLevel.Warning);
-				var userGalaxy = (UserGalaxy)User.Galaxy;
+				var userGalaxy = (SA.Shared.Client.UserGalaxy)User.Galaxy;
 				var entity = userGalaxy.GetEntity(battleReport.Defender.PlanetId);
 
 				var npcStation = entity as NpcStation;
@@ -45,7 +45,7 @@ namespace Client.Wrappers
 		{
 			if (npcs != null && User != null)
 			{
-				var galaxy = User.Galaxy as UserGalaxy;
+				var galaxy = User.Galaxy as SA.Shared.Client.UserGalaxy;
 				if (galaxy == null)
 					return;
 
@@ -79,7 +79,7 @@ namespace Client.Wrappers
 		public void NpcAddedSignal([CanBeNull] List<NpcInfo> infos)
 		{
 			// The list and User.Galaxy are assumed non-null and the galaxy a UserGalaxy.
-			var galaxy = (UserGalaxy)User.Galaxy;
+			var galaxy = (SA.Shared.Client.UserGalaxy)User.Galaxy;
 
 			foreach (NpcInfo info in infos)
 				galaxy.CreateAndAddNpcStation(info, isQuadChanged: true);

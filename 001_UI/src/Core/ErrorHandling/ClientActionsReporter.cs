@@ -42,7 +42,7 @@ namespace Core.ErrorHandling
                 uLogger.Log("Command Enqueue: " + command.GetType() + " as " + executionType);
             }
 
-            SharedActionsReporter.Instance.Get().Report(new MajorReportedUserAction(ReportedUserActionType.CommnadLocalEnque, 
+            SharedActionsReporter.Instance.Get().Report(new MajorReportedUserAction(ReportedUserActionType.CommandEnqueue, 
                                                                                     command.GetType() + " as " + executionType));
         }
 

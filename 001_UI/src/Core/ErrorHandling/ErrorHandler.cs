@@ -98,7 +98,7 @@ namespace Core.ErrorHandling
 			}
 
 			StatisticsHelper.SendVisibleClientError(exception.GetType().ToString(), exception.Message);
-			SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.Error, reportMessage);
+			SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.Exception, reportMessage);
 		}
 
 		/// <summary>

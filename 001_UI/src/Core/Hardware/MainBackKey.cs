@@ -26,7 +26,7 @@ namespace Core.Hardware
                     BackKeyConsumption();
                 }
 
-                SA.Common.SharedProviders.Reporter.SharedActionsReporter.Instance.Get().ReportCommon(SA.Common.SharedProviders.Reporter.ReportedUserActionType.BackKeyPressed);
+                SA.Common.SharedProviders.Reporter.SharedActionsReporter.Instance.Get().ReportCommon(SA.Common.SharedProviders.Reporter.ReportedUserActionType.Esc);
                 // Clearing the flag lets only the first caller in a frame handle the press.
                 _backKeyActive = false;
                 return true;

@@ -17,7 +17,8 @@ namespace Core.Hardware
 		    Vl,
 		    L,
 		    N,
-		    G
+		    G,
+		    B
 	    }
 
 	    public class PerformanceStatsCollection

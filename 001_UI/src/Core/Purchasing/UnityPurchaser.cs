@@ -15,6 +15,7 @@ using SA.Shared.Logic.Utilities;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Extension;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace Core.Purchasing
 {

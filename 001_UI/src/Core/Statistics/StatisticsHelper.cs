@@ -36,7 +36,7 @@ namespace Core.Statistics
 	        {"ru.peltelix.mmostrategy", 0.3m},
 	    };
 
-		public static void SendFunnel(FunnelDataType funnelDataType, ExitAppReason exitReason = ExitAppReason.Unknown)
+		public static void SendFunnel(FunnelDataType funnelDataType, ExitAppReason exitReason = ExitAppReason.None)
 		{
 			// Unknown funnel steps are dropped and never posted.
 			if (funnelDataType == FunnelDataType.Unknown)

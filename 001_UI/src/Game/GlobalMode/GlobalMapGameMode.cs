@@ -106,7 +106,7 @@ namespace Game.GlobalMode
                 MoveToPlanet(starSystemId.Value);
             }
             // An empty string is reported when no target planet was passed.
-            SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.OpenGlobalMap, starSystemId != null ? starSystemId.Value.ToStringEx() : string.Empty);
+            SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.GlobalModeOpen, starSystemId != null ? starSystemId.Value.ToStringEx() : string.Empty);
 
             // The unsubscribe in Deactivate runs before the Active check, so it happens even when
             // the mode is already inactive.

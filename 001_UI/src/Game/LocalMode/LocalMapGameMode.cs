@@ -115,7 +115,7 @@ namespace Game.LocalMode
                 LocalMapCameraViewport.OnTouchMoveStart += OnCameraMovementStarted;
             }
 
-            SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.CameraMoveOnLocalScreen, showMainMenuIfCan.ToString());
+            SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.LocalModeOpen, showMainMenuIfCan.ToString());
 
             var scrn = MainApplication.Instance.QUATELORSystem.CurrentScreen;
             BaseScreen baseScreen = scrn as BaseScreen;

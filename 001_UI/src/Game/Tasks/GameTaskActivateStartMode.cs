@@ -48,7 +48,7 @@ namespace Game.Tasks
             // Marks the game as destroyable only once a start mode is shown.
             GameDestroyer.isCanDestroy = true;
             
-            MainApplication.Instance.UpdateAfterReconnectEvent.Publish();
+            MainApplication.Instance.UpdateAfterReconnectEvent.Publish(null);
             MainApplication.Instance.OnlineChecker.Begin();
             MainApplication.Instance.InAppSystem.TryShowPromoScreen();
             

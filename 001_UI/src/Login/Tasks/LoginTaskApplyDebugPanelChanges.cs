@@ -3,6 +3,7 @@ using Core;
 using Core.SceneLoader.TaskManager;
 using QUATELOR.Localization;
 using SA.Shared.Logic.Parameters;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace Login.Tasks
 {

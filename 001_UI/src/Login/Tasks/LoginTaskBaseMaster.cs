@@ -95,7 +95,7 @@ namespace Login.Tasks
             var clanServerAddress = registrationData.GameServerStatus.MessengerFrontendAddress;
             MainApplication.Instance.ConnectionInfos.Infos[GameSettings.ApplicationSettings.ServerType.MessengerFrontend] =
                 new Core.Network.ConnectionSettings.ConnectionInfo(clanServerAddress.Host, clanServerAddress.Port, clanServerAddress.Schema);
-            SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.LoginMasterSuccess);
+            SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.MasterAuth);
             Result = TaskExecuteResult.Succeded;
         }
 

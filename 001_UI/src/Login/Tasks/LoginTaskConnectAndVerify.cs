@@ -78,7 +78,7 @@ namespace Login.Tasks
             }
 
             GameClient.Instance.OnStartData(_requestSystemTime, data.StartData);
-            SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.GetUserInfoFinished);
+            SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.GameAuth);
             MainApplication.Instance.SystemInfoProvider.ConnectTime = SharedTime.Instance.Now;
             _requestSystemTime = null;
         }

@@ -35,7 +35,7 @@ namespace Login.Tasks
         private void ConnectFinished(ConnectFinishedEventArgs args)
         {
             Result = TaskExecuteResult.Succeded;
-            SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.ConnectToGameServerSuccess);
+            SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.GameConnect);
         }
         #endregion
     }

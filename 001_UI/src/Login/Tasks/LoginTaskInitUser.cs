@@ -22,7 +22,7 @@ namespace Login.Tasks
 			controller.UserGalaxy.SetCategorizer(new Client.Helpers.EntityCategorizer());
 			foreach (var entity in data.UserPlanets)
 			{
-				controller.UserGalaxy.UpdateEntityInfo(entity);
+				controller.UserGalaxy.UpdateEntityInfo(entity, null);
 			}
 
 			controller.WrappersUpdateBehaviour.Init(controller);

@@ -7,6 +7,7 @@ using QUATELOR.Localization;
 using SA.Common.SharedProviders;
 using System;
 using UnityEngine;
+using Core.Utilities.Other;
 
 namespace Login.Tasks
 {

@@ -53,8 +53,8 @@ namespace Login.Tasks
 			// The error dialog reloads on close, and Result is not set here, so recovery comes
 			// only from that reload.
 			MainApplication.Instance.DialogManager.Wrapper.ShowError(title: titleKey,
-				message: messageKey, buttonText: QUATELOR.Localization.NLocaleSystem.GetString("login_screen_continue"),
-				behaviour: QUATELOR.Deprecated.Dialogs.QUATELORDialogWrapper.ErrorDialogBehaviour.ReloadOnClose);
+				text: messageKey, buttonText: QUATELOR.Localization.NLocaleSystem.GetString("login_screen_continue"),
+				closeBehaviour: QUATELOR.Deprecated.Dialogs.QUATELORDialogWrapper.ErrorDialogBehaviour.ReloadOnClose);
 		}
 
 		private void OnComplete(RegistrationResponseData registrationResponseData)

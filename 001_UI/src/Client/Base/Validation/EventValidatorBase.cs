@@ -22,6 +22,11 @@ namespace Client.Base.Validation
             get { return _unconfirmed.Count; }
         }
 
+        public bool HasUnconfirmed
+        {
+            get { return _unconfirmed.Count > 0; }
+        }
+
         public bool IsUnconfirmed(TKey id)
         {
             return _unconfirmed.ContainsKey(id);

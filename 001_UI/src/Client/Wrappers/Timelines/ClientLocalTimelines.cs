@@ -154,7 +154,7 @@ namespace Client.Wrappers.Timelines
                 case TimelineCompletionType.LocalAndRemote:
                     var timelineId = timelineEntry.TimelineId;
                     SharedActionsReporter.Instance.Get().ReportCommon(
-                        ReportedUserActionType.CompleteTimeline,
+                        ReportedUserActionType.TimelineCompleted,
                         "Local: " + timelineId);
                     TimelineCompletionValidator.AddUnconfirmed(timelineId, timelineEntry);
                     SetTimelineCompletionConfirmationTimeout(timelineEntry);
@@ -292,7 +292,7 @@ namespace Client.Wrappers.Timelines
             try
             {
                 SharedActionsReporter.Instance.Get().ReportCommon(
-                    ReportedUserActionType.CompleteTimeline,
+                    ReportedUserActionType.TimelineCompleted,
                     "Remote: " + timelineId);
                 User.ClientTimelines().ForceCompleteTimelineProcess(timelineId);
             }

@@ -161,7 +161,7 @@ namespace ConnectionManager.Persistent.ComfortImplementation
                 return;
             }
 
-            if (args.Status == Status.ReconnectingTimeout || args.Status == Status.Disconnected)
+            if (args.Status == Comfort.Net.Status.ReconnectingTimeout || args.Status == Comfort.Net.Status.Disconnected)
             {
                 OnPeerDisconnected(args.ErrorCode);
             }

@@ -10,6 +10,7 @@ using SA.Shared.Logic.Transferable.MapLogic;
 using System;
 using UnityEngine;
 using Core;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace Game.Common.Visual
 {

@@ -168,7 +168,7 @@ namespace Client.Wrappers.Tutorial.ClientTutorialStepProcessors
         {
             PlanetId id = new PlanetId() { X = (short)(planetId.X + x), Y = (short)(planetId.Y + y) };
             UserMap.UserMap map = GameClient.Instance.Map;
-            UserGalaxy userGalaxy = GameClient.Instance.UserGalaxy;
+            SA.Shared.Client.UserGalaxy userGalaxy = GameClient.Instance.UserGalaxy;
             bool isEmpty = userGalaxy.GetEntity(id) == null && map.GetSolarInfo(id) == null;
             return isEmpty ? (PlanetId?)id : null;
         }

@@ -9,6 +9,7 @@ using SA.Shared.Logic.Transferable.GalaxyLogic;
 using SA.Shared.Logic.Transferable.MapLogic;
 using System;
 using UnityEngine;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace Game.GlobalMode.Objects.Entities
 {

@@ -12,6 +12,7 @@ using SA.Common.SharedProviders;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Modules.World.MapLogic;
 using SA.Shared.Logic.Parameters;
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 
 namespace Game.GlobalMode.Visual.EntityVisuals
 {
