@@ -256,6 +256,14 @@ namespace Client.Base
         }
 
         /// <summary>
+        /// Sends with the command's own ExecutionType and the default fail behaviour (ReloadOnAny).
+        /// </summary>
+        public void EnqueueCommand(ICommand cmd, System.Action<VoidResult> callback = null)
+        {
+            EnqueueCommand(cmd, CommandFailBehaviour.ReloadOnAny, callback);
+        }
+
+        /// <summary>
         /// Sends with the command's own ExecutionType. A null onResult is allowed; busy is still
         /// cleared when the result arrives.
         /// </summary>
