@@ -88,7 +88,7 @@ namespace Client.Helpers
 
 			GameClient.Instance.Commander.EnqueueCommand(cmd, callback: result =>
 			{
-				callback?.Invoke(result.Result == ResultCode.OK);
+				callback?.Invoke(result.Result == ResultCode.Success);
 			});
 
 			MelveLia.UnityLogClient.LogManager.SendCustomLogMessage(LogTypeEnum.item.ToString(),LogCmdEnum.apply.ToString(), itemParams.Id);
@@ -141,7 +141,7 @@ namespace Client.Helpers
 			}, callback: result =>
 			{
 				if (callback != null)
-					callback.Invoke(result.Result == ResultCode.OK);
+					callback.Invoke(result.Result == ResultCode.Success);
 			});
 			
 			MelveLia.UnityLogClient.LogManager.SendCustomLogMessage(LogTypeEnum.item.ToString(),LogCmdEnum.buy.ToString(), itemParams.Id);
@@ -173,7 +173,7 @@ namespace Client.Helpers
 					Target = target,
 				}, callback: result =>
 				{
-					onResult?.Invoke(result.Result == ResultCode.OK);
+					onResult?.Invoke(result.Result == ResultCode.Success);
 				});
 			}
 			else
@@ -190,7 +190,7 @@ namespace Client.Helpers
 					Target = target,
 				}, callback: result =>
 				{
-					var res = result.Result == ResultCode.OK;
+					var res = result.Result == ResultCode.Success;
 					onResult?.Invoke(res);
 				});
 			}

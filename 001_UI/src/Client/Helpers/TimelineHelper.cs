@@ -190,7 +190,7 @@ namespace Client.Helpers
 
                 GameClient.Instance.Commander.EnqueueCommand(command, SA.Shared.Client.Commands.CommandFailBehaviour.StopCurrentCommand, result =>
                 {
-                    if (result.Result == ResultCode.Success_1)
+                    if (result.Result == ResultCode.Success)
                     {
                         onSuccess.SafeInvoke(boostableEntity.BoostableType);
                     }

@@ -127,7 +127,7 @@ namespace Client.Wrappers
             GameClient.Instance.Commander.EnqueueCommand(cmd, CommandFailBehaviour.PurgeAllCommands,
                 result =>
                 {
-                    if (result.Result == ResultCode.Ok)
+                    if (result.Result == ResultCode.Success)
                     {
                         FleetLineController.IsDirty = true;
                     }
@@ -171,11 +171,11 @@ namespace Client.Wrappers
             var futureFlightId = GameClient.Instance.User.Flights.LastFlightId + 1;
             GameClient.Instance.Commander.EnqueueCommand(cmd, CommandFailBehaviour.Inform, (result) =>
                 {
-                    if (result.Result == ResultCode.Ok)
+                    if (result.Result == ResultCode.Success)
                     {
                         FleetLineController.IsDirty = true;
                     }
-                    else if (result.Result == ResultCode.CommandError)
+                    else if (result.Result == ResultCode.Failed)
                     {
                         var userGameClient = GameClient.Instance;
                         if (result.ErrorCode == ErrorCode.ObjectNotFound && userGameClient.UserGalaxy.GetEntity(targetPlanetId) is NpcStation)

@@ -96,7 +96,7 @@ namespace Client.Base.CommandsProcessor
         {
             if (!Active)
             {
-                callback(VoidResult.CreateRejected(ErrorCode.NONE, "Queue deactivated"));
+                callback(VoidResult.CreateRejected(ErrorCode.None, "Queue deactivated"));
                 return;
             }
             _excecuteCommandProvider.Execute(command, callback);

@@ -48,7 +48,7 @@ namespace Client.Base.CommandsProcessor
                 {
                     // Any result other than SUCCESS or WARNING rejects all pending shared and
                     // remote commands, since later commands assumed this one succeeded.
-                    if (result.Result != ResultCode.SUCCESS && result.Result != ResultCode.WARNING)
+                    if (result.Result != ResultCode.Success && result.Result != ResultCode.FailedAsWarning)
                     {
                         LogInfo($"Failed on {entry}");
                         SharedCommandsQueue.ClearQueue();
@@ -66,9 +66,9 @@ namespace Client.Base.CommandsProcessor
                         executionType = entry.ExecutionType;
 
                     // LOCAL wins when both flags are set.
-                    if (executionType.HasFlag(CommandExecutionType.LOCAL))
+                    if (executionType.HasFlag(CommandExecutionType.LocalFirst))
                         ProcessLocalFirst(entry, onProcessed);
-                    else if (executionType.HasFlag(CommandExecutionType.REMOTE))
+                    else if (executionType.HasFlag(CommandExecutionType.RemoteFirst))
                         ProcessRemoteFirst(entry, onProcessed);
                     else
                         throw new ArgumentOutOfRangeException("entry.ExecutionType");
@@ -111,7 +111,7 @@ namespace Client.Base.CommandsProcessor
         {
             // Execute command locally to check user's consistency
             var localResult = ExecuteLocalCommand(_userProvider(), entry);
-            if (localResult.Result == ResultCode.SUCCESS)
+            if (localResult.Result == ResultCode.Success)
             {
                 // Execute request to a server
                 EnqueueRemoteCommand(entry.Command, result =>
@@ -131,7 +131,7 @@ namespace Client.Base.CommandsProcessor
                         return;
                     }
                     
-                    if (result.Result != ResultCode.SUCCESS && result.Result != ResultCode.WARNING)
+                    if (result.Result != ResultCode.Success && result.Result != ResultCode.FailedAsWarning)
                     {
                         var app = MainApplication.Instance;
                         var settings = app.ApplicationSettings;
@@ -171,7 +171,7 @@ namespace Client.Base.CommandsProcessor
                     Warning(entry, true, $"Local Command {entry} Failed",
                         "Result: " + localResult);
                 }
-                else if (entry.FailBehaviour == CommandFailBehaviour.RESYNC)
+                else if (entry.FailBehaviour == CommandFailBehaviour.ReloadOnAny)
                 {
                     var app = MainApplication.Instance;
                     var settings = app.ApplicationSettings;
@@ -223,29 +223,29 @@ namespace Client.Base.CommandsProcessor
                     return;
                 }
 
-                if (result.Result == ResultCode.SUCCESS)
+                if (result.Result == ResultCode.Success)
                 {
                     var localResult = ExecuteLocalCommand(_userProvider(), entry);
-                    if (localResult.Result == ResultCode.SUCCESS)
+                    if (localResult.Result == ResultCode.Success)
                     {
                         entry.OnResult(localResult);
                     }
                     else
                     {
-                        if (entry.FailBehaviour == CommandFailBehaviour.FAIL_AND_CONTINUE)
+                        if (entry.FailBehaviour == CommandFailBehaviour.IgnoreAny)
                             entry.OnResult(localResult);
                         else
                             Error(entry, true, $"Local Command {entry} Failed", "Result: " + localResult);
                     }
                 }
-                else if (result.Result == ResultCode.WARNING)
+                else if (result.Result == ResultCode.FailedAsWarning)
                 {
                     Log($"Remote command {entry} failed as warning with code {result.ErrorCode}");
                     entry.OnResult(result);
                 }
                 else
                 {
-                    if (entry.FailBehaviour == CommandFailBehaviour.RESYNC)
+                    if (entry.FailBehaviour == CommandFailBehaviour.ReloadOnAny)
                         Error(entry, false, $"Remote Command {entry} Failed", "Result: " + result);
                     else
                         entry.OnResult(result);
@@ -269,7 +269,7 @@ namespace Client.Base.CommandsProcessor
         private VoidResult ExecuteLocalCommand(User user, CommandQueueSharedEntry entry)
         {
             // any local command can be already processed like movement
-            if (entry.LocalResult.Result != ResultCode.UNKNOWN)
+            if (entry.LocalResult.Result != ResultCode.UnInited)
                 return entry.LocalResult;
 
             ClientActionsReporter.ReportCommandLocal(entry.Command);

@@ -38,7 +38,7 @@ namespace Client.Base.CommandsProcessor.CommandsQueue
         /// </summary>
         public void OnResult(VoidResult result)
         {
-            if (result.Result == ResultCode.REJECTED)
+            if (result.Result == ResultCode.Rejected)
                 Rejected = true;
 
             ResultCalled = true;

@@ -53,7 +53,7 @@ namespace Client.Base.CommandsProcessor.CommandsQueue
 
         public void SetCrashed(Exception exception)
         {
-            LocalResult = VoidResult.CreateFailed(ErrorCode.CMD_CRASHED, exception.ToString());
+            LocalResult = VoidResult.CreateFailed(ErrorCode.System_ExceptionUnhandled, exception.ToString());
         }
 
         /// <summary>

@@ -63,7 +63,7 @@ namespace Client.Base.CommandsProcessor.CommandsQueue
                 }
                 var entry = _queue.Dequeue();
                 SharedLogs.Instance.Log("Rejecting " + entry);
-                entry.OnResult(VoidResult.CreateRejected(ErrorCode.CMD_REJECTED));
+                entry.OnResult(VoidResult.CreateRejected(ErrorCode.System_CommandsQueueClearing));
             }
 
             // All hashes are cleared, including those of entries still in flight or left queued,
