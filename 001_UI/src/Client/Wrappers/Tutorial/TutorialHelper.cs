@@ -198,7 +198,7 @@ namespace Client.Wrappers.Tutorial
                     GameClient.Instance.Commander.RequestUserNameChange(newName,
                         (result) =>
                         {
-                            uLogger.Log("Nickname change result " + result, LogLevel.Full);
+                            uLogger.Log("Nickname change result " + result, uLogLevel.Full);
 
                             // The funnel end event and the Facebook app event go out only when the
                             // server reports the name was changed.
@@ -452,7 +452,7 @@ namespace Client.Wrappers.Tutorial
                 return;
             }
 
-            uLogger.Log("Unrecognized MileStone", LogLevel.Null);
+            uLogger.Log("Unrecognized MileStone", uLogLevel.Warning);
         }
 
         #endregion

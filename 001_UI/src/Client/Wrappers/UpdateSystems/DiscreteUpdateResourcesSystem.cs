@@ -99,9 +99,9 @@ namespace Client.Wrappers.UpdateSystems
         {
             base.OnDisposing();
 
-            OnAddChange.Clear();
-            OnDeductChange.Clear();
-            OnTimeoutOrChange.Clear();
+            OnAddChange = null;
+            OnDeductChange = null;
+            OnTimeoutOrChange = null;
         }
 
         protected override void OnInvokedUpdate()

@@ -138,7 +138,7 @@ namespace Client.Wrappers.UpdateSystems
             EventsMonitor = null;
             _refCount = 0;
 
-            OnDiscreteUpdate.Clear();
+            OnDiscreteUpdate = null;
         }
     }
 }

@@ -89,7 +89,7 @@ namespace Client.Wrappers.UserState
                 return;
             }
 
-            uLogger.Log("Clearing FakeBattleReport flights: " + _fakeFlights.Count, LogLevel.Full);
+            uLogger.Log("Clearing FakeBattleReport flights: " + _fakeFlights.Count, uLogLevel.Full);
             // Only clears the local list; the flights are not removed from FlightsStore here.
             _fakeFlights.Clear();
         }
