@@ -74,7 +74,7 @@ namespace Client.Wrappers.Timelines
 
                 switch (entry.CompletionType)
                 {
-                    case TimelineCompletionType.RemoteOnly:
+                    case TimelineCompletionType.Remote:
                         // A completion check already pending for this id is not started again.
                         if (TimelineCompletionValidator.IsUnconfirmed(entry.TimelineId))
                         {
@@ -89,10 +89,10 @@ namespace Client.Wrappers.Timelines
                             SetTimelineCompletionConfirmationTimeout(entry);
                         }
                         break;
-                    case TimelineCompletionType.LocalOnly:
+                    case TimelineCompletionType.Local:
                         _localTimelinesToComplete.Add(entry);
                         break;
-                    case TimelineCompletionType.LocalAndRemote:
+                    case TimelineCompletionType.LocalWaitForRemote:
                         // if we got confirmation that timeline can be completed in local - do so
                         if (TimelineCompletionValidator.IsConfirmed(entry.TimelineId))
                         {
@@ -148,10 +148,10 @@ namespace Client.Wrappers.Timelines
             // confirming here.
             switch (timelineEntry.CompletionType)
             {
-                case TimelineCompletionType.RemoteOnly:
+                case TimelineCompletionType.Remote:
                     break;
-                case TimelineCompletionType.LocalOnly:
-                case TimelineCompletionType.LocalAndRemote:
+                case TimelineCompletionType.Local:
+                case TimelineCompletionType.LocalWaitForRemote:
                     var timelineId = timelineEntry.TimelineId;
                     SharedActionsReporter.Instance.Get().ReportCommon(
                         ReportedUserActionType.TimelineCompleted,
@@ -260,10 +260,10 @@ namespace Client.Wrappers.Timelines
             var timelineId = timelineEntry.TimelineId;
             switch (timelineEntry.CompletionType)
             {
-                case TimelineCompletionType.RemoteOnly:
+                case TimelineCompletionType.Remote:
                     break;
-                case TimelineCompletionType.LocalOnly:
-                case TimelineCompletionType.LocalAndRemote:
+                case TimelineCompletionType.Local:
+                case TimelineCompletionType.LocalWaitForRemote:
                     // Local completion types only need the server's approval; UpdateLocalTimelines
                     // then completes them.
                     TimelineCompletionValidator.AddConfirmed(timelineId);
