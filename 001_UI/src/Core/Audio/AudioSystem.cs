@@ -13,6 +13,7 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using UI.NScreens.NLocalMapScreen;
 using UnityEngine;
 using ClientUser = Client.Base.GameClientController;
+using Game.Common.Modes;
 
 
 namespace Core.Audio

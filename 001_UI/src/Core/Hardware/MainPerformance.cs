@@ -171,7 +171,7 @@ namespace Core.Hardware
             // not skew the stats.
             if (system != null && system.IsOnlyMainScreenOpened())
             {
-                if (Game.GameSceneManager.CurrentGameModeType == GameMode.BaseMode)
+                if (Game.GameSceneManager.CurrentGameModeType == Game.Common.Modes.GameModeType.Base)
                 {
                     RegisterFpsBase(_fps);
 
@@ -322,7 +322,7 @@ namespace Core.Hardware
 		    {
 			    _lastResourcesUnloadTimeS = Time.time;
 			    uLogger.Log("Unloading unused resources");
-			    Resources.UnloadUnusedAssets();
+			    UnityEngine.Resources.UnloadUnusedAssets();
 		    }
 	    }
     }

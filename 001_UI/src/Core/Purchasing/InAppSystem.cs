@@ -133,8 +133,8 @@ namespace Core.Purchasing
         public void TryShowPromoScreen()
         {
             // The offer screen is shown only outside the tutorial, once the user's level reaches
-            // the promo's MccLevel, and only on the Planet screen.
-            if (TutorialHelper.IsInTutorialMode|| CurrentPromo == null || _user.Level < CurrentPromo.MccLevel || QUATELOR.QUATELORSystem.Instance.CurrentScreen.ScreenType != ScreenType.Planet)
+            // the promo's MccLevel, and only on the planet's base screen.
+            if (TutorialHelper.IsInTutorialMode|| CurrentPromo == null || _user.Level < CurrentPromo.MccLevel || QUATELOR.QUATELORSystem.Instance.CurrentScreen.ScreenType != QUATELOR.Screens.ScreenType.Base)
                 return;
 
             long timeTicks = NativeTimeUtils.GetTimeTicks();

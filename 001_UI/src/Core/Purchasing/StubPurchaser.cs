@@ -2,6 +2,7 @@ using Client.Base;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Utilities;
 using UnityEngine;
+using Core.ErrorHandling;
 
 namespace Core.Purchasing
 {

@@ -143,7 +143,7 @@ namespace Game.LocalMode
                 baseScreen.HideUserRangPanel();
                 baseScreen.HideBuffsPanel();
                 baseScreen.HideQuestPanel(true);
-                baseScreen.HideBuildingMenu(animate: true, forceHide: false, skipSwitch: false);
+                baseScreen.HideBuildingMenu(instant: false);
                 baseScreen.HideAllLabels(true);
                 baseScreen.Unsubscribe(this);
                 return true;
@@ -392,7 +392,7 @@ namespace Game.LocalMode
                 baseScreen = ModeModel.BaseScreen;
                 if (baseScreen != null)
                 {
-                    baseScreen.HideBuildingMenu(animate: false, forceHide: true, skipSwitch: true);
+                    baseScreen.HideBuildingMenu(instant: true);
                     baseScreen.UnsubscribeMenu();
                 }
 

@@ -19,6 +19,11 @@ namespace Core.Utilities.GameObject
             return Object.Instantiate(original, position, rotation);
         }
 
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return Object.Instantiate(original, parent);
+        }
+
         /// <summary>
         /// An instance of the prefab at the Resources path, as a child of parent (NGUI keeps its
         /// layer and scale right); null when the prefab is missing.

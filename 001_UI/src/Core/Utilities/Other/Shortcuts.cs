@@ -5,6 +5,7 @@ using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.SharedLogic.Transferable;
 using SA.Shared.Logic.Transferable;
 using SA.Shared.Logic.Transferable.Notices;
+using System;
 
 namespace Core.Utilities.Other
 {

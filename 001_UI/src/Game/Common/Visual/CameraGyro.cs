@@ -15,25 +15,25 @@ namespace Game.Common.Visual
         private Quaternion inverseInitialRotation;
         private void OnEnable()
         {
-            Input.gyro.enabled = true;
+            UnityEngine.Input.gyro.enabled = true;
         }
 
         private void OnDisable()
         {
-            Input.gyro.enabled = false;
+            UnityEngine.Input.gyro.enabled = false;
         }
 	
         private void Start()
         {
             // The attitude at start becomes the neutral pose, so the camera tilts relative to how
             // the device was first held.
-            inverseInitialRotation = Quaternion.Inverse(Input.gyro.attitude);
+            inverseInitialRotation = Quaternion.Inverse(UnityEngine.Input.gyro.attitude);
         }
 	
 	
         private void Update()
         {
-            Quaternion attitude = Input.gyro.attitude;
+            Quaternion attitude = UnityEngine.Input.gyro.attitude;
             Quaternion rotation = attitude * inverseInitialRotation;
 
             Vector3 euler = NormalizeEuler(rotation.eulerAngles) * sensitivity;

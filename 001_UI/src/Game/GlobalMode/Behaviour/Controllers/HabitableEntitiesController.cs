@@ -113,7 +113,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
 		/// The matches are copied to a list before removal so the dictionary is not changed while
 		/// it is being enumerated.
 		/// </summary>
-		public void RemoveEntitiesWhere(Func<KeyValuePair<PlanetId, HabitableMapEntity>, bool> predicate, bool toTail = false)
+		public void RemoveEntitiesWhere(Func<KeyValuePair<PlanetId, HabitableMapEntity>, bool> predicate, bool shouldDispose = false)
 		{
 			(from entity in Entities
 			where predicate(entity)
