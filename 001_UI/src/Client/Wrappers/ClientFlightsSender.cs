@@ -120,7 +120,7 @@ namespace Client.Wrappers
             // int and never falls below FlightMinTimeS. An empty ship list or an id missing from
             // GameParams.Units makes Min or First throw.
             var minSpeedUnit = selectedShips.Min(q=>GameParams.Instance.Units.First(a=>a.Id == q.Id).Speed);
-            var flightTimeS = homePlanetId.GetDistanceTo(targetPlanetId) * GameParams.Instance.GlobalDistanceCoef / minSpeedUnit;
+            var flightTimeS = homePlanetId.GetDistanceTo(targetPlanetId) * (double)GameParams.Instance.GlobalDistanceCoef / minSpeedUnit;
             var localFlighTimeS = Math.Max(GameParams.Instance.FlightMinTimeS, (int)flightTimeS);
             // PurgeAllCommands: if this command fails, the whole queued command list is dropped,
             // unlike the espionage send below, which only informs.
@@ -165,7 +165,7 @@ namespace Client.Wrappers
             var gameParams = GameParams.Instance;
             // Same formula as fleet flights, using ProbeSpeed in place of the slowest ship. The
             // placeholder carries a unit count of 0.
-            var flightTimeS = homePlanetId.GetDistanceTo(targetPlanetId) * gameParams.GlobalDistanceCoef / gameParams.ProbeSpeed;
+            var flightTimeS = homePlanetId.GetDistanceTo(targetPlanetId) * (double)gameParams.GlobalDistanceCoef / gameParams.ProbeSpeed;
             var localFlightTimeS = Math.Max(gameParams.FlightMinTimeS, (int)flightTimeS);
 
             var futureFlightId = GameClient.Instance.User.Flights.LastFlightId + 1;

@@ -100,7 +100,7 @@ namespace Client.Wrappers
 				if (zoomInfo.PlanetDynamicInfos != null)
 				{
 					foreach (PlanetInfoDynamic planetDynamicInfo in zoomInfo.PlanetDynamicInfos)
-						userGalaxy.AddPlanet(planetDynamicInfo, isQuadChanged: true);
+						userGalaxy.AddPlanet(planetDynamicInfo, needUpdateLabels: true);
 				}
 
 				// Positions reported by the server in this zoom; any other cell in the zoomed
@@ -112,7 +112,7 @@ namespace Client.Wrappers
 
 					foreach (NpcInfo npcInfo in zoomInfo.NpcInfos)
 					{
-						userGalaxy.CreateAndAddNpcStation(npcInfo, isQuadChanged: true);
+						userGalaxy.CreateAndAddNpcStation(npcInfo, needUpdateLabels: true);
 						npcStationsPositions.Add(npcInfo.PlanetId);
 					}
 				}

@@ -82,7 +82,7 @@ namespace Client.Wrappers
 			var galaxy = (SA.Shared.Client.UserGalaxy)User.Galaxy;
 
 			foreach (NpcInfo info in infos)
-				galaxy.CreateAndAddNpcStation(info, isQuadChanged: true);
+				galaxy.CreateAndAddNpcStation(info, needUpdateLabels: true);
 
 			OnNpcsUpdated.Publish();
 		}

@@ -255,7 +255,7 @@ namespace Client.Wrappers.Messenger
 
         private void OnContactMessage(MessageEventArgs args)
         {
-            var message = args != null ? args.Message : null;
+            var message = args.Message;
             if (message == null || message.Sender == null)
             {
                 return;

@@ -123,7 +123,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
             // 2, with the next batch sent from the previous batch's callback.
             var toTake = Math.Min(newAddresses.Length, 4);
             var addressesToLoad = newAddresses.Take(toTake).ToArray();
-            var nextAdresses = newAddresses.RemoveAt(0, toTake);
+            var nextAdresses = newAddresses.Skip(toTake).ToArray();
             var client = GameClient.Instance;
             var timestamps = client.Map.QuadTree.GetNodesTimestamps(addressesToLoad);
 

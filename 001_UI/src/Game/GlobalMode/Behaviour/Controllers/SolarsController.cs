@@ -45,7 +45,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
                     continue;
 
                 var pos = sInfo.Position.ToVec2();
-                var solarGlobe = _controller.Objects.PlaceSolar(pos, in solarId);
+                var solarGlobe = _controller.Objects.PlaceSolar(pos, solarId);
 
                 solarGlobe.Init(_controller, solarId, sInfo);
 

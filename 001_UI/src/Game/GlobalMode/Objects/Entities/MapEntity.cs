@@ -9,6 +9,7 @@ using Game.GlobalMode.Visual.ZoomVisuals;
 using JetBrains.Annotations;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UnityEngine;
+using SA.Shared.Logic.Modules.World.MapLogic;
 
 namespace Game.GlobalMode.Objects.Entities
 {

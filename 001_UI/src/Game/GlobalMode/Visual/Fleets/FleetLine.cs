@@ -224,7 +224,7 @@ namespace Game.GlobalMode.Visual.Fleets
 
                     if (playAppearAnimation)
                     {
-                        _fleetVisualShipFormation.PlayAppearAnimation();
+                        _fleetVisualShipFormation.PlayAppearAnimation(null, null);
                     }
                     else
                     {
@@ -510,7 +510,7 @@ namespace Game.GlobalMode.Visual.Fleets
                 {
                     formation.PlayDisppearAnimation(result =>
                     {
-                    });
+                    }, null);
                     callback();
                 });
                 mainQueue.Enqueue("FleetLine", callback =>

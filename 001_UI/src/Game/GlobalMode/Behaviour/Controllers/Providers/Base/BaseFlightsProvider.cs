@@ -30,7 +30,7 @@ namespace Game.GlobalMode.Behaviour.Controllers.Providers.Base
             _fleetVisualController.gameObject.SetActive(enable);
         }
 
-        protected void SetFleetLineViewMode(FleetLineViewMode mode, int limit)
+        protected void SetFleetLineViewMode(FleetLineViewMode mode, int limit = -1)
         {
             switch (mode)
             {
