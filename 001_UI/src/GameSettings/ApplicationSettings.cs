@@ -144,7 +144,7 @@ namespace GameSettings
         public int ConnectAttemptsOnLogin = 3;
         public float CommonTaskTimeout = 60f;
         public float ConnectTasksTimeoutS = 30f;
-        public float TimelineConfirmationTimeoutS = 10f;
+        public int TimelineConfirmationTimeoutS = 10;
 
         #endregion
 

@@ -374,7 +374,7 @@ namespace Client.Wrappers.Tutorial
 
             // Removes the hook that drops non-fake NPCs while the tutorial runs.
             GameClient.Instance.UserGalaxy.TryingToAddNpc -= GameClient.Instance.UserGalaxy.RemoveNpcsExceptFake;
-            ReporterHelper.ReportMajorAction(ReportedUserActionType.TutorialPassed);
+            SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.TutorialPassed);
         }
 
         /// <summary>

@@ -68,7 +68,7 @@ namespace Client.Wrappers.Tutorial.ClientTutorialStepProcessors
             base.Execute(step);
 
             _fakeSendFleetTutorialStep = (FakeSendFleetTutorialStep)step;
-            TutorialHelper.EnterTutorialMode(StringIDs: _fakeSendFleetTutorialStep.StringIDs);
+            TutorialHelper.EnterTutorialMode(textIDs: _fakeSendFleetTutorialStep.StringIDs);
 
             // Only the first FakeNpcStation in the galaxy is used. Without one, the step throws
             // here before any flight is drawn.

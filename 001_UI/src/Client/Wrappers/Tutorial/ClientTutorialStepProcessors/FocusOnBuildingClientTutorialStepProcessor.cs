@@ -19,7 +19,7 @@ namespace Client.Wrappers.Tutorial.ClientTutorialStepProcessors
         {
             base.Execute(step);
             _focusOnBuildingTutorialStep = (FocusOnBuildingTutorialStep)step;
-            TutorialHelper.EnterTutorialMode(StringIDs: _focusOnBuildingTutorialStep.StringIDs);
+            TutorialHelper.EnterTutorialMode(textIDs: _focusOnBuildingTutorialStep.StringIDs);
             // The step completes from FocusOn's callback, so it stays active until focusing
             // finishes.
             LocalMapModeHelper.FocusOn(_focusOnBuildingTutorialStep.TargetID, OnStepTriggered);
