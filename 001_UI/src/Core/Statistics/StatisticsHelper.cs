@@ -157,9 +157,9 @@ namespace Core.Statistics
 				case ScreenType.Building:
 					return Window.Building;
 				case ScreenType.Technology:
-					return Window.Tech;
+					return Window.Technology;
 				case ScreenType.Technologies:
-					return Window.Techs;
+					return Window.Technologies;
 				case ScreenType.Messenger:
 					return Window.Messenger;
 				case ScreenType.FleetConstruction:
@@ -169,7 +169,7 @@ namespace Core.Statistics
 				case ScreenType.BoostCategories:
 					return Window.Boosts;
 				case ScreenType.Boosts:
-					return Window.Boost;
+					return Window.Boosts;
 				case ScreenType.HyperBunker:
 					return Window.HyperBunker;
 				case ScreenType.Quest:
@@ -187,7 +187,7 @@ namespace Core.Statistics
 				case ScreenType.Report:
 					return Window.Report;
 				case ScreenType.StarGate:
-					return Window.Stargate;
+					return Window.StarGate;
 				case ScreenType.Mcc:
 					return Window.Mcc;
 				case ScreenType.SpeedupContext:
@@ -211,11 +211,11 @@ namespace Core.Statistics
 				case ScreenType.CorporationSelection:
 					return Window.CorporationSelection;
 				case ScreenType.RecommendedCorporations:
-					return Window.CorporationRecomendation;
+					return Window.RecommendedCorporations;
 				case ScreenType.CorporationMembers:
 					return Window.CorporationMembers;
 				case ScreenType.CorporationMemberManagement:
-					return Window.CorporationMember;
+					return Window.CorporationMemberManagement;
 				case ScreenType.CorporationBattles:
 					return Window.CorporationBattles;
 				case ScreenType.League:
@@ -263,7 +263,7 @@ namespace Core.Statistics
 				case ScreenType.RallyList:
 					return Window.RallyList;
 				case ScreenType.Reports:
-					return Window.ReportList;
+					return Window.Reports;
 				case ScreenType.QuestsV2:
 					return Window.Quests;
 			}
@@ -286,11 +286,11 @@ namespace Core.Statistics
 			ev.SettingsSafeBatteryMode = (byte)(pref.BatterySaving ? 1 : 0);
 			ev.SettingsUserpicSet = !string.IsNullOrEmpty(pref.AvatarUrl) ? (byte)1 : (byte)0;
 
-			var fbAuth = MainApplication.Instance.MainSocialNetworks.GetNetwork(AuthenticationType.Facebook);
+			var fbAuth = MainApplication.Instance.MainSocialNetworks.GetNetwork(AuthenticationType.FB);
 			// The binding counts only when the network exists, is initialised and is logged in.
 			ev.SettingsBindFacebook = (byte)(fbAuth != null && fbAuth.Inited && fbAuth.LoggedIn ? 1 : 0);
 
-			var gcAuth = MainApplication.Instance.MainSocialNetworks.GetNetwork(AuthenticationType.GameCenter);
+			var gcAuth = MainApplication.Instance.MainSocialNetworks.GetNetwork(AuthenticationType.GC);
 			ev.SettingsBindGamecenter = (byte)(gcAuth != null && gcAuth.Inited && gcAuth.LoggedIn ? 1 : 0);
 
 			var pushSettings = GameClient.Instance.User.PushSettings;
@@ -303,11 +303,11 @@ namespace Core.Statistics
 				ev.PushSettingsAttack = (byte) (pushes.HasFlag(PushTypes.Attack) ? 1 : 0);
 				ev.PushSettingsCorporation = (byte)(pushes.HasFlag(PushTypes.Corporation) ? 1 : 0);
 				ev.PushSettingsEspionage = (byte) (pushes.HasFlag(PushTypes.Espionage) ? 1 : 0);
-				ev.PushSettingsEvents = (byte) (pushes.HasFlag(PushTypes.Events) ? 1 : 0);
-				ev.PushSettingsFleetReturn = (byte) (pushes.HasFlag(PushTypes.FleetReturn) ? 1 : 0);
-				ev.PushSettingsFleetRepair = (byte) (pushes.HasFlag(PushTypes.FleetRepair) ? 1 : 0);
-				ev.PushSettingsShield = (byte) (pushes.HasFlag(PushTypes.Shield) ? 1 : 0);
-				ev.PushSettingsPlanetProgerss = (byte) (pushes.HasFlag(PushTypes.Progress) ? 1 : 0);
+				ev.PushSettingsEvents = (byte) (pushes.HasFlag(PushTypes.DailyEvents) ? 1 : 0);
+				ev.PushSettingsFleetReturn = (byte) (pushes.HasFlag(PushTypes.FleetReturned) ? 1 : 0);
+				ev.PushSettingsFleetRepair = (byte) (pushes.HasFlag(PushTypes.Twc) ? 1 : 0);
+				ev.PushSettingsShield = (byte) (pushes.HasFlag(PushTypes.Buffs) ? 1 : 0);
+				ev.PushSettingsPlanetProgerss = (byte) (pushes.HasFlag(PushTypes.PlanetImprovement) ? 1 : 0);
 			}
 
 			ClientStatistics.PostEvent(ev);
@@ -317,7 +317,7 @@ namespace Core.Statistics
 		{
 			var ev = ClientStatistics.CreateEvent<UiAction>();
 			ev.Window = ScreenToWindowConverter(ScreenType.PlayerSettings);
-			ev.SettingsChange = SettingsChange.VisitFb;
+			ev.SettingsChange = SettingsChange.FbLinkTap;
 			ClientStatistics.PostEvent(ev);
 		}
 
@@ -325,7 +325,7 @@ namespace Core.Statistics
 		{
 			var ev = ClientStatistics.CreateEvent<UiAction>();
 			ev.Window = ScreenToWindowConverter(ScreenType.PlayerSettings);
-			ev.SettingsChange = SettingsChange.VisitVk;
+			ev.SettingsChange = SettingsChange.VkLinkTap;
 			ClientStatistics.PostEvent(ev);
 		}
 
@@ -334,7 +334,7 @@ namespace Core.Statistics
 			var ev = ClientStatistics.CreateEvent<UiAction>();
 			ev.Window = ScreenToWindowConverter(ScreenType.PlayerSettings);
 			ev.NewStatus = set ? NewStatus.On : NewStatus.Off;
-			ev.SettingsChange = SettingsChange.Sound;
+			ev.SettingsChange = SettingsChange.SoundsChange;
 			ClientStatistics.PostEvent(ev);
 		}
 
@@ -343,7 +343,7 @@ namespace Core.Statistics
 			var ev = ClientStatistics.CreateEvent<UiAction>();
 			ev.Window = ScreenToWindowConverter(ScreenType.PlayerSettings);
 			ev.NewStatus = set ? NewStatus.On : NewStatus.Off;
-			ev.SettingsChange = SettingsChange.Music;
+			ev.SettingsChange = SettingsChange.MusicChange;
 			ClientStatistics.PostEvent(ev);
 		}
 
@@ -352,7 +352,7 @@ namespace Core.Statistics
 			var ev = ClientStatistics.CreateEvent<UiAction>();
 			ev.Window = ScreenToWindowConverter(ScreenType.PlayerSettings);
 			ev.NewStatus = power > 0 ? NewStatus.On : NewStatus.Off;
-			ev.PushSettingsChange = PushSettingsChange.EnemyRange;
+			ev.PushSettingsChange = PushSettingsChange.PowerRange;
 			// A negative power turns into a large uint when cast, although NewStatus still reports
 			// Off.
 			ev.AttackNotificationPower = (uint)power;
@@ -376,7 +376,7 @@ namespace Core.Statistics
 			var ev = ClientStatistics.CreateEvent<UiAction>();
 			ev.Window = ScreenToWindowConverter(ScreenType.PlayerSettings);
 			ev.NewStatus = set ? NewStatus.On : NewStatus.Off;
-			ev.SettingsChange = SettingsChange.BatteryMode;
+			ev.SettingsChange = SettingsChange.SafeBatteryMode;
 			ClientStatistics.PostEvent(ev);
 		}
 
@@ -385,7 +385,7 @@ namespace Core.Statistics
 			var ev = ClientStatistics.CreateEvent<UiAction>();
 			ev.Window = ScreenToWindowConverter(ScreenType.PlayerSettings);
 			ev.NewStatus = set ? NewStatus.On : NewStatus.Off;
-			ev.SettingsChange = SettingsChange.Userpic;
+			ev.SettingsChange = SettingsChange.UserpicChange;
 			ClientStatistics.PostEvent(ev);
 		}
 
@@ -407,11 +407,11 @@ namespace Core.Statistics
 			// posted.
 			switch (authType)
 			{
-				case AuthenticationType.Facebook:
-					ev.SettingsChange = SettingsChange.Facebook;
+				case AuthenticationType.FB:
+					ev.SettingsChange = SettingsChange.BindFacebook;
 					break;
-				case AuthenticationType.GameCenter:
-					ev.SettingsChange = SettingsChange.GameCenter;
+				case AuthenticationType.GC:
+					ev.SettingsChange = SettingsChange.BindGamecenter;
 					break;
 			}
 			ClientStatistics.PostEvent(ev);
@@ -433,21 +433,21 @@ namespace Core.Statistics
 					ev.PushSettingsChange = PushSettingsChange.Espionage;
 					break;
 				case PushTypes.Corporation:
-					ev.PushSettingsChange = PushSettingsChange.Alliance;
+					ev.PushSettingsChange = PushSettingsChange.Corporation;
 					break;
-				case PushTypes.Events:
-					ev.PushSettingsChange = PushSettingsChange.Event;
+				case PushTypes.DailyEvents:
+					ev.PushSettingsChange = PushSettingsChange.Events;
 					break;
-				case PushTypes.Shield:
-					ev.PushSettingsChange = PushSettingsChange.Shields;
+				case PushTypes.Buffs:
+					ev.PushSettingsChange = PushSettingsChange.Shield;
 					break;
-				case PushTypes.Progress:
-					ev.PushSettingsChange = PushSettingsChange.Development;
+				case PushTypes.PlanetImprovement:
+					ev.PushSettingsChange = PushSettingsChange.PlanetProgress;
 					break;
-				case PushTypes.FleetReturn:
+				case PushTypes.FleetReturned:
 					ev.PushSettingsChange = PushSettingsChange.FleetReturn;
 					break;
-				case PushTypes.FleetRepair:
+				case PushTypes.Twc:
 					ev.PushSettingsChange = PushSettingsChange.FleetRepair;
 					break;
 			}
