@@ -411,7 +411,7 @@ namespace Client.Helpers
             return result;
         }
 
-        public static string GetRewardSpriteName(UserQuestRewardInfo reward, ItemGrade grade = ItemGrade.First, ItemParams param = null)
+        public static string GetRewardSpriteName(UserQuestRewardInfo reward, ItemGrade grade = ItemGrade.None, ItemParams param = null)
         {
             // When item params are supplied, their icon takes precedence over the reward type.
             if (param != null)

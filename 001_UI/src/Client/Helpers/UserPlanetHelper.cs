@@ -201,17 +201,17 @@ namespace Client.Helpers
         {
             string localeMessage = string.IsNullOrEmpty(message) ? "N_Building_MSG_AlreadyRunning" : message;
 
-            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.ConstructProcess, timelineProcess, localeMessage, SpecializationType.None);
+            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.ConstructProcess, timelineProcess, localeMessage, SpecializationType.Unknown);
         }
 
         public static void ShowDialogResearchProcessInTheWay(ITimelineProcess timelineProcess, string message = null)
         {
             string localeMessage = string.IsNullOrEmpty(message) ? "N_Research_MSG_AlreadyRunning" : message;
 
-            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.ResearchProcess, timelineProcess, localeMessage, SpecializationType.None);
+            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.ResearchProcess, timelineProcess, localeMessage, SpecializationType.Unknown);
         }
         
-        public static void ShowDialogProductionProcessInTheWay(ITimelineProcess timelineProcess, string message = null, SpecializationType specializationType = SpecializationType.None)
+        public static void ShowDialogProductionProcessInTheWay(ITimelineProcess timelineProcess, string message = null, SpecializationType specializationType = SpecializationType.Unknown)
         {
             // An explicit message wins. Without one, turrets get the turret text and every other
             // specialization gets the fleet text.
@@ -263,7 +263,7 @@ namespace Client.Helpers
             return () => speedUpParams.GetTimeCost(type, timeLeft);
         }
 
-        static void OnSpeedUpApproved(ITimelineProcess timelineProcess, Sufs speedUpSuf, SpecializationType specializationType = SpecializationType.None)
+        static void OnSpeedUpApproved(ITimelineProcess timelineProcess, Sufs speedUpSuf, SpecializationType specializationType = SpecializationType.Unknown)
         {
             Func<uint> cost = GetSpeedUpCostFunc(timelineProcess, speedUpSuf);
             ShowUIScreen.ShowSpeedUpScreenFor(speedUpSuf, cost, specializationType);
@@ -339,7 +339,7 @@ namespace Client.Helpers
 
         public static void ShowDialogFirstLevelConstructionProcessInTheWay(ITimelineProcess timelineProcess)
         {
-            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.ConstructProcess, timelineProcess, "n_common_msg_alreadyrunning", SpecializationType.None);
+            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.ConstructProcess, timelineProcess, "n_common_msg_alreadyrunning", SpecializationType.Unknown);
         }
         #endregion
 
@@ -493,7 +493,7 @@ namespace Client.Helpers
 
         #region PrivateMethods
 
-        private static void ShowDialogProcessInTheWay(Sufs speedUpSuff, ITimelineProcess timelineProcess, string messageLocaleString, SpecializationType specializationType = SpecializationType.None)
+        private static void ShowDialogProcessInTheWay(Sufs speedUpSuff, ITimelineProcess timelineProcess, string messageLocaleString, SpecializationType specializationType = SpecializationType.Unknown)
         {
             // Choosing Yes opens the speed-up screen. The cost is priced from the time the process
             // has left at that moment.
