@@ -48,7 +48,7 @@ namespace Client.Wrappers
         private void OnBuildingUpgradedEvent(User user, UserPlanet userPlanet, Construction construction)
         {
             var currentScreen = QUATELORSystem.Instance.CurrentScreen;
-            if (currentScreen != null && (ScreenType)currentScreen.ScreenType == ScreenType.LocalMap)
+            if (currentScreen != null && (ScreenType)currentScreen.ScreenType == ScreenType.Base)
             {
                 ShowDelayForBuilding(user.PassedTutorial, construction.Params.Id);
             }
@@ -97,7 +97,7 @@ namespace Client.Wrappers
                 if (_delayS <= 0)
                 {
                     var cmd = new RemoveBuildingsUpgradedVisualEventCmd();
-                    GameClient.Instance.Commander.EnqueueCommand(cmd, CommandExecutionType.Network,
+                    GameClient.Instance.Commander.EnqueueCommand(cmd, CommandExecutionType.RemoteFirst,
                         CommandFailBehaviour.Postpone, null);
                     _delayedRemovalCall = false;
                 }
@@ -131,7 +131,7 @@ namespace Client.Wrappers
             {
                 return;
             }
-            if ((ScreenType)screen.ScreenType == ScreenType.LocalMap)
+            if ((ScreenType)screen.ScreenType == ScreenType.Base)
             {
                 // When server events were replayed, the locally held id is left untouched and is
                 // shown on a later visit to the local map instead.
@@ -172,7 +172,7 @@ namespace Client.Wrappers
             // The event list must be non-empty and the local map must be open. Otherwise the
             // replay waits for a later ScreenOpened call.
             if (QUATELORSystem.Instance.CurrentScreen != null &&
-                QUATELORSystem.Instance.CurrentScreen.ScreenType == ScreenType.LocalMap)
+                QUATELORSystem.Instance.CurrentScreen.ScreenType == ScreenType.Base)
             {
                 if (!_waitingForRemote)
                 {
@@ -210,7 +210,7 @@ namespace Client.Wrappers
                 // The removal is sent first, and the effect plays only in the result callback. The
                 // 1.5 s throttle is therefore checked when the result arrives, not when the
                 // command is queued.
-                GameClient.Instance.Commander.EnqueueCommand(cmd, CommandExecutionType.Network,
+                GameClient.Instance.Commander.EnqueueCommand(cmd, CommandExecutionType.RemoteFirst,
                     CommandFailBehaviour.Postpone,
                     result =>
                     {

@@ -38,7 +38,7 @@ namespace Client.Wrappers
             var data = GameClient.Instance.User.Flights.CanCreateFleetFlight(targetPlanetId, missionType, selectedShips, speedFactor);
             // FlightDriveBlockedOnScreens and CloakUsedOnScreens are let through here like
             // NoError, so only fuel can still block the send.
-            if (data == ErrorCode.NoError || data == ErrorCode.FlightDriveBlockedOnScreens || data == ErrorCode.CloakUsedOnScreens)
+            if (data == ErrorCode.None || data == ErrorCode.FlightDriveBlockedOnScreens || data == ErrorCode.CloakUsedOnScreens)
             {
                 var fuelAmount = FlightUtilities.CalculateFuel(User, selectedShips, homePlanet.Id, targetPlanetId, speedFactor);
                 var resourceNeed = Resources.Create(Resources.Type.Fuel, fuelAmount);
@@ -62,14 +62,14 @@ namespace Client.Wrappers
         public FlightMissionType GetPossibleMission(UserPlanet homePlanet, PlanetId targetPlanetId, List<UnitInfo> selectedShips, float speedFactor, Resources resources)
         {
             FlightMissionType missionType = FlightMissionType.None;
-            ErrorCode data = ErrorCode.NoError;
+            ErrorCode data = ErrorCode.None;
             var missionsForCheck = new[] { FlightMissionType.MiningSecteroid, FlightMissionType.Transport };
             foreach (var mission in missionsForCheck)
             {
                 data = GameClient.Instance.User.Flights.CanCreateFleetFlight(targetPlanetId, mission, selectedShips, speedFactor);
                 // Mining is tried before transport, and the first mission that passes wins.
                 // CloakUsedOnScreens is not accepted here, unlike in CanSendFleetFlight.
-                if (data == ErrorCode.NoError || data == ErrorCode.FlightDriveBlockedOnScreens)
+                if (data == ErrorCode.None || data == ErrorCode.FlightDriveBlockedOnScreens)
                 {
                     missionType = mission;
                     break;
