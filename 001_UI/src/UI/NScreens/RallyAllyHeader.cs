@@ -1,4 +1,3 @@
-using NGUIExtensions;
 using QUATELOR.Localization;
 using QUATELOR.Widgets;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;

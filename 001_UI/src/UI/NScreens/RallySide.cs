@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using Core.Common.Extensions;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 using UI.NScreens.NFleetSendScreen;

@@ -2,7 +2,6 @@ using System;
 using QUATELOR.Common;
 using QUATELOR.Common.Helpers.NConstants;
 using QUATELOR.Widgets;
-using NUtilities.Extensions;
 using UnityEngine;
 
 namespace UI.NScreens {

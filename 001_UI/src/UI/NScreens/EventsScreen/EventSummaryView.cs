@@ -7,7 +7,6 @@ namespace UI.NScreens.EventsScreen
     using Core;
     using Core.Utilities.Extensions;
     using DG.Tweening;
-    using global::Helpers.Extensions;
     using NScreens.LeagueScreen.Model;
     using NScreens.LeagueScreen.Widgets;
     using NScreens.ShipyardScreen.Tooltips;

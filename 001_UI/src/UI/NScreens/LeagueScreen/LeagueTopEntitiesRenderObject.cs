@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Client.UI.Screens.MainScreen.Widgets.OperationalBoard;
 using Core;
 using DG.Tweening;
 using Game.LocalMode.Behaviour.Buildings;

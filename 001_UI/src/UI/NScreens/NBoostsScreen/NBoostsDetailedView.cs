@@ -5,7 +5,6 @@ using Client.Helpers;
 using Core;
 using PelteLix.UnityCore.CoroutineSystem;
 using Core.Utilities.GameObject;
-using Core.Utilities.UIExtensions;
 using QUATELOR;
 using QUATELOR.Common.Deprecated;
 using SA.Shared.Logic.Modules.UserLogic;

@@ -8,7 +8,6 @@ using QUATELOR.Localization;
 using QUATELOR.Particles;
 using QUATELOR.Widgets.Buttons;
 using SA.ExtensionMethods;
-using SA.ExtensionMethods.SharedBcl;
 using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Parameters.GameParameters;
 using UI.Helpers;

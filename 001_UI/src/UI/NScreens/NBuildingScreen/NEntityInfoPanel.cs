@@ -5,7 +5,6 @@ using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Localization;
 using QUATELOR.Widgets;
 using QUATELOR.Widgets.Buttons;
-using SA.ExtensionMethods.SharedBcl;
 using SA.Shared.Logic.Parameters.GameParameters;
 using UI.Helpers;
 using UnityEngine;

@@ -6,7 +6,6 @@ using QUATELOR.Localization;
 using QUATELOR.Widgets.WrapContent;
 using UnityEngine;
 using UnityEngine.Serialization;
-using VSM.Managers;
 using VSM.Scripts;
 
 namespace UI.NScreens.NCorporationFlagSelectionScreen

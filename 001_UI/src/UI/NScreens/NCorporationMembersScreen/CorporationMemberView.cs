@@ -1,7 +1,6 @@
 using System;
 using Client;
 using Core;
-using Core.UiElements.UiDraggablePanel;
 using DG.Tweening;
 using QUATELOR.Localization;
 using SA.Common.SharedProviders;

@@ -7,7 +7,6 @@ using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Storable.UserLogic;
-using LocalStorageManager = Core.Managers.LocalStorageManager;
 
 namespace UI.NScreens.NFleetSendScreen {
 /// <summary>

@@ -6,7 +6,6 @@ using Core.Utilities.Extensions;
 using QUATELOR.Localization;
 using QUATELOR.Screens;
 using SA.Shared.Logic.Transferable;
-using Core.ElementExtensions.Planet;
 using QUATELOR.Widgets;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Quests.Quests;

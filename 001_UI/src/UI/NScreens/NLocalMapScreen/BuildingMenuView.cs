@@ -6,10 +6,8 @@ using Game.LocalMode.Helpers;
 using UI.NScreens.NLocalMapScreen;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
-using SA.Shared.Logic.Commands.Shared;
 using DG.Tweening;
 using QUATELOR;
-using SA.Shared.Logic.Json.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
@@ -20,7 +18,6 @@ using Client.Helpers;
 using Game.LocalMode;
 using QUATELOR.Common;
 using QUATELOR.Common;
-using Game.LocalMode.Behaviour.Effects;
 
 using DialogResult = QUATELOR.Deprecated.Dialogs.INUIDialogResult;
 using BuildingParams = SA.Shared.Logic.Parameters.GameParameters.BuildingParams;

@@ -1,7 +1,5 @@
-using Assets.Scripts.Galaxy;
 using Assets.Scripts.UI.NWidgets;
 using Client.Helpers;
-using SA.Shared.Logic.Constants;
 using UI.NScreens.LeagueScreen.Model;
 using UI.NScreens.ShipyardScreen.States;
 using UnityEngine;

@@ -9,7 +9,6 @@ using Client.Helpers;
 using Client.LogicContext.Warnings;
 using JetBrains.Annotations;
 using QUATELOR.Common.Helpers;
-using SA.Extensions;
 using SA.Shared.Client.Corporations;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic.Context.Events.Corporation;

@@ -22,7 +22,6 @@ using UnityEngine;
 using static VSM_BunkerScreen;
 using Core;
 using Core.ErrorHandling;
-using Core.InternetUtils;
 using Core.Utilities;
 using Core.Utilities.Extensions;
 

@@ -1,16 +1,11 @@
 using Client.Helpers;
-using Core.MessageManager;
-using Core.Network.NetworkingDotNetty;
-using Core.Network.NetworkingDotNetty.Packets;
 using Core.Resources.Dynamic;
 using JetBrains.Annotations;
 using QUATELOR.Widgets.WrapContent;
 using SA;
 using SA.ExtensionMethods;
 using SA.Messenger.Models;
-using SA.Shared.Logic.Messenger;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
-using SharedLogic.Resources.Textures;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,6 @@ using SA.Messenger.Models;
 using SA.Shared.Logic.Parameters;
 using UI.NScreens.LeagueScreen.Model;
 using UnityEngine;
-using GameClient = Client.GameClient;
 
 namespace UI.NScreens.NMessengerScreen.MessengerFriends
 {

@@ -1,4 +1,3 @@
-using Core.Extensions;
 using DG.Tweening;
 using QUATELOR.Common;
 using QUATELOR.Common.Helpers;

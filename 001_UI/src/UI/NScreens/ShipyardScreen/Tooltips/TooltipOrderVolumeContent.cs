@@ -1,4 +1,3 @@
-using Core.Extensions;
 using UI.NWidgets.V2;
 using UnityEngine;
 
