@@ -11,6 +11,7 @@ using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Screens;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters;
+using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
 using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 using UI.NScreens.NLocalMapScreen;

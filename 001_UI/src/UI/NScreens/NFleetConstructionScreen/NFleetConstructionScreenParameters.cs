@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using QUATELOR.Screens;
 using static SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
 using static SA.Shared.Logic.Parameters.GameParameters.UnitParams;
+using SpecializationType = SA.Shared.Logic.Parameters.GameParameters.BuildingParams.SpecializationType;
 using UI.NScreens.NBuildingScreen;
 using UI.NStandalones;
 using UI.NStandalones.Header;
@@ -18,7 +19,7 @@ namespace UI.NScreens.NFleetConstructionScreen
         public NBuildingConstructionScreenParameters(string entityType, string entityID)
             : base(entityType, entityID)
         {
-            Specialization = SpecializationType.NoSpec;
+            Specialization = SpecializationType.Unknown;
         }
     }
 

@@ -21,7 +21,6 @@ using SA.Shared.Logic.Utilities;
 
 using Buildings = SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using QUATELOR.Deprecated.Dialogs;
-using static SA.Shared.Logic.Parameters.GameParameters.GameParams._Research;
 using DG.Tweening;
 
 namespace UI.NScreens.NLocalMapScreen

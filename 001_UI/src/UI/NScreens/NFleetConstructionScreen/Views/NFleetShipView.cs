@@ -9,7 +9,6 @@ using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using static SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
 using static SA.Shared.Logic.Parameters.GameParameters.UnitParams;
-using SA.Shared.Logic.Parameters.GameParameters.UnitParams.Weapons;
 using SA.Shared.Logic.Storable.UserLogic;
 using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
 using UI.NScreens.NBuildingScreen;

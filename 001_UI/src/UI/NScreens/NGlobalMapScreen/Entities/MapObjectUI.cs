@@ -31,7 +31,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 
         [SerializeField] protected UIButton ClickButton;
         [SerializeField] protected UIFollowTarget FollowTarget;
-        [SerializeField] protected ZoomScaleUI ZoomScaleUi;
+        [SerializeField] protected ZoomScale ZoomScaleUi;
         [SerializeField] protected AnimatedVisibility WidgetPlanet;
         [SerializeField] protected AnimatedVisibility WidgetNpc;
 

@@ -1,0 +1,9 @@
+namespace VSM.Scripts
+{
+    /// <summary>
+    /// Uses the base behaviour unchanged, including queuing states before init.
+    /// </summary>
+    public class ViewStateControllerBuildingMenuProcessItem : ViewStateControllerWithPresetup
+    {
+    }
+}
