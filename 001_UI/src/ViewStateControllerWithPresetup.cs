@@ -41,7 +41,7 @@ public class ViewStateControllerWithPresetup : ViewStateController
         }
     }
 
-    public override void SwitchIntoState(string managerName, string stateName, float time, Ease ease, bool useLegacyMode = false)
+    public override void SwitchIntoState(string managerName, string stateName, float time = 0f, Ease ease = Ease.Linear, bool useLegacyMode = false)
     {
         if (!Initialized)
         {

@@ -29,7 +29,7 @@ namespace UI.NScreens
 			_applyButton.onClick.AddIfNotPresent(OnApplyButtonClick);
 
             _defaultButton.Setup(AuthenticationType.PP);
-            _facebookButton.Setup(AuthenticationType.Facebook);
+            _facebookButton.Setup(AuthenticationType.FB);
             _gameCenterButton.Setup(AuthenticationType.GC);
             _googlePlayButton.Setup(AuthenticationType.GP);
 

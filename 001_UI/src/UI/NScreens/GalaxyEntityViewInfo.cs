@@ -20,14 +20,14 @@ namespace UI.NScreens
     {
         /// <summary>
         /// Every NpcFaction that SetupPirate may look up needs an entry here, because a missing key
-        /// makes the dictionary indexer throw. Unknown maps to an empty sprite name.
+        /// makes the dictionary indexer throw. None maps to an empty sprite name.
         /// </summary>
         public static readonly Dictionary<NpcFaction, string> PirateStationSprites = new Dictionary<NpcFaction, string>
         {
-            {NpcFaction.Unknown, string.Empty},
-            {NpcFaction.UrfPirates, "icon_piratebase_metal"},
-            {NpcFaction.BhofPirates, "icon_piratebase_polymers"},
-            {NpcFaction.UrbsPirates, "icon_piratebase_antimatter"}
+            {NpcFaction.None, string.Empty},
+            {NpcFaction.Metal, "icon_piratebase_metal"},
+            {NpcFaction.Polymer, "icon_piratebase_polymers"},
+            {NpcFaction.Antimatter, "icon_piratebase_antimatter"}
         };
 
         public GalaxyEntityViewInfo(GalaxyEntity galaxyEntity)
@@ -131,7 +131,7 @@ namespace UI.NScreens
 
             Rank = SocialNetworksHelper.GetRank(opponent.GetPower());
 
-            if (opponent.Type == BattleReport.OpponentType.Bot)
+            if (opponent.Type == BattleReport.OpponentType.Npc)
             {
                 // Bots are shown as pirates. A missing level becomes 0, which hides the level
                 // block in the V2 widget.
@@ -171,8 +171,8 @@ namespace UI.NScreens
             Name = NLocaleSystem.GetString(("npc_" + faction).ToLowerInvariant());
             CorpName = string.Empty;
             CorpTag = string.Empty;
-            Avatar = PirateStationSprites[faction ?? NpcFaction.Unknown];
-            PirateFaction = faction ?? NpcFaction.Unknown;
+            Avatar = PirateStationSprites[faction ?? NpcFaction.None];
+            PirateFaction = faction ?? NpcFaction.None;
             Level = level;
         }
 

@@ -89,14 +89,14 @@ namespace UI.NScreens
         private static readonly Dictionary<SA.Shared.Logic.Modules.World.GalaxyLogic.NpcFaction, string> PirateResourceSprites = new Dictionary<SA.Shared.Logic.Modules.World.GalaxyLogic.NpcFaction, string>()
         {
             { SA.Shared.Logic.Modules.World.GalaxyLogic.NpcFaction.Metal, "content_resource_metal_M"},
-            { SA.Shared.Logic.Modules.World.GalaxyLogic.NpcFaction.Polymerium, "content_resource_poly_M"},
+            { SA.Shared.Logic.Modules.World.GalaxyLogic.NpcFaction.Polymer, "content_resource_poly_M"},
             { SA.Shared.Logic.Modules.World.GalaxyLogic.NpcFaction.Antimatter, "content_resource_am_M"},
         };
 
         private static readonly Dictionary<SA.Shared.Logic.Modules.World.GalaxyLogic.NpcFaction, string> PirateBackgroundColors = new Dictionary<SA.Shared.Logic.Modules.World.GalaxyLogic.NpcFaction, string>()
         {
             { SA.Shared.Logic.Modules.World.GalaxyLogic.NpcFaction.Metal, "e39a7c"},
-            { SA.Shared.Logic.Modules.World.GalaxyLogic.NpcFaction.Polymerium, "1f88ff"},
+            { SA.Shared.Logic.Modules.World.GalaxyLogic.NpcFaction.Polymer, "1f88ff"},
             { SA.Shared.Logic.Modules.World.GalaxyLogic.NpcFaction.Antimatter, "00ff12"},
         };
 

@@ -208,7 +208,7 @@ namespace UI.NScreens
 			var espionageReport = report as EspionageReport;
 			var defenderEspionageReport = report as DefenderEspionageReport;
 
-			bool withPlayer = battleReport?.Defender.Type == BattleReport.OpponentType.User ||
+			bool withPlayer = battleReport?.Defender.Type == BattleReport.OpponentType.Player ||
 							  espionageReport?.OpponentParticipant is UserParticipantInfo ||
 							  defenderEspionageReport != null; // defender espionage report is always about player
 

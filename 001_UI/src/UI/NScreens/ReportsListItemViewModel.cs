@@ -37,11 +37,11 @@ namespace UI.NScreens
 		/// <summary>
 		/// Spy reports against the player carry no resources, so none are shown for them.
 		/// </summary>
-		public bool ShowResources => ViewParams.Report.Type != Report.ReportType.EspionageDefender;
+		public bool ShowResources => ViewParams.Report.Type != Report.ReportType.DefenderEspionage;
 		/// <summary>
 		/// Own spy reports show resource amounts found, not gains or losses, so no sign is drawn.
 		/// </summary>
-		public bool ShowResourceDiff => ShowResources && ViewParams.Report.Type != Report.ReportType.EspionageAttacker;
+		public bool ShowResourceDiff => ShowResources && ViewParams.Report.Type != Report.ReportType.Espionage;
 		public bool IsRead { get; private set; }
 		public double Polymer { get; private set; }
 		public double Metal { get; private set; }

@@ -28,17 +28,17 @@ namespace UI.NScreens
 				case Report.ReportType.Battle:
 					if (isAttacker)
 					{
-						state = isPlayerWin ? VSM_ReportsListItem.VSM_ReportsListItem_ReportType.Battle_Attacker_Victory : VSM_ReportsListItem.VSM_ReportsListItem_ReportType.Battle_Attacker_Defeat;
+						state = isPlayerWin ? VSM_ReportsListItem.VSM_ReportsListItem_ReportType.AttackWin : VSM_ReportsListItem.VSM_ReportsListItem_ReportType.AttackFail;
 					}
 					else
 					{
-						state = isPlayerWin ? VSM_ReportsListItem.VSM_ReportsListItem_ReportType.Battle_Defender_Victory : VSM_ReportsListItem.VSM_ReportsListItem_ReportType.Battle_Defender_Defeat;
+						state = isPlayerWin ? VSM_ReportsListItem.VSM_ReportsListItem_ReportType.DefenceWin : VSM_ReportsListItem.VSM_ReportsListItem_ReportType.DefenceFail;
 					}
 					break;
-				case Report.ReportType.EspionageAttacker:
+				case Report.ReportType.Espionage:
 					state = VSM_ReportsListItem.VSM_ReportsListItem_ReportType.Espionage;
 					break;
-				case Report.ReportType.EspionageDefender:
+				case Report.ReportType.DefenderEspionage:
 					state = VSM_ReportsListItem.VSM_ReportsListItem_ReportType.EnemySpyDetected;
 					break;
 			}
@@ -48,7 +48,7 @@ namespace UI.NScreens
 		public void SetupReadStatus(bool read)
 		{
 			var manager = VSM_ReportsListItem.Managers.VSM_ReportsListItem_ReadStatus;
-			var state = read ? VSM_ReportsListItem.VSM_ReportsListItem_ReadStatus.Read : VSM_ReportsListItem.VSM_ReportsListItem_ReadStatus.NotRead;
+			var state = read ? VSM_ReportsListItem.VSM_ReportsListItem_ReadStatus.Read : VSM_ReportsListItem.VSM_ReportsListItem_ReadStatus.Unread;
 			_viewStateController.SwitchIntoState(manager.ToString(), state.ToString());
 		}
 

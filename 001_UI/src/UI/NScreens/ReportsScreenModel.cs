@@ -79,7 +79,7 @@ namespace UI.NScreens
             var battle = report as BattleReport;
             if (battle != null && battle.Defender != null)
             {
-                if (battle.Defender.Type == BattleReport.OpponentType.User)
+                if (battle.Defender.Type == BattleReport.OpponentType.Player)
                 {
                     return ReportCategoryTab.Players;
                 }

@@ -72,7 +72,7 @@ namespace UI.NScreens
 		public void SwitchPresets()
 		{
 			_presetsVisible = !_presetsVisible;
-			var state = _presetsVisible ? VSM_SendFleetScreen.VSM_SendFleetScreen_Presets.Shown : VSM_SendFleetScreen.VSM_SendFleetScreen_Presets.Hidden;
+			var state = _presetsVisible ? VSM_SendFleetScreen.VSM_SendFleetScreen_Presets.Visible : VSM_SendFleetScreen.VSM_SendFleetScreen_Presets.Hidden;
 
 			SwitchPresets(state, false);
 		}

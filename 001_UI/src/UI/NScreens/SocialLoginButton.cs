@@ -66,15 +66,15 @@ namespace UI.NScreens
 
             switch (_network.Type)
             {
-                case AuthenticationType.Facebook:
+                case AuthenticationType.FB:
                     FacebookClickHandler();
                     break;
 
-                case AuthenticationType.GameCenter:
+                case AuthenticationType.GC:
                     GameCenterClickHandler();
                     break;
 
-                case AuthenticationType.GooglePlay:
+                case AuthenticationType.GP:
                     GooglePlayClickHandler();
                     break;
             }
@@ -94,12 +94,12 @@ namespace UI.NScreens
                 // disconnected state.
                 _network.Logout();
                 OnFacebookLogoutHandler();
-                StatisticsHelper.SendUiAction(AuthenticationType.Facebook, false);
+                StatisticsHelper.SendUiAction(AuthenticationType.FB, false);
             }
             else
             {
                 _network.ManualAuthenticate(OnFacebookAuthenticate);
-                StatisticsHelper.SendUiAction(AuthenticationType.Facebook);
+                StatisticsHelper.SendUiAction(AuthenticationType.FB);
             }
         }
 
@@ -119,7 +119,7 @@ namespace UI.NScreens
             if (!_network.LoggedIn)
             {
                 _network.AutoAuthenticate(OnAuthenticateCompleted);
-                StatisticsHelper.SendUiAction(AuthenticationType.Facebook);
+                StatisticsHelper.SendUiAction(AuthenticationType.FB);
             }
         }
 
@@ -140,7 +140,7 @@ namespace UI.NScreens
             Debug.LogWarning("OnFacebookAuthenticate " + success);
             if (success)
             {
-                SocialNetworksHelper.SetAvatar(AuthenticationType.Facebook);
+                SocialNetworksHelper.SetAvatar(AuthenticationType.FB);
                 Core.MainApplication.Instance.DialogManager.Show(QUATELORDialogType.Message, new MessageDialogParameters(NLocaleSystem.GetString("MessageDialog_PlayerSettings_FBConnectionSuccess_Title"),
                     NLocaleSystem.GetString("MessageDialog_PlayerSettings_FBConnectionSuccess_Message"), NLocaleSystem.GetString("common_okbtn")), DialogOkHandler);
             }

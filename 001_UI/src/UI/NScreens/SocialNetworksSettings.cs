@@ -31,7 +31,7 @@ namespace UI.NScreens
         /// <summary>
         /// Only these network types count toward the protected status shown by the status widget.
         /// </summary>
-        private readonly List<AuthenticationType> _allowedNetworkTypes = new List<AuthenticationType> { AuthenticationType.Facebook, AuthenticationType.GameCenter, AuthenticationType.GooglePlay };
+        private readonly List<AuthenticationType> _allowedNetworkTypes = new List<AuthenticationType> { AuthenticationType.FB, AuthenticationType.GC, AuthenticationType.GP };
 
         #endregion
 
@@ -73,9 +73,9 @@ namespace UI.NScreens
 
             _statusWidget.SetStatus(logged);
 
-            _facebookButton.Setup(AuthenticationType.Facebook);
-            _gameCenterButton.Setup(AuthenticationType.GameCenter);
-            _googlePlayButton.Setup(AuthenticationType.GooglePlay);
+            _facebookButton.Setup(AuthenticationType.FB);
+            _gameCenterButton.Setup(AuthenticationType.GC);
+            _googlePlayButton.Setup(AuthenticationType.GP);
 
             // Buttons hide themselves in Setup, so the table is repositioned afterwards to close
             // the gaps.

@@ -25,8 +25,8 @@ namespace UI.NScreens
         public void SetupSlotItem(bool empty, bool instant)
         {
             VSM_PresetItemStates.VSM_PresetItem_Manager state = 
-                empty ? VSM_PresetItemStates.VSM_PresetItem_Manager.EmptySlot
-                      : VSM_PresetItemStates.VSM_PresetItem_Manager.FilledSlot;
+                empty ? VSM_PresetItemStates.VSM_PresetItem_Manager.SaveSlot
+                      : VSM_PresetItemStates.VSM_PresetItem_Manager.Saved;
             SwitchState(state, instant);
         }
 

@@ -161,7 +161,7 @@ namespace UI.NScreens.NCorporationFlagSelectionScreen
                 _colorItemsViewStateControllers[i].SwitchIntoState(
                     VSM_FlagEditColorsItem.Managers.FlagEditColorsItemMain.ToString(),
                     (i == lastButtonIndex
-                        ? VSM_FlagEditColorsItem.FlagEditColorsItemMain.Selection
+                        ? VSM_FlagEditColorsItem.FlagEditColorsItemMain.Selected
                         : VSM_FlagEditColorsItem.FlagEditColorsItemMain.Default).ToString(),
                     _animationTime, _animationToSelectionEase);
             }

@@ -40,7 +40,7 @@ namespace UI.NScreens.NFleetSendScreen
         /// </summary>
         public class FakeFlight : IFlight
         {
-            private FlightStatusType _status = FlightStatusType.InTransit;
+            private FlightStatusType _status = FlightStatusType.ToTarget;
             private DateTime _missionEndTime;
 
             public FakeFlight(FlightMissionType mission, int flightId, DateTime timeToStart, PlanetId homePlanetId, PlanetId targetPlanetId, int unitsCount, int timeToReachDestination = 0)
@@ -68,26 +68,26 @@ namespace UI.NScreens.NFleetSendScreen
             public int Id { get; private set; }
 
             /// <summary>
-            /// Moves the status forward only when called: InTransit becomes Missioning at arrival,
-            /// and half a second later it becomes Returning. After that it stays Returning.
+            /// Moves the status forward only when called: ToTarget becomes OnMission at arrival,
+            /// and half a second later it becomes ToHome. After that it stays ToHome.
             /// </summary>
             public void UpdateState()
             {
                 switch (_status)
                 {
-                    case FlightStatusType.InTransit:
+                    case FlightStatusType.ToTarget:
                         if (SharedTime.Instance.Now >= TimeFlightEnded)
                         {
-                            _status = FlightStatusType.Missioning;
+                            _status = FlightStatusType.OnMission;
                             // The mission phase lasts a fixed 0.5 s after the first update past
                             // arrival, not after the arrival time itself.
                             _missionEndTime = SharedTime.Instance.Now.AddSeconds(0.5);
                         }
                         break;
-                    case FlightStatusType.Missioning:
+                    case FlightStatusType.OnMission:
                         if (SharedTime.Instance.Now >= _missionEndTime)
                         {
-                            _status = FlightStatusType.Returning;
+                            _status = FlightStatusType.ToHome;
                         }
                         break;
                     default:

@@ -236,12 +236,12 @@ namespace UI.NScreens.NMccScreen.Views
 			// otherwise.
 			_spriteProgressBarFore.color = isEnemyForUser
 				? NViewConstants.RED
-				: _status == FlightStatusType.Returning
+				: _status == FlightStatusType.ToHome
 					? NViewConstants.BLUE
 					: NViewConstants.LIGHT_GREEN;
 
-			// Departure fills right to left. All other statuses fill left to right.
-			_progressBar.fillDirection = _status == FlightStatusType.Departure ? UIProgressBar.FillDirection.RightToLeft : UIProgressBar.FillDirection.LeftToRight;
+			// ToTarget fills right to left. All other statuses fill left to right.
+			_progressBar.fillDirection = _status == FlightStatusType.ToTarget ? UIProgressBar.FillDirection.RightToLeft : UIProgressBar.FillDirection.LeftToRight;
 		}
 
 		private void UpdateShipsList()

@@ -130,12 +130,12 @@ namespace UI.NScreens.NMccScreen.Widgets
         {
             if(ViewModel.HasDetails && ViewParams.Value != null)
             {
-                if (ViewParams.Value.Status == FlightStatusType.ReturnToPlanet || ViewParams.Value.Status == FlightStatusType.WaitingForFleetCollection)
+                if (ViewParams.Value.Status == FlightStatusType.ToHome || ViewParams.Value.Status == FlightStatusType.Done)
                 {
                     return;
                 }
 
-                if (ViewParams.Value.Status == FlightStatusType.InProcess && 
+                if (ViewParams.Value.Status == FlightStatusType.ToTarget && 
                     (ViewParams.Value.TimeFlightEnded - DateTime.UtcNow).TotalSeconds < ShowDetailsSecondLeft)
                     {
                         return;                    
@@ -153,12 +153,12 @@ namespace UI.NScreens.NMccScreen.Widgets
         {
             if(ViewModel.CanReturn && ViewParams.Value != null)
             {
-                if (ViewParams.Value.Status == FlightStatusType.ReturnToPlanet || ViewParams.Value.Status == FlightStatusType.WaitingForFleetCollection)
+                if (ViewParams.Value.Status == FlightStatusType.ToHome || ViewParams.Value.Status == FlightStatusType.Done)
                 {
                     return;
                 }
 
-                if (ViewParams.Value.Status == FlightStatusType.InProcess && 
+                if (ViewParams.Value.Status == FlightStatusType.ToTarget && 
                 (ViewParams.Value.TimeFlightEnded - DateTime.UtcNow).TotalSeconds < ShowDetailsSecondLeft)
                 {
                     return;                    

@@ -47,7 +47,7 @@ namespace UI.NScreens.NMccScreen.Widgets
         /// Owner is set in OnActivated, so this and the members built on it are valid only after
         /// activation.
         /// </summary>
-        public bool IsFriendlyFlight{get{return (Owner == FlightOwner.My || Owner == FlightOwner.Ally);}}
+        public bool IsFriendlyFlight{get{return (Owner == FlightOwner.Player || Owner == FlightOwner.Ally);}}
         public bool HasDetails { get { return Flight is FleetFlight || HasStaticInfoDetails; } }
         public bool FlightFinished { get { return !Client.Helpers.FlightHelper.IsFlightActive(Flight); } }
         public DateTime FlightStartTime { get { return Flight.TimeFlightStarted; } }
@@ -68,10 +68,10 @@ namespace UI.NScreens.NMccScreen.Widgets
             {
                 if(TargetIsMyPlanet)
                 {
-                    return Flight.Status == FlightStatusType.InProcess ? UIProgressBar.FillDirection.LeftToRight : UIProgressBar.FillDirection.RightToLeft;
+                    return Flight.Status == FlightStatusType.ToTarget ? UIProgressBar.FillDirection.LeftToRight : UIProgressBar.FillDirection.RightToLeft;
                 }
 
-                return Flight.Status == FlightStatusType.InProcess ? UIProgressBar.FillDirection.RightToLeft : UIProgressBar.FillDirection.LeftToRight;
+                return Flight.Status == FlightStatusType.ToTarget ? UIProgressBar.FillDirection.RightToLeft : UIProgressBar.FillDirection.LeftToRight;
             }
         }
 
@@ -80,10 +80,10 @@ namespace UI.NScreens.NMccScreen.Widgets
             get
             {
                 // Only the user's own real flights can be recalled, never colonization.
-                if(Owner != FlightOwner.My || Flight.Fake || Flight.Mission == FlightMissionType.Colonization)
+                if(Owner != FlightOwner.Player || Flight.Fake || Flight.Mission == FlightMissionType.Colonization)
                     return false;
 
-                bool canReturn = Flight.Status == FlightStatusType.WaitingForReturn || (Flight.Mission == FlightMissionType.Raid && Flight.Status == FlightStatusType.ArrivalToOrbit);
+                bool canReturn = Flight.Status == FlightStatusType.OnMission || (Flight.Mission == FlightMissionType.Raid && Flight.Status == FlightStatusType.Performing);
                 return canReturn;
             }
         }
@@ -158,9 +158,9 @@ namespace UI.NScreens.NMccScreen.Widgets
             base.OnActivated();
 
             _statusInited = false;
-            // Seeded with WaitingForFleetCollection, so the first update fires unless the flight
+            // Seeded with Done, so the first update fires unless the flight
             // already has that status.
-            _prevStatus = FlightStatusType.WaitingForFleetCollection;
+            _prevStatus = FlightStatusType.Done;
 
             Owner = Client.Helpers.FlightHelper.GetFlightOwner(Flight);
         }

@@ -64,7 +64,7 @@ namespace UI.NScreens.NMccScreen.Widgets
         private void SetFlightSide(bool isAlly)
         {
             VSM_FlightItem.Managers manager = VSM_FlightItem.Managers.VSM_FlightItem_Side;
-            VSM_FlightItem.VSM_FlightItem_Side sprite = isAlly ? VSM_FlightItem.VSM_FlightItem_Side.Ally : VSM_FlightItem.VSM_FlightItem_Side.Player;
+            VSM_FlightItem.VSM_FlightItem_Side sprite = isAlly ? VSM_FlightItem.VSM_FlightItem_Side.Ally : VSM_FlightItem.VSM_FlightItem_Side.Enemy;
             _viewStateController.SwitchIntoState(manager.ToString(), sprite.ToString(), 0f, Ease.Flash, false);
         }
     }

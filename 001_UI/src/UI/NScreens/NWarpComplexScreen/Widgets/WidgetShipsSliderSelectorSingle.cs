@@ -191,7 +191,7 @@ namespace UI.NScreens.NWarpComplexScreen.Widgets
         {
             var shipParams = GameParams.Instance.GetUnitParams(TypeId);
             _labelShipName.Id = $"Unit_Name_{shipParams.Id}";
-            _shipRenderer.ShowNext(TypeId);
+            _shipRenderer.ShowNext(TypeId, false);
         }
         
         public void ClosePanel()
