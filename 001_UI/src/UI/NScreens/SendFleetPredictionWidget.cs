@@ -8,6 +8,7 @@ using Core;
 using Core.ErrorHandling;
 using Core.Utilities.Extensions;
 using Core.Utilities.Other;
+using Core.Utilities.Other.Threading;
 using QUATELOR.Common;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Localization;
