@@ -3,15 +3,12 @@ using Client.Base;
 using Client.Helpers;
 using Client.UserGalaxy;
 using Core;
-using Core.ApplicationManagment;
-using Core.DataManagment;
 using Core.ErrorHandling;
 using Game.GlobalMode.Behaviour.Controllers;
 using Game.GlobalMode.Helpers;
 using Game.GlobalMode.Objects.Pools;
 using Game.GlobalMode.Visual.ZoomVisuals;
 using QUATELOR.Common.NAnimation.Animated;
-using SA.Shared.Data;
 using SA.Shared.Logic.Modules.World;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters;
@@ -34,7 +31,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 
         [SerializeField] protected UIButton ClickButton;
         [SerializeField] protected UIFollowTarget FollowTarget;
-        [SerializeField] protected ZoomScaleUI ZoomScaleUi;
+        [SerializeField] protected ZoomScale ZoomScaleUi;
         [SerializeField] protected AnimatedVisibility WidgetPlanet;
         [SerializeField] protected AnimatedVisibility WidgetNpc;
 
