@@ -22,8 +22,8 @@ namespace Mockups.MockupScripts {
 
     [SerializeField]                       private NScrollView                        _scrollView;
     [SerializeField]                       private NScrollView                        _scrollViewContent;
-    [SerializeField]                       private ScrollViewContentShowHideAnimationWidget             _scrollViewShowHide;
-    [SerializeField]                       private ScrollViewContentShowHideAnimationWidget             _scrollViewShowHideB;
+    [SerializeField]                       private AlphaShowHideAnimationWidget                 _scrollViewShowHide;
+    [SerializeField]                       private AlphaShowHideAnimationWidget                 _scrollViewShowHideB;
     [SerializeField]                       private UIWidget                           _contentA;
     [SerializeField]                       private UIWidget                           _contentB;
     [SerializeField]                       private float                              _time = 0.45f;

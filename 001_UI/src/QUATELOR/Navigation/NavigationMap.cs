@@ -5,7 +5,6 @@ using Core.Utilities;
 using Game.LocalMode.Behaviour.Buildings;
 using QUATELOR.Screens;
 using UnityEngine;
-using DataBase = SA.Shared.Logic.Common.DataBase;
 
 namespace QUATELOR.Navigation
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Utilities.Other;
+using Core.Utilities.Other;
 
 namespace QUATELOR.Notifications
 {

@@ -186,11 +186,11 @@ namespace UI.Helpers
 				Debug.LogWarning("<color=lime><b>[SHOW PROMO]</b></color> <color=red>Oooops! Current promo or included items are null!</color>");
 		}
 
-		public static void ShowFleetConstructionScreen(string unitId, BuildingParams.SpecializationType specializationType = BuildingParams.SpecializationType.ProductionComplex, List<UnitParams.CategoryType> allowedCategories = null)
+		public static void ShowFleetConstructionScreen(string unitId, BuildingParams.SpecializationType specializationType = BuildingParams.SpecializationType.UnitManufacturer, List<UnitParams.CategoryType> allowedCategories = null)
 		{
 			// The gate always checks the production complex, whatever specializationType is
 			// passed; that argument only reaches the screen parameters.
-			if(!IsBuildingScreenAvailable(BuildingParams.SpecializationType.ProductionComplex))
+			if(!IsBuildingScreenAvailable(BuildingParams.SpecializationType.UnitManufacturer))
 				return;
 			QUATELORSystem.Instance.ShowScreen(ScreenType.FleetConstruction, new NFleetConstructionScreenParameters(unitId, specializationType, allowedCategories));
 		}
@@ -204,7 +204,7 @@ namespace UI.Helpers
 
 		public static void ShowTechnologyScreen(string techID)
 		{
-			if(!IsBuildingScreenAvailable(BuildingParams.SpecializationType.ResearchComplex))
+			if(!IsBuildingScreenAvailable(BuildingParams.SpecializationType.TechDeveloper))
 				return;
 			QUATELORSystem.Instance.ShowScreen(ScreenType.Technology, new NEntityScreenParameters("Technology", string.IsNullOrEmpty(techID)? string.Empty : techID));
 		}
@@ -216,7 +216,7 @@ namespace UI.Helpers
 
 		public static void ShowTechnologiesScreen(string techId)
 		{
-			if(!IsBuildingScreenAvailable(BuildingParams.SpecializationType.ResearchComplex))
+			if(!IsBuildingScreenAvailable(BuildingParams.SpecializationType.TechDeveloper))
 				return;
 			QUATELORSystem.Instance.ShowScreen(ScreenType.Technologies, new NTechnologiesScreenParameters(techId));
 		}
@@ -360,7 +360,7 @@ namespace UI.Helpers
 		/// Only Construction, Technology and Unit are resolved. Any other type, or nothing
 		/// currently in progress, opens nothing.
 		/// </summary>
-		public static void ShowSpeedUpScreenFor(SpeedUpParams.Sufs type, Func<uint> instantCostFunc, BuildingParams.SpecializationType specializationType = BuildingParams.SpecializationType.ProductionComplex)
+		public static void ShowSpeedUpScreenFor(SpeedUpParams.Sufs type, Func<uint> instantCostFunc, BuildingParams.SpecializationType specializationType = BuildingParams.SpecializationType.UnitManufacturer)
 		{
 			ActionEntity entityInProcess = null;
 			switch (type)
@@ -446,7 +446,7 @@ namespace UI.Helpers
 		/// </summary>
 		public static void ShowTwcScreen(WarpComplexScreenView.ViewComposition viewComposition = WarpComplexScreenView.ViewComposition.WarpBeacons)
 		{
-			if(!IsBuildingScreenAvailable(BuildingParams.SpecializationType.OrbitalBase))
+			if(!IsBuildingScreenAvailable(BuildingParams.SpecializationType.TWC))
 				return;
 			QUATELORSystem.Instance.ShowScreen(ScreenType.Twc, new WarpComplexScreenParams(){ViewComposition = viewComposition});
 		}

@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Environment = Game.Common.Visual.Environment;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 

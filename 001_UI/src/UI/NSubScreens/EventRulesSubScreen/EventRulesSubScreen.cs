@@ -1,10 +1,8 @@
-using System.Std.Extensions;
 using QUATELOR;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Common.Pools;
 using QUATELOR.Localization;
 using QUATELOR.Screens;
-using NUtils.Extensions;
 using SA.Shared.Logic.Utilities;
 using UI.NWidgets.V2;
 using UnityEngine;

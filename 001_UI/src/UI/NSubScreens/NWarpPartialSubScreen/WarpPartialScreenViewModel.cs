@@ -5,8 +5,6 @@ using Client.Monitors;
 using QUATELOR;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Utilities;
-using SA.Shared.Logic.Modules.UserLogic.User.Goods.Contents;
-using SA.Shared.Logic.Modules.UserLogic.User.Goods;
 using UI.NScreens.NWarpComplexScreen;
 
 namespace UI.NSubScreens.NWarpPartialSubScreen

@@ -1,0 +1,9 @@
+using VSM.Scripts;
+
+/// <summary>
+/// Uses the base behaviour unchanged, including queuing states before init.
+/// </summary>
+public class ViewStateControllerButtonPremium : ViewStateControllerWithPresetup
+{
+    
+}
