@@ -43,7 +43,7 @@ namespace UI.NStandalones
 
             // The arrow's anchor from a previous step is cleared before the new target is set up.
             if (_arrow.isAnchored)
-                _arrow.SetAnchor(null);
+                _arrow.SetAnchor((Transform)null);
             _arrow.ResetAndUpdateAnchors();
 
             SetupArrow(param.ArrowObject);
@@ -191,7 +191,7 @@ namespace UI.NStandalones
             GameClient.Instance.ClientQualityWrapper.ReleaseRequirementPixelLightCount(this);
 
             if (_arrow.isAnchored)
-                _arrow.SetAnchor(null);
+                _arrow.SetAnchor((Transform)null);
 
             _arrow.ResetAndUpdateAnchors();
 
