@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Core.Utilities.Other;
+using Utilities.Other;
 
 namespace QUATELOR.Notifications
 {

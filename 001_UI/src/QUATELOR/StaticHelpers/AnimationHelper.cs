@@ -25,7 +25,7 @@ namespace QUATELOR.StaticHelpers
         /// A null params object falls back to the defaults, so CollectItemTime 0.4 and MoveItemTime
         /// 0.3 give a 0.1 second delay before shrinking and fading.
         /// </summary>
-        public static Sequence MoveTo(Transform transform, MoveToParams animationParams = null)
+        public static Sequence MoveTo(this Transform transform, MoveToParams animationParams = null)
         {
             if (animationParams == null)
             {
