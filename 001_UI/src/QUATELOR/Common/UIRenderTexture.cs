@@ -201,9 +201,9 @@ namespace QUATELOR.Common {
             // The ambient change is applied only around this camera's render and restored
             // immediately so the main scene is unaffected.
             if (SceneAmbientChange != null) {
-                SceneAmbientChange.ChangeTo();
+                SceneAmbientChange.ChangeTo(0f);
                 _renderCamera.Render();
-                SceneAmbientChange.ChangeBack();
+                SceneAmbientChange.ChangeBack(0f);
             } else {
                 _renderCamera.Render();
             }

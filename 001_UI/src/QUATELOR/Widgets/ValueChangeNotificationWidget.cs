@@ -98,13 +98,13 @@ namespace QUATELOR.Widgets
         private void SetIconViewState(string customIconSpriteName)
         {
             var iconViewState = string.IsNullOrEmpty(customIconSpriteName) 
-                ? VSM_ValueChangeNotificationWidget.Icon.None 
-                : VSM_ValueChangeNotificationWidget.Icon.Custom;
+                ? VSM_ValueChangeNotificationWidget.Icon.NoIcon 
+                : VSM_ValueChangeNotificationWidget.Icon.CustomIcon;
 
 			if (!string.IsNullOrEmpty(customIconSpriteName))
 				_iconSprite.spriteName = customIconSpriteName;
 
-			_iconSprite.gameObject.SetActive(iconViewState != VSM_ValueChangeNotificationWidget.Icon.None);
+			_iconSprite.gameObject.SetActive(iconViewState != VSM_ValueChangeNotificationWidget.Icon.NoIcon);
 
 			_viewStateController.SwitchIntoState(VSM_ValueChangeNotificationWidget.Managers.Icon.ToString(), iconViewState.ToString());
         }

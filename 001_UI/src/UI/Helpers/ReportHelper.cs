@@ -48,7 +48,7 @@ namespace UI.Helpers
 		public static bool IsCurrentUserWin(BattleReport report)
 		{
 			var isAttacker = IsCurrentUserAttacker(report);
-			return isAttacker ? report.Result == BattleReport.ResultType.Attacker : report.Result == BattleReport.ResultType.Defender;
+			return isAttacker ? report.Result == BattleReport.ResultType.Win : report.Result == BattleReport.ResultType.Defeat;
 		}
 
 		/// <summary>

@@ -49,15 +49,15 @@ namespace UI.NPopups
                 ? Report.Attacker
                 : Report.Defender;
 
-            bool isVictory = result == BattleReport.ResultType.AttackerWinnedBattle && isAttacker ||
-                             result == BattleReport.ResultType.DefenderWinnedBattle && !isAttacker;
+            bool isVictory = result == BattleReport.ResultType.Win && isAttacker ||
+                             result == BattleReport.ResultType.Defeat && !isAttacker;
 
             IsVictory = isVictory;
             IsAttacker = isAttacker;
 
             // The power figures come from Report.Attacker when the user attacked and from
             // Report.Defender otherwise, whatever the local variable is called.
-            BattlePowerAfterBattle = enemy.UserPowerBeforeBattle + enemy.UserPowerDif;
+            BattlePowerAfterBattle = enemy.GetPower() + enemy.UserPowerDif;
             RankAfterBattle = UserHelper.GetRang(BattlePowerAfterBattle);
             BattlePowerLoss = enemy.UserPowerDif;
 

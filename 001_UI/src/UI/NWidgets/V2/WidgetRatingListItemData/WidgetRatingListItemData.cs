@@ -1,4 +1,5 @@
 namespace UI.NWidgets.V2.WidgetRatingListItemData {
+    using System.Collections.Generic;
     using QUATELOR.Common.Pools;
     using NScreens.LeagueScreen.Model;
     using NScreens.LeagueScreen.Widgets;
