@@ -6,12 +6,13 @@ public static class VSM_NotificationCustomEventPointsReceived
 	}
 
 	/// <summary>
-	/// Personal is 0, and the trailing comma after Special has no effect on values.
+	/// Personal is 0; None (no league, so no owner) comes last.
 	/// </summary>
 	public enum EventTypeAndTitle_EventOwner
 	{
 		Personal,
 		Corporate,
 		Special,
+		None,
 	}
 }

@@ -80,18 +80,18 @@ namespace QUATELOR.Popups
             _leagueIconWidget.gameObject.SetActive(ViewModel.IsInLeague);
             if (ViewModel.IsInLeague)
             {
-                _leagueIconWidget.Setup(ViewModel.LeagueParams, ViewModel.IsCorporate ? LeagueIconWidget.LeagueParamType.Corporation
+                _leagueIconWidget.Setup(ViewModel.LeagueParams, ViewModel.IsCorporate ? LeagueIconWidget.LeagueParamType.Corporate
                     : LeagueIconWidget.LeagueParamType.User);
             }
 
             var state = ViewModel.IsCorporate
-                ? EventTypeAndTitle_EventOwner.EventOwner_Corporation
-                : EventTypeAndTitle_EventOwner.EventOwner_User;
+                ? EventTypeAndTitle_EventOwner.Corporate
+                : EventTypeAndTitle_EventOwner.Personal;
 
             // Without a league the owner state is NoOwner, whatever the corporate flag says.
             if (!ViewModel.IsInLeague)
             {
-                state = EventTypeAndTitle_EventOwner.EventOwner_NoOwner;
+                state = EventTypeAndTitle_EventOwner.None;
             }
 
             _stateController.SwitchIntoState(Managers.EventTypeAndTitle_EventOwner.ToString(), state.ToString());

@@ -119,7 +119,7 @@ namespace QUATELOR.Popups
             var owner = param.LeagueId == 0
                             ? VSM_NotificationCustomEventPointsReceived.EventTypeAndTitle_EventOwner.None
                             : eventParams.Corporate
-                                ? VSM_NotificationCustomEventPointsReceived.EventTypeAndTitle_EventOwner.Corporation
+                                ? VSM_NotificationCustomEventPointsReceived.EventTypeAndTitle_EventOwner.Corporate
                                 : VSM_NotificationCustomEventPointsReceived.EventTypeAndTitle_EventOwner.Personal;
             _titleView.SwitchIntoState(type, owner.ToString());
             

@@ -113,8 +113,8 @@ namespace UI.NPopups
         private void SetLossesState()
         {
             var hasLossModuleState = _model.HasLosses
-                ? VSM_ContainerViewStateManager.VSM_BattleResultNotificationLosses.HaveModule
-                : VSM_ContainerViewStateManager.VSM_BattleResultNotificationLosses.DontHaveModule;
+                ? VSM_ContainerViewStateManager.VSM_BattleResultNotificationLosses.Losses
+                : VSM_ContainerViewStateManager.VSM_BattleResultNotificationLosses.NoLosses;
             _viewStateController.SwitchIntoState(
                 VSM_ContainerViewStateManager.Managers.VSM_BattleResultNotificationLosses.ToString(),
                 hasLossModuleState.ToString());
@@ -123,8 +123,8 @@ namespace UI.NPopups
         private void SetRewardState()
         {
             var hasRewardModuleState = _model.HasReward
-                ? VSM_ContainerViewStateManager.VSM_BattleResultNotificationReward.HaveModule
-                : VSM_ContainerViewStateManager.VSM_BattleResultNotificationReward.DontHaveModule;
+                ? VSM_ContainerViewStateManager.VSM_BattleResultNotificationReward.Reward
+                : VSM_ContainerViewStateManager.VSM_BattleResultNotificationReward.NoReward;
             _viewStateController.SwitchIntoState(
                 VSM_ContainerViewStateManager.Managers.VSM_BattleResultNotificationReward.ToString(),
                 hasRewardModuleState.ToString());
