@@ -38,7 +38,7 @@ namespace Client.Wrappers
             var data = GameClient.Instance.User.Flights.CanCreateFleetFlight(targetPlanetId, missionType, selectedShips, speedFactor);
             // FlightDriveBlockedOnScreens and CloakUsedOnScreens are let through here like
             // NoError, so only fuel can still block the send.
-            if (data == ErrorCode.NoError || data == ErrorCode.FlightDriveBlockedOnScreens || data == ErrorCode.CloakUsedOnScreens)
+            if (data == ErrorCode.None || data == ErrorCode.FlightDriveBlockedOnScreens || data == ErrorCode.CloakUsedOnScreens)
             {
                 var fuelAmount = FlightUtilities.CalculateFuel(User, selectedShips, homePlanet.Id, targetPlanetId, speedFactor);
                 var resourceNeed = Resources.Create(Resources.Type.Fuel, fuelAmount);
@@ -62,14 +62,14 @@ namespace Client.Wrappers
         public FlightMissionType GetPossibleMission(UserPlanet homePlanet, PlanetId targetPlanetId, List<UnitInfo> selectedShips, float speedFactor, Resources resources)
         {
             FlightMissionType missionType = FlightMissionType.None;
-            ErrorCode data = ErrorCode.NoError;
+            ErrorCode data = ErrorCode.None;
             var missionsForCheck = new[] { FlightMissionType.MiningSecteroid, FlightMissionType.Transport };
             foreach (var mission in missionsForCheck)
             {
                 data = GameClient.Instance.User.Flights.CanCreateFleetFlight(targetPlanetId, mission, selectedShips, speedFactor);
                 // Mining is tried before transport, and the first mission that passes wins.
                 // CloakUsedOnScreens is not accepted here, unlike in CanSendFleetFlight.
-                if (data == ErrorCode.NoError || data == ErrorCode.FlightDriveBlockedOnScreens)
+                if (data == ErrorCode.None || data == ErrorCode.FlightDriveBlockedOnScreens)
                 {
                     missionType = mission;
                     break;
@@ -120,14 +120,14 @@ namespace Client.Wrappers
             // int and never falls below FlightMinTimeS. An empty ship list or an id missing from
             // GameParams.Units makes Min or First throw.
             var minSpeedUnit = selectedShips.Min(q=>GameParams.Instance.Units.First(a=>a.Id == q.Id).Speed);
-            var flightTimeS = homePlanetId.GetDistanceTo(targetPlanetId) * GameParams.Instance.GlobalDistanceCoef / minSpeedUnit;
+            var flightTimeS = homePlanetId.GetDistanceTo(targetPlanetId) * (double)GameParams.Instance.GlobalDistanceCoef / minSpeedUnit;
             var localFlighTimeS = Math.Max(GameParams.Instance.FlightMinTimeS, (int)flightTimeS);
             // PurgeAllCommands: if this command fails, the whole queued command list is dropped,
             // unlike the espionage send below, which only informs.
             GameClient.Instance.Commander.EnqueueCommand(cmd, CommandFailBehaviour.PurgeAllCommands,
                 result =>
                 {
-                    if (result.Result == ResultCode.Ok)
+                    if (result.Result == ResultCode.Success)
                     {
                         FleetLineController.IsDirty = true;
                     }
@@ -165,17 +165,17 @@ namespace Client.Wrappers
             var gameParams = GameParams.Instance;
             // Same formula as fleet flights, using ProbeSpeed in place of the slowest ship. The
             // placeholder carries a unit count of 0.
-            var flightTimeS = homePlanetId.GetDistanceTo(targetPlanetId) * gameParams.GlobalDistanceCoef / gameParams.ProbeSpeed;
+            var flightTimeS = homePlanetId.GetDistanceTo(targetPlanetId) * (double)gameParams.GlobalDistanceCoef / gameParams.ProbeSpeed;
             var localFlightTimeS = Math.Max(gameParams.FlightMinTimeS, (int)flightTimeS);
 
             var futureFlightId = GameClient.Instance.User.Flights.LastFlightId + 1;
             GameClient.Instance.Commander.EnqueueCommand(cmd, CommandFailBehaviour.Inform, (result) =>
                 {
-                    if (result.Result == ResultCode.Ok)
+                    if (result.Result == ResultCode.Success)
                     {
                         FleetLineController.IsDirty = true;
                     }
-                    else if (result.Result == ResultCode.CommandError)
+                    else if (result.Result == ResultCode.Failed)
                     {
                         var userGameClient = GameClient.Instance;
                         if (result.ErrorCode == ErrorCode.ObjectNotFound && userGameClient.UserGalaxy.GetEntity(targetPlanetId) is NpcStation)
