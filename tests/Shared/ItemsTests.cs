@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 using SA.Common.SharedProviders;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using Xunit;
 
@@ -77,6 +79,25 @@ namespace Tests.Shared
 
             Assert.True(planet.IsShieldEnabled());
             Assert.Equal(SharedTime.Instance.Now.AddHours(1), planet.ShieldDisableUTC, TimeSpan.FromSeconds(5));
+        }
+    
+        [Fact]
+        public void ASpeedUpItemCutsItsTimeOffATimelineOfItsOwnKind()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            Assert.True(user.Run(new StartBuildingProcessCmd { EntityId = "Mcc" }).Success);
+            var target = new ItemTarget { TimelineId = user.Timelines.Timelines.Single().TimelineId };
+            var stop = timelines.Running.Single().StopTime;
+            user.Inventory.AddItem("Speedup_Tech_20s", 1);
+            user.Inventory.AddItem("Speedup_Build_20s", 1);
+            Assert.Equal(ErrorCode.WrongSpeedUpType, user.Run(new ApplyItemCmd { Id = "Speedup_Tech_20s", Target = target }).ErrorCode);
+
+            Assert.True(user.Run(new ApplyItemCmd { Id = "Speedup_Build_20s", Target = target }).Success);
+
+            Assert.Equal(stop.AddSeconds(-20), timelines.Running.Single().StopTime);
+            Assert.Equal(0, user.Inventory.GetItemCount("Speedup_Build_20s"));
         }
     }
 }

@@ -69,6 +69,8 @@ namespace Tests.Shared
                 Items = new Dictionary<string, ItemParams>
                 {
                     ["Metal_Pack"] = new ItemParams { Id = "Metal_Pack", Type = ItemParams.ItemType.Resource, Resources = new Resources { Metal = 500 }, Cost = 20, IsShopItem = true },
+                    ["Speedup_Build_20s"] = new ItemParams { Id = "Speedup_Build_20s", Type = ItemParams.ItemType.TimeReduce, Quantity = 20, SpeedUpType = SpeedUpParams.Sufs.Buildings },
+                    ["Speedup_Tech_20s"] = new ItemParams { Id = "Speedup_Tech_20s", Type = ItemParams.ItemType.TimeReduce, Quantity = 20, SpeedUpType = SpeedUpParams.Sufs.Tech },
                     ["Shield_Bought"] = new ItemParams { Id = "Shield_Bought", Type = ItemParams.ItemType.Buff, BuffType = BoostTypes.PlanetShield, BuffDuration = 3600, Cost = 30, IsShopItem = true },
                 },
                 AggressorStatusCooldownM = 30,
