@@ -18,8 +18,6 @@ namespace Tests.Shared
     [Collection("Shared logic")]
     public class FleetTests
     {
-        private static List<UnitInfo> Fighters(int count) => new List<UnitInfo> { new UnitInfo { Id = "Fighter", Count = count } };
-
         private static GalaxyPlanet AddEnemyPlanet(User user)
         {
             var target = new GalaxyPlanet(new PlanetId(20, 10)) { UserId = 2, MccLevel = 2 };
@@ -34,9 +32,9 @@ namespace Tests.Shared
             using var timelines = new TestTimelines();
             var user = TestGame.CreateUser(timelines);
             var planet = user.Planets.Planet;
-            planet.Fleet.AddUnits(Fighters(10));
+            planet.Fleet.AddUnits(TestGame.Fighters(10));
             var target = AddEnemyPlanet(user);
-            var attack = new SendFleetFlightCmd { Units = Fighters(4), TargetPlanet = target.Id, Mission = FlightMissionType.Attack, Resources = new Resources(), TimeStart = SharedTime.Instance.Now };
+            var attack = new SendFleetFlightCmd { Units = TestGame.Fighters(4), TargetPlanet = target.Id, Mission = FlightMissionType.Attack, Resources = new Resources(), TimeStart = SharedTime.Instance.Now };
             target.ShieldType = PlanetShieldType.Bought;
             target.ShieldDisableUTC = SharedTime.Instance.Now.AddHours(1);
             Assert.Equal(ErrorCode.Flight_TargetIsUnderShield, user.Run(attack).ErrorCode);
@@ -115,8 +113,8 @@ namespace Tests.Shared
             TestGame.CreateParams();
             using var timelines = new TestTimelines();
             var user = TestGame.CreateUser(timelines);
-            user.Planets.Planet.Fleet.AddUnits(Fighters(10));
-            var join = new JoinRallyCmd { Units = Fighters(4) };
+            user.Planets.Planet.Fleet.AddUnits(TestGame.Fighters(10));
+            var join = new JoinRallyCmd { Units = TestGame.Fighters(4) };
             Assert.Equal(ErrorCode.ParameterNotProvided, user.Run(join).ErrorCode);
 
             join.RallyId = Guid.NewGuid();

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using SA.Shared.Client.Context;
 using SA.Shared.Client.NoticeSystem;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
@@ -24,9 +23,9 @@ namespace Tests.Shared
             using var timelines = new TestTimelines();
             var user = TestGame.CreateUser(timelines);
             var planet = user.Planets.Planet;
-            planet.Fleet.AddUnits(new[] { new UnitInfo { Id = "Fighter", Count = 20 } });
+            planet.Fleet.AddUnits(TestGame.Fighters(20));
             var before = planet.Resources.Metal;
-            var dead = new List<UnitInfo> { new UnitInfo { Id = "Fighter", Count = 8 } };
+            var dead = TestGame.Fighters(8);
             var report = new BattleReport
             {
                 Result = BattleReport.ResultType.Win,

@@ -86,11 +86,11 @@ namespace Tests.Shared
                 TWCMoveCoef = 1,
                 ResourceValues = new Dictionary<Resources.Type, float> { [Resources.Type.Metal] = 1, [Resources.Type.Polymer] = 2, [Resources.Type.AM] = 4 },
                 EspPowerCoef = 2,
+                EspLinearCoef = 10,
                 BookmarkDefaultSlotCount = 1,
                 BookmarkSlotCost = 10,
                 FleetPresetSlotCost = 15,
                 RateUsScreenReward = 50,
-                EspLinearCoef = 10,
                 SpeedUpParams = new SpeedUpParams { SpeedUpCoefK1 = 1, SpeedUpCoefK2 = 1 },
             };
             return gameParams;
@@ -102,6 +102,8 @@ namespace Tests.Shared
             var result = cmd.Validate(user);
             return result.Success ? cmd.Execute(user) : result;
         }
+
+        public static List<UnitInfo> Fighters(int count) => new List<UnitInfo> { new UnitInfo { Id = "Fighter", Count = count } };
 
         private static Dictionary<int, T> Levels<T>(Func<int, T> create)
         {

@@ -1,9 +1,7 @@
-using System.Collections.Generic;
 using System.Linq;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
-using SA.Shared.Logic.Storable.UserLogic;
 using Xunit;
 
 namespace Tests.Shared
@@ -11,8 +9,6 @@ namespace Tests.Shared
     [Collection("Shared logic")]
     public class WarpComplexTests
     {
-        private static List<UnitInfo> Fighters(int count) => new List<UnitInfo> { new UnitInfo { Id = "Fighter", Count = count } };
-
         [Fact]
         public void BunkerHidesUnitsUpToItsCapacityAndGivesThemBack()
         {
@@ -20,16 +16,16 @@ namespace Tests.Shared
             using var timelines = new TestTimelines();
             var user = TestGame.CreateUser(timelines);
             var planet = user.Planets.Planet;
-            planet.Fleet.AddUnits(Fighters(150));
-            var hide = new UpdateBunkerCmd { Id = planet.Id, Add = true, Units = Fighters(101) };
+            planet.Fleet.AddUnits(TestGame.Fighters(150));
+            var hide = new UpdateBunkerCmd { Id = planet.Id, Add = true, Units = TestGame.Fighters(101) };
             Assert.Equal(ErrorCode.Bunker_NotEnoughSpaceInBunker, user.Run(hide).ErrorCode);
 
-            hide.Units = Fighters(100);
+            hide.Units = TestGame.Fighters(100);
             Assert.True(user.Run(hide).Success);
             Assert.Equal(50, planet.Fleet.GetUnitCount("Fighter"));
             Assert.Equal(100, planet.BunkerBuilding.Fleet.GetUnitCount("Fighter"));
 
-            Assert.True(user.Run(new UpdateBunkerCmd { Id = planet.Id, Add = false, Units = Fighters(30) }).Success);
+            Assert.True(user.Run(new UpdateBunkerCmd { Id = planet.Id, Add = false, Units = TestGame.Fighters(30) }).Success);
             Assert.Equal(80, planet.Fleet.GetUnitCount("Fighter"));
             Assert.Equal(70, planet.BunkerBuilding.Fleet.GetUnitCount("Fighter"));
 
@@ -45,14 +41,14 @@ namespace Tests.Shared
             using var timelines = new TestTimelines();
             var user = TestGame.CreateUser(timelines);
             var planet = user.Planets.Planet;
-            user.Warp.AddUnitsToMaintenance(Fighters(4));
+            user.Warp.AddUnitsToMaintenance(TestGame.Fighters(4));
             var before = planet.Resources.Metal;
-            Assert.Equal(ErrorCode.TWC_NotEnoughUnitsInWarp, user.Run(new StartUnitsRepairingCmd { Units = Fighters(5) }).ErrorCode);
+            Assert.Equal(ErrorCode.TWC_NotEnoughUnitsInWarp, user.Run(new StartUnitsRepairingCmd { Units = TestGame.Fighters(5) }).ErrorCode);
 
-            Assert.True(user.Run(new StartUnitsRepairingCmd { Units = Fighters(4) }).Success);
+            Assert.True(user.Run(new StartUnitsRepairingCmd { Units = TestGame.Fighters(4) }).Success);
             // Half of the 4 x 30 metal that the ships cost.
             Assert.Equal(before - 60, planet.Resources.Metal, 3);
-            Assert.False(user.Warp.HasUnits(Fighters(1)));
+            Assert.False(user.Warp.HasUnits(TestGame.Fighters(1)));
 
             timelines.RunUntil(timelines.Running.Single().StopTime);
             Assert.True(user.Run(new ApplyEntityCompletion(ApplicableEntityType.UnitRepair)).Success);
@@ -67,7 +63,7 @@ namespace Tests.Shared
             var user = TestGame.CreateUser(timelines);
             // One common slot and the premium slot: every flight from the third on pushes one out.
             for (var flightId = 1; flightId <= 4; flightId++)
-                user.Warp.AddUnitsToSlot(Fighters(1), flightId);
+                user.Warp.AddUnitsToSlot(TestGame.Fighters(1), flightId);
             Assert.Equal(new[] { 2, 3 }, user.Warp.HistoryEvents.Select(e => e.ConflictingFlightId));
 
             Assert.True(user.Run(new ClearWarpsHistory { LastFlightId = 2 }).Success);
@@ -81,7 +77,7 @@ namespace Tests.Shared
             TestGame.CreateParams();
             using var timelines = new TestTimelines();
             var user = TestGame.CreateUser(timelines);
-            user.Warp.AddUnitsToSlot(Fighters(120), 1);
+            user.Warp.AddUnitsToSlot(TestGame.Fighters(120), 1);
             var before = user.Planets.Planet.Resources.AM;
             var move = new MoveUnitsToMaintenenceCmd { FlightId = 1 };
 
@@ -90,8 +86,8 @@ namespace Tests.Shared
             // The warp price the beacon shows: 30 metal is worth 7.5 AM, for each of the 120 ships.
             Assert.Equal(before - 900, user.Planets.Planet.Resources.AM, 3);
             // The workshop holds 100; the other 20 are lost.
-            Assert.True(user.Warp.HasUnits(Fighters(100)));
-            Assert.False(user.Warp.HasUnits(Fighters(101)));
+            Assert.True(user.Warp.HasUnits(TestGame.Fighters(100)));
+            Assert.False(user.Warp.HasUnits(TestGame.Fighters(101)));
             Assert.Equal(ErrorCode.TWC_SlotAlreadyUsed, user.Run(move).ErrorCode);
         }
     }
