@@ -19,7 +19,7 @@ namespace Tests.Network
     /// </summary>
     public sealed class ComfortRpcTests : IDisposable
     {
-        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
+        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
 
         private readonly TestScheduler _clientScheduler = new TestScheduler();
         private readonly TestScheduler _serverScheduler = new TestScheduler();

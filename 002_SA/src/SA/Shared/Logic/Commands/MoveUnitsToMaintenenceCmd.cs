@@ -22,7 +22,7 @@ namespace SA.Shared.Logic.Commands
                 return originalResult;
             }
 
-            return user.Warp.UseSlot(FlightId);
+            return user.Planets.Planet.RepairShopBuilding.MoveToRepairShop(FlightId);
         }
 
         public override VoidResult Validate(User user)

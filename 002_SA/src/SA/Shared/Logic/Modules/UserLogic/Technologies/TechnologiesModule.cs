@@ -304,6 +304,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Technologies
             // Assumes CanCancelResearch was called first; a null research or planet here throws.
             researchToCancel.Stop();
             Researches.Remove(researchToCancel);
+            activePlanet.ResearchesBuilding.RemoveEntity(researchToCancel);
 
             // Cancelling refunds the full resource cost regardless of elapsed time.
             activePlanet.AddResources(researchToCancel.Params.Resources, AddResourcesReason.ResearchCancel);
