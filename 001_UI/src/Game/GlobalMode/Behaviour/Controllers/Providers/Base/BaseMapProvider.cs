@@ -1,3 +1,4 @@
+using SA.Common.Misc;
 using Game.GlobalMode.Helpers;
 using Core;
 using UnityEngine;
