@@ -22,6 +22,8 @@ using UI.NScreens.NShopScreen;
 using Type = SA.Shared.Logic.Storable.UserLogic.Resources.Type;
 using Debug = UnityEngine.Debug;
 using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
+using DialogYesNo = UI.NDialogs.DialogYesNo;
+using DialogMessage = UI.NDialogs.DialogMessage;
 
 namespace Client.Helpers
 {
@@ -149,7 +151,7 @@ namespace Client.Helpers
 
 		public static bool CanBuyItemWithWarning(ItemParams item, bool showWarning = true)
 		{
-			if (GameClient.Instance.User.Inventory.CanBuyItem(item.Id).ErrorCode == ErrorCode.OK)
+			if (GameClient.Instance.User.Inventory.CanBuyItem(item.Id, 1).ErrorCode == ErrorCode.None)
 				return true;
 			if (showWarning)
 			{

@@ -230,14 +230,14 @@ namespace Client.Helpers
 
             // Choosing Yes opens the boost screen at the given category. Choosing No only closes
             // the dialog.
-            MainApplication.Instance.DialogManager.Show(dialogType: QUATELORDialogType.YesNo,
-                                                        dialogParameters: new YesNoDialogParameters(
+            MainApplication.Instance.DialogManager.Show(type: QUATELORDialogType.YesNo,
+                                                        parameters: new YesNoDialogParameters(
                                                             title: string.Empty,
                                                             text: NLocaleSystem.GetString(localeMessage),
-                                                            yesBtnCaption: NLocaleSystem.GetString("Common_YesBtn"),
-                                                            noBtnCaption: NLocaleSystem.GetString("Common_NoBtn"),
-                                                            infoLabel: string.Empty),
-                                                        onResultCallback: result =>
+                                                            buttonYesText: NLocaleSystem.GetString("Common_YesBtn"),
+                                                            buttonNoText: NLocaleSystem.GetString("Common_NoBtn"),
+                                                            buttonAbortText: string.Empty),
+                                                        onFinished: result =>
                                                                           {
                                                                               YesNoDialogResult dialogResult = (YesNoDialogResult)result;
 
@@ -246,7 +246,7 @@ namespace Client.Helpers
                                                                                   ShowUIScreen.ShowBoostCategoriesScreen(startBoostCategory);
                                                                               }
                                                                           },
-                                                        awaiter: new TimelineDialogHideAwaiter(actionEntity));
+                                                        hideAwaiter: new TimelineDialogHideAwaiter(actionEntity));
         }
 
         public static Func<uint> GetInstantSpeedupCost(Sufs type, float timeLeft)
@@ -314,14 +314,14 @@ namespace Client.Helpers
 
             // Otherwise the player is prompted to build the AnsibleRing. This dialog has no
             // awaiter tied to a process.
-            MainApplication.Instance.DialogManager.Show(dialogType: QUATELORDialogType.YesNo,
-                                                        dialogParameters: new YesNoDialogParameters(
+            MainApplication.Instance.DialogManager.Show(type: QUATELORDialogType.YesNo,
+                                                        parameters: new YesNoDialogParameters(
                                                             title: string.Empty,
                                                             text: NLocaleSystem.GetString("Corporation_RequireAnsibleRing"),
-                                                            yesBtnCaption: NLocaleSystem.GetString("Common_YesBtn"),
-                                                            noBtnCaption: NLocaleSystem.GetString("Common_NoBtn"),
-                                                            infoLabel: string.Empty),
-                                                        onResultCallback: result =>
+                                                            buttonYesText: NLocaleSystem.GetString("Common_YesBtn"),
+                                                            buttonNoText: NLocaleSystem.GetString("Common_NoBtn"),
+                                                            buttonAbortText: string.Empty),
+                                                        onFinished: result =>
                                                         {
                                                             YesNoDialogResult dialogResult = (YesNoDialogResult)result;
 
@@ -330,7 +330,7 @@ namespace Client.Helpers
                                                                 ShowUIScreen.ShowBuildingConstructionScreen("AnsibleRing");
                                                             }
                                                         },
-                                                        awaiter: null);
+                                                        hideAwaiter: null);
 
             // This returns false even when Yes is clicked, because that path leads to the
             // construction screen and not to the corporation window.
@@ -497,14 +497,14 @@ namespace Client.Helpers
         {
             // Choosing Yes opens the speed-up screen. The cost is priced from the time the process
             // has left at that moment.
-            MainApplication.Instance.DialogManager.Show(dialogType: QUATELORDialogType.YesNo,
-                                                        dialogParameters: new YesNoDialogParameters(
+            MainApplication.Instance.DialogManager.Show(type: QUATELORDialogType.YesNo,
+                                                        parameters: new YesNoDialogParameters(
                                                             title: string.Empty,
                                                             text: NLocaleSystem.GetString(messageLocaleString),
-                                                            yesBtnCaption: NLocaleSystem.GetString("Common_YesBtn"),
-                                                            noBtnCaption: NLocaleSystem.GetString("Common_NoBtn"),
-                                                            infoLabel: string.Empty),
-                                                        onResultCallback: result =>
+                                                            buttonYesText: NLocaleSystem.GetString("Common_YesBtn"),
+                                                            buttonNoText: NLocaleSystem.GetString("Common_NoBtn"),
+                                                            buttonAbortText: string.Empty),
+                                                        onFinished: result =>
                                                                           {
                                                                               YesNoDialogResult dialogResult = (YesNoDialogResult)result;
 
@@ -516,7 +516,7 @@ namespace Client.Helpers
                                                                                   OnSpeedUpApproved(timelineProcess, speedUpSuff, specializationType);
                                                                               }
                                                                           },
-                                                        awaiter: new TimelineDialogHideAwaiter(timelineProcess));
+                                                        hideAwaiter: new TimelineDialogHideAwaiter(timelineProcess));
 
         }
 

@@ -189,7 +189,7 @@ namespace Game.LocalMode.Visual.Labels
             {
                 gameObject.SetActive(false);
                 uLogger.Log($"Building visual exists, but no params were found for {buildingId}!", uLogLevel.Error);
-                ViewStateControllerAdapter.SetNone(immediately: true);
+                ViewStateControllerAdapter.SetNone(setStateImmediately: true);
                 return false;
             }
 
