@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
+using Comfort.Communication;
 using Comfort.Net;
 using ConnectionManager.Persistent.Common;
 using Newtonsoft.Json.Linq;
@@ -132,24 +133,54 @@ namespace Tests.Server
         }
 
         [Fact]
-        public void GameServerTakesTheClientsComfortHandshake()
+        public void GameServerValidatesTheProtocolAndAnswersAnRpc()
         {
             using (var scheduler = new TestScheduler())
             {
-                var connections = new BlockingCollection<IConnection>();
-                var statuses = new BlockingCollection<Status>();
-                var client = TcpClientFactory.CreateClient(scheduler, connections.Add, true, new TimeoutsConfig());
-                client.StatusChangedEvent += args => statuses.Add(args.Status);
+                var communicator = CommunicatorFactory.Create(TypesRegistryFactory.CreateRegistry<RemoteProcedureAttribute>());
+                var errors = new BlockingCollection<Exception>();
+                communicator.OnError += errors.Add;
+                var closed = new BlockingCollection<ErrorCode>();
+                var opened = new ManualResetEventSlim();
+                var client = TcpClientFactory.CreateClient(scheduler, connection =>
+                {
+                    opened.Set();
+                    connection.ClosedEvent += args => closed.Add(args.ErrorCode);
+                    communicator.Connection = connection;
+                }, true, new TimeoutsConfig());
                 try
                 {
-                    client.Connect("127.0.0.1:" + _server.GamePort, "profile-1", "test");
+                    client.Connect("127.0.0.1:" + _server.GamePort, "profile-2", "test");
+                    Assert.True(opened.Wait(Wait), "no connection after the handshake");
 
-                    Assert.True(connections.TryTake(out var connection, Wait), "no connection");
-                    Assert.Equal("profile-1", connection.ProfileId);
-                    var connected = false;
-                    while (!connected && statuses.TryTake(out var status, Wait))
-                        connected = status == Status.Connected;
-                    Assert.True(connected, "not connected, now " + client.Status);
+                    // The server's Register of its handlers comes after its Validate of ours; a
+                    // protocol mismatch would close the connection with WrongVersion instead.
+                    var answers = new BlockingCollection<byte[]>();
+                    var deadline = DateTime.UtcNow + Wait;
+                    var asked = false;
+                    while (!asked && DateTime.UtcNow < deadline && closed.Count == 0)
+                    {
+                        var done = new ManualResetEventSlim();
+                        scheduler.ScheduleExecution(() =>
+                        {
+                            var getServerTime = communicator.Connection != null ? communicator.Get<SA.Shared.Protocol.Protocol.GetServerTime>() : null;
+                            if (getServerTime != null)
+                            {
+                                getServerTime(answers.Add);
+                                asked = true;
+                            }
+                            done.Set();
+                        });
+                        done.Wait(Wait);
+                        if (!asked)
+                            Thread.Sleep(100);
+                    }
+                    Assert.True(asked, "the server registered no GetServerTime; closed: " + string.Join(",", closed));
+
+                    Assert.True(answers.TryTake(out var answer, Wait), "no answer");
+                    var serverTime = MessagePack.LZ4MessagePackSerializer.Deserialize<DateTime>(answer, MessagePack.Resolvers.BuiltinResolver.Instance);
+                    Assert.True(Math.Abs((DateTime.UtcNow - serverTime).TotalMinutes) < 1, "server time " + serverTime);
+                    Assert.Empty(closed);
                 }
                 finally
                 {

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Client.SharedProviders;
 using SA.Common.SharedProviders;
 using SA.Shared.Client;
 using SA.Shared.Client.Context;
+using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.Timelines;
 using SA.Shared.Logic.Modules.UserLogic;
@@ -30,15 +32,22 @@ namespace Tests.Shared
 
         public static GameParams CreateParams()
         {
+            // As the client's start scene does before any command can log its arguments.
+            SharedJson.SetConverter(new ClientSharedJson());
             var gameParams = new GameParams
             {
                 Buildings = new Dictionary<string, Dictionary<int, BuildingParams>>
                 {
-                    ["Mcc"] = Levels(level => Building("Mcc", level, BuildingParams.SpecializationType.MCC)),
+                    ["Mcc"] = Levels(level => Building("Mcc", level, BuildingParams.SpecializationType.MCC,
+                        new Dictionary<BoostTypes, object> { [BoostTypes.FlightsLimit] = 2, [BoostTypes.Leadership] = 100L })),
                     ["Lab"] = Levels(level => Building("Lab", level, BuildingParams.SpecializationType.TechDeveloper,
                         new Dictionary<BoostTypes, object> { [BoostTypes.ScienceBoost] = 0.0 })),
                     ["Shipyard"] = Levels(level => Building("Shipyard", level, BuildingParams.SpecializationType.UnitManufacturer,
                         new Dictionary<BoostTypes, object> { [BoostTypes.ShipUnitProductionLimit] = 10L * level })),
+                    ["Bunker"] = Levels(level => Building("Bunker", level, BuildingParams.SpecializationType.Bunker,
+                        new Dictionary<BoostTypes, object> { [BoostTypes.Bank] = new Resources(), [BoostTypes.BunkerFleetCapacity] = 100 * level })),
+                    ["Twc"] = Levels(level => Building("Twc", level, BuildingParams.SpecializationType.TWC,
+                        new Dictionary<BoostTypes, object> { [BoostTypes.TwcRepairCapacity] = 100L, [BoostTypes.TwcSlotCount] = 1, [BoostTypes.TwcRepairSpeed] = 0.0 })),
                 },
                 Technologies = new Dictionary<string, Dictionary<int, TechnologyParams>>
                 {
@@ -55,17 +64,41 @@ namespace Tests.Shared
                     Ship("Fighter", hp: 100, damage: 10, metal: 30),
                     Ship("Cruiser", hp: 1000, damage: 200, metal: 300),
                 },
-                FirstPlanetStartBuildings = new Dictionary<string, int> { ["Mcc"] = 1, ["Lab"] = 1, ["Shipyard"] = 1 },
+                FirstPlanetStartBuildings = new Dictionary<string, int> { ["Mcc"] = 1, ["Lab"] = 1, ["Shipyard"] = 1, ["Bunker"] = 1, ["Twc"] = 1 },
                 FirstPlanetStartUnits = new Dictionary<string, int>(),
-                Items = new Dictionary<string, ItemParams>(),
+                Items = new Dictionary<string, ItemParams>
+                {
+                    ["Metal_Pack"] = new ItemParams { Id = "Metal_Pack", Type = ItemParams.ItemType.Resource, Resources = new Resources { Metal = 500 }, Cost = 20, IsShopItem = true },
+                    ["Shield_Bought"] = new ItemParams { Id = "Shield_Bought", Type = ItemParams.ItemType.Buff, BuffType = BoostTypes.PlanetShield, BuffDuration = 3600, Cost = 30, IsShopItem = true },
+                },
+                AggressorStatusCooldownM = 30,
                 BuildingProcessesLimit = 1,
                 ResearchProcessesLimit = 1,
                 FleetProcessesLimit = 1,
                 KHp = 20,
                 FleetPowerFactor = 1,
                 CivilK = 1,
+                RefundUnitProduction = 0.5f,
+                TWCDiscountCoef = 0.5,
+                TWCTimeCoef = 1,
+                TWCMoveCoef = 1,
+                ResourceValues = new Dictionary<Resources.Type, float> { [Resources.Type.Metal] = 1, [Resources.Type.Polymer] = 2, [Resources.Type.AM] = 4 },
+                EspPowerCoef = 2,
+                BookmarkDefaultSlotCount = 1,
+                BookmarkSlotCost = 10,
+                FleetPresetSlotCost = 15,
+                RateUsScreenReward = 50,
+                EspLinearCoef = 10,
+                SpeedUpParams = new SpeedUpParams { SpeedUpCoefK1 = 1, SpeedUpCoefK2 = 1 },
             };
             return gameParams;
+        }
+
+        /// <summary>Runs a command as the client's shared queue entry does: Validate, then Execute on success.</summary>
+        public static VoidResult Run(this User user, ICommand cmd)
+        {
+            var result = cmd.Validate(user);
+            return result.Success ? cmd.Execute(user) : result;
         }
 
         private static Dictionary<int, T> Levels<T>(Func<int, T> create)
@@ -117,6 +150,7 @@ namespace Tests.Shared
             context.Init(null);
             user.RecalculatePower();
             user.Quests.Initialize(user, new List<UserQuestInfo>(), new List<CompletedQuest>());
+            user.TutorialSystem.Initialize(user);
             return user;
         }
     }
