@@ -7,6 +7,7 @@ using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Statistics.Events;
 using SA.Shared.Logic.Transferable.Notices;
+using TdEnums = SA.Shared.Logic.Statistics.Events.TdEnums;
 
 public sealed class ClientUsernameNoticeHandler : UsernameNoticeHandler
 {
@@ -39,6 +40,6 @@ public sealed class ClientUsernameNoticeHandler : UsernameNoticeHandler
 
 		Core.Statistics.StatisticsHelper
 			.SendFunnel(SA.Shared.Logic.Modules.UserLogic.Stat.FunnelDataType.NicknameChange,
-				TdEnums.ExitAppReason.ByUserWithoutErrors);
+				TdEnums.ExitAppReason.Exit);
 	}
 }

@@ -20,6 +20,7 @@ using UI.Helpers;
 using UI.NDialogs.DialogMessage;
 using UI.NDialogs.DialogYesNo;
 using UI.NScreens;
+using SA.Shared.Client.Commands;
 
 #endregion
 

@@ -12,6 +12,7 @@ using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Utilities;
 using UI.Helpers;
+using UIHelpers = UI.Helpers;
 
 namespace Client.Helpers
 {

@@ -33,6 +33,7 @@ using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Transferable.GalaxyLogic;
 using UnityEngine;
 using Resources = SA.Shared.Logic.Storable.UserLogic.Resources;
+using UserPlanetLogic = SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 
 namespace Client.Wrappers.Tutorial.ClientTutorialStepProcessors
 {
