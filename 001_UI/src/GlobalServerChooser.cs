@@ -35,7 +35,7 @@ public class GlobalServerChooser : BaseTask
             return TaskExecuteResultType.Succeded;
         }
 
-        return TaskExecuteResultType.InProgress;
+        return TaskExecuteResultType.Running;
     }
 
     private IEnumerator LoadData()

@@ -20,7 +20,7 @@ namespace Client.Helpers
 			}
 
 			// Corporation and enemy-to-corporation classification takes precedence over the
-			// incoming/outgoing split.
+			// split by target.
 			switch (flightsStore.GetType(flight))
 			{
 				case Client.Wrappers.ClientFlightsStore.FlightsType.Corporation:
@@ -31,11 +31,11 @@ namespace Client.Helpers
 
 			if (userPlanetId == flight.TargetPlanetId)
 			{
-				return FleetLineGroupType.Incoming;
+				return FleetLineGroupType.Enemy;
 			}
 
-			// Any remaining flight that does not target the user's planet is drawn as outgoing.
-			return FleetLineGroupType.Outcoming;
+			// Any remaining flight that does not target the user's planet is drawn as an unimportant enemy.
+			return FleetLineGroupType.EnemyUnimportant;
 		}
 	}
 }

@@ -68,7 +68,7 @@ namespace Game.LocalMode.Visual.Labels
 
             var processStatus =
                 isComplete
-                    ? VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_Status.AlmostComplete
+                    ? VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_Status.Ready
                     : VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_Status.Process;
             SetProcessStatus(processStatus);
 
@@ -88,7 +88,7 @@ namespace Game.LocalMode.Visual.Labels
 
             var processStatus =
                 isComplete
-                    ? VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_Status.AlmostComplete
+                    ? VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_Status.Ready
                     : VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_Status.Process;
             SetProcessStatus(processStatus);
 
@@ -106,7 +106,7 @@ namespace Game.LocalMode.Visual.Labels
 
             var processStatus =
                 isComplete
-                    ? VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_Status.AlmostComplete
+                    ? VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_Status.Ready
                     : VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_Status.Process;
             SetProcessStatus(processStatus);
 
@@ -187,8 +187,8 @@ namespace Game.LocalMode.Visual.Labels
             var animationTime = setStateImmediately ? 0f : _circleRotationSpeedAnimationTime;
             var circleRotationState =
                 hasActiveProcess
-                    ? VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_CircleRotation.Animation
-                    : VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_CircleRotation.Static;
+                    ? VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_CircleRotation.ActiveProcess
+                    : VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_CircleRotation.NoProcess;
             ViewStateController.SwitchIntoState(
                 VSM_Prefab_BaseBuildingIndicator.Managers.VSM_Prefab_BaseBuildingIndicator_CircleRotation.ToString(),
                 circleRotationState.ToString(),
@@ -209,8 +209,8 @@ namespace Game.LocalMode.Visual.Labels
             var animationTime = immediately ? 0f : _progressBarAnimationTime;
             var processBarState =
                 show
-                    ? VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_ProgressBar.Show
-                    : VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_ProgressBar.Hide;
+                    ? VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_ProgressBar.Shown
+                    : VSM_Prefab_BaseBuildingIndicator.VSM_Prefab_BaseBuildingIndicator_ProgressBar.Hidden;
             ViewStateController.SwitchIntoState(
                 VSM_Prefab_BaseBuildingIndicator.Managers.VSM_Prefab_BaseBuildingIndicator_ProgressBar.ToString(),
                 processBarState.ToString(),
