@@ -722,7 +722,7 @@ public class FleetVisualController : MonoBehaviour
 					// With destroyAll false, formations that have arrived or are in battle keep
 					// their transforms.
 					var status = formation.Flight.Status;
-					if (status != FlightStatusType.Arrived && status != FlightStatusType.InBattle)
+					if (status != FlightStatusType.OnMission && status != FlightStatusType.Performing)
 					{
 						formation.DestroyFormationTransform();
 					}

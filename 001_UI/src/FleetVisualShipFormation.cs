@@ -427,7 +427,7 @@ public class FleetVisualShipFormation
         {
             // A holding or arriving flight counts as finished once its end time has passed by
             // shared time.
-            if (Flight.Status == FlightStatusType.Holding || Flight.Status == FlightStatusType.Arriving)
+            if (Flight.Status == FlightStatusType.OnMission || Flight.Status == FlightStatusType.Performing)
             {
                 if (Flight.TimeFlightEnded <= SharedTime.Instance.Now)
                 {
@@ -435,7 +435,7 @@ public class FleetVisualShipFormation
                 }
             }
 
-            if (Flight.Status != FlightStatusType.Holding && Flight.Status != FlightStatusType.Arriving)
+            if (Flight.Status != FlightStatusType.OnMission && Flight.Status != FlightStatusType.Performing)
             {
                 shouldBeDestroyed = true;
             }

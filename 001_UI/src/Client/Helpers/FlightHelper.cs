@@ -158,7 +158,7 @@ namespace Client.Helpers
 				}
 			}
 
-			bool isStatusValid = flight.Status != FlightStatusType.Complete && flight.Status != FlightStatusType.Unknown;
+			bool isStatusValid = flight.Status != FlightStatusType.Done && flight.Status != FlightStatusType.None;
 
             var isScanRunning = true; 
 

@@ -280,7 +280,7 @@ namespace Client.Wrappers
             // slot compete for the free ones.
             for (int i = 0; i < user.Flights.FlightsCount; i++)
             {
-                if (user.Flights.Flights[i].Status != FlightStatusType.Warping)
+                if (user.Flights.Flights[i].Status != FlightStatusType.Done)
                     activeFlights++;
             }
 

@@ -262,7 +262,7 @@ namespace Client.Wrappers
             {
                 var flightStatus = flightInfo as IFlight;
 
-                if ( flightStatus != null && flightStatus.Status == FlightStatusType.Finished )
+                if ( flightStatus != null && flightStatus.Status == FlightStatusType.Done )
                 {
                     finishedCount++;
                     continue;

@@ -88,7 +88,7 @@ namespace Client.Wrappers.Tutorial.ClientTutorialStepProcessors
 
             // Polls the fake flight every frame until it reports Returned. Only then do the battle
             // effects start.
-            GameClient.Instance.HelperBehaviour.StartCoroutine(WaitForFlightMission(_npcStation, fleetSendStorageProvider.Flight, FlightStatusType.Returned));
+            GameClient.Instance.HelperBehaviour.StartCoroutine(WaitForFlightMission(_npcStation, fleetSendStorageProvider.Flight, FlightStatusType.Done));
         }
 
         private IEnumerator WaitForFlightMission(NpcStation npcStation, FlightFakeProvider.FakeFlight flight, FlightStatusType targetStatus)
@@ -226,7 +226,7 @@ namespace Client.Wrappers.Tutorial.ClientTutorialStepProcessors
                 {
                     FlightFakeProvider fleetSendStorageProvider2 = new FlightFakeProvider(FlightMissionType.Escape, 0, SharedTime.Instance.Now, planetProviderUserPlanet.Id, _npcStation.Id, 10, FlightDuration);
                     fleetSendStorageProvider2.Flight.Shown = true;
-                    fleetSendStorageProvider2.Flight.Status = FlightStatusType.Returned;
+                    fleetSendStorageProvider2.Flight.Status = FlightStatusType.Done;
                     fleetSendStorageProvider2.EnableStub();
                     GlobalMapGameMode.FleetLineController.CreateFakeFlightFleetLine(fleetSendStorageProvider2.Flight);
                 }

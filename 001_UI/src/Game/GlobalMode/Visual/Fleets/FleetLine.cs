@@ -111,7 +111,7 @@ namespace Game.GlobalMode.Visual.Fleets
         public void Init(IFlight flight, FleetLineGroupType fleetLineGroupType, float borderStartWidth, float borderEndWidth, float scale = 1)
         {
             Flight = flight;
-            if (Flight.Status != FlightStatusType.Completed)
+            if (Flight.Status != FlightStatusType.Done)
             {
                 _flightStartTime = Flight.TimeFlightStarted;
                 _flightEndTime = Flight.TimeFlightEnded;
@@ -134,15 +134,14 @@ namespace Game.GlobalMode.Visual.Fleets
 
             FleetIcon.localRotation = Quaternion.LookRotation(Vector3.up, Vector3.forward);
 
-            // A retreating fleet travels from its target back home, so the endpoints are swapped.
-            // For Returning neither branch runs, and whatever planets were set by an earlier Init
-            // are kept.
-            if (_status == FlightStatusType.Retreating)
+            // A fleet on its way home travels from its target back home, so the endpoints are
+            // swapped.
+            if (_status == FlightStatusType.ToHome)
             {
                 _startPosition = flight.TargetPlanetId;
                 _endPosition = flight.HomePlanetId;
             }
-            else if (_status != FlightStatusType.Returning)
+            else if (_status != FlightStatusType.ToHome)
             {
                 _startPosition = Flight.HomePlanetId;
                 _endPosition = Flight.TargetPlanetId;
@@ -185,8 +184,8 @@ namespace Game.GlobalMode.Visual.Fleets
             // A formation is only shown for real flights that are flying or retreating; fake
             // flights and every other status get the line alone.
             bool shouldActivateVisual = !(flight is FlightFakeProvider.FakeFlight) &&
-                                        (flight.Status == FlightStatusType.Retreating ||
-                                         flight.Status == FlightStatusType.Flying);
+                                        (flight.Status == FlightStatusType.ToHome ||
+                                         flight.Status == FlightStatusType.ToTarget);
             if (shouldActivateVisual)
             {
                 if (uSubLog.FleetVisual.CanSendLog())
@@ -387,7 +386,7 @@ namespace Game.GlobalMode.Visual.Fleets
                 }
             }
 
-            if (_status == FlightStatusType.Retreating || _status == FlightStatusType.Flying)
+            if (_status == FlightStatusType.ToHome || _status == FlightStatusType.ToTarget)
             {
                 // Elapsed ticks times the precomputed reciprocal gives the fraction of the trip
                 // done. Example: 30 s into a 120 s flight gives 0.25, so the marker sits a quarter
@@ -406,8 +405,8 @@ namespace Game.GlobalMode.Visual.Fleets
 
             // A line that was created while the flight was still being planned, or a flight that
             // was recalled, is removed instead of being rebuilt for the new status.
-            if (_status == FlightStatusType.Planned || _status == FlightStatusType.Planning ||
-                (Flight.Status == FlightStatusType.Returning && Flight.Mission == FlightMissionType.Recall))
+            if (_status == FlightStatusType.Initial ||
+                (Flight.Status == FlightStatusType.ToHome && Flight.Mission == FlightMissionType.Recall))
             {
                 Uninit();
                 return;

@@ -454,7 +454,7 @@ namespace Game.GlobalMode.Visual.Fleets {
             if (flight is IFlight realFlight)
             {
                 var status = realFlight.Status;
-                isUnique = isUnique && status != FlightStatusType.Ended && !FlightHelper.IsMissionOvertime(realFlight);
+                isUnique = isUnique && status != FlightStatusType.Done && !FlightHelper.IsMissionOvertime(realFlight);
             }
 
             return isUnique;
