@@ -201,14 +201,14 @@ namespace Client.Helpers
         {
             string localeMessage = string.IsNullOrEmpty(message) ? "N_Building_MSG_AlreadyRunning" : message;
 
-            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.ConstructProcess, timelineProcess, localeMessage, SpecializationType.Unknown);
+            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.Buildings, timelineProcess, localeMessage, SpecializationType.Unknown);
         }
 
         public static void ShowDialogResearchProcessInTheWay(ITimelineProcess timelineProcess, string message = null)
         {
             string localeMessage = string.IsNullOrEmpty(message) ? "N_Research_MSG_AlreadyRunning" : message;
 
-            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.ResearchProcess, timelineProcess, localeMessage, SpecializationType.Unknown);
+            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.Tech, timelineProcess, localeMessage, SpecializationType.Unknown);
         }
         
         public static void ShowDialogProductionProcessInTheWay(ITimelineProcess timelineProcess, string message = null, SpecializationType specializationType = SpecializationType.Unknown)
@@ -219,7 +219,7 @@ namespace Client.Helpers
                                        specializationType == SpecializationType.Turret ? "turretconstructionscreen_msg_alreadyrunning" : "FleetConstructionScreen_MSG_AlreadyRunning" :
                                        message;
 
-            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.ProductionProcess, timelineProcess, localeMessage, specializationType);
+            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.Fleet, timelineProcess, localeMessage, specializationType);
         }
 
         public static void ShowDialogNotPurchasedProcessSlot(ActionEntity actionEntity, 
@@ -339,7 +339,7 @@ namespace Client.Helpers
 
         public static void ShowDialogFirstLevelConstructionProcessInTheWay(ITimelineProcess timelineProcess)
         {
-            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.ConstructProcess, timelineProcess, "n_common_msg_alreadyrunning", SpecializationType.Unknown);
+            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.Buildings, timelineProcess, "n_common_msg_alreadyrunning", SpecializationType.Unknown);
         }
         #endregion
 

@@ -267,7 +267,7 @@ namespace Game.LocalMode.Visual.Labels
 
             // update construction state
             _currentProcess = construction;
-            _currentProcessType = SpeedUpParams.Sufs.Build;
+            _currentProcessType = SpeedUpParams.Sufs.Buildings;
             ViewStateControllerAdapter.SetConstructionProcess(immediately);
 
             return true;
@@ -302,7 +302,7 @@ namespace Game.LocalMode.Visual.Labels
                         // A finished research stays the current process so a tap can collect it
                         // through the inactive branch of OnMainButtonPressed.
                         _currentProcess = completedResearch;
-                        _currentProcessType = SpeedUpParams.Sufs.Research;
+                        _currentProcessType = SpeedUpParams.Sufs.Tech;
                         ViewStateControllerAdapter.SetResearchProcess(true, completedResearch.Id, immediately);
                     }
                 }
@@ -319,7 +319,7 @@ namespace Game.LocalMode.Visual.Labels
 
             // update research state
             _currentProcess = research;
-            _currentProcessType = SpeedUpParams.Sufs.Research;
+            _currentProcessType = SpeedUpParams.Sufs.Tech;
             ViewStateControllerAdapter.SetResearchProcess(false, research.Id, immediately);
 
             return true;
@@ -365,7 +365,7 @@ namespace Game.LocalMode.Visual.Labels
                         // rather than reusing completedProduction above.
                         _currentProcess = GameClient.Instance.User.Planets.Planet.UnitProductionBuildings
                             .GetCompleteProduction(_buildingSpecialization).Data;
-                        _currentProcessType = SpeedUpParams.Sufs.UnitProduction;
+                        _currentProcessType = SpeedUpParams.Sufs.Fleet;
                         ViewStateControllerAdapter.SetProductionProcess(true, completedProduction.Params.Id, immediately);
                     }
                 }
@@ -376,7 +376,7 @@ namespace Game.LocalMode.Visual.Labels
             // update production state
             _currentProcess = GameClient.Instance.User.Planets.Planet.UnitProductionBuildings
                 .GetActiveProduction(_buildingSpecialization).Data;
-            _currentProcessType = SpeedUpParams.Sufs.UnitProduction;
+            _currentProcessType = SpeedUpParams.Sufs.Fleet;
             ViewStateControllerAdapter.SetProductionProcess(false, production.Params.Id, immediately);
 
             return true;
@@ -405,7 +405,7 @@ namespace Game.LocalMode.Visual.Labels
                 
                 _currentProcess = activeUnitsRepairProcess;
                 // Repairs reuse the unit production speed-up type.
-                _currentProcessType = SpeedUpParams.Sufs.UnitProduction;
+                _currentProcessType = SpeedUpParams.Sufs.Fleet;
                 ViewStateControllerAdapter.SetRepairProcess(false, strongest.Id, immediately);
 
                 return true;
@@ -422,7 +422,7 @@ namespace Game.LocalMode.Visual.Labels
                 }
 
                 _currentProcess = null;
-                _currentProcessType = SpeedUpParams.Sufs.UnitProduction;
+                _currentProcessType = SpeedUpParams.Sufs.Fleet;
                 ViewStateControllerAdapter.SetRepairProcess(true, strongest.Id, immediately);
 
                 return true;
