@@ -90,7 +90,7 @@ public class NetworkOnlineChecker : MonoBehaviour
                 }
                 else
                 {
-                    MainApplication.Instance.NotificationSystem.ShowNotification(NotificationType.ConnectionProblem);
+                    MainApplication.Instance.NotificationSystem.ShowNotification(NotificationType.ConnectionProblem, false);
                 }
 
                 _isLastCheckHaveInternet = false;
