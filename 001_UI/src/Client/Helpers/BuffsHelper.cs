@@ -168,7 +168,7 @@ namespace Client.Helpers
             switch (type)
             {
                 case BoostTypes.None:
-                    return BuffCategory.None;
+                    return BuffCategory.Unknown;
 
                 case BoostTypes.BattleRatingCalculation:
                 case BoostTypes.BattleRatingCalculationPerLevel:
@@ -191,7 +191,7 @@ namespace Client.Helpers
                     return BuffCategory.Corporation;
 
                 default:
-                    return BuffCategory.None;
+                    return BuffCategory.Unknown;
             }
         }
     }

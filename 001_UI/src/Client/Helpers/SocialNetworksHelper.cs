@@ -31,7 +31,7 @@ namespace Client.Helpers
                 var primaryNetwork = MainApplication.Instance.MainSocialNetworks.GetPrimaryNetwork();
                 var enabled = MainApplication.Instance.MainVersioning.CheckIfAvailable(MainVersioning.Functionality.FacebookLogin);
 
-                if (primaryNetwork != null && (primaryNetwork.Type == AuthenticationType.Facebook && enabled && primaryNetwork.Inited && primaryNetwork.LoggedIn))
+                if (primaryNetwork != null && (primaryNetwork.Type == AuthenticationType.FB && enabled && primaryNetwork.Inited && primaryNetwork.LoggedIn))
                 {
                     return primaryNetwork;
                 }
@@ -46,18 +46,18 @@ namespace Client.Helpers
 
             switch (type)
             {
-                case AuthenticationType.Facebook:
+                case AuthenticationType.FB:
                     url = string.Format(FB_URL, socialId, width, height);
                     break;
-                case AuthenticationType.GooglePlayGames:
+                case AuthenticationType.GP:
                     // The Google Play avatar ignores socialId and comes from the signed-in local
                     // user. It is empty when Social.localUser is not a PlayGamesLocalUser.
                     var profile = Social.localUser as PlayGamesLocalUser;
 
                     url = profile != null ? profile.AvatarURL : string.Empty;
                     break;
-                case AuthenticationType.Guest:
-                case AuthenticationType.GameCenter:
+                case AuthenticationType.QuickGuest:
+                case AuthenticationType.GC:
                     url = string.Empty;
                     break;
                 default:
