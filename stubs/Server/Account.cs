@@ -54,6 +54,16 @@ namespace StandInServer
         /// </summary>
         public Action Advance { get; set; }
 
+        /// <summary>
+        /// Raised with the id of each of the user's timelines that has run out.
+        /// </summary>
+        public event Action<int> TimelineCompleted;
+
+        public void OnTimelineCompleted(int timelineId)
+        {
+            TimelineCompleted?.Invoke(timelineId);
+        }
+
         public bool Ready { get; set; }
 
         /// <summary>

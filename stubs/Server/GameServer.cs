@@ -38,9 +38,12 @@ namespace StandInServer
         private readonly ThreadScheduler _scheduler = new ThreadScheduler();
         private readonly ServerDispatcher _dispatcher;
         private readonly TcpListener _listener;
+        private readonly Timer _ticker;
 
         public GameServer(int port)
         {
+            // Once a second every open session catches its world up (timelines that run out).
+            _ticker = new Timer(_ => _scheduler.ScheduleExecution(() => Tick?.Invoke()), null, 1000, 1000);
             _dispatcher = new ServerDispatcher(_scheduler, OnConnection, null);
             _listener = new TcpListener(IPAddress.Loopback, port);
             _listener.Start();
@@ -67,6 +70,11 @@ namespace StandInServer
         }
 
         /// <summary>
+        /// Runs once a second on the game server's thread.
+        /// </summary>
+        public event Action Tick;
+
+        /// <summary>
         /// Puts a session on a connection; set by the host once the world is there.
         /// </summary>
         public Action<IConnection> SessionFactory { get; set; }
@@ -85,6 +93,7 @@ namespace StandInServer
 
         public void Dispose()
         {
+            _ticker.Dispose();
             _listener.Stop();
             _scheduler.Dispose();
         }

@@ -18,7 +18,13 @@ namespace StandInServer
                 return;
             // Built from the same protocol types of the shared assembly as the client's registry.
             var registry = TypesRegistryFactory.CreateRegistry<RemoteProcedureAttribute>();
-            _gameServer.SessionFactory = connection => new GameSession(this, connection, registry);
+            var server = _gameServer;
+            server.SessionFactory = connection =>
+            {
+                var session = new GameSession(this, connection, registry);
+                server.Tick += session.OnTick;
+                connection.ClosedEvent += args => server.Tick -= session.OnTick;
+            };
         }
     }
 
@@ -56,6 +62,16 @@ namespace StandInServer
         partial void AddWorldHandlers();
 
         partial void OnClosed();
+
+        /// <summary>
+        /// Once a second on the game server's thread.
+        /// </summary>
+        public void OnTick()
+        {
+            TickWorld();
+        }
+
+        partial void TickWorld();
 
         private void GetServerTime(Action<byte[]> callback)
         {

@@ -12,6 +12,7 @@ using SA.Shared.Logic.Transferable.GalaxyLogic;
 using SA.Shared.Logic.Transferable.MapLogic;
 using SA.Shared.Protocol;
 using ResultErrorCode = SA.Shared.Logic.Commands.Results.ErrorCode;
+using GameToClientProtocol = SA.Shared.Protocol.GameToClientProtocol;
 
 namespace StandInServer
 {
@@ -50,7 +51,49 @@ namespace StandInServer
         partial void OnClosed()
         {
             if (_account != null)
+            {
                 _account.Ready = false;
+                _account.TimelineCompleted -= PushTimelineCompleted;
+            }
+        }
+
+        /// <summary>
+        /// The user's timelines run out on the stand-in's copy too, and the client hears of each.
+        /// </summary>
+        partial void TickWorld()
+        {
+            if (_account == null || !_account.Ready)
+                return;
+            try
+            {
+                _account.Advance?.Invoke();
+                _account.Save();
+            }
+            catch (Exception e)
+            {
+                Log.Write("game", "timelines of user " + _account.Id + ": " + e);
+            }
+        }
+
+        private void PushTimelineCompleted(int timelineId)
+        {
+            _communicator.Get<Protocol.CompleteTimelineProcessCommand>()?.Invoke(
+                new GameToClientProtocol.CompleteTimelineProcessCommand { TimelineId = timelineId, CanFinishLocally = true }.MessagePackSerialize());
+            Log.Write("game", "timeline " + timelineId + " of user " + _account.Id + " completed");
+        }
+
+        /// <summary>
+        /// The account this session plays; its timeline completions go to this client.
+        /// </summary>
+        private void SetAccount(Account account)
+        {
+            if (_account == account)
+                return;
+            if (_account != null)
+                _account.TimelineCompleted -= PushTimelineCompleted;
+            _account = account;
+            if (_account != null)
+                _account.TimelineCompleted += PushTimelineCompleted;
         }
 
         private void ClientConnectAndVerify(byte[] data, Action<byte[]> callback)
@@ -70,8 +113,9 @@ namespace StandInServer
                 return;
             }
 
-            if (!_world.Accounts.TryGetValue(_connection.ProfileId ?? string.Empty, out _account))
-                _account = Account.Create(_world, _connection.ProfileId ?? string.Empty, connection);
+            if (!_world.Accounts.TryGetValue(_connection.ProfileId ?? string.Empty, out var account))
+                account = Account.Create(_world, _connection.ProfileId ?? string.Empty, connection);
+            SetAccount(account);
             if (_account == null)
             {
                 callback(DataResult<VerificationResult>.CreateSuccessData(new VerificationResult
@@ -108,8 +152,8 @@ namespace StandInServer
         private void ClientReconnect(byte[] data, Action<byte[]> callback)
         {
             data.MessagePackDeserialize<ClientToGameProtocol.ClientReconnect>();
-            if (_account == null)
-                _world.Accounts.TryGetValue(_connection.ProfileId ?? string.Empty, out _account);
+            if (_account == null && _world.Accounts.TryGetValue(_connection.ProfileId ?? string.Empty, out var account))
+                SetAccount(account);
             var result = _account != null
                 ? DataResult<StartSessionData>.CreateSuccessData(_account.StartSessionData(_world))
                 : DataResult<StartSessionData>.CreateFailedData(ResultErrorCode.None, "No user for profile " + _connection.ProfileId);
@@ -189,11 +233,21 @@ namespace StandInServer
                     if (user == null)
                         throw new InvalidOperationException("No user to run " + command.GetType().Name + " on");
                     _account.Advance?.Invoke();
+                    var firstNewTimeline = user.Timelines.LastTimelineProcessId;
                     result = command.Validate(user);
                     if (result.Success)
                         result = command.Execute(user);
                     if (result.Success)
+                    {
                         _account.Save();
+                        // The client hears of each timeline that the command started.
+                        for (var id = firstNewTimeline; id < user.Timelines.LastTimelineProcessId; id++)
+                        {
+                            if (user.Timelines.TimelineProcessExists(id))
+                                _communicator.Get<Protocol.ConfirmTimelineProcessCreation>()?.Invoke(
+                                    new GameToClientProtocol.ConfirmTimelineProcessCreation { TimelineId = id }.MessagePackSerialize());
+                        }
+                    }
                 }
                 catch (Exception e)
                 {

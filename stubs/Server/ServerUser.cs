@@ -47,6 +47,7 @@ namespace StandInServer
             user.Quests.Initialize(user, new List<UserQuestInfo>(), new List<CompletedQuest>());
             user.TutorialSystem.Initialize(user);
             account.Advance = processor.CompleteDue;
+            processor.Completed += account.OnTimelineCompleted;
             return user;
         }
     }
@@ -135,6 +136,11 @@ namespace StandInServer
         }
 
         /// <summary>
+        /// The id of each timeline that has run out, after its callback.
+        /// </summary>
+        public event Action<int> Completed;
+
+        /// <summary>
         /// Runs the callbacks of the timelines whose time has come, earliest first.
         /// </summary>
         public void CompleteDue()
@@ -144,6 +150,7 @@ namespace StandInServer
             {
                 _timelines.Remove(timeline.Id);
                 timeline.Callback?.Invoke();
+                Completed?.Invoke(timeline.Id.TimelineId);
             }
         }
     }
