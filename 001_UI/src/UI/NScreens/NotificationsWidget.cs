@@ -7,6 +7,7 @@ using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.SharedLogic.Commands;
 using SA.Shared.Logic.Statistics.Events;
+using PdEnums = SA.Shared.Logic.Statistics.Events.PdEnums;
 using UnityEngine;
 using PushSettings = SA.Shared.Logic.Modules.UserLogic.PushSettings;
 

@@ -132,7 +132,7 @@ namespace UI.NScreens
 
         private void SendMessage()
         {
-            GameClient.Instance.ConversationsStarter.StartChat(_slot.User.ContactId);
+            GameClient.Instance.ConversationsStarter.StartChatByUserId(_slot.User.Planet.UserId);
         }
 
         private void ShowOnMap()

@@ -19,6 +19,7 @@ namespace UI.NScreens
         }
 
         public GalaxyPlanet Planet { get; private set; }
+        public string AvatarUrl { get { return Planet.AvatarUrl; } }
         public RallyUserState State { get; private set; }
         public List<UnitInfo> Fleet { get; private set; }
         public float FlightTime { get; private set; }

@@ -5,6 +5,7 @@ using DG.Tweening;
 using MelveLia.UnityLogClient;
 using QUATELOR.Widgets.Buttons;
 using SA.Shared.Logic.Statistics.Events;
+using PdEnums = SA.Shared.Logic.Statistics.Events.PdEnums;
 using UI.Helpers;
 using Client.Wrappers.Tutorial;
 using UnityEngine;

@@ -107,7 +107,7 @@ namespace UI.NScreens.NLocalMapScreen
 
             // When the Corporations functionality is unavailable, building quests targeting
             // "AnsibleRing" are dropped before grouping.
-            if (!MainApplication.Instance.MainVersioning.CheckIfAvailable(Versioning.MainVersioning.Functionality.Corporations))
+            if (!MainApplication.Instance.MainVersioning.CheckIfAvailable(Core.Versioning.MainVersioning.Functionality.Corporations))
             {
                 int s = competedQuests.RemoveAll(x => x is BuildingUserQuest && ((BuildingUserQuest) x).TargetId == "AnsibleRing");
                 uLogger.Log($"Removed {s} unsupported quests");
