@@ -24,7 +24,7 @@ namespace Client.Wrappers
 			{
 				if (quadsInfo != null)
 				{
-					UserGalaxy userGalaxy = gameClient.UserGalaxy;
+					SA.Shared.Client.UserGalaxy userGalaxy = gameClient.UserGalaxy;
 
 					foreach (QuadInfo quadInfo in quadsInfo.QuadInfos)
 					{
@@ -95,12 +95,12 @@ namespace Client.Wrappers
 
 			gameClient.Commander.GetZoom(info, zoomInfo =>
 			{
-				UserGalaxy userGalaxy = GameClient.Instance.UserGalaxy;
+				SA.Shared.Client.UserGalaxy userGalaxy = GameClient.Instance.UserGalaxy;
 
 				if (zoomInfo.PlanetDynamicInfos != null)
 				{
 					foreach (PlanetInfoDynamic planetDynamicInfo in zoomInfo.PlanetDynamicInfos)
-						userGalaxy.AddPlanet(planetDynamicInfo, isQuadChanged: true);
+						userGalaxy.AddPlanet(planetDynamicInfo, needUpdateLabels: true);
 				}
 
 				// Positions reported by the server in this zoom; any other cell in the zoomed
@@ -112,7 +112,7 @@ namespace Client.Wrappers
 
 					foreach (NpcInfo npcInfo in zoomInfo.NpcInfos)
 					{
-						userGalaxy.CreateAndAddNpcStation(npcInfo, isQuadChanged: true);
+						userGalaxy.CreateAndAddNpcStation(npcInfo, needUpdateLabels: true);
 						npcStationsPositions.Add(npcInfo.PlanetId);
 					}
 				}
