@@ -83,13 +83,13 @@ namespace UI.NScreens
         private void OnBattlePopupsValueChanged()
         {
             MainApplication.Instance.Preferences.ShowBattlePopups = _battlePopupsItem.Value;
-            StatisticsHelper.SendSettingsChanged(PdEnums.SettingsChange.ShowBattlePopups, _battlePopupsItem.Value);
+            StatisticsHelper.SendSettingsChanged(PdEnums.SettingsChange.BattlePopups, _battlePopupsItem.Value);
         }
 
         private void OnEventPopupsValueChanged()
         {
             MainApplication.Instance.Preferences.ShowEventPopups = _eventPopupsItem.Value;
-            StatisticsHelper.SendSettingsChanged(PdEnums.SettingsChange.ShowEventPopups, _eventPopupsItem.Value);
+            StatisticsHelper.SendSettingsChanged(PdEnums.SettingsChange.EventPopups, _eventPopupsItem.Value);
         }
         
         private void OnEnable()

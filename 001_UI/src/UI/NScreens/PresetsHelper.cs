@@ -37,10 +37,10 @@ namespace UI.NScreens
 
             var parameters = new YesNoDialogParameters(
                 title: title, 
-                message: message,
-                yes: NLocaleSystem.GetString("Common_YesBtn"),
-                no: NLocaleSystem.GetString("Common_NoBtn"),
-                priceDelegate: () => slotCost );
+                text: message,
+                buttonYesText: NLocaleSystem.GetString("Common_YesBtn"),
+                buttonNoText: NLocaleSystem.GetString("Common_NoBtn"),
+                getPrice: () => slotCost );
 
             MainApplication.Instance.DialogManager.Show(QUATELORDialogType.YesNo, parameters, callback);
         }
@@ -56,10 +56,9 @@ namespace UI.NScreens
 
             var parameters = new YesNoDialogParameters(
                 title: title,
-                message: message,
-                yes: NLocaleSystem.GetString("Common_YesBtn"),
-                no: NLocaleSystem.GetString("Common_NoBtn"),
-                priceText: string.Empty);
+                text: message,
+                buttonYesText: NLocaleSystem.GetString("Common_YesBtn"),
+                buttonNoText: NLocaleSystem.GetString("Common_NoBtn"));
 
             MainApplication.Instance.DialogManager.Show(QUATELORDialogType.YesNo, parameters,
                 (result) =>
@@ -77,9 +76,9 @@ namespace UI.NScreens
 
             var parameters = new MessageDialogParameters(
                 title: string.Empty,
-                message: message,
-                yes: NLocaleSystem.GetString("Common_YesBtn"),
-                dialogIcon: DialogIcon.Error);
+                text: message,
+                buttonText: NLocaleSystem.GetString("Common_YesBtn"),
+                icon: DialogIcon.Error);
 
             MainApplication.Instance.DialogManager.Show(QUATELORDialogType.Message, parameters,
                 (result) => { callback(slot); });
@@ -94,9 +93,9 @@ namespace UI.NScreens
 
             var parameters = new MessageDialogParameters(
                 title: string.Empty,
-                message: message,
-                yes: NLocaleSystem.GetString("Common_YesBtn"),
-                dialogIcon: DialogIcon.Error);
+                text: message,
+                buttonText: NLocaleSystem.GetString("Common_YesBtn"),
+                icon: DialogIcon.Error);
 
             MainApplication.Instance.DialogManager.Show(QUATELORDialogType.Message, parameters,
                 (result) => { });

@@ -42,7 +42,7 @@ namespace UI.NScreens
 
         public void OnRewardButtonClick()
         {
-            StatisticsHelper.SendUiAction(PdEnums.Button.RewardCenter);
+            StatisticsHelper.SendUiAction(PdEnums.Button.RewardWidget);
             ShowUIScreen.ShowRewardScreen();
         }
 

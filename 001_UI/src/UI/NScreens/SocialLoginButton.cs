@@ -99,7 +99,7 @@ namespace UI.NScreens
             else
             {
                 _network.ManualAuthenticate(OnFacebookAuthenticate);
-                StatisticsHelper.SendUiAction(AuthenticationType.FB);
+                StatisticsHelper.SendUiAction(AuthenticationType.FB, true);
             }
         }
 
@@ -119,7 +119,7 @@ namespace UI.NScreens
             if (!_network.LoggedIn)
             {
                 _network.AutoAuthenticate(OnAuthenticateCompleted);
-                StatisticsHelper.SendUiAction(AuthenticationType.FB);
+                StatisticsHelper.SendUiAction(AuthenticationType.GC, true);
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using QUATELOR.Common.Helpers.BBCode;
 using static QUATELOR.Common.Helpers.NFormatHelperEnums;
 using QUATELOR.Localization;

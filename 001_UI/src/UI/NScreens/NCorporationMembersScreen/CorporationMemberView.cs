@@ -110,7 +110,7 @@ namespace UI.NScreens.NCorporationMembersScreen
             if (viewModel.UserId == GameClient.Instance.User.Id || SharedTime.Instance.Now - viewModel.LastOnline < TimeSpan.FromMinutes(3))
             {
                 LabelLastOnline.text = NLocaleSystem.GetString("corporationmembers_online");
-                LabelLastOnline.color = SharedSpriteHelper.SharedToColor(new SharedColor(48, 255, 117));
+                LabelLastOnline.color = SharedSpriteHelper.SharedToColor(new SharedColor(48, 255, 117, 255));
             }
             else
             {

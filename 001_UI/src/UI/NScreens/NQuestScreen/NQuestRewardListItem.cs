@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using Client.Helpers;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Widgets;
