@@ -227,7 +227,7 @@ namespace UI.NScreens
         private bool HasBunker()
         {
             UserPlanet planet = GameClient.Instance.User.Planets.Planet;
-            var building = planet.BuildingsModule.GetBuilding(global::SA.Shared.Logic.Parameters.GameParameters.BuildingParams.SpecializationType.SOCrystalHangar);
+            var building = planet.BuildingsModule.GetBuilding(global::SA.Shared.Logic.Parameters.GameParameters.BuildingParams.SpecializationType.Bunker);
             return building != null;
         }
 

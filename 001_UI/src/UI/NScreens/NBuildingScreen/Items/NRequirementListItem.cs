@@ -84,8 +84,8 @@ namespace UI.NScreens.NBuildingScreen.Items
                 case EntityType.Technology:
                     ShowUIScreen.ShowTechnologiesScreen(_model.EntityParams.Id);
                     break;
-                case EntityType.Fleet:
-                    ShowUIScreen.ShowFleetConstructionScreen(_model.EntityParams.Id, BuildingParams.SpecializationType.Shipyard, null);
+                case EntityType.Unit:
+                    ShowUIScreen.ShowFleetConstructionScreen(_model.EntityParams.Id, BuildingParams.SpecializationType.UnitManufacturer, null);
                     break;
             }
 
