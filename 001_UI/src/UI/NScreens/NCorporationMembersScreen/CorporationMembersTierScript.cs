@@ -138,16 +138,16 @@ namespace UI.NScreens.NCorporationMembersScreen
             {
                 MemberIcon.color = NColoursHelper.HexToColor("fffd68");
                 MembersCountLabel.text = NLocaleSystem.GetString("corporationmain_leader");
-                color = SharedSpriteHelper.SharedToColor(new SharedColor(255, 209, 69));
-                color2 = SharedSpriteHelper.SharedToColor(new SharedColor(253, 254, 144));
+                color = SharedSpriteHelper.SharedToColor(new SharedColor(255, 209, 69, 255));
+                color2 = SharedSpriteHelper.SharedToColor(new SharedColor(253, 254, 144, 255));
             }
             else
             {
                 MemberIcon.color = Color.white;
                 UpdateUsersCount();
                 // Badge 1 gets a green palette, and every other badge shares the blue one.
-                color = tier == 1 ? SharedSpriteHelper.SharedToColor(new SharedColor(69, 255, 148)) : SharedSpriteHelper.SharedToColor(new SharedColor(69, 139, 255));
-                color2 = tier == 1 ? SharedSpriteHelper.SharedToColor(new SharedColor(153, 238, 153)) : SharedSpriteHelper.SharedToColor(new SharedColor(144, 214, 254));
+                color = tier == 1 ? SharedSpriteHelper.SharedToColor(new SharedColor(69, 255, 148, 255)) : SharedSpriteHelper.SharedToColor(new SharedColor(69, 139, 255, 255));
+                color2 = tier == 1 ? SharedSpriteHelper.SharedToColor(new SharedColor(153, 238, 153, 255)) : SharedSpriteHelper.SharedToColor(new SharedColor(144, 214, 254, 255));
             }
 
             SetRomanNumerals(tier);

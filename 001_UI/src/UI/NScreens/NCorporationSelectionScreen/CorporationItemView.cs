@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 namespace UI.NScreens.NCorporationSelectionScreen
 {
     using System;

@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using System;
 using System.Collections.Generic;
 using Core.Utilities.Extensions;

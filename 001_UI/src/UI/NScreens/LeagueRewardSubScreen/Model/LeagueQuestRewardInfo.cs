@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using System.Linq;
 using QUATELOR.Common.Deprecated;
 using QUATELOR.Common.Helpers;

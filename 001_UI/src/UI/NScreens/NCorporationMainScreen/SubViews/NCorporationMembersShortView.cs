@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using static Client.Base.GameClientController;
 using Core;
 using JetBrains.Annotations;

@@ -107,7 +107,7 @@ namespace UI.NScreens.NCorporationMainScreen.SubViews {
 			// A claim is offered only if the server allows it and there is salary above zero.
 			_canRequest = memberInfo.CanRequestSalary && memberInfo.AvailableSalary > 0;
 			if(_canRequest) {
-				var backgroundColor = new SharedColor(6, 220, 169).SharedToColor();
+				var backgroundColor = new SharedColor(6, 220, 169, 255).SharedToColor();
 				SalarySpriteBackgroundLight.color = backgroundColor;
 				LabelNextSalaryLeftTime.color = new SharedColor(6, 220, 169, 109).SharedToColor();
 				LabelNextSalaryLeftTime.text = NLocaleSystem.GetString("corporation_salary_timer_complete");
@@ -122,7 +122,7 @@ namespace UI.NScreens.NCorporationMainScreen.SubViews {
 					TimeSpan timeLeft = _funcTimeLeft();
 					// A negative remaining time leaves the previous text in place.
 					if(timeLeft.TotalMilliseconds >= 0) {
-						var color = new SharedColor(10, 201, 254).SharedToColor();
+						var color = new SharedColor(10, 201, 254, 255).SharedToColor();
 						LabelNextSalaryLeftTime.color = color;
 						SalarySpriteBackgroundLight.color = new SharedColor(10, 201, 254, 109).SharedToColor();
 						// Each part is padded to two digits, so 1 h 5 min 9 s shows as 01:05:09.

@@ -25,6 +25,7 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
     using System.Runtime.CompilerServices;
     using System.Security.Cryptography;
     using System.Text.RegularExpressions;
+    using Group = SA.Messenger.Models.Group;
     using UI.NScreens.LeagueScreen.Model;
     using UI.NScreens.NMessengerScreen;
     using UI.NScreens.NMessengerScreen.Model;

@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using Core.Utilities.Extensions;
 using DG.Tweening;
 using QUATELOR;
