@@ -3,6 +3,7 @@ using Core;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Localization;
 using QUATELOR.Deprecated.Dialogs;
+using SA.Shared.Logic.Parameters.GameParameters;
 using static SA.Shared.Logic.Parameters.GameParameters.BuildingParams;
 using UI.Helpers;
 using UI.NDialogs.DialogMessage;

@@ -4,6 +4,7 @@ using QUATELOR.Screens;
 using UI.NScreens.LeagueRewardSubScreen;
 using UnityEngine;
 using static QUATELOR.Popups.UIPopupSystem;
+using static RateUsSubScreenCall;
 
 namespace UI.NScreens
 {

@@ -173,7 +173,7 @@ namespace UI.NScreens.NGlobalMapScreen
             InputHelper.GetInfo();
             var flag = false;
             var position = Vector2.zero;
-            if (InputHelper.InputMode == DeviceInput.Touch)
+            if (InputHelper.InputMode == Game.GlobalMode.InputMode.Touch)
             {
                 // Only the first touch counts; with no touches, the state has zero position and is
                 // not ended.

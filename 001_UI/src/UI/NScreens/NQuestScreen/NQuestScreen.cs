@@ -5,6 +5,7 @@ using Core.Resources.Dynamic;
 using Core.Utilities.Extensions;
 using DG.Tweening;
 using Game;
+using Game.Common.Modes;
 using Game.LocalMode.Helpers;
 using QUATELOR.Widgets;
 using QUATELOR;
@@ -228,7 +229,7 @@ namespace UI.NScreens.NQuestScreen {
                         var quest = UserQuest;
                         // Switch to local map mode first so base positioning and navigation happen
                         // on the local map.
-                        if (Game.GameSceneManager.CurrentGameModeType != GameMode.Local) {
+                        if (Game.GameSceneManager.CurrentGameModeType != GameModeType.Base) {
                             MainApplication.Instance.GetScene<GameSceneManager>().ActivateLocalMapMode();
                         }
 
@@ -242,7 +243,7 @@ namespace UI.NScreens.NQuestScreen {
                 case TutorialType.Normal:
                 case TutorialType.PassedTutorial: {
                     var quest = UserQuest;
-                    if (Game.GameSceneManager.CurrentGameModeType != GameMode.Local) {
+                    if (Game.GameSceneManager.CurrentGameModeType != GameModeType.Base) {
                         MainApplication.Instance.GetScene<GameSceneManager>().ActivateLocalMapMode();
                     }
 

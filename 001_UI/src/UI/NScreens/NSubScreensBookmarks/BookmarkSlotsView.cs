@@ -1,3 +1,4 @@
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using Core.Utilities.Extensions;
 using UI.NWidgets.V2;
 using QUATELOR.Common.BaseMVVM;

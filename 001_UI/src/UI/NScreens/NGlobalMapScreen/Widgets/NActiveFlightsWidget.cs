@@ -1,3 +1,4 @@
+using Client.Helpers;
 using System.Linq;
 using Client.Monitors;
 using QUATELOR.Localization;

@@ -64,7 +64,7 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
 
         public void OnModerateClick(GameObject pressedGo) {
             // Only users holding the Moderator right open moderation; others get no response.
-            if ((GameClient.Instance.User.Rights & Right.Moderator) != Right.None) {
+            if ((GameClient.Instance.User.Rights & SA.Shared.Logic.Modules.UserLogic.UserRights.BanUsers) != SA.Shared.Logic.Modules.UserLogic.UserRights.None) {
                 MainApplication.Instance.QUATELORSystem.ShowScreen(QUATELOR.Screens.ScreenType.ChatModeration, new NChatModerationSubScreenParameters() { Contact =  this._contact});
             }
         }

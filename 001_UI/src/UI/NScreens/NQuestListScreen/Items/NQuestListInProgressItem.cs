@@ -3,6 +3,7 @@ using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using Client.Helpers;
 using Game;
+using Game.Common.Modes;
 using Game.LocalMode.Helpers;
 using QUATELOR;
 using QUATELOR.Widgets;
@@ -71,7 +72,7 @@ namespace UI.NScreens.NQuestListScreen.Items
 				return;
 			}
 
-			if (GameSceneManager.CurrentGameModeType == GameModeType.GalaxyMap) {
+			if (GameSceneManager.CurrentGameModeType == GameModeType.GlobalMap) {
 				Game.LocalMode.Helpers.LocalMapModeHelper.GoToCurrentPlanetBase();
 			}
 			else {

@@ -1,3 +1,4 @@
+using SA.Shared.Client.Commands;
 using System;
 using System.Collections.Generic;
 using Client.Wrappers;

@@ -14,6 +14,7 @@ using UI.NScreens.ShipyardScreen.Widgets;
 using UI.NWidgets;
 using UI.NWidgets.V2;
 using UnityEngine;
+using ShipRenderedCard = UI.NWidgets.ShipRenderedCard;
 using SA.Shared.Logic.Parameters.GameParameters;
 using static VSM_Production;
 using PelteLix.UnityCore.CoroutineSystem;

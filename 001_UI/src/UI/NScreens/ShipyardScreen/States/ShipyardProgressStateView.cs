@@ -9,6 +9,7 @@ using UI.NScreens.ShipyardScreen.Widgets;
 using UI.NWidgets;
 using UI.NWidgets.V2;
 using UnityEngine;
+using ShipRenderedCard = UI.NWidgets.ShipRenderedCard;
 using F = QUATELOR.Common.Helpers.NFormatHelperEnums.ValueFormatTime;
 using SA.Shared.Logic.Parameters.GameParameters;
 using System.Collections.Generic;
