@@ -159,7 +159,7 @@ namespace UI.NScreens
         private void OnCreateButtonPressed()
         {
             // Opens alliance creation with a fresh view model on every press.
-            QUATELOR.QUATELORSystem.Instance.ShowScreen(ScreenType.CorporationCreation, new NCorporationCreationScreenParameters(new CorporationCreationViewModel(), true));
+            QUATELOR.QUATELORSystem.Instance.ShowScreen(ScreenType.CorporationCreation, new NCorporationCreationScreenParameters(new CorporationCreationViewModel(), true, false));
         }
 
         protected override void Subscribe()

@@ -129,7 +129,7 @@ namespace UI.NScreens.NLocalMapScreen
 			Building = Model.UserPlanet.GetBuilding(BuildingId);
 
             // We should trust the params
-            var buildingParams = Building?.Params ?? GameParams.Instance.GetBuilding(BuildingId);
+            var buildingParams = Building?.Params ?? GameParams.Instance.GetBuilding(BuildingId, 1);
 			Specialization = buildingParams.Specialization;
 			BuildingMaxLevel = GameParams.Instance.GetMaxBuildingLevel(Specialization);
 

@@ -351,7 +351,7 @@ namespace UI.NScreens.NMessengerScreen
         /// </summary>
         private void OnPrivateMessage(MessageEventArgs args)
         {
-            if (args == null || args.Message == null || args.Message.Sender == null)
+            if (args.Message == null || args.Message.Sender == null)
             {
                 return;
             }

@@ -34,7 +34,7 @@ namespace UI.NScreens.NSubScreensBookmarks
         public BookmarkAddViewModel(GalaxyEntity entity, PlanetId planetId)
         {
             BookmarkData = new BookmarkData(entity.UserName, string.Empty, BookmarkTypeShared.Enemy,
-                entity.Position.X, entity.Position.Y, planetId);
+                (int)entity.Position.X, (int)entity.Position.Y, planetId);
             BookmarkData.Name = entity.UserName;
             var serverHistoryRequest = new SA.Shared.Logic.Storable.UserLogic.BookmarkSlotInfo();
             serverHistoryRequest.Comment = BookmarkData.Commentary;

@@ -45,7 +45,7 @@ namespace UI.NScreens.NSubScreensBookmarks
         public BookmarkEditViewModel(GalaxyEntity entity, PlanetId planetId)
         {
             BookmarkData = new BookmarkData(entity.UserName, string.Empty, BookmarkTypeShared.Enemy,
-                entity.Position.X, entity.Position.Y, planetId);
+                (int)entity.Position.X, (int)entity.Position.Y, planetId);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace UI.NScreens.ShipyardScreen.Widgets
         /// With instant set to true the state switch runs with zero duration, so there is no
         /// visible animation.
         /// </summary>
-        public void SetState(InfoWidgetState widgetState, bool instant)
+        public void SetState(InfoWidgetState widgetState, bool instant = false)
         {
             // The state-machine name and the target state name are passed as strings built from
             // the generated manager's enum names.
