@@ -50,7 +50,7 @@ namespace UI.NScreens.NBoostsScreen
 
         private IEnumerator WaitBeforeLoad()
         {
-            yield return new CoroutineSystemWaitForSeconds(0.5);
+            yield return new CoroutineSystemWaitForSeconds(0.5f);
             _categoryTextureWidget.LoadTexture(CommonUIHelpers.GetBuffIconName(_chachedParameters.ItemParams.BuffType));
         }
 

@@ -99,7 +99,7 @@ namespace UI.NScreens.NFleetSendScreen
                 // Scales by the chosen factor, then converts to display units. Example: max 400 at
                 // factor 0.5 with coefficient 100 gives 2.00.
                 absolute *= _model.SpeedFactor.Value;
-                absolute /= GameParams.Instance.GlobalDistanceCoef;
+                absolute /= (double)GameParams.Instance.GlobalDistanceCoef;
             }
 
             // After the first data, changes animate with direction -1. The first data is set

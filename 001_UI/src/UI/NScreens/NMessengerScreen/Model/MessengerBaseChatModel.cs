@@ -117,6 +117,12 @@ namespace UI.NScreens.NMessengerScreen.Model
         /// </summary>
         public abstract void DeleteChat();
 
+        /// <summary>
+        /// Posts a text to the group, or to the contact. The message itself comes back through the
+        /// messenger's message events.
+        /// </summary>
+        public abstract void SendMessage(string text);
+
         protected void RaiseDataHasChanged()
         {
             DataHasChangedEvent?.Invoke(this);

@@ -40,5 +40,15 @@ namespace UI.NScreens.NMessengerScreen.Model
 
             Transport.LeaveGroup(Id, result => RaiseChatDeleted(result.Succeed, result.Error));
         }
+
+        public override void SendMessage(string text)
+        {
+            if (Transport == null)
+            {
+                return;
+            }
+
+            Transport.PostToGroup(text, Id);
+        }
     }
 }

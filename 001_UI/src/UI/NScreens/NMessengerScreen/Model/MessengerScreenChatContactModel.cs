@@ -33,5 +33,21 @@ namespace UI.NScreens.NMessengerScreen.Model
 
             Transport.RemoveFriend(Id, result => RaiseChatDeleted(result.Succeed, result.Error));
         }
+
+        public override void SendMessage(string text)
+        {
+            if (Transport == null)
+            {
+                return;
+            }
+
+            Transport.PostToContact(text, Id, result =>
+            {
+                if (result.Failed)
+                {
+                    uLogger.Log("PostToContact failed: " + result.Error, uLogLevel.Error);
+                }
+            });
+        }
     }
 }

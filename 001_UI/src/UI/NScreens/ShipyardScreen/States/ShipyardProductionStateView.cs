@@ -268,7 +268,7 @@ namespace UI.NScreens.ShipyardScreen.States
 
 		private IEnumerator PostUpdateLimitWidgetColor()
 		{
-			yield return new CoroutineSystemWaitForSeconds( 0.25 );
+			yield return new CoroutineSystemWaitForSeconds( 0.25f );
 			UpdateLimitWidgetColor();
 		}
 
