@@ -97,10 +97,10 @@ namespace UI.NScreens
 					state = ViewModel.IsAttacker 
 						? (ViewModel.IsPlayerWin 
 							? VSM_ReportTitle.VSM_ReportTitle_Manager.AttackWin 
-							: VSM_ReportTitle.VSM_ReportTitle_Manager.AttackLose)
+							: VSM_ReportTitle.VSM_ReportTitle_Manager.AttackFail)
 						: (ViewModel.IsPlayerWin 
-							? VSM_ReportTitle.VSM_ReportTitle_Manager.DefenseWin 
-							: VSM_ReportTitle.VSM_ReportTitle_Manager.DefenseLose);
+							? VSM_ReportTitle.VSM_ReportTitle_Manager.DefenceWin 
+							: VSM_ReportTitle.VSM_ReportTitle_Manager.DefenceFail);
 					break;
 				
 				case Report.ReportType.Espionage:

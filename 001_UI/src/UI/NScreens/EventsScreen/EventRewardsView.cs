@@ -217,7 +217,7 @@ namespace UI.NScreens.EventsScreen
             List<SizePositionAnimatedFollowWidgetComponent> viewsToShow = new List<SizePositionAnimatedFollowWidgetComponent>(headersCount + milestoneRewardsCount + rankingRewardsCount);
             // A current event never warns. Otherwise the corporate no-corporation check comes
             // before the no-league check.
-            EventsRewardsParticipationWarningWidget.Message warningMessage = ViewModel.IsCurrent ? EventsRewardsParticipationWarningWidget.Message.None : (ViewModel.IsCorporate && !ViewModel.IsInCoporation) ? EventsRewardsParticipationWarningWidget.Message.NotJoiningCorporation : !ViewModel.HasLeague ? EventsRewardsParticipationWarningWidget.Message.NoLeague : EventsRewardsParticipationWarningWidget.Message.None;
+            EventsRewardsParticipationWarningWidget.Message warningMessage = ViewModel.IsCurrent ? EventsRewardsParticipationWarningWidget.Message.None : (ViewModel.IsCorporate && !ViewModel.IsInCoporation) ? EventsRewardsParticipationWarningWidget.Message.NotInCorporation : !ViewModel.HasLeague ? EventsRewardsParticipationWarningWidget.Message.NotInLeague : EventsRewardsParticipationWarningWidget.Message.None;
 
             if (warningMessage != EventsRewardsParticipationWarningWidget.Message.None)
             {

@@ -872,13 +872,13 @@ namespace UI.NScreens.EventsScreen
             // events never resolve to that kind.
             var stateName = (this.ViewModel.IsCurrent
                     ? this.ViewModel.LeagueId == 0
-                        ? VSM_EventListItem.EventListItem_EventType.FullServer // The one without leagues
+                        ? VSM_EventListItem.EventListItem_EventType.Special // The one without leagues
                         : this.ViewModel.IsCorporate
-                            ? VSM_EventListItem.EventListItem_EventType.Corporate // The corp one
-                            : VSM_EventListItem.EventListItem_EventType.Player // The player one
+                            ? VSM_EventListItem.EventListItem_EventType.Corporation // The corp one
+                            : VSM_EventListItem.EventListItem_EventType.Personal // The player one
                     : this.ViewModel.IsCorporate
-                        ? VSM_EventListItem.EventListItem_EventType.CorporateFuture
-                        : VSM_EventListItem.EventListItem_EventType.PlayerFuture).ToString();
+                        ? VSM_EventListItem.EventListItem_EventType.CorporationFuture
+                        : VSM_EventListItem.EventListItem_EventType.PersonalFuture).ToString();
 
             this._viewStateController.SwitchIntoState(managerName, stateName);
             // The event type change also resets the selection state to Default without an explicit

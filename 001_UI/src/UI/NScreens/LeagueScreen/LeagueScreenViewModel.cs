@@ -150,14 +150,14 @@ namespace UI.NScreens.LeagueScreen
         /// </summary>
         private void OnUserLoaded(LeagueUser currentUser)
         {
-            UsersTabMode = currentUser != null ? LeagueTabMode.MyLeague : LeagueTabMode.Details;
+            UsersTabMode = currentUser != null ? LeagueTabMode.Details : LeagueTabMode.Details;
             SelectedUsersLevel = MyUsersLevel ?? LeagueLevel.Diamond;
             MyUsersLeagueLoaded();
         }
 
         private void OnCorporationLoaded(LeagueCorporation currentCorporation)
         {
-            CorpsTabMode = currentCorporation != null ? LeagueTabMode.MyLeague : LeagueTabMode.Details;
+            CorpsTabMode = currentCorporation != null ? LeagueTabMode.Details : LeagueTabMode.Details;
             SelectedCorpsLevel = MyCorpsLevel ?? LeagueLevel.Diamond;
             MyCorpsLeagueLoaded();
         }

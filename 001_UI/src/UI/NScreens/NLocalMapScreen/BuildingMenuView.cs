@@ -143,7 +143,7 @@ namespace UI.NScreens.NLocalMapScreen
 			_menuShadowMaterial = MenuShadow.gameObject.GetComponent<MeshRenderer>().material;
 			
 			_menuAnimator.SetBool("IsActive", true);
-			_menuAnimator.Play(instantly ? SimpleAnimatorState.Visible.ToString() : SimpleAnimatorState.Showing.ToString());
+			_menuAnimator.Play(instantly ? SimpleAnimatorState.Shown.ToString() : SimpleAnimatorState.Show.ToString());
 
 			LocalMapModeHelper.BuildingHud = this;
 			

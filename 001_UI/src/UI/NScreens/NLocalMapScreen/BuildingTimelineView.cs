@@ -101,7 +101,7 @@ namespace UI.NScreens.NLocalMapScreen
             var timelineCompleted = ViewModel.HasTimelineBeenCompleted;
             var slotType = ViewModel.IsBoostSlot
                 ? VSM_BuildingMenuProcessItem.BuildingMenuProcessItem_SlotType.Boost
-                : VSM_BuildingMenuProcessItem.BuildingMenuProcessItem_SlotType.Alt;
+                : VSM_BuildingMenuProcessItem.BuildingMenuProcessItem_SlotType.Default;
             var icon = VSM_BuildingMenuProcessItem.BuildingMenuProcessItem_Icon.Idle;
             var process = VSM_BuildingMenuProcessItem.BuildingMenuProcessItem_Process.Idle;
 
@@ -114,7 +114,7 @@ namespace UI.NScreens.NLocalMapScreen
                     // is kept otherwise.
                     slotType = ViewModel.IsBoostSlot
                     ? VSM_BuildingMenuProcessItem.BuildingMenuProcessItem_SlotType.BoostFree
-                    : VSM_BuildingMenuProcessItem.BuildingMenuProcessItem_SlotType.AltFree;
+                    : VSM_BuildingMenuProcessItem.BuildingMenuProcessItem_SlotType.Free;
                 }
                 else
                 {

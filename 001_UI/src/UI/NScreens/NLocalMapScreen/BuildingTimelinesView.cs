@@ -56,7 +56,7 @@ namespace UI.NScreens.NLocalMapScreen
                 // nor construction, and the building is Infiltration, Espionage or Smuggling.
                 if (this.ViewModel.Timelines.Count == 1
                     && this.ViewModel.Timelines[0].ProcessType !=
-                    BuildingUIHelper.ProcessType.Product
+                    BuildingUIHelper.ProcessType.UnitProduction
                     && this.ViewModel.Timelines[0].ProcessType != BuildingUIHelper.ProcessType.Construction
                     && (this.ViewModel.ViewParams.Specialization == GameParameters.BuildingParams.SpecializationType.Infiltration
                         || this.ViewModel.ViewParams.Specialization == GameParameters.BuildingParams.SpecializationType.Espionage

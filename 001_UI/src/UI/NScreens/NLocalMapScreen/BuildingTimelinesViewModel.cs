@@ -101,7 +101,7 @@ namespace UI.NScreens.NLocalMapScreen
                 // The offer appears only when exactly one entry exists and it is a real
                 // non-construction process; a single construction, a None entry or two or more
                 // entries hide it.
-                if (Timelines.Count == 1 && Timelines[0].ProcessType != BuildingUIHelper.ProcessType.None && Timelines[0].ProcessType != BuildingUIHelper.ProcessType.Construction)
+                if (Timelines.Count == 1 && Timelines[0].ProcessType != BuildingUIHelper.ProcessType.Idle && Timelines[0].ProcessType != BuildingUIHelper.ProcessType.Construction)
                 {
                     OnShowOfferButton?.Invoke();
                 }

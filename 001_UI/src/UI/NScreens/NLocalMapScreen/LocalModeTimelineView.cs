@@ -119,7 +119,7 @@ namespace UI.NScreens.NLocalMapScreen
                 // ordinary active jobs.
                 color = ViewModel.IsBoostSlot
                     ? VSM_BaseBuildingProcessLabel.BaseBuildingProcessLabel_Colors.Free
-                    : VSM_BaseBuildingProcessLabel.BaseBuildingProcessLabel_Colors.Active;
+                    : VSM_BaseBuildingProcessLabel.BaseBuildingProcessLabel_Colors.Default;
 
                 process = isIdle
                     ? VSM_BaseBuildingProcessLabel.BaseBuildingProcessLabel_Process.Idle

@@ -72,7 +72,7 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
         public void OnNickButtonClick()
         {
             // The menu is built only for plain text messages.
-            if (this._message.Type == ChatListController.MessageType.Text)
+            if (this._message.Type == ChatListController.MessageType.Incoming)
             {
                 List<BaseContextMenuOption> availableOptions = new List<BaseContextMenuOption>(2);
                 if (!this._message.IsPrivate)
