@@ -14,7 +14,7 @@ namespace UI.NScreens
 		/// Centers the widget with an offset of half the view minus half the widget, so the widget
 		/// ends up at the leading edge of the view instead of the middle.
 		/// </summary>
-		public static void ScrollToWidgetTopLeft(UIWidget widget, NScrollView scrollView, bool instant)
+		public static void ScrollToWidgetTopLeft(UIWidget widget, NScrollView scrollView, bool instant = false)
 		{
 			var panel = scrollView.panel;
 			var corners = scrollView.panel.worldCorners;
