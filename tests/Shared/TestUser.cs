@@ -69,6 +69,8 @@ namespace Tests.Shared
                 Items = new Dictionary<string, ItemParams>
                 {
                     ["Metal_Pack"] = new ItemParams { Id = "Metal_Pack", Type = ItemParams.ItemType.Resource, Resources = new Resources { Metal = 500 }, Cost = 20, IsShopItem = true },
+                    ["Speedup_Build_20s"] = new ItemParams { Id = "Speedup_Build_20s", Type = ItemParams.ItemType.TimeReduce, Quantity = 20, SpeedUpType = SpeedUpParams.Sufs.Buildings },
+                    ["Speedup_Tech_20s"] = new ItemParams { Id = "Speedup_Tech_20s", Type = ItemParams.ItemType.TimeReduce, Quantity = 20, SpeedUpType = SpeedUpParams.Sufs.Tech },
                     ["Shield_Bought"] = new ItemParams { Id = "Shield_Bought", Type = ItemParams.ItemType.Buff, BuffType = BoostTypes.PlanetShield, BuffDuration = 3600, Cost = 30, IsShopItem = true },
                 },
                 AggressorStatusCooldownM = 30,
@@ -84,11 +86,11 @@ namespace Tests.Shared
                 TWCMoveCoef = 1,
                 ResourceValues = new Dictionary<Resources.Type, float> { [Resources.Type.Metal] = 1, [Resources.Type.Polymer] = 2, [Resources.Type.AM] = 4 },
                 EspPowerCoef = 2,
+                EspLinearCoef = 10,
                 BookmarkDefaultSlotCount = 1,
                 BookmarkSlotCost = 10,
                 FleetPresetSlotCost = 15,
                 RateUsScreenReward = 50,
-                EspLinearCoef = 10,
                 SpeedUpParams = new SpeedUpParams { SpeedUpCoefK1 = 1, SpeedUpCoefK2 = 1 },
             };
             return gameParams;
@@ -100,6 +102,8 @@ namespace Tests.Shared
             var result = cmd.Validate(user);
             return result.Success ? cmd.Execute(user) : result;
         }
+
+        public static List<UnitInfo> Fighters(int count) => new List<UnitInfo> { new UnitInfo { Id = "Fighter", Count = count } };
 
         private static Dictionary<int, T> Levels<T>(Func<int, T> create)
         {
