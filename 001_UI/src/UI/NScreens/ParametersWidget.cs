@@ -1,3 +1,4 @@
+using DialogYesNo = UI.NDialogs.DialogYesNo;
 using Core;
 using Core.Statistics;
 using eageramoeba.DeviceRating;

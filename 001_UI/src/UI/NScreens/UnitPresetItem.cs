@@ -1,3 +1,4 @@
+using DialogYesNo = UI.NDialogs.DialogYesNo;
 using System;
 using QUATELOR.Deprecated.Dialogs;
 using SA.Shared.Logic.Parameters.GameParameters;

@@ -1,3 +1,4 @@
+using DialogYesNo = UI.NDialogs.DialogYesNo;
 using System;
 using Client.Helpers;
 using Core.Utilities;

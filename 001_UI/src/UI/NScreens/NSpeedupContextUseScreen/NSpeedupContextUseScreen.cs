@@ -1,3 +1,4 @@
+using DialogYesNo = UI.NDialogs.DialogYesNo;
 using System;
 using System.Collections.Generic;
 using System.Linq;

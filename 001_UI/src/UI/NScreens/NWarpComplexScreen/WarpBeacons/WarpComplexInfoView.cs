@@ -1,3 +1,4 @@
+using DialogMessage = UI.NDialogs.DialogMessage;
 using System;
 using System.Collections;
 using System.Linq;
