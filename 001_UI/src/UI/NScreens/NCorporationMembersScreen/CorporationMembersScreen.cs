@@ -225,7 +225,7 @@ namespace UI.NScreens.NCorporationMembersScreen
             // missing key leaves salary at 0.
             _tiersSalaries?.TryGetValue(isLeader ? _tiersSalaries.Count : tierNumber, out salary);
             expander.SetWidth(_paramsWindow.Width);
-            expander.Activate(members, this, Pool, tierNumber, salary, isLeader: isLeader, scrollView: ScrollView);
+            expander.Activate(members, this, Pool, tierNumber, salary, isLeader: isLeader, parentScrollView: ScrollView);
 
             _memberExpanders.Add(expander);
         }

@@ -46,7 +46,7 @@ namespace UI.NScreens.NSubScreensBookmarks
         {
             base.OnActivated(instantly);
 
-            _bookmarkSlotsView.Activate(new BookmarkSlotsViewParams(), isInstantly: false);
+            _bookmarkSlotsView.Activate(new BookmarkSlotsViewParams(), instantly: false);
             ViewModel.SwitchMode(BookmarkMode.Slots);
         }
 
@@ -113,7 +113,7 @@ namespace UI.NScreens.NSubScreensBookmarks
             SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId planetId)
         {
             _bookmarkAddView.Initialize(new BookmarkAddViewModel(galaxyEntity, planetId));
-            _bookmarkAddView.Activate(new BookmarkAddViewParams(), isInstantly: false);
+            _bookmarkAddView.Activate(new BookmarkAddViewParams(), instantly: false);
             SwitchMode(BookmarkMode.Add);
         }
         
@@ -124,7 +124,7 @@ namespace UI.NScreens.NSubScreensBookmarks
         private void OnEditBookmarkEvent(BookmarkData bookmarkData)
         {
             _bookmarkEditView.Initialize(new BookmarkEditViewModel());
-            _bookmarkEditView.Activate(new BookmarkEditViewParams(), isInstantly: false);
+            _bookmarkEditView.Activate(new BookmarkEditViewParams(), instantly: false);
             SwitchMode(BookmarkMode.Edit);
             _bookmarkEditView.Refresh(bookmarkData);
             _bookmarkEditView.UpdateToggles();

@@ -114,7 +114,7 @@ namespace UI.NScreens.NCorporationMainScreen.SubViews {
 			
 			LabelCorporationAssets.text = corporationAssets.ToString();
 			LabelCorporationIncome.text = pref + System.Math.Abs(corporationIncome);
-			FlagWidget.SetupUser(isMine: true, flag: myInfo.Flag, isCorporationFlag: true);
+			FlagWidget.SetupUser(inCorporation: true, flag: myInfo.Flag, blueEmptyFlag: true);
 		}
 
 		private void OnCorporationUpdated(MemberCorporationInfo allianceInfo, CorporationMemberInfo memberInfo)

@@ -43,7 +43,7 @@ namespace UI.NScreens.NMessengerScreen.Model
 
             Transport.PostToContact(text, Id, result =>
             {
-                if (result.Failed)
+                if (!result.Succeed)
                 {
                     uLogger.Log("PostToContact failed: " + result.Error, uLogLevel.Error);
                 }
