@@ -381,7 +381,7 @@ namespace UI.NScreens.NWarpComplexScreen.Views
 
             // The shadow fades out fully on the repair tab and returns to 0.815 on the beacons
             // tab.
-            _bgShadowAnimationWidget.AnimateTo(value: 0f);
+            _bgShadowAnimationWidget.AnimateTo(newAlpha: 0f);
 
             AnimateTable(toShown: false);
         }
@@ -399,11 +399,11 @@ namespace UI.NScreens.NWarpComplexScreen.Views
             DOTween.To(
                 () => _textureBackground.height,
                 SetTextureHeight,
-                Screen.height,
+                (float)Screen.height,
                 _backgroundAnimationTime)
                     .SetAutoKill();
 
-            _bgShadowAnimationWidget.AnimateTo(value: 0.815f);
+            _bgShadowAnimationWidget.AnimateTo(newAlpha: 0.815f);
 
             AnimateTable(toShown: true);
         }
