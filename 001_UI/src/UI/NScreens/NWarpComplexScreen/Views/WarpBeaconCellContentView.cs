@@ -66,8 +66,8 @@ namespace UI.NScreens.NWarpComplexScreen.Views
 
         #region Private Fields
 
-        private VSM_TwcWarpBeaconListItemContentMainState _contentMainViewState = VSM_TwcWarpBeaconListItemContentMainState.None;
-        private VSM_TwcWarpBeaconListItemContentWarpState _contentWarpViewState = VSM_TwcWarpBeaconListItemContentWarpState.None;
+        private VSM_TwcWarpBeaconListItemContentMainState _contentMainViewState = VSM_TwcWarpBeaconListItemContentMainState.Normal;
+        private VSM_TwcWarpBeaconListItemContentWarpState _contentWarpViewState = VSM_TwcWarpBeaconListItemContentWarpState.NotWarped;
 
         #endregion
 
@@ -212,7 +212,7 @@ namespace UI.NScreens.NWarpComplexScreen.Views
         {
             if (isPremium)
             {
-                _contentMainViewState = isUnlocked ? VSM_TwcWarpBeaconListItemContentMainState.Premium : VSM_TwcWarpBeaconListItemContentMainState.Locked;
+                _contentMainViewState = isUnlocked ? VSM_TwcWarpBeaconListItemContentMainState.PremiumUnlocked : VSM_TwcWarpBeaconListItemContentMainState.PremiumLocked;
             }
             else
             {

@@ -33,7 +33,7 @@ namespace UI.NScreens.NWarpComplexScreen.Views
 
         #region Private Fields
 
-        private VSM_TwcWarpBeaconListItemCellMainState _cellMainViewState = VSM_TwcWarpBeaconListItemCellMainState.None;
+        private VSM_TwcWarpBeaconListItemCellMainState _cellMainViewState = VSM_TwcWarpBeaconListItemCellMainState.Normal;
 
         #endregion
 
@@ -93,7 +93,7 @@ namespace UI.NScreens.NWarpComplexScreen.Views
 
             if (premium)
             {
-                _cellMainViewState = unlocked ? VSM_TwcWarpBeaconListItemCellMainState.Premium : VSM_TwcWarpBeaconListItemCellMainState.Locked;
+                _cellMainViewState = unlocked ? VSM_TwcWarpBeaconListItemCellMainState.PremiumUnlocked : VSM_TwcWarpBeaconListItemCellMainState.PremiumLocked;
             }
             else
             {
