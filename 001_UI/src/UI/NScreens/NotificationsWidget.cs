@@ -75,7 +75,7 @@ namespace UI.NScreens
                 MinPower = popupsPower,
                 PushTypes = types
             };
-            GameClient.Instance.Commander.EnqueueCommand(command, CommandExecutionType.Enqueue, CommandFailBehaviour.SkipOne,
+            GameClient.Instance.Commander.EnqueueCommand(command, CommandExecutionType.Enqueue, CommandFailBehaviour.IgnoreAny,
             result => StatisticsHelper.SendSettingsScreenClosed(),
             null);
         }

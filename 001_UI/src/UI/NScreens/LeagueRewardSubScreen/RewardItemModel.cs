@@ -47,7 +47,7 @@ namespace UI.NScreens.LeagueRewardSubScreen
 			Collected = true;
 			if (_fake)
 				return;
-			GameClient.Instance.Commander.EnqueueCommand(new ApplyRewardItemCmd() { ItemId = _itemInfo.Id, RewardId = _rewardId }, SA.Shared.Client.Commands.CommandFailBehaviour.Default, OnItemCollected);
+			GameClient.Instance.Commander.EnqueueCommand(new ApplyRewardItemCmd() { ItemId = _itemInfo.Id, RewardId = _rewardId }, SA.Shared.Client.Commands.CommandFailBehaviour.ReloadOnAny, OnItemCollected);
 		}
 
 		private void OnItemCollected(VoidResult result)

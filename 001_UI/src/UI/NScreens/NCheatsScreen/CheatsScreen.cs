@@ -439,7 +439,7 @@ namespace UI.NScreens.NCheatsScreen
                     Commander c = GameClient.Instance.Commander;
                     // The reward widget is unblocked right after enqueueing, so a block left over
                     // from the collect-all cheat does not keep the widget hidden.
-                    c.EnqueueCommand(new Cheat_IncreaseFleetSpeed() { IncreaseBy = increaseBy }, CommandFailBehaviour.MOVE_TO_NEXT);
+                    c.EnqueueCommand(new Cheat_IncreaseFleetSpeed() { IncreaseBy = increaseBy }, CommandFailBehaviour.IgnoreAny);
                     QUATELOR.QUATELORSystem.Instance.RewardWidget.Blocked = false;
                 });
 
@@ -450,7 +450,7 @@ namespace UI.NScreens.NCheatsScreen
                     QUATELOR.QUATELORSystem.Instance.RewardWidget.Blocked = true;
 
                     Commander c = GameClient.Instance.Commander;
-                    c.EnqueueCommand(new Cheat_CollectAllRewards(), CommandFailBehaviour.MOVE_TO_NEXT,
+                    c.EnqueueCommand(new Cheat_CollectAllRewards(), CommandFailBehaviour.IgnoreAny,
                                      result =>
                                      {
                                          QUATELOR.QUATELORSystem.Instance.RewardWidget.Blocked = false;
@@ -482,13 +482,13 @@ namespace UI.NScreens.NCheatsScreen
                 this.CreateCheatTemplate(this.itemTemplate, "Make me admin", () =>
                 {
                     Commander commander = GameClient.Instance.Commander;
-                    commander.EnqueueCommand(new Cheat_SwitchAdminStatus(true), CommandFailBehaviour.MOVE_TO_NEXT);
+                    commander.EnqueueCommand(new Cheat_SwitchAdminStatus(true), CommandFailBehaviour.IgnoreAny);
                 });
 
                 this.CreateCheatTemplate(this.itemTemplate, "Reset my admin status", () =>
                 {
                     Commander commander = GameClient.Instance.Commander;
-                    commander.EnqueueCommand(new Cheat_SwitchAdminStatus(false), CommandFailBehaviour.MOVE_TO_NEXT);
+                    commander.EnqueueCommand(new Cheat_SwitchAdminStatus(false), CommandFailBehaviour.IgnoreAny);
                 });
 
                 this.CreateCheatTemplate(this.itemTemplate, "Reload", () =>
@@ -939,7 +939,7 @@ namespace UI.NScreens.NCheatsScreen
                 TechsLevelsCoefficient = 0.75 + (0.50d * UnityEngine.Random.Range(0.0f, 1.0f)),
                 ResourcesCoefficient = 0.75 + (0.50d * UnityEngine.Random.Range(0.0f, 1.0f)),
                 PremiumCoefficient = 0.75 + (0.50d * UnityEngine.Random.Range(0.0f, 1.0f))
-            }, CommandFailBehaviour.MOVE_TO_NEXT);
+            }, CommandFailBehaviour.IgnoreAny);
 
             // The unit times for this state are 500 for battle and civil units and 1000 for
             // defense units. The longer states use larger times.
@@ -949,7 +949,7 @@ namespace UI.NScreens.NCheatsScreen
                 BattleUnitsTimeS = 500,
                 CivilUnitsTimeS = 500,
                 DefenseUnitsTimeS = 1000
-            }, CommandFailBehaviour.MOVE_TO_NEXT);
+            }, CommandFailBehaviour.IgnoreAny);
         }
 
         private void OnPlanetLow5DaysState()
@@ -963,7 +963,7 @@ namespace UI.NScreens.NCheatsScreen
                 TechsLevelsCoefficient = 0.75 + (0.50d * UnityEngine.Random.Range(0.0f, 1.0f)),
                 ResourcesCoefficient = 0.75 + (0.50d * UnityEngine.Random.Range(0.0f, 1.0f)),
                 PremiumCoefficient = 0.75 + (0.50d * UnityEngine.Random.Range(0.0f, 1.0f))
-            }, CommandFailBehaviour.MOVE_TO_NEXT);
+            }, CommandFailBehaviour.IgnoreAny);
 
             this.Commander.EnqueueCommand(new Cheat_CreateFleet()
             {
@@ -971,7 +971,7 @@ namespace UI.NScreens.NCheatsScreen
                 BattleUnitsTimeS = 1000,
                 CivilUnitsTimeS = 1000,
                 DefenseUnitsTimeS = 2000
-            }, CommandFailBehaviour.MOVE_TO_NEXT);
+            }, CommandFailBehaviour.IgnoreAny);
         }
 
         private void OnPlanetLow7DaysState()
@@ -985,7 +985,7 @@ namespace UI.NScreens.NCheatsScreen
                 TechsLevelsCoefficient = 0.75 + (0.50d * UnityEngine.Random.Range(0.0f, 1.0f)),
                 ResourcesCoefficient = 0.75 + (0.50d * UnityEngine.Random.Range(0.0f, 1.0f)),
                 PremiumCoefficient = 0.75 + (0.50d * UnityEngine.Random.Range(0.0f, 1.0f))
-            }, CommandFailBehaviour.MOVE_TO_NEXT);
+            }, CommandFailBehaviour.IgnoreAny);
 
             this.Commander.EnqueueCommand(new Cheat_CreateFleet()
             {
@@ -993,7 +993,7 @@ namespace UI.NScreens.NCheatsScreen
                 BattleUnitsTimeS = 2000,
                 CivilUnitsTimeS = 2000,
                 DefenseUnitsTimeS = 4000
-            }, CommandFailBehaviour.MOVE_TO_NEXT);
+            }, CommandFailBehaviour.IgnoreAny);
         }
 
         private void OnPlanetLow10DaysState()
@@ -1007,7 +1007,7 @@ namespace UI.NScreens.NCheatsScreen
                 TechsLevelsCoefficient = 0.75 + (0.50d * UnityEngine.Random.Range(0.0f, 1.0f)),
                 ResourcesCoefficient = 0.75 + (0.50d * UnityEngine.Random.Range(0.0f, 1.0f)),
                 PremiumCoefficient = 0.75 + (0.50d * UnityEngine.Random.Range(0.0f, 1.0f))
-            }, CommandFailBehaviour.MOVE_TO_NEXT);
+            }, CommandFailBehaviour.IgnoreAny);
 
             this.Commander.EnqueueCommand(new Cheat_CreateFleet()
             {
@@ -1015,7 +1015,7 @@ namespace UI.NScreens.NCheatsScreen
                 BattleUnitsTimeS = 8000,
                 CivilUnitsTimeS = 8000,
                 DefenseUnitsTimeS = 10000
-            }, CommandFailBehaviour.MOVE_TO_NEXT);
+            }, CommandFailBehaviour.IgnoreAny);
         }
 
         /// <summary>
@@ -1033,7 +1033,7 @@ namespace UI.NScreens.NCheatsScreen
                 TechsLevelsCoefficient = 0.75 + (0.50d * UnityEngine.Random.Range(0.0f, 1.0f)),
                 ResourcesCoefficient = 0.75 + (0.50d * UnityEngine.Random.Range(0.0f, 1.0f)),
                 PremiumCoefficient = 1,
-            }, CommandFailBehaviour.MOVE_TO_NEXT);
+            }, CommandFailBehaviour.IgnoreAny);
 
             this.Commander.EnqueueCommand(new Cheat_CreateFleet()
             {
@@ -1041,7 +1041,7 @@ namespace UI.NScreens.NCheatsScreen
                 BattleUnitsTimeS = 10000,
                 CivilUnitsTimeS = 10000,
                 DefenseUnitsTimeS = 10000
-            }, CommandFailBehaviour.MOVE_TO_NEXT);
+            }, CommandFailBehaviour.IgnoreAny);
         }
 
         /// <summary>
@@ -1059,7 +1059,7 @@ namespace UI.NScreens.NCheatsScreen
                 TechsLevelsCoefficient = 0.5 + (0.25d * UnityEngine.Random.Range(0.0f, 1.0f)),
                 ResourcesCoefficient = 0.5 + (0.25d * UnityEngine.Random.Range(0.0f, 1.0f)),
                 PremiumCoefficient = 1,
-            }, CommandFailBehaviour.MOVE_TO_NEXT);
+            }, CommandFailBehaviour.IgnoreAny);
 
             this.Commander.EnqueueCommand(new Cheat_CreateFleet()
             {
@@ -1067,7 +1067,7 @@ namespace UI.NScreens.NCheatsScreen
                 BattleUnitsTimeS = 50000,
                 CivilUnitsTimeS = 50000,
                 DefenseUnitsTimeS = 20000
-            }, CommandFailBehaviour.MOVE_TO_NEXT);
+            }, CommandFailBehaviour.IgnoreAny);
         }
 
         /// <summary>
@@ -1084,7 +1084,7 @@ namespace UI.NScreens.NCheatsScreen
                 TechsLevelsCoefficient = 1,
                 ResourcesCoefficient = 1,
                 PremiumCoefficient = 1,
-            }, CommandFailBehaviour.MOVE_TO_NEXT);
+            }, CommandFailBehaviour.IgnoreAny);
 
             this.Commander.EnqueueCommand(new Cheat_CreateFleet()
             {
@@ -1093,7 +1093,7 @@ namespace UI.NScreens.NCheatsScreen
                 BattleUnitsTimeS = 300000,
                 CivilUnitsTimeS = 80000,
                 DefenseUnitsTimeS = 40000
-            }, CommandFailBehaviour.MOVE_TO_NEXT);
+            }, CommandFailBehaviour.IgnoreAny);
         }
     }
 }

@@ -249,7 +249,7 @@ namespace UI.NScreens.NLocalMapScreen
 				{
 					TimelineProcessId = construction.TimelineId,
 					TypeSpeedUp = construction.SpeedUpType.ToString()
-				}, CommandFailBehaviour.ContinueQueue, null, null);
+				}, CommandFailBehaviour.IgnoreAny, null, null);
 				return true;
 			}
 			return false;
@@ -278,7 +278,7 @@ namespace UI.NScreens.NLocalMapScreen
 							{
 								TimelineProcessId = research.TimelineId,
 								TypeSpeedUp = research.SpeedUpType.ToString()
-							}, CommandFailBehaviour.ContinueQueue, delegate(VoidResult result)
+							}, CommandFailBehaviour.IgnoreAny, delegate(VoidResult result)
 							{
 								// Completed researches are applied only after the server accepts
 								// the speed-up, so technology state follows the confirmed result.
@@ -308,7 +308,7 @@ namespace UI.NScreens.NLocalMapScreen
 				ApplicableEntityType applicableEntityType = (specializationType == BuildingParams.SpecializationType.UnitProductionOnPlanet) ? ApplicableEntityType.UnitProduction : ApplicableEntityType.CyberPlant;
 				// AbortQueue here, unlike the speed-ups, drops the commands queued after it if
 				// this collection fails.
-				GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(applicableEntityType), CommandFailBehaviour.AbortQueue, null, null);
+				GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(applicableEntityType), CommandFailBehaviour.CancelOnFirstSideError, null, null);
 				Core.MainApplication.Instance.QUATELORSystem.TrailEffectSystem.PlayPowerFromLocalMap(buildingVisual.transform, 10);
 				return true;
 			}
@@ -323,7 +323,7 @@ namespace UI.NScreens.NLocalMapScreen
 			}
 			if (BuildingUIHelper.HasCompletedResearches(UserPlanet.User))
 			{
-				GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(ApplicableEntityType.Research), CommandFailBehaviour.AbortQueue, null, null);
+				GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(ApplicableEntityType.Research), CommandFailBehaviour.CancelOnFirstSideError, null, null);
 				Core.MainApplication.Instance.QUATELORSystem.TrailEffectSystem.PlayPowerFromLocalMap(buildingVisual.transform, 10);
 				return true;
 			}
@@ -340,7 +340,7 @@ namespace UI.NScreens.NLocalMapScreen
 			UnitRepair unitRepair = UserPlanet.UnitRepairs.FirstOrDefault((UnitRepair q) => !q.IsActive && q.IsComplete);
 			if (unitRepair != null)
 			{
-				GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(ApplicableEntityType.Repair), CommandFailBehaviour.AbortQueue, null, null);
+				GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(ApplicableEntityType.Repair), CommandFailBehaviour.CancelOnFirstSideError, null, null);
 				Core.MainApplication.Instance.QUATELORSystem.TrailEffectSystem.PlayPowerFromLocalMap(buildingVisual.transform, 10);
 				return true;
 			}

@@ -560,7 +560,7 @@ namespace UI.NScreens.NLocalMapScreen
 			// A failed apply command is dropped, not retried. The next listing with autoApply
 			// re-checks and queues it again.
 			GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(applicableEntityType),
-				CommandFailBehaviour.DropCommand, null);
+				CommandFailBehaviour.IgnoreAny, null);
 		}
 
 		public static bool CanStartConstruction(string buildingId, UserPlanet userPlanet, bool ignoreMildReasons = false)

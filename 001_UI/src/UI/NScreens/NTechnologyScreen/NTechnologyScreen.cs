@@ -71,7 +71,7 @@ namespace UI.NScreens.NTechnologyScreen
 
         public override void OnProcessCanceled()
         {
-            GameClient.Instance.Commander.EnqueueCommand(new CancelResearchCmd() { EntityId = ModelTechnologyParamsNext.Id }, CommandFailBehaviour.Ignore,
+            GameClient.Instance.Commander.EnqueueCommand(new CancelResearchCmd() { EntityId = ModelTechnologyParamsNext.Id }, CommandFailBehaviour.IgnoreAny,
                 result =>
                 {
                     // The refresh is skipped if the screen was hidden before the command result
@@ -90,7 +90,7 @@ namespace UI.NScreens.NTechnologyScreen
                 return;
             }
 
-            GameClient.Instance.Commander.EnqueueCommand(new StartResearchCmd { EntityId = ModelTechnologyParamsNext.Id }, CommandFailBehaviour.Ignore,
+            GameClient.Instance.Commander.EnqueueCommand(new StartResearchCmd { EntityId = ModelTechnologyParamsNext.Id }, CommandFailBehaviour.IgnoreAny,
                 result =>
                 {
                     if (result.Result == SA.Shared.Logic.Commands.Results.ResultCode.Ok && gameObject.activeInHierarchy)
@@ -304,7 +304,7 @@ namespace UI.NScreens.NTechnologyScreen
 
         private void SendInstantCompleteCommand(InstantResearchCmd cmd)
         {
-            GameClient.Instance.Commander.EnqueueCommand(cmd, CommandFailBehaviour.Ignore,
+            GameClient.Instance.Commander.EnqueueCommand(cmd, CommandFailBehaviour.IgnoreAny,
                 result =>
                 {
                     if (result.Result == SA.Shared.Logic.Commands.Results.ResultCode.Ok && gameObject.activeInHierarchy)

@@ -231,7 +231,7 @@ namespace UI.NScreens.ShipyardScreen
                 // success.
                 GameClient.Instance.Commander.EnqueueCommand(
                     new ApplyEntityCompletion(readyProduction.ApplicableType), 
-                    SA.Shared.Client.Commands.CommandFailBehaviour.Skip, 
+                    SA.Shared.Client.Commands.CommandFailBehaviour.IgnoreAny, 
                     result =>
                     {
                         if (result.Success)

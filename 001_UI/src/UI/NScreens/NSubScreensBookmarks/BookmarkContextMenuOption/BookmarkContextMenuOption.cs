@@ -60,7 +60,7 @@ namespace UI.NScreens.NSubScreensBookmarks.BookmarkContextMenuOption
 
             // The delete event is published only from the command callback, so the list reloads
             // after the command is handled.
-            GameClient.Instance.Commander.EnqueueCommand(cmd, CommandFailBehaviour.Default, b =>
+            GameClient.Instance.Commander.EnqueueCommand(cmd, CommandFailBehaviour.ReloadOnAny, b =>
             {
                 BookmarkEvents.OnBookmarkDeleted.Publish();
             }, null);

@@ -450,7 +450,7 @@ namespace UI.NScreens.NWarpComplexScreen.ViewModels
             var complete = Model.UserPlanet.UnitRepairs.FirstOrDefault();
             if (complete != null && complete.IsComplete && !complete.IsApplied)
             {
-                GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(ApplicableEntityType.UnitRepair), CommandFailBehaviour.Silent, result =>
+                GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(ApplicableEntityType.UnitRepair), CommandFailBehaviour.IgnoreAny, result =>
                 {
                     if (result.Success)
                     {
