@@ -120,7 +120,7 @@ namespace UI.NScreens
             var flights = GameClient.Instance.User.Flights.Flights;
             // Takes the first match only, and ignores the status and home planet checks made by
             // GetEspionageStatus.
-            var spyFlight = flights.FirstOrDefault(flight => flight.TargetPlanetId == _target.Id && flight.Mission == FlightMissionType.Espionage);
+            var spyFlight = flights.FirstOrDefault(flight => flight.TargetPlanetId == _target.Id && flight.Mission == FlightMissionType.GeneralEspionage);
             return spyFlight;
         }
         
@@ -129,7 +129,7 @@ namespace UI.NScreens
             if (flight == null) return false;
             if (flight.Fake) return false;
 
-            if (flight.Mission != FlightMissionType.Espionage) return false;
+            if (flight.Mission != FlightMissionType.GeneralEspionage) return false;
             if (flight.HomePlanetId != GameClient.Instance.User.HomePlanetId) return false;
             if (flight.TargetPlanetId != _target.Id) return false;
             // Only a flight in Stop status counts as an active espionage.

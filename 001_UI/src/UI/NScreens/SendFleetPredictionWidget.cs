@@ -285,7 +285,7 @@ namespace UI.NScreens
         {
             var logicFlight = GameClient.Instance.User.Flights.Flights;
             var spyFlights = logicFlight.FirstOrDefault(flight =>
-                    flight.TargetPlanetId == _enemyPlanet.Id && flight.Mission == FlightMissionType.Espionage);
+                    flight.TargetPlanetId == _enemyPlanet.Id && flight.Mission == FlightMissionType.GeneralEspionage);
             return spyFlights;
         }
 
@@ -390,7 +390,7 @@ namespace UI.NScreens
             // if it's a fake flight, it's not an espionage status
             if (flight.Fake) return false;
             // if the mission type isn't Espionage, then can't do report 
-            if (flight.Mission != FlightMissionType.Espionage) return false;
+            if (flight.Mission != FlightMissionType.GeneralEspionage) return false;
             // if our home planet isn't the same of the mother-fleet home planet then can't trigger anything 
             if (flight.HomePlanetId != GameClient.Instance.User.HomePlanetId) return false;
             // if our target isn't the same of current then can't trigger anything 

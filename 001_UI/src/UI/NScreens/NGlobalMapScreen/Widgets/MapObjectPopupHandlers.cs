@@ -216,7 +216,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
                 return true;
             }
 
-            if (!CanStartMission(FlightMissionType.Rally))
+            if (!CanStartMission(FlightMissionType.RallyAttack))
             {
                 return true;
             }
@@ -241,7 +241,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
 
         public bool OnSpyEntityPressed()
         {
-            return OnEntityMissionClicked(FlightMissionType.Espionage);
+            return OnEntityMissionClicked(FlightMissionType.GeneralEspionage);
         }
 
         public bool OnSpyAnotherPlayersFlightPressed()
@@ -313,7 +313,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
             {
                 // Espionage skips the send fleet screen and goes through HandleEspionage, which
                 // either sends a scout directly or shows the last report.
-                if (missionType == FlightMissionType.Espionage)
+                if (missionType == FlightMissionType.GeneralEspionage)
                 {
                     HandleEspionage();
                     return true;
@@ -394,9 +394,9 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
             switch (mission)
             {
                 case FlightMissionType.Attack:
-                case FlightMissionType.Espionage:
+                case FlightMissionType.GeneralEspionage:
                 case FlightMissionType.Espionage_ReleasePlayersScouts:
-                case FlightMissionType.Rally:
+                case FlightMissionType.RallyAttack:
                     return true;
             }
             return false;
@@ -404,10 +404,10 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
 
         private bool CheckMissionAbility(FlightMissionType mission, GalaxyEntity entity)
         {
-            bool isSpyOrSpyAnnoy = mission == FlightMissionType.Espionage
+            bool isSpyOrSpyAnnoy = mission == FlightMissionType.GeneralEspionage
                                     || mission == FlightMissionType.Espionage_ReleasePlayersScouts;
             bool isAttackOrRally = mission == FlightMissionType.Attack
-                                    || mission == FlightMissionType.Rally;
+                                    || mission == FlightMissionType.RallyAttack;
             if (entity != null)
             {
                 if (isSpyOrSpyAnnoy || isAttackOrRally)
@@ -445,7 +445,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
 
             // Rally is limited to targets whose MccLevel is at least MinMccLevel (1), so a target
             // at level 0 is refused.
-            if (mission == FlightMissionType.Rally && !CanStartRally((GalaxyPlanet) entity))
+            if (mission == FlightMissionType.RallyAttack && !CanStartRally((GalaxyPlanet) entity))
             {
                 var msg = string.Format(NLocaleSystem.GetString("msg_attackfail_weakuser_rally"), MinMccLevel);
                 MainApplication.Instance.UIPopupSystem.CreateSystemInfoPopup(msg);

@@ -176,7 +176,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
 		{
 			_foreignFlights = flights.Where(f => (f.Status == FlightStatusType.Attacking) &&
 								  (f.Mission == FlightMissionType.Attack ||
-									f.Mission == FlightMissionType.Espionage)).ToArray();
+									f.Mission == FlightMissionType.GeneralEspionage)).ToArray();
 
             _foreignFlightsCount = 0;
             // Filter by cached foreign flights

@@ -175,7 +175,7 @@ namespace UI.NScreens.NMccScreen.Views
 				case FlightMissionType.Transport:
 					_spriteMission.spriteName = "common_icon_fleetFlightWhite_big";
 					break;
-				case FlightMissionType.Espionage:
+				case FlightMissionType.GeneralEspionage:
 					_spriteMission.spriteName = "common_icon_eye";
 					break;
 				default:
