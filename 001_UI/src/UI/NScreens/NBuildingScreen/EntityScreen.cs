@@ -309,13 +309,13 @@ namespace UI.NScreens.NBuildingScreen
             }
             
             // No target when nothing exists yet; entities that are neither construction nor
-            // research are marked Unknown.
+            // research are marked None.
             var itemTarget = ActionEntity == null || prerequisitesParams == null ? null : new ItemTarget
             {
                 Id = prerequisitesParams.Id,
                 TargetType = ActionEntity is Construction ? EntityParams.EntityType.Building : 
                     ActionEntity is Research ? EntityParams.EntityType.Technology : 
-                        EntityParams.EntityType.Unknown
+                        EntityParams.EntityType.None
             };
             
             BasicStatePanel.SetState(state, prerequisitesParams, targetPrerequisites, itemTarget, instantly);

@@ -556,7 +556,7 @@ namespace UI.NScreens.NCheatsScreen
 
                 this.CreateCheatTemplate(this.itemTemplate, "Facebook: Login", () =>
                 {
-                    var facebook = MainApplication.Instance.MainSocialNetworks.GetNetwork(AuthenticationType.FACEBOOK);
+                    var facebook = MainApplication.Instance.MainSocialNetworks.GetNetwork(AuthenticationType.FB);
 
                     // With no registered Facebook network, a new instance is created and
                     // initialised here. Login is attempted only if initialisation reports success.
@@ -579,7 +579,7 @@ namespace UI.NScreens.NCheatsScreen
 
                 this.CreateCheatTemplate(this.itemTemplate, "Facebook: Logout", () =>
                 {
-                    var facebook = MainApplication.Instance.MainSocialNetworks.GetNetwork(AuthenticationType.FACEBOOK);
+                    var facebook = MainApplication.Instance.MainSocialNetworks.GetNetwork(AuthenticationType.FB);
 
                     // Logout does nothing when no Facebook network is registered.
                     if (facebook != null)

@@ -76,7 +76,7 @@ namespace UI.NScreens.NTechnologyScreen
                 {
                     // The refresh is skipped if the screen was hidden before the command result
                     // arrived.
-                    if (result.Result == SA.Shared.Logic.Commands.Results.ResultCode.Ok && gameObject.activeInHierarchy)
+                    if (result.Result == SA.Shared.Logic.Commands.Results.ResultCode.Success && gameObject.activeInHierarchy)
                     {
                         ScheduleRefresh();
                     }
@@ -93,7 +93,7 @@ namespace UI.NScreens.NTechnologyScreen
             GameClient.Instance.Commander.EnqueueCommand(new StartResearchCmd { EntityId = ModelTechnologyParamsNext.Id }, CommandFailBehaviour.IgnoreAny,
                 result =>
                 {
-                    if (result.Result == SA.Shared.Logic.Commands.Results.ResultCode.Ok && gameObject.activeInHierarchy)
+                    if (result.Result == SA.Shared.Logic.Commands.Results.ResultCode.Success && gameObject.activeInHierarchy)
                     {
                         ScheduleRefresh();
                     }
@@ -307,7 +307,7 @@ namespace UI.NScreens.NTechnologyScreen
             GameClient.Instance.Commander.EnqueueCommand(cmd, CommandFailBehaviour.IgnoreAny,
                 result =>
                 {
-                    if (result.Result == SA.Shared.Logic.Commands.Results.ResultCode.Ok && gameObject.activeInHierarchy)
+                    if (result.Result == SA.Shared.Logic.Commands.Results.ResultCode.Success && gameObject.activeInHierarchy)
                     {
                         ScheduleRefresh();
                     }

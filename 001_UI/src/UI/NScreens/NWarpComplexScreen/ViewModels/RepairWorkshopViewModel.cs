@@ -275,7 +275,7 @@ namespace UI.NScreens.NWarpComplexScreen.ViewModels
                         RepairResourcesCost,
                         NLocaleSystem.GetString("twc_repair_process"),
                         IconsHelper.GetRepairSpriteName(),
-                        new ItemTarget { TargetType = EntityParams.EntityType.BUILDING }
+                        new ItemTarget { TargetType = EntityParams.EntityType.Building }
                     )
                 );
                 return false;
