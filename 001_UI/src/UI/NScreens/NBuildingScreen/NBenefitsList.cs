@@ -46,7 +46,7 @@ namespace UI.NScreens.NBuildingScreen
 
             Dictionary<GameParameters.BoostTypes, object> boostsJson = null;
             Dictionary<GameParameters.BoostTypes, object> currentBoostsJson = null;
-            BuildingParams.SpecializationType specialization = BuildingParams.SpecializationType.None;
+            BuildingParams.SpecializationType specialization = BuildingParams.SpecializationType.Unknown;
 
             if (nextLvlParams is BuildingParams)
             {

@@ -113,7 +113,7 @@ namespace UI.NScreens.NBuildingScreen
 
                 // Only upgraded Tech buildings route the function button to the Technologies
                 // screen.
-                if (Building.Params.Specialization == BuildingParams.SpecializationType.Tech)
+                if (Building.Params.Specialization == BuildingParams.SpecializationType.TechDeveloper)
                     ScreenRouteButtons.Add(new ScreenWithExtraInfo(ScreenType.Technologies), FunctionBtn);
             }
             FinishedSetupRouting();
@@ -131,7 +131,7 @@ namespace UI.NScreens.NBuildingScreen
         protected override void SetFunctionBtns()
         {
             // With no building, Tech is passed as the specialization.
-            var needLeavePlanet = NLocalMapScreen.BuildingUIHelper.ConfigureBuildingFunctionBtns(Building, Building?.Params.Specialization ?? BuildingParams.SpecializationType.Tech, FunctionBtnAltOne, FunctionBtnAltTwo, FunctionBtn, FunctionObject);
+            var needLeavePlanet = NLocalMapScreen.BuildingUIHelper.ConfigureBuildingFunctionBtns(Building, Building?.Params.Specialization ?? BuildingParams.SpecializationType.TechDeveloper, FunctionBtnAltOne, FunctionBtnAltTwo, FunctionBtn, FunctionObject);
 
             // A larger bottom inset (100 rather than 4) leaves room when the function buttons
             // include leaving the planet.
@@ -264,11 +264,11 @@ namespace UI.NScreens.NBuildingScreen
             {
                 switch (Building.Params.Specialization)
                 {
-                    case BuildingParams.SpecializationType.Tech:
+                    case BuildingParams.SpecializationType.TechDeveloper:
                         if (!UserPlanetHelper.CheckIfHasNoResearchInProgress("n_techdeveloper_msg_alreadyrunning"))
                             return false;
                         break;
-                    case BuildingParams.SpecializationType.UnitProduction:
+                    case BuildingParams.SpecializationType.UnitManufacturer:
                     case BuildingParams.SpecializationType.WeaponFacility:
                         if (!UserPlanetHelper.CheckIfHasNoProductionInProgress(Building.Params.Specialization, "n_unitmanufacturer_msg_alreadyrunning"))
                             return false;

@@ -258,7 +258,7 @@ namespace UI.NScreens.NLocalMapScreen
 		private bool TryFreeResearchProcess(BuildingVisual buildingVisual)
 		{
 			Building building = UserPlanet.BuildingsModule.GetBuilding(buildingVisual.BuildingName);
-			if (building == null || building.Params == null || building.Params.Specialization != BuildingParams.SpecializationType.Research)
+			if (building == null || building.Params == null || building.Params.Specialization != BuildingParams.SpecializationType.TechDeveloper)
 			{
 				return false;
 			}

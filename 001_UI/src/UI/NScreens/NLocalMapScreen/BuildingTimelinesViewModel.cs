@@ -133,7 +133,7 @@ namespace UI.NScreens.NLocalMapScreen
                 case SpecializationType.CrateUnitsFactory:
                     UserPlanetHelper.CheckIfUnitManufacturerIsFree(building.Params.Specialization);
                     break;
-                case SpecializationType.TechDevelopment:
+                case SpecializationType.TechDeveloper:
                     UserPlanetHelper.CheckIfTechDeveloperIsFree();
                     break;
             }

@@ -76,7 +76,7 @@ namespace UI.NScreens.NLocalMapScreen
 		{
 			switch (specialization)
 			{
-				case BuildingParams.SpecializationType.Research:
+				case BuildingParams.SpecializationType.TechDeveloper:
 				{
 					OnResearch();
 					break;
@@ -87,7 +87,7 @@ namespace UI.NScreens.NLocalMapScreen
 					OnManufacture(specialization);
 					break;
 				}
-				case BuildingParams.SpecializationType.WarpComplex:
+				case BuildingParams.SpecializationType.TWC:
 				{
 					OnTwc();
 					break;
@@ -143,7 +143,7 @@ namespace UI.NScreens.NLocalMapScreen
 			{
 				switch (specialization)
 				{
-					case BuildingParams.SpecializationType.Research:
+					case BuildingParams.SpecializationType.TechDeveloper:
 					{
 						ConfigureButton(buttonFunctionSingle, new EventDelegate(OnResearch), "Research", setLocale);
 						buttonCount = 1;
@@ -157,7 +157,7 @@ namespace UI.NScreens.NLocalMapScreen
 						buttonCount = 1;
 						break;
 					}
-					case BuildingParams.SpecializationType.WarpComplex:
+					case BuildingParams.SpecializationType.TWC:
 					{
 						ConfigureButton(buttonFunctionSingle, new EventDelegate(OnTwc), "TWC", setLocale);
 						buttonCount = 1;
@@ -377,7 +377,7 @@ namespace UI.NScreens.NLocalMapScreen
 				// Only the warp complex keeps listing its repair and beacon entries while the
 				// building itself is being upgraded. Every other specialization shows the
 				// construction entry alone.
-				if (specialization != BuildingParams.SpecializationType.WarpComplex)
+				if (specialization != BuildingParams.SpecializationType.TWC)
 				{
 					return timelines;
 				}
@@ -395,7 +395,7 @@ namespace UI.NScreens.NLocalMapScreen
 
 			switch (specialization)
 			{
-				case BuildingParams.SpecializationType.Research:
+				case BuildingParams.SpecializationType.TechDeveloper:
 				{
 					// standard timeline for building
 					if (autoApply) ApplyResearch(user);
@@ -469,7 +469,7 @@ namespace UI.NScreens.NLocalMapScreen
 
 					break;
 				}
-				case BuildingParams.SpecializationType.WarpComplex:
+				case BuildingParams.SpecializationType.TWC:
 				{
 					if (autoApply) ApplyRepair(userPlanet);
 					// add repair process if it's active
@@ -623,7 +623,7 @@ namespace UI.NScreens.NLocalMapScreen
 					return buff.Params.BuffType == BoostTypes.ShipyardPCITI_full;
 				case BuildingParams.SpecializationType.ShipyardBCIIP:
 					return buff.Params.BuffType == BoostTypes.ShipyardOrbital_full;
-				case BuildingParams.SpecializationType.Research:
+				case BuildingParams.SpecializationType.TechDeveloper:
 					return buff.Params.BuffType == BoostTypes.ResearchBuilding_full;
 			}
 

@@ -36,7 +36,7 @@ namespace UI.NScreens.NLocalMapScreen
                 BuildingId, 
                 1);
 
-            _specialization = buildingParams?.Specialization ?? BuildingParams.SpecializationType.None;
+            _specialization = buildingParams?.Specialization ?? BuildingParams.SpecializationType.Unknown;
             
             // The follow component is added once and reused when the adapter is bound to a
             // different building.

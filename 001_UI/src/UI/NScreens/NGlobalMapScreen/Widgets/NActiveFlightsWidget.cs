@@ -233,7 +233,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
 			// Only a completed Mission Control Center triggers a refresh, since it can change the
 			// flight limit. Other buildings are ignored.
 			BuildingParams buildingParams = GameParams.Instance.GetBuildingLevelsInfo(construction.ToInfo().BuildingId).FirstOrDefault().Value;
-			if (buildingParams == null || buildingParams.Specialization != BuildingParams.SpecializationType.MissionControlCenter)
+			if (buildingParams == null || buildingParams.Specialization != BuildingParams.SpecializationType.MCC)
 			{
 				return;
 			}

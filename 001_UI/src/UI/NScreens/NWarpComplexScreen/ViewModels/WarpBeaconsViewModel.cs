@@ -81,8 +81,8 @@ namespace UI.NScreens.NWarpComplexScreen.ViewModels
         /// </summary>
         private bool CanUpgradeTwc()
         {
-            int twcLevel = GameClient.Instance.User.Planets.Planet.BuildingsModule.GetBuildingLevel(BuildingParams.SpecializationType.Twc);
-            int maxTwcLevel = GameParams.Instance.GetMaxBuildingLevel(BuildingParams.SpecializationType.Twc);
+            int twcLevel = GameClient.Instance.User.Planets.Planet.BuildingsModule.GetBuildingLevel(BuildingParams.SpecializationType.TWC);
+            int maxTwcLevel = GameParams.Instance.GetMaxBuildingLevel(BuildingParams.SpecializationType.TWC);
             return twcLevel < maxTwcLevel;
         }
     }
