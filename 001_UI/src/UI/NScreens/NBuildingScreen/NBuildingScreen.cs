@@ -354,7 +354,7 @@ namespace UI.NScreens.NBuildingScreen
             // used. Otherwise the planet-adjusted duration from CalculateDuration is used.
             var time = (Building != null && !Building.Timeline.IsActive) ? ModelParamsNext.Time : totalTime;
             
-                return timelineManager.CalculateInstantCost(time, SpeedUpParams.Sufs.Construction.ToString(), ModelParamsNext.Resources);
+                return timelineManager.CalculateInstantCost(time, SpeedUpParams.Sufs.Buildings.ToString(), ModelParamsNext.Resources);
 
         }
 
@@ -363,10 +363,10 @@ namespace UI.NScreens.NBuildingScreen
             // A construction that is running and not complete is priced on its remaining seconds.
             // Otherwise the price covers the full adjusted duration of the next level.
             if (Building != null && Building.Timeline.IsInited && !Building.IsComplete)
-                return RefreshInstantCostForTime((float)Building.Timeline.RemainingTime.TotalSeconds, SpeedUpParams.Sufs.Construction);
+                return RefreshInstantCostForTime((float)Building.Timeline.RemainingTime.TotalSeconds, SpeedUpParams.Sufs.Buildings);
             
             float totalTime = GameClient.Instance.PlanetProvider.UserPlanet.CalculateDuration(ModelParamsNext);
-            return GameClient.Instance.User.Timelines.CalculateSpeedUpCost(totalTime, SpeedUpParams.Sufs.Construction.ToString());
+            return GameClient.Instance.User.Timelines.CalculateSpeedUpCost(totalTime, SpeedUpParams.Sufs.Buildings.ToString());
         }
         
         private uint RefreshInstantCostForTime(float totalSeconds, SpeedUpParams.Sufs suf)

@@ -83,7 +83,7 @@ namespace UI.NScreens.NLocalMapScreen
                 // Remaining time is rounded up to whole seconds, so 12.3 s is checked as 13 s and
                 // is never undercounted.
                 if (GameParameters.GameParams.Instance.SpeedUpParams.CanTimeCostFree(
-                        GameParameters.SpeedUpParams.Sufs.Building.ToString(),
+                        GameParameters.SpeedUpParams.Sufs.Buildings.ToString(),
                         (int) Math.Ceiling(this.ViewModel.Timelines[indexTimeLine].ActionEntity.RemainingTime.TotalSeconds)))
                 {
                     return true;
@@ -93,7 +93,7 @@ namespace UI.NScreens.NLocalMapScreen
             if (this.ViewModel.Timelines[indexTimeLine].ProcessType == BuildingUIHelper.ProcessType.Research)
             {
                 if (GameParameters.GameParams.Instance.SpeedUpParams.CanTimeCostFree(
-                        GameParameters.SpeedUpParams.Sufs.Research.ToString(),
+                        GameParameters.SpeedUpParams.Sufs.Tech.ToString(),
                         (int) Math.Ceiling(this.ViewModel.Timelines[indexTimeLine].ActionEntity.RemainingTime.TotalSeconds)))
                 {
                     return true;

@@ -292,9 +292,9 @@ namespace UI.NScreens.NLocalMapScreen
 			if (entityParams is BuildingParams)
 				return SpeedUpParams.Sufs.Buildings.ToString();
 			if (entityParams is TechnologyParams)
-				return SpeedUpParams.Sufs.Research.ToString();
+				return SpeedUpParams.Sufs.Tech.ToString();
 			if (entityParams is UnitParams)
-				return SpeedUpParams.Sufs.Unit.ToString();
+				return SpeedUpParams.Sufs.Fleet.ToString();
 			return string.Empty;
 		}
 
@@ -303,9 +303,9 @@ namespace UI.NScreens.NLocalMapScreen
 			if (entityParams is BuildingParams)
 				return SpeedUpParams.Sufs.Buildings;
 			if (entityParams is TechnologyParams)
-				return SpeedUpParams.Sufs.Research;
+				return SpeedUpParams.Sufs.Tech;
 			if (entityParams is UnitParams)
-				return SpeedUpParams.Sufs.Unit;
+				return SpeedUpParams.Sufs.Fleet;
 			return SpeedUpParams.Sufs.None;
 		}
 

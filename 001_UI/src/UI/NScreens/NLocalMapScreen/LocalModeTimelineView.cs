@@ -165,7 +165,7 @@ namespace UI.NScreens.NLocalMapScreen
             {
                 // Remaining seconds are rounded up, so 4.2 s is checked as 5 s and a job is never
                 // shown free slightly early.
-                if(GameParams.Instance.SpeedUpParams.CanTimeCostFree(SpeedUpParams.Sufs.Construct.ToString(), (int)Math.Ceiling(ViewModel.RemainingTime.TotalSeconds)))
+                if(GameParams.Instance.SpeedUpParams.CanTimeCostFree(SpeedUpParams.Sufs.Buildings.ToString(), (int)Math.Ceiling(ViewModel.RemainingTime.TotalSeconds)))
                 {
                     return true;
                 }
@@ -173,7 +173,7 @@ namespace UI.NScreens.NLocalMapScreen
 
             if(ViewModel.ProcessType == BuildingUIHelper.ProcessType.Research)
             {
-                if(GameParams.Instance.SpeedUpParams.CanTimeCostFree(SpeedUpParams.Sufs.Research.ToString(), (int)Math.Ceiling(ViewModel.RemainingTime.TotalSeconds)))
+                if(GameParams.Instance.SpeedUpParams.CanTimeCostFree(SpeedUpParams.Sufs.Tech.ToString(), (int)Math.Ceiling(ViewModel.RemainingTime.TotalSeconds)))
                 {
                     return true;
                 }

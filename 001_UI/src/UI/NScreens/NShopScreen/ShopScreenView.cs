@@ -218,7 +218,7 @@ namespace UI.NScreens.NShopScreen
         {
             if (_isShopShowed)
             {
-                ShowItems(category, info => info.Params.Cost != 0 && (info.Params.SpeedUpType == SpeedUpParams.Sufs.Conversation || info.Params.SpeedUpType == SpeedUpParams.Sufs.Research), forced);
+                ShowItems(category, info => info.Params.Cost != 0 && (info.Params.SpeedUpType == SpeedUpParams.Sufs.Conversation || info.Params.SpeedUpType == SpeedUpParams.Sufs.Tech), forced);
             }
             else
             {

@@ -129,7 +129,7 @@ namespace UI.NScreens.NSpeedupContextUseScreen
             if (_cachedScreenParameters.ActiveTimelineProcess.IsComplete)
             {
                 _cachedScreenParameters.ActiveTimelineProcess = null;
-                if (_cachedScreenParameters.SpeedUpSuf != SpeedUpParams.Sufs.Upgrade)
+                if (_cachedScreenParameters.SpeedUpSuf != SpeedUpParams.Sufs.Buildings)
                 {
                     ShowPowerEffect();
                 }
@@ -449,7 +449,7 @@ namespace UI.NScreens.NSpeedupContextUseScreen
                     TimelineProcessId = timelineProcess.TimelineId,
                     TypeSpeedUp = _cachedScreenParameters.SpeedUpSuf.ToString()
                 }, CommandFailBehaviour.Retry, null, null);
-                if(_cachedScreenParameters.SpeedUpSuf == SpeedUpParams.Sufs.Upgrade)
+                if(_cachedScreenParameters.SpeedUpSuf == SpeedUpParams.Sufs.Buildings)
                 {
                     LocalMapModeHelper.GoToCurrentPlanetBase();
                 }
