@@ -73,7 +73,7 @@ namespace UI.NScreens
 			                 .Where(info =>
 			                 {
 				                 var u = _model.GetUnitParams(info.Id);
-				                 return u.Category != UnitParams.CategoryType.StaticDefence;
+				                 return u.Category != UnitParams.CategoryType.Defense;
 			                 })
 			                 .ToList();
 		}
@@ -367,7 +367,7 @@ namespace UI.NScreens
 
 			// Static defence and spies are not counted, so the all-destroyed event fires when no
 			// other units remain.
-			var allUnits = fleetContainer.Units.Where(z => z.Params.Category != UnitParams.CategoryType.StaticDefence && z.Params.Category != UnitParams.CategoryType.Spy).Sum(z => z.Count);
+			var allUnits = fleetContainer.Units.Where(z => z.Params.Category != UnitParams.CategoryType.Defense && z.Params.Category != UnitParams.CategoryType.Spy).Sum(z => z.Count);
 
 			if (allUnits <= 0)
 			{

@@ -31,7 +31,7 @@ namespace UI.NScreens.NHyperBunker.ViewModels
         /// </summary>
         public List<Unit> UnitsInBunker
         {
-            get { return Model.UserPlanetData.BunkerBuilding.Fleet.Units.Where(unit => unit.Params.Category != UnitParams.CategoryType.DefenseEquipment).ToList(); }
+            get { return Model.UserPlanetData.BunkerBuilding.Fleet.Units.Where(unit => unit.Params.Category != UnitParams.CategoryType.Defense).ToList(); }
         }
 
 

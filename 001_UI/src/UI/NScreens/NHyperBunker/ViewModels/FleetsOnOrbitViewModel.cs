@@ -34,7 +34,7 @@ namespace UI.NScreens.NHyperBunker.ViewModels
 
         public List<Unit> UnitsOnOrbit
         {
-            get { return Model.UserPlanetData.Fleet.Units.Where(x => x.Params.Category != UnitParams.CategoryType.DefenseEquipment).ToList(); }
+            get { return Model.UserPlanetData.Fleet.Units.Where(x => x.Params.Category != UnitParams.CategoryType.Defense).ToList(); }
         }
 
         /// <summary>

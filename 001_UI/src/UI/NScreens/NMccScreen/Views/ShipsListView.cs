@@ -46,7 +46,7 @@ namespace UI.NScreens.NMccScreen.Views
 		private void CreateSublists()
 		{
 			// ВОЕННЫЕ КОРАБЛИ
-			_shipsSublistItemMilitary = CreateSublist(UnitParams.CategoryType.Military);
+			_shipsSublistItemMilitary = CreateSublist(UnitParams.CategoryType.Combat);
 			// The sublists stack vertically. Military is anchored to the top, and each following
 			// sublist sits 10 units below the one before it.
 			NAnchorsSeterUtil.SetTopAnchor(_shipsSublistItemMilitary.WidgetOwn, _transformWidgetToDrag, 1f, 0);

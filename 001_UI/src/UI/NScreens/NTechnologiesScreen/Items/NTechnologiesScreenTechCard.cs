@@ -197,7 +197,7 @@ namespace UI.NScreens.NTechnologiesScreen.Items
             {
                 UnitParams unitParams = GameParams.Helper.GetUnlockedUnit(Model.TechnologyParams);
                 // Turrets are drawn upright; other units are tilted by -15 degrees.
-                _unitIcon.transform.localRotation = unitParams.Category == UnitParams.CategoryType.Turret
+                _unitIcon.transform.localRotation = unitParams.Category == UnitParams.CategoryType.Defense
                     ? Quaternion.identity : Quaternion.Euler(0, 0, -15);
                 _unitIcon.spriteName = IconsHelper.GetUnitSpriteName(unitParams, IconsHelper.SpriteSizeType.ThreeHundred,
                     cardState == State.Unavailable ? IconsHelper.SpriteColorType.Gray : IconsHelper.SpriteColorType.Color);

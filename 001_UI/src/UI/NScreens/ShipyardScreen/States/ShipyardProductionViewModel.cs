@@ -220,7 +220,7 @@ namespace UI.NScreens.ShipyardScreen.States
         }
 
         public bool IsDefenceUnit => UnitParams != null &&
-                                     UnitParams.Category == UnitParams.CategoryType.DefenceUnits;
+                                     UnitParams.Category == UnitParams.CategoryType.Defense;
         
 
         public void RequestShowTooltip(GameObject target)

@@ -44,7 +44,7 @@ namespace UI.NScreens.ShipyardScreen.States
         public float FreeDefenceVolume => UserPlanetHelper.GetFreeDefenceVolume();
         public long DefenceVolumeLimit => UserPlanetHelper.GetDefenseVolumeLimit();
         public bool IsDefenceUnit => UnitParams != null &&
-                                     UnitParams.Category == UnitParams.CategoryType.DefenceUnits;
+                                     UnitParams.Category == UnitParams.CategoryType.Defense;
         public float ProductionQueue => UserPlanetHelper.GetProductionQueue(_currentUnitProduction.Params.Id);
         public int PlanetUnitCount => UserPlanetHelper.GetUnitCountOnPlanet(UnitId);
 

@@ -82,7 +82,7 @@ namespace UI.NScreens.ShipyardScreen.Widgets
         {
             // A defined category takes priority over a single unit; the sign shows if any unit in
             // that category is new.
-            if (ViewParams.Category != UnitParams.CategoryType.Undefined)
+            if (ViewParams.Category != UnitParams.CategoryType.None)
             {
                 var unitsAtCategory = GameParams.Instance.Units.Where(
                     unit => unit.Category == ViewParams.Category);
@@ -176,7 +176,7 @@ namespace UI.NScreens.ShipyardScreen.Widgets
         {
             // A sign with a serialized category initializes itself each time it is enabled; signs
             // without one must be activated from outside with a unit id.
-            if (_category != UnitParams.CategoryType.Undefined)
+            if (_category != UnitParams.CategoryType.None)
             {
                 Initialize();
                 Activate(new NewUnitSignParams(_category), false);
@@ -195,7 +195,7 @@ namespace UI.NScreens.ShipyardScreen.Widgets
         {
             // Only self-initialized signs deinitialize here, which keeps enable and disable
             // paired.
-            if (_category != UnitParams.CategoryType.Undefined)
+            if (_category != UnitParams.CategoryType.None)
             {
                 Deinitialize();
             }
