@@ -32,13 +32,13 @@ namespace UI.NScreens.NCorporationCreationScreen
         {
             if (!ProfanityFilter.Instance.IsFine(name))
             {
-                ProcessError(ErrorCode.OffensiveCorporationName);
+                ProcessError(ErrorCode.Corporation_NameIsOffensive);
                 return false;
             }
 
             if (!ProfanityFilter.Instance.IsFine(tag))
             {
-                ProcessError(ErrorCode.OffensiveCorporationTag);
+                ProcessError(ErrorCode.Corporation_TagIsOffensive);
                 return false;
             }
 
@@ -56,39 +56,39 @@ namespace UI.NScreens.NCorporationCreationScreen
 
             switch (errorCode)
             {
-                case ErrorCode.CorporationNameNotAvailable:
+                case ErrorCode.Corporation_NameTaken:
                     errorTitle = NLocaleSystem.GetString("MessageDialog_CorporationCreation_CorpNameIsAlreadyTaken_Title");
                     description = NLocaleSystem.GetString("MessageDialog_CorporationCreation_CorpNameIsAlreadyTaken");
                     break;
-                case ErrorCode.CorporationTagNotAvailable:
+                case ErrorCode.Corporation_TagTaken:
                     errorTitle = NLocaleSystem.GetString("MessageDialog_CorporationCreation_CorpTagIsAlreadyTaken_Title");
                     description = NLocaleSystem.GetString("MessageDialog_CorporationCreation_CorpTagIsAlreadyTaken");
                     break;
-                case ErrorCode.CorporationMinPowerRequirementNotMet:
+                case ErrorCode.Corporation_PowerLimitNotMet:
                     errorTitle = NLocaleSystem.GetString("MessageDialog_CorporationCreation_RequirementsNotMet_Title");
                     description = NLocaleSystem.GetString("MessageDialog_CorporationCreation_RequirementsNotMet");
                     break;
                 // Reserved, too long, too short and invalid-character names share one message, so
                 // the player is not told which rule failed.
                 case ErrorCode.ReservedCorporationName:
-                case ErrorCode.CorporationNameExceedsMaxLength:
-                case ErrorCode.CorporationNameIsTooShort:
-                case ErrorCode.CorporationNameContainsInvalidCharacters:
+                case ErrorCode.Corporation_NameTooLong:
+                case ErrorCode.Corporation_NameTooShort:
+                case ErrorCode.Corporation_NameHasInvalidSymbols:
                     errorTitle = NLocaleSystem.GetString("MessageDialog_CorporationCreation_WrongCorpName_Title");
                     description = NLocaleSystem.GetString("MessageDialog_CorporationCreation_WrongCorpName");
                     break;
-                case ErrorCode.OffensiveCorporationName:
+                case ErrorCode.Corporation_NameIsOffensive:
                     errorTitle = NLocaleSystem.GetString("MessageDialog_CorporationCreation_OffensiveName_Title");
                     description = NLocaleSystem.GetString("MessageDialog_CorporationCreation_OffensiveName");
                     break;
-                case ErrorCode.CorporationTagExceedsMaxLength:
-                case ErrorCode.CorporationTagIsTooShort:
-                case ErrorCode.CorporationTagContainsInvalidCharacters:
+                case ErrorCode.Corporation_TagTooLong:
+                case ErrorCode.Corporation_TagTooShort:
+                case ErrorCode.Corporation_TagHasInvalidSymbols:
                 case ErrorCode.ReservedCorporationTag:
                     errorTitle = NLocaleSystem.GetString("MessageDialog_CorporationCreation_WrongCorpTag_Title");
                     description = NLocaleSystem.GetString("MessageDialog_CorporationCreation_WrongCorpTag");
                     break;
-                case ErrorCode.OffensiveCorporationTag:
+                case ErrorCode.Corporation_TagIsOffensive:
                     errorTitle = NLocaleSystem.GetString("MessageDialog_CorporationCreation_OffensiveTag_Title");
                     description = NLocaleSystem.GetString("MessageDialog_CorporationCreation_OffensiveTag");
                     break;

@@ -151,7 +151,7 @@ namespace UI.NScreens.NCorporationSelectionScreen
                             message,
                             NLocaleSystem.GetString("Common_OkBtn")));
                 }
-                else if (error == ErrorCode.CorporationHasTooManyMembers)
+                else if (error == ErrorCode.Corporation_MembersLimit)
                 {
                     MainApplication.Instance.DialogManager.Show(
                         QUATELORDialogType.Message,
