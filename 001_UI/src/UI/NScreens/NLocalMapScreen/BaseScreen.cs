@@ -340,7 +340,7 @@ namespace UI.NScreens.NLocalMapScreen
 			UnitRepair unitRepair = UserPlanet.UnitRepairs.FirstOrDefault((UnitRepair q) => !q.IsActive && q.IsComplete);
 			if (unitRepair != null)
 			{
-				GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(ApplicableEntityType.Repair), CommandFailBehaviour.CancelOnFirstSideError, null, null);
+				GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(ApplicableEntityType.UnitRepair), CommandFailBehaviour.CancelOnFirstSideError, null, null);
 				Core.MainApplication.Instance.QUATELORSystem.TrailEffectSystem.PlayPowerFromLocalMap(buildingVisual.transform, 10);
 				return true;
 			}

@@ -165,14 +165,14 @@ namespace UI.NScreens.NLocalMapScreen
 
             switch ((applicable.ApplicableType))
             {
-                case ApplicableEntityType.Technology:
+                case ApplicableEntityType.Research:
                     OnResearchApplied.NullCheckInvoke();
                     break;
-                case ApplicableEntityType.ProduceUnits:
+                case ApplicableEntityType.UnitProduction:
                 case ApplicableEntityType.ProduceTechAssetUnits:
                     OnProductionApplied.NullCheckInvoke();
                     break;
-                case ApplicableEntityType.RepairUnits:
+                case ApplicableEntityType.UnitRepair:
                     OnRepairApplied.NullCheckInvoke();
                     break;
             }

@@ -580,20 +580,20 @@ namespace UI.NScreens.NLocalMapScreen
 		public static void ApplyResearch(User user)
 		{
 			if (HasCompletedResearches(user))
-				ApplyCompletedProcesses(ApplicableEntityType.ResearchBuilding);
+				ApplyCompletedProcesses(ApplicableEntityType.Research);
 		}
 
 		public static void ApplyDefenseProduction(UserPlanet userPlanet)
 		{
 			if (userPlanet.UnitProductionBuildings.GetCompletedProduction(CategoryType.Defense) != null)
-				ApplyCompletedProcesses(ApplicableEntityType.DefenseProductions);
+				ApplyCompletedProcesses(ApplicableEntityType.DefenceUnitProduction);
 		}
 
 		public static void ApplyUnitProduction(UserPlanet userPlanet)
 		{
 			// Both attack categories are applied together with one UnitProductions command.
 			if (userPlanet.UnitProductionBuildings.GetCompletedProduction(CategoryType.Attack) != null || userPlanet.UnitProductionBuildings.GetCompletedProduction(CategoryType.Attack2) != null)
-				ApplyCompletedProcesses(ApplicableEntityType.UnitProductions);
+				ApplyCompletedProcesses(ApplicableEntityType.UnitProduction);
 		}
 
 		public static void ApplyRepair(UserPlanet userPlanet)

@@ -240,7 +240,7 @@ namespace UI.NScreens.NLocalMapScreen
                     case ApplicableEntityType.Research: OnResearchApplySent.NullCheckInvoke(); break;
                     case ApplicableEntityType.UnitProduction:
                     case ApplicableEntityType.TraderProduction: OnProductionApplySent.NullCheckInvoke(); break;
-                    case ApplicableEntityType.TwcRepairWorkshopRevive: OnRepairApplySent.NullCheckInvoke(); break;
+                    case ApplicableEntityType.UnitRepair: OnRepairApplySent.NullCheckInvoke(); break;
                 }
             }
         }

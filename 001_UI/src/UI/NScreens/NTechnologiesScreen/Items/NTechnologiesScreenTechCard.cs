@@ -118,7 +118,7 @@ namespace UI.NScreens.NTechnologiesScreen.Items
             // Applies completion only when the research timer really finished.
             if (Model.ResearchTimelineProcess != null && Model.ResearchTimelineProcess.IsComplete)
             {
-                GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(ApplicableEntityType.Technology), CommandFailBehaviour.Instant, null, null);
+                GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(ApplicableEntityType.Research), CommandFailBehaviour.Instant, null, null);
             }
         }
 
