@@ -39,7 +39,7 @@ namespace UI.NScreens.NBoostCategoriesScreen
         private readonly List<ItemParams.ItemType> _listOfItemTypes = new List<ItemParams.ItemType>
         {
             ItemParams.ItemType.Slot,
-            ItemParams.ItemType.Boost,
+            ItemParams.ItemType.Buff,
         };
 
         public NBoostCategory CreateCategory(ItemParams itemParams, NBoostCategoriesScreen boostsScreen)

@@ -297,7 +297,7 @@ namespace UI.NScreens.NShopScreen
 				ApplyChest(itemParams);
 				return;
 			}
-			if (itemParams.Type == ItemParams.ItemType.NameChange)
+			if (itemParams.Type == ItemParams.ItemType.NicknameChange)
 			{
 				QUATELORSystem.Instance.ShowScreen(ScreenType.NicknameChange, new SubwindowChangeNameScreenParams { IsItemUsed = true });
 				return;

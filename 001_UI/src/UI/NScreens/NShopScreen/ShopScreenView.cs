@@ -700,9 +700,9 @@ namespace UI.NScreens.NShopScreen
         private static readonly Dictionary<CategoryTab, ItemParams.ItemType[]> CategoryItemTypes = new Dictionary<CategoryTab, ItemParams.ItemType[]>
                                                                                                  {
                                                                                                      {CategoryTab.Resources, new[] { ItemParams.ItemType.Resource, ItemParams.ItemType.GasBalloon }},
-                                                                                                     {CategoryTab.Planet, new[] {ItemParams.ItemType.Base, ItemParams.ItemType.Boost}},
+                                                                                                     {CategoryTab.Planet, new[] {ItemParams.ItemType.Base, ItemParams.ItemType.Buff}},
                                                                                                      {CategoryTab.Battle, new[] {ItemParams.ItemType.Booster, ItemParams.ItemType.Miscellaneous}},
-                                                                                                     {CategoryTab.Speedups, new[] {ItemParams.ItemType.Speedup}}
+                                                                                                     {CategoryTab.Speedups, new[] {ItemParams.ItemType.TimeReduce}}
                                                                                                  };
 
         /// <summary>

@@ -170,13 +170,13 @@ namespace UI.NScreens.LeagueRewardSubScreen.Model
                     Title = NItemsLocalizationHelper.GetBoostTypeName(itemParams.BuffType);
                     break;
 
-                case GameParameters.ItemParams.ItemType.ResourcePack:
+                case GameParameters.ItemParams.ItemType.Resource:
                     var resource = itemParams.Resources;
                     var itemType = InventoryHelper.GetResourceType(resource);
                     Title = NLocaleSystem.GetString(string.Format(ResourceTypeKey, itemType.ToString().ToLower()));
                     break;
 
-                case GameParameters.ItemParams.ItemType.PackageSpeedUp:
+                case GameParameters.ItemParams.ItemType.TimeReduce:
                     Title = NLocaleSystem.GetString(SpeedUpTitleKey);
                     break;
 
