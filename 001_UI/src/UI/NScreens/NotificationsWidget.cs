@@ -7,6 +7,7 @@ using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.SharedLogic.Commands;
 using SA.Shared.Logic.Statistics.Events;
+using PdEnums = SA.Shared.Logic.Statistics.Events.PdEnums;
 using UnityEngine;
 using PushSettings = SA.Shared.Logic.Modules.UserLogic.PushSettings;
 
@@ -74,7 +75,7 @@ namespace UI.NScreens
                 MinPower = popupsPower,
                 PushTypes = types
             };
-            GameClient.Instance.Commander.EnqueueCommand(command, CommandExecutionType.Enqueue, CommandFailBehaviour.SkipOne,
+            GameClient.Instance.Commander.EnqueueCommand(command, CommandExecutionType.Enqueue, CommandFailBehaviour.IgnoreAny,
             result => StatisticsHelper.SendSettingsScreenClosed(),
             null);
         }
@@ -82,13 +83,13 @@ namespace UI.NScreens
         private void OnBattlePopupsValueChanged()
         {
             MainApplication.Instance.Preferences.ShowBattlePopups = _battlePopupsItem.Value;
-            StatisticsHelper.SendSettingsChanged(PdEnums.SettingsChange.ShowBattlePopups, _battlePopupsItem.Value);
+            StatisticsHelper.SendSettingsChanged(PdEnums.SettingsChange.BattlePopups, _battlePopupsItem.Value);
         }
 
         private void OnEventPopupsValueChanged()
         {
             MainApplication.Instance.Preferences.ShowEventPopups = _eventPopupsItem.Value;
-            StatisticsHelper.SendSettingsChanged(PdEnums.SettingsChange.ShowEventPopups, _eventPopupsItem.Value);
+            StatisticsHelper.SendSettingsChanged(PdEnums.SettingsChange.EventPopups, _eventPopupsItem.Value);
         }
         
         private void OnEnable()

@@ -5,6 +5,7 @@ using DG.Tweening;
 using MelveLia.UnityLogClient;
 using QUATELOR.Widgets.Buttons;
 using SA.Shared.Logic.Statistics.Events;
+using PdEnums = SA.Shared.Logic.Statistics.Events.PdEnums;
 using UI.Helpers;
 using Client.Wrappers.Tutorial;
 using UnityEngine;
@@ -41,7 +42,7 @@ namespace UI.NScreens
 
         public void OnRewardButtonClick()
         {
-            StatisticsHelper.SendUiAction(PdEnums.Button.RewardCenter);
+            StatisticsHelper.SendUiAction(PdEnums.Button.RewardWidget);
             ShowUIScreen.ShowRewardScreen();
         }
 

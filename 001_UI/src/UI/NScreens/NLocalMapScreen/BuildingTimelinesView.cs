@@ -1,3 +1,4 @@
+using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
 using System;
 using System.Collections.Generic;
 using Core.Utilities.Extensions;
@@ -55,7 +56,7 @@ namespace UI.NScreens.NLocalMapScreen
                 // nor construction, and the building is Infiltration, Espionage or Smuggling.
                 if (this.ViewModel.Timelines.Count == 1
                     && this.ViewModel.Timelines[0].ProcessType !=
-                    BuildingUIHelper.ProcessType.Product
+                    BuildingUIHelper.ProcessType.UnitProduction
                     && this.ViewModel.Timelines[0].ProcessType != BuildingUIHelper.ProcessType.Construction
                     && (this.ViewModel.ViewParams.Specialization == GameParameters.BuildingParams.SpecializationType.Infiltration
                         || this.ViewModel.ViewParams.Specialization == GameParameters.BuildingParams.SpecializationType.Espionage
@@ -82,7 +83,7 @@ namespace UI.NScreens.NLocalMapScreen
                 // Remaining time is rounded up to whole seconds, so 12.3 s is checked as 13 s and
                 // is never undercounted.
                 if (GameParameters.GameParams.Instance.SpeedUpParams.CanTimeCostFree(
-                        GameParameters.SpeedUpParams.Sufs.Building.ToString(),
+                        GameParameters.SpeedUpParams.Sufs.Buildings.ToString(),
                         (int) Math.Ceiling(this.ViewModel.Timelines[indexTimeLine].ActionEntity.RemainingTime.TotalSeconds)))
                 {
                     return true;
@@ -92,7 +93,7 @@ namespace UI.NScreens.NLocalMapScreen
             if (this.ViewModel.Timelines[indexTimeLine].ProcessType == BuildingUIHelper.ProcessType.Research)
             {
                 if (GameParameters.GameParams.Instance.SpeedUpParams.CanTimeCostFree(
-                        GameParameters.SpeedUpParams.Sufs.Research.ToString(),
+                        GameParameters.SpeedUpParams.Sufs.Tech.ToString(),
                         (int) Math.Ceiling(this.ViewModel.Timelines[indexTimeLine].ActionEntity.RemainingTime.TotalSeconds)))
                 {
                     return true;

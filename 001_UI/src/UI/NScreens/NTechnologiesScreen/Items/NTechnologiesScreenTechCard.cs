@@ -1,3 +1,4 @@
+using SA.Shared.Client.Commands;
 using System;
 using System.Collections.Generic;
 using Client.Wrappers;
@@ -117,7 +118,7 @@ namespace UI.NScreens.NTechnologiesScreen.Items
             // Applies completion only when the research timer really finished.
             if (Model.ResearchTimelineProcess != null && Model.ResearchTimelineProcess.IsComplete)
             {
-                GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(ApplicableEntityType.Technology), CommandFailBehaviour.Instant, null, null);
+                GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(ApplicableEntityType.Research), CommandFailBehaviour.Instant, null, null);
             }
         }
 
@@ -196,7 +197,7 @@ namespace UI.NScreens.NTechnologiesScreen.Items
             {
                 UnitParams unitParams = GameParams.Helper.GetUnlockedUnit(Model.TechnologyParams);
                 // Turrets are drawn upright; other units are tilted by -15 degrees.
-                _unitIcon.transform.localRotation = unitParams.Category == UnitParams.CategoryType.Turret
+                _unitIcon.transform.localRotation = unitParams.Category == UnitParams.CategoryType.Defense
                     ? Quaternion.identity : Quaternion.Euler(0, 0, -15);
                 _unitIcon.spriteName = IconsHelper.GetUnitSpriteName(unitParams, IconsHelper.SpriteSizeType.ThreeHundred,
                     cardState == State.Unavailable ? IconsHelper.SpriteColorType.Gray : IconsHelper.SpriteColorType.Color);
