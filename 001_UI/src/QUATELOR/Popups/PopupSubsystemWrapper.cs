@@ -46,7 +46,7 @@ namespace QUATELOR.Popups
             }
         }
 
-        public void Activate(PopupSubsystemWrapperActivateParams activateParams, bool immediately)
+        public void Activate(PopupSubsystemWrapperActivateParams activateParams, bool immediately = false)
         {
             if (_isActive)
             {

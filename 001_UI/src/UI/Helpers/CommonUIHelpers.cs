@@ -223,7 +223,7 @@ namespace UI.Helpers
         /// <summary>
         /// Name of a building, technology or unit, by the entity's class.
         /// </summary>
-        public static string GetEntityName(EntityParams entity)
+        public static string GetEntityName(this EntityParams entity)
         {
             if (entity == null)
             {

@@ -43,7 +43,7 @@ namespace UI.Helpers
 		public static bool CanAttack(GalaxyEntity entity)
 		{
 			GalaxyEntity.Result canBeAttackedResult = entity.CanBeAttacked(GameClient.Instance.User);
-			if (canBeAttackedResult == GalaxyEntity.Result.IsShielded)
+			if (canBeAttackedResult == GalaxyEntity.Result.Shield)
 			{
 				GalaxyPlanet targetPlanet = entity as GalaxyPlanet;
 				// A shielded entity that is not a planet is refused without any popup.
@@ -55,15 +55,15 @@ namespace UI.Helpers
 				return false;
 			}
 
-			if(canBeAttackedResult == GalaxyEntity.Result.IsNoob)
+			if(canBeAttackedResult == GalaxyEntity.Result.WeakUser)
 			{
-				// An IsNoob result maps to the StrongUser message and IsStrong maps to the
-				// WeakUser message.
+				// A WeakUser result (the target is too weak) shows the StrongUser message and a
+				// StrongUser result shows the WeakUser message.
 				MainApplication.Instance.UIPopupSystem.CreateSystemInfoPopup(NLocaleSystem.GetString("MSG_AttackFail_StrongUser"));
 				return false;
 			}			
 			
-			if(canBeAttackedResult == GalaxyEntity.Result.IsStrong)
+			if(canBeAttackedResult == GalaxyEntity.Result.StrongUser)
 			{
 				MainApplication.Instance.UIPopupSystem.CreateSystemInfoPopup(NLocaleSystem.GetString("MSG_AttackFail_WeakUser"));
 				return false;

@@ -72,7 +72,7 @@ namespace UI.Helpers
         public static string GetUnitSpriteName(UnitParams unitParams, SpriteSizeType size = SpriteSizeType.Default, SpriteColorType color = SpriteColorType.Default)
         {
             var unitId = unitParams.Id;
-            if (unitParams.Specialization == UnitParams.SpecializationType.PlanetDestroyer)
+            if (unitParams.Specialization == UnitParams.SpecializationType.DeathStar)
             {
                 // Every planet destroyer shares one sprite family whatever its own id is.
                 unitId = "Deathstar";

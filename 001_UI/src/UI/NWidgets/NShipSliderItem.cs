@@ -59,7 +59,7 @@ namespace UI.NWidgets
 
             _capacity = GameParams.Instance.GetUnitParams(_shipId).Capacity;
             // The storage bonus is applied once here; later bonus changes need another Set call.
-            _capacity = GameClient.Instance.User.Bonuses.ApplyBonusTo(_capacity, BoostTypes.Storage, _shipId);
+            _capacity = GameClient.Instance.User.Bonuses.ApplyBonusTo(_capacity, BoostTypes.FleetResourceCapacity, _shipId);
 
             UpdateNameLabel();
             UpdateIcon();

@@ -94,13 +94,13 @@ namespace UI.NWidgets
 
                 switch (npc.Faction)
                 {
-                    case NpcFaction.Pirate_Metal:
+                    case NpcFaction.Metal:
                         colorSchemeIndex = ColorSchemeIndex.PirateMetal;
                         break;
-                    case NpcFaction.Pirate_Poly:
+                    case NpcFaction.Polymer:
                         colorSchemeIndex = ColorSchemeIndex.PiratePoly;
                         break;
-                    case NpcFaction.Pirate_Anti:
+                    case NpcFaction.Antimatter:
                         colorSchemeIndex = ColorSchemeIndex.PirateAnti;
                         break;
                 }

@@ -32,7 +32,7 @@ namespace QUATELOR.Deprecated.Dialogs
             get { return CurrentType.HasValue; }
         }
 
-        public void Show(QUATELORDialogType type, INUIDialogParameters parameters, Action<INUIDialogResult> onFinished,
+        public void Show(QUATELORDialogType type, INUIDialogParameters parameters, Action<INUIDialogResult> onFinished = null,
             DialogHideAwaiter hideAwaiter = null)
         {
             if (DialogShowEvent != null)
@@ -53,7 +53,7 @@ namespace QUATELOR.Deprecated.Dialogs
         private void ShowImpl(QUATELORDialogType type, INUIDialogParameters parameters, Action<INUIDialogResult> onFinished, DialogHideAwaiter hideAwaiter)
         {
             // The show is reported before creation, so it is logged even when creation is skipped.
-            SA.Common.SharedProviders.Reporter.SharedActionsReporter.Instance.Get().ReportCommon(SA.Common.SharedProviders.Reporter.ReportedUserActionType.QUATELORDialogShow, type.ToString());
+            SA.Common.SharedProviders.Reporter.SharedActionsReporter.Instance.Get().ReportCommon(SA.Common.SharedProviders.Reporter.ReportedUserActionType.DialogOpen, type.ToString());
             GameObject gameObject = CreateDialog(type, hideAwaiter);
             if (gameObject != null)
             {

@@ -69,7 +69,7 @@ namespace UI.NSubScreens.NSubsequentsSubScreen
             }
             else if (_model is GameParameters.UnitParams)
             {
-                ShowUIScreen.ShowFleetConstructionScreen(_model.Id, GameParameters.BuildingParams.SpecializationType.Shipyard, null);
+                ShowUIScreen.ShowFleetConstructionScreen(_model.Id, GameParameters.BuildingParams.SpecializationType.UnitManufacturer, null);
             }
         }
 

@@ -26,7 +26,7 @@ namespace UI.NSubScreens.NTwcWarpLostSubScreen
         {
             var user = Client.Base.GameClient.Instance.User;
             // Counts only the user's slots that are open now, not the lost ones.
-            return  user.Warp.Slots.Count(x => x.State == WarpSlotState.Opened);
+            return  user.Warp.Slots.Count(x => x.State == WarpSlotState.Unlocked);
         }
 
         public int GetLostSlotsCount()

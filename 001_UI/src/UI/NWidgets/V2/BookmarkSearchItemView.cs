@@ -76,7 +76,7 @@ namespace UI.NWidgets.V2
             {
                 BuyBookmarkSlotCmd cmd = new BuyBookmarkSlotCmd();
                 // The list is reloaded only after the buy command callback runs.
-                GameClient.Instance.Commander.EnqueueCommand(cmd, CommandFailBehaviour.Default, b =>
+                GameClient.Instance.Commander.EnqueueCommand(cmd, CommandFailBehaviour.ReloadOnAny, b =>
                 {
                     BookmarkEvents.OnBookmarkEdited.Publish();
                 }, null);
