@@ -45,7 +45,7 @@ namespace UI.NWidgets.ShipItemNarrow
         public System.Action<string> OnInfoClicked = (string shipId) =>
         {
             QUATELOR.QUATELORSystem.Instance.ShowScreen(QUATELOR.Screens.ScreenType.UnitInfo,
-                                  new NUnitInfoSubScreen.SSParamsUnitInfo(GameParams.Instance.GetUnitParams(shipId)));
+                                  new UI.NSubScreens.NUnitInfoSubScreen.SSParamsUnitInfo(GameParams.Instance.GetUnitParams(shipId)));
         };
 
         /////////////////////////////////////////////////
