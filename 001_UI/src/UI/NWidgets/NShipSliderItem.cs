@@ -43,7 +43,7 @@ namespace UI.NWidgets
         
         public void OnInfoClick()
         {
-            QUATELORSystem.Instance.ShowScreen(ScreenType.UnitInfo, new NUnitInfoSubScreen.SSParamsUnitInfo (GameParams.Instance.GetUnitParams(_shipId)));
+            QUATELORSystem.Instance.ShowScreen(ScreenType.UnitInfo, new UI.NSubScreens.NUnitInfoSubScreen.SSParamsUnitInfo (GameParams.Instance.GetUnitParams(_shipId)));
         }
 
         public void Set(string shipId, UserPlanet userPlanet, int minCountToPerform = 0)
