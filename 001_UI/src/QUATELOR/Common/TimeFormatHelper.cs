@@ -26,7 +26,7 @@ namespace QUATELOR.Common {
 			return ApplyFormatTime(timeSpan, valueFormatTime);
 		}
 
-		public static string ApplyFormatTime(TimeSpan timeSpan, NFormatHelperEnums.ValueFormatTime valueFormatTime = NFormatHelperEnums.ValueFormatTime.Default) {
+		public static string ApplyFormatTime(this TimeSpan timeSpan, NFormatHelperEnums.ValueFormatTime valueFormatTime = NFormatHelperEnums.ValueFormatTime.Default) {
 			// Max and the two Process modes bypass NLocaleSystem formatting entirely; only the
 			// remaining modes reach GetTimeFormat.
 			if (valueFormatTime == NFormatHelperEnums.ValueFormatTime.Max) {

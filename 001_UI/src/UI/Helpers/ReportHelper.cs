@@ -35,7 +35,7 @@ namespace UI.Helpers
 			return default(PlanetId);
 		}
 
-		public static bool IsCurrentUserAttacker(BattleReport report)
+		public static bool IsCurrentUserAttacker(this BattleReport report)
 		{
 			return report.Attacker.UserId == GameClient.Instance.User.Id;
 		}
@@ -45,7 +45,7 @@ namespace UI.Helpers
 			return report.InitiatorParticipant.UserId == GameClient.Instance.User.Id;
 		}
 
-		public static bool IsCurrentUserWin(BattleReport report)
+		public static bool IsCurrentUserWin(this BattleReport report)
 		{
 			var isAttacker = IsCurrentUserAttacker(report);
 			return isAttacker ? report.Result == BattleReport.ResultType.Win : report.Result == BattleReport.ResultType.Defeat;
@@ -55,7 +55,7 @@ namespace UI.Helpers
 		/// A losing attacker gets nothing. A winner keeps the captured debris, and a non-winning
 		/// defender gets what the attacker did not capture.
 		/// </summary>
-		public static Resources GetCapturedDebris(BattleReport report)
+		public static Resources GetCapturedDebris(this BattleReport report)
 		{
 			var isWin = IsCurrentUserWin(report);
 			var isAttacker = IsCurrentUserAttacker(report);
@@ -70,7 +70,7 @@ namespace UI.Helpers
 		/// <summary>
 		/// When the current user did not win, the captured resources come back negated as a loss.
 		/// </summary>
-		public static Resources GetResourcesDiff(BattleReport report)
+		public static Resources GetResourcesDiff(this BattleReport report)
 		{
 			if (IsCurrentUserWin(report))
 			{
