@@ -66,6 +66,8 @@ namespace QUATELOR.Screens
         PromoReward,
         RateUs,
         Bookmarks,
-        PopUpMergeServer
+        PopUpMergeServer,
+        Battle,
+        Undefined
     }
 }

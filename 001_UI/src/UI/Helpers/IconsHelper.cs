@@ -13,7 +13,9 @@ namespace UI.Helpers
 	    public enum SpriteColorType
 	    {
 	        Default,
-            BlackAndWhite
+            BlackAndWhite,
+            Yellow,
+            Blue
 	    }
 
         public enum SpriteSizeType
