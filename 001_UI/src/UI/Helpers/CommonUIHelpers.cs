@@ -178,7 +178,7 @@ namespace UI.Helpers
             return (int)(time.ToUniversalTime() - UnixEpoch).TotalSeconds;
         }
 
-        public static string GetValueMeasurementUnit(ValueType type)
+        public static string GetValueMeasurementUnit(this ValueType type)
         {
             switch (type)
             {
