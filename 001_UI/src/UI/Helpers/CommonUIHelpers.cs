@@ -178,7 +178,7 @@ namespace UI.Helpers
             return (int)(time.ToUniversalTime() - UnixEpoch).TotalSeconds;
         }
 
-        public static string GetValueMeasurementUnit(ValueType type)
+        public static string GetValueMeasurementUnit(this ValueType type)
         {
             switch (type)
             {
@@ -223,7 +223,7 @@ namespace UI.Helpers
         /// <summary>
         /// Name of a building, technology or unit, by the entity's class.
         /// </summary>
-        public static string GetEntityName(EntityParams entity)
+        public static string GetEntityName(this EntityParams entity)
         {
             if (entity == null)
             {
