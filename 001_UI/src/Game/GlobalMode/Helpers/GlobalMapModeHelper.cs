@@ -63,12 +63,12 @@ namespace Game.GlobalMode.Helpers
                 QUATELORSystem.Instance.BackToMainScreen();
                 // The menu is hidden without animation so it cannot still be animating while the
                 // camera moves.
-                mode.ModeController.PopupController.HideEntityMenu(ignoreAnimating: true);
+                mode.ModeController.PopupController.HideEntityMenu(instantly: true);
                 mode.ModeModel.GlobalMapCameraViewport.MoveToPlanetId(planetId, true);
             }
             else
             {
-                sceneManager.ActivateGlobalMapMode(new NGlobalMapScreen.GlobalMapScreenParameters { PlanetX = planetId.X, PlanetY = planetId.Y });
+                sceneManager.ActivateGlobalMapMode(new UI.NScreens.NGlobalMapScreen.GlobalMapScreenParameters { PlanetX = planetId.X, PlanetY = planetId.Y });
             }
         }
 
@@ -138,11 +138,11 @@ namespace Game.GlobalMode.Helpers
         {
             switch (faction)
             {
-                case NpcFaction.SkyBorgs:
+                case NpcFaction.Antimatter:
                     return VisualEffectType.NPCExplosionAnimatterFX;
-                case NpcFaction.TworkAutomatons:
+                case NpcFaction.Metal:
                     return VisualEffectType.NPCExplosionMetalFX;
-                case NpcFaction.Infiltrators:
+                case NpcFaction.Polymer:
                     return VisualEffectType.NPCExplosionPolymerFX;
                 default:
                     return VisualEffectType.None;

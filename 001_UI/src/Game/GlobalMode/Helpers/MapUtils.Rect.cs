@@ -1,3 +1,4 @@
+using SA.Common.Misc;
 using UnityEngine;
 
 namespace Game.GlobalMode.Helpers
@@ -14,6 +15,44 @@ namespace Game.GlobalMode.Helpers
             rect.width *= widthKoef;
             rect.height *= heightKoef;
             rect.center = center;
+        }
+
+        /// <summary>
+        /// The same area as a SharedRect: x edges become Left/Right, y edges Top/Bottom.
+        /// </summary>
+        public static SharedRect ToSharedRect(this Rect rect)
+        {
+            return new SharedRect(rect.xMin, rect.xMax, rect.yMin, rect.yMax);
+        }
+
+        public static Rect ToRect(this SharedRect rect)
+        {
+            return Rect.MinMaxRect(rect.Left, rect.Top, rect.Right, rect.Bottom);
+        }
+
+        /// <summary>
+        /// Rounds outward to whole tiles, so every tile the rect touches stays inside it.
+        /// </summary>
+        public static SharedRect RoundRect(this SharedRect rect)
+        {
+            return new SharedRect(
+                Mathf.Floor(rect.Left),
+                Mathf.Ceil(rect.Right),
+                Mathf.Floor(rect.Top),
+                Mathf.Ceil(rect.Bottom));
+        }
+
+        public static void RoundRect(ref Rect rect)
+        {
+            rect = rect.ToSharedRect().RoundRect().ToRect();
+        }
+
+        /// <summary>
+        /// In place, as the SharedRect overload: each side grows by the multiplier times the size.
+        /// </summary>
+        public static void ExpandRectMul(ref Rect rect, float mulWidth, float mulHeight)
+        {
+            rect = ExpandRectMul(rect.ToSharedRect(), mulWidth, mulHeight).ToRect();
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Game.GlobalMode.Objects.Pools
             _pools = new Dictionary<NpcFaction, ObjectsPool>
             {
                 {NpcFaction.Metal, _metalStationPool},
-                {NpcFaction.Polymers, _polymersStationPool},
+                {NpcFaction.Polymer, _polymersStationPool},
                 {NpcFaction.Antimatter, _antimatterStationPool}
             };
 

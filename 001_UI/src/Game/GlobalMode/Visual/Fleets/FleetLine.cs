@@ -199,8 +199,8 @@ namespace Game.GlobalMode.Visual.Fleets
                     );    
                 }
 
-                _fleetVisualShipFormation = flight.Mission == FlightMissionType.Explore || 
-                                            flight.Mission == FlightMissionType.Investigate
+                _fleetVisualShipFormation = flight.Mission == FlightMissionType.GeneralEspionage || 
+                                            flight.Mission == FlightMissionType.FleetEspionage
                     ? MainApplication.Instance.FleetVisualController.AddProbe(
                         Start,
                         (End - Start).normalized

@@ -84,7 +84,7 @@ namespace Game.LocalMode.Visual.Labels
             TutorialHelper.FocusChanged += FocusChanged;
             TutorialHelper.TutorialModeStateChanged += TutorialModeStateChanged;
 
-            LogicContext.LocalMapWarnings.AnyLocalMapChange += OnAnyLocalMapChange;
+            ((Client.LogicContext.Warnings.ClientLocalMapWarnings)LogicContext.LocalMapWarnings).AnyLocalMapChange += OnAnyLocalMapChange;
             LogicContext.LocalMapWarnings.BuildingCompletedEvent += OnBuildingCompleted;
             LogicContext.LocalMapWarnings.BuildingStartEvent += OnBuildingStart;
             LogicContext.LocalMapWarnings.BuildingUpgradedEvent += OnBuildingUpgraded;
@@ -97,7 +97,7 @@ namespace Game.LocalMode.Visual.Labels
             TutorialHelper.TutorialModeStateChanged -= TutorialModeStateChanged;
             
             LogicContext.LocalMapWarnings.UnitProductionsAppliedEvent -= OnUnitProductionsApplied;
-            LogicContext.LocalMapWarnings.AnyLocalMapChange -= OnAnyLocalMapChange;
+            ((Client.LogicContext.Warnings.ClientLocalMapWarnings)LogicContext.LocalMapWarnings).AnyLocalMapChange -= OnAnyLocalMapChange;
             LogicContext.LocalMapWarnings.BuildingCompletedEvent -= OnBuildingCompleted;
             LogicContext.LocalMapWarnings.BuildingStartEvent -= OnBuildingStart;
             LogicContext.LocalMapWarnings.BuildingUpgradedEvent -= OnBuildingUpgraded;
@@ -131,7 +131,7 @@ namespace Game.LocalMode.Visual.Labels
             // left reads as 13.
             var remaining = (uint)Math.Ceiling(timeline.RemainingTime.TotalSeconds);
 
-            _processProgressBar.SetValueTo(_currentProcess.ProgressCountedFromOriginalDate());
+            _processProgressBar.SetValueTo(TimelineHelper.ProgressCountedFromOriginalDate(_currentProcess));
 
             // Once the free text is shown it stays until the next state refresh resets _free; this
             // avoids asking about free cost every frame.
@@ -349,7 +349,7 @@ namespace Game.LocalMode.Visual.Labels
                     if (completedProduction == null)
                     {
                         var isDefenseConstructionBuilding =
-                            _buildingSpecialization == BuildingParams.SpecializationType.DefenseConstructionBuilding;
+                            _buildingSpecialization == BuildingParams.SpecializationType.CyberPlant;
                         // A defense building with no free defense volume cannot start work, so it
                         // shows no idle hint and the caller falls through to the none state.
                         if (isDefenseConstructionBuilding && !UserPlanetHelper.HasFreeDefenseVolume(UserPlanet))
@@ -397,7 +397,7 @@ namespace Game.LocalMode.Visual.Labels
             {
                 // A repair with no strongest unit has no icon to show, so the state is left to the
                 // caller.
-                var strongest = activeUnitsRepairProcess.UnitsToRepair.GetStrongest();
+                var strongest = UnitsHelper.GetStrongest(activeUnitsRepairProcess.UnitsToRepair);
                 if (strongest == null)
                 {
                     return false;
@@ -415,7 +415,7 @@ namespace Game.LocalMode.Visual.Labels
                 .FirstOrDefault(q => !q.IsActive && q.IsComplete);
             if (completedUnitsRepairProcess != null)
             {
-                var strongest = completedUnitsRepairProcess.UnitsToRepair.GetStrongest();
+                var strongest = UnitsHelper.GetStrongest(completedUnitsRepairProcess.UnitsToRepair);
                 if (strongest == null)
                 {
                     return false;
@@ -453,14 +453,14 @@ namespace Game.LocalMode.Visual.Labels
             
             switch (_buildingSpecialization)
             {
-                case BuildingParams.SpecializationType.FleetConstructionBuilding:
-                case BuildingParams.SpecializationType.DefenseConstructionBuilding:
+                case BuildingParams.SpecializationType.UnitManufacturer:
+                case BuildingParams.SpecializationType.CyberPlant:
                     return UpdateProductionState(immediately);
                 
-                case BuildingParams.SpecializationType.ResearchBuilding:
+                case BuildingParams.SpecializationType.TechDeveloper:
                     return UpdateResearchState(immediately);
                 
-                case BuildingParams.SpecializationType.TransWarpConstructionBuilding:
+                case BuildingParams.SpecializationType.TWC:
                     return UpdateTwcState(immediately);
                 
                 default:
@@ -508,16 +508,16 @@ namespace Game.LocalMode.Visual.Labels
                 return;
             }
             
-            if (_buildingSpecialization == BuildingParams.SpecializationType.TransWarpConstructionBuilding)
+            if (_buildingSpecialization == BuildingParams.SpecializationType.TWC)
             {
                 UpdateTwcState(false);
             }
-            else if (_buildingSpecialization == BuildingParams.SpecializationType.ResearchBuilding)
+            else if (_buildingSpecialization == BuildingParams.SpecializationType.TechDeveloper)
             {
                 UpdateResearchState(false);
             }
-            else if (_buildingSpecialization == BuildingParams.SpecializationType.FleetConstructionBuilding 
-                     || _buildingSpecialization == BuildingParams.SpecializationType.DefenseConstructionBuilding)
+            else if (_buildingSpecialization == BuildingParams.SpecializationType.UnitManufacturer 
+                     || _buildingSpecialization == BuildingParams.SpecializationType.CyberPlant)
             {
                 UpdateProductionState(false);
             }
@@ -545,7 +545,7 @@ namespace Game.LocalMode.Visual.Labels
             {
                 switch (_buildingSpecialization)
                 {
-                    case BuildingParams.SpecializationType.ResearchBuilding:
+                    case BuildingParams.SpecializationType.TechDeveloper:
                         var completedResearch = UserPlanet.User.Technologies.CompletedResearch;
                         if (completedResearch != null)
                         {
@@ -558,15 +558,15 @@ namespace Game.LocalMode.Visual.Labels
 
                         ShowUIScreen.ShowTechnologiesScreen(string.Empty);
                         break;
-                    case BuildingParams.SpecializationType.FleetConstructionBuilding:
-                    case BuildingParams.SpecializationType.DefenseConstructionBuilding:
+                    case BuildingParams.SpecializationType.UnitManufacturer:
+                    case BuildingParams.SpecializationType.CyberPlant:
                         var completeProduction = GameClient.Instance.User.Planets.Planet.UnitProductionBuildings
                             .GetCompleteProduction(_buildingSpecialization).Data;
                         if (completeProduction != null)
                         {
                             // Defense and fleet completions are applied as different entity types.
-                            var type =  _buildingSpecialization == BuildingParams.SpecializationType.DefenseConstructionBuilding
-                                ? ApplicableEntityType.DefenseProduction
+                            var type =  _buildingSpecialization == BuildingParams.SpecializationType.CyberPlant
+                                ? ApplicableEntityType.DefenceUnitProduction
                                 : ApplicableEntityType.UnitProduction;
                             GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(type));
                             MainApplication.Instance.QUATELORSystem.TrailEffectSystem.PlayPowerFromLocalMap(BuildingVisual.transform,
@@ -579,13 +579,13 @@ namespace Game.LocalMode.Visual.Labels
                             .UnitTypes;
                         ShowUIScreen.ShowFleetConstructionScreen(string.Empty, _buildingSpecialization, allTypes.ToList());
                         break;
-                    case BuildingParams.SpecializationType.TransWarpConstructionBuilding:
+                    case BuildingParams.SpecializationType.TWC:
                         var repair = UserPlanet.UnitRepairs
                             .FirstOrDefault(q => !q.IsActive && q.IsComplete);
                         if (repair != null)
                         {
                             GameClient.Instance.Commander.EnqueueCommand(
-                                new ApplyEntityCompletion(ApplicableEntityType.WarpRepair));
+                                new ApplyEntityCompletion(ApplicableEntityType.UnitRepair));
                             MainApplication.Instance.QUATELORSystem.TrailEffectSystem.PlayPowerFromLocalMap(BuildingVisual.transform,
                                 10);
                             return;
@@ -611,7 +611,7 @@ namespace Game.LocalMode.Visual.Labels
             {
                 var costCallback = UserPlanetHelper.GetInstantSpeedupCost(_currentProcessType, remaining);
                 ShowUIScreen.ShowSpeedUpScreenFor(_currentProcessType, costCallback,
-                    BuildingParams.SpecializationType.FleetConstructionBuilding);
+                    BuildingParams.SpecializationType.UnitManufacturer);
                 return;
             }
 
@@ -626,7 +626,7 @@ namespace Game.LocalMode.Visual.Labels
 
             switch (_buildingSpecialization)
             {
-                case BuildingParams.SpecializationType.ResearchBuilding:
+                case BuildingParams.SpecializationType.TechDeveloper:
                     var research = User.Technologies.ActiveResearch;
                     if (research != null && research.IsActive)
                     {
@@ -634,11 +634,11 @@ namespace Game.LocalMode.Visual.Labels
                     }
 
                     break;
-                case BuildingParams.SpecializationType.FleetConstructionBuilding:
-                case BuildingParams.SpecializationType.DefenseConstructionBuilding:
+                case BuildingParams.SpecializationType.UnitManufacturer:
+                case BuildingParams.SpecializationType.CyberPlant:
                     ShowManufacturerInProgress();
                     break;
-                case BuildingParams.SpecializationType.TransWarpConstructionBuilding:
+                case BuildingParams.SpecializationType.TWC:
                     var repair = UserPlanet.UnitRepairs.FirstOrDefault(q => q.IsActive && !q.IsComplete);
                     if (repair != null)
                     {

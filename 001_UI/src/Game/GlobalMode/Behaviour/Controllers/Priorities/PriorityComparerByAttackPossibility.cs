@@ -35,11 +35,12 @@ namespace Game.GlobalMode.Behaviour.Controllers.Priorities
             if (entity.IsNpc)
             {
                 // NPCs are compared using NpcPowerLimiter and an upper bound of float.MaxValue.
-                // Other entities use the default comparison.
-                return GalaxyPlanetUtils.IsScoreEqual(power, entity.UserPower, GameParams.Instance.NpcPowerLimiter, float.MaxValue) == GalaxyEntity.Result.Greater;
+                // Other entities use the default comparison. WeakUser: the entity is below the
+                // range, so the player's power is the greater.
+                return GalaxyPlanetUtils.IsScoreEqual(power, entity.UserPower, GameParams.Instance.NpcPowerLimiter, float.MaxValue) == GalaxyEntity.Result.WeakUser;
             }
 
-            return GalaxyPlanetUtils.IsScoreEqual(power, entity.UserPower) == GalaxyEntity.Result.Greater;
+            return GalaxyPlanetUtils.IsScoreEqual(power, entity.UserPower) == GalaxyEntity.Result.WeakUser;
         }
     }
 }

@@ -201,7 +201,7 @@ namespace Game.GlobalMode.Behaviour.Controllers.Providers.Base
             }
 
             var map = GameClient.Instance.Map;
-            map.QuadTree.GetEntities(ref result, rect.RoundRect(), null);
+            map.QuadTree.GetEntities(ref result, rect.RoundRect(), null, false);
             // Sorting by the quad tree's power comparer before clustering, so the order entities
             // arrive in follows that comparer.
             result.Sort(map.QuadTree.PowerComparer);

@@ -116,7 +116,7 @@ namespace Game.GlobalMode.Behaviour.Controllers.Providers.Entities
 				LoadedRects.Clear();
 
 			UserMap map = GameClient.Instance.Map;
-			map.QuadTree.GetEntities(ref result, rect, LoadedRects);
+			map.QuadTree.GetEntities(ref result, rect, LoadedRects, true);
 			
 			// Recorded after the query, so later calls skip this area until a zoom or a forced
 			// update clears it.
