@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Client.UserGalaxy;
 using Client.UserMap;
 using Game.GlobalMode.Behaviour.Controllers.Providers.Base;
+using Game.GlobalMode.Helpers;
 using SA.Common.Misc;
 using SA.Shared.Client;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;

@@ -67,7 +67,7 @@ namespace Game.GlobalMode.Behaviour.Controllers.Providers.Entities
 			UserMap map = GameClient.Instance.Map;
 			var targetPlanets = Pool.GalaxyEntityListPool.Pop();
 
-			map.QuadTree.GetNpcs(ref targetPlanets, tilesRect);
+			map.QuadTree.GetNpcs(ref targetPlanets, tilesRect, false);
 
 			foreach (GalaxyEntity planet in targetPlanets)
 			{
