@@ -149,7 +149,7 @@ namespace Client.Helpers
 
 		public static bool CanBuyItemWithWarning(ItemParams item, bool showWarning = true)
 		{
-			if (GameClient.Instance.User.Inventory.CanBuyItem(item.Id).ErrorCode == ErrorCode.OK)
+			if (GameClient.Instance.User.Inventory.CanBuyItem(item.Id, 1).ErrorCode == ErrorCode.None)
 				return true;
 			if (showWarning)
 			{
@@ -216,10 +216,10 @@ namespace Client.Helpers
 			// the shield returns those flights, so the player must confirm.
 			if (boostParams.BuffType == GameParameters.BoostTypes.Shield && GameClient.Instance.User.Flights.PvpFlights.Any())
 			{
-				MainApplication.Instance.DialogManager.Show(QUATELORDialogType.YesNo, new DialogYesNo.YesNoDialogParameters(string.Empty, NLocaleSystem.GetString("N_PvpFlightsWillBeReturned"),
+				MainApplication.Instance.DialogManager.Show(QUATELORDialogType.YesNo, new YesNoDialogParameters(string.Empty, NLocaleSystem.GetString("N_PvpFlightsWillBeReturned"),
 						NLocaleSystem.GetString("N_ApplyAnyway"), NLocaleSystem.GetString("N_DontApply")), result =>
 					{
-						if (((DialogYesNo.YesNoDialogResult) result).YesClicked)
+						if (((YesNoDialogResult) result).YesClicked)
 						{
 							yesAction();
 						}
@@ -250,17 +250,17 @@ namespace Client.Helpers
 				    longestBuff.Timeline.RemainingTime.TotalSeconds >= boostParams.BuffDuration)
 				{
 					MainApplication.Instance.DialogManager.Show(QUATELORDialogType.Message,
-						new DialogMessage.MessageDialogParameters(string.Empty,
+						new MessageDialogParameters(string.Empty,
 							NLocaleSystem.GetString("Boost_AlreadyExistsStronger"),
 							NLocaleSystem.GetString("Common_OkBtn")), result => { }, awaiter);
 				}
 				else
 				{
 					MainApplication.Instance.DialogManager.Show(QUATELORDialogType.YesNo,
-						new DialogYesNo.YesNoDialogParameters(string.Empty, NLocaleSystem.GetString("N_HasSenseToApplyBoost"),
+						new YesNoDialogParameters(string.Empty, NLocaleSystem.GetString("N_HasSenseToApplyBoost"),
 							NLocaleSystem.GetString("N_ApplyAnyway"), NLocaleSystem.GetString("N_DontApply")), result =>
 						{
-							if (((DialogYesNo.YesNoDialogResult) result).YesClicked)
+							if (((YesNoDialogResult) result).YesClicked)
 							{
 								yesAction();
 							}
@@ -331,7 +331,7 @@ namespace Client.Helpers
 				// the loop above removes every user item.
 				var storeItems =
 					itemsFrom.Contains(ItemsFrom.Shop)
-						? GameParams.Instance.Items.Where(kvp => kvp.Value.Type == itemType).Select(kvp => new ItemStack(kvp.Value)).ToList()
+						? GameParams.Instance.Items.Where(kvp => kvp.Value.Type == itemType).Select(kvp => new ItemStack(kvp.Value, 0)).ToList()
 						: new List<ItemStack>();
 				
 				if (showCountsForShopOnly)
@@ -456,7 +456,7 @@ namespace Client.Helpers
 			{
 				var title = NLocaleSystem.GetString("dialong_chestlocked_noitem_title");
 				var description = NLocaleSystem.GetString("dialong_chestlocked_noitem_description");
-				dialogParameters = new DialogMessage.MessageDialogParameters(title, description, NLocaleSystem.GetString("Common_YesBtn"));
+				dialogParameters = new MessageDialogParameters(title, description, NLocaleSystem.GetString("Common_YesBtn"));
 			}
 			else
 			{
@@ -470,7 +470,7 @@ namespace Client.Helpers
 						var titleKey = "item_info_customchest_corporation_" + leagueLevel.ToString().ToLower();
 						var title = NLocaleSystem.GetString(nameKey);
 						var description = string.Format(NLocaleSystem.GetString(titleKey), displayRank);
-						dialogParameters = new DialogMessage.MessageDialogParameters(title, description, NLocaleSystem.GetString("Common_YesBtn"));
+						dialogParameters = new MessageDialogParameters(title, description, NLocaleSystem.GetString("Common_YesBtn"));
 						break;
 					case ChestType.EventMilestone:
 						// Milestone chests show no dialog at all.
@@ -616,7 +616,7 @@ namespace Client.Helpers
 			var list = GameParams.Helper.GetResourceItemsForUser(GameClient.Instance.User)
 				.Where(itemParams => itemParams != null && itemParams.Type == ItemParams.ItemType.Resources &&
 				                     resourceTypes.Any(resourceType => itemParams.Resources.GetValue(resourceType) > 0))
-				.Select(itemParams => new ItemStack(itemParams)).ToList();
+				.Select(itemParams => new ItemStack(itemParams, 0)).ToList();
 
 			return list;
 		}

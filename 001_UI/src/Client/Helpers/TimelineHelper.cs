@@ -182,9 +182,9 @@ namespace Client.Helpers
                 // Only a shortage of free currency is caught before sending. It opens the promo
                 // screen and nothing is enqueued. Other validation failures still go to the server
                 // and reach onError.
-                if (command.Validate(GameClient.Instance.User).ErrorCode == VoidResult.ResultCode.FreeAmountNotEnough_800)
+                if (command.Validate(GameClient.Instance.User).ErrorCode == ErrorCode.Premium_NotEnough)
                 {
-                    UIHelpers.ShowUIScreen.ShowPromoActionsScreen();
+                    ShowUIScreen.ShowPromoActionsScreen();
                     return;
                 }
 

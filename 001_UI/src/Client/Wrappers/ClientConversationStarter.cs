@@ -33,7 +33,7 @@ namespace Client.Wrappers
 			if (!this.Messenger.Available || contactId <= 0)
 			{
 				//Show popup with error
-				var popup = Core.MainApplication.Instance.UIPopupSystem.CreateBlueInfoPopup(
+				Core.MainApplication.Instance.UIPopupSystem.CreateBlueInfoPopup(
 				QUATELOR.Localization.NLocaleSystem.GetString("popup_chat_cannot_be_started"));
 				return;
 			}
@@ -58,7 +58,7 @@ namespace Client.Wrappers
 				// A failed friend add shows the same error popup as an unavailable messenger.
 				if (!result.Succeed)
 				{
-					var popup = Core.MainApplication.Instance.UIPopupSystem.CreateBlueInfoPopup(
+					Core.MainApplication.Instance.UIPopupSystem.CreateBlueInfoPopup(
 						QUATELOR.Localization.NLocaleSystem.GetString("popup_chat_cannot_be_started"));
 				}
 				else

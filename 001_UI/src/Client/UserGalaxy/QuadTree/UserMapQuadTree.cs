@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Game.GlobalMode.Behaviour.Controllers.Priorities;
+using Game.GlobalMode.Helpers;
 using SA.Shared.Client;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Modules.World.MapLogic;

@@ -6,6 +6,7 @@ using Game.GlobalMode;
 using Game.GlobalMode.Behaviour.Controllers;
 using Game.GlobalMode.Behaviour.Controllers.Providers.Base;
 using Game.GlobalMode.Behaviour.Controllers.Providers.Entities;
+using Game.GlobalMode.Helpers;
 using Game.GlobalMode.Objects.Entities;
 using Game.GlobalMode.Viewport;
 using QUATELOR.Navigation;

@@ -151,7 +151,7 @@ namespace Client.Wrappers.Tutorial.ClientTutorialStepProcessors
             try
             {
                 User user = GameClient.Instance.User;
-                UserPlanetLogic.UserPlanet planetProviderUserPlanet = GameClient.Instance.PlanetProvider.UserPlanet;
+                SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.UserPlanet planetProviderUserPlanet = GameClient.Instance.PlanetProvider.UserPlanet;
                 FakeBattleReport report = new FakeBattleReport("SendFakeFleet") { Mission = FlightMissionType.Escape, Result = BattleReport.ResultType.Attacker, IsTargetDestroyed = true };
                 report.Attacker.SetInfo(user, planetProviderUserPlanet);
                 var unitListFromPlanetFleet = planetProviderUserPlanet.Fleet.Units.ToList();
