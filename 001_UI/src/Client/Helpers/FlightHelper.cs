@@ -20,6 +20,7 @@ using UI.Helpers;
 using UI.NDialogs.DialogMessage;
 using UI.NDialogs.DialogYesNo;
 using UI.NScreens;
+using SA.Shared.Client.Commands;
 
 #endregion
 
@@ -157,7 +158,7 @@ namespace Client.Helpers
 				}
 			}
 
-			bool isStatusValid = flight.Status != FlightStatusType.Complete && flight.Status != FlightStatusType.Unknown;
+			bool isStatusValid = flight.Status != FlightStatusType.Done && flight.Status != FlightStatusType.None;
 
             var isScanRunning = true; 
 

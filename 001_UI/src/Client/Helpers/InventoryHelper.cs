@@ -22,6 +22,8 @@ using UI.NScreens.NShopScreen;
 using Type = SA.Shared.Logic.Storable.UserLogic.Resources.Type;
 using Debug = UnityEngine.Debug;
 using GameParameters = SA.Shared.Logic.Parameters.GameParameters;
+using DialogYesNo = UI.NDialogs.DialogYesNo;
+using DialogMessage = UI.NDialogs.DialogMessage;
 
 namespace Client.Helpers
 {

@@ -201,14 +201,14 @@ namespace Client.Helpers
         {
             string localeMessage = string.IsNullOrEmpty(message) ? "N_Building_MSG_AlreadyRunning" : message;
 
-            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.ConstructProcess, timelineProcess, localeMessage, SpecializationType.Unknown);
+            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.Buildings, timelineProcess, localeMessage, SpecializationType.Unknown);
         }
 
         public static void ShowDialogResearchProcessInTheWay(ITimelineProcess timelineProcess, string message = null)
         {
             string localeMessage = string.IsNullOrEmpty(message) ? "N_Research_MSG_AlreadyRunning" : message;
 
-            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.ResearchProcess, timelineProcess, localeMessage, SpecializationType.Unknown);
+            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.Tech, timelineProcess, localeMessage, SpecializationType.Unknown);
         }
         
         public static void ShowDialogProductionProcessInTheWay(ITimelineProcess timelineProcess, string message = null, SpecializationType specializationType = SpecializationType.Unknown)
@@ -219,7 +219,7 @@ namespace Client.Helpers
                                        specializationType == SpecializationType.Turret ? "turretconstructionscreen_msg_alreadyrunning" : "FleetConstructionScreen_MSG_AlreadyRunning" :
                                        message;
 
-            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.ProductionProcess, timelineProcess, localeMessage, specializationType);
+            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.Fleet, timelineProcess, localeMessage, specializationType);
         }
 
         public static void ShowDialogNotPurchasedProcessSlot(ActionEntity actionEntity, 
@@ -230,14 +230,14 @@ namespace Client.Helpers
 
             // Choosing Yes opens the boost screen at the given category. Choosing No only closes
             // the dialog.
-            MainApplication.Instance.DialogManager.Show(dialogType: QUATELORDialogType.YesNo,
-                                                        dialogParameters: new YesNoDialogParameters(
+            MainApplication.Instance.DialogManager.Show(type: QUATELORDialogType.YesNo,
+                                                        parameters: new YesNoDialogParameters(
                                                             title: string.Empty,
                                                             text: NLocaleSystem.GetString(localeMessage),
-                                                            yesBtnCaption: NLocaleSystem.GetString("Common_YesBtn"),
-                                                            noBtnCaption: NLocaleSystem.GetString("Common_NoBtn"),
-                                                            infoLabel: string.Empty),
-                                                        onResultCallback: result =>
+                                                            buttonYesText: NLocaleSystem.GetString("Common_YesBtn"),
+                                                            buttonNoText: NLocaleSystem.GetString("Common_NoBtn"),
+                                                            buttonAbortText: string.Empty),
+                                                        onFinished: result =>
                                                                           {
                                                                               YesNoDialogResult dialogResult = (YesNoDialogResult)result;
 
@@ -246,7 +246,7 @@ namespace Client.Helpers
                                                                                   ShowUIScreen.ShowBoostCategoriesScreen(startBoostCategory);
                                                                               }
                                                                           },
-                                                        awaiter: new TimelineDialogHideAwaiter(actionEntity));
+                                                        hideAwaiter: new TimelineDialogHideAwaiter(actionEntity));
         }
 
         public static Func<uint> GetInstantSpeedupCost(Sufs type, float timeLeft)
@@ -314,14 +314,14 @@ namespace Client.Helpers
 
             // Otherwise the player is prompted to build the AnsibleRing. This dialog has no
             // awaiter tied to a process.
-            MainApplication.Instance.DialogManager.Show(dialogType: QUATELORDialogType.YesNo,
-                                                        dialogParameters: new YesNoDialogParameters(
+            MainApplication.Instance.DialogManager.Show(type: QUATELORDialogType.YesNo,
+                                                        parameters: new YesNoDialogParameters(
                                                             title: string.Empty,
                                                             text: NLocaleSystem.GetString("Corporation_RequireAnsibleRing"),
-                                                            yesBtnCaption: NLocaleSystem.GetString("Common_YesBtn"),
-                                                            noBtnCaption: NLocaleSystem.GetString("Common_NoBtn"),
-                                                            infoLabel: string.Empty),
-                                                        onResultCallback: result =>
+                                                            buttonYesText: NLocaleSystem.GetString("Common_YesBtn"),
+                                                            buttonNoText: NLocaleSystem.GetString("Common_NoBtn"),
+                                                            buttonAbortText: string.Empty),
+                                                        onFinished: result =>
                                                         {
                                                             YesNoDialogResult dialogResult = (YesNoDialogResult)result;
 
@@ -330,7 +330,7 @@ namespace Client.Helpers
                                                                 ShowUIScreen.ShowBuildingConstructionScreen("AnsibleRing");
                                                             }
                                                         },
-                                                        awaiter: null);
+                                                        hideAwaiter: null);
 
             // This returns false even when Yes is clicked, because that path leads to the
             // construction screen and not to the corporation window.
@@ -339,7 +339,7 @@ namespace Client.Helpers
 
         public static void ShowDialogFirstLevelConstructionProcessInTheWay(ITimelineProcess timelineProcess)
         {
-            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.ConstructProcess, timelineProcess, "n_common_msg_alreadyrunning", SpecializationType.Unknown);
+            ShowDialogProcessInTheWay(SpeedUpParams.Sufs.Buildings, timelineProcess, "n_common_msg_alreadyrunning", SpecializationType.Unknown);
         }
         #endregion
 
@@ -497,14 +497,14 @@ namespace Client.Helpers
         {
             // Choosing Yes opens the speed-up screen. The cost is priced from the time the process
             // has left at that moment.
-            MainApplication.Instance.DialogManager.Show(dialogType: QUATELORDialogType.YesNo,
-                                                        dialogParameters: new YesNoDialogParameters(
+            MainApplication.Instance.DialogManager.Show(type: QUATELORDialogType.YesNo,
+                                                        parameters: new YesNoDialogParameters(
                                                             title: string.Empty,
                                                             text: NLocaleSystem.GetString(messageLocaleString),
-                                                            yesBtnCaption: NLocaleSystem.GetString("Common_YesBtn"),
-                                                            noBtnCaption: NLocaleSystem.GetString("Common_NoBtn"),
-                                                            infoLabel: string.Empty),
-                                                        onResultCallback: result =>
+                                                            buttonYesText: NLocaleSystem.GetString("Common_YesBtn"),
+                                                            buttonNoText: NLocaleSystem.GetString("Common_NoBtn"),
+                                                            buttonAbortText: string.Empty),
+                                                        onFinished: result =>
                                                                           {
                                                                               YesNoDialogResult dialogResult = (YesNoDialogResult)result;
 
@@ -516,7 +516,7 @@ namespace Client.Helpers
                                                                                   OnSpeedUpApproved(timelineProcess, speedUpSuff, specializationType);
                                                                               }
                                                                           },
-                                                        awaiter: new TimelineDialogHideAwaiter(timelineProcess));
+                                                        hideAwaiter: new TimelineDialogHideAwaiter(timelineProcess));
 
         }
 
