@@ -12,5 +12,9 @@ namespace SA.Common.Versioning
 		FB = 4,
 		DebugId = 5,
 		QuickGuest = 6,
+		/// <summary>
+		/// The game's own default avatar, which needs no social network.
+		/// </summary>
+		PP = 7,
 	}
 }

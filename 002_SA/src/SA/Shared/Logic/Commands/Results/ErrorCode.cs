@@ -16,6 +16,7 @@ namespace SA.Shared.Logic.Commands.Results {
         /// values.
         /// </summary>
         InvalidSessionState = 10,
+        ServerVersionMissmatch = 11,
 
         System_ExceptionUnhandled = 100,
         System_UserNotFound = 101,
@@ -221,6 +222,8 @@ namespace SA.Shared.Logic.Commands.Results {
         Corporation_NotEnoughEfficiency = 2032,
         Corporation_CannotChangeOwnTier = 2033,
         Corporation_CannotClaimSalary = 2034,
+        ReservedCorporationName = 2035,
+        ReservedCorporationTag = 2036,
 
 
         Rally_RallyNotFound = 2100,

@@ -46,7 +46,9 @@ namespace SA.Shared.Logic.Parameters.GameParameters
             Combat,
             Defense,
             Premium,
-            Blueprints
+            Blueprints,
+            Plasma,
+            LowTech
         }
 
         /// <summary>

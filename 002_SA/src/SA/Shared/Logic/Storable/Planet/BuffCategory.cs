@@ -1,6 +1,6 @@
 namespace SA.Shared.Logic.Storable.Planet {
 	/// <summary>
-	/// Values are implicit, 0 to 4. Append new categories so the existing numbers keep their
+	/// Values are implicit, 0 to 5. Append new categories so the existing numbers keep their
 	/// meaning.
 	/// </summary>
 	public enum BuffCategory {
@@ -8,6 +8,7 @@ namespace SA.Shared.Logic.Storable.Planet {
 		Development,
 		Resources,
 		War,
-		Shield
+		Shield,
+		Bonus
 	}
 }

@@ -13,5 +13,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
         FleetEspionage = 5,
         Reinforce = 7,
         RallyAttack = 8,
+        Raid = 9,
+        CollectorsAttack = 10,
     }
 }

@@ -35,6 +35,11 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests
         /// </summary>
         public event Action<UserQuest> OnFinish;
 
+        /// <summary>
+        /// Raised after the reward of the quest has been given.
+        /// </summary>
+        public event Action<UserQuest> OnRewarded;
+
         public QuestSystem QuestSystem { get; private set; }
 
         public QuestIdInfo QuestId => _info.QuestId;
@@ -117,7 +122,13 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests
                 return false;
             }
 
-            return QuestSystem.ClaimReward(this);
+            if (!QuestSystem.ClaimReward(this))
+            {
+                return false;
+            }
+
+            OnRewarded?.Invoke(this);
+            return true;
         }
 
         public UserQuestInfo ToInfo()

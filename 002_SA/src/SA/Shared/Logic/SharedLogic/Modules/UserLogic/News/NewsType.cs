@@ -6,6 +6,7 @@ namespace SA.Shared.Logic.SharedLogic.Modules.UserLogic.News
     public enum NewsType : byte
     {
         Regular = 0,
-        Breaking
+        Breaking,
+        ServerMergeCompensation
     }
 }
