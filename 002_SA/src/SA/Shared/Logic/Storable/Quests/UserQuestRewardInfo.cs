@@ -19,5 +19,13 @@ namespace SA.Shared.Logic.Storable.Quests
 
         [Key(0)]
         public int Quantity { get; set; }
+
+        /// <summary>
+        /// Id of the item or unit params the reward gives; empty for rewards of neither.
+        /// </summary>
+        public virtual string GetItemId()
+        {
+            return string.Empty;
+        }
     }
 }

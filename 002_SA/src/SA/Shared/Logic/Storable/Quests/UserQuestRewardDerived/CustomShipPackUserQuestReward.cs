@@ -14,5 +14,10 @@ namespace SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived
 
         [Key(1)]
         public string ShipId { get; set; }
+
+        public override string GetItemId()
+        {
+            return ShipId;
+        }
     }
 }
