@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using SA.Shared.Logic.Modules.UserLogic.Quests.Quests;
 using SA.Shared.Logic.Storable.Quests;
 
@@ -53,6 +54,10 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests
         public QuestConfigInfo QuestConfig => _info.QuestConfig;
 
         public int Priority => QuestConfig.Priority;
+
+        public List<UserQuestRewardInfo> Reward => QuestConfig?.Reward;
+
+        public TutorialType TutorialType => QuestConfig?.TutorialType ?? TutorialType.None;
 
         public UserQuestProgress Progress { get; }
 
