@@ -89,6 +89,22 @@ namespace SA.Shared.Logic.Modules.UserLogic.Timelines
 			Timeline.Complete();
 		}
 
+		/// <summary>
+		/// Progress against the original duration (start to OriginalStopTime): a speed-up moves
+		/// the bar forward instead of rescaling it, and it reaches 1 at the current stop time.
+		/// </summary>
+		public float ProgressCountedFromOriginalDate()
+		{
+			var originalTotal = OriginalStopTime - Timeline.StartTime;
+			if (originalTotal.Ticks <= 0)
+			{
+				return Timeline.Progress;
+			}
+
+			var progress = 1d - Timeline.RemainingTime.TotalSeconds / originalTotal.TotalSeconds;
+			return (float)Math.Max(0d, Math.Min(1d, progress));
+		}
+
 		public override string ToString()
 		{
 			return Timeline.ToString();

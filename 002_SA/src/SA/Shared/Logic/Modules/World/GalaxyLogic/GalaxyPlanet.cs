@@ -92,6 +92,14 @@ namespace SA.Shared.Logic.Modules.World.GalaxyLogic
 			LastDefeatTimeStamp = time;
 		}
 
+		/// <summary>
+		/// Marks the dynamic info as changed now.
+		/// </summary>
+		public void UpdateTimeStamp()
+		{
+			DynamicTimeStamp = SharedTime.Instance.Now;
+		}
+
 		public void UpdateCorporationInfo(IBasicCorporationInfo corporationInfo)
 		{
 			CorporationId = corporationInfo?.CorporationId ?? 0;
