@@ -8,7 +8,7 @@ namespace SA.Shared.Logic.Storable.Corporations
     [MessagePackObject]
     public struct SharedColor
     {
-        public SharedColor(byte r, byte g, byte b, byte a)
+        public SharedColor(byte r, byte g, byte b, byte a = 255)
         {
             R = r;
             G = g;
