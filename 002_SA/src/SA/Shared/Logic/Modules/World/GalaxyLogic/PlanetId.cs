@@ -76,5 +76,13 @@ namespace SA.Shared.Logic.Modules.World.GalaxyLogic
         {
             return X + ":" + Y;
         }
+
+        /// <summary>
+        /// The coordinates as shown in labels and action reports, "X:Y".
+        /// </summary>
+        public string ToStringEx()
+        {
+            return ToString();
+        }
     }
 }
