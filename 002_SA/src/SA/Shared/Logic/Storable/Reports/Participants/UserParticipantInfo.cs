@@ -25,6 +25,15 @@ namespace SA.Shared.Logic.Storable.Reports.Participants {
         }
 
         /// <summary>
+        /// The owner of a galaxy entity as known from the map; corporation, avatar and level
+        /// (the MCC level) come from it when it is a planet.
+        /// </summary>
+        public UserParticipantInfo(GalaxyEntity entity) : this(entity.UserId, entity.Id, entity.UserName, entity.UserPower,
+            (entity as GalaxyPlanet)?.MccLevel ?? 0, (entity as GalaxyPlanet)?.CorporationTag, (entity as GalaxyPlanet)?.CorporationName,
+            (entity as GalaxyPlanet)?.CorporationFlag, (entity as GalaxyPlanet)?.AvatarUrl, entity.HasStargate, entity.ReportEntityId) {
+        }
+
+        /// <summary>
         /// Keys 0 to 4 belong to ParticipantInfo.
         /// </summary>
         [Key(5)]
