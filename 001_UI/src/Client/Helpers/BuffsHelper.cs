@@ -167,7 +167,7 @@ namespace Client.Helpers
         {
             switch (type)
             {
-                case BoostTypes.None:
+                case BoostTypes.Unknown:
                     return BuffCategory.Unknown;
 
                 case BoostTypes.BattleRatingCalculation:

@@ -59,7 +59,7 @@ namespace Client.Helpers
 			// Resource packs are swapped for the user's owned pack of the same type and amount,
 			// which may carry a different Id. If the user owns no such pack, the call fails with
 			// false instead of falling back to itemParams.
-			var resourcePackItem = itemParams.Type == ItemParams.ItemType.Resources ? GetUserRealResourceItemStack(itemParams) : null;
+			var resourcePackItem = itemParams.Type == ItemParams.ItemType.Resource ? GetUserRealResourceItemStack(itemParams) : null;
 			var itemToUse = resourcePackItem != null ? resourcePackItem.Params : itemParams;
 
 			if (itemToUse == null)
@@ -100,7 +100,7 @@ namespace Client.Helpers
 		{
 			// Resource packs are swapped for an owned pack with the same type and amount. If none
 			// is owned, itemToUse is null and the purchase does not happen.
-			var resourcePackItem = itemParams.Type == ItemParams.ItemType.Resources ? GetUserRealResourceItemStack(itemParams) : null;
+			var resourcePackItem = itemParams.Type == ItemParams.ItemType.Resource ? GetUserRealResourceItemStack(itemParams) : null;
 
 			var itemToUse = resourcePackItem != null ? resourcePackItem.Params : itemParams;
 
@@ -162,7 +162,7 @@ namespace Client.Helpers
 
 		public static void UseItem(ItemParams itemParams, Action<bool> onResult = null, SA.Shared.Logic.Modules.UserLogic.Items.ItemTarget target = null)
 		{
-			ItemStack itemStack = itemParams.Type == ItemParams.ItemType.Resources ? GetUserRealResourceItemStack(itemParams) : GetRealItemStack(itemParams);
+			ItemStack itemStack = itemParams.Type == ItemParams.ItemType.Resource ? GetUserRealResourceItemStack(itemParams) : GetRealItemStack(itemParams);
 
 			// An owned stack is applied directly. Otherwise a buy-and-apply is sent, and for
 			// resource packs it uses the shop pack of the same size.
@@ -182,7 +182,7 @@ namespace Client.Helpers
 			{
 				// For non-resource items, itemStack here comes from GetRealItemStack and may be a
 				// shop entry with Count 0.
-				itemStack = itemParams.Type == ItemParams.ItemType.Resources ? GetRealShopResourceItemStack(itemParams) : itemStack;
+				itemStack = itemParams.Type == ItemParams.ItemType.Resource ? GetRealShopResourceItemStack(itemParams) : itemStack;
 				
 				MelveLia.UnityLogClient.LogManager.SendCustomLogMessage(LogTypeEnum.item.ToString(),LogCmdEnum.buyapply.ToString(), itemParams.Id);
 				
@@ -299,7 +299,7 @@ namespace Client.Helpers
 
 			// Resource packs go through grouping by type and amount, so itemsFrom applies but
 			// showCountsForShopOnly is not passed on.
-			if (itemType == ItemParams.ItemType.Resources)
+			if (itemType == ItemParams.ItemType.Resource)
 			{
 				var resTypes = new List<Type>{Type.Cash, Type.Gold, Type.Nano};
 					return GetResourceItemsOfType(resTypes, itemsFrom);
@@ -603,7 +603,7 @@ namespace Client.Helpers
 				var itemParams = GameParams.Instance.GetItem(userItem.Id);
 
 				if (itemParams != null
-				    && itemParams.Type == ItemParams.ItemType.Resources
+				    && itemParams.Type == ItemParams.ItemType.Resource
 				    && resourceTypes.Any(resourceType => itemParams.Resources.GetValue(resourceType) > 0))
 				{
 					itemStacks.Add(new ItemStack(itemParams, userItem.Count));
@@ -616,7 +616,7 @@ namespace Client.Helpers
 		private static List<ItemStack> GetShopItems(List<Type> resourceTypes)
 		{
 			var list = GameParams.Helper.GetResourceItemsForUser(GameClient.Instance.User)
-				.Where(itemParams => itemParams != null && itemParams.Type == ItemParams.ItemType.Resources &&
+				.Where(itemParams => itemParams != null && itemParams.Type == ItemParams.ItemType.Resource &&
 				                     resourceTypes.Any(resourceType => itemParams.Resources.GetValue(resourceType) > 0))
 				.Select(itemParams => new ItemStack(itemParams, 0)).ToList();
 
@@ -653,12 +653,12 @@ namespace Client.Helpers
 			
 			var itemParams = GameParams.Instance.GetItem(item.Id);
 			
-			return itemParams != null && itemParams.Type == ItemParams.ItemType.Resources && itemParams.Resources.GetValue(resourceType) > 0;
+			return itemParams != null && itemParams.Type == ItemParams.ItemType.Resource && itemParams.Resources.GetValue(resourceType) > 0;
 		}
 
 		public static ItemStack GetRealShopResourceItemStack(ItemParams itemParams, bool withTotalCount = true)
 		{
-			if (itemParams != null && itemParams.Type == ItemParams.ItemType.Resources)
+			if (itemParams != null && itemParams.Type == ItemParams.ItemType.Resource)
 			{
 				var resourceType = GetItemResourceType(itemParams);
 				if (resourceType != Type.None)
@@ -682,7 +682,7 @@ namespace Client.Helpers
 		
 		public static ItemStack GetUserRealResourceItemStack(ItemParams itemParams, bool withTotalCount = true)
 		{
-			if (itemParams != null && itemParams.Type == ItemParams.ItemType.Resources)
+			if (itemParams != null && itemParams.Type == ItemParams.ItemType.Resource)
 			{
 				var resourceType = GetItemResourceType(itemParams);
 				if (resourceType != Type.None)

@@ -84,7 +84,9 @@ namespace Client.Helpers
             Item,
             SpeedUp,
             Upgrade,
-            Technology
+            Technology,
+            InstaBuild,
+            InstaResearch,
         }
     }
 }

@@ -420,14 +420,14 @@ namespace Client.Helpers
             }
             switch (reward.RewardType)
             {
-                case UserQuestRewardType.GoldBonus:
+                case UserQuestRewardType.Premium:
                     return "content_resource_credits_L";
                 case UserQuestRewardType.CustomShipPack:
                     // The casts assume the runtime reward class matches RewardType; a mismatch
                     // throws InvalidCastException.
                     var cspur = (CustomShipPackUserQuestReward) reward;
                     return IconsHelper.GetUnitSpriteName(GameParams.Instance.GetUnitParams(cspur.TargetId), IconsHelper.SpriteSizeType.Default, IconsHelper.SpriteColorType.Default);
-                case UserQuestRewardType.CustomResource:
+                case UserQuestRewardType.CustomResourcePack:
                     var craur = (CustomResourcePackUserQuestReward) reward;
                     return CommonUIHelpers.GetIconResource(craur.TargetId, CommonUIHelpers.SizeChart.L);
                 default:

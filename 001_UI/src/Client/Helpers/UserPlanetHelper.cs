@@ -390,9 +390,9 @@ namespace Client.Helpers
 
             // Only units in the Defences category count. Each one adds its per-unit Units value
             // times its count. For example, 4 units of size 5 add 20.
-            long fleetVolume = userPlanet.Fleet.Units.Sum(u => (u.Params.Category == UnitParams.CategoryType.Defences) ? u.Params.Units * u.Count : 0);
+            long fleetVolume = userPlanet.Fleet.Units.Sum(u => (u.Params.Category == UnitParams.CategoryType.Defense) ? u.Params.Units * u.Count : 0);
 
-            UnitProductionBuilding unitProductionBuilding = userPlanet.UnitProductionBuildings.GetUnitProductionBuilding(UnitParams.CategoryType.Defences);
+            UnitProductionBuilding unitProductionBuilding = userPlanet.UnitProductionBuildings.GetUnitProductionBuilding(UnitParams.CategoryType.Defense);
 
             // Units still queued in defence production also take up volume. This stops the player
             // from queueing past the limit.
@@ -465,7 +465,7 @@ namespace Client.Helpers
             // result is 3. For non-defence units int.MaxValue is used, so only the queue limits
             // them.
             long countByQueue = availableQueue / unitParams.Units;
-            int countByVolume = unitParams.Category == UnitParams.CategoryType.Defences ? GetDefenceBuildLimitByVolume(unitParams.Units) : int.MaxValue;
+            int countByVolume = unitParams.Category == UnitParams.CategoryType.Defense ? GetDefenceBuildLimitByVolume(unitParams.Units) : int.MaxValue;
             int canBuildTotal = (int)System.Math.Min(countByQueue, countByVolume);
             return canBuildTotal;
         }
@@ -474,7 +474,7 @@ namespace Client.Helpers
         {
             UnitParams unitParams = GameParams.Instance.GetUnitParams(unitId);
             // An unknown id counts as not a defence unit.
-            bool isDefence = unitParams != null && unitParams.Category == UnitParams.CategoryType.Defences;
+            bool isDefence = unitParams != null && unitParams.Category == UnitParams.CategoryType.Defense;
             return isDefence;
         }
         #endregion

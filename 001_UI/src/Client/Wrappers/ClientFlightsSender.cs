@@ -135,7 +135,7 @@ namespace Client.Wrappers
                     {
                         // ObjectNotFound on an NPC station means the station is gone, so it is
                         // removed from the local galaxy before the error is shown.
-                        if ((result.ErrorCode == ErrorCode.ObjectNotFound) && (GameClient.Instance.UserGalaxy.GetEntity(targetPlanetId) is NpcStation))
+                        if ((result.ErrorCode == ErrorCode.Galaxy_EntityNull) && (GameClient.Instance.UserGalaxy.GetEntity(targetPlanetId) is NpcStation))
                         {
                             GameClient.Instance.UserGalaxy.RemoveNpcStation(targetPlanetId);
                         }
@@ -178,7 +178,7 @@ namespace Client.Wrappers
                     else if (result.Result == ResultCode.Failed)
                     {
                         var userGameClient = GameClient.Instance;
-                        if (result.ErrorCode == ErrorCode.ObjectNotFound && userGameClient.UserGalaxy.GetEntity(targetPlanetId) is NpcStation)
+                        if (result.ErrorCode == ErrorCode.Galaxy_EntityNull && userGameClient.UserGalaxy.GetEntity(targetPlanetId) is NpcStation)
                         {
                             userGameClient.UserGalaxy.RemoveNpcStation(targetPlanetId);
                         }
@@ -200,31 +200,31 @@ namespace Client.Wrappers
             string message;
             switch (code)
             {
-                case ErrorCode.ObjectNotFound:
+                case ErrorCode.Galaxy_EntityNull:
                     title = NLocaleSystem.GetString("MessageDialog_FleetSendScreen_NoEntity_Title");
                     message = NLocaleSystem.GetString("MessageDialog_FleetSendScreen_NoEntity");
                     break;
-                case ErrorCode.TooManyDeniedFlights:
+                case ErrorCode.Flight_FleetCountLimitReached:
                     title = NLocaleSystem.GetString("MessageDialog_FlightSender_FleetLimitReached_Title");
                     message = NLocaleSystem.GetString("MessageDialog_FlightSender_FleetLimitReached");
                     break;
-                case ErrorCode.TooManyFlights:
+                case ErrorCode.Flight_SpyLimitReached:
                     title = NLocaleSystem.GetString("MessageDialog_FlightSender_SpyLimitReached_Title");
                     message = NLocaleSystem.GetString("MessageDialog_FlightSender_SpyLimitReached");
                     break;
-                case ErrorCode.TargetCantBeAttacked:
+                case ErrorCode.Flight_TargetCannotBeAttacked:
                     title = NLocaleSystem.GetString("MessageDialog_FlightSender_TargetCannotBeAttacked_Title");
                     message = NLocaleSystem.GetString("MessageDialog_FlightSender_TargetCannotBeAttacked");
                     break;
-                case ErrorCode.InappropriateUnits:
+                case ErrorCode.Flight_InappropriateUnits:
                     title = NLocaleSystem.GetString("MessageDialog_FlightSender_InappropriateUnits_Title");
                     message = NLocaleSystem.GetString("MessageDialog_FlightSender_InappropriateUnits");
                     break;
-                case ErrorCode.TargetIsShielded:
+                case ErrorCode.Flight_TargetIsUnderShield:
                     title = NLocaleSystem.GetString("MessageDialog_FlightSender_TargetIsUnderShield_Title");
                     message = NLocaleSystem.GetString("MessageDialog_FlightSender_TargetIsUnderShield");
                     break;
-                case ErrorCode.PowerWarnMessageAccepted:
+                case ErrorCode.Flight_TargetPowerIsNotInRange:
                     title = NLocaleSystem.GetString("MessageDialog_FlightSender_TargetPowerIsNotInRange_Title");
                     message = NLocaleSystem.GetString("MessageDialog_FlightSender_TargetPowerIsNotInRange");
                     break;

@@ -87,7 +87,7 @@ namespace Client.Wrappers
                     var flight = entity.Key as IFlight;
                     if ( flight == null )
                         continue;
-                    if ( flight.Mission == FlightMissionType.Attack || flight.Mission == FlightMissionType.Espionage )
+                    if ( flight.Mission == FlightMissionType.Attack || flight.Mission == FlightMissionType.GeneralEspionage )
                     {
                         if ( game.User.Planets.Contains( flight.TargetPlanetId ) )
                             result.Add( flight );

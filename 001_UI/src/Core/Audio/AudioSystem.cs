@@ -429,7 +429,7 @@ namespace Core.Audio
                     _queue.Add(SoundId.SendAttackFleet);
                     break;
                 case FlightMissionType.Investigate:
-                case FlightMissionType.Espionage:
+                case FlightMissionType.GeneralEspionage:
                     _queue.Add(SoundId.SendSpy);
                     break;
                 default:
@@ -471,7 +471,7 @@ namespace Core.Audio
         private void FXSpeedUp(Item item, ItemParams itemParams)
         {
             // Only speed-up items play this sound; a null itemParams plays nothing.
-            if (itemParams != null && itemParams.Type == ItemParams.ItemType.SpeedUp)
+            if (itemParams != null && itemParams.Type == ItemParams.ItemType.TimeReduce)
             {
                 FXSpeedUp();
             }

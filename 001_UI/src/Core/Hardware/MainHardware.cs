@@ -12,6 +12,7 @@ namespace Core.Hardware
             Interface,
             LocalMap,
             GlobalMap,
+            Game,
         }
 
         /// <summary>

@@ -113,7 +113,7 @@ namespace QUATELOR.Navigation
                 return;
             }
 
-            var gameEntity = SearchGalaxyEntityByFunc(e => e.IsNpc && e.CanBeAttacked(GameClient.Instance.User) == GalaxyEntity.Result.True);
+            var gameEntity = SearchGalaxyEntityByFunc(e => e.IsNpc && e.CanBeAttacked(GameClient.Instance.User) == GalaxyEntity.Result.Ok);
 
             HighlightTarget(gameEntity);
         }
@@ -128,7 +128,7 @@ namespace QUATELOR.Navigation
             var user = gameClient.User;
 
             // Excludes the player's own planet.
-            var gameEntity = SearchGalaxyEntityByFunc(e => e.IsColonized && e.CanBeAttacked(user) == GalaxyEntity.Result.True && e.Id != gameClient.PlanetProvider.UserPlanet.Id);
+            var gameEntity = SearchGalaxyEntityByFunc(e => e.IsColonized && e.CanBeAttacked(user) == GalaxyEntity.Result.Ok && e.Id != gameClient.PlanetProvider.UserPlanet.Id);
 
             HighlightTarget(gameEntity);
         }

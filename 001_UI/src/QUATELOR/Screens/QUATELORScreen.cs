@@ -41,6 +41,7 @@ namespace QUATELOR.Screens
 			BackFromScreen = 2,
 			BackFromSubscreen = 4,
 			Back = BackFromScreen | BackFromSubscreen,
+			BackFromScreenWithLastScreen = 8,
 		}
 		
 		public AbstractScreenParameters ShowParameters { get; private set; }

@@ -189,11 +189,11 @@ namespace QUATELOR.TrailEffects
                 return;
             }
 
-            if (rewardInfo.RewardType == UserQuestRewardType.Credits)
+            if (rewardInfo.RewardType == UserQuestRewardType.Premium)
             {
                 PlayCredits(from, trails);
             }
-            else if (rewardInfo.RewardType == UserQuestRewardType.Resource)
+            else if (rewardInfo.RewardType == UserQuestRewardType.CustomResourcePack)
             {
                 var item = (UserQuestRewardDerived.CustomResourcePackUserQuestReward)rewardInfo;
                 if (item.TargetId == UserResources.Type.AM)

@@ -45,7 +45,8 @@ namespace UI.Helpers
             Percent,
             Text,
             Time,
-            VolumeUnit
+            VolumeUnit,
+            PassiveAbility,
         }
 
         private static readonly DateTime UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);

@@ -52,7 +52,7 @@ namespace UI.Helpers
 				case GameParameters.BoostTypes.VisibilityReduce:
 				case GameParameters.BoostTypes.Armor:
 				case GameParameters.BoostTypes.Shield:
-				case GameParameters.BoostTypes.Damage:
+				case GameParameters.BoostTypes.DamageBoost:
 					return TechnologyType.Military;
 
 				case GameParameters.BoostTypes.OreMineProduction:
@@ -95,7 +95,7 @@ namespace UI.Helpers
 				case GameParameters.BoostTypes.NebulaMineProduction:
 				case GameParameters.BoostTypes.EspionageAmount:
 				case GameParameters.BoostTypes.Armor:
-				case GameParameters.BoostTypes.Damage:
+				case GameParameters.BoostTypes.DamageBoost:
 				case GameParameters.BoostTypes.UnitHeliumMaxCostDecrease:
 				case GameParameters.BoostTypes.UnitBuildTimeDecrease:
 				case GameParameters.BoostTypes.UnitOreMaxCostDecrease:

@@ -96,11 +96,11 @@ namespace UI.Helpers
 					YesNoDialogResult dialogYesNoResult = (YesNoDialogResult)dialogResult;
 					if (dialogYesNoResult.YesClicked == true)
 					{
-						if (missionType == FlightMissionType.Espionage)
+						if (missionType == FlightMissionType.GeneralEspionage)
 						{
 							GameClient.Instance.FlightsSender.SendEspionagePlainFlight(GameClient.Instance.PlanetProvider.UserPlanet.Id, targetEntity.Id);
 						}
-						else if (missionType == FlightMissionType.Rally)
+						else if (missionType == FlightMissionType.RallyAttack)
 						{
 							// Rally mode assumes the target is a planet; the cast throws for other
 							// entity kinds.

@@ -15,7 +15,10 @@ namespace UI.Helpers
 	        Default,
             BlackAndWhite,
             Yellow,
-            Blue
+            Blue,
+	        Color,
+	        Gray,
+	        Locked,
 	    }
 
         public enum SpriteSizeType
@@ -25,7 +28,8 @@ namespace UI.Helpers
             Small,
             Medium,
             Large,
-            XLarge
+            XLarge,
+            ThreeHundred,
         }
 
 		public static string GetAttackSpriteName()

@@ -288,7 +288,7 @@ namespace UI.Helpers
 
 		public static void ShowSendFleetForRally(GalaxyPlanet target, RallyModel rallyModel, RallyUser rallyUser)
 		{
-			var screenParameters = new RallySendFleetParameters(target, FlightMissionType.JointAttack, rallyModel, rallyUser);
+			var screenParameters = new RallySendFleetParameters(target, FlightMissionType.RallyAttack, rallyModel, rallyUser);
 			ShowSendFleetScreen(screenParameters);
 		}
 

@@ -91,7 +91,7 @@ namespace UI.NScreens
         //__________________________________________________________________
         private void OnFlightToHomeStarted(User user, Flight flight)
         {
-            if (flight.Status == FlightStatusType.Outgoing)
+            if (flight.Status == FlightStatusType.ToTarget)
             {
                 SpyingInProgress = false;
                 CurrentSpyFlight = null;

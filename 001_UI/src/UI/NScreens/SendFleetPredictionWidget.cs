@@ -396,7 +396,7 @@ namespace UI.NScreens
             // if our target isn't the same of current then can't trigger anything 
             if (flight.TargetPlanetId != _enemyPlanet.Id) return false;
             // finally the spying is in progress only while the flight is outgoing
-            return flight.Status == FlightStatusType.Outgoing;
+            return flight.Status == FlightStatusType.ToTarget;
         }
 
         /// <summary>

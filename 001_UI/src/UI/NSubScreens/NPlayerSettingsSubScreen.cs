@@ -117,7 +117,7 @@ namespace UI.NSubScreens
             QUATELORSystem.Instance.Back();
 
             var fbNetwork = GetPrimaryFbNetwork();
-            if (fbNetwork == null || fbNetwork.Type != AuthenticationType.Fb)
+            if (fbNetwork == null || fbNetwork.Type != AuthenticationType.FB)
                 return;
 
             if (fbNetwork.LoggedIn)
@@ -175,7 +175,7 @@ namespace UI.NSubScreens
         private ISocialNetwork GetPrimaryFbNetwork()
         {
             var network = MainApplication.Instance.MainSocialNetworks.GetPrimaryNetwork();
-            if (network != null && network.Type == AuthenticationType.Fb)
+            if (network != null && network.Type == AuthenticationType.FB)
             {
                 return network;
             }

@@ -366,7 +366,7 @@ namespace Client.UserGalaxy.QuadTree
 					if (onlyAttackable
 						&& entity.UserId != user.Id
 						&& !entity.IsAlly(user)
-						&& entity.CanBeAttacked(user) != GalaxyEntity.Result.Success)
+						&& entity.CanBeAttacked(user) != GalaxyEntity.Result.Ok)
 						continue;
 
 					result.Add(entity);

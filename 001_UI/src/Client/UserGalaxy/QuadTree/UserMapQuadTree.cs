@@ -18,10 +18,10 @@ namespace Client.UserGalaxy.QuadTree
 		/// </summary>
 		private const EntityCategory CommonCategories = 
 			EntityCategory.DefaultPlanet | 
-			EntityCategory.Npc |
+			EntityCategory.NPC |
 			EntityCategory.PvpPlanet;
 		private const EntityCategory NPCLimitedCategories =
-			EntityCategory.Npc;
+			EntityCategory.NPC;
 
 		public readonly int EntitiesToGetFromEachQuad;
 		public readonly int EntitiesToShow;

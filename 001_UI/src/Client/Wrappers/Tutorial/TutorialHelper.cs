@@ -166,7 +166,7 @@ namespace Client.Wrappers.Tutorial
             }
 
             GameClient.Instance.Commander.EnqueueCommand(
-                new Cheat_SkipTutorialCmd(), CommandFailBehaviour.Default,
+                new Cheat_SkipTutorialCmd(), CommandFailBehaviour.ReloadOnAny,
                 cmdResult =>
                 {
                     if (cmdResult.Success)
@@ -187,7 +187,7 @@ namespace Client.Wrappers.Tutorial
             // rename succeeds.
             GameClient.Instance.User.CustomNameEntered = true;
             GameClient.Instance.Commander.EnqueueCommand(
-                new Cheat_SkipTutorialCmd(), CommandFailBehaviour.Default
+                new Cheat_SkipTutorialCmd(), CommandFailBehaviour.ReloadOnAny
                 , cmdResult =>
                 {
                     var user = GameClient.Instance.User;
@@ -448,7 +448,7 @@ namespace Client.Wrappers.Tutorial
             if (knownStepTrainingStart != null)
             {
                 ShowUIScreen.ShowFleetConstructionScreen(knownStepTrainingStart.TargetID,
-                    SpecializationType.Shipyard);
+                    SpecializationType.UnitManufacturer);
                 return;
             }
 

@@ -7,5 +7,6 @@ namespace Game.Common.Modes
     {
         Base        = 0,
         GlobalMap   = 1,
+        LocalBase,
     }
 }

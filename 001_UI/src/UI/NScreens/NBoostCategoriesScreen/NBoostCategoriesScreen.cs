@@ -93,7 +93,7 @@ namespace UI.NScreens.NBoostCategoriesScreen
                         }
                         break;
                     case StartShowingBoostCategoriesFrom.ResearchesBonusSlot:
-                        if (_defaultView.BoostCategoryItems.TryGetValue(BoostTypes.ResearchBonusSlot, out category))
+                        if (_defaultView.BoostCategoryItems.TryGetValue(BoostTypes.ResearchesBonusSlot, out category))
                         {
                             category.ShowCategoryScreen();
                         }

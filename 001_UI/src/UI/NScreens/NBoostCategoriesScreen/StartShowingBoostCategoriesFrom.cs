@@ -14,5 +14,7 @@ namespace UI.NScreens.NBoostCategoriesScreen
         DefenseProductionBonusSlot,
         ResearchesBonusSlot,
         BuildingBonusSlot,
+        TurretBonusSlot,
+        UnitBonusSlot,
     }
 }

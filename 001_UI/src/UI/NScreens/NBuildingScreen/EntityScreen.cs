@@ -31,7 +31,8 @@ namespace UI.NScreens.NBuildingScreen
             NotExistent,
             InMaking,
             Progressable,
-            InProgress
+            InProgress,
+            None,
         }
 
         public GameObject FunctionObject;

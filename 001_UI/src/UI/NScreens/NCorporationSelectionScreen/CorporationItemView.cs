@@ -128,7 +128,7 @@ namespace UI.NScreens.NCorporationSelectionScreen
             }
             else if (result == ClientCorporationApplications.ApplicationResult.Rejection)
             {
-                if (error == ErrorCode.InsufficientPower)
+                if (error == ErrorCode.Corporation_PowerLimitNotMet)
                 {
                     string message;
                     // If the player's power is below the stored minimum, the message quotes that

@@ -49,12 +49,12 @@ namespace UI.NScreens.NFleetSendScreen
             // Only this container is observable; the bunker's units are added into it, so a type
             // held in both places ends up in one merged container.
             _fullFleet = new ObservableUnitContainer(_currentPlanet.Fleet.Units
-                .Where(z => z.Params.Category != UnitParams.CategoryType.Structures &&
+                .Where(z => z.Params.Category != UnitParams.CategoryType.Defense &&
                             z.Params.Category != UnitParams.CategoryType.Plasma)
                 .Select(u => new Unit(u.Params, u.Count)).ToList());
 
             var buildingUnits = new UnitContainer(_currentPlanet.BunkerBuilding.Fleet.Units
-                .Where(z => z.Params.Category != UnitParams.CategoryType.Structures &&
+                .Where(z => z.Params.Category != UnitParams.CategoryType.Defense &&
                             z.Params.Category != UnitParams.CategoryType.Plasma)
                 .Select(u => new Unit(u.Params, u.Count)).ToList());
 
@@ -93,7 +93,7 @@ namespace UI.NScreens.NFleetSendScreen
             // Same exclusion as GetFleet, so change events never bring structures or plasma into
             // the merged fleet.
             if (args.UnitParams.Category == UnitParams.CategoryType.Plasma ||
-                args.UnitParams.Category == UnitParams.CategoryType.Structures)
+                args.UnitParams.Category == UnitParams.CategoryType.Defense)
             {
                 return;
             }

@@ -58,10 +58,10 @@ namespace UI.NSubScreens.NUnitInfoSubScreen
         {
             _powerParameterWidget.SetupPower(ViewModel.Power, true);
 
-            _damageParameterWidget.Setup(ViewModel.Damage, ViewModel.DamageBoost, null, null, BoostTypes.Damage);
+            _damageParameterWidget.Setup(ViewModel.Damage, ViewModel.DamageBoost, null, null, BoostTypes.DamageBoost);
             _speedParameterWidget.Setup(ViewModel.Speed, ViewModel.SpeedBoost, null, null, BoostTypes.Speed);
             _fuelParameterWidget.Setup(ViewModel.Fuel, ViewModel.FuelBoost, null, null, BoostTypes.Fuel);
-            _shieldParameterWidget.Setup(ViewModel.Hp, ViewModel.HpBoost, null, null, BoostTypes.Hp);
+            _shieldParameterWidget.Setup(ViewModel.Hp, ViewModel.HpBoost, null, null, BoostTypes.HpBoost);
             _unitsParameterWidget.Setup(ViewModel.Units, ViewModel.UnitsBoost, null, null, BoostTypes.FleetDestruction);
             _capacityParameterWidget.Setup(ViewModel.Capacity, ViewModel.CapacityBoost);
 

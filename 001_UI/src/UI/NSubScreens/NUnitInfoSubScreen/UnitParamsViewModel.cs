@@ -107,8 +107,8 @@ namespace UI.NSubScreens.NUnitInfoSubScreen
             // bonus-applied fields set below.
             Power = Fleet.CalculateUnitPower(unitParams, Model.User.Bonuses);
 
-            Damage = Bonuses.ApplyBonusTo(unitParams.Damage, BoostTypes.Damage, unitParams.Id);
-            DamageBoost = ConvertBoostValueToDelta(Buffs.NGetBuff(BoostTypes.Damage, unitParams.Id, DefaultBoostValue));
+            Damage = Bonuses.ApplyBonusTo(unitParams.Damage, BoostTypes.DamageBoost, unitParams.Id);
+            DamageBoost = ConvertBoostValueToDelta(Buffs.NGetBuff(BoostTypes.DamageBoost, unitParams.Id, DefaultBoostValue));
 
             Speed = Bonuses.ApplyBonusTo(unitParams.Speed, BoostTypes.Speed, unitParams.Id);
             SpeedBoost = ConvertBoostValueToDelta(Buffs.NGetBuff(BoostTypes.Speed, unitParams.Id, DefaultBoostValue));
@@ -117,8 +117,8 @@ namespace UI.NSubScreens.NUnitInfoSubScreen
             // The fuel delta is negated, so a buff of 0.1 shows as -10 rather than +10.
             FuelBoost = -ConvertBoostValueToDelta(Buffs.NGetBuff(BoostTypes.FuelCapacity, unitParams.Id, DefaultBoostValue));
 
-            Hp = Bonuses.ApplyBonusTo(unitParams.Hp, BoostTypes.HitPoints, unitParams.Id);
-            HpBoost = ConvertBoostValueToDelta(Buffs.NGetBuff(BoostTypes.HitPoints, unitParams.Id, DefaultBoostValue));
+            Hp = Bonuses.ApplyBonusTo(unitParams.Hp, BoostTypes.HpBoost, unitParams.Id);
+            HpBoost = ConvertBoostValueToDelta(Buffs.NGetBuff(BoostTypes.HpBoost, unitParams.Id, DefaultBoostValue));
 
             Units = unitParams.Units;
             // Unit count has no bonus or buff applied, so its boost is always 0.

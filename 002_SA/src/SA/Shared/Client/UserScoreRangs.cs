@@ -8,5 +8,6 @@ namespace SA.Shared.Client
         Blue = 0,
         Silver = 1,
         Gold = 2,
+        Admiral,
     }
 }

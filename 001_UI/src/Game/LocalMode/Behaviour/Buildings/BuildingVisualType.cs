@@ -21,6 +21,7 @@ namespace Game.LocalMode.Behaviour.Buildings
         PolymerStorage,
         AMGenerator,
         AMStorage,
-        EventHologram
+        EventHologram,
+        DroneProducer,
     }
 }

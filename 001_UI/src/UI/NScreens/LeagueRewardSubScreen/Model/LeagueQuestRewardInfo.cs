@@ -67,11 +67,11 @@ namespace UI.NScreens.LeagueRewardSubScreen.Model
 			// A failed lookup leaves targetItem null. The grade then falls back to Normal, and the
 			// null targetItem is still passed to the sprite lookup.
 			GameParameters.GameParams.Instance.Items.TryGetValue(questReward.GetItemId(), out targetItem);
-			var questItemGrade = targetItem?.ItemGrade ?? GameParameters.ItemGrade.Normal;
+			var questItemGrade = targetItem?.ItemGrade ?? GameParameters.ItemGrade.Common;
 
 			// Only Unit takes the icons atlas. UnitDrop and CustomUnitDrop are also handled by
 			// SetUnitInfo but keep the items atlas.
-			IconAtlas = questReward.RewardType == UserQuestRewardType.Unit
+			IconAtlas = questReward.RewardType == UserQuestRewardType.CustomShipPack
 				? MainApplication.Instance.AtlasProvider.IconsAtlas
 				: MainApplication.Instance.AtlasProvider.ItemsAtlas;
 			
@@ -80,15 +80,15 @@ namespace UI.NScreens.LeagueRewardSubScreen.Model
 
 			switch (questReward.RewardType)
 			{
-				case UserQuestRewardType.Unit:
-				case UserQuestRewardType.UnitDrop:
-				case UserQuestRewardType.CustomUnitDrop:
+				case UserQuestRewardType.CustomShipPack:
+				case UserQuestRewardType.CustomShipPack:
+				case UserQuestRewardType.CustomShipPack:
 					SetUnitInfo(questReward);
 					break;
 				case UserQuestRewardType.Premium:
 					SetPremiumInfo(questReward);
 					break;
-				case UserQuestRewardType.Resource:
+				case UserQuestRewardType.CustomResourcePack:
 					SetResourceInfo(questReward);
 					break;
 				default:

@@ -251,7 +251,7 @@ namespace UI.NScreens.LeagueRewardSubScreen.Model
 			IsChest = true;
 			IsShopItem = true;
 			// Grade is forced to Normal, which matches the default background.
-			ItemGrade = GameParameters.ItemGrade.Normal;
+			ItemGrade = GameParameters.ItemGrade.Common;
 
 			IconSpriteName = CommonUIHelpers.GetIconChest(item.League, IsShopItem, CommonUIHelpers.SizeChart.L);
 			TopString = string.Format("x{0}", quantity);
@@ -269,7 +269,7 @@ namespace UI.NScreens.LeagueRewardSubScreen.Model
 			IsChest = false;
 
 			IconAtlas = MainApplication.Instance.AtlasProvider.ItemsAtlas;
-            BackgroundSpriteName = CommonUIHelpers.GetItemGradeBackground(GameParameters.ItemGrade.Normal);
+            BackgroundSpriteName = CommonUIHelpers.GetItemGradeBackground(GameParameters.ItemGrade.Common);
 
             // Default count text, which the type-specific setters may overwrite.
             BottomString = count.ToString();

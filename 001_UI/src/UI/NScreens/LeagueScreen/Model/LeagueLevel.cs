@@ -10,6 +10,7 @@ namespace UI.NScreens.LeagueScreen.Model
         Silver,
         Gold,
         Platinum,
-        Diamond
+        Diamond,
+        None,
     }
 }

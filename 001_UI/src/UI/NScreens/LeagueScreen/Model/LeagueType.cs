@@ -14,6 +14,7 @@ namespace UI.NScreens.LeagueScreen.Model
         Personal = Players,
         Regular = Players,
         Corporation = Corporations,
-        Corporate = Corporations
+        Corporate = Corporations,
+        Solo,
     }
 }

@@ -231,13 +231,13 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
                         VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type type;
                         switch (npc.Faction)
                         {
-                            case NpcFaction.Rss_Metal:
+                            case NpcFaction.Metal:
                                 type = VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.NPCRss_Metal;
                                 break;
-                            case NpcFaction.Rss_Polymer:
+                            case NpcFaction.Polymer:
                                 type = VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.NPCRSS_Polymer;
                                 break;
-                            case NpcFaction.Rss_Antimatter:
+                            case NpcFaction.Antimatter:
                                 type = VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.NPCRSS_Antimatter;
                                 break;
                             default:

@@ -174,7 +174,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
 		/// </summary>
 		private void ForeignFlightsLoaded(FlightPublicInfo[] flights)
 		{
-			_foreignFlights = flights.Where(f => (f.Status == FlightStatusType.Attacking) &&
+			_foreignFlights = flights.Where(f => (f.Status == FlightStatusType.Performing) &&
 								  (f.Mission == FlightMissionType.Attack ||
 									f.Mission == FlightMissionType.GeneralEspionage)).ToArray();
 

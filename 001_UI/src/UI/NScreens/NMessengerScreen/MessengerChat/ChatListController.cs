@@ -250,7 +250,9 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat
             Outgoing,
             System,
             IncomingLink,
-            OutgoingLink
+            OutgoingLink,
+            IncomingText,
+            OutgoingText,
         }
 
         public struct Message

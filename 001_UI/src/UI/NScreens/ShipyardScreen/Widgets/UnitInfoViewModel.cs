@@ -109,8 +109,8 @@ namespace UI.NScreens.ShipyardScreen.Widgets
         void RecalculateStats()
         {
             UpdateCount();
-            Damage = GetBoostedValue(_unitParams.Damage, BoostTypes.Damage);
-            Hp = GetBoostedValue(_unitParams.Hp, BoostTypes.Hp);
+            Damage = GetBoostedValue(_unitParams.Damage, BoostTypes.DamageBoost);
+            Hp = GetBoostedValue(_unitParams.Hp, BoostTypes.HpBoost);
             // Speed uses the int overload, since that parameter is an int and the boosted value is
             // stored in an int property.
             Speed = GetBoostedValue(_unitParams.Speed, BoostTypes.Speed);

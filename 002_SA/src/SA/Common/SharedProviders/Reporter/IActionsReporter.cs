@@ -59,6 +59,7 @@ namespace SA.Common.SharedProviders.Reporter
 		ApplicationResume,
 
 		CommanderError,
-		Exception
+		Exception,
+		SelectMapItem,
 	}
 }

@@ -7,6 +7,25 @@ namespace SA.Shared.Client.Commands
         /// </summary>
         ReloadOnAny,
         CancelOnFirstSideError,
-        IgnoreAny
+        IgnoreAny,
+        AbortQueue,
+        FailContinuous,
+        FailDependent,
+        Inform,
+        Instant,
+        Invoke,
+        LockAndWarning,
+        MOVE_TO_PREVIOUS,
+        NotRetry,
+        Postpone,
+        PurgeAllCommands,
+        RaiseError,
+        Retry,
+        RollbackAndNotify,
+        RollbackChanges,
+        ShowError,
+        ShowModalAndLog,
+        StopCurrentCommand,
+        Wait,
     }
 }

@@ -13,6 +13,22 @@ namespace SA.Shared.Logic.Parameters
         Pve                 = 4,
         Pvp                 = 5,
         MccUpgrade          = 6,
-        PowerIncrease       = 7
+        PowerIncrease       = 7,
+        ChangeState,
+        CompleteProduction,
+        CompleteQuest,
+        CompleteRepair,
+        Constructing,
+        NpcAttack,
+        Power,
+        ProductionComplete,
+        RESOURCE,
+        Repair,
+        RepairCapsules,
+        Tap,
+        TapOrDrag,
+        UnitsProduction,
+        UnitsRepair,
+        WorldBuildingPowerProces,
     }
 }

@@ -7,6 +7,10 @@ namespace SA.Shared.Logic.Transferable {
 		StateReset,
 		StateRemoval,
 		DeactivateAllShields,
-		DeactivateMyShield
+		DeactivateMyShield,
+		PlanetClear,
+		PlanetRemove,
+		Shield_Deactivate_All,
+		Shield_Deactivate_One,
 	}
 }

@@ -34,7 +34,7 @@ namespace Game.GlobalMode.Behaviour.Controllers.Priorities
                 case EntityCategory.OwnTargeting: return 1;
                 case EntityCategory.OthersPlayers: return CompareEnemies(x, y);
                 case EntityCategory.OwnFleets: return CompareAllies(x, y);
-                case EntityCategory.Npc: return CompareNpcs(x, y);
+                case EntityCategory.NPC: return CompareNpcs(x, y);
                 default: return x.ShowingPriority.CompareTo(y.ShowingPriority);
             }
         }

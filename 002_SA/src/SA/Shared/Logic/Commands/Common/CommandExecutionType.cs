@@ -8,6 +8,8 @@ namespace SA.Shared.Logic.Commands.Common
     public enum CommandExecutionType
     {
         LocalFirst  = 1,
-        RemoteFirst = 2
+        RemoteFirst = 2,
+        Enqueue,
+        Normal,
     }
 }

@@ -256,5 +256,13 @@ namespace SA.Shared.Logic.Commands.Results {
         NoBookmarkSlot = 3300,
 
         WrongSpeedUpType = 3310,
+        CloakUsedOnScreens,
+        FlightDriveBlockedOnScreens,
+        NotSupportedInEmptyMode,
+        Ok,
+        PlayerIsInSafeZone,
+        PromoPurchaseFailed,
+        RestrictedFromProcessingBecauseOfSpecialBenefitCanXpireInProcess,
+        TargetIsInSafeZone,
     }
 }

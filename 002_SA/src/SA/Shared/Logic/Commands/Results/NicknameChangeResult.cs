@@ -12,5 +12,9 @@ namespace SA.Shared.Logic.Commands.Results {
         NoSpecialSymbols,
         NoToken,
         SameName,
+        IsNotUnique,
+        Max_Symbol_Count,
+        Min_Symbol_Count,
+        NameWasChanged,
     }
 }

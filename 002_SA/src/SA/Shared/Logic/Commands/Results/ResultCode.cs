@@ -11,5 +11,6 @@ namespace SA.Shared.Logic.Commands.Results {
         Rejected,
         Crashed,
         ValidationFailed,
+        FAILED_REAL_MONEY,
     }
 }

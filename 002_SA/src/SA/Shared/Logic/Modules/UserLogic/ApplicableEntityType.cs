@@ -8,5 +8,8 @@ namespace SA.Shared.Logic.Modules.UserLogic {
         UnitProduction,
         DefenceUnitProduction,
         UnitRepair,
+        CyberPlant,
+        ProduceTechAssetUnits,
+        TraderProduction,
     }
 }

@@ -8,5 +8,7 @@ namespace SA.Shared.Logic.Modules.UserLogic {
         Research,
         UnitProduction,
         UnitRepair,
+        RepairTimeline,
+        Technology,
     }
 }

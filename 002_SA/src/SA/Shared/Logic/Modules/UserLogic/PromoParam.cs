@@ -14,7 +14,9 @@ namespace SA.Shared.Logic.Modules.UserLogic
         {
             None,
             GooglePlay,
-            AppStore
+            AppStore,
+            apple,
+            googlePlay,
         }
         
         public string PromoItemId { get; set; }

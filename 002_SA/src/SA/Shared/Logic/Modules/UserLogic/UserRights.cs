@@ -10,5 +10,6 @@ namespace SA.Shared.Logic.Modules.UserLogic {
         TextMarkup = 1,
         BanUsers = 2,
         UseCheats = 4,
+        ModeratorOrAdministrator = 8,
     }
 }

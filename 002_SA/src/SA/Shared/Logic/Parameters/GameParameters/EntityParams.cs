@@ -54,7 +54,9 @@ namespace SA.Shared.Logic.Parameters.GameParameters
             None,
             Building,
             Technology,
-            Unit
+            Unit,
+            Any,
+            Planet,
         }
     }
 }

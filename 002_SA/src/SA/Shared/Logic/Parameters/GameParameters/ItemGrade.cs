@@ -11,6 +11,7 @@ namespace SA.Shared.Logic.Parameters.GameParameters
         Uncommon,
         Rare,
         Epic,
-        Legendary
+        Legendary,
+        C,
     }
 }

@@ -68,7 +68,34 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 			/// <summary>
 			/// Смена ника
 			/// </summary>
-			NicknameChange
+			NicknameChange,
+			Armour,
+			Base,
+			Blocker,
+			Boost,
+			BoostWithEffects,
+			Booster,
+			Colonization,
+			Consume,
+			Credits,
+			GasBalloon,
+			GasChest,
+			ImportantPack,
+			Jackpot,
+			Kit,
+			Locator,
+			Marketing,
+			Miscellaneous,
+			Movement,
+			OreChest,
+			Part,
+			Pocket,
+			QuickConstructStarter,
+			ScheduleTask,
+			Slot,
+			Statue,
+			Task,
+			Token,
 		}
 
 		public enum UniqueItem

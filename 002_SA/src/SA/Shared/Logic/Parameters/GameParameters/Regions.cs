@@ -195,6 +195,18 @@ namespace SA.Shared.Logic.Parameters.GameParameters
         /// Group regions use the 9000 range.
         /// </summary>
         RegionEuropeanUnion             = 9000,
-        RegionNato                      = 9001
+        RegionNato                      = 9001,
+        All,
+        BackupDefault,
+        Denmark,
+        Finland,
+        Germany,
+        GreatBritain,
+        None,
+        Norway,
+        Poland,
+        Russia,
+        Sweden,
+        Turkey,
     }
 }

@@ -34,6 +34,19 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 			/// Speedup all
 			/// </summary>
 			Default,
+			Construction,
+			Conversation,
+			Crystall,
+			Free,
+			Mechanic,
+			Short,
+			SufByRealTime,
+			SufByTime,
+			Surgeon,
+			Technology,
+			Unit,
+			UnitRepair,
+			Unknown,
 		}
 
 		public SpeedUpParams()

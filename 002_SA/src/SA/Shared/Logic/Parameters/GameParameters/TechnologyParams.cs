@@ -16,6 +16,7 @@ namespace SA.Shared.Logic.Parameters.GameParameters
             Base,
             Advanced,
             Combat,
+            Military,
         }
 
         public CategoryType Category        { get; set; }

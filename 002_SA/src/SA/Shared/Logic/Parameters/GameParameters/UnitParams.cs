@@ -48,7 +48,20 @@ namespace SA.Shared.Logic.Parameters.GameParameters
             Premium,
             Blueprints,
             Plasma,
-            LowTech
+            LowTech,
+            Artefact,
+            Attack,
+            Attack2,
+            Battleship,
+            Fighter,
+            Ship,
+            SolarSats,
+            SolarSatsSo,
+            Space,
+            Spy,
+            TWC,
+            Turret,
+            Unknown,
         }
 
         /// <summary>
@@ -61,6 +74,7 @@ namespace SA.Shared.Logic.Parameters.GameParameters
             Spy = 1,
             Cargo = 3,
             DeathStar = 4,
+            Scanner,
         }
 
         public UnitParams()

@@ -5,6 +5,7 @@ namespace SA.Shared.Logic.Storable.Corporations {
 	public enum CorporationRank {
 		None = 0,
 		Leader,
-		Member
+		Member,
+		Admiral,
 	}
 }

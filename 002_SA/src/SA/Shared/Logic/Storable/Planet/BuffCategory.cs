@@ -9,6 +9,9 @@ namespace SA.Shared.Logic.Storable.Planet {
 		Resources,
 		War,
 		Shield,
-		Bonus
+		Bonus,
+		Boost,
+		Corporation,
+		Rating,
 	}
 }

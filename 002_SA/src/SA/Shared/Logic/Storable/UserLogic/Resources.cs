@@ -14,7 +14,14 @@ namespace SA.Shared.Logic.Storable.UserLogic {
             None = 0,
             Metal = 1,
             Polymer = 2,
-            AM = 3
+            AM = 3,
+            Cash,
+            Fuel,
+            Gold,
+            Nano,
+            TypeFinance,
+            TypeJoints,
+            TypeScience,
         }
 
         [Key(0)]

@@ -12,5 +12,8 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
         OnMission   = 4,
         ToHome      = 5,
         Done        = 6,
+        Failed,
+        Retreated,
+        Stop,
     }
 }

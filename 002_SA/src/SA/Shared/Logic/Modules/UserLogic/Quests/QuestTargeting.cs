@@ -9,5 +9,8 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests
         All = 1,
         Npc = 2,
         Player = 3,
+        Planet,
+        PlayerJSR,
+        Players,
     }
 }

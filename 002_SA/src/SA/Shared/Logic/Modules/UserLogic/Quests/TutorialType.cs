@@ -8,5 +8,13 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests
         None = 0,
         Hard = 1,
         Soft = 2,
+        Execute,
+        ExecuteWithNext,
+        Intro,
+        Legacy,
+        Normal,
+        Obvious,
+        PassedTutorial,
+        SpecialQuest,
     }
 }

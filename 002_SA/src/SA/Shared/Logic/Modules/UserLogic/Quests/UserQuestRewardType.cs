@@ -14,5 +14,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests
         AutoCountShipPack = 5,
         AutoShipPack = 6,
         CustomChest = 7,
+        TutorialBooster,
+        WorkTaskToken,
     }
 }

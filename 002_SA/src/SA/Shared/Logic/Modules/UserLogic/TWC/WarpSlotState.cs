@@ -7,6 +7,9 @@ namespace SA.Shared.Logic.Modules.UserLogic.TWC
     {
         None = 0,
         Locked = 1,
-        Unlocked = 2
+        Unlocked = 2,
+        Active,
+        CanBeOpenedForRes,
+        Running,
     }
 }

@@ -7,6 +7,9 @@ namespace SA.Shared.Logic.Modules.World.Corporations
     {
         None = 0,
         Quit,
-        Kicked
+        Kicked,
+        Banned,
+        CorporationLeft,
+        Leave,
     }
 }

@@ -19,6 +19,7 @@ namespace SA.Shared.Logic.Modules.World.GalaxyLogic
         ResearchCancel,
         QuestReward,
         AdminAction,
-        NpcAttackFailed
+        NpcAttackFailed,
+        AtlantisCut,
     }
 }

@@ -27,6 +27,12 @@ namespace SA.Shared.Logic.Modules.World.GalaxyLogic
 			WeakUser = 4,
 			StrongUser = 5,
 			Ally = 6,
+			Abandoned,
+			EntityIsStronger,
+			EntityIsWeaker,
+			Failed,
+			Owned,
+			Unowned,
 		}
 
 		protected GalaxyEntity(PlanetId id)

@@ -13,6 +13,7 @@ namespace SA.Shared.Logic.Modules.World.GalaxyLogic
         None = 0,
         [Description("NPC_Metal")] Metal,
         [Description("NPC_Polymer")] Polymer,
-        [Description("NPC_Antimatter")] Antimatter
+        [Description("NPC_Antimatter")] Antimatter,
+        Outcasts,
     }
 }

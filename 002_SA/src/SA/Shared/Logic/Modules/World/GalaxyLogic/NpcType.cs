@@ -9,6 +9,9 @@ namespace SA.Shared.Logic.Modules.World.GalaxyLogic
     {
         None = 0,
         Global = 1,
-        Personal = 2
+        Personal = 2,
+        AIPirate,
+        LowlevelPersonalStorage,
+        Outcasts,
     }
 }

@@ -41,7 +41,8 @@
       [DisplayEnumName ("provider/td8")]
       public enum Provider : Byte {
            [EnumMember (Value = @"none")]
-           None
+           None,
+           Purchase,
       }
       [DisplayEnumName ("reward_center_action_type/td8")]
       public enum RewardCenterActionType : Byte {

@@ -6,6 +6,7 @@ namespace SA.Shared.Logic.Storable.Reports.Flight {
 		Unknown = 0x0,
 		NoTarget,
 		TargetInvalid,
-		TargetDestroyed
+		TargetDestroyed,
+		BadTarget,
 	}
 }

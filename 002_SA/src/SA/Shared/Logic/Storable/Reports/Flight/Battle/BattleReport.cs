@@ -415,14 +415,17 @@ namespace SA.Shared.Logic.Storable.Reports.Flight.Battle
         {
             None = 0,
             Player = 1,
-            Npc = 2
+            Npc = 2,
+            User,
         }
 
         public enum ResultType
         {
             None,
             Win,
-            Defeat
+            Defeat,
+            Attacker,
+            PlayerWin,
         }
     }
 }
