@@ -14,14 +14,7 @@ namespace SA.Shared.Logic.Storable.UserLogic {
             None = 0,
             Metal = 1,
             Polymer = 2,
-            AM = 3,
-            Cash,
-            Fuel,
-            Gold,
-            Nano,
-            TypeFinance,
-            TypeJoints,
-            TypeScience,
+            AM = 3
         }
 
         [Key(0)]
