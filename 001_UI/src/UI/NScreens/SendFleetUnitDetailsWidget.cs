@@ -87,7 +87,7 @@ namespace UI.NScreens
             // Submitting runs the same clamp and slider update as when the player types a value.
             _shipsCountInput.Submit();
 
-            _shipView.Show(unitId);
+            _shipView.Show(unitId, false);
             _unitNameLocale.Id = $"Unit_Name_{_unitParams.Id}";
 
             RefreshValues(true);
@@ -152,8 +152,8 @@ namespace UI.NScreens
             var armor = bonuses.ApplyBonusTo(_unitParams.Hp, BoostTypes.HullArmorMultiplier, _unitParams.Id) * _selection.Count;
             var volume = _unitParams.Units * _selection.Count;
             
-            var attackFactor = GameClient.Instance.User.Buffs.NGetBuff(BoostTypes.AttackMultiplier, string.Empty);
-            var armorFactor = GameClient.Instance.User.Buffs.NGetBuff(BoostTypes.HullArmorMultiplier, string.Empty);
+            var attackFactor = GameClient.Instance.User.Buffs.NGetBuff(BoostTypes.AttackMultiplier, string.Empty, 0);
+            var armorFactor = GameClient.Instance.User.Buffs.NGetBuff(BoostTypes.HullArmorMultiplier, string.Empty, 0);
             
             // Compares against the same limit the slider uses. It turns the volume red when the
             // whole selected fleet is over it.

@@ -88,7 +88,7 @@ namespace UI.NScreens.NFleetSendScreen
             // A negative result is clamped to zero below, before any scaling.
             double absolute = GameClient.Instance.User.DetermineMaxPossibleFleetSpeed(_model.SelectedUnits);
             string unitId = _model.SlowestUnit != null ? _model.SlowestUnit.Id : string.Empty;
-            var bonusValue = GameClient.Instance.User.Buffs.NGetBuff(BoostTypes.Speed, unitId);
+            var bonusValue = GameClient.Instance.User.Buffs.NGetBuff(BoostTypes.Speed, unitId, 0);
 
             if (absolute < 0)
             {

@@ -105,7 +105,7 @@ namespace UI.NScreens.NPromoScreen
 			base.ActivateContents(parameters);
 			_screenParams = (NPromoScreenParameters) parameters;
 
-			_fadeAnimationWidget.Setup(0.3f);
+			_fadeAnimationWidget.Setup(0.3f, _fadeAnimationWidget.ValueAnimationEase);
 			_fadeAnimationWidget.SetTo(1);
 			_fadeAnimationWidget.AnimateTo(0);
 

@@ -101,7 +101,7 @@ namespace UI.NScreens.NSubScreensBookmarks
         {
             _wrapContent.gameObject.SetActive(false);
             _loaderAnimationWidget.Show();
-            _loaderAnimationWidget.FinishAnimation();
+            _loaderAnimationWidget.FinishAnimation(true);
             ViewModel.EmptySlotsCount = GameClient.Instance.User.Bookmarks.EmptySlots;
             for (var i = 0; i < GameClient.Instance.User.Bookmarks.Slots.Count; i++)
             {

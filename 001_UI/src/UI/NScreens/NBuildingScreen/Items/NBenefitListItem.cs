@@ -133,7 +133,7 @@ namespace UI.NScreens.NBuildingScreen.Items
         private void OnDetailsBtnPressed()
         {
             QUATELORSystem.Instance.ShowScreen(ScreenType.Subsequents,
-                new NSubsequentsSubScreenParameters(_cachedEntity, _showSubsequentsFromPreviousLevels));
+                new NSubsequentsSubScreenParameters(_cachedEntity, _showSubsequentsFromPreviousLevels, false));
         }
 
         /// <summary>

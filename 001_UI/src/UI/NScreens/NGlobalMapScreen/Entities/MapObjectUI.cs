@@ -256,7 +256,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
                         return;
                     }
                     // Aggressor planets use the hostile look; the rest use the plain galaxy look.
-                    var planetType = planet.IsAggressor() ? VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.HostileGalaxy : VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.OtherGalaxy;
+                    var planetType = GalaxyPlanet.IsAggressor(planet.LastAggressiveActionTime) ? VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.HostileGalaxy : VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.OtherGalaxy;
                     var bookmark = GameClient.Instance.User.Bookmarks.Slots;
                     bool isInBookmark = false;
                     // Matches bookmarks by X and Y only; the loop runs to the end even after a
@@ -288,7 +288,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
                     }
                     // Non-aggressor asteroids use the bonus look, aggressors share the hostile
                     // galaxy look.
-                    var planetType1 = planet.IsAggressor() ? VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.HostileGalaxy : VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.OtherGalaxyBonus;
+                    var planetType1 = GalaxyPlanet.IsAggressor(planet.LastAggressiveActionTime) ? VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.HostileGalaxy : VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.OtherGalaxyBonus;
                     var bookmark1 = GameClient.Instance.User.Bookmarks.Slots;
                     bool isInBookmark1 = false;
                     for (int i = 0; i < bookmark1.Count; i++)
@@ -411,7 +411,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
                         _uiGalaxyObject.Disable();
                         return;
                     }
-                    var planetCategory = planet.IsAggressor() ? VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.HostileGalaxy : VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.OtherGalaxy;
+                    var planetCategory = GalaxyPlanet.IsAggressor(planet.LastAggressiveActionTime) ? VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.HostileGalaxy : VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.OtherGalaxy;
                     var bookmark = GameClient.Instance.User.Bookmarks.Slots;
                     bool isInBookmark = false;
                     for(int i = 0; i < bookmark.Count; i++)
@@ -439,7 +439,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
                         _uiGalaxyObject.Disable();
                         return;
                     }
-                    var planetCategory1 = planet.IsAggressor() ? VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.HostileGalaxy : VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.OtherGalaxyBonus;
+                    var planetCategory1 = GalaxyPlanet.IsAggressor(planet.LastAggressiveActionTime) ? VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.HostileGalaxy : VSM_Prefab_MapObject.VSM_Prefab_MapObject_Type.OtherGalaxyBonus;
                     var bookmark1 = GameClient.Instance.User.Bookmarks.Slots;
                     bool isInBookmark1 = false;
                     for (int i = 0; i < bookmark1.Count; i++)

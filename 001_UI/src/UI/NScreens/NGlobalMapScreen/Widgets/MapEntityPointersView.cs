@@ -209,7 +209,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
             PositionPointer();
             // Distance is rounded up, so 12.1 shows as 13 and a small nonzero distance never shows
             // as 0.
-            _distanceLabel.text = ValueFormatHelper.ApplyFormatInt(Mathf.CeilToInt((float)ViewModel.Distance));
+            _distanceLabel.text = ValueFormatHelper.ApplyFormatInt(Mathf.CeilToInt((float)ViewModel.Distance), NFormatHelperEnums.ValueFormatLong.Default);
         }
 
         void PositionPointer()

@@ -332,7 +332,7 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
             }
             // The loading notification is shown even when the ban popup blocks sending;
             // OnNewMessage hides it when the sent message comes back.
-            MainApplication.Instance.NotificationSystem.ShowNotification(NotificationType.Loading);
+            MainApplication.Instance.NotificationSystem.ShowNotification(NotificationType.Loading, false);
         }
 
         private bool CanSend(string message) {

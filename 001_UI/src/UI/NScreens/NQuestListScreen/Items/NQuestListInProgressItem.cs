@@ -76,7 +76,7 @@ namespace UI.NScreens.NQuestListScreen.Items
 				Game.LocalMode.Helpers.LocalMapModeHelper.GoToCurrentPlanetBase();
 			}
 			else {
-				MainApplication.Instance.GetScene<GameSceneManager>().ActivateLocalMapMode(suppressMoveToGalaxyMap: true);
+				MainApplication.Instance.GetScene<GameSceneManager>().ActivateLocalMapMode();
 			}
 			QUATELORSystem.Instance.NavigationSystem.StartQuestNavigation(Model);
 		}

@@ -368,7 +368,7 @@ namespace UI.NScreens.NWarpComplexScreen.Views {
             // a live widget. A widget that is null or disabled has no usable position to center
             // on.
             if(_isScrollWithSingleSelector && widget != null && widget.isActiveAndEnabled) {
-                _scrollView.CenterOnWidget(widget);
+                _scrollView.CenterOnWidget(widget, false, Vector2.zero);
             }
         }
         #endregion

@@ -131,8 +131,8 @@ namespace UI.NScreens.NWarpComplexScreen.Views
 
             MelveLia.UnityLogClient.LogManager.SendCustomLogMessage("Units", "Lost", equipment);
             QUATELORSystem.Instance.ShowScreen(ScreenType.TwcWarpLost,
-                new WarpLostSubScreenParameters(new WarpLostScreenViewModel(contents.Where(q => !q.IsUsed).ToList(),
-                    BackFromSubscreen)));
+                new WarpLostSubScreenParameters(new WarpLostScreenViewModel(contents.Where(q => !q.IsUsed).ToList()),
+                    BackFromSubscreen));
 
             _isInsideLostSubscreen = true;
         }

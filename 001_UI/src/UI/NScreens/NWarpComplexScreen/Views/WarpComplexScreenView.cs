@@ -177,7 +177,7 @@ namespace UI.NScreens.NWarpComplexScreen.Views
             // Anchors stay disabled until a table tween writes to them, so layout values do not
             // overwrite them in the meantime.
             _spriteTableAnimatedAnchors.enabled = false;
-            _bgShadowAnimationWidget.Setup(_backgroundAnimationTime);
+            _bgShadowAnimationWidget.Setup(_backgroundAnimationTime, _bgShadowAnimationWidget.ValueAnimationEase);
         }
 
         protected override void OnActivated(bool instantly)

@@ -127,10 +127,10 @@ namespace UI.NScreens.ShipyardScreen.Widgets
 
             RendererCardProvider.Setup(unitId);
             
-            _unitCard.InitAndShow(RendererCardProvider, showStack: true,
-                parent: Layout.transform, normalize: true, stackIsLargest: isLarger,
-                window: Window, flip: UIBasicSprite.Flip.Nothing, viewParams: viewParams,
-                instant: shouldInitInstantly, sceneAmbientChange: _sceneAmbientChange);
+            _unitCard.InitAndShow(RendererCardProvider, useDynamicPrefab: true,
+                parentTransform: Layout.transform,
+                widgetWindow: Window, textureFlip: UIBasicSprite.Flip.Nothing, cardParams: viewParams,
+                showInstant: shouldInitInstantly, sceneAmbientChange: _sceneAmbientChange);
         }
 
 
