@@ -356,7 +356,7 @@ namespace UI.NScreens.NBuildingScreen
                             {
                                 addedResourceIcon = true;
                             }
-                            levelsInfoList[i][column] = value.DivideWithCommas();
+                            levelsInfoList[i][column] = CommonUIHelpers.DivideWithCommas(value);
                         }
 
                         // A resource cell that received no value shows "0".
@@ -420,7 +420,7 @@ namespace UI.NScreens.NBuildingScreen
                             }
                             else
                             {
-                                levelsInfoList[i][column] = buildingEntityValue.DivideWithCommas();
+                                levelsInfoList[i][column] = CommonUIHelpers.DivideWithCommas(System.Convert.ToDouble(buildingEntityValue));
                             }
                             break;
                     }

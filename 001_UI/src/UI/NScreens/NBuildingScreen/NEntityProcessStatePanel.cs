@@ -86,12 +86,12 @@ namespace UI.NScreens.NBuildingScreen
 					MakingTitleLabel.SetActive(true);
 					UpgradeTitleLabel.SetActive(false);
 
-					Benefits.Setup(nextLvlParams, nextLvlParams.GetSpecialBenefitsForEntityScreen());
+					Benefits.Setup(nextLvlParams, EventsHelper.GetSpecialBenefitsForEntityScreen(nextLvlParams));
 				break;
 				case EntityScreen.NEntityScreenState.InProgress:
 					MakingTitleLabel.SetActive(false);
 					UpgradeTitleLabel.SetActive(true);
-					Benefits.Setup(nextLvlParams, nextLvlParams.GetSpecialBenefitsForEntityScreen(), true, currentLvlParams);
+					Benefits.Setup(nextLvlParams, EventsHelper.GetSpecialBenefitsForEntityScreen(nextLvlParams), true, currentLvlParams);
 				break;
 			}
 
@@ -134,7 +134,7 @@ namespace UI.NScreens.NBuildingScreen
 			if((Math.Abs(_cachedTime.TotalSeconds - timeSpan.TotalSeconds) > 0.001f))
 			{
 				_cachedTime = timeSpan;
-				ProcessProgressBar.SetValueTo(_cachedTime.ApplyFormatTime(NFormatHelperEnums.ValueFormatTime.Process), _timelineProcess.ProgressCountedFromOriginalDate());
+				ProcessProgressBar.SetValueTo(_cachedTime.ApplyFormatTime(NFormatHelperEnums.ValueFormatTime.Process), TimelineHelper.ProgressCountedFromOriginalDate(_timelineProcess));
 			}
 			
 			// The cost and the free check are polled about every 0.7 seconds rather than every

@@ -5,6 +5,7 @@ using System.Linq;
 using QUATELOR.Common;
 using QUATELOR.Common.Helpers;
 using QUATELOR.Widgets.Grids;
+using SA.ExtensionMethods;
 using SA.Shared.Logic.Parameters.GameParameters;
 using UI.NScreens.NBuildingScreen.Items;
 using UI.NScreens.NLocalMapScreen;

@@ -7,6 +7,7 @@ using QUATELOR.Widgets.Buttons;
 using Core.Utilities.Extensions;
 using Core.ErrorHandling;
 using Core.Utilities.Other;
+using Client.Wrappers;
 using Game.LocalMode.Behaviour.Buildings;
 using UI.NScreens.NCorporationFlagSelectionScreen;
 using SA.Shared.Logic.Commands.Results;

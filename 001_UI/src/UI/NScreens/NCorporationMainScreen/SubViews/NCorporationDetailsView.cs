@@ -66,7 +66,7 @@ namespace UI.NScreens.NCorporationMainScreen.SubViews {
 			ClientCorporationSystem clientCorporationSystem = client.CorporationSystem;
 			MemberCorporationInfo myInfo = clientCorporationSystem.GetCurrentCorporation();
 			var corporationModule = GameClient.Instance.User.Corporations;
-			LabelCorporationName.text = corporationModule.Tag.PrepareTagWithBraces() + " " +corporationModule.Name;
+			LabelCorporationName.text = CorporationsUIHelper.PrepareTagWithBraces(corporationModule.Tag) + " " +corporationModule.Name;
 			
 			_corporationDetails.LoadLeaderName(result => {
                 LabelLeaderName.text = result.ToUpper();

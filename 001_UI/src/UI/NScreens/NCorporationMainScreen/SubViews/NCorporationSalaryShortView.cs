@@ -107,9 +107,9 @@ namespace UI.NScreens.NCorporationMainScreen.SubViews {
 			// A claim is offered only if the server allows it and there is salary above zero.
 			_canRequest = memberInfo.CanRequestSalary && memberInfo.AvailableSalary > 0;
 			if(_canRequest) {
-				var backgroundColor = new SharedColor(6, 220, 169, 255).SharedToColor();
+				var backgroundColor = SharedSpriteHelper.SharedToColor(new SharedColor(6, 220, 169, 255));
 				SalarySpriteBackgroundLight.color = backgroundColor;
-				LabelNextSalaryLeftTime.color = new SharedColor(6, 220, 169, 109).SharedToColor();
+				LabelNextSalaryLeftTime.color = SharedSpriteHelper.SharedToColor(new SharedColor(6, 220, 169, 109));
 				LabelNextSalaryLeftTime.text = NLocaleSystem.GetString("corporation_salary_timer_complete");
 				SwitchChestState(SalaryState.Available);
 			}
@@ -122,9 +122,9 @@ namespace UI.NScreens.NCorporationMainScreen.SubViews {
 					TimeSpan timeLeft = _funcTimeLeft();
 					// A negative remaining time leaves the previous text in place.
 					if(timeLeft.TotalMilliseconds >= 0) {
-						var color = new SharedColor(10, 201, 254, 255).SharedToColor();
+						var color = SharedSpriteHelper.SharedToColor(new SharedColor(10, 201, 254, 255));
 						LabelNextSalaryLeftTime.color = color;
-						SalarySpriteBackgroundLight.color = new SharedColor(10, 201, 254, 109).SharedToColor();
+						SalarySpriteBackgroundLight.color = SharedSpriteHelper.SharedToColor(new SharedColor(10, 201, 254, 109));
 						// Each part is padded to two digits, so 1 h 5 min 9 s shows as 01:05:09.
 						var hours = timeLeft.Hours < 10 ? "0" + timeLeft.Hours : timeLeft.Hours.ToString();
 						var minutes = timeLeft.Minutes < 10 ? "0" + timeLeft.Minutes : timeLeft.Minutes.ToString();

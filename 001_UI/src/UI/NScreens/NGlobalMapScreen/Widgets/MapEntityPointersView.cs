@@ -7,6 +7,7 @@ using Core;
 using Core.Utilities.Extensions;
 using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;
+using QUATELOR.Common.Helpers;
 using QUATELOR.Common.Helpers.Geometry;
 using QUATELOR.Common.Pools;
 using SA.Shared.Client;

@@ -11,6 +11,7 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
     using NDialogs.DialogYesNo;
     using NSubScreens.NChatModerationSubScreen;
     using QUATELOR;
+    using QUATELOR.Common;
     using QUATELOR.Deprecated.Dialogs;
     using QUATELOR.Localization;
     using QUATELOR.Notifications;
@@ -323,7 +324,7 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
             if (span.TotalSeconds > 0)
             {
                 MainApplication.Instance.UIPopupSystem.CreateBlueInfoPopup(
-                    string.Format(NLocaleSystem.GetString("you_are_banned"), span.Humanize()));
+                    string.Format(NLocaleSystem.GetString("you_are_banned"), span.ApplyFormatTime()));
             }
             else
             {
@@ -340,9 +341,9 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
                 return false;
             // Leading whitespace is trimmed; anything left means there is visible text, for
             // example "  hi" passes while "   " fails.
-            if (message.StartsWithWhitespace())
+            if (StringUtilities.StartsWithWhitespace(message))
                 message = message.TrimStart();
-            return !message.StartsWithWhitespace();
+            return !StringUtilities.StartsWithWhitespace(message);
         }
 
         private string FilterSentMessage(string text) {
