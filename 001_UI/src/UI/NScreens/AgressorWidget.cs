@@ -25,7 +25,7 @@ namespace UI.NScreens
         {
             // A new tooltip instance is created on every click. RefreshSize runs before the
             // container params are built so the tooltip is placed using its final size.
-            var tooltipContent = _tooltipPrefab.Instantiate().GetComponent<TooltipTextContent>();
+            var tooltipContent = Instantiate(_tooltipPrefab).GetComponent<TooltipTextContent>();
 
             tooltipContent.RefreshSize();
 

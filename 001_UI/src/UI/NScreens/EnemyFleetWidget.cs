@@ -109,7 +109,7 @@ namespace UI.NScreens
 
         private BonusApplicator GetTechApplicator(List<EntityInfo> technologies)
         {
-            var bonusApplicator = new BonusApplicator();
+            var bonusApplicator = new BonusApplicator(null);
 
             if (technologies != null)
                 AddTechnologies(bonusApplicator, technologies);

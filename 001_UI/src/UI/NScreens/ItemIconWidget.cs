@@ -231,7 +231,7 @@ namespace UI.NScreens
 			if (_rewardInfo.IsUnit)
 			{
 				QUATELOR.QUATELORSystem.Instance.ShowScreen(ScreenType.UnitInfo,
-					new NUnitInfoSubScreen.SSParamsUnitInfo(GameParams.Instance.GetUnitParams(_rewardInfo.ItemId)));
+					new UI.NSubScreens.NUnitInfoSubScreen.SSParamsUnitInfo(GameParams.Instance.GetUnitParams(_rewardInfo.ItemId)));
 			} else if (_rewardInfo.IsChest)
 			{
 				// Assumes chest rewards always provide an ICustomChestItemInfo. Any other type

@@ -213,7 +213,7 @@ namespace UI.NScreens
             // Lowercased so that the enum name matches the localisation key, for example
             // "leaguechanged_popup_text_user_{level}".
             string leagueDescriptionKey = string.Format(leagueTypeKey, _model.NewLevel).ToLower();
-            _descriptionLabel.text = leagueDescriptionKey.GetString();
+            _descriptionLabel.text = NLocaleSystem.GetString(leagueDescriptionKey);
 
             SetupChestLabel();
         }
@@ -227,12 +227,12 @@ namespace UI.NScreens
             // league's chest key.
             if(_model.ChestInfos.Count > 1)
             {
-                fullChestDescription = NewChestsTemplateKey.GetString();
+                fullChestDescription = NLocaleSystem.GetString(NewChestsTemplateKey);
             }
             else
             {
-                string chestTemplateDescription = ChestDescriptionTemplateKey.GetString();
-                string chestName = string.Format(ChestNameTemplateKey, _model.NewLevel).ToLower().GetString();
+                string chestTemplateDescription = NLocaleSystem.GetString(ChestDescriptionTemplateKey);
+                string chestName = NLocaleSystem.GetString(string.Format(ChestNameTemplateKey, _model.NewLevel).ToLower());
                 fullChestDescription = string.Format(chestTemplateDescription, chestName);
             }
             _chestLabel.text = fullChestDescription.ToUpperInvariant();

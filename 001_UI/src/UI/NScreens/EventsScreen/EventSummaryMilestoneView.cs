@@ -36,7 +36,7 @@ namespace UI.NScreens.EventsScreen
 
         protected override void OnInitialized()
         {
-            _pointsLabelWidget.SetupLongValue(0, 0, ValueFormatHelper.GetFormatHandlerLong());
+            _pointsLabelWidget.SetupLongValue(0, 0, ValueFormatHelper.GetFormatHandlerLong(QUATELOR.Common.Helpers.NFormatHelperEnums.ValueFormatLong.Default));
         }
 
         /// <summary>

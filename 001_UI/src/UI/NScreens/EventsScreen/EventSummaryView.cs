@@ -415,7 +415,7 @@ namespace UI.NScreens.EventsScreen
             yield return null;
 
             var loadingParams = CommonUIHelpers.GetIconChest(this.ViewModel.CurrentLeagueParams, false, CommonUIHelpers.SizeChart.L);
-            this._chestTextureLoader.LoadTexture(loadingParams, null, string.Empty, true);
+            this._chestTextureLoader.LoadTexture(loadingParams, null, string.Empty);
         }
 
         /// <summary>

@@ -64,13 +64,13 @@ namespace UI.NScreens.LeagueRewardSubScreen.Model
 		private void SetDefaultQuestReward(UserQuestRewardInfo questReward)
 		{
 			GameParameters.ItemParams targetItem;
-			// A failed lookup leaves targetItem null. The grade then falls back to Normal, and the
+			// A failed lookup leaves targetItem null. The grade then falls back to Common, and the
 			// null targetItem is still passed to the sprite lookup.
 			GameParameters.GameParams.Instance.Items.TryGetValue(questReward.GetItemId(), out targetItem);
 			var questItemGrade = targetItem?.ItemGrade ?? GameParameters.ItemGrade.Common;
 
-			// Only Unit takes the icons atlas. UnitDrop and CustomUnitDrop are also handled by
-			// SetUnitInfo but keep the items atlas.
+			// Only CustomShipPack takes the icons atlas. AutoShipPack and AutoCountShipPack are also
+			// handled by SetUnitInfo but keep the items atlas.
 			IconAtlas = questReward.RewardType == UserQuestRewardType.CustomShipPack
 				? MainApplication.Instance.AtlasProvider.IconsAtlas
 				: MainApplication.Instance.AtlasProvider.ItemsAtlas;
@@ -81,8 +81,8 @@ namespace UI.NScreens.LeagueRewardSubScreen.Model
 			switch (questReward.RewardType)
 			{
 				case UserQuestRewardType.CustomShipPack:
-				case UserQuestRewardType.CustomShipPack:
-				case UserQuestRewardType.CustomShipPack:
+				case UserQuestRewardType.AutoShipPack:
+				case UserQuestRewardType.AutoCountShipPack:
 					SetUnitInfo(questReward);
 					break;
 				case UserQuestRewardType.Premium:
@@ -148,8 +148,8 @@ namespace UI.NScreens.LeagueRewardSubScreen.Model
             // BottomString.
             TopString = CommonUIHelpers.ReductValue(reward.Quantity, false, NFormatHelperEnums.NumberShorting.Any);
 
-            Title = CommonUIHelpers.GetResourceTitle(customRes.TargetId);
-            Description = CommonUIHelpers.GetResourceDescription(customRes.TargetId);
+            Title = CommonUIHelpers.GetResourceTitle(customRes.Type.ToString());
+            Description = CommonUIHelpers.GetResourceDescription(customRes.Type.ToString());
         }
 	}
 }

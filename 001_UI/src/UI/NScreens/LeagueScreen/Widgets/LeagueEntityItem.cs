@@ -17,7 +17,7 @@ namespace UI.NScreens.LeagueScreen.Widgets
         [SerializeField] private UILabel _top3Label;
         [SerializeField] private UILabel _topNormalLabel;
         [SerializeField] private RatingChangeWidget _ratingChangeWidget;
-        [SerializeField] private LeagueEntityInfoWidget _infoWidget;
+        [SerializeField] private UI.NScreens.LeagueScreen.LeagueEntityInfoWidget _infoWidget;
         [SerializeField] private GameObject _isCurrentUserSprite;
         [SerializeField] private GameObject _itemObject;
         [SerializeField] private GameObject _separatorObject;

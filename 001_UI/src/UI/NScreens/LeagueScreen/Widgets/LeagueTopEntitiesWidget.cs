@@ -14,7 +14,7 @@ namespace UI.NScreens.LeagueScreen.Widgets {
 		[SerializeField] GameObject _topPlayersPrefab;
 
 		[SerializeField] GameObject _anchorTarget;
-		[SerializeField] List<LeagueEntityInfoWidget> _entityInfoWidgets;
+		[SerializeField] List<UI.NScreens.LeagueScreen.LeagueEntityInfoWidget> _entityInfoWidgets;
 
 		LeagueTopEntitiesRenderObject _renderObject;
 		bool _dynamic;
