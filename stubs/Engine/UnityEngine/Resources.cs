@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources, TextAsset, AssetBundle and Caching: text assets are read from a folder on disk that the host
+// Stand-in for UnityEngine.Resources, TextAsset, AssetBundle (a zip archive of named assets) and Caching: text assets are read from a folder on disk that the host
 // sets (Resources.Root) or that its Provider hook supplies; a ScriptableObject is filled from a JSON file of its fields there; art that is missing comes back
 // as a blank placeholder object of the asked type.
 using System;
@@ -114,20 +114,51 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
     }
 
+    /// <summary>A bundle is read as a plain zip archive of named assets; text assets come from its entries, other art is a placeholder.</summary>
     public class AssetBundle : Object
     {
-        public static AssetBundle LoadFromFile(string path) => File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null;
-        public static AssetBundle LoadFromMemory(byte[] binary) => new AssetBundle();
+        readonly Dictionary<string, byte[]> m_Entries = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+
+        public static AssetBundle LoadFromFile(string path) => File.Exists(path) ? Read(File.ReadAllBytes(path), Path.GetFileName(path)) : null;
+        public static AssetBundle LoadFromMemory(byte[] binary) => binary == null ? null : Read(binary, null);
+        static AssetBundle Read(byte[] binary, string name)
+        {
+            var bundle = new AssetBundle { name = name };
+            try
+            {
+                using (var zip = new System.IO.Compression.ZipArchive(new MemoryStream(binary), System.IO.Compression.ZipArchiveMode.Read))
+                    foreach (var entry in zip.Entries)
+                        using (var stream = entry.Open())
+                        using (var copy = new MemoryStream())
+                        {
+                            stream.CopyTo(copy);
+                            bundle.m_Entries[entry.FullName] = copy.ToArray();
+                        }
+            }
+            catch (InvalidDataException) { return null; }
+            return bundle;
+        }
+        byte[] Find(string name)
+        {
+            if (m_Entries.TryGetValue(name, out var bytes)) return bytes;
+            var key = m_Entries.Keys.FirstOrDefault(k => string.Equals(Path.GetFileNameWithoutExtension(k), Path.GetFileNameWithoutExtension(name), StringComparison.OrdinalIgnoreCase));
+            return key == null ? null : m_Entries[key];
+        }
         public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
         public bool isStreamedSceneAssetBundle => false;
         public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
-        public Object LoadAsset(string name, Type type) => Resources.Placeholder(type, Path.GetFileNameWithoutExtension(name));
-        public T[] LoadAllAssets<T>() where T : Object => new T[0];
-        public Object[] LoadAllAssets() => new Object[0];
-        public string[] GetAllAssetNames() => new string[0];
+        public Object LoadAsset(string name, Type type)
+        {
+            var bytes = Find(name);
+            if (bytes != null && type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(bytes) { name = Path.GetFileNameWithoutExtension(name) };
+            return Resources.Placeholder(type, Path.GetFileNameWithoutExtension(name));
+        }
+        public T[] LoadAllAssets<T>() where T : Object => m_Entries.Keys.Select(k => LoadAsset(k, typeof(T))).OfType<T>().ToArray();
+        public Object[] LoadAllAssets() => LoadAllAssets<Object>();
+        public string[] GetAllAssetNames() => m_Entries.Keys.ToArray();
         public string[] GetAllScenePaths() => new string[0];
-        public bool Contains(string name) => false;
+        public bool Contains(string name) => Find(name) != null;
         public void Unload(bool unloadAllLoadedObjects) { }
     }
 
