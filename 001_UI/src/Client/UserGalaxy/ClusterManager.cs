@@ -165,7 +165,7 @@ namespace Client.UserGalaxy
 			}
 			else if (x.IsNpc)
 			{
-				group = x.CanBeAttacked(GameClient.Instance.User) == GalaxyEntity.Result.Positive
+				group = x.CanBeAttacked(GameClient.Instance.User) == GalaxyEntity.Result.Ok
 					? EntityGroup.NpcToAttack
 					: EntityGroup.Npc;
 			}
@@ -175,7 +175,7 @@ namespace Client.UserGalaxy
 			}
 			else
 			{
-				group = x.CanBeAttacked(GameClient.Instance.User) == GalaxyEntity.Result.Positive
+				group = x.CanBeAttacked(GameClient.Instance.User) == GalaxyEntity.Result.Ok
 					? EntityGroup.PlayerToAttack
 					: EntityGroup.OtherPlayer;
 			}

@@ -362,11 +362,11 @@ namespace Client.UserGalaxy.QuadTree
 
 					User user = GameClient.Instance.User;
 					// With onlyAttackable set, the user's own entities and allies still pass;
-					// other entities must report Success from CanBeAttacked.
+					// other entities must report Ok from CanBeAttacked.
 					if (onlyAttackable
 						&& entity.UserId != user.Id
 						&& !entity.IsAlly(user)
-						&& entity.CanBeAttacked(user) != GalaxyEntity.Result.Success)
+						&& entity.CanBeAttacked(user) != GalaxyEntity.Result.Ok)
 						continue;
 
 					result.Add(entity);
