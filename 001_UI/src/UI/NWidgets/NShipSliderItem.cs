@@ -43,7 +43,7 @@ namespace UI.NWidgets
         
         public void OnInfoClick()
         {
-            QUATELORSystem.Instance.ShowScreen(ScreenType.UnitInfo, new NUnitInfoSubScreen.SSParamsUnitInfo (GameParams.Instance.GetUnitParams(_shipId)));
+            QUATELORSystem.Instance.ShowScreen(ScreenType.UnitInfo, new UI.NSubScreens.NUnitInfoSubScreen.SSParamsUnitInfo (GameParams.Instance.GetUnitParams(_shipId)));
         }
 
         public void Set(string shipId, UserPlanet userPlanet, int minCountToPerform = 0)
@@ -59,7 +59,7 @@ namespace UI.NWidgets
 
             _capacity = GameParams.Instance.GetUnitParams(_shipId).Capacity;
             // The storage bonus is applied once here; later bonus changes need another Set call.
-            _capacity = GameClient.Instance.User.Bonuses.ApplyBonusTo(_capacity, BoostTypes.Storage, _shipId);
+            _capacity = GameClient.Instance.User.Bonuses.ApplyBonusTo(_capacity, BoostTypes.FleetResourceCapacity, _shipId);
 
             UpdateNameLabel();
             UpdateIcon();

@@ -113,7 +113,7 @@ namespace UI.NScreens.NBuildingScreen
 
                 // Only upgraded Tech buildings route the function button to the Technologies
                 // screen.
-                if (Building.Params.Specialization == BuildingParams.SpecializationType.Tech)
+                if (Building.Params.Specialization == BuildingParams.SpecializationType.TechDeveloper)
                     ScreenRouteButtons.Add(new ScreenWithExtraInfo(ScreenType.Technologies), FunctionBtn);
             }
             FinishedSetupRouting();
@@ -131,7 +131,7 @@ namespace UI.NScreens.NBuildingScreen
         protected override void SetFunctionBtns()
         {
             // With no building, Tech is passed as the specialization.
-            var needLeavePlanet = NLocalMapScreen.BuildingUIHelper.ConfigureBuildingFunctionBtns(Building, Building?.Params.Specialization ?? BuildingParams.SpecializationType.Tech, FunctionBtnAltOne, FunctionBtnAltTwo, FunctionBtn, FunctionObject);
+            var needLeavePlanet = NLocalMapScreen.BuildingUIHelper.ConfigureBuildingFunctionBtns(Building, Building?.Params.Specialization ?? BuildingParams.SpecializationType.TechDeveloper, FunctionBtnAltOne, FunctionBtnAltTwo, FunctionBtn, FunctionObject);
 
             // A larger bottom inset (100 rather than 4) leaves room when the function buttons
             // include leaving the planet.
@@ -264,11 +264,11 @@ namespace UI.NScreens.NBuildingScreen
             {
                 switch (Building.Params.Specialization)
                 {
-                    case BuildingParams.SpecializationType.Tech:
+                    case BuildingParams.SpecializationType.TechDeveloper:
                         if (!UserPlanetHelper.CheckIfHasNoResearchInProgress("n_techdeveloper_msg_alreadyrunning"))
                             return false;
                         break;
-                    case BuildingParams.SpecializationType.UnitProduction:
+                    case BuildingParams.SpecializationType.UnitManufacturer:
                     case BuildingParams.SpecializationType.WeaponFacility:
                         if (!UserPlanetHelper.CheckIfHasNoProductionInProgress(Building.Params.Specialization, "n_unitmanufacturer_msg_alreadyrunning"))
                             return false;
@@ -354,7 +354,7 @@ namespace UI.NScreens.NBuildingScreen
             // used. Otherwise the planet-adjusted duration from CalculateDuration is used.
             var time = (Building != null && !Building.Timeline.IsActive) ? ModelParamsNext.Time : totalTime;
             
-                return timelineManager.CalculateInstantCost(time, SpeedUpParams.Sufs.Construction.ToString(), ModelParamsNext.Resources);
+                return timelineManager.CalculateInstantCost(time, SpeedUpParams.Sufs.Buildings.ToString(), ModelParamsNext.Resources);
 
         }
 
@@ -363,10 +363,10 @@ namespace UI.NScreens.NBuildingScreen
             // A construction that is running and not complete is priced on its remaining seconds.
             // Otherwise the price covers the full adjusted duration of the next level.
             if (Building != null && Building.Timeline.IsInited && !Building.IsComplete)
-                return RefreshInstantCostForTime((float)Building.Timeline.RemainingTime.TotalSeconds, SpeedUpParams.Sufs.Construction);
+                return RefreshInstantCostForTime((float)Building.Timeline.RemainingTime.TotalSeconds, SpeedUpParams.Sufs.Buildings);
             
             float totalTime = GameClient.Instance.PlanetProvider.UserPlanet.CalculateDuration(ModelParamsNext);
-            return GameClient.Instance.User.Timelines.CalculateSpeedUpCost(totalTime, SpeedUpParams.Sufs.Construction.ToString());
+            return GameClient.Instance.User.Timelines.CalculateSpeedUpCost(totalTime, SpeedUpParams.Sufs.Buildings.ToString());
         }
         
         private uint RefreshInstantCostForTime(float totalSeconds, SpeedUpParams.Sufs suf)

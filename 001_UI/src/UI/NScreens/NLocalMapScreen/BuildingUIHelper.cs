@@ -76,7 +76,7 @@ namespace UI.NScreens.NLocalMapScreen
 		{
 			switch (specialization)
 			{
-				case BuildingParams.SpecializationType.Research:
+				case BuildingParams.SpecializationType.TechDeveloper:
 				{
 					OnResearch();
 					break;
@@ -87,7 +87,7 @@ namespace UI.NScreens.NLocalMapScreen
 					OnManufacture(specialization);
 					break;
 				}
-				case BuildingParams.SpecializationType.WarpComplex:
+				case BuildingParams.SpecializationType.TWC:
 				{
 					OnTwc();
 					break;
@@ -143,7 +143,7 @@ namespace UI.NScreens.NLocalMapScreen
 			{
 				switch (specialization)
 				{
-					case BuildingParams.SpecializationType.Research:
+					case BuildingParams.SpecializationType.TechDeveloper:
 					{
 						ConfigureButton(buttonFunctionSingle, new EventDelegate(OnResearch), "Research", setLocale);
 						buttonCount = 1;
@@ -157,7 +157,7 @@ namespace UI.NScreens.NLocalMapScreen
 						buttonCount = 1;
 						break;
 					}
-					case BuildingParams.SpecializationType.WarpComplex:
+					case BuildingParams.SpecializationType.TWC:
 					{
 						ConfigureButton(buttonFunctionSingle, new EventDelegate(OnTwc), "TWC", setLocale);
 						buttonCount = 1;
@@ -292,9 +292,9 @@ namespace UI.NScreens.NLocalMapScreen
 			if (entityParams is BuildingParams)
 				return SpeedUpParams.Sufs.Buildings.ToString();
 			if (entityParams is TechnologyParams)
-				return SpeedUpParams.Sufs.Research.ToString();
+				return SpeedUpParams.Sufs.Tech.ToString();
 			if (entityParams is UnitParams)
-				return SpeedUpParams.Sufs.Unit.ToString();
+				return SpeedUpParams.Sufs.Fleet.ToString();
 			return string.Empty;
 		}
 
@@ -303,9 +303,9 @@ namespace UI.NScreens.NLocalMapScreen
 			if (entityParams is BuildingParams)
 				return SpeedUpParams.Sufs.Buildings;
 			if (entityParams is TechnologyParams)
-				return SpeedUpParams.Sufs.Research;
+				return SpeedUpParams.Sufs.Tech;
 			if (entityParams is UnitParams)
-				return SpeedUpParams.Sufs.Unit;
+				return SpeedUpParams.Sufs.Fleet;
 			return SpeedUpParams.Sufs.None;
 		}
 
@@ -377,7 +377,7 @@ namespace UI.NScreens.NLocalMapScreen
 				// Only the warp complex keeps listing its repair and beacon entries while the
 				// building itself is being upgraded. Every other specialization shows the
 				// construction entry alone.
-				if (specialization != BuildingParams.SpecializationType.WarpComplex)
+				if (specialization != BuildingParams.SpecializationType.TWC)
 				{
 					return timelines;
 				}
@@ -395,7 +395,7 @@ namespace UI.NScreens.NLocalMapScreen
 
 			switch (specialization)
 			{
-				case BuildingParams.SpecializationType.Research:
+				case BuildingParams.SpecializationType.TechDeveloper:
 				{
 					// standard timeline for building
 					if (autoApply) ApplyResearch(user);
@@ -469,7 +469,7 @@ namespace UI.NScreens.NLocalMapScreen
 
 					break;
 				}
-				case BuildingParams.SpecializationType.WarpComplex:
+				case BuildingParams.SpecializationType.TWC:
 				{
 					if (autoApply) ApplyRepair(userPlanet);
 					// add repair process if it's active
@@ -560,7 +560,7 @@ namespace UI.NScreens.NLocalMapScreen
 			// A failed apply command is dropped, not retried. The next listing with autoApply
 			// re-checks and queues it again.
 			GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(applicableEntityType),
-				CommandFailBehaviour.DropCommand, null);
+				CommandFailBehaviour.IgnoreAny, null);
 		}
 
 		public static bool CanStartConstruction(string buildingId, UserPlanet userPlanet, bool ignoreMildReasons = false)
@@ -580,20 +580,20 @@ namespace UI.NScreens.NLocalMapScreen
 		public static void ApplyResearch(User user)
 		{
 			if (HasCompletedResearches(user))
-				ApplyCompletedProcesses(ApplicableEntityType.ResearchBuilding);
+				ApplyCompletedProcesses(ApplicableEntityType.Research);
 		}
 
 		public static void ApplyDefenseProduction(UserPlanet userPlanet)
 		{
 			if (userPlanet.UnitProductionBuildings.GetCompletedProduction(CategoryType.Defense) != null)
-				ApplyCompletedProcesses(ApplicableEntityType.DefenseProductions);
+				ApplyCompletedProcesses(ApplicableEntityType.DefenceUnitProduction);
 		}
 
 		public static void ApplyUnitProduction(UserPlanet userPlanet)
 		{
 			// Both attack categories are applied together with one UnitProductions command.
 			if (userPlanet.UnitProductionBuildings.GetCompletedProduction(CategoryType.Attack) != null || userPlanet.UnitProductionBuildings.GetCompletedProduction(CategoryType.Attack2) != null)
-				ApplyCompletedProcesses(ApplicableEntityType.UnitProductions);
+				ApplyCompletedProcesses(ApplicableEntityType.UnitProduction);
 		}
 
 		public static void ApplyRepair(UserPlanet userPlanet)
@@ -623,7 +623,7 @@ namespace UI.NScreens.NLocalMapScreen
 					return buff.Params.BuffType == BoostTypes.ShipyardPCITI_full;
 				case BuildingParams.SpecializationType.ShipyardBCIIP:
 					return buff.Params.BuffType == BoostTypes.ShipyardOrbital_full;
-				case BuildingParams.SpecializationType.Research:
+				case BuildingParams.SpecializationType.TechDeveloper:
 					return buff.Params.BuffType == BoostTypes.ResearchBuilding_full;
 			}
 

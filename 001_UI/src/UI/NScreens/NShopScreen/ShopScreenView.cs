@@ -218,7 +218,7 @@ namespace UI.NScreens.NShopScreen
         {
             if (_isShopShowed)
             {
-                ShowItems(category, info => info.Params.Cost != 0 && (info.Params.SpeedUpType == SpeedUpParams.Sufs.Conversation || info.Params.SpeedUpType == SpeedUpParams.Sufs.Research), forced);
+                ShowItems(category, info => info.Params.Cost != 0 && (info.Params.SpeedUpType == SpeedUpParams.Sufs.Conversation || info.Params.SpeedUpType == SpeedUpParams.Sufs.Tech), forced);
             }
             else
             {
@@ -700,9 +700,9 @@ namespace UI.NScreens.NShopScreen
         private static readonly Dictionary<CategoryTab, ItemParams.ItemType[]> CategoryItemTypes = new Dictionary<CategoryTab, ItemParams.ItemType[]>
                                                                                                  {
                                                                                                      {CategoryTab.Resources, new[] { ItemParams.ItemType.Resource, ItemParams.ItemType.GasBalloon }},
-                                                                                                     {CategoryTab.Planet, new[] {ItemParams.ItemType.Base, ItemParams.ItemType.Boost}},
+                                                                                                     {CategoryTab.Planet, new[] {ItemParams.ItemType.Base, ItemParams.ItemType.Buff}},
                                                                                                      {CategoryTab.Battle, new[] {ItemParams.ItemType.Booster, ItemParams.ItemType.Miscellaneous}},
-                                                                                                     {CategoryTab.Speedups, new[] {ItemParams.ItemType.Speedup}}
+                                                                                                     {CategoryTab.Speedups, new[] {ItemParams.ItemType.TimeReduce}}
                                                                                                  };
 
         /// <summary>

@@ -1,3 +1,4 @@
+using DialogYesNo = UI.NDialogs.DialogYesNo;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -128,7 +129,7 @@ namespace UI.NScreens.NSpeedupContextUseScreen
             if (_cachedScreenParameters.ActiveTimelineProcess.IsComplete)
             {
                 _cachedScreenParameters.ActiveTimelineProcess = null;
-                if (_cachedScreenParameters.SpeedUpSuf != SpeedUpParams.Sufs.Upgrade)
+                if (_cachedScreenParameters.SpeedUpSuf != SpeedUpParams.Sufs.Buildings)
                 {
                     ShowPowerEffect();
                 }
@@ -448,7 +449,7 @@ namespace UI.NScreens.NSpeedupContextUseScreen
                     TimelineProcessId = timelineProcess.TimelineId,
                     TypeSpeedUp = _cachedScreenParameters.SpeedUpSuf.ToString()
                 }, CommandFailBehaviour.Retry, null, null);
-                if(_cachedScreenParameters.SpeedUpSuf == SpeedUpParams.Sufs.Upgrade)
+                if(_cachedScreenParameters.SpeedUpSuf == SpeedUpParams.Sufs.Buildings)
                 {
                     LocalMapModeHelper.GoToCurrentPlanetBase();
                 }

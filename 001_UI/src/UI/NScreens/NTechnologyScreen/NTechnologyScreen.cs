@@ -71,12 +71,12 @@ namespace UI.NScreens.NTechnologyScreen
 
         public override void OnProcessCanceled()
         {
-            GameClient.Instance.Commander.EnqueueCommand(new CancelResearchCmd() { EntityId = ModelTechnologyParamsNext.Id }, CommandFailBehaviour.Ignore,
+            GameClient.Instance.Commander.EnqueueCommand(new CancelResearchCmd() { EntityId = ModelTechnologyParamsNext.Id }, CommandFailBehaviour.IgnoreAny,
                 result =>
                 {
                     // The refresh is skipped if the screen was hidden before the command result
                     // arrived.
-                    if (result.Result == SA.Shared.Logic.Commands.Results.ResultCode.Ok && gameObject.activeInHierarchy)
+                    if (result.Result == SA.Shared.Logic.Commands.Results.ResultCode.Success && gameObject.activeInHierarchy)
                     {
                         ScheduleRefresh();
                     }
@@ -90,10 +90,10 @@ namespace UI.NScreens.NTechnologyScreen
                 return;
             }
 
-            GameClient.Instance.Commander.EnqueueCommand(new StartResearchCmd { EntityId = ModelTechnologyParamsNext.Id }, CommandFailBehaviour.Ignore,
+            GameClient.Instance.Commander.EnqueueCommand(new StartResearchCmd { EntityId = ModelTechnologyParamsNext.Id }, CommandFailBehaviour.IgnoreAny,
                 result =>
                 {
-                    if (result.Result == SA.Shared.Logic.Commands.Results.ResultCode.Ok && gameObject.activeInHierarchy)
+                    if (result.Result == SA.Shared.Logic.Commands.Results.ResultCode.Success && gameObject.activeInHierarchy)
                     {
                         ScheduleRefresh();
                     }
@@ -304,10 +304,10 @@ namespace UI.NScreens.NTechnologyScreen
 
         private void SendInstantCompleteCommand(InstantResearchCmd cmd)
         {
-            GameClient.Instance.Commander.EnqueueCommand(cmd, CommandFailBehaviour.Ignore,
+            GameClient.Instance.Commander.EnqueueCommand(cmd, CommandFailBehaviour.IgnoreAny,
                 result =>
                 {
-                    if (result.Result == SA.Shared.Logic.Commands.Results.ResultCode.Ok && gameObject.activeInHierarchy)
+                    if (result.Result == SA.Shared.Logic.Commands.Results.ResultCode.Success && gameObject.activeInHierarchy)
                     {
                         ScheduleRefresh();
                     }

@@ -1,3 +1,4 @@
+using Client.Helpers;
 using System.Linq;
 using Client.Monitors;
 using QUATELOR.Localization;
@@ -175,7 +176,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
 		{
 			_foreignFlights = flights.Where(f => (f.Status == FlightStatusType.Attacking) &&
 								  (f.Mission == FlightMissionType.Attack ||
-									f.Mission == FlightMissionType.Espionage)).ToArray();
+									f.Mission == FlightMissionType.GeneralEspionage)).ToArray();
 
             _foreignFlightsCount = 0;
             // Filter by cached foreign flights
@@ -232,7 +233,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
 			// Only a completed Mission Control Center triggers a refresh, since it can change the
 			// flight limit. Other buildings are ignored.
 			BuildingParams buildingParams = GameParams.Instance.GetBuildingLevelsInfo(construction.ToInfo().BuildingId).FirstOrDefault().Value;
-			if (buildingParams == null || buildingParams.Specialization != BuildingParams.SpecializationType.MissionControlCenter)
+			if (buildingParams == null || buildingParams.Specialization != BuildingParams.SpecializationType.MCC)
 			{
 				return;
 			}

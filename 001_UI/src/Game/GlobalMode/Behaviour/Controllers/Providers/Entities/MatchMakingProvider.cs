@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Client.UserGalaxy;
 using Client.UserMap;
 using Game.GlobalMode.Behaviour.Controllers.Providers.Base;
+using Game.GlobalMode.Helpers;
 using SA.Common.Misc;
 using SA.Shared.Client;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
@@ -116,7 +117,7 @@ namespace Game.GlobalMode.Behaviour.Controllers.Providers.Entities
 				LoadedRects.Clear();
 
 			UserMap map = GameClient.Instance.Map;
-			map.QuadTree.GetEntities(ref result, rect, LoadedRects);
+			map.QuadTree.GetEntities(ref result, rect, LoadedRects, true);
 			
 			// Recorded after the query, so later calls skip this area until a zoom or a forced
 			// update clears it.

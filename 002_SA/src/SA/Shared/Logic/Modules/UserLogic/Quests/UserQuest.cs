@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using SA.Shared.Logic.Modules.UserLogic.Quests.Quests;
 using SA.Shared.Logic.Storable.Quests;
 
@@ -35,6 +36,11 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests
         /// </summary>
         public event Action<UserQuest> OnFinish;
 
+        /// <summary>
+        /// Raised after the reward of the quest has been given.
+        /// </summary>
+        public event Action<UserQuest> OnRewarded;
+
         public QuestSystem QuestSystem { get; private set; }
 
         public QuestIdInfo QuestId => _info.QuestId;
@@ -48,6 +54,10 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests
         public QuestConfigInfo QuestConfig => _info.QuestConfig;
 
         public int Priority => QuestConfig.Priority;
+
+        public List<UserQuestRewardInfo> Reward => QuestConfig?.Reward;
+
+        public TutorialType TutorialType => QuestConfig?.TutorialType ?? TutorialType.None;
 
         public UserQuestProgress Progress { get; }
 
@@ -117,7 +127,13 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests
                 return false;
             }
 
-            return QuestSystem.ClaimReward(this);
+            if (!QuestSystem.ClaimReward(this))
+            {
+                return false;
+            }
+
+            OnRewarded?.Invoke(this);
+            return true;
         }
 
         public UserQuestInfo ToInfo()
