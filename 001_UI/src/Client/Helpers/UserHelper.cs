@@ -114,7 +114,7 @@ namespace Client.Helpers
             Resources resourcesForSpy = GameClient.Instance.User.Flights.GetEspionageCost(targetId);
             // Empty target: the resource screen is opened for no particular entity.
             var itemTarget = new ItemTarget { Id = string.Empty, TargetType = EntityParams.EntityType.None };
-            var param = new NResourcesContextUseScreen.NResourcesContextUseScreenParameters(resourcesForSpy, NLocaleSystem.GetString(EspionageLocaleKey), string.Empty, itemTarget, null);
+            var param = new UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreenParameters(resourcesForSpy, NLocaleSystem.GetString(EspionageLocaleKey), string.Empty, itemTarget, null);
             QUATELORSystem.Instance.ShowScreen(QUATELOR.Screens.ScreenType.ResourcesContext, param);
         }
 

@@ -1,4 +1,5 @@
 using Core.Storage;
+using SA.Common.IO;
 using SA.Common.SharedProviders;
 using SA.ParamsManager;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;

@@ -1,6 +1,7 @@
 namespace Client.ParamsLoader
 {
 	using System;
+	using SA.Common.IO;
 	using SA.Shared.Client;
 	using SA.Shared.Logic.Modules.World.GalaxyLogic;
 	using SA.Shared.Logic.Transferable.GalaxyLogic;
