@@ -346,10 +346,10 @@ namespace Client.Helpers {
         private static ChatListController.MessageType GetMessageType(bool isLink, bool isFromYou) {
 
             if (isFromYou) {
-                return isLink ? ChatListController.MessageType.OutgoingLink : ChatListController.MessageType.OutgoingText;
+                return isLink ? ChatListController.MessageType.OutgoingLink : ChatListController.MessageType.Outgoing;
             }
 
-            return isLink ? ChatListController.MessageType.IncomingLink : ChatListController.MessageType.IncomingText;
+            return isLink ? ChatListController.MessageType.IncomingLink : ChatListController.MessageType.Incoming;
         }
 
         private static bool IsLink(int messageLength, int linkPrefixLength, string messageText) {

@@ -5,6 +5,7 @@ using SA.Shared.Logic.Modules.UserLogic.Flights;
 using QUATELOR;
 using QUATELOR.Screens;
 using UI.NScreens;
+using UI.NScreens.NMessengerScreen;
 
 namespace Client.Wrappers
 {
@@ -45,8 +46,8 @@ namespace Client.Wrappers
 			{
 				QUATELORSystem.Instance.ShowScreen(
 					ScreenType.Messenger,
-					new NMessengerScreen.NMessengerScreenParameters(
-						NMessengerScreen.NMessengerScreenParameters.View.PrivateChat,
+					new NMessengerScreenParameters(
+						NMessengerScreenParameters.View.PrivateChat,
 						contactId));
 				return;
 			}
@@ -65,8 +66,8 @@ namespace Client.Wrappers
 				{
 					QUATELORSystem.Instance.ShowScreen(
 						ScreenType.Messenger,
-						new NMessengerScreen.NMessengerScreenParameters(
-							NMessengerScreen.NMessengerScreenParameters.View.PrivateChat,
+						new NMessengerScreenParameters(
+							NMessengerScreenParameters.View.PrivateChat,
 							contactId));
 				}
 			});
