@@ -1,6 +1,7 @@
 using System;
 using QUATELOR.Deprecated.Dialogs;
 using QUATELOR.Localization;
+using SA.Shared.Logic.Parameters.GameParameters;
 using UI.NDialogs.DialogMessage;
 using UnityEngine;
 
@@ -26,14 +27,32 @@ namespace Core.Versioning
 
         public bool CheckIfAvailable(Functionality functionality)
         {
+            return CheckIfAvailable(functionality.ToString());
+        }
+
+        /// <summary>
+        /// A building, or a building specialization, is unavailable when the settings list its id
+        /// (as StarGate is listed by its functionality name).
+        /// </summary>
+        public bool CheckIfAvailable(BuildingParams building)
+        {
+            return building == null || CheckIfAvailable(building.Id);
+        }
+
+        public bool CheckIfAvailable(BuildingParams.SpecializationType specialization)
+        {
+            return CheckIfAvailable(specialization.ToString());
+        }
+
+        public bool CheckIfAvailable(string name)
+        {
             var app = MainApplication.Instance;
             var settings = app != null ? app.ApplicationSettings : null;
-            if (settings == null || settings.UnavailableFunctionalities == null)
+            if (settings == null || settings.UnavailableFunctionalities == null || string.IsNullOrEmpty(name))
             {
                 return true;
             }
 
-            var name = functionality.ToString();
             return !settings.UnavailableFunctionalities.Exists(item =>
                 string.Equals(item, name, StringComparison.OrdinalIgnoreCase));
         }

@@ -91,6 +91,18 @@ namespace Core.Utilities.ExtendedTypes
             OnChanged();
         }
 
+        public void InsertRange(int index, IEnumerable<T> items)
+        {
+            _items.InsertRange(index, items);
+            OnChanged();
+        }
+
+        public void RemoveRange(int index, int count)
+        {
+            _items.RemoveRange(index, count);
+            OnChanged();
+        }
+
         public bool Remove(T item)
         {
             var removed = _items.Remove(item);

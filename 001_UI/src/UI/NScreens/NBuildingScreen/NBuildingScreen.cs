@@ -406,7 +406,7 @@ namespace UI.NScreens.NBuildingScreen
         {
             // Only the building this screen shows triggers a refresh, and only while some screen
             // is active.
-            if (construction == Building && QUATELORSystem.Instance.CurrentScreen.ScreenType != ScreenType.None)
+            if (construction == Building && QUATELORSystem.Instance.CurrentScreen.ScreenType != ScreenType.Undefined)
             {
                 // The build has finished, so the start guard is released and a further upgrade can
                 // be requested.

@@ -15,6 +15,7 @@ using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Quests.Quests;
 using SA.Shared.Logic.Parameters;
+using SA.Shared.Logic.Storable.Quests;
 using UnityEngine;
 using QUATELOR;
 

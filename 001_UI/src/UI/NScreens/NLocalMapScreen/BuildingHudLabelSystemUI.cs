@@ -59,7 +59,7 @@ namespace UI.NScreens.NLocalMapScreen
         {
             if (!this._initialized)
             {
-                this.LogicContext.LocalMapWarnings.BuildingStateChanged += this.OnBuildingStateChanged;
+                ((Client.LogicContext.Warnings.ClientLocalMapWarnings)this.LogicContext.LocalMapWarnings).BuildingStateChanged += this.OnBuildingStateChanged;
             }
             this._initialized = true;
             this._gameObject = gameObject;
@@ -69,7 +69,7 @@ namespace UI.NScreens.NLocalMapScreen
         {
             if (_initialized && this.LogicContext != null)
             {
-                this.LogicContext.LocalMapWarnings.BuildingStateChanged -= this.OnBuildingStateChanged;
+                ((Client.LogicContext.Warnings.ClientLocalMapWarnings)this.LogicContext.LocalMapWarnings).BuildingStateChanged -= this.OnBuildingStateChanged;
             }
         }
 
@@ -163,7 +163,7 @@ namespace UI.NScreens.NLocalMapScreen
                 return;
             }
 
-            this._followTarget.Target = BuildingVisual.Label.transform;
+            this._followTarget.Target = BuildingVisual.ProgressIndicator.transform;
             this._followTarget.GameCamera = this.LocalMapGameMode.LocalMapCameraViewport.TargetCamera.GetComponent<Camera>();
             this._followTarget.UICamera = UICamera.mainCamera;
             this._followTarget.FadeActive = true;

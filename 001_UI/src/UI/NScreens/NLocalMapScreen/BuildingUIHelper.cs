@@ -569,7 +569,7 @@ namespace UI.NScreens.NLocalMapScreen
 			if (result.Success) return true;
 
 			// it could be succeed, but fail for this button instance
-			return ignoreMildReasons && result.ErrorCode == CommandErrorCode.NotEnoughSourceResources;
+			return ignoreMildReasons && result.ErrorCode == ErrorCode.Resources_NotEnough;
 		}
 
 		public static bool HasCompletedResearches(User user)

@@ -311,7 +311,7 @@ namespace UI.NScreens.NWarpComplexScreen.ViewModels
                         tempUnits);
                     tempUnits = string.Empty;
                 }
-                else if (responseResult.ErrorCode == SA.Shared.Logic.Commands.Exceptions.CommandException.Error.TWC_REPAIR_WORKSHOP_IS_FULL)
+                else if (responseResult.ErrorCode == SA.Shared.Logic.Commands.Results.ErrorCode.TWC_RepairLimitReached)
                 {
                     MainApplication.Instance.UIPopupSystem.CreateBlueInfoPopup(NLocaleSystem.GetString("n_twc_popup_workshop_reached"));
                 }

@@ -365,7 +365,7 @@ namespace UI.NScreens.NWarpComplexScreen.Views
         {
 
             _stateScontoller.SwitchIntoState(
-                VSM_TWCScreen.Managers.VSM_TWCScreenManager.DefaultLayout.ToString(),
+                VSM_TWCScreen.Managers.VSM_TWCScreenManager.ToString(),
                 VSM_TWCScreen.VSM_TWCScreenManager.RepairWorkshopState.ToString(),
                 (float)0.3,
                 isReversable:false);
@@ -390,7 +390,7 @@ namespace UI.NScreens.NWarpComplexScreen.Views
         {
 
             _stateScontoller.SwitchIntoState(
-                VSM_TWCScreen.Managers.VSM_TWCScreenManager.DefaultLayout.ToString(),
+                VSM_TWCScreen.Managers.VSM_TWCScreenManager.ToString(),
                 VSM_TWCScreen.VSM_TWCScreenManager.WarpBeaconsState.ToString(),
                 (float)0.3,
                 isReversable:false);
