@@ -34,6 +34,7 @@ namespace Client.Wrappers
         public const int MaxReports = 100;
 
         private readonly Dictionary<int, ClientReportStatus> _statuses = new Dictionary<int, ClientReportStatus>();
+        private readonly Dictionary<int, DateTime> _seenTimes = new Dictionary<int, DateTime>();
 
         public event Action<Report> OnReportApplied;
         public event Action<ReportCategory, int> UnreadCounterChanged;
@@ -99,6 +100,7 @@ namespace Client.Wrappers
                 var removed = Reports.ToList();
                 Reports.Clear();
                 _statuses.Clear();
+                _seenTimes.Clear();
                 ReportsRemoved?.Invoke(removed);
                 RaiseAllUnreadCounters();
             }
@@ -109,6 +111,23 @@ namespace Client.Wrappers
         public bool IsRead(Report report)
         {
             return GetStatus(report) == ClientReportStatus.Read;
+        }
+
+        /// <summary>
+        /// When the report was first shown in the list this session (UTC), or null if not yet.
+        /// </summary>
+        public DateTime? GetSeenTime(Report report)
+        {
+            DateTime time;
+            return report != null && _seenTimes.TryGetValue(report.Id, out time) ? time : (DateTime?)null;
+        }
+
+        public void MarkAsSeen(Report report)
+        {
+            if (report != null && !_seenTimes.ContainsKey(report.Id))
+            {
+                _seenTimes[report.Id] = DateTime.UtcNow;
+            }
         }
 
         public ClientReportStatus GetStatus(Report report)

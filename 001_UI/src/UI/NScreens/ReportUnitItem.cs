@@ -40,7 +40,7 @@ namespace UI.NScreens
             }
 
             QUATELORSystem.Instance.ShowScreen(QUATELOR.Screens.ScreenType.UnitInfo,
-                new NUnitInfoSubScreen.SSParamsUnitInfo(SA.Shared.Logic.Parameters.GameParameters.GameParams.Instance.GetUnitParams(_unitId)));
+                new UI.NSubScreens.NUnitInfoSubScreen.SSParamsUnitInfo(SA.Shared.Logic.Parameters.GameParameters.GameParams.Instance.GetUnitParams(_unitId)));
         }
     }
 }

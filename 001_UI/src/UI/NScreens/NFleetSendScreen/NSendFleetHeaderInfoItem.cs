@@ -212,7 +212,7 @@ namespace UI.NScreens.NFleetSendScreen
 
         private void ShowFleetVolumeTooltip()
         {
-            var tooltip = _tooltipPrefab.Instantiate().GetComponent<UILabel>();
+            var tooltip = Instantiate(_tooltipPrefab).GetComponent<UILabel>();
             tooltip.text = QUATELOR.Localization.NLocaleSystem.GetString(FleetVolumeTooltipTextKey);
             tooltip.width = TooltipWidth;
      

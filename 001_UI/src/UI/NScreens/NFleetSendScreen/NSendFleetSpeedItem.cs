@@ -86,7 +86,7 @@ namespace UI.NScreens.NFleetSendScreen
         private void RefreshValues(bool instant)
         {
             // A negative result is clamped to zero below, before any scaling.
-            double absolute = GameClient.Instance.User.DetermineMaxPossibleFleetSpeed(_model.SelectedUnits);
+            double absolute = FlightUtilities.DetermineMaxPossibleFleetSpeed(GameClient.Instance.User, _model.SelectedUnits);
             string unitId = _model.SlowestUnit != null ? _model.SlowestUnit.Id : string.Empty;
             var bonusValue = GameClient.Instance.User.Buffs.NGetBuff(BoostTypes.Speed, unitId, 0);
 

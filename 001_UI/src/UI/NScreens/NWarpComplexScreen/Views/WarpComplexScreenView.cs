@@ -367,8 +367,7 @@ namespace UI.NScreens.NWarpComplexScreen.Views
             _stateScontoller.SwitchIntoState(
                 VSM_TWCScreen.Managers.VSM_TWCScreenManager.ToString(),
                 VSM_TWCScreen.VSM_TWCScreenManager.RepairWorkshopState.ToString(),
-                (float)0.3,
-                isReversable:false);
+                (float)0.3);
 
             // The repair tab grows the background by the oversize amount, while the beacons tab
             // shrinks it back to the screen height, both over the same duration.
@@ -392,8 +391,7 @@ namespace UI.NScreens.NWarpComplexScreen.Views
             _stateScontoller.SwitchIntoState(
                 VSM_TWCScreen.Managers.VSM_TWCScreenManager.ToString(),
                 VSM_TWCScreen.VSM_TWCScreenManager.WarpBeaconsState.ToString(),
-                (float)0.3,
-                isReversable:false);
+                (float)0.3);
 
 
             DOTween.To(
