@@ -16,7 +16,7 @@ public class ChatContextMenuCopyLinkMessageOption: ChatContextMenuBaseLinkOption
 		string corpTag = string.IsNullOrEmpty(_linkMessageModel.Message.Contact.CorpTag) ? string.Empty : $"[{_linkMessageModel.Message.Contact.CorpTag}] ";
 		string messageString = corpTag + $"{_linkMessageModel.Owner} ({_linkMessageModel.PlanetId})";
 
-		UniPasteBoard.SetClipBoardString(messageString);
+		UnityEngine.GUIUtility.systemCopyBuffer = messageString;
 		return true;
 	}
 }

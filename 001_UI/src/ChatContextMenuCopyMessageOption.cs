@@ -22,7 +22,7 @@ public class ChatContextMenuCopyMessageOption : BaseContextMenuOption
 
 	protected override bool OnOptionAvailableAndPressed()
 	{
-		Core.Utilities.UniPasteBoard.UniPasteBoard.SetClipBoardString(_message.MessageText);
+		GUIUtility.systemCopyBuffer = _message.MessageText;
 		return true;
 	}
 

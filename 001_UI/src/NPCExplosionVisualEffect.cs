@@ -69,6 +69,11 @@ public class NPCExplosionVisualEffect : VisualEffect
     private Material _matDebrees;
     private Material _mat;
     private NPCExplosionState _currentState;
+
+    /// <summary>
+    /// Called once when the effect is released (handed back to its pool).
+    /// </summary>
+    public System.Action ReleaseHandler;
     private ZoomGroup _zoomGroup;
     private ZoomScale _zoomScale;
 
@@ -233,7 +238,13 @@ public class NPCExplosionVisualEffect : VisualEffect
 
     public override void Stop()
     {
-
+        // Release stops the effect first: the handler set for this play runs once.
+        var handler = ReleaseHandler;
+        ReleaseHandler = null;
+        if (handler != null)
+        {
+            handler();
+        }
     }
 
     private void PlayDestruction(NPCExplosionState state = NPCExplosionState.Beginning)

@@ -1,4 +1,5 @@
 using Core;
+using Core.Resources.Dynamic;
 using UnityEngine;
 
 namespace QUATELOR

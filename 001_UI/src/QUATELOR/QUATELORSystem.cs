@@ -301,7 +301,7 @@ namespace QUATELOR
                 if (screenType == ScreenType.CorporationCreation)
                 {
                     if (GameSceneManager.CurrentGameModeType !=
-                        GameModeType.LocalGameMode)
+                        Game.Common.Modes.GameModeType.Base)
                     {
                         mainApplication.GetScene<GameSceneManager>().ActivateLocalMapMode(false, false);
                     }
@@ -470,7 +470,7 @@ namespace QUATELOR
             var screen = FindScreen(lastScreenItemInHistory.Value.ScreenType);
             if (screen != null)
             {
-                screen.Hide();
+                screen.Hide(false);
             }
         }
 
@@ -822,7 +822,7 @@ namespace QUATELOR
                                 item.Parameters.ShowType = QUATELORScreen.ShowType.BackFromScreen;
                                 if (historyItemScreen != null)
                                 {
-                                    historyItemScreen.Show(item.Parameters, false);
+                                    historyItemScreen.Show(item.Parameters, false, 0);
                                 }
                             }
                             // Widget errors here are only logged, so the back step can still

@@ -538,8 +538,8 @@ public class UIInput : MonoBehaviour
     public int selectionStart { get; set; }
     public int selectionEnd { get; set; }
     public string value { get => mValue ?? ""; set => Set(value, true); }
-    public void SetValueSilent(string v) => Set(v, false);
-    protected void Set(string v, bool notify)
+    public string SetValueSilent { set => Set(value, false); }
+    public void Set(string v, bool notify)
     {
         v = Validate(v ?? "");
         if (mValue == v) { UpdateLabel(); return; }

@@ -336,6 +336,48 @@ namespace Core.ErrorHandling
 		}
 
 		/// <summary>
+		/// Posts the report to the log server. With sendState the recent error history (GetLogs)
+		/// goes with it.
+		/// </summary>
+		public static void SendErrorToFlog(string errorType, string errorName32Symbols, string errorMessage, string innerExceptionMesage, string stackTrace, bool sendState)
+		{
+			string url = MainApplication.Instance.GetLogServerUrl();
+			if (string.IsNullOrEmpty(url))
+			{
+				return;
+			}
+
+			WWWForm form = new WWWForm();
+			form.AddField("type", errorType ?? string.Empty);
+			form.AddField("name", errorName32Symbols ?? string.Empty);
+			form.AddField("message", errorMessage ?? string.Empty);
+			form.AddField("inner", innerExceptionMesage ?? string.Empty);
+			form.AddField("stack", stackTrace ?? string.Empty);
+			if (sendState)
+			{
+				form.AddField("state", GetLogs());
+			}
+			MainApplication.Instance.StartCoroutine(SendPostEvent(url, form, null));
+		}
+
+		/// <summary>
+		/// Reports a failed log-server post to the same server, without retrying.
+		/// </summary>
+		private static void SendFlogsSendError(string error)
+		{
+			string url = MainApplication.Instance.GetLogServerUrl();
+			if (string.IsNullOrEmpty(url))
+			{
+				return;
+			}
+
+			WWWForm form = new WWWForm();
+			form.AddField("type", "FlogsSendError");
+			form.AddField("message", error ?? string.Empty);
+			MainApplication.Instance.StartCoroutine(SendNoRetryPostEvent(url, form, null));
+		}
+
+		/// <summary>
 		/// Network errors recognised by WwwHelper are not reported further. The temporary object is
 		/// destroyed after the request finishes, whether it failed or not.
 		/// </summary>

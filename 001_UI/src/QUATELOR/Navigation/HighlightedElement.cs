@@ -60,7 +60,7 @@ namespace QUATELOR.Navigation
             var buildingTarget = ElementTarget as ButtonTarget;
             if (buildingTarget != null)
             {
-                QUATELORSystem.Instance.ParticleSystem.SetupTutorialHighlight(buildingTarget.Button, _updateResize, uiMask: 15);
+                QUATELORSystem.Instance.ParticleSystem.SetupTutorialHighlight(buildingTarget.Button, _updateResize, sortingOrder: 15);
                 if (UINavigationSystem != null)
                 {
                     // On the final step a click ends navigation through Uninit instead of
@@ -91,7 +91,7 @@ namespace QUATELOR.Navigation
                 // menu handler below is still attached.
                 if (filter != null)
                 {
-                    QUATELORSystem.Instance.ParticleSystem.SetupBuildingTutorialHighlight(trans, filter, uiMask: 15);
+                    QUATELORSystem.Instance.ParticleSystem.SetupBuildingTutorialHighlight(trans, filter, sortingOrder: 15);
                 }
                 else
                 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Core;
+using Core.Resources.Dynamic;
 using UnityEngine;
 
 namespace QUATELOR.Screens

@@ -195,8 +195,8 @@ namespace QUATELOR.TrailEffects
             }
             else if (rewardInfo.RewardType == UserQuestRewardType.CustomResourcePack)
             {
-                var item = (UserQuestRewardDerived.CustomResourcePackUserQuestReward)rewardInfo;
-                if (item.TargetId == UserResources.Type.AM)
+                var item = (SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived.CustomResourcePackUserQuestReward)rewardInfo;
+                if (item.Type == UserResources.Type.AM)
                 {
                     PlayAM(from, trails);
                 }

@@ -1,5 +1,6 @@
 using System;
 using Core;
+using Core.Resources.Dynamic;
 using UnityEngine;
 
 namespace UI.Helpers

@@ -115,7 +115,7 @@ namespace UI.NStandalones
                 {
                     // On the planet scene, non-UI targets are treated as buildings and outlined by
                     // their mesh.
-                    if (Game.GameSceneManager.CurrentGameModeType == GameSceneManager.GameMode.Planet)
+                    if (Game.GameSceneManager.CurrentGameModeType == Game.Common.Modes.GameModeType.Base)
                         QUATELORSystem.Instance.ParticleSystem.SetupBuildingTutorialHighlight(arrowObject.transform, arrowObject.GetComponentInChildren<MeshFilter>());
                     else 
                         QUATELORSystem.Instance.ParticleSystem.SetupTutorialHighlight(arrowObject.transform);

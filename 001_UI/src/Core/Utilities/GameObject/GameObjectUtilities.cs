@@ -9,7 +9,7 @@ namespace Core.Utilities.GameObject
     /// </summary>
     public static class GameObjectUtilities
     {
-        public static T Instantiate<T>(T original) where T : Object
+        public static T Instantiate<T>(this T original) where T : Object
         {
             return Object.Instantiate(original);
         }

@@ -19,7 +19,7 @@ namespace QUATELOR.Common.Helpers
         /// </summary>
         public static void UnlockFps()
         {
-            var application = MainApplication.Instance;
+            var application = Core.MainApplication.Instance;
             if (application != null && application.MainHardware != null)
             {
                 application.MainHardware.UnlockFps();

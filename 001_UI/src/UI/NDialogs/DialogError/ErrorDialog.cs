@@ -65,7 +65,7 @@ namespace UI.NDialogs.DialogError
             // sent.
             try
             {
-                UniPasteBoard.SetClipBoardString(s);
+                GUIUtility.systemCopyBuffer = s;
             }
             catch (Exception)
             {

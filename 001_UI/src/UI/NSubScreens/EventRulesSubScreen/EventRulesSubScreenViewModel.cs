@@ -94,16 +94,16 @@ namespace UI.NSubScreens.EventRulesSubScreen
                     ShowUIScreen.ShowTwcScreen(WarpComplexScreenView.ViewComposition.WarpBeacons);
                     break;
                 case ScreenType.FleetConstruction:
-                    ShowUIScreen.ShowFleetConstructionScreen(null, GameParameters.BuildingParams.SpecializationType.Shipyard, null);
+                    ShowUIScreen.ShowFleetConstructionScreen(null, SA.Shared.Logic.Parameters.GameParameters.BuildingParams.SpecializationType.Shipyard, null);
                     break;
                 case ScreenType.Technologies:
-                    ShowUIScreen.ShowTechnologiesScreen();
+                    ShowUIScreen.ShowTechnologiesScreen(string.Empty);
                     break;
                 case ScreenType.Base:
                     QUATELORSystem.Instance.ShowScreen(ScreenType.Base);
                     // The Base screen also needs the local map mode, which is switched only when
                     // it is not already active.
-                    if (GameSceneManager.CurrentGameModeType != GameModeType.LocalBase) Core.MainApplication.Instance.GetScene<GameSceneManager>().ActivateLocalMapMode(true, true);
+                    if (GameSceneManager.CurrentGameModeType != GameModeType.Base) Core.MainApplication.Instance.GetScene<GameSceneManager>().ActivateLocalMapMode(true, true);
                     break;
                 case ScreenType.GlobalMap:
                     QUATELORSystem.Instance.ShowScreen(ScreenType.GlobalMap);

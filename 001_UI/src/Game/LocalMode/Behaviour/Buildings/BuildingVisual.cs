@@ -136,6 +136,14 @@ namespace Game.LocalMode.Behaviour.Buildings
             return _model != null ? _model.GetComponentInChildren<Renderer>() : null;
         }
 
+        /// <summary>
+        /// The mesh of the model shown now (the tutorial outlines it); null without a model.
+        /// </summary>
+        public MeshFilter GetMainMesh()
+        {
+            return _model != null ? _model.GetComponentInChildren<MeshFilter>() : null;
+        }
+
         private void OnConstructionChanged(User user, UserPlanet planet, Construction construction)
         {
             if (construction != null && construction.Id == BuildingName)

@@ -40,7 +40,33 @@ namespace SA.Shared.Logic.Modules.World.GalaxyLogic
 
 		public CorporationFlag CorporationFlag { get; set; }
 
-		public DateTime LastDefeatTimeStamp { get; set; }
+		private DateTime _lastDefeatTimeStamp;
+
+		private PlanetShieldType _shieldType;
+
+		/// <summary>
+		/// Raised when the shield type takes another value.
+		/// </summary>
+		public event Action<GalaxyPlanet, PlanetShieldType> OnShieldTypeChanged;
+
+		/// <summary>
+		/// Raised when the last defeat time takes another value.
+		/// </summary>
+		public event Action<GalaxyPlanet, DateTime> OnDefeatedTimeChanged;
+
+		public DateTime LastDefeatTimeStamp
+		{
+			get { return _lastDefeatTimeStamp; }
+			set
+			{
+				if (_lastDefeatTimeStamp == value)
+				{
+					return;
+				}
+				_lastDefeatTimeStamp = value;
+				OnDefeatedTimeChanged?.Invoke(this, value);
+			}
+		}
 
 		public override bool HasStargate { get; set; }
 
@@ -48,7 +74,19 @@ namespace SA.Shared.Logic.Modules.World.GalaxyLogic
 
 		public DateTime LastAggressiveActionTime { get; set; }
 
-		public PlanetShieldType ShieldType { get; set; }
+		public PlanetShieldType ShieldType
+		{
+			get { return _shieldType; }
+			set
+			{
+				if (_shieldType == value)
+				{
+					return;
+				}
+				_shieldType = value;
+				OnShieldTypeChanged?.Invoke(this, value);
+			}
+		}
 
 		public int MccLevel { get; set; }
 
