@@ -287,7 +287,7 @@ public class MapObjectPopupContextMenuButton : MonoBehaviour
             Resources resource = _actionCostFunc();
             bool success = IsEnoughResources(resource);
             // Only the AM field of the cost is shown on the label.
-            _costLabel.text = ValueFormatHelper.ApplyFormatDouble(resource.AM);
+            _costLabel.text = ValueFormatHelper.ApplyFormatDouble(resource.AM, ValueFormatDouble.Default);
 
             if (success)
             {

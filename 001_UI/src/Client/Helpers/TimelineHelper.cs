@@ -21,7 +21,7 @@ namespace Client.Helpers
         /// <summary>
         /// A null process counts as no progress.
         /// </summary>
-        public static float ProgressCountedFromOriginalDate(ITimelineProcess timelineProcess)
+        public static float ProgressCountedFromOriginalDate(this ITimelineProcess timelineProcess)
         {
             if (timelineProcess == null)
             {

@@ -11,7 +11,7 @@ namespace QUATELOR.Screens
     /// </summary>
     public class ScreenAssetsCache
     {
-        private const string ScreensPath = "QUATELORScreens/";
+        public const string ScreensPath = "QUATELORScreens/";
 
         private readonly Dictionary<ScreenType, GameObject> _assets = new Dictionary<ScreenType, GameObject>();
 

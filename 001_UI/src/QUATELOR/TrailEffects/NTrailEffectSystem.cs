@@ -200,11 +200,11 @@ namespace QUATELOR.TrailEffects
                 {
                     PlayAM(from, trails);
                 }
-                else if (item.TargetId == UserResources.Type.Metal)
+                else if (item.Type == UserResources.Type.Metal)
                 {
                     PlayMetal(from, trails);
                 }
-                else if (item.TargetId == UserResources.Type.Polymer)
+                else if (item.Type == UserResources.Type.Polymer)
                 {
                     PlayPolymer(from, trails);
                 }

@@ -164,7 +164,7 @@ namespace UI.Helpers
         /// <summary>
         /// Remaining time of a running process; process false gives the plain duration format.
         /// </summary>
-        public static string ProcessTimeToString(TimeSpan remaining, bool process = true)
+        public static string ProcessTimeToString(this TimeSpan remaining, bool process = true)
         {
             if (remaining < TimeSpan.Zero)
             {

@@ -68,12 +68,12 @@ namespace UI.Helpers
 		
 		public void ShowBaseScreenAndClearHistory()
 		{
-			MainApplication.Instance.GetScene<Game.GameSceneManager>().ActivateLocalMapMode(bClearHistorty: true, useAnimations: true);
+			MainApplication.Instance.GetScene<Game.GameSceneManager>().ActivateLocalMapMode(clearHistory: true, showUI: true);
 		}
 
 		public static void ShowResourcesContextUseScreen(Resources reqResources, GameParameters.PrerequisitesParams entityParams, int level, Resources.Type? reqResourcesType = null, ItemTarget target = null)
 		{
-			var data = new NResourcesContextUseScreen.NResourcesContextUseScreenParameters(reqResources, TimelineHelper.GetFullTimelineProcessName(entityParams, level), IconsHelper.GetDefaultEntitySpriteName(entityParams), target, reqResourcesType);
+			var data = new UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreenParameters(reqResources, TimelineHelper.GetFullTimelineProcessName(entityParams, level), IconsHelper.GetDefaultEntitySpriteName(entityParams), target, reqResourcesType);
 			QUATELORSystem.Instance.ShowScreen(ScreenType.ResourcesContext, data);
 		}
 
@@ -104,7 +104,7 @@ namespace UI.Helpers
 		
 		public void ShowMMCScreen()
 		{
-			QUATELORSystem.Instance.ShowScreen(ScreenType.Mcc, new NMccScreen.NMccScreenParameters(GameClient.Instance.PlanetProvider.UserPlanet));
+			QUATELORSystem.Instance.ShowScreen(ScreenType.Mcc, new NMccScreenParameters(GameClient.Instance.PlanetProvider.UserPlanet));
 		}
 		
 		public void ShowPlanetSystemScreen()
@@ -181,7 +181,7 @@ namespace UI.Helpers
 			// The promo screen needs a current promo with included items. Without them it only
 			// logs a warning.
 			if (MainApplication.Instance.InAppSystem.CurrentPromo?.IncludedItems != null)
-				QUATELORSystem.Instance.ShowScreen(ScreenType.PromoAction, new NPromoScreen.NPromoScreenParameters(promoId));
+				QUATELORSystem.Instance.ShowScreen(ScreenType.PromoAction, new NPromoScreenParameters(promoId));
 			else
 				Debug.LogWarning("<color=lime><b>[SHOW PROMO]</b></color> <color=red>Oooops! Current promo or included items are null!</color>");
 		}
@@ -247,7 +247,7 @@ namespace UI.Helpers
 			}
 			else
 			{
-				QUATELORSystem.Instance.ShowScreen(ScreenType.Mcc, new NMccScreen.NMccScreenParameters(GameClient.Instance.PlanetProvider.UserPlanet));
+				QUATELORSystem.Instance.ShowScreen(ScreenType.Mcc, new NMccScreenParameters(GameClient.Instance.PlanetProvider.UserPlanet));
 			}
 		}
 

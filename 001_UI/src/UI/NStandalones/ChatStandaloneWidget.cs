@@ -179,7 +179,7 @@ namespace UI.NStandalones
             switch (_currentMode)
             {
                 case ChatMode.Corporation:
-                    _followingId = User.Corporations.MessengerGroupId;
+                    _followingId = GameClient.Instance.User.Corporations.MessengerGroupId;
                     break;
 
                 case ChatMode.World:

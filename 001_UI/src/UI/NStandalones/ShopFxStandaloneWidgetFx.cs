@@ -115,7 +115,7 @@ namespace UI.NStandalones
 
         public void Setup(string spriteName, Vector3 startPosition, Vector3 endPosition, float animationTimeMultiplier = 1)
         {
-            _icon.SetSpriteResizeToHeightAndSnapWidthByAspect(spriteName);
+            _icon.SetSpriteResizeToHeightAndSnapWidthByAspect(spriteName, _icon.height);
             Play(startPosition, endPosition, animationTimeMultiplier);
         }
     }

@@ -393,7 +393,7 @@ namespace UI.NSubScreens.ChangeNameSubScreen
         {
             // Short pause so the success animation is visible before the popup appears and the
             // screen closes.
-            yield return new CoroutineSystem.CoroutineSystemWaitForSeconds(0.5F);
+            yield return new PelteLix.UnityCore.CoroutineSystem.CoroutineSystemWaitForSeconds(0.5F);
             MainApplication.Instance.UIPopupSystem?.CreateGreenInfoPopup(NLocaleSystem.GetString("nicknamechange_success_saved"), UIPopupSystem.PopupPriority.Realtime, QUATELOR.Popups.PopupParamsBase.PopupParamsType.ChangeNick);
             QUATELORSystem.Instance.Back();
         }

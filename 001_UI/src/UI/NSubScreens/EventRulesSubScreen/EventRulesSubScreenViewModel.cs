@@ -94,7 +94,7 @@ namespace UI.NSubScreens.EventRulesSubScreen
                     ShowUIScreen.ShowTwcScreen(WarpComplexScreenView.ViewComposition.WarpBeacons);
                     break;
                 case ScreenType.FleetConstruction:
-                    ShowUIScreen.ShowFleetConstructionScreen(null, SA.Shared.Logic.Parameters.GameParameters.BuildingParams.SpecializationType.Shipyard, null);
+                    ShowUIScreen.ShowFleetConstructionScreen(null, SA.Shared.Logic.Parameters.GameParameters.BuildingParams.SpecializationType.UnitManufacturer, null);
                     break;
                 case ScreenType.Technologies:
                     ShowUIScreen.ShowTechnologiesScreen(string.Empty);

@@ -61,7 +61,7 @@ namespace UI.NSubScreens.NShareLinkSubScreen
             {
                 Messenger.Transport.PostToContact(linkMesageString, id, new Callback<MessagePostConfirmation>(result =>
                 {
-                    if (result.Failed)
+                    if (!result.Succeed)
                     {
                         uLogger.Log("PostToContact to contact failed: " + result.Error, uLogLevel.Error);
                     }

@@ -16,7 +16,7 @@ namespace UI.NSubScreens.NTwcWarpLostSubScreen
 
         public long GetTotalLostPower()
         {
-            var user = Client.Base.GameClient.Instance.User;
+            var user = global::GameClient.Instance.User;
             // Lost power per slot is the power sent minus the power of units that moved on, e.g.
             // 900 sent and 300 moved gives 600; the slots are summed.
             return _slots.Sum(x => Fleet.CalculateTotalPower(x.Units, user.Bonuses) - Fleet.CalculateTotalPower(x.UnitsMoved, user.Bonuses));
@@ -24,7 +24,7 @@ namespace UI.NSubScreens.NTwcWarpLostSubScreen
 
         public int GetAvailableSlotsCount()
         {
-            var user = Client.Base.GameClient.Instance.User;
+            var user = global::GameClient.Instance.User;
             // Counts only the user's slots that are open now, not the lost ones.
             return  user.Warp.Slots.Count(x => x.State == WarpSlotState.Unlocked);
         }

@@ -61,7 +61,7 @@ namespace UI.NWidgets.Deprecated
                     if (Icon != null)
                         Object.DestroyImmediate(Icon);
 
-                    Core.Resources.Dynamic.ResourceResult resourceResult = Core.MainApplication.Instance.MainResources.GetAndCreate(IconParent, entityRt);
+                    Core.Resources.Dynamic.MainResources.CreatedResource resourceResult = Core.MainApplication.Instance.MainResources.GetAndCreate(IconParent, entityRt);
 
 				    // When loading fails, Icon stays null because the old icon has already been
 				    // destroyed.

@@ -293,7 +293,7 @@ namespace UI.NWidgets.ShipRenderedCard
 			bool showInstant)
 		{
 			string shipPrefabName = useDynamicPrefab ? shipRenderedCardProvider.RtPrefabName : shipRenderedCardProvider.StaticRtPrefabName;
-			ResourceResult result = MainApplication.Instance.MainResources.GetAndCreate(_transformObjectRender, shipPrefabName);
+			Core.Resources.Dynamic.MainResources.CreatedResource result = MainApplication.Instance.MainResources.GetAndCreate(_transformObjectRender, shipPrefabName);
 			if (result.Success)
 			{
 				// Without params there is no fx controller. A non-animated card stops the prefab's
