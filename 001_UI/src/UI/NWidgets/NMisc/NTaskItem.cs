@@ -166,7 +166,7 @@ namespace UI.NWidgets.NMisc
       // The null-conditional applies to the whole expression: with a cached process its own
       // progress is used, otherwise progress is derived from the countdown, e.g. 30 s left of 120
       // s total gives 1 - 30000/120000 = 0.75.
-      var currentValue = _process?.ProgressCountedFromOriginalDate() ?? 1f - (float)_remainingTime.TotalMilliseconds / (float)_totalTime.TotalMilliseconds;
+      double currentValue = _process?.ProgressCountedFromOriginalDate() ?? 1f - (float)_remainingTime.TotalMilliseconds / (float)_totalTime.TotalMilliseconds;
       // Rounding to three decimals keeps the bar from being reassigned every frame for changes too
       // small to show.
       currentValue = Math.Round(currentValue, 3);
