@@ -195,16 +195,16 @@ namespace QUATELOR.TrailEffects
             }
             else if (rewardInfo.RewardType == UserQuestRewardType.CustomResourcePack)
             {
-                var item = (UserQuestRewardDerived.CustomResourcePackUserQuestReward)rewardInfo;
-                if (item.TargetId == UserResources.Type.AM)
+                var item = (SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived.CustomResourcePackUserQuestReward)rewardInfo;
+                if (item.Type == UserResources.Type.AM)
                 {
                     PlayAM(from, trails);
                 }
-                else if (item.TargetId == UserResources.Type.Metal)
+                else if (item.Type == UserResources.Type.Metal)
                 {
                     PlayMetal(from, trails);
                 }
-                else if (item.TargetId == UserResources.Type.Polymer)
+                else if (item.Type == UserResources.Type.Polymer)
                 {
                     PlayPolymer(from, trails);
                 }
