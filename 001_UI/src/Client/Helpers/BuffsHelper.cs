@@ -15,9 +15,9 @@ namespace Client.Helpers
     {
         public static readonly Dictionary<Type, BoostTypes> MineResourcesBoosts = new Dictionary<Type, BoostTypes>()
         {
-            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.TypeFinance, BoostTypes.FinancesMineProductionEfficiency },
-            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.TypeScience, BoostTypes.ScienceMineProductionEfficiency },
-            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.TypeJoints, BoostTypes.JointsMineProductionEfficiency }
+            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.Metal, BoostTypes.FinancesMineProductionEfficiency },
+            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.Polymer, BoostTypes.ScienceMineProductionEfficiency },
+            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.AM, BoostTypes.JointsMineProductionEfficiency }
         };
 
         /// <summary>
@@ -25,16 +25,16 @@ namespace Client.Helpers
         /// </summary>
         public static readonly Dictionary<Type, BoostTypes> StoreResourcesBoosts = new Dictionary<Type, BoostTypes>()
         {
-            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.TypeFinance, BoostTypes.StorageAndBaseVolume },
-            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.TypeScience, BoostTypes.StorageAndBaseVolume },
-            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.TypeJoints, BoostTypes.StorageAndBaseVolume }
+            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.Metal, BoostTypes.StorageAndBaseVolume },
+            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.Polymer, BoostTypes.StorageAndBaseVolume },
+            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.AM, BoostTypes.StorageAndBaseVolume }
         };
         
         public static readonly Dictionary<Type, BoostTypes> BunkerResourcesBoosts = new Dictionary<Type, BoostTypes>()
         {
-            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.TypeFinance, BoostTypes.BunkerStorageVolumeAndHeavyShipStorageVolume },
-            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.TypeScience, BoostTypes.BunkerStorageVolumeAndHeavyShipStorageVolume },
-            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.TypeJoints, BoostTypes.BunkerStorageVolumeAndHeavyShipStorageVolume }
+            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.Metal, BoostTypes.BunkerStorageVolumeAndHeavyShipStorageVolume },
+            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.Polymer, BoostTypes.BunkerStorageVolumeAndHeavyShipStorageVolume },
+            { SA.Shared.Logic.Storable.UserLogic.Resources.Type.AM, BoostTypes.BunkerStorageVolumeAndHeavyShipStorageVolume }
         };
 
         /// <summary>

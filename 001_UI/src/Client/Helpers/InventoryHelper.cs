@@ -301,7 +301,7 @@ namespace Client.Helpers
 			// showCountsForShopOnly is not passed on.
 			if (itemType == ItemParams.ItemType.Resource)
 			{
-				var resTypes = new List<Type>{Type.Cash, Type.Gold, Type.Nano};
+				var resTypes = new List<Type>{Type.Metal, Type.Polymer, Type.AM};
 					return GetResourceItemsOfType(resTypes, itemsFrom);
 			}
 			else

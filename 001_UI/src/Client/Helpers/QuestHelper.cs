@@ -426,10 +426,10 @@ namespace Client.Helpers
                     // The casts assume the runtime reward class matches RewardType; a mismatch
                     // throws InvalidCastException.
                     var cspur = (CustomShipPackUserQuestReward) reward;
-                    return IconsHelper.GetUnitSpriteName(GameParams.Instance.GetUnitParams(cspur.TargetId), IconsHelper.SpriteSizeType.Default, IconsHelper.SpriteColorType.Default);
+                    return IconsHelper.GetUnitSpriteName(GameParams.Instance.GetUnitParams(cspur.ShipId), IconsHelper.SpriteSizeType.Default, IconsHelper.SpriteColorType.Default);
                 case UserQuestRewardType.CustomResourcePack:
                     var craur = (CustomResourcePackUserQuestReward) reward;
-                    return CommonUIHelpers.GetIconResource(craur.TargetId, CommonUIHelpers.SizeChart.L);
+                    return CommonUIHelpers.GetIconResource(craur.Type, CommonUIHelpers.SizeChart.L);
                 default:
                     uLogger.Log("Developer Error! Reward type: " + reward.RewardType + " - is not implemented!", uLogLevel.Error);
                     return null;

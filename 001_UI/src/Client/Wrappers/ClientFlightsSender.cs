@@ -41,7 +41,7 @@ namespace Client.Wrappers
             if (data == ErrorCode.None || data == ErrorCode.FlightDriveBlockedOnScreens || data == ErrorCode.CloakUsedOnScreens)
             {
                 var fuelAmount = FlightUtilities.CalculateFuel(User, selectedShips, homePlanet.Id, targetPlanetId, speedFactor);
-                var resourceNeed = Resources.Create(Resources.Type.Fuel, fuelAmount);
+                var resourceNeed = Resources.Create(Resources.Type.AM, fuelAmount);
 
                 // When fuel is short, the resources context screen is opened so the player can
                 // cover the shortfall, and the send is refused.
@@ -79,7 +79,7 @@ namespace Client.Wrappers
             if (missionType != FlightMissionType.None)
             {
                 var fuelAmount = FlightUtilities.CalculateFuel(User, selectedShips, homePlanet.Id, targetPlanetId, speedFactor);
-                var resourceNeed = Resources.Create(Resources.Type.Fuel, fuelAmount);
+                var resourceNeed = Resources.Create(Resources.Type.AM, fuelAmount);
 
                 if (homePlanet.Resources.IsLess(resourceNeed))
                 {
