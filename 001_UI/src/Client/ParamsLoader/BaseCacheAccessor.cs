@@ -62,7 +62,8 @@ namespace Client.ParamsLoader
             }
         }
 
-        protected void CacheArchive(string id, byte[] archive, long timestamp, string realm = null)
+        // The galaxy cache keeps no params version, so its entries carry timestamp 0.
+        protected void CacheArchive(string id, byte[] archive, long timestamp = 0, string realm = null)
         {
             var path = CacheDataDir + id + CacheFileFormat;
             AppFilesAccessor.SaveBytes(path, archive);
