@@ -35,6 +35,11 @@ namespace Client.Wrappers
 
         private readonly Dictionary<int, ClientReportStatus> _statuses = new Dictionary<int, ClientReportStatus>();
 
+        /// <summary>
+        /// When the player first saw each report in the list (UTC), by report id.
+        /// </summary>
+        private readonly Dictionary<int, DateTime> _seenTimes = new Dictionary<int, DateTime>();
+
         public event Action<Report> OnReportApplied;
         public event Action<ReportCategory, int> UnreadCounterChanged;
         public event Action<IList<Report>> ReportsRemoved;
@@ -99,6 +104,7 @@ namespace Client.Wrappers
                 var removed = Reports.ToList();
                 Reports.Clear();
                 _statuses.Clear();
+                _seenTimes.Clear();
                 ReportsRemoved?.Invoke(removed);
                 RaiseAllUnreadCounters();
             }
@@ -147,6 +153,31 @@ namespace Client.Wrappers
             if (wasUnread)
             {
                 RaiseUnreadCounter(GetCategory(report));
+            }
+        }
+
+        /// <summary>
+        /// When the report was first seen, or null if it has not been seen yet.
+        /// </summary>
+        public DateTime? GetSeenTime(Report report)
+        {
+            DateTime seenTime;
+            if (report != null && _seenTimes.TryGetValue(report.Id, out seenTime))
+            {
+                return seenTime;
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Records now as the time the report was first seen; a later call keeps the first time.
+        /// </summary>
+        public void MarkAsSeen(Report report)
+        {
+            if (report != null && !_seenTimes.ContainsKey(report.Id))
+            {
+                _seenTimes[report.Id] = DateTime.UtcNow;
             }
         }
 
@@ -228,6 +259,7 @@ namespace Client.Wrappers
                 foreach (var old in removed)
                 {
                     _statuses.Remove(old.Id);
+                    _seenTimes.Remove(old.Id);
                 }
 
                 ReportsRemoved?.Invoke(removed);
