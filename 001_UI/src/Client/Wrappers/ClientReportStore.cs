@@ -36,6 +36,11 @@ namespace Client.Wrappers
         private readonly Dictionary<int, ClientReportStatus> _statuses = new Dictionary<int, ClientReportStatus>();
         private readonly Dictionary<int, DateTime> _seenTimes = new Dictionary<int, DateTime>();
 
+        /// <summary>
+        /// When the player first saw each report in the list (UTC), by report id.
+        /// </summary>
+        private readonly Dictionary<int, DateTime> _seenTimes = new Dictionary<int, DateTime>();
+
         public event Action<Report> OnReportApplied;
         public event Action<ReportCategory, int> UnreadCounterChanged;
         public event Action<IList<Report>> ReportsRemoved;
@@ -169,6 +174,31 @@ namespace Client.Wrappers
             }
         }
 
+        /// <summary>
+        /// When the report was first seen, or null if it has not been seen yet.
+        /// </summary>
+        public DateTime? GetSeenTime(Report report)
+        {
+            DateTime seenTime;
+            if (report != null && _seenTimes.TryGetValue(report.Id, out seenTime))
+            {
+                return seenTime;
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Records now as the time the report was first seen; a later call keeps the first time.
+        /// </summary>
+        public void MarkAsSeen(Report report)
+        {
+            if (report != null && !_seenTimes.ContainsKey(report.Id))
+            {
+                _seenTimes[report.Id] = DateTime.UtcNow;
+            }
+        }
+
         public int GetUnreadCount(ReportCategory category)
         {
             return Reports.Count(r => GetCategory(r) == category && GetStatus(r) == ClientReportStatus.Unread);
@@ -247,6 +277,7 @@ namespace Client.Wrappers
                 foreach (var old in removed)
                 {
                     _statuses.Remove(old.Id);
+                    _seenTimes.Remove(old.Id);
                 }
 
                 ReportsRemoved?.Invoke(removed);
