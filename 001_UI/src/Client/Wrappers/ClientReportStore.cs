@@ -34,8 +34,6 @@ namespace Client.Wrappers
         public const int MaxReports = 100;
 
         private readonly Dictionary<int, ClientReportStatus> _statuses = new Dictionary<int, ClientReportStatus>();
-        private readonly Dictionary<int, DateTime> _seenTimes = new Dictionary<int, DateTime>();
-
         /// <summary>
         /// When the player first saw each report in the list (UTC), by report id.
         /// </summary>
@@ -171,31 +169,6 @@ namespace Client.Wrappers
             if (wasUnread)
             {
                 RaiseUnreadCounter(GetCategory(report));
-            }
-        }
-
-        /// <summary>
-        /// When the report was first seen, or null if it has not been seen yet.
-        /// </summary>
-        public DateTime? GetSeenTime(Report report)
-        {
-            DateTime seenTime;
-            if (report != null && _seenTimes.TryGetValue(report.Id, out seenTime))
-            {
-                return seenTime;
-            }
-
-            return null;
-        }
-
-        /// <summary>
-        /// Records now as the time the report was first seen; a later call keeps the first time.
-        /// </summary>
-        public void MarkAsSeen(Report report)
-        {
-            if (report != null && !_seenTimes.ContainsKey(report.Id))
-            {
-                _seenTimes[report.Id] = DateTime.UtcNow;
             }
         }
 

@@ -192,6 +192,14 @@ namespace UI.Helpers
             }
         }
 
+        /// <summary>
+        /// A boost's own value is a plain amount: it carries no unit of its own.
+        /// </summary>
+        public static string GetBoostMeasurementUnit(this BoostTypes type)
+        {
+            return string.Empty;
+        }
+
         #endregion
 
         #region Entity names

@@ -69,7 +69,9 @@ namespace UI.NScreens.NCorporationSelectionScreen
             LabelPower.text = ValueFormatHelper.ApplyFormatLong(source.Corporation.Stats.Power, ValueFormatLong.Default);
             // Shown capitalization is assets plus salary; for example 1,000 assets and 250 salary
             // display as 1,250 before formatting.
-            LabelCapitalization.text = ValueFormatHelper.ApplyFormatLong(source.Corporation.Info.Assets.Assets + source.Corporation.Info.Assets.Salary, ValueFormatLong.Default);
+            // Only a member's view of the corporation carries its assets; others show none.
+            var assets = (source.Corporation.Info as SA.Shared.Logic.Storable.Corporations.MemberCorporationInfo)?.Assets;
+            LabelCapitalization.text = ValueFormatHelper.ApplyFormatLong(assets == null ? 0 : assets.Assets + assets.Salary, ValueFormatLong.Default);
             // Shows members against the game-wide cap, for example "12/50"; the cap comes from
             // game parameters, not from the alliance.
             LabelMembersCount.text = source.Corporation.MembersCount + "/" + GameParameters.GameParams.Instance.CorporationMaxSize;
