@@ -85,6 +85,8 @@ namespace Player
 
             s_Settings = ApplicationSettings.Deserialize();
             foreach (var level in LevelRoots) BuildLevel(level.Key, level.Value);
+            foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
+                BuildScreen(screen.Name);
             SceneManager.LoadScene("StartScene");
 
             var clock = Stopwatch.StartNew();
@@ -115,8 +117,8 @@ namespace Player
             var go = new GameObject(type.Name);
             go.SetActive(false);
             var made = new List<GameObject>();
+            Carry(go, typeName, null, made, 0); // the scene's own components first: they wake before the manager that reads them
             Wire(go.AddComponent(type), null, made, 0);
-            Carry(go, typeName, null, made, 0);
             foreach (var m in made) m.SetActive(true);
             go.SetActive(true); // Awake and OnEnable now, as the scene's objects are woken on load
             // StartSceneManager.Awake lets uLogger pass exceptions only (its settings switch); the player's console
@@ -131,6 +133,16 @@ namespace Player
             var type = Find(typeName);
             if (type == null) { Say(path + ": " + typeName + " is not in the build"); return; }
             var prefab = Resources.Load<GameObject>(path);
+            Wire(prefab.AddComponent(type), prefab, null, 0);
+        }
+
+        /// <summary>A screen prefab (Resources QUATELORScreens/Name, as ScreenAssetsCache loads it) carries the screen
+        /// class of the same name, wired the same way.</summary>
+        static void BuildScreen(string name)
+        {
+            var type = Assemblies[0].GetTypes().FirstOrDefault(t => t.Name == name && !t.IsAbstract && typeof(QUATELOR.Screens.QUATELORScreen).IsAssignableFrom(t));
+            if (type == null) { Say("QUATELORScreens/" + name + ": no screen class " + name + " in the build"); return; }
+            var prefab = Resources.Load<GameObject>(QUATELOR.Screens.ScreenAssetsCache.ScreensPath + name);
             Wire(prefab.AddComponent(type), prefab, null, 0);
         }
 

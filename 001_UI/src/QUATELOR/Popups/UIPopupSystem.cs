@@ -59,7 +59,7 @@ namespace QUATELOR.Popups
 
         [SerializeField] private UIPopupSubSystem[] _subsystemPrefabs;
       
-        private PopupSubsystemWrapper[] _subsystemWrappers;
+        private PopupSubsystemWrapper[] _subsystemWrappers = new PopupSubsystemWrapper[0];
 
         private readonly Dictionary<PopupNotificationType, PopupSubsystemWrapper> _subSystemsByNotificationType =
             new Dictionary<PopupNotificationType, PopupSubsystemWrapper>();
