@@ -1,10 +1,13 @@
 // Stand-in for JsonFx.Json (JsonReader, JsonWriter): hands the work on to Newtonsoft.Json. Untyped reads give
 // Dictionary<string, object> for objects, object[] for arrays and plain values (long/double/string/bool) like JsonFx.
+// Typed reads fill properties through their setters, public or not (the manifest's BundleInfo has protected ones).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+using System.Reflection;
 
 namespace JsonFx.Json
 {
@@ -30,14 +33,26 @@ namespace JsonFx.Json
         public static T Deserialize<T>(string value)
         {
             if (string.IsNullOrWhiteSpace(value)) return default;
-            try { return JsonConvert.DeserializeObject<T>(value); }
+            try { return JsonConvert.DeserializeObject<T>(value, s_Settings); }
             catch (JsonException e) { throw new JsonDeserializationException(e.Message, e); }
         }
         public static object Deserialize(string value, Type type)
         {
             if (string.IsNullOrWhiteSpace(value)) return null;
-            try { return JsonConvert.DeserializeObject(value, type); }
+            try { return JsonConvert.DeserializeObject(value, type, s_Settings); }
             catch (JsonException e) { throw new JsonDeserializationException(e.Message, e); }
+        }
+
+        static readonly JsonSerializerSettings s_Settings = new JsonSerializerSettings { ContractResolver = new AnySetterResolver() };
+
+        class AnySetterResolver : DefaultContractResolver
+        {
+            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+            {
+                var p = base.CreateProperty(member, memberSerialization);
+                if (!p.Writable && member is PropertyInfo pi && pi.GetSetMethod(true) != null) p.Writable = true;
+                return p;
+            }
         }
 
         static object Plain(JToken t)
