@@ -32,6 +32,13 @@ namespace Player
             { "GameScene", "Game.GameSceneManager" },
         };
 
+        /// <summary>Further root objects of a scene, each carrying the named client component (the object's name).</summary>
+        static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]>
+        {
+            // MainApplication takes it with FindObjectOfType; it lives in the start scene and survives switches
+            { "StartScene", new[] { "ResourceStorageCache" } },
+        };
+
         /// <summary>Internal levels: prefab path (MainInternalLevelsLoader.*PrefabPath) -> the game mode on its root,
         /// as GameSceneManager takes it with GetComponent.</summary>
         static readonly Dictionary<string, string> LevelRoots = new Dictionary<string, string>
@@ -113,6 +120,9 @@ namespace Player
             if (!SceneRoots.TryGetValue(scene, out var typeName)) return;
             var type = Find(typeName);
             if (type == null) { Say(scene + ": " + typeName + " is not in the build; the scene stays empty"); return; }
+
+            if (SceneObjects.TryGetValue(scene, out var extra))
+                foreach (var name in extra) { var t = Find(name); if (t == null) Say(scene + ": " + name + " is not in the build"); else Wire(new GameObject(name).AddComponent(t), null, null, 0); }
 
             var go = new GameObject(type.Name);
             go.SetActive(false);
