@@ -22,11 +22,12 @@ namespace Tests.Client
         private class Server : ICommandExecuteFacade
         {
             public readonly List<ICommand> Received = new List<ICommand>();
+            public VoidResult Answer = VoidResult.CreateSuccess();
 
             public void Execute(ICommand cmd, System.Action<VoidResult> callback)
             {
                 Received.Add(cmd);
-                callback(VoidResult.CreateSuccess());
+                callback(Answer);
             }
         }
 
@@ -55,6 +56,37 @@ namespace Tests.Client
             Assert.Equal(ResultCode.Success, result.Value.Result);
             Assert.NotNull(user.Planets.Planet.BuildingsModule.GetConstruction("Mcc"));
             Assert.Equal(new ICommand[] { command }, server.Received);
+            queue.Uninit();
+            Object.Destroy(runner.gameObject);
+        }
+    
+        [Fact]
+        public void AServerFailureRejectsTheCommandsQueuedAfterIt()
+        {
+            TestGame.CreateParams();
+            SharedActionsReporter.Instance.Init(new ClientActionsReporter());
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var runner = new GameObject("helper").AddComponent<Runner>();
+            var server = new Server { Answer = VoidResult.CreateFailed(ErrorCode.None, "refused") };
+            var queue = new UnityCommandsQueueSystem(runner, server, () => user, null);
+            var first = new StartBuildingProcessCmd { EntityId = "Mcc" };
+            VoidResult? firstResult = null;
+            VoidResult? secondResult = null;
+
+            queue.EnqueueCommand(first, r => firstResult = r, CommandExecutionType.RemoteFirst,
+                CommandFailBehaviour.IgnoreAny, null);
+            queue.EnqueueCommand(new StartResearchCmd { EntityId = "Laser" }, r => secondResult = r,
+                CommandExecutionType.RemoteFirst, CommandFailBehaviour.IgnoreAny, null);
+            for (var i = 0; i < 5; i++)
+            {
+                EngineLoop.Step();
+            }
+
+            Assert.Equal(ResultCode.Failed, firstResult.Value.Result);
+            Assert.Equal(ResultCode.Rejected, secondResult.Value.Result);
+            Assert.Equal(new ICommand[] { first }, server.Received);
+            Assert.Null(user.Planets.Planet.BuildingsModule.GetConstruction("Mcc"));
             queue.Uninit();
             Object.Destroy(runner.gameObject);
         }
