@@ -27,10 +27,16 @@ namespace Tests.Network
         private readonly ITcpClient _client;
         private readonly BlockingCollection<IConnection> _serverConnections = new BlockingCollection<IConnection>();
         private readonly BlockingCollection<IConnection> _clientConnections = new BlockingCollection<IConnection>();
+        // The two sides build their registries from different categories, as the game client
+        // (RPCFunction) and the server stand-in (RemoteProcedure) do; Validate must accept that.
+        private readonly ICommunicator _serverCommunicator = CommunicatorFactory.Create(TypesRegistryFactory.CreateRegistry<RemoteProcedureAttribute>());
+        private readonly ICommunicator _clientCommunicator = CommunicatorFactory.Create(TypesRegistryFactory.CreateRegistry<GERRPC.RPCFunctionAttribute>());
 
         public ComfortRpcTests()
         {
-            var server = new ServerDispatcher(_serverScheduler, _serverConnections.Add, null);
+            // Each acceptor hands its connection to its communicator at once, as the game client's does,
+            // so nothing the peer sends first is missed.
+            var server = new ServerDispatcher(_serverScheduler, c => { _serverCommunicator.Connection = c; _serverConnections.Add(c); }, null);
             _listener.Start();
             new Thread(() =>
             {
@@ -43,25 +49,21 @@ namespace Tests.Network
                 {
                 }
             }) { IsBackground = true }.Start();
-            _client = TcpClientFactory.CreateClient(_clientScheduler, _clientConnections.Add, true, new TimeoutsConfig());
+            _client = TcpClientFactory.CreateClient(_clientScheduler, c => { _clientCommunicator.Connection = c; _clientConnections.Add(c); }, true, new TimeoutsConfig());
         }
 
         [Fact]
         public void ValidatedClientGetsTheServersHandlerAndItsCallbackAnswer()
         {
             var errors = new ConcurrentQueue<Exception>();
-            // The two sides build their registries from different categories, as the game client
-            // (RPCFunction) and the server stand-in (RemoteProcedure) do; Validate must accept that.
-            var serverCommunicator = CommunicatorFactory.Create(TypesRegistryFactory.CreateRegistry<RemoteProcedureAttribute>());
-            var clientCommunicator = CommunicatorFactory.Create(TypesRegistryFactory.CreateRegistry<GERRPC.RPCFunctionAttribute>());
+            var serverCommunicator = _serverCommunicator;
+            var clientCommunicator = _clientCommunicator;
             serverCommunicator.OnError += errors.Enqueue;
             serverCommunicator.Add(new Protocol.ValidateName((data, callback) => callback(new[] { (byte)(data[0] + 1), data[1] })));
 
             _client.Connect("127.0.0.1:" + ((IPEndPoint)_listener.LocalEndpoint).Port, "profile-1", "game");
             Assert.True(_serverConnections.TryTake(out var serverConnection, Wait));
             Assert.True(_clientConnections.TryTake(out var clientConnection, Wait));
-            serverCommunicator.Connection = serverConnection;
-            clientCommunicator.Connection = clientConnection;
 
             // The proxy appears once the server's Register has arrived.
             Protocol.ValidateName proxy = null;
