@@ -143,6 +143,7 @@ namespace Player
             var type = Find(typeName);
             if (type == null) { Say(path + ": " + typeName + " is not in the build"); return; }
             var prefab = Resources.Load<GameObject>(path);
+            prefab.SetActive(false); // saved inactive: GameMode.Activate turns the level on
             Wire(prefab.AddComponent(type), prefab, null, 0);
         }
 
