@@ -43,6 +43,7 @@ namespace StandInServer
             _communicator.Add(new Protocol.GetZoom(GetZoom));
             _communicator.Add(new Protocol.GetPlanetInfoCommand(GetPlanetInfoCommand));
             _communicator.Add(new Protocol.GetForeignFlights(GetForeignFlights));
+            _communicator.Add(new Protocol.Corporation.GetOwnCorporationInfo(GetOwnCorporationInfo));
             _communicator.Add(new Protocol.BuyPromo(BuyPromo));
             _communicator.Add(new Protocol.ConfirmTimelineProcessStarted(ConfirmTimelineProcessStarted));
             _communicator.Add(new Protocol.ConfirmTimelineProcessCompleted(ConfirmTimelineProcessCompleted));
@@ -177,6 +178,12 @@ namespace StandInServer
             }
             callback(result.MessagePackSerialize());
             Log.Write("game", "ClientUserReady answered: " + result.Result + (request.Reconnect ? " (reconnect)" : ""));
+        }
+
+        /// <summary>The stand-in runs no corporations: a user is never a member of one.</summary>
+        private void GetOwnCorporationInfo(Action<byte[]> callback)
+        {
+            callback(DataResult<SA.Shared.Logic.Transferable.Corporations.OwnCorporationExtendedInfo>.CreateFailedData(ResultErrorCode.Corporation_NotAMember).MessagePackSerialize());
         }
 
         private void GetCurrentEvents(Action<byte[]> callback)
