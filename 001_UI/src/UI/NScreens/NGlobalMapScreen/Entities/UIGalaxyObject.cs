@@ -269,7 +269,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 		{
 			// _shield starts at the enum's default value, so a first request for that value is
 			// skipped unless force is true.
-			VSM_Prefab_MapObject_Shield vsm_Prefab_MapObject_Shield = (!enable) ? VSM_Prefab_MapObject_Shield.Inactive : VSM_Prefab_MapObject_Shield.Active;
+			VSM_Prefab_MapObject_Shield vsm_Prefab_MapObject_Shield = (!enable) ? VSM_Prefab_MapObject_Shield.Off : VSM_Prefab_MapObject_Shield.On;
 			if (vsm_Prefab_MapObject_Shield == this._shield && !force)
 			{
 				return;
@@ -281,7 +281,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 		// Token: 0x0600284B RID: 10315 RVA: 0x0004CA78 File Offset: 0x0004AC78
 		public void SetStargateState(bool enable, float stargateEasingSpeed = 0f, bool force = false)
 		{
-			VSM_Prefab_MapObject_Stargate vsm_Prefab_MapObject_Stargate = (!enable) ? VSM_Prefab_MapObject_Stargate.Inactive : VSM_Prefab_MapObject_Stargate.Active;
+			VSM_Prefab_MapObject_Stargate vsm_Prefab_MapObject_Stargate = (!enable) ? VSM_Prefab_MapObject_Stargate.Off : VSM_Prefab_MapObject_Stargate.On;
 			if (vsm_Prefab_MapObject_Stargate == this._stargate && !force)
 			{
 				return;
@@ -293,7 +293,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 		// Token: 0x0600284C RID: 10316 RVA: 0x0004CAD4 File Offset: 0x0004ACD4
 		public void SetVisibilityState(bool enable, float visibilityEasingSpeed = 0.3f, bool force = false)
 		{
-			VSM_Prefab_MapObject_Visible vsm_Prefab_MapObject_Visible = (!enable) ? VSM_Prefab_MapObject_Visible.Inactive : VSM_Prefab_MapObject_Visible.Active;
+			VSM_Prefab_MapObject_Visible vsm_Prefab_MapObject_Visible = (!enable) ? VSM_Prefab_MapObject_Visible.Off : VSM_Prefab_MapObject_Visible.On;
 			// The same cache rule applies: a repeated request is ignored unless force is true, so
 			// pass force to replay a fade on a state that is already cached.
 			if (vsm_Prefab_MapObject_Visible == this._visibile && !force)
