@@ -47,7 +47,19 @@ namespace StandInServer
             _communicator.Add(new Protocol.BuyPromo(BuyPromo));
             _communicator.Add(new Protocol.ConfirmTimelineProcessStarted(ConfirmTimelineProcessStarted));
             _communicator.Add(new Protocol.ConfirmTimelineProcessCompleted(ConfirmTimelineProcessCompleted));
+            AddUserHandlers();
+            AddCorporationHandlers();
         }
+
+        /// <summary>
+        /// Users, names, leagues and event tops (GameSessionUsers.cs).
+        /// </summary>
+        partial void AddUserHandlers();
+
+        /// <summary>
+        /// Corporations (GameSessionCorporation.cs).
+        /// </summary>
+        partial void AddCorporationHandlers();
 
         partial void OnClosed()
         {
