@@ -61,7 +61,39 @@ namespace Player
                 { "Start.StartSceneManager._audioSystem", ("AudioSystem", null, new[] { "Core.Audio.AudioSystem" }) },
                 // QUATELORDialog.Awake: GetComponent<UIPanel>()
                 { "Start.StartSceneManager._dialogManager", (null, null, new[] { "UIPanel" }) },
+                // BaseStandaloneWidgetMVVM.Show: GetComponent<TView>()
+                { "UI.NStandalones.HeaderStandaloneWidget", (null, null, new[] { "UI.NStandalones.Header.HeaderStandaloneWidgetView" }) },
+                // ModeController.Init takes these from the global map screen with GetComponent
+                { "UI.NScreens.NGlobalMapScreen.GlobalMapScreen", (null, null, new[] { "UI.NScreens.NGlobalMapScreen.PopupController",
+                    "UI.NScreens.NGlobalMapScreen.InputSignalsHandler", "UI.NScreens.NGlobalMapScreen.InputReceiver" }) },
+                // GlobalMapCameraViewport.Init: GetComponent<GlobalMapCameraTouchController>() (touch input)
+                { "Game.GlobalMode.Behaviour.Controllers.ModeController.ViewportController", (null, null, new[] { "Game.GlobalMode.Viewport.GlobalMapCameraTouchController" }) },
+                // ObjectsPool.Init: each pooled prefab carries a PoolObjectBehaviour
+                { "Game.GlobalMode.Objects.Pools.ObjectsPool.Prefab", (null, null, new[] { "Game.GlobalMode.Objects.Pools.PoolObjectBehaviour" }) },
+                // LocalMapGameMode.Init: GetComponent<LocalMapModeModel>(), GetComponent<LocalMapModeControllers>()
+                { "Game.LocalMode.LocalMapGameMode", (null, null, new[] { "Game.LocalMode.LocalMapModeModel", "Game.LocalMode.LocalMapModeControllers" }) },
             };
+
+        /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
+        static readonly Dictionary<string, string> Values = new Dictionary<string, string>
+        {
+            // MapProvidersController.Init takes an entry for each provider type; each provider runs while the
+            // map's relative zoom (0 nearest .. 1 farthest) is in its band
+            { "Game.GlobalMode.GlobalMapGameMode.ProvidersParams", @"{ ""LabelRectParams"": { ""Width"": 1, ""Height"": 0.25, ""YOffset"": 0 }, ""Providers"": [
+                { ""Type"": ""SolarLoad"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } },
+                { ""Type"": ""FlightsFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.5 } },
+                { ""Type"": ""FlightsFullLimited"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 2 } },
+                { ""Type"": ""FlightsOwnAllies"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } },
+                { ""Type"": ""MaxZoom"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.3 } },
+                { ""Type"": ""Matchmaking"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.3, ""MaxThreshold"": 2 } },
+                { ""Type"": ""SolarsMeshesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } },
+                { ""Type"": ""EntitiesMeshesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } },
+                { ""Type"": ""NpcsMeshesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } },
+                { ""Type"": ""LabelVisibilityToggler"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } },
+                { ""Type"": ""LabelsFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.5 } },
+                { ""Type"": ""LabelsNoFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 2 } },
+                { ""Type"": ""FlightsBattlesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } } ] }" },
+        };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
         static readonly Dictionary<string, Func<ApplicationSettings, string>> Addresses =
@@ -70,6 +102,10 @@ namespace Player
                 { "NetworkOnlineChecker.ResourceAddress", s => string.Format("{0}://{1}:{2}/",
                     s.ReleaseStatusServer.Scheme, s.ReleaseStatusServer.Host, s.ReleaseStatusServer.Port) },
             };
+
+        /// <summary>Resources folder of the standalone widgets (QUATELORSystem.GetWidget: the folder + the widget class's name);
+        /// the player builds one prefab for each widget class.</summary>
+        const string StandaloneWidgetsPath = "QUATELORStandaloneWidgets/";
 
         static readonly Assembly[] Assemblies = { Load("UI"), Load("SA"), typeof(GameObject).Assembly };
         static ApplicationSettings s_Settings;
@@ -92,6 +128,8 @@ namespace Player
 
             s_Settings = ApplicationSettings.Deserialize();
             foreach (var level in LevelRoots) BuildLevel(level.Key, level.Value);
+            foreach (var widget in Assemblies[0].GetTypes().Where(t => !t.IsAbstract && typeof(UI.NStandalones.BaseStandaloneWidget).IsAssignableFrom(t)))
+                BuildPrefab(StandaloneWidgetsPath + widget.Name, widget);
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
             SceneManager.LoadScene("StartScene");
@@ -144,7 +182,7 @@ namespace Player
             if (type == null) { Say(path + ": " + typeName + " is not in the build"); return; }
             var prefab = Resources.Load<GameObject>(path);
             prefab.SetActive(false); // saved inactive: GameMode.Activate turns the level on
-            Wire(prefab.AddComponent(type), prefab, null, 0);
+            BuildPrefab(path, type); // with the level's own components, as BuildScene carries the scene's
         }
 
         /// <summary>A screen prefab (Resources QUATELORScreens/Name, as ScreenAssetsCache loads it) carries the screen
@@ -153,7 +191,15 @@ namespace Player
         {
             var type = Assemblies[0].GetTypes().FirstOrDefault(t => t.Name == name && !t.IsAbstract && typeof(QUATELOR.Screens.QUATELORScreen).IsAssignableFrom(t));
             if (type == null) { Say("QUATELORScreens/" + name + ": no screen class " + name + " in the build"); return; }
-            var prefab = Resources.Load<GameObject>(QUATELOR.Screens.ScreenAssetsCache.ScreensPath + name);
+            BuildPrefab(QUATELOR.Screens.ScreenAssetsCache.ScreensPath + name, type);
+        }
+
+        /// <summary>A prefab (a Resources asset) that carries the given client component, with the components that
+        /// the Wiring table lists for it, wired the same way.</summary>
+        static void BuildPrefab(string path, Type type)
+        {
+            var prefab = Resources.Load<GameObject>(path);
+            Carry(prefab, type.FullName, prefab, null, 0);
             Wire(prefab.AddComponent(type), prefab, null, 0);
         }
 
@@ -190,7 +236,12 @@ namespace Player
             foreach (var f in Serialized(c.GetType()))
             {
                 var ft = f.FieldType;
-                if (!typeof(Object).IsAssignableFrom(ft)) { if (f.GetValue(c) == null) f.SetValue(c, Empty(ft, 0)); continue; }
+                if (!typeof(Object).IsAssignableFrom(ft))
+                {
+                    if (Values.TryGetValue(owner + "." + f.Name, out var json)) f.SetValue(c, JsonUtility.FromJson(json, ft));
+                    else if (f.GetValue(c) == null) f.SetValue(c, Empty(ft, 0));
+                    continue;
+                }
                 if (depth > 2 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 

@@ -246,6 +246,7 @@ namespace UnityEngine
                 case WaitForSeconds _: return Time.time >= c.m_WaitUntil;
                 case Coroutine other: return other.m_Done;
                 case AsyncOperation op: return op.isDone;
+                case CustomYieldInstruction y: return !y.keepWaiting;
                 default: return false;
             }
         }
@@ -288,6 +289,8 @@ namespace UnityEngine
                     case AsyncOperation op:
                         if (op.isDone) continue;
                         c.m_Wait = op; return;
+                    case CustomYieldInstruction custom: // keepWaiting is asked once a frame, after Update
+                        c.m_Wait = custom; return;
                     case IEnumerator nested:
                         c.m_Stack.Push(nested); continue;
                     default:
