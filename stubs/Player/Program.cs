@@ -225,7 +225,7 @@ namespace Player
         }
 
         /// <summary>As the scene deserializes a client component: each object field of the scene's manager (depth 0)
-        /// and of the client components on its objects (depths 1 and 2, e.g. a widget's label) gets a blank object of its declared type (a
+        /// and of the client components on its objects (depths 1 to 3, e.g. a button's counter's label) gets a blank object of its declared type (a
         /// GameObject, or a new GameObject carrying that component): inactive scene objects, woken by the caller, or
         /// for a prefab, children of the prefab. Null strings, arrays, lists and serializable classes come empty.</summary>
         static void Wire(Component c, GameObject prefab, List<GameObject> made, int depth)
@@ -242,7 +242,7 @@ namespace Player
                     else if (f.GetValue(c) == null) f.SetValue(c, Empty(ft, 0));
                     continue;
                 }
-                if (depth > 2 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))) continue;
+                if (depth > 3 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 
                 var key = owner + "." + f.Name;
