@@ -242,7 +242,7 @@ namespace Player
                     else if (f.GetValue(c) == null) f.SetValue(c, Empty(ft, 0));
                     continue;
                 }
-                if (depth > 3 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))) continue;
+                if (depth > 4 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 
                 var key = owner + "." + f.Name;
