@@ -179,7 +179,14 @@ namespace UnityEngine
         public void CrossFadeInFixedTime(string state, float duration, int layer = -1, float fixedTime = 0) => Play(state, layer);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { m_Hash = m_State[Math.Max(0, layer)], m_Time = Time.time - m_Start[Math.Max(0, layer)], m_Length = 1, m_Speed = speed };
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) => default;
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer) => new AnimatorClipInfo[0];
+        // an active animator plays the controller's first clip; with no controller (its art is not here) a blank clip, one
+        // second, no events; an inactive one plays none
+        AnimationClip m_BlankClip;
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer) => !isActiveAndEnabled ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo
+        {
+            clip = runtimeAnimatorController?.animationClips.FirstOrDefault() ?? (m_BlankClip ??= new AnimationClip { name = name }),
+            weight = 1
+        } };
         public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layer) => new AnimatorClipInfo[0];
         public bool IsInTransition(int layer) => false;
         public bool HasState(int layer, int hash) => true;
