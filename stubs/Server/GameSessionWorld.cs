@@ -43,7 +43,6 @@ namespace StandInServer
             _communicator.Add(new Protocol.GetZoom(GetZoom));
             _communicator.Add(new Protocol.GetPlanetInfoCommand(GetPlanetInfoCommand));
             _communicator.Add(new Protocol.GetForeignFlights(GetForeignFlights));
-            _communicator.Add(new Protocol.Corporation.GetOwnCorporationInfo(GetOwnCorporationInfo));
             _communicator.Add(new Protocol.BuyPromo(BuyPromo));
             _communicator.Add(new Protocol.ConfirmTimelineProcessStarted(ConfirmTimelineProcessStarted));
             _communicator.Add(new Protocol.ConfirmTimelineProcessCompleted(ConfirmTimelineProcessCompleted));
@@ -102,11 +101,13 @@ namespace StandInServer
         {
             if (_account == account)
                 return;
+            var previous = _account;
             if (_account != null)
                 _account.TimelineCompleted -= PushTimelineCompleted;
             _account = account;
             if (_account != null)
                 _account.TimelineCompleted += PushTimelineCompleted;
+            TrackCorporationSession(previous);
         }
 
         private void ClientConnectAndVerify(byte[] data, Action<byte[]> callback)
@@ -147,7 +148,7 @@ namespace StandInServer
                 // The stand-in serves the same params files that the client loads.
                 UpdateParams = false,
                 Result = true,
-                StartData = _account.StartSessionData(_world),
+                StartData = StartData(),
                 MapStatus = new StaticMapStatus
                 {
                     SettingsUpdate = _world.Data.MapSettings,
@@ -168,7 +169,7 @@ namespace StandInServer
             if (_account == null && _world.Accounts.TryGetValue(_connection.ProfileId ?? string.Empty, out var account))
                 SetAccount(account);
             var result = _account != null
-                ? DataResult<StartSessionData>.CreateSuccessData(_account.StartSessionData(_world))
+                ? DataResult<StartSessionData>.CreateSuccessData(StartData())
                 : DataResult<StartSessionData>.CreateFailedData(ResultErrorCode.None, "No user for profile " + _connection.ProfileId);
             callback(result.MessagePackSerialize());
             Log.Write("game", "ClientReconnect answered: " + (_account != null ? "user " + _account.Id : "no user"));
@@ -190,12 +191,6 @@ namespace StandInServer
             }
             callback(result.MessagePackSerialize());
             Log.Write("game", "ClientUserReady answered: " + result.Result + (request.Reconnect ? " (reconnect)" : ""));
-        }
-
-        /// <summary>The stand-in runs no corporations: a user is never a member of one.</summary>
-        private void GetOwnCorporationInfo(Action<byte[]> callback)
-        {
-            callback(DataResult<SA.Shared.Logic.Transferable.Corporations.OwnCorporationExtendedInfo>.CreateFailedData(ResultErrorCode.Corporation_NotAMember).MessagePackSerialize());
         }
 
         private void GetCurrentEvents(Action<byte[]> callback)
