@@ -190,6 +190,10 @@ namespace StandInServer
             }
             callback(result.MessagePackSerialize());
             Log.Write("game", "ClientUserReady answered: " + result.Result + (request.Reconnect ? " (reconnect)" : ""));
+            // The client attaches to the messenger once it hears its contact id: the messenger frontend makes the
+            // profile id that the client attaches with its contact id.
+            if (_account != null && long.TryParse(_account.ProfileId, out var contactId))
+                _communicator.Get<Protocol.SendContactId>()?.Invoke(new GameToClientProtocol.SendContactId { ContactId = contactId }.MessagePackSerialize());
         }
 
         /// <summary>The stand-in runs no corporations: a user is never a member of one.</summary>
