@@ -310,6 +310,7 @@ namespace StandInServer
                             TimeApplied = request.TimeApplied,
                             UserName = applicant?.Name,
                             UserPower = PowerOf(applicant),
+                            ContactId = ContactIdOf(applicant),
                         };
                     }).ToList()
                 });
@@ -835,6 +836,15 @@ namespace StandInServer
             return account?.GetUser(_world)?.Power ?? 0;
         }
 
+        /// <summary>
+        /// The messenger contact of a user is the profile id it connects with (as the session sends
+        /// it with SendContactId).
+        /// </summary>
+        private static long ContactIdOf(Account account)
+        {
+            return account != null && long.TryParse(account.ProfileId, out var contactId) ? contactId : 0;
+        }
+
         private long Power(StoredCorporation corporation)
         {
             return corporation.Members.Keys.Sum(id => PowerOf(AccountOf(id)));
@@ -903,6 +913,7 @@ namespace StandInServer
                 member.UserName = account.Name;
                 member.Power = user?.Power ?? 0;
                 member.MccLevel = user?.Level ?? account.Planet.MccLevel;
+                member.ContactId = ContactIdOf(account);
                 member.PlanetId = account.Planet.Id;
                 member.AvatarUrl = account.Info.SystemModule.AvatarUrl;
             }
