@@ -43,7 +43,7 @@ namespace StandInServer
         /// </summary>
         public UserInfo Info { get; private set; }
 
-        public GalaxyPlanet Planet { get; }
+        public GalaxyPlanet Planet { get; private set; }
 
         public string Name => Info.GameStatsModule.Name;
 
@@ -124,7 +124,24 @@ namespace StandInServer
                 return;
             Info = _user.ToInfo();
             Planet.UserName = _user.Name;
+            Planet.AvatarUrl = _user.AvatarUrl;
             Planet.DynamicTimeStamp = DateTime.UtcNow;
+        }
+
+        /// <summary>
+        /// The user's base moves to another planet of the galaxy (a teleport); the one it leaves
+        /// is free again.
+        /// </summary>
+        public void MoveTo(World world, PlanetId target)
+        {
+            var info = Planet.ToPlanetDynamicInfo();
+            info.PlanetId = target;
+            info.TimeStamp = DateTime.UtcNow;
+            var planet = new GalaxyPlanet(target);
+            planet.SetDynamicInfo(info);
+            world.Planets.Remove(Planet.Id);
+            world.Planets[target] = planet;
+            Planet = planet;
         }
 
         /// <summary>

@@ -62,7 +62,7 @@ namespace StandInServer
             : base(new ServerBootstrap(), logger, workerGroup)
         {
             _port = port;
-            var state = new MessengerState();
+            var state = State = new MessengerState();
             var responseManager = new NetworkResponseManager(new SequentalInt64Generator());
             var mainReceiver = new MainReceiver(new ContextedReceiverProvider(new ReceiverFactory(state)), responseManager);
             var communicationIds = new SequentalInt32Generator();
@@ -78,6 +78,8 @@ namespace StandInServer
                 .Channel<TcpServerSocketChannel>()
                 .ChildHandler(GetChannelInitializer(frameCodec, communicationManager, processor, logger));
         }
+
+        public MessengerState State { get; }
 
         public async Task StartAsync()
         {
@@ -192,6 +194,8 @@ namespace StandInServer
                 }
             }
         }
+
+        public ContactState FindProfile(string profileId) => _byProfile.TryGetValue(profileId, out var state) ? state : null;
 
         public ContactState Find(long contactId) => _byId.TryGetValue(contactId, out var state) ? state : null;
 

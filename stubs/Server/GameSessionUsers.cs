@@ -1,0 +1,431 @@
+// Stand-in for the game's servers: the game session's handlers about users (names, avatar,
+// teleport, quests, other users, leagues and event tops). They answer from the stand-in's
+// accounts and the messenger's contacts, and change a user through the shared logic (the same
+// notice handlers that the client runs on the notices it is sent).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using SA.Messenger.Models;
+using SA.Shared.Client;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.NoticeSystem.Handlers;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Parameters;
+using SA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.SharedLogic.Transferable;
+using SA.Shared.Logic.Transferable;
+using SA.Shared.Logic.Transferable.Corporations;
+using SA.Shared.Logic.Transferable.Notices;
+using SA.Shared.Logic.Transferable.Notices.Abstract;
+using SA.Shared.Protocol;
+using ResultErrorCode = SA.Shared.Logic.Commands.Results.ErrorCode;
+using GameToClientProtocol = SA.Shared.Protocol.GameToClientProtocol;
+
+namespace StandInServer
+{
+    public sealed partial class Host
+    {
+        /// <summary>
+        /// The messenger's contacts; null when no messenger frontend runs.
+        /// </summary>
+        public MessengerState Messenger => _messenger?.State;
+    }
+
+    public sealed partial class GameSession
+    {
+        partial void AddUserHandlers()
+        {
+            _communicator.Add(new Protocol.ValidateName(ValidateName));
+            _communicator.Add(new Protocol.RequestUserNameChange(RequestUserNameChange));
+            _communicator.Add(new Protocol.ApplyNicknameToken(ApplyNicknameToken));
+            _communicator.Add(new Protocol.SetAvatarUrl(SetAvatarUrl));
+            _communicator.Add(new Protocol.TeleportBase(TeleportBase));
+            _communicator.Add(new Protocol.RequestSystemAction(RequestSystemAction));
+            _communicator.Add(new Protocol.BanUser(BanUser));
+            _communicator.Add(new Protocol.ConfirmQuestCompleted(ConfirmQuestCompleted));
+            _communicator.Add(new Protocol.CheckNpcFree(CheckNpcFree));
+            _communicator.Add(new Protocol.GetUsers(GetUsers));
+            _communicator.Add(new Protocol.AddMessengerFriend(AddMessengerFriend));
+            _communicator.Add(new Protocol.GetPlanetIdByContactId(GetPlanetIdByContactId));
+            _communicator.Add(new Protocol.GetLeagueUsers(GetLeagueUsers));
+            _communicator.Add(new Protocol.GetLeagueUser(GetLeagueUser));
+            _communicator.Add(new Protocol.GetLeagueCorporations(GetLeagueCorporations));
+            _communicator.Add(new Protocol.GetLeagueCorporation(GetLeagueCorporation));
+            _communicator.Add(new Protocol.GetPersonalEventTop(GetPersonalEventTop));
+            _communicator.Add(new Protocol.GetCorporationPersonalEventTop(GetCorporationPersonalEventTop));
+            _communicator.Add(new Protocol.GetCorporateEventTop(GetCorporateEventTop));
+        }
+
+        /// <summary>
+        /// The session's user brought up to now; null before the client is verified.
+        /// </summary>
+        private User CurrentUser()
+        {
+            var user = _account?.GetUser(_world);
+            if (user != null)
+                _account.Advance?.Invoke();
+            return user;
+        }
+
+        /// <summary>
+        /// The notice goes to the client, which applies it to its own copy of the user.
+        /// </summary>
+        private void PushNotice(Notice notice)
+        {
+            _communicator.Get<Protocol.SentNotice>()?.Invoke(new GameToClientProtocol.SendNotice { Notice = notice }.MessagePackSerialize());
+        }
+
+        #region Names
+
+        /// <summary>
+        /// The checks of the change-name screen, with GameParams' nickname sizes, and a name that
+        /// no other user of the world bears.
+        /// </summary>
+        private NicknameChangeResult CheckName(User user, string name)
+        {
+            name = name ?? string.Empty;
+            if (!UserValidator.ValidName(name))
+                return NicknameChangeResult.NoSpecialSymbols;
+            if (name.Length > GameParams.Instance.MaxNicknameSize)
+                return NicknameChangeResult.Max_Symbol_Count;
+            if (name.Length < Math.Max(1, GameParams.Instance.MinNicknameSize))
+                return NicknameChangeResult.Min_Symbol_Count;
+            if (name == user.Name)
+                return NicknameChangeResult.SameName;
+            if (_world.Accounts.Values.Any(account => account != _account && string.Equals(account.Name, name, StringComparison.OrdinalIgnoreCase)))
+                return NicknameChangeResult.IsNotUnique;
+            return NicknameChangeResult.Success;
+        }
+
+        /// <summary>
+        /// The user takes its own name; the client hears of it by the nickname notice.
+        /// </summary>
+        private void Rename(User user, string name)
+        {
+            user.SetName(name, true);
+            _account.Save();
+            PushNotice(new ChangeNicknameNotice { NewName = name });
+        }
+
+        private void ValidateName(byte[] data, Action<byte[]> callback)
+        {
+            var request = data.MessagePackDeserialize<ClientToGameProtocol.ValidateName>();
+            var user = CurrentUser();
+            var result = user == null ? NicknameChangeResult.None : CheckName(user, request.NewName);
+            callback(new ClientToGameProtocol.ValidateNameResponse { Result = result }.MessagePackSerialize());
+            Log.Write("game", "ValidateName '" + request.NewName + "': " + result);
+        }
+
+        /// <summary>
+        /// The free change is the user's first own name; later ones take a nickname token
+        /// (ApplyNicknameToken).
+        /// </summary>
+        private void RequestUserNameChange(byte[] data, Action<byte[]> callback)
+        {
+            var request = data.MessagePackDeserialize<ClientToGameProtocol.RequestUserNameChange>();
+            var user = CurrentUser();
+            var result = user == null ? NicknameChangeResult.None
+                : user.CustomNameEntered ? NicknameChangeResult.NoToken
+                : CheckName(user, request.NewName);
+            if (result == NicknameChangeResult.Success)
+                Rename(user, request.NewName);
+            callback(new ClientToGameProtocol.RequestUserNameChangeResponse { Result = result }.MessagePackSerialize());
+            Log.Write("game", "RequestUserNameChange '" + request.NewName + "': " + result);
+        }
+
+        /// <summary>
+        /// A change paid with a nickname token from the user's inventory, spent through the shared
+        /// nickname notice handler on both sides.
+        /// </summary>
+        private void ApplyNicknameToken(byte[] data, Action<byte[]> callback)
+        {
+            var request = data.MessagePackDeserialize<ClientToGameProtocol.ApplyNicknameToken>();
+            var user = CurrentUser();
+            var result = user == null ? NicknameChangeResult.None
+                : user.Inventory.GetItemCount(ItemParams.UniqueItem.NicknameToken) <= 0 ? NicknameChangeResult.NoToken
+                : CheckName(user, request.NewName);
+            if (result == NicknameChangeResult.Success)
+            {
+                var notice = new ApplyNicknameTokenNotice();
+                new UsernameNoticeHandler(user).Apply(notice);
+                PushNotice(notice);
+                Rename(user, request.NewName);
+            }
+            callback(new ClientToGameProtocol.ApplyNicknameTokenResponse { Result = result }.MessagePackSerialize());
+            Log.Write("game", "ApplyNicknameToken '" + request.NewName + "': " + result);
+        }
+
+        /// <summary>
+        /// The answer is the avatar the user has now (null before the client is verified).
+        /// </summary>
+        private void SetAvatarUrl(byte[] data, Action<byte[]> callback)
+        {
+            var request = data.MessagePackDeserialize<ClientToGameProtocol.SetAvatarUrl>();
+            var user = CurrentUser();
+            if (user != null)
+            {
+                user.AvatarUrl = request.Url;
+                _account.Save();
+            }
+            callback((user?.AvatarUrl).MessagePackSerialize());
+            Log.Write("game", "SetAvatarUrl '" + request.Url + "'" + (user == null ? ": not verified" : ""));
+        }
+
+        #endregion
+
+        #region Actions
+
+        /// <summary>
+        /// The base moves to a free planet of the map for a teleport item, as the shared galaxy
+        /// notice handler does it; the client gets the same notice.
+        /// </summary>
+        private void TeleportBase(byte[] data, Action<byte[]> callback)
+        {
+            var target = data.MessagePackDeserialize<ClientToGameProtocol.TeleportBase>().Target;
+            VoidResult result;
+            var user = CurrentUser();
+            if (user == null)
+                result = VoidResult.CreateFailed(ResultErrorCode.System_UserNotFound);
+            else if (user.Planets.Planet == null)
+                result = VoidResult.CreateFailed(ResultErrorCode.Galaxy_HomePlanetNull);
+            else if (target.Equals(user.HomePlanetId))
+                result = VoidResult.CreateFailed(ResultErrorCode.Galaxy_Teleport_SourceAndTargetAreTheSame);
+            else if (!_world.Map.PlanetIds.Contains(target))
+                result = VoidResult.CreateFailed(ResultErrorCode.Galaxy_Teleport_TargetInvalid);
+            else if (_world.Planets.ContainsKey(target))
+                result = VoidResult.CreateFailed(ResultErrorCode.Galaxy_Teleport_TargetNotEmpty);
+            else if (user.Flights.FlightsCount > 0)
+                result = VoidResult.CreateFailed(ResultErrorCode.Galaxy_Teleport_HasFlights);
+            else if (user.IsAggressor)
+                result = VoidResult.CreateFailed(ResultErrorCode.Galaxy_Teleport_Aggressor);
+            else if (user.Inventory.GetItemCount(ItemParams.UniqueItem.Teleport) <= 0)
+                result = VoidResult.CreateFailed(ResultErrorCode.Galaxy_Teleport_NoTeleportItem);
+            else
+            {
+                var source = user.HomePlanetId;
+                var notice = new BaseTeleportedNotice { NewLocation = target };
+                new GalaxyNoticeHandler(user).Apply(notice);
+                _account.MoveTo(_world, target);
+                (user.Galaxy as UserGalaxy)?.TeleportBase(source, _account.Planet.ToPlanetDynamicInfo());
+                _account.Save();
+                PushNotice(notice);
+                result = VoidResult.CreateSuccess();
+            }
+            callback(result.MessagePackSerialize());
+            Log.Write("game", "TeleportBase to " + target.X + ";" + target.Y + ": " + result);
+        }
+
+        /// <summary>
+        /// System actions are cheats of the debug screen; the stand-in grants nobody cheat rights.
+        /// The call has no answer.
+        /// </summary>
+        private void RequestSystemAction(byte[] data)
+        {
+            var request = data.MessagePackDeserialize<ClientToGameProtocol.RequestSystemAction>();
+            Log.Write("game", "RequestSystemAction " + request.Type + " refused: " + ResultErrorCode.UnableToUseCheats);
+        }
+
+        /// <summary>
+        /// Bans are for moderators; the stand-in grants nobody moderator rights.
+        /// </summary>
+        private void BanUser(byte[] data, Action<byte[]> callback)
+        {
+            var request = data.MessagePackDeserialize<ClientToGameProtocol.BanUser>();
+            callback(DataResult<ContactDetails>.CreateFailedData(ResultErrorCode.CannotBanUsers).MessagePackSerialize());
+            Log.Write("game", "BanUser " + request.ContactId + " for " + request.Minutes + " min refused");
+        }
+
+        /// <summary>
+        /// True when the user's quest module holds the quest as completed.
+        /// </summary>
+        private void ConfirmQuestCompleted(byte[] data, Action<byte[]> callback)
+        {
+            var questId = data.MessagePackDeserialize<ClientToGameProtocol.ConfirmQuestCompleted>().QuestId;
+            var completed = CurrentUser()?.Quests.IsQuestCompleted(questId) ?? false;
+            callback(completed.MessagePackSerialize());
+            Log.Write("game", "ConfirmQuestCompleted " + questId + ": " + completed);
+        }
+
+        /// <summary>
+        /// An NPC is free while no other user's fleet flies at it.
+        /// </summary>
+        private void CheckNpcFree(byte[] data, Action<byte[]> callback)
+        {
+            var id = data.MessagePackDeserialize<ClientToGameProtocol.CheckNpcFree>().PlanetId;
+            var free = !_world.Accounts.Values
+                .Where(account => account != _account)
+                .Select(account => account.GetUser(_world))
+                .Any(user => user != null && user.Flights.FleetFlights.Any(flight => flight.TargetPlanetId.Equals(id)));
+            callback(free.MessagePackSerialize());
+            Log.Write("game", "CheckNpcFree " + id.X + ";" + id.Y + ": " + free);
+        }
+
+        #endregion
+
+        #region Other users
+
+        private Account AccountById(int userId)
+        {
+            return _world.Accounts.Values.FirstOrDefault(account => account.Id == userId);
+        }
+
+        /// <summary>
+        /// The messenger contact of a user: the messenger keeps contacts by the profile they attach
+        /// with, which the client makes of its user id.
+        /// </summary>
+        private long ContactOf(Account account)
+        {
+            var messenger = _host.Messenger;
+            if (messenger == null || account == null)
+                return 0;
+            lock (messenger.Sync)
+                return messenger.FindProfile(account.Id.ToString())?.Contact.ContactId ?? 0;
+        }
+
+        private void GetUsers(byte[] data, Action<byte[]> callback)
+        {
+            var ids = data.MessagePackDeserialize<ClientToGameProtocol.GetUsers>().UserIds ?? new int[0];
+            var users = ids.Select(AccountById).Where(account => account != null)
+                .Select(account => new ShortUserInfo { Id = account.Id, Name = account.Name }).ToArray();
+            callback(new ClientToGameProtocol.GetUsersResponse { Users = users }.MessagePackSerialize());
+            Log.Write("game", "GetUsers(" + ids.Length + ") answered: " + users.Length);
+        }
+
+        /// <summary>
+        /// The contact id to befriend for a user; 0 when the user has no messenger contact.
+        /// </summary>
+        private void AddMessengerFriend(byte[] data, Action<byte[]> callback)
+        {
+            var userId = data.MessagePackDeserialize<ClientToGameProtocol.AddMessengerFriend>().UserId;
+            var contactId = ContactOf(AccountById(userId));
+            callback(contactId.MessagePackSerialize());
+            Log.Write("game", "AddMessengerFriend " + userId + ": contact " + contactId);
+        }
+
+        /// <summary>
+        /// The home planet of the user behind a messenger contact; the empty id when there is none.
+        /// </summary>
+        private void GetPlanetIdByContactId(byte[] data, Action<byte[]> callback)
+        {
+            var contactId = data.MessagePackDeserialize<ClientToGameProtocol.GetPlanetIdByContactId>().ContactId;
+            var account = contactId == 0 ? null : _world.Accounts.Values.FirstOrDefault(a => ContactOf(a) == contactId);
+            var planetId = account != null ? account.Planet.Id : new PlanetId();
+            callback(planetId.MessagePackSerialize());
+            Log.Write("game", "GetPlanetIdByContactId " + contactId + ": " + (account != null ? "user " + account.Id : "none"));
+        }
+
+        #endregion
+
+        #region Leagues and event tops
+
+        /// <summary>
+        /// The corporation as its member knows it; null outside one.
+        /// </summary>
+        private static PublicCorporationInfo CorporationOf(User user)
+        {
+            var corporation = user.Corporations;
+            if (corporation == null || !corporation.InCorporation)
+                return null;
+            return new PublicCorporationInfo
+            {
+                CorporationId = corporation.CorporationId,
+                Name = corporation.Name,
+                Tag = corporation.Tag,
+                Flag = corporation.Flag,
+            };
+        }
+
+        /// <summary>
+        /// Every user of the world in its league (LeaguesParams by power), strongest first; the
+        /// stand-in keeps no earlier standings, so no one has moved (Offset 0).
+        /// </summary>
+        private List<LeagueUser> LeagueUsers(int leagueId)
+        {
+            var users = _world.Accounts.Values
+                .Select(account => account.GetUser(_world))
+                .Where(user => user != null && LeaguesParams.Instance.GetUserLeague(user.Power) == leagueId)
+                .OrderByDescending(user => user.Power)
+                .ThenBy(user => user.Id)
+                .ToList();
+            return users.Select((user, index) => new LeagueUser
+            {
+                Id = user.Id,
+                Name = user.Name,
+                AvatarUrl = user.AvatarUrl,
+                Corporation = CorporationOf(user),
+                Power = user.Power,
+                LeagueId = leagueId,
+                LeaguePosition = index + 1,
+                Offset = 0,
+            }).ToList();
+        }
+
+        private void GetLeagueUsers(byte[] data, Action<byte[]> callback)
+        {
+            var request = data.MessagePackDeserialize<ClientToGameProtocol.GetLeagueUsers>();
+            CurrentUser();
+            var page = LeagueUsers(request.LeagueId).Skip(Math.Max(0, request.Page.Skip)).Take(Math.Max(0, request.Page.Take)).ToList();
+            callback(new ClientToGameProtocol.GetLeagueUsersResponse { LeagueUsers = page }.MessagePackSerialize());
+            Log.Write("game", "GetLeagueUsers " + request.LeagueId + " answered: " + page.Count);
+        }
+
+        /// <summary>
+        /// The user's row in its league; null for an unknown user.
+        /// </summary>
+        private void GetLeagueUser(byte[] data, Action<byte[]> callback)
+        {
+            var userId = data.MessagePackDeserialize<ClientToGameProtocol.GetLeagueUser>().UserId;
+            CurrentUser();
+            var user = AccountById(userId)?.GetUser(_world);
+            var row = user == null ? null
+                : LeagueUsers(LeaguesParams.Instance.GetUserLeague(user.Power)).FirstOrDefault(r => r.Id == userId);
+            callback(row.MessagePackSerialize());
+            Log.Write("game", "GetLeagueUser " + userId + ": " + (row != null ? "league " + row.LeagueId + " #" + row.LeaguePosition : "none"));
+        }
+
+        /// <summary>
+        /// The stand-in keeps no corporation powers, so no corporation stands in a league.
+        /// </summary>
+        private void GetLeagueCorporations(byte[] data, Action<byte[]> callback)
+        {
+            var request = data.MessagePackDeserialize<ClientToGameProtocol.GetLeagueCorporations>();
+            callback(new ClientToGameProtocol.GetLeagueCorporationsResponse { LeagueCorporations = new List<LeagueCorporation>() }.MessagePackSerialize());
+            Log.Write("game", "GetLeagueCorporations " + request.LeagueId + " answered: 0");
+        }
+
+        private void GetLeagueCorporation(byte[] data, Action<byte[]> callback)
+        {
+            var request = data.MessagePackDeserialize<ClientToGameProtocol.GetLeagueCorporation>();
+            callback(((LeagueCorporation)null).MessagePackSerialize());
+            Log.Write("game", "GetLeagueCorporation " + request.CorporationId + ": none");
+        }
+
+        /// <summary>
+        /// Event points are counted by the game server, not by the shared logic; the stand-in
+        /// counts none, so nobody has entered an event's top.
+        /// </summary>
+        private void GetPersonalEventTop(byte[] data, Action<byte[]> callback)
+        {
+            var request = data.MessagePackDeserialize<ClientToGameProtocol.GetPersonalEventTop>();
+            callback(new ClientToGameProtocol.GetPersonalEventTopResponse { Users = new List<DailyEventUser>() }.MessagePackSerialize());
+            Log.Write("game", "GetPersonalEventTop " + request.EventId + " answered: 0");
+        }
+
+        private void GetCorporationPersonalEventTop(byte[] data, Action<byte[]> callback)
+        {
+            var request = data.MessagePackDeserialize<ClientToGameProtocol.GetCorporationPersonalEventTop>();
+            callback(new ClientToGameProtocol.GetCorporationPersonalEventTopResponse { Users = new List<DailyEventUser>() }.MessagePackSerialize());
+            Log.Write("game", "GetCorporationPersonalEventTop " + request.EventId + " of " + request.CorporationId + " answered: 0");
+        }
+
+        private void GetCorporateEventTop(byte[] data, Action<byte[]> callback)
+        {
+            var request = data.MessagePackDeserialize<ClientToGameProtocol.GetCorporateEventTop>();
+            callback(new ClientToGameProtocol.GetCorporateEventTopResponse { Corporations = new List<DailyEventCorporation>() }.MessagePackSerialize());
+            Log.Write("game", "GetCorporateEventTop " + request.EventId + " answered: 0");
+        }
+
+        #endregion
+    }
+}
