@@ -364,7 +364,6 @@ namespace StandInServer
         private void GetLeagueUsers(byte[] data, Action<byte[]> callback)
         {
             var request = data.MessagePackDeserialize<ClientToGameProtocol.GetLeagueUsers>();
-            CurrentUser();
             var page = LeagueUsers(request.LeagueId).Skip(Math.Max(0, request.Page.Skip)).Take(Math.Max(0, request.Page.Take)).ToList();
             callback(new ClientToGameProtocol.GetLeagueUsersResponse { LeagueUsers = page }.MessagePackSerialize());
             Log.Write("game", "GetLeagueUsers " + request.LeagueId + " answered: " + page.Count);
@@ -376,7 +375,6 @@ namespace StandInServer
         private void GetLeagueUser(byte[] data, Action<byte[]> callback)
         {
             var userId = data.MessagePackDeserialize<ClientToGameProtocol.GetLeagueUser>().UserId;
-            CurrentUser();
             var user = AccountById(userId)?.GetUser(_world);
             var row = user == null ? null
                 : LeagueUsers(LeaguesParams.Instance.GetUserLeague(user.Power)).FirstOrDefault(r => r.Id == userId);
