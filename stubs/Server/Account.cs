@@ -75,7 +75,11 @@ namespace StandInServer
             if (planetId == null)
                 return null;
 
-            var id = world.NextUserId();
+            // The client plays as the user id it connects with (the master server's UserId), and
+            // asks for itself by that id.
+            var id = int.TryParse(profileId, out var number) && number > 0 && world.Accounts.Values.All(a => a.Id != number)
+                ? number
+                : world.NextUserId();
             var now = DateTime.UtcNow;
             var name = !string.IsNullOrEmpty(connection?.UserName) ? connection.UserName : "Commander " + id;
             var info = new UserInfo();
