@@ -43,7 +43,7 @@ namespace StandInServer
         /// </summary>
         public UserInfo Info { get; private set; }
 
-        public GalaxyPlanet Planet { get; }
+        public GalaxyPlanet Planet { get; private set; }
 
         public string Name => Info.GameStatsModule.Name;
 
@@ -75,7 +75,11 @@ namespace StandInServer
             if (planetId == null)
                 return null;
 
-            var id = world.NextUserId();
+            // The client plays as the user id it connects with (the master server's UserId), and
+            // asks for itself by that id.
+            var id = int.TryParse(profileId, out var number) && number > 0 && world.Accounts.Values.All(a => a.Id != number)
+                ? number
+                : world.NextUserId();
             var now = DateTime.UtcNow;
             var name = !string.IsNullOrEmpty(connection?.UserName) ? connection.UserName : "Commander " + id;
             var info = new UserInfo();
@@ -124,7 +128,24 @@ namespace StandInServer
                 return;
             Info = _user.ToInfo();
             Planet.UserName = _user.Name;
+            Planet.AvatarUrl = _user.AvatarUrl;
             Planet.DynamicTimeStamp = DateTime.UtcNow;
+        }
+
+        /// <summary>
+        /// The user's base moves to another planet of the galaxy (a teleport); the one it leaves
+        /// is free again.
+        /// </summary>
+        public void MoveTo(World world, PlanetId target)
+        {
+            var info = Planet.ToPlanetDynamicInfo();
+            info.PlanetId = target;
+            info.TimeStamp = DateTime.UtcNow;
+            var planet = new GalaxyPlanet(target);
+            planet.SetDynamicInfo(info);
+            world.Planets.Remove(Planet.Id);
+            world.Planets[target] = planet;
+            Planet = planet;
         }
 
         /// <summary>
