@@ -1,8 +1,9 @@
 // Stand-in for the Unity player, the host that runs the built client. It does the host's part and no more:
 // sets the application folders, points Resources at the client's resources folder (001_UI/Resources), loads the
 // start scene, builds each scene's root object as the scene file would (the scene's MonoBehaviour with its
-// serialized fields wired to blank objects of their declared types; no scene file, no art), and drives the
-// frames in real time until Application.Quit or for --seconds N. Everything the client logs goes to stdout.
+// serialized fields wired to blank objects of their declared types; no scene file, no art), builds the level, screen
+// and standalone-widget prefabs the same way, and drives the frames in real time until Application.Quit or for
+// --seconds N. Everything the client logs goes to stdout.
 // Usage (from the repository's root): dotnet run --project stubs/Player -- [--seconds N]
 using System;
 using System.Collections.Generic;
@@ -225,7 +226,7 @@ namespace Player
         }
 
         /// <summary>As the scene deserializes a client component: each object field of the scene's manager (depth 0)
-        /// and of the client components on its objects (depths 1 to 3, e.g. a button's counter's label) gets a blank object of its declared type (a
+        /// and of the client components on its objects (depths 1 to 4, e.g. a screen panel's button's counter's label) gets a blank object of its declared type (a
         /// GameObject, or a new GameObject carrying that component): inactive scene objects, woken by the caller, or
         /// for a prefab, children of the prefab. Null strings, arrays, lists and serializable classes come empty.</summary>
         static void Wire(Component c, GameObject prefab, List<GameObject> made, int depth)
