@@ -5,12 +5,14 @@ using SA.Common.SharedProviders;
 using SA.Shared.Client;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.NoticeSystem.Handlers;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.SharedLogic.Commands;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Transferable.Notices;
 using Xunit;
 
 namespace Tests.Shared
@@ -69,6 +71,21 @@ namespace Tests.Shared
             Assert.Equal(ErrorCode.Flight_SpyLimitReached, user.Run(spy).ErrorCode);
         }
     
+        [Fact]
+        public void ATeleportMovesTheBaseAndUsesUpTheTeleportItem()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            user.Inventory.AddItem("Teleport", 1);
+            var target = new PlanetId { X = 12, Y = -3 };
+
+            new GalaxyNoticeHandler(user).Apply(new BaseTeleportedNotice { NewLocation = target });
+
+            Assert.Equal(target, user.Planets.Planet.Id);
+            Assert.Null(user.Inventory.FindItem("Teleport"));
+        }
+
         [Fact]
         public void BookmarksFillOnlyBoughtSlotsAndEachSlotCostsMoreThanTheLast()
         {

@@ -72,6 +72,7 @@ namespace Tests.Shared
                     ["Speedup_Build_20s"] = new ItemParams { Id = "Speedup_Build_20s", Type = ItemParams.ItemType.TimeReduce, Quantity = 20, SpeedUpType = SpeedUpParams.Sufs.Buildings },
                     ["Speedup_Tech_20s"] = new ItemParams { Id = "Speedup_Tech_20s", Type = ItemParams.ItemType.TimeReduce, Quantity = 20, SpeedUpType = SpeedUpParams.Sufs.Tech },
                     ["Shield_Bought"] = new ItemParams { Id = "Shield_Bought", Type = ItemParams.ItemType.Buff, BuffType = BoostTypes.PlanetShield, BuffDuration = 3600, Cost = 30, IsShopItem = true },
+                    ["Teleport"] = new ItemParams { Id = "Teleport", Type = ItemParams.ItemType.Teleport, Resources = new Resources() },
                 },
                 AggressorStatusCooldownM = 30,
                 BuildingProcessesLimit = 1,
