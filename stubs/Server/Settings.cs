@@ -19,9 +19,11 @@ namespace StandInServer
         public string File;
 
         /// <summary>
-        /// The host without a port that the entry may carry in it ("127.0.0.1:7080").
+        /// The host without the scheme, port and path that the entry may carry in it ("127.0.0.1:7080",
+        /// "http://127.0.0.1:7080/log").
         /// </summary>
-        public string HostName => Host != null && Host.Contains(':') ? Host.Substring(0, Host.IndexOf(':')) : Host;
+        public string HostName => Host != null && Host.Contains("://") && Uri.TryCreate(Host, UriKind.Absolute, out var url) ? url.Host
+            : Host != null && Host.Contains(':') ? Host.Substring(0, Host.IndexOf(':')) : Host;
 
         public int PortNumber => int.TryParse(Port, out var port) ? port
             : Host != null && Host.Contains(':') && int.TryParse(Host.Substring(Host.IndexOf(':') + 1), out port) ? port : 0;
@@ -37,6 +39,7 @@ namespace StandInServer
         public ServerEntry ReleaseStatusServer;
         public ServerEntry ReleaseLogServer;
         public string CdnUrl;
+        public string StatUrl;
         public string ManifestUrl;
         public string SharedLogicVersion;
 
@@ -76,7 +79,7 @@ namespace StandInServer
             (Servers ?? new List<ServerEntry>()).Concat(PreReleaseServers ?? new List<ServerEntry>()).Where(s => s != null);
 
         /// <summary>
-        /// Every HTTP address the client is told about: status, log, manifest and CDN.
+        /// Every HTTP address the client is told about: status, log, manifest, CDN and statistics.
         /// </summary>
         public IEnumerable<Uri> HttpAddresses
         {
@@ -88,7 +91,7 @@ namespace StandInServer
                         && Uri.TryCreate((entry.Scheme ?? "http") + "://" + entry.HostName + ":" + entry.PortNumber + "/", UriKind.Absolute, out var uri))
                         yield return uri;
                 }
-                foreach (var url in new[] { ManifestUrl, CdnUrl })
+                foreach (var url in new[] { ManifestUrl, CdnUrl, StatUrl })
                 {
                     if (!string.IsNullOrEmpty(url) && Uri.TryCreate(url, UriKind.Absolute, out var address))
                         yield return address;

@@ -177,6 +177,11 @@ namespace GameSettings
         public bool GoogleAnalyticsEnabled;
         public string AppsFlyerKey;
         public string StatProject;
+
+        /// <summary>
+        /// Where the statistics events are posted (MainStatistics).
+        /// </summary>
+        public string StatUrl = "http://stat.example/event";
         public HelpShiftConfig HelpShift = new HelpShiftConfig();
         public SocialNetworksConfig SocialNetworks = new SocialNetworksConfig();
 

@@ -106,7 +106,7 @@ namespace Core.Statistics
         /// </summary>
         private class Worker
         {
-            private const string StatUrl = "http://stat.example/event";
+            private static string StatUrl => MainApplication.Instance.ApplicationSettings.StatUrl;
 
             private readonly MainStatistics _mainStatistics;
             private readonly IStatisticsEventProcessor _processor;
