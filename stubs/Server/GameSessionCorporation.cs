@@ -302,7 +302,7 @@ namespace StandInServer
                 {
                     Requests = corporation.Requests.Values.Select(request =>
                     {
-                        var applicant = AccountOf(request.UserId);
+                        var applicant = AccountById(request.UserId);
                         return new FullCorporationApplicationRequest
                         {
                             UserId = request.UserId,
@@ -463,7 +463,7 @@ namespace StandInServer
         {
             var request = data.MessagePackDeserialize<Requests.ReplyToCorporationRequest>();
             var check = Manager(CorporationPermissions.ManageMembers, out var corporation, out _);
-            var applicant = AccountOf(request.UserId);
+            var applicant = AccountById(request.UserId);
             CorporationMemberInfo joined = null;
             if (check.Success && (!corporation.Requests.ContainsKey(request.UserId) || applicant == null))
                 check = ResultErrorCode.Corporation_RequestNotFound;
@@ -531,7 +531,7 @@ namespace StandInServer
             else if (check.Success && CorporationStore.Weight(target.Rank) >= CorporationStore.Weight(initiator.Rank))
                 check = ResultErrorCode.Corporation_Unauthorized;
             if (check.Success)
-                RemoveMember(corporation, AccountOf(userId), CorporationMemberRemovalReason.Kicked, CorporationMemberRemovalReason.Banned);
+                RemoveMember(corporation, AccountById(userId), CorporationMemberRemovalReason.Kicked, CorporationMemberRemovalReason.Banned);
             callback(check.MessagePackSerialize());
             Log.Write("game", "KickFromCorporation " + userId + ": " + check.ErrorCode);
         }
@@ -745,7 +745,7 @@ namespace StandInServer
             if (corporation.Members.Count == 0)
             {
                 // The applications to a corporation that has ended are refused.
-                foreach (var applicant in corporation.Requests.Keys.ToList().Select(AccountOf).Where(a => a != null))
+                foreach (var applicant in corporation.Requests.Keys.ToList().Select(AccountById).Where(a => a != null))
                     Refuse(corporation, applicant);
                 _corporations.ById.Remove(corporation.Info.CorporationId);
                 Log.Write("game", "corporation " + corporation.Info.CorporationId + " ended");
@@ -817,16 +817,11 @@ namespace StandInServer
                 : VoidResult.CreateSuccess();
         }
 
-        private Account AccountOf(int userId)
-        {
-            return _world.Accounts.Values.FirstOrDefault(account => account.Id == userId);
-        }
-
         private IEnumerable<Account> MembersOf(StoredCorporation corporation, CorporationPermissions permissions = CorporationPermissions.None)
         {
             return corporation.Members.Values
                 .Where(member => member.Permissions.HasPermissions(permissions))
-                .Select(member => AccountOf(member.UserId))
+                .Select(member => AccountById(member.UserId))
                 .Where(account => account != null)
                 .ToList();
         }
@@ -836,18 +831,9 @@ namespace StandInServer
             return account?.GetUser(_world)?.Power ?? 0;
         }
 
-        /// <summary>
-        /// The messenger contact of a user is the profile id it connects with (as the session sends
-        /// it with SendContactId).
-        /// </summary>
-        private static long ContactIdOf(Account account)
-        {
-            return account != null && long.TryParse(account.ProfileId, out var contactId) ? contactId : 0;
-        }
-
         private long Power(StoredCorporation corporation)
         {
-            return corporation.Members.Keys.Sum(id => PowerOf(AccountOf(id)));
+            return corporation.Members.Keys.Sum(id => PowerOf(AccountById(id)));
         }
 
         /// <summary>
@@ -904,7 +890,7 @@ namespace StandInServer
         /// </summary>
         private CorporationMemberInfo FullMember(StoredCorporation corporation, CorporationMemberInfo member)
         {
-            var account = AccountOf(member.UserId);
+            var account = AccountById(member.UserId);
             var user = account?.GetUser(_world);
             if (account != null && account.Ready)
                 member.LastOnline = DateTime.UtcNow;
@@ -960,7 +946,7 @@ namespace StandInServer
                 return;
             try
             {
-                session._communicator.Get<Protocol.SentNotice>()?.Invoke(new GameToClientProtocol.SendNotice { Notice = notice }.MessagePackSerialize());
+                session.PushNotice(notice);
                 Log.Write("game", notice.GetType().Name + " to user " + account.Id);
             }
             catch (Exception e)

@@ -271,8 +271,8 @@ namespace StandInServer
         }
 
         /// <summary>
-        /// The messenger contact of a user: the messenger keeps contacts by the profile they attach
-        /// with, which the client makes of its user id.
+        /// The messenger contact of a user while the messenger knows it: the messenger keeps contacts by
+        /// the profile they attach with; 0 before the user's first attach.
         /// </summary>
         private long ContactOf(Account account)
         {
@@ -280,7 +280,7 @@ namespace StandInServer
             if (messenger == null || account == null)
                 return 0;
             lock (messenger.Sync)
-                return messenger.FindProfile(account.Id.ToString())?.Contact.ContactId ?? 0;
+                return messenger.FindProfile(account.ProfileId)?.Contact.ContactId ?? 0;
         }
 
         private void GetUsers(byte[] data, Action<byte[]> callback)

@@ -191,10 +191,18 @@ namespace StandInServer
             }
             callback(result.MessagePackSerialize());
             Log.Write("game", "ClientUserReady answered: " + result.Result + (request.Reconnect ? " (reconnect)" : ""));
-            // The client attaches to the messenger once it hears its contact id: the messenger frontend makes the
-            // profile id that the client attaches with its contact id.
-            if (_account != null && long.TryParse(_account.ProfileId, out var contactId))
-                _communicator.Get<Protocol.SendContactId>()?.Invoke(new GameToClientProtocol.SendContactId { ContactId = contactId }.MessagePackSerialize());
+            // The client attaches to the messenger once it hears its contact id.
+            if (ContactIdOf(_account) != 0)
+                _communicator.Get<Protocol.SendContactId>()?.Invoke(new GameToClientProtocol.SendContactId { ContactId = ContactIdOf(_account) }.MessagePackSerialize());
+        }
+
+        /// <summary>
+        /// The messenger contact of a user: the messenger frontend makes the profile id that the
+        /// client attaches with its contact id.
+        /// </summary>
+        private static long ContactIdOf(Account account)
+        {
+            return account != null && long.TryParse(account.ProfileId, out var contactId) ? contactId : 0;
         }
 
         private void GetCurrentEvents(Action<byte[]> callback)
