@@ -73,6 +73,8 @@ namespace Player
                 { "Game.GlobalMode.Objects.Pools.ObjectsPool.Prefab", (null, null, new[] { "Game.GlobalMode.Objects.Pools.PoolObjectBehaviour" }) },
                 // LocalMapGameMode.Init: GetComponent<LocalMapModeModel>(), GetComponent<LocalMapModeControllers>()
                 { "Game.LocalMode.LocalMapGameMode", (null, null, new[] { "Game.LocalMode.LocalMapModeModel", "Game.LocalMode.LocalMapModeControllers" }) },
+                // BuildingMenuView.OnActivated: MenuShadow.GetComponent<MeshRenderer>().material (the backdrop it fades)
+                { "Game.LocalMode.LocalMapGameMode.MenuShadow", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
             };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>

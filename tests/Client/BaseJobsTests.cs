@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using SA.Shared;
+using SA.Shared.Logic.Commands;
+using SA.Shared.Logic.Commands.Common;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Protocol;
+using Xunit;
+
+namespace Tests.Client
+{
+    public class BaseJobsTests
+    {
+        /// <summary>
+        /// Each command that the base, bunker and warp complex screens send reaches the server as itself, with what it
+        /// was given.
+        /// </summary>
+        [Fact]
+        public void TheBaseScreensCommandsCrossTheWireWhole()
+        {
+            SharedProtocol.Init();
+            var units = new List<UnitInfo> { new UnitInfo { Id = "Fighter", Count = 3 } };
+            var sent = new ICommand[]
+            {
+                new StartBuildingProcessCmd { EntityId = "Radar" }, new CancelBuildingProcessCmd { EntityId = "Radar" },
+                new InstantBuildingCmd { EntityId = "Radar" }, new StartResearchCmd { EntityId = "Lasers" },
+                new CancelResearchCmd { EntityId = "Lasers" }, new InstantResearchCmd { EntityId = "Lasers" },
+                new StartUnitProductionCmd { EntityId = "Fighter", Count = 2 }, new CancelUnitProductionCmd { EntityId = "Fighter" },
+                new ActivateUnitCmd { EntityId = "Fighter" }, new ApplyEntityCompletion(ApplicableEntityType.UnitRepair),
+                new SpeedUpCmd { TimelineProcessId = 7, TypeSpeedUp = "Buildings" },
+                new InstantSpeedUpTimelineCommand { TimelineId = 7, BoostableType = BoostableEntityType.Research },
+                new ApplyItemCmd { Id = "Metal_Small" }, new BuyAndApplyItemCmd { Id = "Metal_Small" },
+                new UpdateBunkerCmd { Id = new PlanetId(14, 0), Add = true, Units = units }, new RecallAllUnitsFromBunkerCmd(),
+                new StartUnitsRepairingCmd { Units = units }, new InstantUnitsRepairCmd { Units = units },
+                new MoveUnitsToMaintenenceCmd { FlightId = 5 }, new ClearWarpsHistory { LastFlightId = 5 },
+            };
+            foreach (var command in sent)
+            {
+                var bytes = new ClientToGameProtocol.ExecuteCommand { Command = command }.MessagePackSerialize();
+                var received = bytes.MessagePackDeserialize<ClientToGameProtocol.ExecuteCommand>().Command;
+                Assert.IsType(command.GetType(), received);
+                Assert.Equal(JsonConvert.SerializeObject(command), JsonConvert.SerializeObject(received));
+            }
+        }
+    }
+}
