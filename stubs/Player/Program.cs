@@ -254,8 +254,12 @@ namespace Player
                 GameObject go;
                 if (prefab != null)
                 {
-                    go = Resources.Load<GameObject>(prefab.name + "/" + name);
-                    go.transform.SetParent(prefab.transform);
+                    // each field's object is a child of the object that holds the field, as in the prefab: two widgets'
+                    // fields of the same name (each menu button's button) are two objects
+                    var path = name;
+                    for (var t = c.transform; t != null && t != prefab.transform; t = t.parent) path = t.name + "/" + path;
+                    go = Resources.Load<GameObject>(prefab.name + "/" + path);
+                    go.transform.SetParent(c.transform);
                 }
                 else
                 {
