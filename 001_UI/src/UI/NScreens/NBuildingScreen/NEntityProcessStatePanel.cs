@@ -33,6 +33,7 @@ namespace UI.NScreens.NBuildingScreen
 		public WidgetButtonPremium InstantBtn;
 		public NLocalizedButton SpeedUpBtn;
 		public NLocalizedButton FreeBtn;
+		public NLocalizedButton CancelBtn;
 		public NProgressBar ProcessProgressBar;
 		public NScrollView ScrollView;
 		public GameObject MakingTitleLabel;
@@ -69,6 +70,9 @@ namespace UI.NScreens.NBuildingScreen
 			InstantBtn.OnButtonClickAction += OnInstantBtnPressed;
 
 			FreeBtn.onClick.Add(new EventDelegate(OnButtonFreePressed));
+
+			// Gives the running process up through the screen, which sends the cancel command of its kind.
+			CancelBtn.onClick.Add(new EventDelegate(superView.OnProcessCanceled));
 		}
 
 		public void SetState(EntityScreen.NEntityScreenState state, ITimelineProcess process, PrerequisitesParams currentLvlParams, PrerequisitesParams nextLvlParams, bool instantly)
