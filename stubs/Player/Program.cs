@@ -3,8 +3,10 @@
 // start scene, builds each scene's root object as the scene file would (the scene's MonoBehaviour with its
 // serialized fields wired to blank objects of their declared types; no scene file, no art), builds the level, screen
 // and standalone-widget prefabs the same way, and drives the frames in real time until Application.Quit or for
-// --seconds N. Everything the client logs goes to stdout.
-// Usage (from the repository's root): dotnet run --project stubs/Player -- [--seconds N]
+// --seconds N; between frames it runs the user's input (Input.cs: lines from --input FILE and from standard input).
+// Everything the client logs goes to stdout.
+// Usage (from the repository's root): dotnet run --project stubs/Player -- [--seconds N] [--input FILE] [--data DIR]
+// (--data: the persistent data folder, .player-data/ by default; another folder plays as another user)
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -21,7 +23,7 @@ using Object = UnityEngine.Object;
 
 namespace Player
 {
-    public static class Program
+    public static partial class Program
     {
         /// <summary>Scene name (PreloaderManager.*SceneName) -> the MonoBehaviour on the scene's root object, as
         /// MainScenesListener and PreloaderManager look it up (FindObjectOfType&lt;BaseSceneManager&gt;). Scenes not
@@ -117,9 +119,13 @@ namespace Player
             var seconds = double.PositiveInfinity;
             var i = Array.IndexOf(args, "--seconds");
             if (i >= 0 && i + 1 < args.Length) seconds = double.Parse(args[i + 1], CultureInfo.InvariantCulture);
+            i = Array.IndexOf(args, "--input");
+            var input = i >= 0 && i + 1 < args.Length ? Path.GetFullPath(args[i + 1]) : null;
+            i = Array.IndexOf(args, "--data");
+            var data = i >= 0 && i + 1 < args.Length ? Path.GetFullPath(args[i + 1]) : null;
 
             var root = FindRoot();
-            EngineLoop.DataRoot = Path.Combine(root, ".player-data");
+            EngineLoop.DataRoot = data ?? Path.Combine(root, ".player-data");
             Resources.Root = Path.Combine(root, "001_UI", "Resources");
             EngineLoop.SceneNames = new[] { "StartScene", "PreloaderScene", "LoginScene", "GameScene", "ClearScene" };
             EngineLoop.BuildScene = BuildScene;
@@ -129,17 +135,20 @@ namespace Player
 
             s_Settings = ApplicationSettings.Deserialize();
             foreach (var level in LevelRoots) BuildLevel(level.Key, level.Value);
+            BuildBase();
             foreach (var widget in Assemblies[0].GetTypes().Where(t => !t.IsAbstract && typeof(UI.NStandalones.BaseStandaloneWidget).IsAssignableFrom(t)))
                 BuildPrefab(StandaloneWidgetsPath + widget.Name, widget);
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
             SceneManager.LoadScene("StartScene");
+            Commands.Start(input);
 
             var clock = Stopwatch.StartNew();
             var last = 0.0;
             while (!EngineLoop.QuitRequested && clock.Elapsed.TotalSeconds < seconds)
             {
                 var now = clock.Elapsed.TotalSeconds;
+                Commands.RunDue(now);
                 if (now - last < EngineLoop.FrameTime) { Thread.Sleep(1); continue; }
                 EngineLoop.Step((float)(now - last));
                 last = now;

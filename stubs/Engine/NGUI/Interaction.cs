@@ -1,6 +1,7 @@
 // Stand-in for NGUI's input side (EventDelegate, UICamera, UIButtonColor, UIButton, UIToggle, UIProgressBar, UISlider, UIInput,
 // UIPopupList, UIEventListener, UIEventTrigger, UIWidgetContainer). No device is read: a host "clicks" with UICamera.Click(go)
-// (OnPress true/false then OnClick, as NGUI sends them), and UIButton.onClick / EventDelegate lists run their targets.
+// (OnPress true, OnSelect, OnPress false, OnClick, as NGUI sends them), and UIButton.onClick / EventDelegate lists run their
+// targets; it types with UIInput.Type (the keyboard's text, then its Done).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -230,15 +231,35 @@ public class UICamera : MonoBehaviour
         if (go != null) { lastWorldPosition = go.transform.position; currentCamera = mainCamera; }
         return currentTouch;
     }
-    /// <summary>Host helper: presses, releases and clicks an object the way NGUI sends it (OnPress(true), OnPress(false), OnClick).</summary>
-    public static void Click(GameObject go)
+    /// <summary>Host helper: a touch on an object, the way NGUI sends it: the object is under the touch (hovered) while
+    /// it lasts, OnPress(true), the object becomes the selection (OnSelect(false) to the last one, OnSelect(true)),
+    /// OnPress(false), OnClick. Returns false when input is held back (see HeldBack).</summary>
+    public static bool Click(GameObject go)
     {
-        if (RequiredTags.Count > 0 || InputAnimationLocked) return;
-        Press(go, true);
-        Press(go, false);
-        Notify(go, "OnClick", null);
-        onClick?.Invoke(go);
-        currentTouch = null; currentTouchID = -100;
+        if (HeldBack != null) return false;
+        hoveredObject = go;
+        try
+        {
+            Press(go, true);
+            Select(go);
+            Press(go, false);
+            Notify(go, "OnClick", null);
+            onClick?.Invoke(go);
+        }
+        finally { currentTouch = null; currentTouchID = -100; hoveredObject = null; }
+        return true;
+    }
+    /// <summary>Why NGUI input is held back now (ignoreAllEvents, RequiredTags, InputAnimationLocked), or null.</summary>
+    public static string HeldBack => ignoreAllEvents ? "UICamera.ignoreAllEvents" : RequiredTags.Count > 0 ? "UICamera.RequiredTags: " + string.Join(", ", RequiredTags)
+        : InputAnimationLocked ? "UICamera.InputAnimationLocked" : null;
+    /// <summary>Makes the object the selection: OnSelect(false) to the last selected object, OnSelect(true) to this one.</summary>
+    public static void Select(GameObject go)
+    {
+        if (selectedObject == go) return;
+        var last = selectedObject;
+        selectedObject = go;
+        if (last != null) { Notify(last, "OnSelect", false); onSelect?.Invoke(last, false); }
+        if (go != null) { Notify(go, "OnSelect", true); onSelect?.Invoke(go, true); }
     }
     public static void Press(GameObject go, bool pressed)
     {
@@ -588,6 +609,17 @@ public class UIInput : MonoBehaviour
         if (!string.IsNullOrEmpty(savedAs)) PlayerPrefs.SetString(savedAs, value);
     }
     public void RemoveFocus() => isSelected = false;
+    /// <summary>Host helper: the keyboard types text into this input (the value grows a character at a time, onChange at
+    /// each change; with selectAllTextOnFocus the old text is replaced), then its Done submits (onSubmit) and ends the selection.</summary>
+    public void Type(string text)
+    {
+        var start = selectAllTextOnFocus ? "" : value;
+        if (text.Length == 0) value = start;
+        for (int i = 1; i <= text.Length; i++) value = start + text.Substring(0, i);
+        Submit();
+        if (UICamera.selectedObject == gameObject) UICamera.selectedObject = null;
+        isSelected = false;
+    }
     public void SaveValue() { if (!string.IsNullOrEmpty(savedAs)) PlayerPrefs.SetString(savedAs, value); }
     public void LoadValue() { if (!string.IsNullOrEmpty(savedAs)) value = PlayerPrefs.GetString(savedAs, value); }
     public void UpdateLabel()

@@ -74,6 +74,7 @@ namespace UnityEngine
             try
             {
                 Time.Advance(dt);
+                Input.NextFrame();
                 while (s_Posted.TryDequeue(out var a)) Guard(a);
                 SceneManagement.SceneManager.ProcessLoads();
                 CallStarts();

@@ -1,4 +1,6 @@
-// Stand-in for UnityEngine.Input (touches, mouse, keys, gyro): plain state that a host may set; no device is read.
+// Stand-in for UnityEngine.Input (touches, mouse, keys, gyro): plain state that a host may set; no device is read. A host may
+// also queue a tap or a key press (Tap, PressKey): the engine loop sets the state they leave over the frames they take.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -83,6 +85,41 @@ namespace UnityEngine
         public static float GetAxis(string name) => Axes.TryGetValue(name, out var v) ? v : 0f;
         public static float GetAxisRaw(string name) => GetAxis(name);
         public static void ResetInputAxes() => Axes.Clear();
+
+        static readonly Queue<Action> s_Frames = new Queue<Action>();
+        static bool s_Queued;
+
+        /// <summary>Host: one finger (and the mouse) touches the screen at pos for one frame (Began, mouse button 0
+        /// down) and lifts in the next (Ended, button up); the frame after holds no touch.</summary>
+        public static void Tap(Vector2 pos)
+        {
+            s_Frames.Enqueue(() =>
+            {
+                mousePosition = pos; KeysDown.Add(KeyCode.Mouse0); KeysHeld.Add(KeyCode.Mouse0);
+                Touches.Add(new Touch { fingerId = 0, position = pos, rawPosition = pos, tapCount = 1, phase = TouchPhase.Began, pressure = 1 });
+            });
+            s_Frames.Enqueue(() =>
+            {
+                mousePosition = pos; KeysHeld.Remove(KeyCode.Mouse0); KeysUp.Add(KeyCode.Mouse0);
+                Touches.Add(new Touch { fingerId = 0, position = pos, rawPosition = pos, tapCount = 1, phase = TouchPhase.Ended, deltaTime = Time.deltaTime });
+            });
+        }
+
+        /// <summary>Host: a key goes down in one frame and up in the next.</summary>
+        public static void PressKey(KeyCode k)
+        {
+            s_Frames.Enqueue(() => { KeysDown.Add(k); KeysHeld.Add(k); });
+            s_Frames.Enqueue(() => { KeysHeld.Remove(k); KeysUp.Add(k); });
+        }
+
+        /// <summary>Called by the engine loop before a frame's updates: the queued state of this frame replaces the last one's.</summary>
+        internal static void NextFrame()
+        {
+            if (!s_Queued && s_Frames.Count == 0) return;
+            Touches.Clear(); KeysDown.Clear(); KeysUp.Clear();
+            s_Queued = s_Frames.Count > 0;
+            if (s_Queued) s_Frames.Dequeue()();
+        }
     }
 
     public enum IMECompositionMode { Auto, On, Off }
