@@ -73,9 +73,9 @@ namespace Player
                     var words = rest.Split(' ');
                     GameObject go = null;
                     var n = words.Length;
-                    for (; n > 0 && go == null; n--) go = Find(string.Join(" ", words.Take(n)));
+                    while (n > 0 && (go = Find(string.Join(" ", words.Take(n)))) == null) n--;
                     if (go == null) { Say("  no active object at the start of '" + rest + "'"); return; }
-                    var text = string.Join(" ", words.Skip(n + 1));
+                    var text = string.Join(" ", words.Skip(n));
                     var input = go.GetComponent<UIInput>();
                     if (input == null) { Say("  " + Path(go) + " holds no UIInput"); return; }
                     if (!UICamera.Click(go)) { Say("  NGUI input is held back (" + UICamera.HeldBack + "): nothing typed"); return; }
