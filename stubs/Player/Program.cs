@@ -73,6 +73,32 @@ namespace Player
                 { "Game.GlobalMode.Objects.Pools.ObjectsPool.Prefab", (null, null, new[] { "Game.GlobalMode.Objects.Pools.PoolObjectBehaviour" }) },
                 // LocalMapGameMode.Init: GetComponent<LocalMapModeModel>(), GetComponent<LocalMapModeControllers>()
                 { "Game.LocalMode.LocalMapGameMode", (null, null, new[] { "Game.LocalMode.LocalMapModeModel", "Game.LocalMode.LocalMapModeControllers" }) },
+                // QUATELORScreenMVVM / QUATELORSubScreenMVVM.InitScreenView: GetComponent<the screen's view>()
+                { "UI.NScreens.BookmarkSubScreen", (null, null, new[] { "UI.NScreens.NSubScreensBookmarks.BookmarkSubScreenView" }) },
+                { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreen", (null, null, new[] { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView" }) },
+                { "UI.NSubScreens.EventRulesSubScreen.EventRulesSubScreen", (null, null, new[] { "UI.NSubScreens.EventRulesSubScreen.EventRulesSubScreenView" }) },
+                { "UI.NScreens.EventsScreen.EventsScreen", (null, null, new[] { "UI.NScreens.EventsScreen.EventsScreenView" }) },
+                { "UI.NScreens.ShipyardScreen.ShipyardScreen", (null, null, new[] { "UI.NScreens.ShipyardScreen.ShipyardScreenView" }) },
+                { "UI.NScreens.NFleetSendScreen.NSendFleetScreen", (null, null, new[] { "UI.NScreens.NSendFleetScreenView" }) },
+                { "UI.NScreens.NHyperBunker.ScreenBunker", (null, null, new[] { "UI.NScreens.NHyperBunker.Views.BunkerScreenView" }) },
+                { "UI.NScreens.LeagueScreen.LeagueScreen", (null, null, new[] { "UI.NScreens.LeagueScreen.LeagueScreenView" }) },
+                { "UI.NScreens.LeagueGetRewardSubScreen.LeagueGetRewardSubScreen", (null, null, new[] { "UI.NScreens.LeagueGetRewardSubScreen.LeagueGetRewardSubScreenView" }) },
+                { "UI.NScreens.LeagueRewardSubScreen.LeagueRewardSubScreen", (null, null, new[] { "UI.NScreens.LeagueRewardSubScreen.LeagueRewardSubScreenView" }) },
+                { "UI.NScreens.SettingsSubScreen", (null, null, new[] { "UI.NScreens.SettingsSubScreenView" }) },
+                { "UI.NScreens.MergeServerPopUpScreen", (null, null, new[] { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView" }) },
+                { "UI.NScreens.PromoRewardSubScreen", (null, null, new[] { "UI.NScreens.PromoRewardSubScreenView" }) },
+                { "UI.NScreens.NQuestScreen.NQuestScreenV2", (null, null, new[] { "UI.NScreens.NQuestScreenV2View" }) },
+                { "UI.NScreens.RallyScreen", (null, null, new[] { "UI.NScreens.RallyScreenView" }) },
+                { "UI.NScreens.RallyListScreen", (null, null, new[] { "UI.NScreens.RallyListScreenView" }) },
+                { "UI.NScreens.RateUsSubScreen", (null, null, new[] { "UI.NScreens.RateUsSubScreenView" }) },
+                { "RecommendedCorporationScreen", (null, null, new[] { "UI.NScreens.RecommendedCorporationScreenView" }) },
+                { "UI.NScreens.ReportScreen", (null, null, new[] { "UI.NScreens.ReportScreenView" }) },
+                { "UI.NScreens.ReportsScreen", (null, null, new[] { "UI.NScreens.ReportsScreenView" }) },
+                { "UI.NScreens.RewardCenterScreen", (null, null, new[] { "UI.NScreens.RewardCenterScreenView" }) },
+                { "UI.NScreens.NShopScreen.NShopScreen", (null, null, new[] { "UI.NScreens.NShopScreen.ShopScreenView" }) },
+                { "UI.NScreens.NWarpComplexScreen.ScreenWarpComplex", (null, null, new[] { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView" }) },
+                { "UI.NSubScreens.NTwcCurrentRepairSubScreen.SScreenCurrentRepair", (null, null, new[] { "UI.NSubScreens.NTwcCurrentRepairSubScreen.CurrentRepairScreenView" }) },
+                { "UI.NSubScreens.NUnitInfoSubScreen.SScreenUnitInfo", (null, null, new[] { "UI.NSubScreens.NUnitInfoSubScreen.UnitInfoSubScreenView" }) },
             };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
