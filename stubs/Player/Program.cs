@@ -99,6 +99,23 @@ namespace Player
                 { "UI.NScreens.NWarpComplexScreen.ScreenWarpComplex", (null, null, new[] { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView" }) },
                 { "UI.NSubScreens.NTwcCurrentRepairSubScreen.SScreenCurrentRepair", (null, null, new[] { "UI.NSubScreens.NTwcCurrentRepairSubScreen.CurrentRepairScreenView" }) },
                 { "UI.NSubScreens.NUnitInfoSubScreen.SScreenUnitInfo", (null, null, new[] { "UI.NSubScreens.NUnitInfoSubScreen.UnitInfoSubScreenView" }) },
+                // HeaderStandaloneWidgetView.OnSetup: BackgroundBlur.GetComponent<CameraRenderBlurReceiver>()
+                { "UI.NStandalones.Header.HeaderStandaloneWidgetView.BackgroundBlur", (null, null, new[] { "CameraRenderBlurReceiver" }) },
+                // GameMode.InitializeCameras: _cameraObject.GetComponentsInChildren<Camera>() (ChangeToUICamera reads the first)
+                { "Game.LocalMode.LocalMapGameMode._cameraObject", (null, null, new[] { "UnityEngine.Camera" }) },
+                { "Game.GlobalMode.GlobalMapGameMode._cameraObject", (null, null, new[] { "UnityEngine.Camera" }) },
+                // UIRenderTexture.CreateRenderTarget: targetCamera.GetComponent<Camera>()
+                { "QUATELOR.Common.UIRenderTexture.targetCamera", (null, null, new[] { "UnityEngine.Camera" }) },
+                // NEntityBasicStatePanel.Initialize: RightTable.GetComponent<UIPanel>()
+                { "UI.NScreens.NBuildingScreen.NEntityBasicStatePanel.RightTable", (null, null, new[] { "UIPanel" }) },
+                // AnimatedAnchors.Setup: GetComponent<UIWidget>() or GetComponent<UIPanel>()
+                { "QUATELOR.Common.NAnimation.Animated.AnimatedAnchors", (null, null, new[] { "UIWidget" }) },
+                // FlightBoostItem.Start: GetComponent<TooltipVisibilityController>()
+                { "UI.NScreens.NMccScreen.Widgets.FlightBoostItem", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.TooltipVisibilityController" }) },
+                // LanguageSelectionSettings.Setup: the item prefab's GetComponent<LanguageSelectionButton>()
+                { "UI.NScreens.LanguageSelectionSettings._buttonPrefab", (null, null, new[] { "UI.NScreens.LanguageSelectionButton" }) },
+                // LanguageChatSelectionSettings.CreateButton: the item prefab's GetComponent<UIToggle>(), GetComponent<LanguageSelectionButton>()
+                { "LanguageChatSelectionSettings._buttonGO", (null, null, new[] { "UIToggle", "UI.NScreens.LanguageSelectionButton" }) },
             };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -218,16 +235,19 @@ namespace Player
         {
             var type = Assemblies[0].GetTypes().FirstOrDefault(t => t.Name == name && !t.IsAbstract && typeof(QUATELOR.Screens.QUATELORScreen).IsAssignableFrom(t));
             if (type == null) { Say("QUATELORScreens/" + name + ": no screen class " + name + " in the build"); return; }
-            BuildPrefab(QUATELOR.Screens.ScreenAssetsCache.ScreensPath + name, type);
+            var prefab = BuildPrefab(QUATELOR.Screens.ScreenAssetsCache.ScreensPath + name, type);
+            // QUATELORSubScreen.ShowCoroutine: GetComponent<UIPanel>() (the subscreen slides in on its own panel)
+            if (typeof(QUATELOR.Screens.QUATELORSubScreen).IsAssignableFrom(type)) prefab.AddComponent<UIPanel>();
         }
 
         /// <summary>A prefab (a Resources asset) that carries the given client component, with the components that
         /// the Wiring table lists for it, wired the same way.</summary>
-        static void BuildPrefab(string path, Type type)
+        static GameObject BuildPrefab(string path, Type type)
         {
             var prefab = Resources.Load<GameObject>(path);
             Carry(prefab, type.FullName, prefab, null, 0);
             Wire(prefab.AddComponent(type), prefab, null, 0);
+            return prefab;
         }
 
         static void Carry(GameObject go, string key, GameObject prefab, List<GameObject> made, int depth)
@@ -289,6 +309,7 @@ namespace Player
                 var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? go.AddComponent(ft);
                 if (value is Component vc) Wire(vc, prefab, made, depth + 1);
                 Carry(go, key, prefab, made, depth + 1);
+                Carry(go, value.GetType().FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
                 f.SetValue(c, value);
