@@ -116,6 +116,18 @@ namespace Player
                 { "UI.NScreens.LanguageSelectionSettings._buttonPrefab", (null, null, new[] { "UI.NScreens.LanguageSelectionButton" }) },
                 // LanguageChatSelectionSettings.CreateButton: the item prefab's GetComponent<UIToggle>(), GetComponent<LanguageSelectionButton>()
                 { "LanguageChatSelectionSettings._buttonGO", (null, null, new[] { "UIToggle", "UI.NScreens.LanguageSelectionButton" }) },
+                // NBoostsDefaultView.CreateCategory: the item's GetComponent<UIWidget>()
+                { "UI.NScreens.NBoostCategoriesScreen.NBoostCategory", (null, null, new[] { "UIWidget" }) },
+                // NMessengerMainMenu.InitializeCenteringScript: GetComponentInChildren<UICenterOnChild>()
+                { "UI.NScreens.NMessengerScreen.NMessengerMainMenu", (null, null, new[] { "UICenterOnChild" }) },
+                // NPromoOffersScreen.ScreenPanel: GetComponent<UIPanel>()
+                { "UI.NScreens.NPromoScreen.NPromoOffersScreen", (null, null, new[] { "UIPanel" }) },
+                // NCorporationSelectionScreen.ScreenAwake: GetComponent<CorporationsRecommendedState>(), GetComponent<CorporationsTopState>()
+                { "UI.NScreens.NCorporationSelectionScreen.NCorporationSelectionScreen", (null, null, new[] {
+                    "UI.NScreens.NCorporationSelectionScreen.CorporationsRecommendedState", "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState" }) },
+                // LeagueSystemScreenViewStateController.CreateBackground: the prefab's GetComponent<LeagueSystemBackgroundRenderObject>(), GetComponent<UIRenderTexture>()
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemScreenViewStateController._backgroundPrefab", (null, null, new[] {
+                    "UI.NScreens.LeagueSystemScreen.LeagueSystemBackgroundRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
             };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -137,6 +149,25 @@ namespace Player
                 { ""Type"": ""LabelsFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.5 } },
                 { ""Type"": ""LabelsNoFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 2 } },
                 { ""Type"": ""FlightsBattlesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } } ] }" },
+        };
+
+        /// <summary>Object arrays that the scene files fill, keyed "Type.field": how many blank objects they hold.</summary>
+        static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
+        {
+            // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
+            { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
+        };
+
+        /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from
+        /// the instance (GetComponent / GameObjectUtilities.Create&lt;T&gt;); built like the screens.</summary>
+        static readonly Dictionary<string, string> ItemPrefabs = new Dictionary<string, string>
+        {
+            // NBoostsDefaultView.CreateCategory
+            { "QUATELORScreens/BoostCategoriesScreen/BoostListItemCategory", "UI.NScreens.NBoostCategoriesScreen.NBoostCategory" },
+            // ShipyardItemsPanel.Set
+            { "QUATELORScreens/ShipyardScreen/ShipyardUnitItem", "UI.NScreens.ShipyardScreen.Widgets.ShipyardUnitItem" },
+            // ShipsListView.CreateSublist
+            { "QUATELORScreens/MccScreen/WidgetShipsSublistItem", "UI.NScreens.NMccScreen.Items.ShipsSublistItem" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
@@ -174,6 +205,7 @@ namespace Player
             foreach (var level in LevelRoots) BuildLevel(level.Key, level.Value);
             foreach (var widget in Assemblies[0].GetTypes().Where(t => !t.IsAbstract && typeof(UI.NStandalones.BaseStandaloneWidget).IsAssignableFrom(t)))
                 BuildPrefab(StandaloneWidgetsPath + widget.Name, widget);
+            foreach (var item in ItemPrefabs) { var t = Find(item.Value); if (t == null) Say(item.Key + ": " + item.Value + " is not in the build"); else BuildPrefab(item.Key, t); }
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
             SceneManager.LoadScene("StartScene");
@@ -283,6 +315,22 @@ namespace Player
             foreach (var f in Serialized(c.GetType()))
             {
                 var ft = f.FieldType;
+                if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && Counts.TryGetValue(owner + "." + f.Name, out var count))
+                {
+                    var items = Array.CreateInstance(ft.GetElementType(), count);
+                    for (var n = 0; n < count; n++)
+                    {
+                        var item = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
+                        if (prefab != null) item.transform.SetParent(prefab.transform); else item.SetActive(false);
+                        var v = ft.GetElementType() == typeof(GameObject) ? (Object)item : item.AddComponent(ft.GetElementType());
+                        if (v is Component ic) Wire(ic, prefab, made, depth + 1);
+                        made?.Add(item);
+                        items.SetValue(v, n);
+                    }
+                    f.SetValue(c, items);
+                    continue;
+                }
+                if (ft == typeof(Material) && f.GetValue(c) == null) { f.SetValue(c, new Material((Shader)null)); continue; } // blank art
                 if (!typeof(Object).IsAssignableFrom(ft))
                 {
                     if (Values.TryGetValue(owner + "." + f.Name, out var json)) f.SetValue(c, JsonUtility.FromJson(json, ft));
