@@ -128,6 +128,12 @@ namespace Player
                 // LeagueSystemScreenViewStateController.CreateBackground: the prefab's GetComponent<LeagueSystemBackgroundRenderObject>(), GetComponent<UIRenderTexture>()
                 { "UI.NScreens.LeagueSystemScreen.LeagueSystemScreenViewStateController._backgroundPrefab", (null, null, new[] {
                     "UI.NScreens.LeagueSystemScreen.LeagueSystemBackgroundRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
+                // NWidgetValue.LabelValue: GetComponentInChildren<NLabelValue>()
+                { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValue" }) },
+                // WidgetButtonPremium.Awake: GetComponent<ViewStateControllerButtonPremium>(), GetComponentInChildren<NLocalizedButton>()
+                { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
+                // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
+                { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
             };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -357,7 +363,7 @@ namespace Player
                 var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? go.AddComponent(ft);
                 if (value is Component vc) Wire(vc, prefab, made, depth + 1);
                 Carry(go, key, prefab, made, depth + 1);
-                Carry(go, value.GetType().FullName, prefab, made, depth + 1); // what a component's object always carries
+                for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
                 f.SetValue(c, value);
