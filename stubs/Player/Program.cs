@@ -75,6 +75,67 @@ namespace Player
                 { "Game.GlobalMode.Objects.Pools.ObjectsPool.Prefab", (null, null, new[] { "Game.GlobalMode.Objects.Pools.PoolObjectBehaviour" }) },
                 // LocalMapGameMode.Init: GetComponent<LocalMapModeModel>(), GetComponent<LocalMapModeControllers>()
                 { "Game.LocalMode.LocalMapGameMode", (null, null, new[] { "Game.LocalMode.LocalMapModeModel", "Game.LocalMode.LocalMapModeControllers" }) },
+                // QUATELORScreenMVVM / QUATELORSubScreenMVVM.InitScreenView: GetComponent<the screen's view>()
+                { "UI.NScreens.BookmarkSubScreen", (null, null, new[] { "UI.NScreens.NSubScreensBookmarks.BookmarkSubScreenView" }) },
+                { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreen", (null, null, new[] { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView" }) },
+                { "UI.NSubScreens.EventRulesSubScreen.EventRulesSubScreen", (null, null, new[] { "UI.NSubScreens.EventRulesSubScreen.EventRulesSubScreenView" }) },
+                { "UI.NScreens.EventsScreen.EventsScreen", (null, null, new[] { "UI.NScreens.EventsScreen.EventsScreenView" }) },
+                { "UI.NScreens.ShipyardScreen.ShipyardScreen", (null, null, new[] { "UI.NScreens.ShipyardScreen.ShipyardScreenView" }) },
+                { "UI.NScreens.NFleetSendScreen.NSendFleetScreen", (null, null, new[] { "UI.NScreens.NSendFleetScreenView" }) },
+                { "UI.NScreens.NHyperBunker.ScreenBunker", (null, null, new[] { "UI.NScreens.NHyperBunker.Views.BunkerScreenView" }) },
+                { "UI.NScreens.LeagueScreen.LeagueScreen", (null, null, new[] { "UI.NScreens.LeagueScreen.LeagueScreenView" }) },
+                { "UI.NScreens.LeagueGetRewardSubScreen.LeagueGetRewardSubScreen", (null, null, new[] { "UI.NScreens.LeagueGetRewardSubScreen.LeagueGetRewardSubScreenView" }) },
+                { "UI.NScreens.LeagueRewardSubScreen.LeagueRewardSubScreen", (null, null, new[] { "UI.NScreens.LeagueRewardSubScreen.LeagueRewardSubScreenView" }) },
+                { "UI.NScreens.SettingsSubScreen", (null, null, new[] { "UI.NScreens.SettingsSubScreenView" }) },
+                { "UI.NScreens.MergeServerPopUpScreen", (null, null, new[] { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView" }) },
+                { "UI.NScreens.PromoRewardSubScreen", (null, null, new[] { "UI.NScreens.PromoRewardSubScreenView" }) },
+                { "UI.NScreens.NQuestScreen.NQuestScreenV2", (null, null, new[] { "UI.NScreens.NQuestScreenV2View" }) },
+                { "UI.NScreens.RallyScreen", (null, null, new[] { "UI.NScreens.RallyScreenView" }) },
+                { "UI.NScreens.RallyListScreen", (null, null, new[] { "UI.NScreens.RallyListScreenView" }) },
+                { "UI.NScreens.RateUsSubScreen", (null, null, new[] { "UI.NScreens.RateUsSubScreenView" }) },
+                { "RecommendedCorporationScreen", (null, null, new[] { "UI.NScreens.RecommendedCorporationScreenView" }) },
+                { "UI.NScreens.ReportScreen", (null, null, new[] { "UI.NScreens.ReportScreenView" }) },
+                { "UI.NScreens.ReportsScreen", (null, null, new[] { "UI.NScreens.ReportsScreenView" }) },
+                { "UI.NScreens.RewardCenterScreen", (null, null, new[] { "UI.NScreens.RewardCenterScreenView" }) },
+                { "UI.NScreens.NShopScreen.NShopScreen", (null, null, new[] { "UI.NScreens.NShopScreen.ShopScreenView" }) },
+                { "UI.NScreens.NWarpComplexScreen.ScreenWarpComplex", (null, null, new[] { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView" }) },
+                { "UI.NSubScreens.NTwcCurrentRepairSubScreen.SScreenCurrentRepair", (null, null, new[] { "UI.NSubScreens.NTwcCurrentRepairSubScreen.CurrentRepairScreenView" }) },
+                { "UI.NSubScreens.NUnitInfoSubScreen.SScreenUnitInfo", (null, null, new[] { "UI.NSubScreens.NUnitInfoSubScreen.UnitInfoSubScreenView" }) },
+                // HeaderStandaloneWidgetView.OnSetup: BackgroundBlur.GetComponent<CameraRenderBlurReceiver>()
+                { "UI.NStandalones.Header.HeaderStandaloneWidgetView.BackgroundBlur", (null, null, new[] { "CameraRenderBlurReceiver" }) },
+                // GameMode.InitializeCameras: _cameraObject.GetComponentsInChildren<Camera>() (ChangeToUICamera reads the first)
+                { "Game.LocalMode.LocalMapGameMode._cameraObject", (null, null, new[] { "UnityEngine.Camera" }) },
+                { "Game.GlobalMode.GlobalMapGameMode._cameraObject", (null, null, new[] { "UnityEngine.Camera" }) },
+                // UIRenderTexture.CreateRenderTarget: targetCamera.GetComponent<Camera>()
+                { "QUATELOR.Common.UIRenderTexture.targetCamera", (null, null, new[] { "UnityEngine.Camera" }) },
+                // NEntityBasicStatePanel.Initialize: RightTable.GetComponent<UIPanel>()
+                { "UI.NScreens.NBuildingScreen.NEntityBasicStatePanel.RightTable", (null, null, new[] { "UIPanel" }) },
+                // AnimatedAnchors.Setup: GetComponent<UIWidget>() or GetComponent<UIPanel>()
+                { "QUATELOR.Common.NAnimation.Animated.AnimatedAnchors", (null, null, new[] { "UIWidget" }) },
+                // FlightBoostItem.Start: GetComponent<TooltipVisibilityController>()
+                { "UI.NScreens.NMccScreen.Widgets.FlightBoostItem", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.TooltipVisibilityController" }) },
+                // LanguageSelectionSettings.Setup: the item prefab's GetComponent<LanguageSelectionButton>()
+                { "UI.NScreens.LanguageSelectionSettings._buttonPrefab", (null, null, new[] { "UI.NScreens.LanguageSelectionButton" }) },
+                // LanguageChatSelectionSettings.CreateButton: the item prefab's GetComponent<UIToggle>(), GetComponent<LanguageSelectionButton>()
+                { "LanguageChatSelectionSettings._buttonGO", (null, null, new[] { "UIToggle", "UI.NScreens.LanguageSelectionButton" }) },
+                // NBoostsDefaultView.CreateCategory: the item's GetComponent<UIWidget>()
+                { "UI.NScreens.NBoostCategoriesScreen.NBoostCategory", (null, null, new[] { "UIWidget" }) },
+                // NMessengerMainMenu.InitializeCenteringScript: GetComponentInChildren<UICenterOnChild>()
+                { "UI.NScreens.NMessengerScreen.NMessengerMainMenu", (null, null, new[] { "UICenterOnChild" }) },
+                // NPromoOffersScreen.ScreenPanel: GetComponent<UIPanel>()
+                { "UI.NScreens.NPromoScreen.NPromoOffersScreen", (null, null, new[] { "UIPanel" }) },
+                // NCorporationSelectionScreen.ScreenAwake: GetComponent<CorporationsRecommendedState>(), GetComponent<CorporationsTopState>()
+                { "UI.NScreens.NCorporationSelectionScreen.NCorporationSelectionScreen", (null, null, new[] {
+                    "UI.NScreens.NCorporationSelectionScreen.CorporationsRecommendedState", "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState" }) },
+                // LeagueSystemScreenViewStateController.CreateBackground: the prefab's GetComponent<LeagueSystemBackgroundRenderObject>(), GetComponent<UIRenderTexture>()
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemScreenViewStateController._backgroundPrefab", (null, null, new[] {
+                    "UI.NScreens.LeagueSystemScreen.LeagueSystemBackgroundRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
+                // NWidgetValue.LabelValue: GetComponentInChildren<NLabelValue>()
+                { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValue" }) },
+                // WidgetButtonPremium.Awake: GetComponent<ViewStateControllerButtonPremium>(), GetComponentInChildren<NLocalizedButton>()
+                { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
+                // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
+                { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
             };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -96,6 +157,25 @@ namespace Player
                 { ""Type"": ""LabelsFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.5 } },
                 { ""Type"": ""LabelsNoFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 2 } },
                 { ""Type"": ""FlightsBattlesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } } ] }" },
+        };
+
+        /// <summary>Object arrays that the scene files fill, keyed "Type.field": how many blank objects they hold.</summary>
+        static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
+        {
+            // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
+            { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
+        };
+
+        /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from
+        /// the instance (GetComponent / GameObjectUtilities.Create&lt;T&gt;); built like the screens.</summary>
+        static readonly Dictionary<string, string> ItemPrefabs = new Dictionary<string, string>
+        {
+            // NBoostsDefaultView.CreateCategory
+            { "QUATELORScreens/BoostCategoriesScreen/BoostListItemCategory", "UI.NScreens.NBoostCategoriesScreen.NBoostCategory" },
+            // ShipyardItemsPanel.Set
+            { "QUATELORScreens/ShipyardScreen/ShipyardUnitItem", "UI.NScreens.ShipyardScreen.Widgets.ShipyardUnitItem" },
+            // ShipsListView.CreateSublist
+            { "QUATELORScreens/MccScreen/WidgetShipsSublistItem", "UI.NScreens.NMccScreen.Items.ShipsSublistItem" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
@@ -138,6 +218,7 @@ namespace Player
             BuildBase();
             foreach (var widget in Assemblies[0].GetTypes().Where(t => !t.IsAbstract && typeof(UI.NStandalones.BaseStandaloneWidget).IsAssignableFrom(t)))
                 BuildPrefab(StandaloneWidgetsPath + widget.Name, widget);
+            foreach (var item in ItemPrefabs) { var t = Find(item.Value); if (t == null) Say(item.Key + ": " + item.Value + " is not in the build"); else BuildPrefab(item.Key, t); }
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
             SceneManager.LoadScene("StartScene");
@@ -201,16 +282,19 @@ namespace Player
         {
             var type = Assemblies[0].GetTypes().FirstOrDefault(t => t.Name == name && !t.IsAbstract && typeof(QUATELOR.Screens.QUATELORScreen).IsAssignableFrom(t));
             if (type == null) { Say("QUATELORScreens/" + name + ": no screen class " + name + " in the build"); return; }
-            BuildPrefab(QUATELOR.Screens.ScreenAssetsCache.ScreensPath + name, type);
+            var prefab = BuildPrefab(QUATELOR.Screens.ScreenAssetsCache.ScreensPath + name, type);
+            // QUATELORSubScreen.ShowCoroutine: GetComponent<UIPanel>() (the subscreen slides in on its own panel)
+            if (typeof(QUATELOR.Screens.QUATELORSubScreen).IsAssignableFrom(type)) prefab.AddComponent<UIPanel>();
         }
 
         /// <summary>A prefab (a Resources asset) that carries the given client component, with the components that
         /// the Wiring table lists for it, wired the same way.</summary>
-        static void BuildPrefab(string path, Type type)
+        static GameObject BuildPrefab(string path, Type type)
         {
             var prefab = Resources.Load<GameObject>(path);
             Carry(prefab, type.FullName, prefab, null, 0);
             Wire(prefab.AddComponent(type), prefab, null, 0);
+            return prefab;
         }
 
         static void Carry(GameObject go, string key, GameObject prefab, List<GameObject> made, int depth)
@@ -246,6 +330,22 @@ namespace Player
             foreach (var f in Serialized(c.GetType()))
             {
                 var ft = f.FieldType;
+                if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && Counts.TryGetValue(owner + "." + f.Name, out var count))
+                {
+                    var items = Array.CreateInstance(ft.GetElementType(), count);
+                    for (var n = 0; n < count; n++)
+                    {
+                        var item = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
+                        if (prefab != null) item.transform.SetParent(prefab.transform); else item.SetActive(false);
+                        var v = ft.GetElementType() == typeof(GameObject) ? (Object)item : item.AddComponent(ft.GetElementType());
+                        if (v is Component ic) Wire(ic, prefab, made, depth + 1);
+                        made?.Add(item);
+                        items.SetValue(v, n);
+                    }
+                    f.SetValue(c, items);
+                    continue;
+                }
+                if (ft == typeof(Material) && f.GetValue(c) == null) { f.SetValue(c, new Material((Shader)null)); continue; } // blank art
                 if (!typeof(Object).IsAssignableFrom(ft))
                 {
                     if (Values.TryGetValue(owner + "." + f.Name, out var json)) f.SetValue(c, JsonUtility.FromJson(json, ft));
@@ -272,6 +372,7 @@ namespace Player
                 var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? go.AddComponent(ft);
                 if (value is Component vc) Wire(vc, prefab, made, depth + 1);
                 Carry(go, key, prefab, made, depth + 1);
+                for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
                 f.SetValue(c, value);
