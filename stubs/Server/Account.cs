@@ -161,10 +161,11 @@ namespace StandInServer
             {
                 new GalaxyEntityLoadInfo { Id = Planet.Id, Info = Planet.ToPlanetDynamicInfo() }
             };
+            var user = GetUser(world);
             var quests = new UserQuestsModuleInfo
             {
-                CompletedQuests = new List<CompletedQuest>(),
-                UserQuests = new List<UserQuestInfo>(),
+                CompletedQuests = user != null ? user.Quests.CompletedQuests.ToList() : new List<CompletedQuest>(),
+                UserQuests = user != null ? user.Quests.UserQuests.Select(q => q.ToInfo()).ToList() : new List<UserQuestInfo>(),
             };
 
             return new StartSessionData(

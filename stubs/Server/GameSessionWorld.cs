@@ -48,7 +48,15 @@ namespace StandInServer
             _communicator.Add(new Protocol.ConfirmTimelineProcessCompleted(ConfirmTimelineProcessCompleted));
             AddUserHandlers();
             AddCorporationHandlers();
+            AddItemHandlers();
         }
+
+        /// <summary>
+        /// Quests, tutorial and promos (GameSessionItems.cs).
+        /// </summary>
+        partial void AddItemHandlers();
+
+        partial void OnUserReady();
 
         /// <summary>
         /// Users, names, leagues and event tops (GameSessionUsers.cs).
@@ -194,6 +202,8 @@ namespace StandInServer
             // The client attaches to the messenger once it hears its contact id.
             if (ContactIdOf(_account) != 0)
                 _communicator.Get<Protocol.SendContactId>()?.Invoke(new GameToClientProtocol.SendContactId { ContactId = ContactIdOf(_account) }.MessagePackSerialize());
+            if (result.Success)
+                OnUserReady();
         }
 
         /// <summary>
@@ -399,8 +409,9 @@ namespace StandInServer
         private void BuyPromo(byte[] data, Action<byte[]> callback)
         {
             var request = data.MessagePackDeserialize<ClientToGameProtocol.BuyPromo>();
-            callback(VoidResult.CreateFailed(ResultErrorCode.None, "unpaid").MessagePackSerialize());
-            Log.Write("game", "BuyPromo " + request.PromoId + " answered: unpaid");
+            var result = CheckPromoPurchase(request);
+            callback(result.MessagePackSerialize());
+            Log.Write("game", "BuyPromo " + request.PromoId + " answered: " + result);
         }
     }
 

@@ -125,7 +125,7 @@ namespace MessagePack.Resolvers
                 { typeof(System.Collections.Generic.IList<SA.Shared.Logic.SharedLogic.Transferable.DailyEventUser>), 83 },
                 { typeof(SA.Shared.Logic.Transferable.Params.DownloadableParamsTransferInfo[]), 84 },
                 { typeof(SA.Shared.Logic.Storable.Reports.Report[]), 85 },
-                { typeof(System.Collections.Generic.IList<SA.Shared.Logic.Modules.UserLogic.Quests.UserQuestContainer>), 86 },
+                { typeof(System.Collections.Generic.List<SA.Shared.Logic.Modules.UserLogic.Quests.UserQuestContainer>), 86 },
                 { typeof(System.Collections.Generic.IList<Guid>), 87 },
                 { typeof(System.Collections.Generic.List<SA.Shared.Logic.Transferable.GalaxyLogic.NpcInfo>), 88 },
                 { typeof(SA.Common.Versioning.AuthenticationType), 89 },
@@ -747,7 +747,7 @@ namespace MessagePack.Resolvers
                 case 83: return new MessagePack.Formatters.InterfaceListFormatter<SA.Shared.Logic.SharedLogic.Transferable.DailyEventUser>();
                 case 84: return new MessagePack.Formatters.ArrayFormatter<SA.Shared.Logic.Transferable.Params.DownloadableParamsTransferInfo>();
                 case 85: return new MessagePack.Formatters.ArrayFormatter<SA.Shared.Logic.Storable.Reports.Report>();
-                case 86: return new MessagePack.Formatters.InterfaceListFormatter<SA.Shared.Logic.Modules.UserLogic.Quests.UserQuestContainer>();
+                case 86: return new MessagePack.Formatters.ListFormatter<SA.Shared.Logic.Modules.UserLogic.Quests.UserQuestContainer>();
                 case 87: return new MessagePack.Formatters.InterfaceListFormatter<Guid>();
                 case 88: return new MessagePack.Formatters.ListFormatter<SA.Shared.Logic.Transferable.GalaxyLogic.NpcInfo>();
                 // Keys 89 to 127 are enum types, each with its own generated formatter class. Some

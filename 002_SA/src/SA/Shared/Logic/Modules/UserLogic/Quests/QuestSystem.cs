@@ -53,6 +53,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests
             }
 
             User = user;
+            BindUserEvents(true);
             _completedQuests.Clear();
             if (completedQuests != null)
             {
@@ -69,6 +70,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests
 
         public virtual void UnInitialize()
         {
+            BindUserEvents(false);
             foreach (var quest in _userQuests)
             {
                 quest.Stop();
@@ -135,6 +137,41 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests
         public void Sort()
         {
             _userQuests.Sort((a, b) => b.Priority.CompareTo(a.Priority));
+        }
+
+        /// <summary>
+        /// The base's own completions move the quests that wait for them: a building built or
+        /// upgraded, a technology researched.
+        /// </summary>
+        private void BindUserEvents(bool bind)
+        {
+            var warnings = User?.Context?.LocalMapWarnings;
+            if (warnings == null)
+            {
+                return;
+            }
+
+            warnings.BuildingCompletedEvent -= OnBuildingDone;
+            warnings.BuildingUpgradedEvent -= OnBuildingDone;
+            warnings.ResearchCompleteEvent -= OnResearchDone;
+            if (bind)
+            {
+                warnings.BuildingCompletedEvent += OnBuildingDone;
+                warnings.BuildingUpgradedEvent += OnBuildingDone;
+                warnings.ResearchCompleteEvent += OnResearchDone;
+            }
+        }
+
+        private void OnBuildingDone(User user, UserPlanetLogic.UserPlanet planet, UserPlanetLogic.Buildings.Construction construction)
+        {
+            _changeEventsContainer.Invoke(QuestEventType.BuildingBuiltOrUpgraded,
+                new EntityEventArgs(user, construction.Id, construction.Level), construction.Id);
+        }
+
+        private void OnResearchDone(User user, Technologies.Research research)
+        {
+            _changeEventsContainer.Invoke(QuestEventType.TechnologyResearched,
+                new EntityEventArgs(user, research.Params.Id, research.Params.Level), research.Params.Id);
         }
 
         internal void OnQuestFinished(UserQuest quest)
