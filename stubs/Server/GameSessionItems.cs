@@ -1,7 +1,7 @@
-// Stand-in for the game's servers: the game session's quests, tutorial and promos. The quests and
+// Stand-in for the game's servers: the game session's quests, tutorial, rewards and promos. The quests and
 // the tutorial sequence that the stand-in gives a user are its own settings, in
 // stubs/Server/Data/Quests.json and Tutorial.json; the promos come from PromoParams, the same file
-// the client loads. The quests run on the stand-in's copy of the user through the shared quest
+// the client loads, the triggerable rewards from GameParams. The quests run on the stand-in's copy of the user through the shared quest
 // system, so a quest completes there as it does on the client; a promo purchase is checked
 // against the user's promos, and then answered as not paid (the stand-in checks no store receipt).
 using System;
@@ -12,6 +12,7 @@ using SA.Common.SharedProviders;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
+using SA.Shared.Logic.Modules.UserLogic.Reports;
 using SA.Shared.Logic.Modules.UserLogic.Tutorial;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
@@ -51,7 +52,38 @@ namespace StandInServer
             GiveQuests(user);
             SendTutorial(user);
             GivePromos(user);
+            GrantRewards(user);
             _account.Save();
+        }
+
+        partial void TickItems()
+        {
+            var user = _account?.GetUser(_world);
+            if (user != null)
+                GrantRewards(user);
+        }
+
+        /// <summary>
+        /// Each triggerable reward of GameParams whose prerequisites the user's base meets goes to
+        /// the user once, through the shared notice handler, and the client hears of it.
+        /// </summary>
+        private void GrantRewards(User user)
+        {
+            var rewards = GameParams.Instance.TriggerableRewards;
+            if (rewards == null || user.Planets.Planet == null)
+                return;
+            foreach (var reward in rewards)
+            {
+                if (user.Inventory.UniqueRewards != null && user.Inventory.UniqueRewards.Contains(reward.RewardId))
+                    continue;
+                if (reward.Prerequisites != null && !reward.Prerequisites.All(p =>
+                        p is BuildingRewardPrerequisite building && user.Planets.Planet.BuildingsModule.GetBuildingLevel(building.Id) >= building.Level))
+                    continue;
+                var notice = new TriggerableRewardReceivedNotice { RewardId = reward.RewardId };
+                new TriggerableRewardNoticeHandler(user).Apply(notice);
+                PushNotice(notice);
+                Log.Write("game", "reward " + reward.RewardId + " given to user " + _account.Id);
+            }
         }
 
         /// <summary>

@@ -58,6 +58,8 @@ namespace StandInServer
 
         partial void OnUserReady();
 
+        partial void TickItems();
+
         /// <summary>
         /// Users, names, leagues and event tops (GameSessionUsers.cs).
         /// </summary>
@@ -87,6 +89,7 @@ namespace StandInServer
             try
             {
                 _account.Advance?.Invoke();
+                TickItems();
                 _account.Save();
             }
             catch (Exception e)
