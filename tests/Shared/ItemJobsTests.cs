@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using System.Linq;
+using SA.Shared.Logic.Commands;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic.Quests;
+using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
+using SA.Shared.Logic.Storable.Planet;
+using SA.Shared.Logic.Storable.Quests;
+using SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived;
+using Xunit;
+
+namespace Tests.Shared
+{
+    [Collection("Shared logic")]
+    public class ItemJobsTests
+    {
+        [Fact]
+        public void ABuildingQuestCompletesWhenTheUpgradeFinishesAndThenPays()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            user.Quests.StartQuests(new[]
+            {
+                new UserQuestInfo
+                {
+                    QuestId = new QuestIdInfo { Id = 7, ActionType = QuestActionType.Build },
+                    QuestConfig = new QuestConfigInfo
+                    {
+                        ActionParams = new IdLvlActionParams { TargetId = "Mcc", Level = 2 },
+                        Reward = new List<UserQuestRewardInfo> { new ItemUserQuestReward { TargetId = "Metal_Pack", Quantity = 2 } },
+                    },
+                },
+            });
+            Assert.True(user.Run(new StartBuildingProcessCmd { EntityId = "Mcc" }).Success);
+            Assert.False(user.Quests.IsQuestCompleted(7));
+
+            timelines.RunUntil(timelines.Running.Single().StopTime);
+
+            Assert.True(user.Quests.IsQuestCompleted(7));
+            Assert.True(user.Run(new GetQuestRewardCmd { QuestId = 7 }).Success);
+            Assert.Equal(2, user.Inventory.GetItemCount("Metal_Pack"));
+        }
+
+        [Fact]
+        public void AChestClaimedFromTheRewardCentreOpensIntoItsItems()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var chest = new CustomChestItemInfo
+            {
+                Id = "Chest_League", TypeId = "CustomChest", Count = 1, League = "Bronze",
+                Items = new ItemInfo[] { new NormalItemInfo { Id = "Metal_Pack", Count = 3 }, new NormalItemInfo { Id = "Shield_Bought", Count = 1 } },
+            };
+            user.Inventory.GiveReward("league", new ItemInfo[] { chest });
+
+            Assert.True(user.Run(new ApplyRewardItemCmd { RewardId = user.Inventory.Rewards.Single().Id, ItemId = "Chest_League" }).Success);
+            Assert.True(user.Run(new ApplyItemCmd { Id = "Chest_League" }).Success);
+
+            Assert.Equal(3, user.Inventory.GetItemCount("Metal_Pack"));
+            Assert.Equal(1, user.Inventory.GetItemCount("Shield_Bought"));
+            Assert.Equal(ErrorCode.Item_Null, user.Run(new ApplyItemCmd { Id = "Chest_League" }).ErrorCode);
+        }
+    }
+}
