@@ -4,6 +4,7 @@ using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
+using SA.Shared.Logic.Modules.UserLogic.VisualEvents;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.Quests;
 using SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived;
@@ -61,6 +62,23 @@ namespace Tests.Shared
             Assert.Equal(3, user.Inventory.GetItemCount("Metal_Pack"));
             Assert.Equal(1, user.Inventory.GetItemCount("Shield_Bought"));
             Assert.Equal(ErrorCode.Item_Null, user.Run(new ApplyItemCmd { Id = "Chest_League" }).ErrorCode);
+        }
+
+        [Fact]
+        public void ABoughtItemIsAnnouncedUntilItsNoticeIsAcknowledged()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            user.PremiumModule.AddForFree(60);
+            Assert.True(user.Run(new BuyItemCmd { Id = "Shield_Bought", Count = 2 }).Success);
+
+            var notice = Assert.IsType<ItemAcquiredVisualEvent>(user.VisualEvents.Events.Single());
+            Assert.Equal("Shield_Bought", notice.ItemId);
+            Assert.Equal(2, notice.Count);
+
+            Assert.True(user.Run(new RemoveVisualEventsCmd { Ids = new[] { notice.EventId } }).Success);
+            Assert.Empty(user.VisualEvents.Events);
         }
     }
 }
