@@ -1,13 +1,17 @@
 using System.Collections.Generic;
 using System.Linq;
+using Core.Purchasing;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
 using SA.Shared.Logic.Modules.UserLogic.VisualEvents;
+using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.Quests;
 using SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Shared
@@ -79,6 +83,24 @@ namespace Tests.Shared
 
             Assert.True(user.Run(new RemoveVisualEventsCmd { Ids = new[] { notice.EventId } }).Success);
             Assert.Empty(user.VisualEvents.Events);
+        }
+
+        [Fact]
+        public void AnUnpaidStorePurchaseReachesTheBuyerAsAFailedPromoPurchase()
+        {
+            new PromoParams
+            {
+                Promos = new Dictionary<string, PromoParam> { ["Promo_Starter"] = new PromoParam { PromoItemId = "Promo_Starter" } },
+            };
+            var purchaser = new UnityPurchaser();
+            purchaser.Init(null);
+            EngineLoop.Step();
+            var codes = new List<ErrorCode>();
+
+            purchaser.BuyItem("Promo_Starter", codes.Add);
+            EngineLoop.Step();
+
+            Assert.Equal(new[] { ErrorCode.PromoPurchaseFailed }, codes);
         }
     }
 }
