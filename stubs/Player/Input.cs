@@ -64,7 +64,9 @@ namespace Player
                 {
                     var go = Resolve(rest);
                     if (go == null) return;
-                    Say(UICamera.Click(go) ? "  clicked " + Shows(go) : "  NGUI input is held back (" + UICamera.HeldBack + "): nothing clicked");
+                    // NGUI's raycast passes over a switched-off collider (a disabled button)
+                    if (go.GetComponent<Collider>() is Collider off && !off.enabled) { Say("  its collider is off (disabled): nothing clicked"); return; }
+                    Say(UICamera.Click(go) ? "  clicked " + Shows(go) : "  NGUI input is held back (" + UICamera.HeldBackFrom(go) + "): nothing clicked");
                     return;
                 }
                 case "type":
@@ -78,7 +80,7 @@ namespace Player
                     var text = string.Join(" ", words.Skip(n));
                     var input = go.GetComponent<UIInput>();
                     if (input == null) { Say("  " + Path(go) + " holds no UIInput"); return; }
-                    if (!UICamera.Click(go)) { Say("  NGUI input is held back (" + UICamera.HeldBack + "): nothing typed"); return; }
+                    if (!UICamera.Click(go)) { Say("  NGUI input is held back (" + UICamera.HeldBackFrom(go) + "): nothing typed"); return; }
                     input.Type(text);
                     Say("  typed and submitted; the input holds \"" + input.value + "\"");
                     return;
@@ -214,6 +216,8 @@ namespace Player
                     case UIEventListener e when e.onClick != null || e.onPress != null: parts.Add("clickable"); break;
                     case UIEventTrigger _: parts.Add("clickable"); break;
                 }
+            if (UICamera.RequiredTags.Count > 0 && UICamera.HeldBackFrom(go) == null && (go.transform.parent == null || UICamera.HeldBackFrom(go.transform.parent.gameObject) != null))
+                parts.Add("takes input (tag " + string.Join(", ", UICamera.RequiredTags) + ")");
             return string.Join(", ", parts);
         }
 

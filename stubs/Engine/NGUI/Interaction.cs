@@ -236,7 +236,7 @@ public class UICamera : MonoBehaviour
     /// OnPress(false), OnClick. Returns false when input is held back (see HeldBack).</summary>
     public static bool Click(GameObject go)
     {
-        if (HeldBack != null) return false;
+        if (HeldBackFrom(go) != null) return false;
         hoveredObject = go;
         try
         {
@@ -250,6 +250,17 @@ public class UICamera : MonoBehaviour
         return true;
     }
     /// <summary>Why NGUI input is held back now (ignoreAllEvents, RequiredTags, InputAnimationLocked), or null.</summary>
+    /// <summary>Why NGUI input is held back from this object, or null: with RequiredTags set, only an object that
+    /// carries (itself or a parent) a tag component (a component with a string field TagID) of a required tag gets it.</summary>
+    public static string HeldBackFrom(GameObject go)
+    {
+        if (HeldBack == null) return null;
+        if (ignoreAllEvents || InputAnimationLocked || go == null) return HeldBack;
+        for (var t = go.transform; t != null; t = t.parent)
+            foreach (var c in t.gameObject.GetComponents<Component>())
+                if (c != null && c.GetType().GetField("TagID")?.GetValue(c) is string id && RequiredTags.Contains(id)) return null;
+        return HeldBack;
+    }
     public static string HeldBack => ignoreAllEvents ? "UICamera.ignoreAllEvents" : RequiredTags.Count > 0 ? "UICamera.RequiredTags: " + string.Join(", ", RequiredTags)
         : InputAnimationLocked ? "UICamera.InputAnimationLocked" : null;
     /// <summary>Makes the object the selection: OnSelect(false) to the last selected object, OnSelect(true) to this one.</summary>
