@@ -77,6 +77,13 @@ namespace Player
                 { "Game.LocalMode.LocalMapGameMode", (null, null, new[] { "Game.LocalMode.LocalMapModeModel", "Game.LocalMode.LocalMapModeControllers" }) },
                 // BuildingMenuView.OnActivated: MenuShadow.GetComponent<MeshRenderer>().material (the backdrop it fades)
                 { "Game.LocalMode.LocalMapGameMode.MenuShadow", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
+                // NBaseAutoResizableVerticalList.Container: GetComponent<UIWidgetContainer>() (the building screen's benefit and requirement lists)
+                { "UI.NScreens.NBuildingScreen.NBenefitsList", (null, null, new[] { "UITable" }) },
+                { "UI.NScreens.NBuildingScreen.NRequirementsList", (null, null, new[] { "UITable" }) },
+                // NBaseAutoResizableVerticalList.CreateItem: the row's GetComponent<UIRect>() is anchored to the list
+                { "UI.NScreens.NBuildingScreen.Items.NBenefitListItem", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.NBuildingScreen.Items.NRequirementListItem", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem", (null, null, new[] { "UIWidget" }) },
                 // the tutorial widget's own buttons take input while the tutorial holds the rest back (UICamera.RequiredTags
                 // "Tutorial"); OnSimulationAllowedHandler switches the complete button's BoxCollider
                 { "UI.NStandalones.TutorialStandaloneWidget._continueBtn", (null, null, new[] { "QUATELOR.Common.NTags.UITag", "UnityEngine.BoxCollider" }) },
@@ -184,6 +191,12 @@ namespace Player
             { "QUATELORScreens/ShipyardScreen/ShipyardUnitItem", "UI.NScreens.ShipyardScreen.Widgets.ShipyardUnitItem" },
             // ShipsListView.CreateSublist
             { "QUATELORScreens/MccScreen/WidgetShipsSublistItem", "UI.NScreens.NMccScreen.Items.ShipsSublistItem" },
+            // NBenefitsList.CreateBenefitItem, NRequirementsList: the building screen's list rows
+            { "QUATELORScreens/BuildingScreen/Items/BenefitListItem", "UI.NScreens.NBuildingScreen.Items.NBenefitListItem" },
+            { "QUATELORScreens/BuildingScreen/Items/RequirementListItem", "UI.NScreens.NBuildingScreen.Items.NRequirementListItem" },
+            { "QUATELORScreens/BuildingScreen/Items/ResourceRequirementListItem", "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem" },
+            // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget: the header's resource change figures
+            { "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget", "QUATELOR.Widgets.ValueChangeNotificationWidget" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
