@@ -299,13 +299,12 @@ namespace UI.NScreens.NLocalMapScreen
 			{
 				return false;
 			}
-			// A spaceport collects planet unit production. The only other building accepted here
-			// is the cyber plant.
-			BuildingParams.SpecializationType specializationType = (buildingVisual.BuildingEnum == BuildingVisualType.Spaceport) ? BuildingParams.SpecializationType.UnitProductionOnPlanet : BuildingParams.SpecializationType.CyberPlant;
+			// A spaceport collects the ships of the unit manufacturer, the cyber plant its defence.
+			BuildingParams.SpecializationType specializationType = (buildingVisual.BuildingEnum == BuildingVisualType.Spaceport) ? BuildingParams.SpecializationType.UnitManufacturer : BuildingParams.SpecializationType.CyberPlant;
 			UnitProduction data = UserPlanet.UnitProductionBuildings.GetCompleteProduction(specializationType).Data;
 			if (data != null)
 			{
-				ApplicableEntityType applicableEntityType = (specializationType == BuildingParams.SpecializationType.UnitProductionOnPlanet) ? ApplicableEntityType.UnitProduction : ApplicableEntityType.CyberPlant;
+				ApplicableEntityType applicableEntityType = (specializationType == BuildingParams.SpecializationType.UnitManufacturer) ? ApplicableEntityType.UnitProduction : ApplicableEntityType.DefenceUnitProduction;
 				// AbortQueue here, unlike the speed-ups, drops the commands queued after it if
 				// this collection fails.
 				GameClient.Instance.Commander.EnqueueCommand(new ApplyEntityCompletion(applicableEntityType), CommandFailBehaviour.CancelOnFirstSideError, null, null);

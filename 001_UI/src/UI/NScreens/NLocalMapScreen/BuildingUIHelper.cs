@@ -83,6 +83,8 @@ namespace UI.NScreens.NLocalMapScreen
 				}
 				case BuildingParams.SpecializationType.ShipyardPCITI:
 				case BuildingParams.SpecializationType.ShipyardBCIIP:
+				case BuildingParams.SpecializationType.UnitManufacturer:
+				case BuildingParams.SpecializationType.CyberPlant:
 				{
 					OnManufacture(specialization);
 					break;
@@ -98,6 +100,7 @@ namespace UI.NScreens.NLocalMapScreen
 					break;
 				}
 				case BuildingParams.SpecializationType.UnitProductionHBunker:
+				case BuildingParams.SpecializationType.Bunker:
 				{
 					OnBunker();
 					break;
@@ -151,6 +154,8 @@ namespace UI.NScreens.NLocalMapScreen
 					}
 					case BuildingParams.SpecializationType.ShipyardPCITI:
 					case BuildingParams.SpecializationType.ShipyardBCIIP:
+					case BuildingParams.SpecializationType.UnitManufacturer:
+					case BuildingParams.SpecializationType.CyberPlant:
 					{
 						EventDelegate.Callback callback = () => OnManufacture(specialization);
 						ConfigureButton(buttonFunctionSingle, new EventDelegate(callback), "Manufacture", setLocale);
@@ -171,6 +176,7 @@ namespace UI.NScreens.NLocalMapScreen
 						break;
 					}
 					case BuildingParams.SpecializationType.UnitProductionHBunker:
+					case BuildingParams.SpecializationType.Bunker:
 					{
 						ConfigureButton(buttonFunctionSingle, new EventDelegate(OnBunker), "Bunker", setLocale);
 						buttonCount = 1;
