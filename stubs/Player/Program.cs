@@ -149,6 +149,38 @@ namespace Player
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
+                // UnitInfoAnimator.Awake: GetComponent<ViewStateControllerUnitInfoWidget>()
+                { "UI.NScreens.ShipyardScreen.Widgets.UnitInfoAnimator", (null, null, new[] { "ViewStateControllerUnitInfoWidget" }) },
+                // DamageStatsAnimator.Awake: GetComponent<ViewStateControllerDamageStatsWidget>()
+                { "DamageStatsAnimator", (null, null, new[] { "ViewStateControllerDamageStatsWidget" }) },
+                // UnlockRequirementWidget: GetComponent<ViewStateControllerUnlockRequirementsWidget>()
+                { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementWidget", (null, null, new[] { "ViewStateControllerUnlockRequirementsWidget" }) },
+                // UnlockRequirementsPanel: each requirement row is the prefab's UnlockRequirementWidget
+                { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementsPanel._requirementWidgetPrefab", (null, null, new[] { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementWidget" }) },
+                // AnchorToLargest, DamageStatsView: GetComponent<UIWidget>()
+                { "UI.NScreens.ShipyardScreen.Widgets.AnchorToLargest", (null, null, new[] { "UIWidget" }) },
+                // DamageStatsView: GetComponent<UIWidget>().Invalidate
+                { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView", (null, null, new[] { "UIWidget" }) },
+                // DamageStatsView: each bonus row is the prefab's DamageBonusItem
+                { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView._itemPrefab", (null, null, new[] { "UI.NScreens.DamageBonusItem" }) },
+                // DamageStatsView: the tooltip content's TooltipTextContent
+                { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView._tooltipContentPrefab", (null, null, new[] { "UI.NScreens.TooltipTextContent" }) },
+                // TooltipContainer: GetComponent<UIPanel>()
+                { "UI.NScreens.ShipyardScreen.Tooltips.TooltipContainer", (null, null, new[] { "UIPanel" }) },
+                // ShipyardProgressStateView: GetComponent<ViewStateControllerShipyardProgress>()
+                { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView", (null, null, new[] { "ViewStateControllerShipyardProgress" }) },
+                // ShipyardProgressStateView: _speedUpButton.GetComponent<NLocalizedButton>()
+                { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView._speedUpButton", (null, null, new[] { "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
+                // ShipyardProductionStateView: GetComponent<ViewStateControllerShipyardProduction>()
+                { "UI.NScreens.ShipyardScreen.States.ShipyardProductionStateView", (null, null, new[] { "ViewStateControllerShipyardProduction" }) },
+                // ShipyardItemsPanel: _scrollView.GetComponent<UIPanel>().width
+                { "UI.NScreens.ShipyardScreen.Widgets.ShipyardItemsPanel._scrollView", (null, null, new[] { "UIPanel" }) },
+                // ShipyardScreenView: the tooltip prefabs' TooltipOrderVolumeContent and UILabel
+                { "UI.NScreens.ShipyardScreen.ShipyardScreenView._productionTooltipContentPrefab", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.TooltipOrderVolumeContent" }) },
+                // ShipyardScreenView: the defence tooltip's UILabel
+                { "UI.NScreens.ShipyardScreen.ShipyardScreenView._defenceTooltipContentPrefab", (null, null, new[] { "UILabel" }) },
+                // ShipRenderedCard.InitParent: the card's own rect (a widget) is anchored to its parent
+                { "UI.NWidgets.ShipRenderedCard.ShipRenderedCard._rectOwn", (null, null, new[] { "UIWidget" }) },
             };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -197,6 +229,8 @@ namespace Player
             { "QUATELORScreens/BuildingScreen/Items/ResourceRequirementListItem", "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem" },
             // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget: the header's resource change figures
             { "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget", "QUATELOR.Widgets.ValueChangeNotificationWidget" },
+            // ShipyardUnitView: the unit's rendered card
+            { "CommonWidgets/WidgetShipRenderedCardShipyard", "UI.NWidgets.ShipRenderedCard.ShipRenderedCard" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
@@ -373,6 +407,9 @@ namespace Player
                     else if (f.GetValue(c) == null) f.SetValue(c, Empty(ft, 0));
                     continue;
                 }
+                // an abstract field (a UIRect) holds the component that the scene put there: the first of its wiring that fits
+                if (ft.IsAbstract && typeof(Component).IsAssignableFrom(ft) && Wiring.TryGetValue(owner + "." + f.Name, out var aw))
+                    ft = aw.Components.Select(Find).FirstOrDefault(t => t != null && ft.IsAssignableFrom(t)) ?? ft;
                 if (depth > 4 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 
