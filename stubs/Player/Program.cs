@@ -181,6 +181,12 @@ namespace Player
                 { "UI.NScreens.ShipyardScreen.ShipyardScreenView._defenceTooltipContentPrefab", (null, null, new[] { "UILabel" }) },
                 // ShipRenderedCard.InitParent: the card's own rect (a widget) is anchored to its parent
                 { "UI.NWidgets.ShipRenderedCard.ShipRenderedCard._rectOwn", (null, null, new[] { "UIWidget" }) },
+                // UIRenderTexture.GetRenderTexHeight: the render object sits in a UITexture (FindInParents)
+                { "UI.NWidgets.ShipRenderedCard.ShipRenderedCard._transformObjectRender", (null, null, new[] { "UITexture" }) },
+                // UnitCardFxController: the rendered unit's Renderer takes the locked material
+                { "QUATELOR.Common.UIRenderTexture.targetObject", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
+                // NWidgetValueSlashValue.LabelValue: GetComponentInChildren<NLabelValueSlashValue>()
+                { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValueSlashValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValueSlashValue" }) },
             };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -213,6 +219,22 @@ namespace Player
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
         };
 
+        /// <summary>Click handlers that the prefab sets in a button's On Click list, keyed "Type.field" (the button field) ->
+        /// the method of the field's owner that the button calls.</summary>
+        static readonly Dictionary<string, string> Clicks = new Dictionary<string, string>
+        {
+            // ShipyardProductionStateView.OnBuildClick: the train button builds the chosen count
+            { "UI.NScreens.ShipyardScreen.States.ShipyardProductionStateView.TrainButton", "OnBuildClick" },
+        };
+
+        /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
+        static readonly HashSet<string> Inactive = new HashSet<string>
+        {
+            // ShipyardScreenView: each state view turns itself on in Enter and off in Exit
+            "UI.NScreens.ShipyardScreen.ShipyardScreenView._productionState", "UI.NScreens.ShipyardScreen.ShipyardScreenView._progressState",
+            "UI.NScreens.ShipyardScreen.ShipyardScreenView._lockedState", "UI.NScreens.ShipyardScreen.ShipyardScreenView._activateState",
+        };
+
         /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from
         /// the instance (GetComponent / GameObjectUtilities.Create&lt;T&gt;); built like the screens.</summary>
         static readonly Dictionary<string, string> ItemPrefabs = new Dictionary<string, string>
@@ -231,6 +253,26 @@ namespace Player
             { "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget", "QUATELOR.Widgets.ValueChangeNotificationWidget" },
             // ShipyardUnitView: the unit's rendered card
             { "CommonWidgets/WidgetShipRenderedCardShipyard", "UI.NWidgets.ShipRenderedCard.ShipRenderedCard" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "LightFighter_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "LightFighter_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "Cruiser_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "Cruiser_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "Probe_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "Probe_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "LightTransport_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "LightTransport_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "RocketTower_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "RocketTower_static_rt", "QUATELOR.Common.UIRenderTexture" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
@@ -425,6 +467,7 @@ namespace Player
                     for (var t = c.transform; t != null && t != prefab.transform; t = t.parent) path = t.name + "/" + path;
                     go = Resources.Load<GameObject>(prefab.name + "/" + path);
                     go.transform.SetParent(c.transform);
+                    if (Inactive.Contains(key)) go.SetActive(false);
                 }
                 else
                 {
@@ -437,6 +480,7 @@ namespace Player
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
+                if (value is UIButton button && Clicks.TryGetValue(key, out var method)) button.onClick.Add(new EventDelegate((MonoBehaviour)c, method));
                 f.SetValue(c, value);
                 byField[f.Name] = go;
                 made?.Add(go); // after its own blanks: those are woken first
