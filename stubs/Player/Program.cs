@@ -162,7 +162,7 @@ namespace Player
                 // DamageStatsView: GetComponent<UIWidget>().Invalidate
                 { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView", (null, null, new[] { "UIWidget" }) },
                 // DamageStatsView: each bonus row is the prefab's DamageBonusItem
-                { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView._itemPrefab", (null, null, new[] { "UI.NScreens.DamageBonusItem" }) },
+                { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView._itemPrefab", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnPressVisibilityController", "UI.NScreens.DamageBonusItem" }) },
                 // DamageStatsView: the tooltip content's TooltipTextContent
                 { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView._tooltipContentPrefab", (null, null, new[] { "UI.NScreens.TooltipTextContent" }) },
                 // TooltipContainer: GetComponent<UIPanel>()
@@ -187,6 +187,8 @@ namespace Player
                 { "QUATELOR.Common.UIRenderTexture.targetObject", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
                 // NWidgetValueSlashValue.LabelValue: GetComponentInChildren<NLabelValueSlashValue>()
                 { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValueSlashValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValueSlashValue" }) },
+                // NFleetRapidFireItem.Awake: GetComponent<OnPressVisibilityController>()
+                { "UI.NScreens.NFleetConstructionScreen.Items.NFleetRapidFireItem", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnPressVisibilityController" }) },
             };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -217,14 +219,19 @@ namespace Player
         {
             // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
+            // MultipleTargetsAlphaAnimationWidget.AnimateTo: the widget fades its targets (the base screen hides its content with one)
+            { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
         };
 
-        /// <summary>Click handlers that the prefab sets in a button's On Click list, keyed "Type.field" (the button field) ->
-        /// the method of the field's owner that the button calls.</summary>
+        /// <summary>Click handlers that the prefab sets in a button's On Click list, keyed "Type.field" (the button field) or
+        /// "Type/child" -> the method of the field's owner that the button calls.</summary>
         static readonly Dictionary<string, string> Clicks = new Dictionary<string, string>
         {
             // ShipyardProductionStateView.OnBuildClick: the train button builds the chosen count
             { "UI.NScreens.ShipyardScreen.States.ShipyardProductionStateView.TrainButton", "OnBuildClick" },
+            // "Type/child": a button of the prefab that no field names, a child of the component's object
+            // ShipyardProgressStateView.OnCancelClick: the running batch's cancel button
+            { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView/CancelButton", "OnCancelClick" },
         };
 
         /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
@@ -273,6 +280,8 @@ namespace Player
             { "RocketTower_rt", "QUATELOR.Common.UIRenderTexture" },
             // ShipRenderedCard: the unit's still render prefab
             { "RocketTower_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // LocalModeTimelineViewsPool.Get: a process label of a base building's running timeline
+            { "QUATELORScreens/Base/Prefab_BaseScreenProcessLabel", "UI.NScreens.NLocalMapScreen.LocalModeTimelineView" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
@@ -424,6 +433,14 @@ namespace Player
             if (!IsClient(c.GetType())) return;
             var owner = c.GetType().FullName;
             var byField = new Dictionary<string, GameObject>();
+            foreach (var click in Clicks.Where(k => prefab != null && k.Key.StartsWith(owner + "/")))
+            {
+                var path = click.Key.Substring(owner.Length + 1);
+                for (var t = c.transform; t != null && t != prefab.transform; t = t.parent) path = t.name + "/" + path;
+                var child = Resources.Load<GameObject>(prefab.name + "/" + path);
+                child.transform.SetParent(c.transform);
+                (child.GetComponent<UIButton>() ?? child.AddComponent<UIButton>()).onClick.Add(new EventDelegate((MonoBehaviour)c, click.Value));
+            }
             foreach (var f in Serialized(c.GetType()))
             {
                 var ft = f.FieldType;
