@@ -134,6 +134,13 @@ namespace Player
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
+                // NWidgetValueSlashValue.LabelValue: GetComponentInChildren<NLabelValueSlashValue>()
+                { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValueSlashValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValueSlashValue" }) },
+                // UnitInfoAnimator.Awake: GetComponent<ViewStateControllerUnitInfoWidget>()
+                { "UI.NScreens.ShipyardScreen.Widgets.UnitInfoAnimator", (null, null, new[] { "ViewStateControllerUnitInfoWidget" }) },
+                // NPromoOffersScreen.ActivateContents: _fadeAnimationWidget (an AlphaAnimationWidget) fades the screen's panel
+                { "UI.NScreens.NPromoScreen.NPromoOffersScreen._fadeAnimationWidget", (null, null, new[] {
+                    "UIPanel", "QUATELOR.Common.NAnimation.AnimationWidgets.PanelAlphaAnimationWidget" }) },
             };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -343,10 +350,11 @@ namespace Player
                     else if (f.GetValue(c) == null) f.SetValue(c, Empty(ft, 0));
                     continue;
                 }
-                if (depth > 4 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))) continue;
+                var key = owner + "." + f.Name;
+                // an abstract field type takes the concrete component that the Wiring table names for it
+                if (depth > 4 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || Wiring.ContainsKey(key))))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 
-                var key = owner + "." + f.Name;
                 Wiring.TryGetValue(key, out var w);
                 var name = w.Name ?? f.Name.TrimStart('_');
                 GameObject go;
@@ -360,9 +368,10 @@ namespace Player
                     go = new GameObject(name);
                     go.SetActive(false);
                 }
+                if (ft.IsAbstract) Carry(go, key, prefab, made, depth + 1);
                 var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? go.AddComponent(ft);
-                if (value is Component vc) Wire(vc, prefab, made, depth + 1);
-                Carry(go, key, prefab, made, depth + 1);
+                if (value is Component vc && !ft.IsAbstract) Wire(vc, prefab, made, depth + 1);
+                if (!ft.IsAbstract) Carry(go, key, prefab, made, depth + 1);
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
