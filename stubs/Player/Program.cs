@@ -141,6 +141,24 @@ namespace Player
                 // NPromoOffersScreen.ActivateContents: _fadeAnimationWidget (an AlphaAnimationWidget) fades the screen's panel
                 { "UI.NScreens.NPromoScreen.NPromoOffersScreen._fadeAnimationWidget", (null, null, new[] {
                     "UIPanel", "QUATELOR.Common.NAnimation.AnimationWidgets.PanelAlphaAnimationWidget" }) },
+                // BuildingUILabelViewStateControllerAdapter: GetComponent<ViewStateControllerBuildingLabel>()
+                { "Game.LocalMode.Visual.Labels.BuildingUILabelViewStateControllerAdapter", (null, null, new[] { "ViewStateControllerBuildingLabel" }) },
+                // HomeButton: GetComponent<ViewStateControllerHomeButton>()
+                { "UI.NWidgets.NMisc.HomeButton", (null, null, new[] { "ViewStateControllerHomeButton" }) },
+                // UnlockRequirementWidget.OnInitialized: GetComponent<ViewStateControllerUnlockRequirementsWidget>()
+                { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementWidget", (null, null, new[] { "ViewStateControllerUnlockRequirementsWidget" }) },
+                // ShipyardProgressStateView.Awake: GetComponent<ViewStateControllerShipyardProgress>()
+                { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView", (null, null, new[] { "ViewStateControllerShipyardProgress" }) },
+                // ShipyardProductionStateView.Awake: GetComponent<ViewStateControllerShipyardProduction>()
+                { "UI.NScreens.ShipyardScreen.States.ShipyardProductionStateView", (null, null, new[] { "ViewStateControllerShipyardProduction" }) },
+                // CorporationMemberView.Activate: GetComponent<ViewStateControllerCorporationMemberListItem>()
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMemberView", (null, null, new[] { "ViewStateControllerCorporationMemberListItem" }) },
+                // BattleResultNotificationPopupRewardItem: GetComponent<ViewStateControllerVictoryDefeatNotificationReward>()
+                { "UI.NPopups.BattleResultNotificationPopupRewardItem", (null, null, new[] { "ViewStateControllerVictoryDefeatNotificationReward" }) },
+                // DamageStatsAnimator.Awake: GetComponent<ViewStateControllerDamageStatsWidget>()
+                { "DamageStatsAnimator", (null, null, new[] { "ViewStateControllerDamageStatsWidget" }) },
+                // WidgetShipsSliderSelectorSingle.Init: (NBasicInputLabel)_inputValue.label
+                { "QUATELOR.Widgets.NBasicInput.label", (null, null, new[] { "QUATELOR.Widgets.NBasicInputLabel" }) },
             };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -368,10 +386,12 @@ namespace Player
                     go = new GameObject(name);
                     go.SetActive(false);
                 }
-                if (ft.IsAbstract) Carry(go, key, prefab, made, depth + 1);
+                // the table may name a subclass of the field's type: the object then carries that one
+                var sub = w.Components != null && w.Components.Any(n => Find(n) is Type t && ft.IsAssignableFrom(t));
+                if (sub) Carry(go, key, prefab, made, depth + 1);
                 var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? go.AddComponent(ft);
-                if (value is Component vc && !ft.IsAbstract) Wire(vc, prefab, made, depth + 1);
-                if (!ft.IsAbstract) Carry(go, key, prefab, made, depth + 1);
+                if (value is Component vc && !sub) Wire(vc, prefab, made, depth + 1);
+                if (!sub) Carry(go, key, prefab, made, depth + 1);
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
