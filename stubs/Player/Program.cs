@@ -199,6 +199,16 @@ namespace Player
             { "QUATELORScreens/ShipyardScreen/ShipyardUnitItem", "UI.NScreens.ShipyardScreen.Widgets.ShipyardUnitItem" },
             // ShipsListView.CreateSublist
             { "QUATELORScreens/MccScreen/WidgetShipsSublistItem", "UI.NScreens.NMccScreen.Items.ShipsSublistItem" },
+            // ShipyardUnitView.CreateUnitCard, NFleetShipView: GetComponent<ShipRenderedCard>()
+            { "CommonWidgets/WidgetShipRenderedCardShipyard", "UI.NWidgets.ShipRenderedCard.ShipRenderedCard" },
+            { "CommonWidgets/WidgetShipRenderedCard", "UI.NWidgets.ShipRenderedCard.ShipRenderedCard" },
+            // SimpleFlightView: GameObjectUtilities.Create<ShipItemNarrow>
+            { "CommonWidgets/WidgetShipItemNarrow", "UI.NWidgets.ShipItemNarrow.ShipItemNarrow" },
+            // FlightFleetWidget: GameObjectUtilities.Create<FleetUnitItem>
+            { "CommonWidgets/Prefab_FleetUnitItem", "UI.NScreens.NMccScreen.Widgets.FleetUnitItem" },
+            // NBenefitsList: (NBenefitListItem)CreateItem(...), NRequirementsList: (NResourcesRequirementListItem)CreateItem(...)
+            { "QUATELORScreens/BuildingScreen/Items/BenefitListItem", "UI.NScreens.NBuildingScreen.Items.NBenefitListItem" },
+            { "QUATELORScreens/BuildingScreen/Items/ResourceRequirementListItem", "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
