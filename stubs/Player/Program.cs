@@ -49,7 +49,7 @@ namespace Player
         };
 
         /// <summary>What the scene files hold beyond blank objects, keyed "Type" (the root object) or "Type.field":
-        /// the object's name, the field whose object is its parent, and the components that the code takes from it.</summary>
+        /// the object's name, the field whose object is its parent, ("." its owner's own object), and the components that the code takes from it.</summary>
         static readonly Dictionary<string, (string Name, string Parent, string[] Components)> Wiring =
             new Dictionary<string, (string, string, string[])>
             {
@@ -118,8 +118,6 @@ namespace Player
                 { "LanguageChatSelectionSettings._buttonGO", (null, null, new[] { "UIToggle", "UI.NScreens.LanguageSelectionButton" }) },
                 // NBoostsDefaultView.CreateCategory: the item's GetComponent<UIWidget>()
                 { "UI.NScreens.NBoostCategoriesScreen.NBoostCategory", (null, null, new[] { "UIWidget" }) },
-                // NMessengerMainMenu.InitializeCenteringScript: GetComponentInChildren<UICenterOnChild>()
-                { "UI.NScreens.NMessengerScreen.NMessengerMainMenu", (null, null, new[] { "UICenterOnChild" }) },
                 // NPromoOffersScreen.ScreenPanel: GetComponent<UIPanel>()
                 { "UI.NScreens.NPromoScreen.NPromoOffersScreen", (null, null, new[] { "UIPanel" }) },
                 // NCorporationSelectionScreen.ScreenAwake: GetComponent<CorporationsRecommendedState>(), GetComponent<CorporationsTopState>()
@@ -159,6 +157,11 @@ namespace Player
                 { "DamageStatsAnimator", (null, null, new[] { "ViewStateControllerDamageStatsWidget" }) },
                 // WidgetShipsSliderSelectorSingle.Init: (NBasicInputLabel)_inputValue.label
                 { "QUATELOR.Widgets.NBasicInput.label", (null, null, new[] { "QUATELOR.Widgets.NBasicInputLabel" }) },
+                // RewardCenterList.Update: _centeringAnchor (a UIRect).UpdateAnchors()
+                { "UI.NScreens.RewardCenterList._centeringAnchor", (null, null, new[] { "UIWidget" }) },
+                // NMessengerMainMenu: GetComponentInChildren<UICenterOnChild>() centres on the tab contents, the children of
+                // _contentParent (see Children)
+                { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (null, ".", new[] { "UICenterOnChild" }) },
             };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -187,6 +190,15 @@ namespace Player
         {
             // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
+        };
+
+        /// <summary>Child objects that the scene files give a field's object, keyed "Type.field": how many, and the component
+        /// each carries.</summary>
+        static readonly Dictionary<string, (int Count, string Component)> Children = new Dictionary<string, (int, string)>
+        {
+            // NMessengerMainMenu.Awake / Recenter / OnVerticalCentered: one content child per tab (channels, friends,
+            // corporation), each with its vertical NScrollView
+            { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (3, "QUATELOR.Widgets.NScrollView") },
         };
 
         /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from
@@ -407,11 +419,24 @@ namespace Player
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
                 f.SetValue(c, value);
                 byField[f.Name] = go;
+                if (Children.TryGetValue(key, out var kids))
+                    for (var n = 0; n < kids.Count; n++)
+                    {
+                        var kid = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + name + "/" + n) : new GameObject(name + n);
+                        if (prefab == null) kid.SetActive(false);
+                        kid.transform.SetParent(go.transform);
+                        Wire(kid.AddComponent(Find(kids.Component)), prefab, made, depth + 1);
+                        made?.Add(kid);
+                    }
                 made?.Add(go); // after its own blanks: those are woken first
             }
             foreach (var field in byField)
-                if (Wiring.TryGetValue(owner + "." + field.Key, out var w) && w.Parent != null && byField.TryGetValue(w.Parent, out var parent))
-                    field.Value.transform.SetParent(parent.transform);
+                if (Wiring.TryGetValue(owner + "." + field.Key, out var w) && w.Parent != null)
+                {
+                    // "." : the owner's own object
+                    if (w.Parent == ".") field.Value.transform.SetParent(c.transform);
+                    else if (byField.TryGetValue(w.Parent, out var parent)) field.Value.transform.SetParent(parent.transform);
+                }
         }
 
         /// <summary>The empty value that deserialization gives a non-object field left null.</summary>
