@@ -192,13 +192,13 @@ namespace Player
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
         };
 
-        /// <summary>Child objects that the scene files give a field's object, keyed "Type.field": how many, and the component
+        /// <summary>Child objects that the scene files give a field's object, keyed "Type.field": how many, and the components
         /// each carries.</summary>
-        static readonly Dictionary<string, (int Count, string Component)> Children = new Dictionary<string, (int, string)>
+        static readonly Dictionary<string, (int Count, string[] Components)> Children = new Dictionary<string, (int, string[])>
         {
-            // NMessengerMainMenu.Awake / Recenter / OnVerticalCentered: one content child per tab (channels, friends,
-            // corporation), each with its vertical NScrollView
-            { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (3, "QUATELOR.Widgets.NScrollView") },
+            // NMessengerMainMenu.Awake / Recenter / RepositionContent / OnVerticalCentered: one content child per tab
+            // (channels, friends, corporation), each a UIWidget with its vertical NScrollView
+            { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (3, new[] { "UIWidget", "QUATELOR.Widgets.NScrollView" }) },
         };
 
         /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from
@@ -425,7 +425,7 @@ namespace Player
                         var kid = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + name + "/" + n) : new GameObject(name + n);
                         if (prefab == null) kid.SetActive(false);
                         kid.transform.SetParent(go.transform);
-                        Wire(kid.AddComponent(Find(kids.Component)), prefab, made, depth + 1);
+                        foreach (var k in kids.Components) Wire(kid.AddComponent(Find(k)), prefab, made, depth + 1);
                         made?.Add(kid);
                     }
                 made?.Add(go); // after its own blanks: those are woken first
