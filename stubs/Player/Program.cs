@@ -190,6 +190,11 @@ namespace Player
         {
             // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
+            // MultipleTargetsAlphaAnimationWidget.Awake: a widget with no targets reports an init error when animated (the
+            // base screen's content hide, on every screen opened over it)
+            { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
+            // NSubsequentsSubScreen.ActivateContents: UpdateAnchors on both DescriptionBasedWidgets
+            { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentsSubScreen.DescriptionBasedWidgets", 2 },
         };
 
         /// <summary>Child objects that the scene files give a field's object, keyed "Type.field": how many, and the components
@@ -218,6 +223,8 @@ namespace Player
             { "CommonWidgets/WidgetShipItemNarrow", "UI.NWidgets.ShipItemNarrow.ShipItemNarrow" },
             // FlightFleetWidget: GameObjectUtilities.Create<FleetUnitItem>
             { "CommonWidgets/Prefab_FleetUnitItem", "UI.NScreens.NMccScreen.Widgets.FleetUnitItem" },
+            // SendFleetUnitsList.CreateUnitItems: GetComponent<NSendFleetScreenShipItem>()
+            { "QUATELORScreens/FleetSendScreen/Prefab_SendFleetShipItem", "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem" },
             // NBenefitsList: (NBenefitListItem)CreateItem(...), NRequirementsList: (NResourcesRequirementListItem)CreateItem(...)
             { "QUATELORScreens/BuildingScreen/Items/BenefitListItem", "UI.NScreens.NBuildingScreen.Items.NBenefitListItem" },
             { "QUATELORScreens/BuildingScreen/Items/ResourceRequirementListItem", "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem" },
