@@ -157,6 +157,10 @@ namespace Player
                 { "DamageStatsAnimator", (null, null, new[] { "ViewStateControllerDamageStatsWidget" }) },
                 // WidgetShipsSliderSelectorSingle.Init: (NBasicInputLabel)_inputValue.label
                 { "QUATELOR.Widgets.NBasicInput.label", (null, null, new[] { "QUATELOR.Widgets.NBasicInputLabel" }) },
+                // NSubsequentsSubScreen.ResetPosition: SubsequentsParent.GetComponent<UITable>()
+                { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentsSubScreen.SubsequentsParent", (null, null, new[] { "UITable" }) },
+                // NWidgetUnitSimpleItem.ViewContext: GetComponent<NWContextUnitItem>()
+                { "UI.NWidgets.V2.NWidgetUnitSimpleItem", (null, null, new[] { "UI.NWidgets.V2.NWContextUnitItem" }) },
                 // RewardCenterList.Update: _centeringAnchor (a UIRect).UpdateAnchors()
                 { "UI.NScreens.RewardCenterList._centeringAnchor", (null, null, new[] { "UIWidget" }) },
                 // NMessengerMainMenu: GetComponentInChildren<UICenterOnChild>() centres on the tab contents, the children of
@@ -337,7 +341,7 @@ namespace Player
         static GameObject BuildPrefab(string path, Type type)
         {
             var prefab = Resources.Load<GameObject>(path);
-            Carry(prefab, type.FullName, prefab, null, 0);
+            for (var t = type; IsClient(t); t = t.BaseType) Carry(prefab, t.FullName, prefab, null, 0);
             Wire(prefab.AddComponent(type), prefab, null, 0);
             return prefab;
         }
