@@ -1,7 +1,7 @@
 // Stand-in for the Unity player, the host that runs the built client. It does the host's part and no more:
 // sets the application folders, points Resources at the client's resources folder (001_UI/Resources), loads the
 // start scene, builds each scene's root object as the scene file would (the scene's MonoBehaviour with its
-// serialized fields wired to blank objects of their declared types; no scene file, no art), builds the level, screen
+// serialized fields wired to blank objects of their declared types; no scene file, no art), builds the level, screen, list item
 // and standalone-widget prefabs the same way, and drives the frames in real time until Application.Quit or for
 // --seconds N. Everything the client logs goes to stdout.
 // Usage (from the repository's root): dotnet run --project stubs/Player -- [--seconds N]
