@@ -139,6 +139,9 @@ namespace Player
                 // NPromoOffersScreen.ActivateContents: _fadeAnimationWidget (an AlphaAnimationWidget) fades the screen's panel
                 { "UI.NScreens.NPromoScreen.NPromoOffersScreen._fadeAnimationWidget", (null, null, new[] {
                     "UIPanel", "QUATELOR.Common.NAnimation.AnimationWidgets.PanelAlphaAnimationWidget" }) },
+                // WarpComplexScreenView.OnInitialized: _bgShadowAnimationWidget (an AlphaAnimationWidget) fades the shadow widget
+                { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._bgShadowAnimationWidget", (null, null, new[] {
+                    "UIWidget", "QUATELOR.Common.NAnimation.AnimationWidgets.WidgetAlphaAnimationWidget" }) },
                 // BuildingUILabelViewStateControllerAdapter: GetComponent<ViewStateControllerBuildingLabel>()
                 { "Game.LocalMode.Visual.Labels.BuildingUILabelViewStateControllerAdapter", (null, null, new[] { "ViewStateControllerBuildingLabel" }) },
                 // HomeButton: GetComponent<ViewStateControllerHomeButton>()
@@ -420,9 +423,10 @@ namespace Player
                     go.SetActive(false);
                 }
                 // the table may name a subclass of the field's type: the object then carries that one
-                var sub = w.Components != null && w.Components.Any(n => Find(n) is Type t && ft.IsAssignableFrom(t));
+                var subType = w.Components?.Select(Find).FirstOrDefault(t => t != null && ft.IsAssignableFrom(t));
+                var sub = subType != null;
                 if (sub) Carry(go, key, prefab, made, depth + 1);
-                var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? go.AddComponent(ft);
+                var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(subType ?? ft) ?? go.AddComponent(ft);
                 if (value is Component vc && !sub) Wire(vc, prefab, made, depth + 1);
                 if (!sub) Carry(go, key, prefab, made, depth + 1);
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
