@@ -136,11 +136,17 @@ namespace Player
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
+                // TutorialStandaloneWidget: its buttons take input while the tutorial holds it back (UICamera.RequiredTags
+                // "Tutorial"); OnSimulationAllowedHandler: _completeBtn.GetComponent<BoxCollider>()
+                { "UI.NStandalones.TutorialStandaloneWidget._continueBtn", (null, null, new[] { "QUATELOR.Common.NTags.UITag" }) },
+                { "UI.NStandalones.TutorialStandaloneWidget._completeBtn", (null, null, new[] { "UnityEngine.BoxCollider", "QUATELOR.Common.NTags.UITag" }) },
             };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
         static readonly Dictionary<string, string> Values = new Dictionary<string, string>
         {
+            // the tag that the tutorial widget's buttons carry (TutorialHelper.EnterTutorialMode requires "Tutorial")
+            { "QUATELOR.Common.NTags.UITag.TagID", @"""Tutorial""" },
             // MapProvidersController.Init takes an entry for each provider type; each provider runs while the
             // map's relative zoom (0 nearest .. 1 farthest) is in its band
             { "Game.GlobalMode.GlobalMapGameMode.ProvidersParams", @"{ ""LabelRectParams"": { ""Width"": 1, ""Height"": 0.25, ""YOffset"": 0 }, ""Providers"": [
