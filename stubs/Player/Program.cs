@@ -59,7 +59,8 @@ namespace Player
                 { "Start.StartSceneManager", (null, null, new[] { "QUATELOR.Screens.QUATELORSettings" }) },
                 // _uiCommon.GetComponent<UIRoot>(); QUATELORSystem finds "-UICommon/UICamera"
                 { "Start.StartSceneManager._uiCommon", ("-UICommon", null, new[] { "UIRoot" }) },
-                { "Start.StartSceneManager._uiCamera", ("UICamera", "_uiCommon", new string[0]) },
+                // UICamera.mainCamera: the UI camera object's GetComponent<Camera>()
+                { "Start.StartSceneManager._uiCamera", ("UICamera", "_uiCommon", new[] { "UnityEngine.Camera" }) },
                 // _audioSystem.GetComponent<AudioSystem>()
                 { "Start.StartSceneManager._audioSystem", ("AudioSystem", null, new[] { "Core.Audio.AudioSystem" }) },
                 // QUATELORDialog.Awake: GetComponent<UIPanel>()
@@ -138,15 +139,27 @@ namespace Player
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
                 // TutorialStandaloneWidget: its buttons take input while the tutorial holds it back (UICamera.RequiredTags
                 // "Tutorial"); OnSimulationAllowedHandler: _completeBtn.GetComponent<BoxCollider>()
+                // NQuestScreenV2View.QuestsLoaded: each quest item's GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>()
+                { "UI.NWidgets.V2.NQuestListItemDataView", (null, null, new[] { "QUATELOR.Widgets.NQuestSizePositionAnimatedFollowWidgetComponent" }) },
                 { "UI.NStandalones.TutorialStandaloneWidget._continueBtn", (null, null, new[] { "QUATELOR.Common.NTags.UITag" }) },
                 { "UI.NStandalones.TutorialStandaloneWidget._completeBtn", (null, null, new[] { "UnityEngine.BoxCollider", "QUATELOR.Common.NTags.UITag" }) },
             };
+
+        /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
+        /// fields' blank objects are their own children, so that each copy shows its own entry.</summary>
+        static readonly HashSet<string> Templates = new HashSet<string>
+        {
+            // NQuestScreenV2View._questPref: one copy for each quest
+            "UI.NWidgets.V2.NQuestListItemDataView",
+        };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
         static readonly Dictionary<string, string> Values = new Dictionary<string, string>
         {
             // the tag that the tutorial widget's buttons carry (TutorialHelper.EnterTutorialMode requires "Tutorial")
             { "QUATELOR.Common.NTags.UITag.TagID", @"""Tutorial""" },
+            // RecommendedQuestWidget.ShowBuild / ShowProduce set up the first render texture of the quest's visuals
+            { "QUATELOR.Common.NRenderTextureMasterWidget._renderTexturesData", @"[ { ""BundleName"": """", ""ContentPath"": """" } ]" },
             // MapProvidersController.Init takes an entry for each provider type; each provider runs while the
             // map's relative zoom (0 nearest .. 1 farthest) is in its band
             { "Game.GlobalMode.GlobalMapGameMode.ProvidersParams", @"{ ""LabelRectParams"": { ""Width"": 1, ""Height"": 0.25, ""YOffset"": 0 }, ""Providers"": [
@@ -182,6 +195,10 @@ namespace Player
             { "QUATELORScreens/ShipyardScreen/ShipyardUnitItem", "UI.NScreens.ShipyardScreen.Widgets.ShipyardUnitItem" },
             // ShipsListView.CreateSublist
             { "QUATELORScreens/MccScreen/WidgetShipsSublistItem", "UI.NScreens.NMccScreen.Items.ShipsSublistItem" },
+            // RecommendedQuestWidget.SpawnQuestVisuals: "QUATELORScreens/Quests/RecommendedQuest/Quest" + the quest's kind
+            { "QUATELORScreens/Quests/RecommendedQuest/QuestBuild", "QUATELOR.Common.NRenderTextureMasterWidget" },
+            { "QUATELORScreens/Quests/RecommendedQuest/QuestProduce", "QUATELOR.Common.NRenderTextureMasterWidget" },
+            { "QUATELORScreens/Quests/RecommendedQuest/QuestResearch", "QUATELOR.Common.NRenderTextureMasterWidget" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
@@ -332,6 +349,18 @@ namespace Player
         {
             if (!IsClient(c.GetType())) return;
             var owner = c.GetType().FullName;
+            var (home, homePath) = (s_Home, s_HomePath);
+            if (prefab != null && Templates.Contains(owner)) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name);
+            try { WireFields(c, owner, prefab, made, depth); }
+            finally { (s_Home, s_HomePath) = (home, homePath); }
+        }
+
+        /// <summary>Where the blank objects of a template's fields go (under the template, so that its copies get their own).</summary>
+        static Transform s_Home;
+        static string s_HomePath;
+
+        static void WireFields(Component c, string owner, GameObject prefab, List<GameObject> made, int depth)
+        {
             var byField = new Dictionary<string, GameObject>();
             foreach (var f in Serialized(c.GetType()))
             {
@@ -354,7 +383,7 @@ namespace Player
                 if (ft == typeof(Material) && f.GetValue(c) == null) { f.SetValue(c, new Material((Shader)null)); continue; } // blank art
                 if (!typeof(Object).IsAssignableFrom(ft))
                 {
-                    if (Values.TryGetValue(owner + "." + f.Name, out var json)) f.SetValue(c, JsonUtility.FromJson(json, ft));
+                    if (Values.TryGetValue(owner + "." + f.Name, out var json)) f.SetValue(c, Entries(JsonUtility.FromJson(json, ft), prefab, made, depth));
                     else if (f.GetValue(c) == null) f.SetValue(c, Empty(ft, 0));
                     continue;
                 }
@@ -367,8 +396,8 @@ namespace Player
                 GameObject go;
                 if (prefab != null)
                 {
-                    go = Resources.Load<GameObject>(prefab.name + "/" + name);
-                    go.transform.SetParent(prefab.transform);
+                    go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name);
+                    go.transform.SetParent(s_Home ?? prefab.transform);
                 }
                 else
                 {
@@ -388,6 +417,24 @@ namespace Player
             foreach (var field in byField)
                 if (Wiring.TryGetValue(owner + "." + field.Key, out var w) && w.Parent != null && byField.TryGetValue(w.Parent, out var parent))
                     field.Value.transform.SetParent(parent.transform);
+        }
+
+        /// <summary>A serialized value's entries (a list's items, or the value itself) get a blank object in each component
+        /// field that the scene would fill, as Wire gives a component's own fields.</summary>
+        static object Entries(object value, GameObject prefab, List<GameObject> made, int depth)
+        {
+            foreach (var entry in value is System.Collections.IList list ? list.Cast<object>() : new[] { value })
+                foreach (var f in entry == null || !IsClient(entry.GetType()) ? new FieldInfo[0] : Serialized(entry.GetType()).ToArray())
+                {
+                    if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || f.GetValue(entry) is Object o && o != null) continue;
+                    var go = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + f.Name) : new GameObject(f.Name);
+                    if (prefab != null) go.transform.SetParent(prefab.transform); else go.SetActive(false);
+                    var component = go.AddComponent(f.FieldType);
+                    Wire(component, prefab, made, depth + 1);
+                    f.SetValue(entry, component);
+                    made?.Add(go);
+                }
+            return value;
         }
 
         /// <summary>The empty value that deserialization gives a non-object field left null.</summary>

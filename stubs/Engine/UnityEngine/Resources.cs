@@ -53,6 +53,10 @@ namespace UnityEngine
         {
             var provided = Provider?.Invoke(path, type);
             if (provided != null) return provided;
+            // a component type is the component on the prefab at that path, as Unity loads it
+            if (typeof(Component).IsAssignableFrom(type) && s_Cache.TryGetValue((path, typeof(GameObject)), out var prefab)
+                && prefab is GameObject prefabObject && prefabObject.GetComponent(type) is Component onPrefab && onPrefab)
+                return onPrefab;
             var name = Path.GetFileName(path);
             if (type == typeof(TextAsset) || type == typeof(Object))
             {
