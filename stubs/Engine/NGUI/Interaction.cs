@@ -249,7 +249,6 @@ public class UICamera : MonoBehaviour
         finally { currentTouch = null; currentTouchID = -100; hoveredObject = null; }
         return true;
     }
-    /// <summary>Why NGUI input is held back now (ignoreAllEvents, RequiredTags, InputAnimationLocked), or null.</summary>
     /// <summary>Why NGUI input is held back from this object, or null: with RequiredTags set, only an object that
     /// carries (itself or a parent) a tag component (a component with a string field TagID) of a required tag gets it.</summary>
     public static string HeldBackFrom(GameObject go)
@@ -261,6 +260,7 @@ public class UICamera : MonoBehaviour
                 if (c != null && c.GetType().GetField("TagID")?.GetValue(c) is string id && RequiredTags.Contains(id)) return null;
         return HeldBack;
     }
+    /// <summary>Why NGUI input is held back now (ignoreAllEvents, RequiredTags, InputAnimationLocked), or null.</summary>
     public static string HeldBack => ignoreAllEvents ? "UICamera.ignoreAllEvents" : RequiredTags.Count > 0 ? "UICamera.RequiredTags: " + string.Join(", ", RequiredTags)
         : InputAnimationLocked ? "UICamera.InputAnimationLocked" : null;
     /// <summary>Makes the object the selection: OnSelect(false) to the last selected object, OnSelect(true) to this one.</summary>
