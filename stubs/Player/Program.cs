@@ -3,8 +3,10 @@
 // start scene, builds each scene's root object as the scene file would (the scene's MonoBehaviour with its
 // serialized fields wired to blank objects of their declared types; no scene file, no art), builds the level, screen, list item
 // and standalone-widget prefabs the same way, and drives the frames in real time until Application.Quit or for
-// --seconds N. Everything the client logs goes to stdout.
-// Usage (from the repository's root): dotnet run --project stubs/Player -- [--seconds N]
+// --seconds N; between frames it runs the user's input (Input.cs: lines from --input FILE and from standard input).
+// Everything the client logs goes to stdout.
+// Usage (from the repository's root): dotnet run --project stubs/Player -- [--seconds N] [--input FILE] [--data DIR]
+// (--data: the persistent data folder, .player-data/ by default; another folder plays as another user)
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -21,7 +23,7 @@ using Object = UnityEngine.Object;
 
 namespace Player
 {
-    public static class Program
+    public static partial class Program
     {
         /// <summary>Scene name (PreloaderManager.*SceneName) -> the MonoBehaviour on the scene's root object, as
         /// MainScenesListener and PreloaderManager look it up (FindObjectOfType&lt;BaseSceneManager&gt;). Scenes not
@@ -57,7 +59,8 @@ namespace Player
                 { "Start.StartSceneManager", (null, null, new[] { "QUATELOR.Screens.QUATELORSettings" }) },
                 // _uiCommon.GetComponent<UIRoot>(); QUATELORSystem finds "-UICommon/UICamera"
                 { "Start.StartSceneManager._uiCommon", ("-UICommon", null, new[] { "UIRoot" }) },
-                { "Start.StartSceneManager._uiCamera", ("UICamera", "_uiCommon", new string[0]) },
+                // UICamera.mainCamera: the UI camera object's GetComponent<Camera>()
+                { "Start.StartSceneManager._uiCamera", ("UICamera", "_uiCommon", new[] { "UnityEngine.Camera" }) },
                 // _audioSystem.GetComponent<AudioSystem>()
                 { "Start.StartSceneManager._audioSystem", ("AudioSystem", null, new[] { "Core.Audio.AudioSystem" }) },
                 // QUATELORDialog.Awake: GetComponent<UIPanel>()
@@ -169,11 +172,29 @@ namespace Player
                 // NMessengerMainMenu: GetComponentInChildren<UICenterOnChild>() centres on the tab contents, the children of
                 // _contentParent (see Children)
                 { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (null, ".", new[] { "UICenterOnChild" }) },
+                // NQuestScreenV2View.QuestsLoaded: each quest item's GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>()
+                { "UI.NWidgets.V2.NQuestListItemDataView", (null, null, new[] { "QUATELOR.Widgets.NQuestSizePositionAnimatedFollowWidgetComponent" }) },
+                // TutorialStandaloneWidget: its buttons take input while the tutorial holds it back (UICamera.RequiredTags
+                // "Tutorial"); OnSimulationAllowedHandler: _completeBtn.GetComponent<BoxCollider>()
+                { "UI.NStandalones.TutorialStandaloneWidget._continueBtn", (null, null, new[] { "QUATELOR.Common.NTags.UITag" }) },
+                { "UI.NStandalones.TutorialStandaloneWidget._completeBtn", (null, null, new[] { "UnityEngine.BoxCollider", "QUATELOR.Common.NTags.UITag" }) },
             };
+
+        /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
+        /// fields' blank objects are their own children, so that each copy shows its own entry.</summary>
+        static readonly HashSet<string> Templates = new HashSet<string>
+        {
+            // NQuestScreenV2View._questPref: one copy for each quest
+            "UI.NWidgets.V2.NQuestListItemDataView",
+        };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
         static readonly Dictionary<string, string> Values = new Dictionary<string, string>
         {
+            // the tag that the tutorial widget's buttons carry (TutorialHelper.EnterTutorialMode requires "Tutorial")
+            { "QUATELOR.Common.NTags.UITag.TagID", @"""Tutorial""" },
+            // RecommendedQuestWidget.ShowBuild / ShowProduce set up the first render texture of the quest's visuals
+            { "QUATELOR.Common.NRenderTextureMasterWidget._renderTexturesData", @"[ { ""BundleName"": """", ""ContentPath"": """" } ]" },
             // MapProvidersController.Init takes an entry for each provider type; each provider runs while the
             // map's relative zoom (0 nearest .. 1 farthest) is in its band
             { "Game.GlobalMode.GlobalMapGameMode.ProvidersParams", @"{ ""LabelRectParams"": { ""Width"": 1, ""Height"": 0.25, ""YOffset"": 0 }, ""Providers"": [
@@ -235,6 +256,10 @@ namespace Player
             // NBenefitsList: (NBenefitListItem)CreateItem(...), NRequirementsList: (NResourcesRequirementListItem)CreateItem(...)
             { "QUATELORScreens/BuildingScreen/Items/BenefitListItem", "UI.NScreens.NBuildingScreen.Items.NBenefitListItem" },
             { "QUATELORScreens/BuildingScreen/Items/ResourceRequirementListItem", "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem" },
+            // RecommendedQuestWidget.SpawnQuestVisuals: "QUATELORScreens/Quests/RecommendedQuest/Quest" + the quest's kind
+            { "QUATELORScreens/Quests/RecommendedQuest/QuestBuild", "QUATELOR.Common.NRenderTextureMasterWidget" },
+            { "QUATELORScreens/Quests/RecommendedQuest/QuestProduce", "QUATELOR.Common.NRenderTextureMasterWidget" },
+            { "QUATELORScreens/Quests/RecommendedQuest/QuestResearch", "QUATELOR.Common.NRenderTextureMasterWidget" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
@@ -258,9 +283,13 @@ namespace Player
             var seconds = double.PositiveInfinity;
             var i = Array.IndexOf(args, "--seconds");
             if (i >= 0 && i + 1 < args.Length) seconds = double.Parse(args[i + 1], CultureInfo.InvariantCulture);
+            i = Array.IndexOf(args, "--input");
+            var input = i >= 0 && i + 1 < args.Length ? Path.GetFullPath(args[i + 1]) : null;
+            i = Array.IndexOf(args, "--data");
+            var data = i >= 0 && i + 1 < args.Length ? Path.GetFullPath(args[i + 1]) : null;
 
             var root = FindRoot();
-            EngineLoop.DataRoot = Path.Combine(root, ".player-data");
+            EngineLoop.DataRoot = data ?? Path.Combine(root, ".player-data");
             Resources.Root = Path.Combine(root, "001_UI", "Resources");
             EngineLoop.SceneNames = new[] { "StartScene", "PreloaderScene", "LoginScene", "GameScene", "ClearScene" };
             EngineLoop.BuildScene = BuildScene;
@@ -270,18 +299,21 @@ namespace Player
 
             s_Settings = ApplicationSettings.Deserialize();
             foreach (var level in LevelRoots) BuildLevel(level.Key, level.Value);
+            BuildBase();
             foreach (var widget in Assemblies[0].GetTypes().Where(t => !t.IsAbstract && typeof(UI.NStandalones.BaseStandaloneWidget).IsAssignableFrom(t)))
                 BuildPrefab(StandaloneWidgetsPath + widget.Name, widget);
             foreach (var item in ItemPrefabs) { var t = Find(item.Value); if (t == null) Say(item.Key + ": " + item.Value + " is not in the build"); else BuildPrefab(item.Key, t); }
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
             SceneManager.LoadScene("StartScene");
+            Commands.Start(input);
 
             var clock = Stopwatch.StartNew();
             var last = 0.0;
             while (!EngineLoop.QuitRequested && clock.Elapsed.TotalSeconds < seconds)
             {
                 var now = clock.Elapsed.TotalSeconds;
+                Commands.RunDue(now);
                 if (now - last < EngineLoop.FrameTime) { Thread.Sleep(1); continue; }
                 EngineLoop.Step((float)(now - last));
                 last = now;
@@ -378,6 +410,18 @@ namespace Player
         {
             if (!IsClient(c.GetType())) return;
             var owner = c.GetType().FullName;
+            var (home, homePath) = (s_Home, s_HomePath);
+            if (prefab != null && Templates.Contains(owner)) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name);
+            try { WireFields(c, owner, prefab, made, depth); }
+            finally { (s_Home, s_HomePath) = (home, homePath); }
+        }
+
+        /// <summary>Where the blank objects of a template's fields go (under the template, so that its copies get their own).</summary>
+        static Transform s_Home;
+        static string s_HomePath;
+
+        static void WireFields(Component c, string owner, GameObject prefab, List<GameObject> made, int depth)
+        {
             var byField = new Dictionary<string, GameObject>();
             foreach (var f in Serialized(c.GetType()))
             {
@@ -387,8 +431,8 @@ namespace Player
                     var items = Array.CreateInstance(ft.GetElementType(), count);
                     for (var n = 0; n < count; n++)
                     {
-                        var item = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
-                        if (prefab != null) item.transform.SetParent(prefab.transform); else item.SetActive(false);
+                        var item = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
+                        if (prefab != null) item.transform.SetParent(s_Home ?? prefab.transform); else item.SetActive(false);
                         var v = ft.GetElementType() == typeof(GameObject) ? (Object)item : item.AddComponent(ft.GetElementType());
                         if (v is Component ic) Wire(ic, prefab, made, depth + 1);
                         made?.Add(item);
@@ -400,7 +444,7 @@ namespace Player
                 if (ft == typeof(Material) && f.GetValue(c) == null) { f.SetValue(c, new Material((Shader)null)); continue; } // blank art
                 if (!typeof(Object).IsAssignableFrom(ft))
                 {
-                    if (Values.TryGetValue(owner + "." + f.Name, out var json)) f.SetValue(c, JsonUtility.FromJson(json, ft));
+                    if (Values.TryGetValue(owner + "." + f.Name, out var json)) f.SetValue(c, Entries(JsonUtility.FromJson(json, ft), prefab, made, depth));
                     else if (f.GetValue(c) == null) f.SetValue(c, Empty(ft, 0));
                     continue;
                 }
@@ -414,8 +458,8 @@ namespace Player
                 GameObject go;
                 if (prefab != null)
                 {
-                    go = Resources.Load<GameObject>(prefab.name + "/" + name);
-                    go.transform.SetParent(prefab.transform);
+                    go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name);
+                    go.transform.SetParent(s_Home ?? prefab.transform);
                 }
                 else
                 {
@@ -437,7 +481,7 @@ namespace Player
                 if (Children.TryGetValue(key, out var kids))
                     for (var n = 0; n < kids.Count; n++)
                     {
-                        var kid = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + name + "/" + n) : new GameObject(name + n);
+                        var kid = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + n) : new GameObject(name + n);
                         if (prefab == null) kid.SetActive(false);
                         kid.transform.SetParent(go.transform);
                         foreach (var k in kids.Components) Wire(kid.AddComponent(Find(k)), prefab, made, depth + 1);
@@ -452,6 +496,24 @@ namespace Player
                     if (w.Parent == ".") field.Value.transform.SetParent(c.transform);
                     else if (byField.TryGetValue(w.Parent, out var parent)) field.Value.transform.SetParent(parent.transform);
                 }
+        }
+
+        /// <summary>A serialized value's entries (a list's items, or the value itself) get a blank object in each component
+        /// field that the scene would fill, as Wire gives a component's own fields.</summary>
+        static object Entries(object value, GameObject prefab, List<GameObject> made, int depth)
+        {
+            foreach (var entry in value is System.Collections.IList list ? list.Cast<object>() : new[] { value })
+                foreach (var f in entry == null || !IsClient(entry.GetType()) ? new FieldInfo[0] : Serialized(entry.GetType()).ToArray())
+                {
+                    if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || f.GetValue(entry) is Object o && o != null) continue;
+                    var go = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + f.Name) : new GameObject(f.Name);
+                    if (prefab != null) go.transform.SetParent(prefab.transform); else go.SetActive(false);
+                    var component = go.AddComponent(f.FieldType);
+                    Wire(component, prefab, made, depth + 1);
+                    f.SetValue(entry, component);
+                    made?.Add(go);
+                }
+            return value;
         }
 
         /// <summary>The empty value that deserialization gives a non-object field left null.</summary>
