@@ -169,6 +169,8 @@ namespace Player
                 { "UI.NWidgets.V2.NWidgetUnitSimpleItem", (null, null, new[] { "UI.NWidgets.V2.NWContextUnitItem" }) },
                 // RewardCenterList.Update: _centeringAnchor (a UIRect).UpdateAnchors()
                 { "UI.NScreens.RewardCenterList._centeringAnchor", (null, null, new[] { "UIWidget" }) },
+                // NQuestListScreen.AddItem: the section item's GetComponent<UIRect>() takes the side anchors
+                { "UI.NScreens.NQuestListScreen.Items.NQuestListSwitchItem", (null, null, new[] { "UIWidget" }) },
                 // NMessengerMainMenu: GetComponentInChildren<UICenterOnChild>() centres on the tab contents, the children of
                 // _contentParent (see Children)
                 { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (null, ".", new[] { "UICenterOnChild" }) },
@@ -256,6 +258,8 @@ namespace Player
             // NBenefitsList: (NBenefitListItem)CreateItem(...), NRequirementsList: (NResourcesRequirementListItem)CreateItem(...)
             { "QUATELORScreens/BuildingScreen/Items/BenefitListItem", "UI.NScreens.NBuildingScreen.Items.NBenefitListItem" },
             { "QUATELORScreens/BuildingScreen/Items/ResourceRequirementListItem", "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem" },
+            // NQuestListScreen.AddItem: GetComponent<NQuestListSwitchItem>(), GetComponent<UIRect>() (see Wiring)
+            { "QUATELORScreens/Quests/QuestSectionItem_Prefab", "UI.NScreens.NQuestListScreen.Items.NQuestListSwitchItem" },
             // RecommendedQuestWidget.SpawnQuestVisuals: "QUATELORScreens/Quests/RecommendedQuest/Quest" + the quest's kind
             { "QUATELORScreens/Quests/RecommendedQuest/QuestBuild", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestProduce", "QUATELOR.Common.NRenderTextureMasterWidget" },
