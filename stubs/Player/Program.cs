@@ -309,6 +309,8 @@ namespace Player
             foreach (var item in ItemPrefabs) { var t = Find(item.Value); if (t == null) Say(item.Key + ": " + item.Value + " is not in the build"); else BuildPrefab(item.Key, t); }
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
+            foreach (var dialog in SettingsLoader.Load<List<QUATELOR.Deprecated.Dialogs.QUATELORDialogSource>>("EmbeddedSettings/QUATELOR/DialogSettings"))
+                BuildDialog(dialog.Path);
             SceneManager.LoadScene("StartScene");
             Commands.Start(input);
 
@@ -373,6 +375,17 @@ namespace Player
             var prefab = BuildPrefab(QUATELOR.Screens.ScreenAssetsCache.ScreensPath + name, type);
             // QUATELORSubScreen.ShowCoroutine: GetComponent<UIPanel>() (the subscreen slides in on its own panel)
             if (typeof(QUATELOR.Screens.QUATELORSubScreen).IsAssignableFrom(type)) prefab.AddComponent<UIPanel>();
+        }
+
+        /// <summary>A dialog prefab (the DialogSettings path, as QUATELORDialog creates it) carries the dialog class named
+        /// by the path's last part, wired the same way.</summary>
+        static void BuildDialog(string path)
+        {
+            var name = path.Substring(path.LastIndexOf('/') + 1);
+            var type = Assemblies[0].GetTypes().FirstOrDefault(t => t.Name == name && !t.IsAbstract && typeof(QUATELOR.Deprecated.Dialogs.IDialog).IsAssignableFrom(t));
+            if (type == null) { Say(path + ": no dialog class " + name + " in the build"); return; }
+            // QUATELORDialog.InitAnchors: GetComponent<UIRect>() (the dialog stretches over its parent)
+            BuildPrefab(path, type).AddComponent<UIWidget>();
         }
 
         /// <summary>A prefab (a Resources asset) that carries the given client component, with the components that
