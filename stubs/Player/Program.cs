@@ -1,7 +1,7 @@
 // Stand-in for the Unity player, the host that runs the built client. It does the host's part and no more:
 // sets the application folders, points Resources at the client's resources folder (001_UI/Resources), loads the
 // start scene, builds each scene's root object as the scene file would (the scene's MonoBehaviour with its
-// serialized fields wired to blank objects of their declared types; no scene file, no art), builds the level, screen
+// serialized fields wired to blank objects of their declared types; no scene file, no art), builds the level, screen, list item
 // and standalone-widget prefabs the same way, and drives the frames in real time until Application.Quit or for
 // --seconds N; between frames it runs the user's input (Input.cs: lines from --input FILE and from standard input).
 // Everything the client logs goes to stdout.
@@ -51,7 +51,7 @@ namespace Player
         };
 
         /// <summary>What the scene files hold beyond blank objects, keyed "Type" (the root object) or "Type.field":
-        /// the object's name, the field whose object is its parent, and the components that the code takes from it.</summary>
+        /// the object's name, the field whose object is its parent, ("." its owner's own object), and the components that the code takes from it.</summary>
         static readonly Dictionary<string, (string Name, string Parent, string[] Components)> Wiring =
             new Dictionary<string, (string, string, string[])>
             {
@@ -59,7 +59,8 @@ namespace Player
                 { "Start.StartSceneManager", (null, null, new[] { "QUATELOR.Screens.QUATELORSettings" }) },
                 // _uiCommon.GetComponent<UIRoot>(); QUATELORSystem finds "-UICommon/UICamera"
                 { "Start.StartSceneManager._uiCommon", ("-UICommon", null, new[] { "UIRoot" }) },
-                { "Start.StartSceneManager._uiCamera", ("UICamera", "_uiCommon", new string[0]) },
+                // UICamera.mainCamera: the UI camera object's GetComponent<Camera>()
+                { "Start.StartSceneManager._uiCamera", ("UICamera", "_uiCommon", new[] { "UnityEngine.Camera" }) },
                 // _audioSystem.GetComponent<AudioSystem>()
                 { "Start.StartSceneManager._audioSystem", ("AudioSystem", null, new[] { "Core.Audio.AudioSystem" }) },
                 // QUATELORDialog.Awake: GetComponent<UIPanel>()
@@ -75,19 +76,6 @@ namespace Player
                 { "Game.GlobalMode.Objects.Pools.ObjectsPool.Prefab", (null, null, new[] { "Game.GlobalMode.Objects.Pools.PoolObjectBehaviour" }) },
                 // LocalMapGameMode.Init: GetComponent<LocalMapModeModel>(), GetComponent<LocalMapModeControllers>()
                 { "Game.LocalMode.LocalMapGameMode", (null, null, new[] { "Game.LocalMode.LocalMapModeModel", "Game.LocalMode.LocalMapModeControllers" }) },
-                // BuildingMenuView.OnActivated: MenuShadow.GetComponent<MeshRenderer>().material (the backdrop it fades)
-                { "Game.LocalMode.LocalMapGameMode.MenuShadow", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
-                // NBaseAutoResizableVerticalList.Container: GetComponent<UIWidgetContainer>() (the building screen's benefit and requirement lists)
-                { "UI.NScreens.NBuildingScreen.NBenefitsList", (null, null, new[] { "UITable" }) },
-                { "UI.NScreens.NBuildingScreen.NRequirementsList", (null, null, new[] { "UITable" }) },
-                // NBaseAutoResizableVerticalList.CreateItem: the row's GetComponent<UIRect>() is anchored to the list
-                { "UI.NScreens.NBuildingScreen.Items.NBenefitListItem", (null, null, new[] { "UIWidget" }) },
-                { "UI.NScreens.NBuildingScreen.Items.NRequirementListItem", (null, null, new[] { "UIWidget" }) },
-                { "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem", (null, null, new[] { "UIWidget" }) },
-                // the tutorial widget's own buttons take input while the tutorial holds the rest back (UICamera.RequiredTags
-                // "Tutorial"); OnSimulationAllowedHandler switches the complete button's BoxCollider
-                { "UI.NStandalones.TutorialStandaloneWidget._continueBtn", (null, null, new[] { "QUATELOR.Common.NTags.UITag", "UnityEngine.BoxCollider" }) },
-                { "UI.NStandalones.TutorialStandaloneWidget._completeBtn", (null, null, new[] { "QUATELOR.Common.NTags.UITag", "UnityEngine.BoxCollider" }) },
                 // QUATELORScreenMVVM / QUATELORSubScreenMVVM.InitScreenView: GetComponent<the screen's view>()
                 { "UI.NScreens.BookmarkSubScreen", (null, null, new[] { "UI.NScreens.NSubScreensBookmarks.BookmarkSubScreenView" }) },
                 { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreen", (null, null, new[] { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView" }) },
@@ -133,8 +121,6 @@ namespace Player
                 { "LanguageChatSelectionSettings._buttonGO", (null, null, new[] { "UIToggle", "UI.NScreens.LanguageSelectionButton" }) },
                 // NBoostsDefaultView.CreateCategory: the item's GetComponent<UIWidget>()
                 { "UI.NScreens.NBoostCategoriesScreen.NBoostCategory", (null, null, new[] { "UIWidget" }) },
-                // NMessengerMainMenu.InitializeCenteringScript: GetComponentInChildren<UICenterOnChild>()
-                { "UI.NScreens.NMessengerScreen.NMessengerMainMenu", (null, null, new[] { "UICenterOnChild" }) },
                 // NPromoOffersScreen.ScreenPanel: GetComponent<UIPanel>()
                 { "UI.NScreens.NPromoScreen.NPromoOffersScreen", (null, null, new[] { "UIPanel" }) },
                 // NCorporationSelectionScreen.ScreenAwake: GetComponent<CorporationsRecommendedState>(), GetComponent<CorporationsTopState>()
@@ -149,12 +135,60 @@ namespace Player
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
+                // NWidgetValueSlashValue.LabelValue: GetComponentInChildren<NLabelValueSlashValue>()
+                { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValueSlashValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValueSlashValue" }) },
                 // UnitInfoAnimator.Awake: GetComponent<ViewStateControllerUnitInfoWidget>()
                 { "UI.NScreens.ShipyardScreen.Widgets.UnitInfoAnimator", (null, null, new[] { "ViewStateControllerUnitInfoWidget" }) },
+                // NPromoOffersScreen.ActivateContents: _fadeAnimationWidget (an AlphaAnimationWidget) fades the screen's panel
+                { "UI.NScreens.NPromoScreen.NPromoOffersScreen._fadeAnimationWidget", (null, null, new[] {
+                    "UIPanel", "QUATELOR.Common.NAnimation.AnimationWidgets.PanelAlphaAnimationWidget" }) },
+                // WarpComplexScreenView.OnInitialized: _bgShadowAnimationWidget (an AlphaAnimationWidget) fades the shadow widget
+                { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._bgShadowAnimationWidget", (null, null, new[] {
+                    "UIWidget", "QUATELOR.Common.NAnimation.AnimationWidgets.WidgetAlphaAnimationWidget" }) },
+                // BuildingUILabelViewStateControllerAdapter: GetComponent<ViewStateControllerBuildingLabel>()
+                { "Game.LocalMode.Visual.Labels.BuildingUILabelViewStateControllerAdapter", (null, null, new[] { "ViewStateControllerBuildingLabel" }) },
+                // HomeButton: GetComponent<ViewStateControllerHomeButton>()
+                { "UI.NWidgets.NMisc.HomeButton", (null, null, new[] { "ViewStateControllerHomeButton" }) },
+                // UnlockRequirementWidget.OnInitialized: GetComponent<ViewStateControllerUnlockRequirementsWidget>()
+                { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementWidget", (null, null, new[] { "ViewStateControllerUnlockRequirementsWidget" }) },
+                // ShipyardProgressStateView.Awake: GetComponent<ViewStateControllerShipyardProgress>()
+                { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView", (null, null, new[] { "ViewStateControllerShipyardProgress" }) },
+                // ShipyardProductionStateView.Awake: GetComponent<ViewStateControllerShipyardProduction>()
+                { "UI.NScreens.ShipyardScreen.States.ShipyardProductionStateView", (null, null, new[] { "ViewStateControllerShipyardProduction" }) },
+                // CorporationMemberView.Activate: GetComponent<ViewStateControllerCorporationMemberListItem>()
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMemberView", (null, null, new[] { "ViewStateControllerCorporationMemberListItem" }) },
+                // BattleResultNotificationPopupRewardItem: GetComponent<ViewStateControllerVictoryDefeatNotificationReward>()
+                { "UI.NPopups.BattleResultNotificationPopupRewardItem", (null, null, new[] { "ViewStateControllerVictoryDefeatNotificationReward" }) },
                 // DamageStatsAnimator.Awake: GetComponent<ViewStateControllerDamageStatsWidget>()
                 { "DamageStatsAnimator", (null, null, new[] { "ViewStateControllerDamageStatsWidget" }) },
-                // UnlockRequirementWidget: GetComponent<ViewStateControllerUnlockRequirementsWidget>()
-                { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementWidget", (null, null, new[] { "ViewStateControllerUnlockRequirementsWidget" }) },
+                // WidgetShipsSliderSelectorSingle.Init: (NBasicInputLabel)_inputValue.label
+                { "QUATELOR.Widgets.NBasicInput.label", (null, null, new[] { "QUATELOR.Widgets.NBasicInputLabel" }) },
+                // NSubsequentsSubScreen.ResetPosition: SubsequentsParent.GetComponent<UITable>()
+                { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentsSubScreen.SubsequentsParent", (null, null, new[] { "UITable" }) },
+                // NWidgetUnitSimpleItem.ViewContext: GetComponent<NWContextUnitItem>()
+                { "UI.NWidgets.V2.NWidgetUnitSimpleItem", (null, null, new[] { "UI.NWidgets.V2.NWContextUnitItem" }) },
+                // RewardCenterList.Update: _centeringAnchor (a UIRect).UpdateAnchors()
+                { "UI.NScreens.RewardCenterList._centeringAnchor", (null, null, new[] { "UIWidget" }) },
+                // NQuestListScreen.AddItem: the section item's GetComponent<UIRect>() takes the side anchors
+                { "UI.NScreens.NQuestListScreen.Items.NQuestListSwitchItem", (null, null, new[] { "UIWidget" }) },
+                // NMessengerMainMenu: GetComponentInChildren<UICenterOnChild>() centres on the tab contents, the children of
+                // _contentParent (see Children)
+                { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (null, ".", new[] { "UICenterOnChild" }) },
+                // NQuestScreenV2View.QuestsLoaded: each quest item's GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>()
+                { "UI.NWidgets.V2.NQuestListItemDataView", (null, null, new[] { "QUATELOR.Widgets.NQuestSizePositionAnimatedFollowWidgetComponent" }) },
+                // TutorialStandaloneWidget: its buttons take input while the tutorial holds it back (UICamera.RequiredTags
+                // "Tutorial"); OnSimulationAllowedHandler: _completeBtn.GetComponent<BoxCollider>()
+                { "UI.NStandalones.TutorialStandaloneWidget._continueBtn", (null, null, new[] { "QUATELOR.Common.NTags.UITag" }) },
+                { "UI.NStandalones.TutorialStandaloneWidget._completeBtn", (null, null, new[] { "UnityEngine.BoxCollider", "QUATELOR.Common.NTags.UITag" }) },
+                // BuildingMenuView.OnActivated: MenuShadow.GetComponent<MeshRenderer>().material (the backdrop it fades)
+                { "Game.LocalMode.LocalMapGameMode.MenuShadow", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
+                // NBaseAutoResizableVerticalList.Container: GetComponent<UIWidgetContainer>() (the building screen's benefit and requirement lists)
+                { "UI.NScreens.NBuildingScreen.NBenefitsList", (null, null, new[] { "UITable" }) },
+                { "UI.NScreens.NBuildingScreen.NRequirementsList", (null, null, new[] { "UITable" }) },
+                // NBaseAutoResizableVerticalList.CreateItem: the row's GetComponent<UIRect>() is anchored to the list
+                { "UI.NScreens.NBuildingScreen.Items.NBenefitListItem", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.NBuildingScreen.Items.NRequirementListItem", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem", (null, null, new[] { "UIWidget" }) },
                 // UnlockRequirementsPanel: each requirement row is the prefab's UnlockRequirementWidget
                 { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementsPanel._requirementWidgetPrefab", (null, null, new[] { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementWidget" }) },
                 // AnchorToLargest, DamageStatsView: GetComponent<UIWidget>()
@@ -167,12 +201,8 @@ namespace Player
                 { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView._tooltipContentPrefab", (null, null, new[] { "UI.NScreens.TooltipTextContent" }) },
                 // TooltipContainer: GetComponent<UIPanel>()
                 { "UI.NScreens.ShipyardScreen.Tooltips.TooltipContainer", (null, null, new[] { "UIPanel" }) },
-                // ShipyardProgressStateView: GetComponent<ViewStateControllerShipyardProgress>()
-                { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView", (null, null, new[] { "ViewStateControllerShipyardProgress" }) },
                 // ShipyardProgressStateView: _speedUpButton.GetComponent<NLocalizedButton>()
                 { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView._speedUpButton", (null, null, new[] { "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
-                // ShipyardProductionStateView: GetComponent<ViewStateControllerShipyardProduction>()
-                { "UI.NScreens.ShipyardScreen.States.ShipyardProductionStateView", (null, null, new[] { "ViewStateControllerShipyardProduction" }) },
                 // ShipyardItemsPanel: _scrollView.GetComponent<UIPanel>().width
                 { "UI.NScreens.ShipyardScreen.Widgets.ShipyardItemsPanel._scrollView", (null, null, new[] { "UIPanel" }) },
                 // ShipyardScreenView: the tooltip prefabs' TooltipOrderVolumeContent and UILabel
@@ -185,17 +215,25 @@ namespace Player
                 { "UI.NWidgets.ShipRenderedCard.ShipRenderedCard._transformObjectRender", (null, null, new[] { "UITexture" }) },
                 // UnitCardFxController: the rendered unit's Renderer takes the locked material
                 { "QUATELOR.Common.UIRenderTexture.targetObject", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
-                // NWidgetValueSlashValue.LabelValue: GetComponentInChildren<NLabelValueSlashValue>()
-                { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValueSlashValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValueSlashValue" }) },
                 // NFleetRapidFireItem.Awake: GetComponent<OnPressVisibilityController>()
                 { "UI.NScreens.NFleetConstructionScreen.Items.NFleetRapidFireItem", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnPressVisibilityController" }) },
             };
 
+        /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
+        /// fields' blank objects are their own children, so that each copy shows its own entry.</summary>
+        static readonly HashSet<string> Templates = new HashSet<string>
+        {
+            // NQuestScreenV2View._questPref: one copy for each quest
+            "UI.NWidgets.V2.NQuestListItemDataView",
+        };
+
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
         static readonly Dictionary<string, string> Values = new Dictionary<string, string>
         {
-            // the tag of the tutorial widget's buttons (see Wiring)
+            // the tag that the tutorial widget's buttons carry (TutorialHelper.EnterTutorialMode requires "Tutorial")
             { "QUATELOR.Common.NTags.UITag.TagID", @"""Tutorial""" },
+            // RecommendedQuestWidget.ShowBuild / ShowProduce set up the first render texture of the quest's visuals
+            { "QUATELOR.Common.NRenderTextureMasterWidget._renderTexturesData", @"[ { ""BundleName"": """", ""ContentPath"": """" } ]" },
             // MapProvidersController.Init takes an entry for each provider type; each provider runs while the
             // map's relative zoom (0 nearest .. 1 farthest) is in its band
             { "Game.GlobalMode.GlobalMapGameMode.ProvidersParams", @"{ ""LabelRectParams"": { ""Width"": 1, ""Height"": 0.25, ""YOffset"": 0 }, ""Providers"": [
@@ -219,8 +257,20 @@ namespace Player
         {
             // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
-            // MultipleTargetsAlphaAnimationWidget.AnimateTo: the widget fades its targets (the base screen hides its content with one)
+            // MultipleTargetsAlphaAnimationWidget.Awake: a widget with no targets reports an init error when animated (the
+            // base screen's content hide, on every screen opened over it)
             { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
+            // NSubsequentsSubScreen.ActivateContents: UpdateAnchors on both DescriptionBasedWidgets
+            { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentsSubScreen.DescriptionBasedWidgets", 2 },
+        };
+
+        /// <summary>Child objects that the scene files give a field's object, keyed "Type.field": how many, and the components
+        /// each carries.</summary>
+        static readonly Dictionary<string, (int Count, string[] Components)> Children = new Dictionary<string, (int, string[])>
+        {
+            // NMessengerMainMenu.Awake / Recenter / RepositionContent / OnVerticalCentered: one content child per tab
+            // (channels, friends, corporation), each a UIWidget with its vertical NScrollView
+            { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (3, new[] { "UIWidget", "QUATELOR.Widgets.NScrollView" }) },
         };
 
         /// <summary>Click handlers that the prefab sets in a button's On Click list, keyed "Type.field" (the button field) or
@@ -252,14 +302,27 @@ namespace Player
             { "QUATELORScreens/ShipyardScreen/ShipyardUnitItem", "UI.NScreens.ShipyardScreen.Widgets.ShipyardUnitItem" },
             // ShipsListView.CreateSublist
             { "QUATELORScreens/MccScreen/WidgetShipsSublistItem", "UI.NScreens.NMccScreen.Items.ShipsSublistItem" },
-            // NBenefitsList.CreateBenefitItem, NRequirementsList: the building screen's list rows
+            // ShipyardUnitView.CreateUnitCard, NFleetShipView: GetComponent<ShipRenderedCard>()
+            { "CommonWidgets/WidgetShipRenderedCardShipyard", "UI.NWidgets.ShipRenderedCard.ShipRenderedCard" },
+            { "CommonWidgets/WidgetShipRenderedCard", "UI.NWidgets.ShipRenderedCard.ShipRenderedCard" },
+            // SimpleFlightView: GameObjectUtilities.Create<ShipItemNarrow>
+            { "CommonWidgets/WidgetShipItemNarrow", "UI.NWidgets.ShipItemNarrow.ShipItemNarrow" },
+            // FlightFleetWidget: GameObjectUtilities.Create<FleetUnitItem>
+            { "CommonWidgets/Prefab_FleetUnitItem", "UI.NScreens.NMccScreen.Widgets.FleetUnitItem" },
+            // SendFleetUnitsList.CreateUnitItems: GetComponent<NSendFleetScreenShipItem>()
+            { "QUATELORScreens/FleetSendScreen/Prefab_SendFleetShipItem", "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem" },
+            // NBenefitsList: (NBenefitListItem)CreateItem(...), NRequirementsList: (NResourcesRequirementListItem)CreateItem(...)
             { "QUATELORScreens/BuildingScreen/Items/BenefitListItem", "UI.NScreens.NBuildingScreen.Items.NBenefitListItem" },
-            { "QUATELORScreens/BuildingScreen/Items/RequirementListItem", "UI.NScreens.NBuildingScreen.Items.NRequirementListItem" },
             { "QUATELORScreens/BuildingScreen/Items/ResourceRequirementListItem", "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem" },
+            // NQuestListScreen.AddItem: GetComponent<NQuestListSwitchItem>(), GetComponent<UIRect>() (see Wiring)
+            { "QUATELORScreens/Quests/QuestSectionItem_Prefab", "UI.NScreens.NQuestListScreen.Items.NQuestListSwitchItem" },
+            // RecommendedQuestWidget.SpawnQuestVisuals: "QUATELORScreens/Quests/RecommendedQuest/Quest" + the quest's kind
+            { "QUATELORScreens/Quests/RecommendedQuest/QuestBuild", "QUATELOR.Common.NRenderTextureMasterWidget" },
+            { "QUATELORScreens/Quests/RecommendedQuest/QuestProduce", "QUATELOR.Common.NRenderTextureMasterWidget" },
+            { "QUATELORScreens/Quests/RecommendedQuest/QuestResearch", "QUATELOR.Common.NRenderTextureMasterWidget" },
+            { "QUATELORScreens/BuildingScreen/Items/RequirementListItem", "UI.NScreens.NBuildingScreen.Items.NRequirementListItem" },
             // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget: the header's resource change figures
             { "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget", "QUATELOR.Widgets.ValueChangeNotificationWidget" },
-            // ShipyardUnitView: the unit's rendered card
-            { "CommonWidgets/WidgetShipRenderedCardShipyard", "UI.NWidgets.ShipRenderedCard.ShipRenderedCard" },
             // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
             { "LightFighter_rt", "QUATELOR.Common.UIRenderTexture" },
             // ShipRenderedCard: the unit's still render prefab
@@ -327,6 +390,8 @@ namespace Player
             foreach (var item in ItemPrefabs) { var t = Find(item.Value); if (t == null) Say(item.Key + ": " + item.Value + " is not in the build"); else BuildPrefab(item.Key, t); }
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
+            foreach (var dialog in SettingsLoader.Load<List<QUATELOR.Deprecated.Dialogs.QUATELORDialogSource>>("EmbeddedSettings/QUATELOR/DialogSettings"))
+                BuildDialog(dialog.Path);
             SceneManager.LoadScene("StartScene");
             Commands.Start(input);
 
@@ -393,12 +458,23 @@ namespace Player
             if (typeof(QUATELOR.Screens.QUATELORSubScreen).IsAssignableFrom(type)) prefab.AddComponent<UIPanel>();
         }
 
+        /// <summary>A dialog prefab (the DialogSettings path, as QUATELORDialog creates it) carries the dialog class named
+        /// by the path's last part, wired the same way.</summary>
+        static void BuildDialog(string path)
+        {
+            var name = path.Substring(path.LastIndexOf('/') + 1);
+            var type = Assemblies[0].GetTypes().FirstOrDefault(t => t.Name == name && !t.IsAbstract && typeof(QUATELOR.Deprecated.Dialogs.IDialog).IsAssignableFrom(t));
+            if (type == null) { Say(path + ": no dialog class " + name + " in the build"); return; }
+            // QUATELORDialog.InitAnchors: GetComponent<UIRect>() (the dialog stretches over its parent)
+            BuildPrefab(path, type).AddComponent<UIWidget>();
+        }
+
         /// <summary>A prefab (a Resources asset) that carries the given client component, with the components that
         /// the Wiring table lists for it, wired the same way.</summary>
         static GameObject BuildPrefab(string path, Type type)
         {
             var prefab = Resources.Load<GameObject>(path);
-            Carry(prefab, type.FullName, prefab, null, 0);
+            for (var t = type; IsClient(t); t = t.BaseType) Carry(prefab, t.FullName, prefab, null, 0);
             Wire(prefab.AddComponent(type), prefab, null, 0);
             return prefab;
         }
@@ -432,12 +508,24 @@ namespace Player
         {
             if (!IsClient(c.GetType())) return;
             var owner = c.GetType().FullName;
+            var (home, homePath) = (s_Home, s_HomePath);
+            if (prefab != null && Templates.Contains(owner)) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name);
+            try { WireFields(c, owner, prefab, made, depth); }
+            finally { (s_Home, s_HomePath) = (home, homePath); }
+        }
+
+        /// <summary>Where the blank objects of a template's fields go (under the template, so that its copies get their own).</summary>
+        static Transform s_Home;
+        static string s_HomePath;
+
+        static void WireFields(Component c, string owner, GameObject prefab, List<GameObject> made, int depth)
+        {
             var byField = new Dictionary<string, GameObject>();
             foreach (var click in Clicks.Where(k => prefab != null && k.Key.StartsWith(owner + "/")))
             {
                 var path = click.Key.Substring(owner.Length + 1);
-                for (var t = c.transform; t != null && t != prefab.transform; t = t.parent) path = t.name + "/" + path;
-                var child = Resources.Load<GameObject>(prefab.name + "/" + path);
+                for (var t = c.transform; t != null && t != (s_Home ?? prefab.transform); t = t.parent) path = t.name + "/" + path;
+                var child = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path);
                 child.transform.SetParent(c.transform);
                 (child.GetComponent<UIButton>() ?? child.AddComponent<UIButton>()).onClick.Add(new EventDelegate((MonoBehaviour)c, click.Value));
             }
@@ -449,8 +537,8 @@ namespace Player
                     var items = Array.CreateInstance(ft.GetElementType(), count);
                     for (var n = 0; n < count; n++)
                     {
-                        var item = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
-                        if (prefab != null) item.transform.SetParent(prefab.transform); else item.SetActive(false);
+                        var item = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
+                        if (prefab != null) item.transform.SetParent(s_Home ?? prefab.transform); else item.SetActive(false);
                         var v = ft.GetElementType() == typeof(GameObject) ? (Object)item : item.AddComponent(ft.GetElementType());
                         if (v is Component ic) Wire(ic, prefab, made, depth + 1);
                         made?.Add(item);
@@ -462,27 +550,25 @@ namespace Player
                 if (ft == typeof(Material) && f.GetValue(c) == null) { f.SetValue(c, new Material((Shader)null)); continue; } // blank art
                 if (!typeof(Object).IsAssignableFrom(ft))
                 {
-                    if (Values.TryGetValue(owner + "." + f.Name, out var json)) f.SetValue(c, JsonUtility.FromJson(json, ft));
+                    if (Values.TryGetValue(owner + "." + f.Name, out var json)) f.SetValue(c, Entries(JsonUtility.FromJson(json, ft), prefab, made, depth));
                     else if (f.GetValue(c) == null) f.SetValue(c, Empty(ft, 0));
                     continue;
                 }
-                // an abstract field (a UIRect) holds the component that the scene put there: the first of its wiring that fits
-                if (ft.IsAbstract && typeof(Component).IsAssignableFrom(ft) && Wiring.TryGetValue(owner + "." + f.Name, out var aw))
-                    ft = aw.Components.Select(Find).FirstOrDefault(t => t != null && ft.IsAssignableFrom(t)) ?? ft;
-                if (depth > 4 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))) continue;
+                var key = owner + "." + f.Name;
+                // an abstract field type takes the concrete component that the Wiring table names for it
+                if (depth > 4 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || Wiring.ContainsKey(key))))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 
-                var key = owner + "." + f.Name;
                 Wiring.TryGetValue(key, out var w);
                 var name = w.Name ?? f.Name.TrimStart('_');
                 GameObject go;
                 if (prefab != null)
                 {
                     // each field's object is a child of the object that holds the field, as in the prefab: two widgets'
-                    // fields of the same name (each menu button's button) are two objects
+                    // fields of the same name (each menu button's button, each resource panel's amount) are two objects
                     var path = name;
-                    for (var t = c.transform; t != null && t != prefab.transform; t = t.parent) path = t.name + "/" + path;
-                    go = Resources.Load<GameObject>(prefab.name + "/" + path);
+                    for (var t = c.transform; t != null && t != (s_Home ?? prefab.transform); t = t.parent) path = t.name + "/" + path;
+                    go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path);
                     go.transform.SetParent(c.transform);
                     if (Inactive.Contains(key)) go.SetActive(false);
                 }
@@ -491,20 +577,55 @@ namespace Player
                     go = new GameObject(name);
                     go.SetActive(false);
                 }
-                var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? go.AddComponent(ft);
-                if (value is Component vc) Wire(vc, prefab, made, depth + 1);
-                Carry(go, key, prefab, made, depth + 1);
+                // the table may name a subclass of the field's type: the object then carries that one
+                var subType = w.Components?.Select(Find).FirstOrDefault(t => t != null && ft.IsAssignableFrom(t));
+                var sub = subType != null;
+                if (sub) Carry(go, key, prefab, made, depth + 1);
+                var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(subType ?? ft) ?? go.AddComponent(ft);
+                if (value is Component vc && !sub) Wire(vc, prefab, made, depth + 1);
+                if (!sub) Carry(go, key, prefab, made, depth + 1);
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
                 if (value is UIButton button && Clicks.TryGetValue(key, out var method)) button.onClick.Add(new EventDelegate((MonoBehaviour)c, method));
                 f.SetValue(c, value);
                 byField[f.Name] = go;
+                if (Children.TryGetValue(key, out var kids))
+                    for (var n = 0; n < kids.Count; n++)
+                    {
+                        var kid = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + n) : new GameObject(name + n);
+                        if (prefab == null) kid.SetActive(false);
+                        kid.transform.SetParent(go.transform);
+                        foreach (var k in kids.Components) Wire(kid.AddComponent(Find(k)), prefab, made, depth + 1);
+                        made?.Add(kid);
+                    }
                 made?.Add(go); // after its own blanks: those are woken first
             }
             foreach (var field in byField)
-                if (Wiring.TryGetValue(owner + "." + field.Key, out var w) && w.Parent != null && byField.TryGetValue(w.Parent, out var parent))
-                    field.Value.transform.SetParent(parent.transform);
+                if (Wiring.TryGetValue(owner + "." + field.Key, out var w) && w.Parent != null)
+                {
+                    // "." : the owner's own object
+                    if (w.Parent == ".") field.Value.transform.SetParent(c.transform);
+                    else if (byField.TryGetValue(w.Parent, out var parent)) field.Value.transform.SetParent(parent.transform);
+                }
+        }
+
+        /// <summary>A serialized value's entries (a list's items, or the value itself) get a blank object in each component
+        /// field that the scene would fill, as Wire gives a component's own fields.</summary>
+        static object Entries(object value, GameObject prefab, List<GameObject> made, int depth)
+        {
+            foreach (var entry in value is System.Collections.IList list ? list.Cast<object>() : new[] { value })
+                foreach (var f in entry == null || !IsClient(entry.GetType()) ? new FieldInfo[0] : Serialized(entry.GetType()).ToArray())
+                {
+                    if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || f.GetValue(entry) is Object o && o != null) continue;
+                    var go = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + f.Name) : new GameObject(f.Name);
+                    if (prefab != null) go.transform.SetParent(prefab.transform); else go.SetActive(false);
+                    var component = go.AddComponent(f.FieldType);
+                    Wire(component, prefab, made, depth + 1);
+                    f.SetValue(entry, component);
+                    made?.Add(go);
+                }
+            return value;
         }
 
         /// <summary>The empty value that deserialization gives a non-object field left null.</summary>
