@@ -501,7 +501,7 @@ namespace Player
         }
 
         /// <summary>As the scene deserializes a client component: each object field of the scene's manager (depth 0)
-        /// and of the client components on its objects (depths 1 to 4, e.g. a screen panel's button's counter's label) gets a blank object of its declared type (a
+        /// and of the client components on its objects (depths 1 to 6, e.g. a screen panel's button's counter's label) gets a blank object of its declared type (a
         /// GameObject, or a new GameObject carrying that component): inactive scene objects, woken by the caller, or
         /// for a prefab, children of the prefab. Null strings, arrays, lists and serializable classes come empty.</summary>
         static void Wire(Component c, GameObject prefab, List<GameObject> made, int depth)
@@ -556,7 +556,7 @@ namespace Player
                 }
                 var key = owner + "." + f.Name;
                 // an abstract field type takes the concrete component that the Wiring table names for it
-                if (depth > 4 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || Wiring.ContainsKey(key))))) continue;
+                if (depth > 6 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || Wiring.ContainsKey(key))))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 
                 Wiring.TryGetValue(key, out var w);
