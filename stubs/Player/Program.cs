@@ -217,6 +217,10 @@ namespace Player
                 { "QUATELOR.Common.UIRenderTexture.targetObject", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
                 // NFleetRapidFireItem.Awake: GetComponent<OnPressVisibilityController>()
                 { "UI.NScreens.NFleetConstructionScreen.Items.NFleetRapidFireItem", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnPressVisibilityController" }) },
+                // NSpeedupContextUseScreen: the items' wrap list sits in the scroll view (NGUI finds its panel and scroll view in
+                // the parents)
+                { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (null, "_scrollView", new string[0]) },
             };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
