@@ -221,6 +221,8 @@ namespace Player
                 // the parents)
                 { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (null, "_scrollView", new string[0]) },
+                // NContextUseListItem.Awake: Content.GetComponent<ViewStateControllerWithPresetup>() switches the row's buy/use state
+                { "QUATELOR.Common.NBaseItemListItem.Content", (null, null, new[] { "ViewStateControllerShopListItem" }) },
             };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -275,6 +277,9 @@ namespace Player
             // NMessengerMainMenu.Awake / Recenter / RepositionContent / OnVerticalCentered: one content child per tab
             // (channels, friends, corporation), each a UIWidget with its vertical NScrollView
             { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (3, new[] { "UIWidget", "QUATELOR.Widgets.NScrollView" }) },
+            // NSpeedupContextUseScreen.OnRenderItem: the item list's rows (NFixedWrapContent wraps its children), each a
+            // NContextUseListItem
+            { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
         };
 
         /// <summary>Click handlers that the prefab sets in a button's On Click list, keyed "Type.field" (the button field) or

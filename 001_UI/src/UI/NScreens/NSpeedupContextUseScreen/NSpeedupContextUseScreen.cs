@@ -178,7 +178,7 @@ namespace UI.NScreens.NSpeedupContextUseScreen
 
                 // Only consumable items are considered, both for the list and for the smallest
                 // sufficient item below.
-                if (itemParams.Type != ItemParams.ItemType.Consume)
+                if (itemParams.Type != ItemParams.ItemType.TimeReduce)
                 {
                     continue;
                 }
