@@ -222,7 +222,7 @@ namespace Player
                 { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (null, "_scrollView", new string[0]) },
                 // NContextUseListItem.Awake: Content.GetComponent<ViewStateControllerWithPresetup>() switches the row's buy/use state
-                { "QUATELOR.Common.NBaseItemListItem.Content", (null, null, new[] { "ViewStateControllerShopListItem" }) },
+                { "QUATELOR.Common.NContextUseListItem.Content", (null, null, new[] { "ViewStateControllerShopListItem" }) },
             };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
