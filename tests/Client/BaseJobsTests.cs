@@ -1,5 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Game.LocalMode.Behaviour.Buildings;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using SA.Shared;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Common;
@@ -43,6 +48,27 @@ namespace Tests.Client
                 Assert.IsType(command.GetType(), received);
                 Assert.Equal(JsonConvert.SerializeObject(command), JsonConvert.SerializeObject(received));
             }
+        }
+
+        /// <summary>
+        /// The base finds a building by its site's name (BuildingVisual.BuildingName is the BuildingVisualType): each
+        /// building of the shipped game data, and each one a new planet starts with, must be a site of the base.
+        /// </summary>
+        [Fact]
+        public void EveryShippedBuildingIsASiteOfTheBase()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "001_UI", "Resources")))
+                dir = dir.Parent;
+            var data = JObject.Parse(File.ReadAllText(Path.Combine(dir.FullName, "001_UI", "Resources", "EmbeddedSettings", "Params", "GameParams.json")));
+            var sites = Enum.GetNames(typeof(BuildingVisualType));
+
+            var buildings = ((JObject)data["Buildings"]).Properties().Select(p => p.Name).ToList();
+            Assert.NotEmpty(buildings);
+            Assert.All(buildings, id => Assert.Contains(id, sites));
+            Assert.All(((JObject)data["FirstPlanetStartBuildings"]).Properties(), p => Assert.Contains(p.Name, buildings));
+            Assert.All(data["Technologies"].SelectMany(t => t.First.Children<JProperty>()).SelectMany(l => l.Value["Entities"]),
+                e => Assert.Contains((string)e["Id"], buildings));
         }
     }
 }
