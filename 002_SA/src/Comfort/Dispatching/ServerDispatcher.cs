@@ -133,9 +133,11 @@ namespace Comfort.Dispatching
                 lock (_owner._sessions)
                     _owner._sessions[connectionId] = session;
 
+                // The acceptor puts its first packets (the communicator's Validate and Register) in the session's send
+                // buffer before the client hears it is connected, so that they follow the answer at once.
+                _owner._acceptor(session.Context.Connection);
                 Answer(writer => new ConnectResponse(connectionId, sessionResponse).Save(writer));
                 Attach(session, rest);
-                _owner._acceptor(session.Context.Connection);
             }
 
             private void OnReconnect(BinaryReader reader, ArraySegment<byte> rest)
