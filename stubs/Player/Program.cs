@@ -180,6 +180,43 @@ namespace Player
                 // "Tutorial"); OnSimulationAllowedHandler: _completeBtn.GetComponent<BoxCollider>()
                 { "UI.NStandalones.TutorialStandaloneWidget._continueBtn", (null, null, new[] { "QUATELOR.Common.NTags.UITag" }) },
                 { "UI.NStandalones.TutorialStandaloneWidget._completeBtn", (null, null, new[] { "UnityEngine.BoxCollider", "QUATELOR.Common.NTags.UITag" }) },
+                // BuildingMenuView.OnActivated: MenuShadow.GetComponent<MeshRenderer>().material (the backdrop it fades)
+                { "Game.LocalMode.LocalMapGameMode.MenuShadow", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
+                // NBaseAutoResizableVerticalList.Container: GetComponent<UIWidgetContainer>() (the building screen's benefit and requirement lists)
+                { "UI.NScreens.NBuildingScreen.NBenefitsList", (null, null, new[] { "UITable" }) },
+                { "UI.NScreens.NBuildingScreen.NRequirementsList", (null, null, new[] { "UITable" }) },
+                // NBaseAutoResizableVerticalList.CreateItem: the row's GetComponent<UIRect>() is anchored to the list
+                { "UI.NScreens.NBuildingScreen.Items.NBenefitListItem", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.NBuildingScreen.Items.NRequirementListItem", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem", (null, null, new[] { "UIWidget" }) },
+                // UnlockRequirementsPanel: each requirement row is the prefab's UnlockRequirementWidget
+                { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementsPanel._requirementWidgetPrefab", (null, null, new[] { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementWidget" }) },
+                // AnchorToLargest, DamageStatsView: GetComponent<UIWidget>()
+                { "UI.NScreens.ShipyardScreen.Widgets.AnchorToLargest", (null, null, new[] { "UIWidget" }) },
+                // DamageStatsView: GetComponent<UIWidget>().Invalidate
+                { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView", (null, null, new[] { "UIWidget" }) },
+                // DamageStatsView: each bonus row is the prefab's DamageBonusItem
+                { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView._itemPrefab", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnPressVisibilityController", "UI.NScreens.DamageBonusItem" }) },
+                // DamageStatsView: the tooltip content's TooltipTextContent
+                { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView._tooltipContentPrefab", (null, null, new[] { "UI.NScreens.TooltipTextContent" }) },
+                // TooltipContainer: GetComponent<UIPanel>()
+                { "UI.NScreens.ShipyardScreen.Tooltips.TooltipContainer", (null, null, new[] { "UIPanel" }) },
+                // ShipyardProgressStateView: _speedUpButton.GetComponent<NLocalizedButton>()
+                { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView._speedUpButton", (null, null, new[] { "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
+                // ShipyardItemsPanel: _scrollView.GetComponent<UIPanel>().width
+                { "UI.NScreens.ShipyardScreen.Widgets.ShipyardItemsPanel._scrollView", (null, null, new[] { "UIPanel" }) },
+                // ShipyardScreenView: the tooltip prefabs' TooltipOrderVolumeContent and UILabel
+                { "UI.NScreens.ShipyardScreen.ShipyardScreenView._productionTooltipContentPrefab", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.TooltipOrderVolumeContent" }) },
+                // ShipyardScreenView: the defence tooltip's UILabel
+                { "UI.NScreens.ShipyardScreen.ShipyardScreenView._defenceTooltipContentPrefab", (null, null, new[] { "UILabel" }) },
+                // ShipRenderedCard.InitParent: the card's own rect (a widget) is anchored to its parent
+                { "UI.NWidgets.ShipRenderedCard.ShipRenderedCard._rectOwn", (null, null, new[] { "UIWidget" }) },
+                // UIRenderTexture.GetRenderTexHeight: the render object sits in a UITexture (FindInParents)
+                { "UI.NWidgets.ShipRenderedCard.ShipRenderedCard._transformObjectRender", (null, null, new[] { "UITexture" }) },
+                // UnitCardFxController: the rendered unit's Renderer takes the locked material
+                { "QUATELOR.Common.UIRenderTexture.targetObject", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
+                // NFleetRapidFireItem.Awake: GetComponent<OnPressVisibilityController>()
+                { "UI.NScreens.NFleetConstructionScreen.Items.NFleetRapidFireItem", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnPressVisibilityController" }) },
             };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -236,6 +273,25 @@ namespace Player
             { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (3, new[] { "UIWidget", "QUATELOR.Widgets.NScrollView" }) },
         };
 
+        /// <summary>Click handlers that the prefab sets in a button's On Click list, keyed "Type.field" (the button field) or
+        /// "Type/child" -> the method of the field's owner that the button calls.</summary>
+        static readonly Dictionary<string, string> Clicks = new Dictionary<string, string>
+        {
+            // ShipyardProductionStateView.OnBuildClick: the train button builds the chosen count
+            { "UI.NScreens.ShipyardScreen.States.ShipyardProductionStateView.TrainButton", "OnBuildClick" },
+            // "Type/child": a button of the prefab that no field names, a child of the component's object
+            // ShipyardProgressStateView.OnCancelClick: the running batch's cancel button
+            { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView/CancelButton", "OnCancelClick" },
+        };
+
+        /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
+        static readonly HashSet<string> Inactive = new HashSet<string>
+        {
+            // ShipyardScreenView: each state view turns itself on in Enter and off in Exit
+            "UI.NScreens.ShipyardScreen.ShipyardScreenView._productionState", "UI.NScreens.ShipyardScreen.ShipyardScreenView._progressState",
+            "UI.NScreens.ShipyardScreen.ShipyardScreenView._lockedState", "UI.NScreens.ShipyardScreen.ShipyardScreenView._activateState",
+        };
+
         /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from
         /// the instance (GetComponent / GameObjectUtilities.Create&lt;T&gt;); built like the screens.</summary>
         static readonly Dictionary<string, string> ItemPrefabs = new Dictionary<string, string>
@@ -264,6 +320,31 @@ namespace Player
             { "QUATELORScreens/Quests/RecommendedQuest/QuestBuild", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestProduce", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestResearch", "QUATELOR.Common.NRenderTextureMasterWidget" },
+            { "QUATELORScreens/BuildingScreen/Items/RequirementListItem", "UI.NScreens.NBuildingScreen.Items.NRequirementListItem" },
+            // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget: the header's resource change figures
+            { "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget", "QUATELOR.Widgets.ValueChangeNotificationWidget" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "LightFighter_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "LightFighter_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "Cruiser_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "Cruiser_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "Probe_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "Probe_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "LightTransport_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "LightTransport_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "RocketTower_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "RocketTower_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // LocalModeTimelineViewsPool.Get: a process label of a base building's running timeline
+            { "QUATELORScreens/Base/Prefab_BaseScreenProcessLabel", "UI.NScreens.NLocalMapScreen.LocalModeTimelineView" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
@@ -440,6 +521,14 @@ namespace Player
         static void WireFields(Component c, string owner, GameObject prefab, List<GameObject> made, int depth)
         {
             var byField = new Dictionary<string, GameObject>();
+            foreach (var click in Clicks.Where(k => prefab != null && k.Key.StartsWith(owner + "/")))
+            {
+                var path = click.Key.Substring(owner.Length + 1);
+                for (var t = c.transform; t != null && t != (s_Home ?? prefab.transform); t = t.parent) path = t.name + "/" + path;
+                var child = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path);
+                child.transform.SetParent(c.transform);
+                (child.GetComponent<UIButton>() ?? child.AddComponent<UIButton>()).onClick.Add(new EventDelegate((MonoBehaviour)c, click.Value));
+            }
             foreach (var f in Serialized(c.GetType()))
             {
                 var ft = f.FieldType;
@@ -475,8 +564,13 @@ namespace Player
                 GameObject go;
                 if (prefab != null)
                 {
-                    go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name);
-                    go.transform.SetParent(s_Home ?? prefab.transform);
+                    // each field's object is a child of the object that holds the field, as in the prefab: two widgets'
+                    // fields of the same name (each menu button's button, each resource panel's amount) are two objects
+                    var path = name;
+                    for (var t = c.transform; t != null && t != (s_Home ?? prefab.transform); t = t.parent) path = t.name + "/" + path;
+                    go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path);
+                    go.transform.SetParent(c.transform);
+                    if (Inactive.Contains(key)) go.SetActive(false);
                 }
                 else
                 {
@@ -493,6 +587,7 @@ namespace Player
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
+                if (value is UIButton button && Clicks.TryGetValue(key, out var method)) button.onClick.Add(new EventDelegate((MonoBehaviour)c, method));
                 f.SetValue(c, value);
                 byField[f.Name] = go;
                 if (Children.TryGetValue(key, out var kids))
