@@ -10,6 +10,7 @@ using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic;
 using SA.Shared.Logic.Modules.World.Corporations;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Transferable;
 using SA.Shared.Logic.Transferable.GalaxyLogic;
@@ -48,6 +49,11 @@ namespace StandInServer
         public string Name => Info.GameStatsModule.Name;
 
         public int LastReportNumber { get; set; }
+
+        /// <summary>
+        /// The user's daily event points, by the event's start (EventSchedule.UniqueId).
+        /// </summary>
+        public Dictionary<Guid, long> EventPoints { get; } = new Dictionary<Guid, long>();
 
         /// <summary>
         /// Brings the user's timelines up to now; set with the User.
@@ -130,6 +136,46 @@ namespace StandInServer
             Planet.UserName = _user.Name;
             Planet.AvatarUrl = _user.AvatarUrl;
             Planet.DynamicTimeStamp = DateTime.UtcNow;
+        }
+
+        /// <summary>
+        /// The user holds the rights that the world's data grants to its name (none when it names
+        /// no rights for it).
+        /// </summary>
+        public void ApplyRights(World world)
+        {
+            world.Data.Rights.TryGetValue(Name ?? string.Empty, out var rights);
+            var user = GetUser(world);
+            if (user != null)
+            {
+                user.Rights = rights;
+                Save();
+            }
+            else
+            {
+                Info.GameStatsModule.Rights = (int)rights;
+            }
+        }
+
+        /// <summary>
+        /// The user starts over on its home planet: a new start planet from GameParams, as for a
+        /// new account.
+        /// </summary>
+        public void ResetPlanet(World world)
+        {
+            Info.PlanetsModule.Planet = UserPlanet.CreateDefaultPlanetInfo(Planet.Id, world.Data.StartResources);
+            _user = null;
+            Planet.ShieldType = PlanetShieldType.None;
+            Planet.DynamicTimeStamp = DateTime.UtcNow;
+        }
+
+        /// <summary>
+        /// The user leaves the world: its profile registers as a new user on its next login.
+        /// </summary>
+        public void Remove(World world)
+        {
+            world.Accounts.Remove(ProfileId);
+            world.Planets.Remove(Planet.Id);
         }
 
         /// <summary>

@@ -7,13 +7,20 @@ using System.Collections.Generic;
 using System.Linq;
 using SA.Messenger.Models;
 using SA.Shared.Client;
+using SA.Shared.Logic.Commands;
+using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic.DailyEvents;
 using SA.Shared.Logic.Modules.NoticeSystem.Handlers;
+using SA.Common.Versioning;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.SharedLogic.Transferable;
+using SA.Shared.Logic.Storable.Corporations;
+using SA.Shared.Logic.Storable.Planet;
+using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Transferable;
 using SA.Shared.Logic.Transferable.Corporations;
 using SA.Shared.Logic.Transferable.Notices;
@@ -217,13 +224,59 @@ namespace StandInServer
         }
 
         /// <summary>
-        /// System actions are cheats of the debug screen; the stand-in grants nobody cheat rights.
-        /// The call has no answer.
+        /// System actions are cheats of the debug screen: they run for a user with the right to
+        /// use cheats, as the cheat commands check it (Cheat_EntityBaseCmd), else the call is
+        /// refused with the same error. The call has no answer.
         /// </summary>
         private void RequestSystemAction(byte[] data)
         {
             var request = data.MessagePackDeserialize<ClientToGameProtocol.RequestSystemAction>();
-            Log.Write("game", "RequestSystemAction " + request.Type + " refused: " + ResultErrorCode.UnableToUseCheats);
+            var user = CurrentUser();
+            if (user == null || (!user.Rights.HasFlag(UserRights.UseCheats) && GameParams.Instance.Environment == EnvironmentType.Prod))
+            {
+                Log.Write("game", "RequestSystemAction " + request.Type + " refused: " + ResultErrorCode.UnableToUseCheats);
+                return;
+            }
+            var account = _account;
+            switch (request.Type)
+            {
+                case SystemActionType.Shield_Deactivate_One:
+                case SystemActionType.DeactivateMyShield:
+                    DeactivateShield(account);
+                    break;
+                case SystemActionType.Shield_Deactivate_All:
+                case SystemActionType.DeactivateAllShields:
+                    foreach (var other in _world.Accounts.Values.ToList())
+                        DeactivateShield(other);
+                    break;
+                case SystemActionType.PlanetClear:
+                case SystemActionType.StateReset:
+                    account.ResetPlanet(_world);
+                    break;
+                case SystemActionType.PlanetRemove:
+                case SystemActionType.StateRemoval:
+                    SetAccount(null);
+                    account.Remove(_world);
+                    break;
+                default:
+                    Log.Write("game", "RequestSystemAction " + request.Type + ": no such action");
+                    return;
+            }
+            Log.Write("game", "RequestSystemAction " + request.Type + " done for user " + account.Id);
+        }
+
+        /// <summary>
+        /// The user's shield goes down through the shared planet logic, on the user's galaxy and
+        /// on the world's map.
+        /// </summary>
+        private void DeactivateShield(Account account)
+        {
+            var user = account.GetUser(_world);
+            if (user?.Galaxy.GetEntity(user.HomePlanetId) is GalaxyPlanet home && home.IsShieldEnabled())
+                user.Planets.Planet.DeactivateShield(home);
+            account.Planet.ShieldType = PlanetShieldType.None;
+            account.Planet.ShieldDisableUTC = DateTime.UtcNow;
+            account.Save();
         }
 
         /// <summary>
@@ -383,45 +436,200 @@ namespace StandInServer
         }
 
         /// <summary>
-        /// The stand-in keeps no corporation powers, so no corporation stands in a league.
+        /// The corporations of the league (by their members' power, as the corporation's info
+        /// names it), strongest first.
         /// </summary>
+        private List<LeagueCorporation> LeagueCorporations(int leagueId)
+        {
+            var corporations = Top().Select(corporation => new { corporation, info = MemberInfo(corporation) })
+                .Where(c => c.info.LeagueId == leagueId)
+                .ToList();
+            return corporations.Select((c, index) => new LeagueCorporation
+            {
+                Id = c.info.CorporationId,
+                Info = Public(c.info),
+                UserCount = c.corporation.Members.Count,
+                Power = Power(c.corporation),
+                LeagueId = leagueId,
+                LeaguePosition = index + 1,
+                Offset = 0,
+            }).ToList();
+        }
+
+        private static PublicCorporationInfo Public(MemberCorporationInfo info)
+        {
+            return new PublicCorporationInfo { CorporationId = info.CorporationId, Name = info.Name, Tag = info.Tag, Flag = info.Flag, LeagueId = info.LeagueId };
+        }
+
         private void GetLeagueCorporations(byte[] data, Action<byte[]> callback)
         {
             var request = data.MessagePackDeserialize<ClientToGameProtocol.GetLeagueCorporations>();
-            callback(new ClientToGameProtocol.GetLeagueCorporationsResponse { LeagueCorporations = new List<LeagueCorporation>() }.MessagePackSerialize());
-            Log.Write("game", "GetLeagueCorporations " + request.LeagueId + " answered: 0");
-        }
-
-        private void GetLeagueCorporation(byte[] data, Action<byte[]> callback)
-        {
-            var request = data.MessagePackDeserialize<ClientToGameProtocol.GetLeagueCorporation>();
-            callback(((LeagueCorporation)null).MessagePackSerialize());
-            Log.Write("game", "GetLeagueCorporation " + request.CorporationId + ": none");
+            var page = LeagueCorporations(request.LeagueId).Skip(Math.Max(0, request.Page.Skip)).Take(Math.Max(0, request.Page.Take)).ToList();
+            callback(new ClientToGameProtocol.GetLeagueCorporationsResponse { LeagueCorporations = page }.MessagePackSerialize());
+            Log.Write("game", "GetLeagueCorporations " + request.LeagueId + " answered: " + page.Count);
         }
 
         /// <summary>
-        /// Event points are counted by the game server, not by the shared logic; the stand-in
-        /// counts none, so nobody has entered an event's top.
+        /// The corporation's row in its league; null for an unknown corporation.
         /// </summary>
+        private void GetLeagueCorporation(byte[] data, Action<byte[]> callback)
+        {
+            var id = data.MessagePackDeserialize<ClientToGameProtocol.GetLeagueCorporation>().CorporationId;
+            var row = _corporations.ById.TryGetValue(id, out var corporation)
+                ? LeagueCorporations(MemberInfo(corporation).LeagueId).FirstOrDefault(r => r.Id == id)
+                : null;
+            callback(row.MessagePackSerialize());
+            Log.Write("game", "GetLeagueCorporation " + id + ": " + (row != null ? "league " + row.LeagueId + " #" + row.LeaguePosition : "none"));
+        }
+
+        /// <summary>
+        /// The event points that a command earns in the current events of its kind, by the
+        /// shared DailyEventCalculator from the resources it spent: building and research in
+        /// Constructing, unit production in UnitsProduction, repair in UnitsRepair.
+        /// </summary>
+        private void CountEventPoints(ICommand command, Resources before)
+        {
+            var planet = _account.GetUser(_world)?.Planets.Planet;
+            if (planet == null)
+                return;
+            var after = planet.Resources;
+            var spent = new Resources
+            {
+                Metal = Math.Max(0, before.Metal - after.Metal),
+                Polymer = Math.Max(0, before.Polymer - after.Polymer),
+                AM = Math.Max(0, before.AM - after.AM),
+            };
+            EventType type;
+            long points;
+            switch (command)
+            {
+                case StartBuildingProcessCmd _:
+                    type = EventType.Constructing;
+                    points = DailyEventCalculator.ForBuilding(spent);
+                    break;
+                case StartResearchCmd _:
+                    type = EventType.Constructing;
+                    points = DailyEventCalculator.ForTechUpgrade(spent);
+                    break;
+                case StartUnitProductionCmd _:
+                    type = EventType.UnitsProduction;
+                    points = DailyEventCalculator.ForUnitProduction(spent);
+                    break;
+                case StartUnitsRepairingCmd _:
+                    type = EventType.UnitsRepair;
+                    points = DailyEventCalculator.ForUnitRepair(spent);
+                    break;
+                default:
+                    return;
+            }
+            if (points <= 0)
+                return;
+            var now = DateTime.UtcNow;
+            foreach (var start in EventSchedule.Starts(now).Where(s => s.Params.Type == type && s.Time <= now && now < s.Time.AddMinutes(s.Params.DurationM)))
+            {
+                var id = EventSchedule.UniqueId(start);
+                _account.EventPoints.TryGetValue(id, out var had);
+                _account.EventPoints[id] = had + points;
+                Log.Write("game", "event " + start.Params.EventId + ": user " + _account.Id + " +" + points + " = " + (had + points));
+            }
+        }
+
+        private static long PointsOf(Account account, Guid eventId)
+        {
+            return account != null && account.EventPoints.TryGetValue(eventId, out var points) ? points : 0;
+        }
+
+        /// <summary>
+        /// The users with points in the event (of one corporation, when given), most points first;
+        /// RankPosition counts from 0.
+        /// </summary>
+        private List<DailyEventUser> EventUsers(Guid eventId, StoredCorporation corporation = null)
+        {
+            var accounts = _world.Accounts.Values
+                .Where(account => PointsOf(account, eventId) > 0 && (corporation == null || corporation.Members.ContainsKey(account.Id)))
+                .OrderByDescending(account => PointsOf(account, eventId))
+                .ThenBy(account => account.Id)
+                .ToList();
+            return accounts.Select((account, index) =>
+            {
+                var user = account.GetUser(_world);
+                return new DailyEventUser
+                {
+                    UserId = account.Id,
+                    Name = account.Name,
+                    AvatarUrl = user?.AvatarUrl,
+                    Corporation = user != null ? CorporationOf(user) : null,
+                    LeagueId = user != null ? LeaguesParams.Instance.GetUserLeague(user.Power) : 0,
+                    Points = PointsOf(account, eventId),
+                    RankPosition = index,
+                };
+            }).ToList();
+        }
+
+        /// <summary>
+        /// The corporations whose members have points in the event, by their members' points
+        /// together.
+        /// </summary>
+        private List<DailyEventCorporation> EventCorporations(Guid eventId)
+        {
+            var corporations = _corporations.ById.Values
+                .Select(corporation => new { corporation, points = corporation.Members.Keys.Sum(id => PointsOf(AccountById(id), eventId)) })
+                .Where(c => c.points > 0)
+                .OrderByDescending(c => c.points)
+                .ThenBy(c => c.corporation.Info.CorporationId)
+                .ToList();
+            return corporations.Select((c, index) => new DailyEventCorporation
+            {
+                CorporationId = c.corporation.Info.CorporationId,
+                Info = Public(MemberInfo(c.corporation)),
+                Points = c.points,
+                RankPosition = index,
+            }).ToList();
+        }
+
+        /// <summary>
+        /// The user's own row (or its corporation's, in a corporate event) of a current event;
+        /// null when it has no points there yet (the client shows it unranked).
+        /// </summary>
+        private RankingEntity EventEntity(EventParams eventParams, Guid eventId)
+        {
+            if (_account == null)
+                return null;
+            if (!eventParams.Corporate)
+                return EventUsers(eventId).FirstOrDefault(row => row.UserId == _account.Id);
+            var own = _corporations.OfUser(_account.Id);
+            return own == null ? null : EventCorporations(eventId).FirstOrDefault(row => row.CorporationId == own.Info.CorporationId);
+        }
+
+        private static List<T> Page<T>(List<T> rows, PageInfo page)
+        {
+            var skipped = rows.Skip(Math.Max(0, page.Skip));
+            return (page.Take > 0 ? skipped.Take(page.Take) : skipped).ToList();
+        }
+
         private void GetPersonalEventTop(byte[] data, Action<byte[]> callback)
         {
             var request = data.MessagePackDeserialize<ClientToGameProtocol.GetPersonalEventTop>();
-            callback(new ClientToGameProtocol.GetPersonalEventTopResponse { Users = new List<DailyEventUser>() }.MessagePackSerialize());
-            Log.Write("game", "GetPersonalEventTop " + request.EventId + " answered: 0");
+            var users = Page(EventUsers(request.EventId), request.Page);
+            callback(new ClientToGameProtocol.GetPersonalEventTopResponse { Users = users }.MessagePackSerialize());
+            Log.Write("game", "GetPersonalEventTop " + request.EventId + " answered: " + users.Count);
         }
 
         private void GetCorporationPersonalEventTop(byte[] data, Action<byte[]> callback)
         {
             var request = data.MessagePackDeserialize<ClientToGameProtocol.GetCorporationPersonalEventTop>();
-            callback(new ClientToGameProtocol.GetCorporationPersonalEventTopResponse { Users = new List<DailyEventUser>() }.MessagePackSerialize());
-            Log.Write("game", "GetCorporationPersonalEventTop " + request.EventId + " of " + request.CorporationId + " answered: 0");
+            _corporations.ById.TryGetValue(request.CorporationId, out var corporation);
+            var users = corporation == null ? new List<DailyEventUser>() : Page(EventUsers(request.EventId, corporation), request.Page);
+            callback(new ClientToGameProtocol.GetCorporationPersonalEventTopResponse { Users = users }.MessagePackSerialize());
+            Log.Write("game", "GetCorporationPersonalEventTop " + request.EventId + " of " + request.CorporationId + " answered: " + users.Count);
         }
 
         private void GetCorporateEventTop(byte[] data, Action<byte[]> callback)
         {
             var request = data.MessagePackDeserialize<ClientToGameProtocol.GetCorporateEventTop>();
-            callback(new ClientToGameProtocol.GetCorporateEventTopResponse { Corporations = new List<DailyEventCorporation>() }.MessagePackSerialize());
-            Log.Write("game", "GetCorporateEventTop " + request.EventId + " answered: 0");
+            var corporations = Page(EventCorporations(request.EventId), request.Page);
+            callback(new ClientToGameProtocol.GetCorporateEventTopResponse { Corporations = corporations }.MessagePackSerialize());
+            Log.Write("game", "GetCorporateEventTop " + request.EventId + " answered: " + corporations.Count);
         }
 
         #endregion

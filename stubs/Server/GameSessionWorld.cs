@@ -7,6 +7,7 @@ using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.SharedLogic.Transferable;
+using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Transferable;
 using SA.Shared.Logic.Transferable.GalaxyLogic;
 using SA.Shared.Logic.Transferable.MapLogic;
@@ -130,6 +131,7 @@ namespace StandInServer
             if (!_world.Accounts.TryGetValue(_connection.ProfileId ?? string.Empty, out var account))
                 account = Account.Create(_world, _connection.ProfileId ?? string.Empty, connection);
             SetAccount(account);
+            _account?.ApplyRights(_world);
             if (_account == null)
             {
                 callback(DataResult<VerificationResult>.CreateSuccessData(new VerificationResult
@@ -218,6 +220,7 @@ namespace StandInServer
                     UniqueId = EventSchedule.UniqueId(start),
                     Milestones = start.Params.Milestones,
                     Rewards = start.Params.Rewards,
+                    EntityInfo = EventEntity(start.Params, EventSchedule.UniqueId(start)),
                 })
                 .ToList();
             callback(new ClientToGameProtocol.GetCurrentEventsResponse { CurrentEvents = current }.MessagePackSerialize());
@@ -259,6 +262,7 @@ namespace StandInServer
                     if (user == null)
                         throw new InvalidOperationException("No user to run " + command.GetType().Name + " on");
                     _account.Advance?.Invoke();
+                    var resourcesBefore = user.Planets.Planet?.Resources ?? default(Resources);
                     var firstNewTimeline = user.Timelines.LastTimelineProcessId;
                     result = command.Validate(user);
                     if (result.Success)
@@ -266,6 +270,7 @@ namespace StandInServer
                     if (result.Success)
                     {
                         _account.Save();
+                        CountEventPoints(command, resourcesBefore);
                         // The client hears of each timeline that the command started.
                         for (var id = firstNewTimeline; id < user.Timelines.LastTimelineProcessId; id++)
                         {

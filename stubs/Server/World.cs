@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 using SA.ParamsManager;
+using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Modules.World.MapLogic;
 using SA.Shared.Logic.Storable.UserLogic;
@@ -44,6 +45,11 @@ namespace StandInServer
         public Dictionary<int, int> RadarRangeByLevel = new Dictionary<int, int>();
         public Resources StartResources;
         public List<SolarData> Solars = new List<SolarData>();
+
+        /// <summary>
+        /// The rights (UserRights) that the stand-in grants to the user of each name.
+        /// </summary>
+        public Dictionary<string, UserRights> Rights = new Dictionary<string, UserRights>();
 
         public sealed class SolarData
         {

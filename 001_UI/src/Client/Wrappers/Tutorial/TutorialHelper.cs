@@ -201,8 +201,9 @@ namespace Client.Wrappers.Tutorial
                             uLogger.Log("Nickname change result " + result, uLogLevel.Full);
 
                             // The funnel end event and the Facebook app event go out only when the
-                            // server reports the name was changed.
-                            if (result == NicknameChangeResult.NameWasChanged)
+                            // server reports the name was changed (Success, as it answers the
+                            // change-name screen).
+                            if (result == NicknameChangeResult.Success)
                             {
                                 GameClient.Instance.User.SetName(newName);
                                 StatisticsHelper.SendFunnel(FunnelDataType.TutorialEnd);
