@@ -43,6 +43,7 @@ namespace StandInServer
     {
         partial void AddUserHandlers()
         {
+            _communicator.Add(new Protocol.ClientResync(ClientResync));
             _communicator.Add(new Protocol.ValidateName(ValidateName));
             _communicator.Add(new Protocol.RequestUserNameChange(RequestUserNameChange));
             _communicator.Add(new Protocol.ApplyNicknameToken(ApplyNicknameToken));
@@ -81,6 +82,19 @@ namespace StandInServer
         private void PushNotice(Notice notice)
         {
             _communicator.Get<Protocol.SentNotice>()?.Invoke(new GameToClientProtocol.SendNotice { Notice = notice }.MessagePackSerialize());
+        }
+
+        /// <summary>
+        /// A fresh snapshot of the session's user (the client compares it with its own copy); the
+        /// answer is the start data itself, null before the client is verified.
+        /// </summary>
+        private void ClientResync(Action<byte[]> callback)
+        {
+            var user = CurrentUser();
+            if (user != null)
+                _account.Save();
+            callback((user != null ? StartData() : null).MessagePackSerialize());
+            Log.Write("game", "ClientResync answered: " + (user != null ? "user " + _account.Id : "not verified"));
         }
 
         #region Names

@@ -8,7 +8,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace Helpshift
 {
-    /// <summary>Support-desk SDK: keeps the install settings and login, records what was shown, answers "no unread messages".</summary>
+    /// <summary>Support-desk SDK: keeps the install settings and login, records and logs what was shown, answers "no unread messages".</summary>
     public class HelpshiftSdk
     {
         static HelpshiftSdk s_Instance;
@@ -23,10 +23,12 @@ namespace Helpshift
         public void login(string identifier, string name, string email) { UserId = identifier; UserName = name; }
         public void logout() { UserId = null; UserName = null; }
         public int requestUnreadMessagesCount(bool isAsync) => 0;
-        public void showFAQsWithMeta(Dictionary<string, object> configMap) => Shown.Add(configMap);
-        public void showSingleFAQWithMeta(string questionPublishId, Dictionary<string, object> configMap) => Shown.Add(configMap);
-        public void showConversationWithMeta(Dictionary<string, object> configMap) => Shown.Add(configMap);
-        public void showDynamicForm(string title, Dictionary<string, object>[] flows) => Shown.Add(flows);
+        public void showFAQsWithMeta(Dictionary<string, object> configMap) => Show("FAQs", configMap);
+        public void showSingleFAQWithMeta(string questionPublishId, Dictionary<string, object> configMap) => Show("FAQ " + questionPublishId, configMap);
+        public void showConversationWithMeta(Dictionary<string, object> configMap) => Show("conversation", configMap);
+        public void showDynamicForm(string title, Dictionary<string, object>[] flows) => Show("form " + title, flows);
+        /// <summary>The desk's own window is not on the host: what it would show goes to the log.</summary>
+        void Show(string what, object meta) { Shown.Add(meta); Debug.Log("[Helpshift] " + what + " for user " + UserId + " '" + UserName + "'"); }
     }
 }
 
