@@ -33,11 +33,11 @@ namespace MessagePack.Resolvers
         /// </summary>
         static GeneratedResolverGetFormatterHelper()
         {
-            // The initial capacity of 586 equals the number of entries, keys 0 to 585. The
+            // The initial capacity of 587 equals the number of entries, keys 0 to 586. The
             // dictionary is therefore sized once and never grows while the table is filled. If
             // entries are added, this number should rise with them; a lower value only costs a
             // resize, not correctness.
-            lookup = new System.Collections.Generic.Dictionary<Type, int>(586)
+            lookup = new System.Collections.Generic.Dictionary<Type, int>(587)
             {
                 { typeof(System.Collections.Generic.List<SA.Common.Versioning.SocialNetworkData>), 0 },
                 { typeof(SA.Shared.Logic.Storable.UserLogic.UnitPresetInfo[]), 1 },
@@ -624,7 +624,8 @@ namespace MessagePack.Resolvers
                 { typeof(SA.Shared.Protocol.GameToClientProtocol.SendForeignFlights), 582 },
                 { typeof(SA.Shared.Protocol.GameToClientProtocol.SendForeignFlight), 583 },
                 { typeof(SA.Shared.Protocol.GameToClientProtocol.SendCorporationFlight), 584 },
-                { typeof(SA.Shared.Protocol.GameToClientProtocol.SendCorporationForeignFlight), 585 }
+                { typeof(SA.Shared.Protocol.GameToClientProtocol.SendCorporationForeignFlight), 585 },
+                { typeof(SA.Shared.Logic.SharedLogic.Commands.MarkFaceBookGroupAsVisitedCmd), 586 }
             };
         }
 
@@ -1259,6 +1260,7 @@ namespace MessagePack.Resolvers
                 case 583: return new MessagePack.Formatters.SA.Shared.Protocol.GameToClientProtocol_SendForeignFlightFormatter();
                 case 584: return new MessagePack.Formatters.SA.Shared.Protocol.GameToClientProtocol_SendCorporationFlightFormatter();
                 case 585: return new MessagePack.Formatters.SA.Shared.Protocol.GameToClientProtocol_SendCorporationForeignFlightFormatter();
+                case 586: return new MessagePack.Formatters.SA.Shared.Logic.SharedLogic.Commands.MarkFaceBookGroupAsVisitedCmdFormatter();
                 // Reached only if a dictionary value has no matching case. A key in the table
                 // without a case returns null, just like a type missing from the table.
                 default: return null;

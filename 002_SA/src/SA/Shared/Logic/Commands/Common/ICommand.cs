@@ -74,6 +74,7 @@ namespace SA.Shared.Logic.Commands.Common
     [Union(60, typeof(MarkMergeNewsAsSeenCmd))]
     [Union(61, typeof(ReceiveRateUsRewardCmd))]
     [Union(62, typeof(BuyItemCmd))]
+    [Union(63, typeof(MarkFaceBookGroupAsVisitedCmd))]
     public interface ICommand
     {
         bool IsRollbackSupported();

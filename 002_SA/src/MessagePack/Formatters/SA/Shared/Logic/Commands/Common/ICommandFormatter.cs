@@ -77,6 +77,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Commands.Common
                 { typeof(global::SA.Shared.Logic.SharedLogic.Commands.MarkMergeNewsAsSeenCmd).TypeHandle, new KeyValuePair<int, int>(60, 60) },
                 { typeof(global::SA.Shared.Logic.SharedLogic.Commands.ReceiveRateUsRewardCmd).TypeHandle, new KeyValuePair<int, int>(61, 61) },
                 { typeof(global::SA.Shared.Logic.Commands.BuyItemCmd).TypeHandle, new KeyValuePair<int, int>(62, 62) },
+                { typeof(global::SA.Shared.Logic.SharedLogic.Commands.MarkFaceBookGroupAsVisitedCmd).TypeHandle, new KeyValuePair<int, int>(63, 63) },
             };
             this.keyToJumpMap = new Dictionary<int, int>(63)
             {
@@ -143,6 +144,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Commands.Common
                 { 60, 60 },
                 { 61, 61 },
                 { 62, 62 },
+                { 63, 63 },
             };
         }
 
@@ -344,6 +346,9 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Commands.Common
                         break;
                     case 62:
                         offset += formatterResolver.GetFormatterWithVerify<global::SA.Shared.Logic.Commands.BuyItemCmd>().Serialize(ref bytes, offset, (global::SA.Shared.Logic.Commands.BuyItemCmd)value, formatterResolver);
+                        break;
+                    case 63:
+                        offset += formatterResolver.GetFormatterWithVerify<global::SA.Shared.Logic.SharedLogic.Commands.MarkFaceBookGroupAsVisitedCmd>().Serialize(ref bytes, offset, (global::SA.Shared.Logic.SharedLogic.Commands.MarkFaceBookGroupAsVisitedCmd)value, formatterResolver);
                         break;
                     default:
                         break;
@@ -631,6 +636,10 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Commands.Common
                     break;
                 case 62:
                     result = (global::SA.Shared.Logic.Commands.Common.ICommand)formatterResolver.GetFormatterWithVerify<global::SA.Shared.Logic.Commands.BuyItemCmd>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                    offset += readSize;
+                    break;
+                case 63:
+                    result = (global::SA.Shared.Logic.Commands.Common.ICommand)formatterResolver.GetFormatterWithVerify<global::SA.Shared.Logic.SharedLogic.Commands.MarkFaceBookGroupAsVisitedCmd>().Deserialize(bytes, offset, formatterResolver, out readSize);
                     offset += readSize;
                     break;
                 default:
