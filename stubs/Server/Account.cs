@@ -56,6 +56,11 @@ namespace StandInServer
         public Dictionary<Guid, long> EventPoints { get; } = new Dictionary<Guid, long>();
 
         /// <summary>
+        /// The user league (LeaguesParams by power) that the user was last told of; null before.
+        /// </summary>
+        public int? LeagueId { get; set; }
+
+        /// <summary>
         /// Brings the user's timelines up to now; set with the User.
         /// </summary>
         public Action Advance { get; set; }

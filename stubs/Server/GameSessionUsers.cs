@@ -14,12 +14,14 @@ using SA.Shared.Logic.Modules.UserLogic.DailyEvents;
 using SA.Shared.Logic.Modules.NoticeSystem.Handlers;
 using SA.Common.Versioning;
 using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Reports;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.SharedLogic.Transferable;
 using SA.Shared.Logic.Storable.Corporations;
 using SA.Shared.Logic.Storable.Planet;
+using SA.Shared.Logic.Storable.Reports.Leagues;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Transferable;
 using SA.Shared.Logic.Transferable.Corporations;
@@ -426,6 +428,35 @@ namespace StandInServer
                 LeaguePosition = index + 1,
                 Offset = 0,
             }).ToList();
+        }
+
+        /// <summary>
+        /// When the user's power has moved it to another league, the user's copy and its client
+        /// get the league change report (the shared handler pays each league climbed once).
+        /// </summary>
+        private void CheckLeagueChange()
+        {
+            var user = _account?.GetUser(_world);
+            if (user == null)
+                return;
+            var league = LeaguesParams.Instance.GetUserLeague(user.Power);
+            var previous = _account.LeagueId;
+            _account.LeagueId = league;
+            if (previous == null || previous == league)
+                return;
+            var report = new UserLeagueChangedReport
+            {
+                TimeCreatedUTC = DateTime.UtcNow,
+                PreviousLeagueId = previous.Value,
+                NewLeagueId = league,
+                LeagueEntityId = user.Id,
+                Id = ++_account.LastReportNumber,
+                IsUnread = true,
+            };
+            new LeagueChangedReportHandler(user).Apply(report);
+            _account.Save();
+            PushNotice(report);
+            Log.Write("game", "user " + user.Id + " league " + previous + " -> " + league);
         }
 
         private void GetLeagueUsers(byte[] data, Action<byte[]> callback)

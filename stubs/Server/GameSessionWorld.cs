@@ -81,6 +81,7 @@ namespace StandInServer
             {
                 _account.Advance?.Invoke();
                 _account.Save();
+                CheckLeagueChange();
             }
             catch (Exception e)
             {

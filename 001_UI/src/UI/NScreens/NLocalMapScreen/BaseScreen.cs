@@ -164,6 +164,7 @@ namespace UI.NScreens.NLocalMapScreen
 
 		public void ShowCheats()
 		{
+			QUATELORSystem.Instance.ShowScreen(ScreenType.Cheats, new BaseScreenParameters());
 		}
 
 		public BuildingHudLabelSystemUI GetBuildingHudLabel(string buildName)
