@@ -136,6 +136,12 @@ namespace Player
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
+                // SettingsSubScreenViewStateController.SwitchMode: _screenModes[(int)SettingsMode] holds each section's widget
+                { "UI.NScreens.SettingsSubScreenViewStateController._screenModes[2]", (null, null, new[] { "UI.NScreens.ParametersWidget" }) },
+                { "UI.NScreens.SettingsSubScreenViewStateController._screenModes[3]", (null, null, new[] { "UI.NScreens.CommunityWidget" }) },
+                { "UI.NScreens.SettingsSubScreenViewStateController._screenModes[5]", (null, null, new[] { "UI.NScreens.NotificationsWidget" }) },
+                // NotificationSwitchItem.Toggle: GetComponent<SettingsItem>()
+                { "UI.NScreens.NotificationSwitchItem", (null, null, new[] { "UI.NScreens.SettingsItem" }) },
             };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -157,6 +163,11 @@ namespace Player
                 { ""Type"": ""LabelsFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.5 } },
                 { ""Type"": ""LabelsNoFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 2 } },
                 { ""Type"": ""FlightsBattlesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } } ] }" },
+            // NotificationsWidget: the push type of each switch (PushTypes.Attack, PushTypes.DailyEvents)
+            { "UI.NScreens.NotificationsWidget._switchItems[0].NotificationType", "256" },
+            { "UI.NScreens.NotificationsWidget._switchItems[1].NotificationType", "2" },
+            // SettingsSlider: the power steps of the battle alert slider (Value indexes them)
+            { "UI.NScreens.SettingsSlider._stepValues", "[0, 1000, 10000, 100000]" },
         };
 
         /// <summary>Object arrays that the scene files fill, keyed "Type.field": how many blank objects they hold.</summary>
@@ -164,6 +175,10 @@ namespace Player
         {
             // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
+            // SettingsSubScreenViewStateController.SwitchMode: one section object for each SettingsMode
+            { "UI.NScreens.SettingsSubScreenViewStateController._screenModes", 8 },
+            // NotificationsWidget: one switch for each push type it offers
+            { "UI.NScreens.NotificationsWidget._switchItems", 2 },
         };
 
         /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from
@@ -330,19 +345,30 @@ namespace Player
             foreach (var f in Serialized(c.GetType()))
             {
                 var ft = f.FieldType;
-                if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && Counts.TryGetValue(owner + "." + f.Name, out var count))
+                var element = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+                if (element != null && typeof(Object).IsAssignableFrom(element) && Counts.TryGetValue(owner + "." + f.Name, out var count))
                 {
-                    var items = Array.CreateInstance(ft.GetElementType(), count);
+                    var items = Array.CreateInstance(element, count);
                     for (var n = 0; n < count; n++)
                     {
                         var item = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
                         if (prefab != null) item.transform.SetParent(prefab.transform); else item.SetActive(false);
-                        var v = ft.GetElementType() == typeof(GameObject) ? (Object)item : item.AddComponent(ft.GetElementType());
+                        var v = element == typeof(GameObject) ? (Object)item : item.AddComponent(element);
                         if (v is Component ic) Wire(ic, prefab, made, depth + 1);
+                        // what the item carries ("Type.field[n]": a section of the owner, wired at the owner's depth), and its
+                        // own serialized values ("Type.field[n].member")
+                        var itemKey = owner + "." + f.Name + "[" + n + "]";
+                        Carry(item, itemKey, prefab, made, depth);
+                        for (var t = v.GetType(); IsClient(t); t = t.BaseType) Carry(item, t.FullName, prefab, made, depth + 1);
+                        foreach (var entry in Values.Where(e => e.Key.StartsWith(itemKey + ".")))
+                        {
+                            var member = v.GetType().GetField(entry.Key.Substring(itemKey.Length + 1));
+                            member?.SetValue(v, JsonUtility.FromJson(entry.Value, member.FieldType));
+                        }
                         made?.Add(item);
                         items.SetValue(v, n);
                     }
-                    f.SetValue(c, items);
+                    f.SetValue(c, ft.IsArray ? items : Activator.CreateInstance(ft, items));
                     continue;
                 }
                 if (ft == typeof(Material) && f.GetValue(c) == null) { f.SetValue(c, new Material((Shader)null)); continue; } // blank art
