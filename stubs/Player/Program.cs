@@ -142,6 +142,8 @@ namespace Player
                 { "UI.NScreens.SettingsSubScreenViewStateController._screenModes[5]", (null, null, new[] { "UI.NScreens.NotificationsWidget" }) },
                 // NotificationSwitchItem.Toggle: GetComponent<SettingsItem>()
                 { "UI.NScreens.NotificationSwitchItem", (null, null, new[] { "UI.NScreens.SettingsItem" }) },
+                // CommunityWidget._facebookButton: its own button (the social login button of the same field name hides itself)
+                { "UI.NScreens.CommunityWidget._facebookButton", ("communityFacebookButton", null, new string[0]) },
             };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
