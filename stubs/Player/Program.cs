@@ -132,6 +132,15 @@ namespace Player
                     "UI.NScreens.LeagueSystemScreen.LeagueSystemBackgroundRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
                 // NWidgetValue.LabelValue: GetComponentInChildren<NLabelValue>()
                 { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValue" }) },
+                // NWidgetValueSlashValue.LabelValue: GetComponentInChildren<NLabelValueSlashValue>(true)
+                { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValueSlashValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValueSlashValue" }) },
+                // EventSummaryView.OnInitialized: each particle system's GetComponent<Renderer>()
+                { "UI.NScreens.EventsScreen.EventSummaryView._mainUnderlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._mainOverlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureCurrentUnderlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureCurrentOverlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureNextUnderlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureNextOverlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
                 // WidgetButtonPremium.Awake: GetComponent<ViewStateControllerButtonPremium>(), GetComponentInChildren<NLocalizedButton>()
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
@@ -181,6 +190,9 @@ namespace Player
             { "UI.NScreens.SettingsSubScreenViewStateController._screenModes", 8 },
             // NotificationsWidget: one switch for each push type it offers
             { "UI.NScreens.NotificationsWidget._switchItems", 2 },
+            // EventSummaryView: one league button (and its background) for each league from Bronze to Diamond
+            { "UI.NScreens.EventsScreen.EventSummaryView._leagueButtons", 5 },
+            { "UI.NScreens.EventsScreen.EventSummaryView._leagueButtonBgs", 5 },
         };
 
         /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from

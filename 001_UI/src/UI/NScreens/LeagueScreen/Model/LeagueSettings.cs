@@ -47,7 +47,8 @@ namespace UI.NScreens.LeagueScreen.Model
                 {LeagueLevel.Silver, HexToColor("d3d3d3")},
                 {LeagueLevel.Gold, HexToColor("ffe155")},
                 {LeagueLevel.Platinum, HexToColor("a86eff")},
-                {LeagueLevel.Diamond, HexToColor("55e9ff")}
+                {LeagueLevel.Diamond, HexToColor("55e9ff")},
+                {LeagueLevel.None, HexToColor("679ada")}
             };
 
             public static readonly Dictionary<LeagueLevel, Color> TextSubtitle = new Dictionary<LeagueLevel, Color>
@@ -57,7 +58,8 @@ namespace UI.NScreens.LeagueScreen.Model
                 {LeagueLevel.Silver, HexToColor("d3d3d3")},
                 {LeagueLevel.Gold, HexToColor("ffe155")},
                 {LeagueLevel.Platinum, HexToColor("a86eff")},
-                {LeagueLevel.Diamond, HexToColor("55e9ff")}
+                {LeagueLevel.Diamond, HexToColor("55e9ff")},
+                {LeagueLevel.None, HexToColor("679ada")}
             };
 
             public static readonly Dictionary<LeagueLevel, Color> TextTopGradient = new Dictionary<LeagueLevel, Color>
@@ -67,7 +69,8 @@ namespace UI.NScreens.LeagueScreen.Model
                 {LeagueLevel.Silver, HexToColor("ffffff")},
                 {LeagueLevel.Gold, HexToColor("fffb93")},
                 {LeagueLevel.Platinum, HexToColor("f6dfff")},
-                {LeagueLevel.Diamond, HexToColor("a5f3ff")}
+                {LeagueLevel.Diamond, HexToColor("a5f3ff")},
+                {LeagueLevel.None, HexToColor("ffdacc")}
             };
 
             public static readonly Dictionary<LeagueLevel, Color> BackgroundGradient = new Dictionary<LeagueLevel, Color>
@@ -77,7 +80,8 @@ namespace UI.NScreens.LeagueScreen.Model
                 {LeagueLevel.Silver, HexToColor("bfcdd2")},
                 {LeagueLevel.Gold, HexToColor("ffba00")},
                 {LeagueLevel.Platinum, HexToColor("ff00fc")},
-                {LeagueLevel.Diamond, HexToColor("008aff")}
+                {LeagueLevel.Diamond, HexToColor("008aff")},
+                {LeagueLevel.None, HexToColor("0072ff")}
             };
 
             public static readonly Dictionary<LeagueLevel, Color> Frame = new Dictionary<LeagueLevel, Color>
@@ -87,7 +91,8 @@ namespace UI.NScreens.LeagueScreen.Model
                 {LeagueLevel.Silver, HexToColor("bfcdd2")},
                 {LeagueLevel.Gold, HexToColor("ffe850")},
                 {LeagueLevel.Platinum, HexToColor("b750ff")},
-                {LeagueLevel.Diamond, HexToColor("50ecff")}
+                {LeagueLevel.Diamond, HexToColor("50ecff")},
+                {LeagueLevel.None, HexToColor("ff5a00")}
             };
 
             public static readonly Dictionary<LeagueLevel, Color> Lights = new Dictionary<LeagueLevel, Color>
@@ -97,7 +102,8 @@ namespace UI.NScreens.LeagueScreen.Model
                 {LeagueLevel.Silver, HexToColor("6fc3ff")},
                 {LeagueLevel.Gold, HexToColor("ffcc00")},
                 {LeagueLevel.Platinum, HexToColor("a86eff")},
-                {LeagueLevel.Diamond, HexToColor("00f0ff")}
+                {LeagueLevel.Diamond, HexToColor("00f0ff")},
+                {LeagueLevel.None, HexToColor("ffbc8b")}
             };
 
             public static readonly Dictionary<LeagueLevel, Color> Grid = new Dictionary<LeagueLevel, Color>
@@ -107,7 +113,8 @@ namespace UI.NScreens.LeagueScreen.Model
                 {LeagueLevel.Silver, HexToColor("c8f8ff")},
                 {LeagueLevel.Gold, HexToColor("ffde00")},
                 {LeagueLevel.Platinum, HexToColor("a86eff")},
-                {LeagueLevel.Diamond, HexToColor("00f0ff")}
+                {LeagueLevel.Diamond, HexToColor("00f0ff")},
+                {LeagueLevel.None, HexToColor("ffe0cf")}
             };
 
             /// <summary>
