@@ -134,6 +134,10 @@ namespace Player
                 { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValue" }) },
                 // NWidgetValueSlashValue.LabelValue: GetComponentInChildren<NLabelValueSlashValue>(true)
                 { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValueSlashValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValueSlashValue" }) },
+                // EventsListView.OnInitialized: _dragScrollView.GetComponent<BoxCollider>()
+                { "UI.NScreens.EventsScreen.EventsListView._dragScrollView", (null, null, new[] { "UnityEngine.BoxCollider" }) },
+                // EventSummaryView.OnInitialized: FollowWidget.Setup(GetComponent<UIWidget>())
+                { "UI.NScreens.EventsScreen.EventSummaryView", (null, null, new[] { "UIWidget" }) },
                 // EventSummaryView.OnInitialized: each particle system's GetComponent<Renderer>()
                 { "UI.NScreens.EventsScreen.EventSummaryView._mainUnderlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
                 { "UI.NScreens.EventsScreen.EventSummaryView._mainOverlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
