@@ -134,6 +134,12 @@ namespace Player
                 { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValue" }) },
                 // NWidgetValueSlashValue.LabelValue: GetComponentInChildren<NLabelValueSlashValue>(true)
                 { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValueSlashValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValueSlashValue" }) },
+                // CheatsScreen.FillGrid: the rows are clones of itemTemplate in its parent (the grid), each with its own
+                // title, input and accept button
+                { "UI.NScreens.NCheatsScreen.CheatsScreen.itemTemplate", (null, ".grid", new string[0]) },
+                { "UI.NScreens.NCheatsScreen.CheatItemTemplate.title", (null, ".", new string[0]) },
+                { "UI.NScreens.NCheatsScreen.CheatItemTemplate.input", (null, ".", new string[0]) },
+                { "UI.NScreens.NCheatsScreen.CheatItemTemplate.buttonAccept", (null, ".", new string[0]) },
                 // EventsListView.OnInitialized: _dragScrollView.GetComponent<BoxCollider>()
                 { "UI.NScreens.EventsScreen.EventsListView._dragScrollView", (null, null, new[] { "UnityEngine.BoxCollider" }) },
                 // EventSummaryView.OnInitialized: FollowWidget.Setup(GetComponent<UIWidget>())
@@ -183,6 +189,19 @@ namespace Player
             { "UI.NScreens.NotificationsWidget._switchItems[1].NotificationType", "2" },
             // SettingsSlider: the power steps of the battle alert slider (Value indexes them)
             { "UI.NScreens.SettingsSlider._stepValues", "[0, 1000, 10000, 100000]" },
+        };
+
+        /// <summary>Buttons that the scene files wire to a method of the screen or widget, keyed "Type.button object" -> the
+        /// method (the button's EventDelegate).</summary>
+        static readonly Dictionary<string, string> Buttons = new Dictionary<string, string>
+        {
+            // BaseScreen.ShowCheats: the debug button of the base screen
+            { "UI.NScreens.NLocalMapScreen.BaseScreen.CheatsButton", "ShowCheats" },
+            // CheatsScreen: the tab buttons
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.PlanetTabButton", "ButtonUserPlanet1Handler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.GlobalTabButton", "ButtonUserGlobalHandler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.DebugTabButton", "ButtonDebugHandler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.StatesTabButton", "ButtonPreparedStatesHandler" },
         };
 
         /// <summary>Object arrays that the scene files fill, keyed "Type.field": how many blank objects they hold.</summary>
@@ -326,7 +345,14 @@ namespace Player
         {
             var prefab = Resources.Load<GameObject>(path);
             Carry(prefab, type.FullName, prefab, null, 0);
-            Wire(prefab.AddComponent(type), prefab, null, 0);
+            var root = prefab.AddComponent(type);
+            Wire(root, prefab, null, 0);
+            foreach (var button in Buttons.Where(b => b.Key.StartsWith(type.FullName + ".")))
+            {
+                var go = Resources.Load<GameObject>(prefab.name + "/" + button.Key.Substring(type.FullName.Length + 1));
+                go.transform.SetParent(prefab.transform);
+                go.AddComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)root, button.Value));
+            }
             return prefab;
         }
 
@@ -424,8 +450,22 @@ namespace Player
                 made?.Add(go); // after its own blanks: those are woken first
             }
             foreach (var field in byField)
-                if (Wiring.TryGetValue(owner + "." + field.Key, out var w) && w.Parent != null && byField.TryGetValue(w.Parent, out var parent))
-                    field.Value.transform.SetParent(parent.transform);
+                if (Wiring.TryGetValue(owner + "." + field.Key, out var w) && w.Parent != null)
+                {
+                    // the parent: another field's object, or the owner's own object ("."), or a child of it (".name")
+                    if (byField.TryGetValue(w.Parent, out var parent)) field.Value.transform.SetParent(parent.transform);
+                    else if (w.Parent == ".") field.Value.transform.SetParent(c.transform);
+                    else if (w.Parent.StartsWith("."))
+                    {
+                        var child = c.transform.Find(w.Parent.Substring(1))?.gameObject;
+                        if (child == null)
+                        {
+                            child = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + w.Parent.Substring(1)) : new GameObject(w.Parent.Substring(1));
+                            child.transform.SetParent(c.transform);
+                        }
+                        field.Value.transform.SetParent(child.transform);
+                    }
+                }
         }
 
         /// <summary>The empty value that deserialization gives a non-object field left null.</summary>
