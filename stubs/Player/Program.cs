@@ -197,6 +197,8 @@ namespace Player
         {
             // BaseScreen.ShowCheats: the debug button of the base screen
             { "UI.NScreens.NLocalMapScreen.BaseScreen.CheatsButton", "ShowCheats" },
+            // ShowUIScreen.ShowLeagueScreen: the base screen's league button
+            { "UI.NScreens.NLocalMapScreen.BaseScreen.LeagueButton", "UI.Helpers.ShowUIScreen:ShowLeagueScreen" },
             // CheatsScreen: the tab buttons
             { "UI.NScreens.NCheatsScreen.CheatsScreen.PlanetTabButton", "ButtonUserPlanet1Handler" },
             { "UI.NScreens.NCheatsScreen.CheatsScreen.GlobalTabButton", "ButtonUserGlobalHandler" },
@@ -351,7 +353,16 @@ namespace Player
             {
                 var go = Resources.Load<GameObject>(prefab.name + "/" + button.Key.Substring(type.FullName.Length + 1));
                 go.transform.SetParent(prefab.transform);
-                go.AddComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)root, button.Value));
+                // "Method" of the screen, or "Type:Method" of a component that the screen's object carries
+                var target = root;
+                var method = button.Value;
+                if (method.Contains(':'))
+                {
+                    var t = Find(method.Substring(0, method.IndexOf(':')));
+                    target = prefab.GetComponent(t) ?? prefab.AddComponent(t);
+                    method = method.Substring(method.IndexOf(':') + 1);
+                }
+                go.AddComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)target, method));
             }
             return prefab;
         }
