@@ -139,11 +139,24 @@ namespace Player
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
                 // TutorialStandaloneWidget: its buttons take input while the tutorial holds it back (UICamera.RequiredTags
                 // "Tutorial"); OnSimulationAllowedHandler: _completeBtn.GetComponent<BoxCollider>()
+                // ShopScreenView: the wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView), and
+                // each row is a widget (its GetComponent<UIRect>())
+                { "UI.NScreens.NShopScreen.ShopScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NScreens.NShopScreen.NShopItem", (null, null, new[] { "UIWidget" }) },
                 // NQuestScreenV2View.QuestsLoaded: each quest item's GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>()
                 { "UI.NWidgets.V2.NQuestListItemDataView", (null, null, new[] { "QUATELOR.Widgets.NQuestSizePositionAnimatedFollowWidgetComponent" }) },
                 { "UI.NStandalones.TutorialStandaloneWidget._continueBtn", (null, null, new[] { "QUATELOR.Common.NTags.UITag" }) },
                 { "UI.NStandalones.TutorialStandaloneWidget._completeBtn", (null, null, new[] { "UnityEngine.BoxCollider", "QUATELOR.Common.NTags.UITag" }) },
             };
+
+        /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
+        /// the component that the code takes from each.</summary>
+        static readonly Dictionary<string, (int Count, string Component)> Rows = new Dictionary<string, (int, string)>
+        {
+            // ShopScreenView.OnItemInitialize: each row's GetComponent<NShopItem>()
+            { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (4, "UI.NScreens.NShopScreen.NShopItem") },
+        };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
         /// fields' blank objects are their own children, so that each copy shows its own entry.</summary>
@@ -151,6 +164,8 @@ namespace Player
         {
             // NQuestScreenV2View._questPref: one copy for each quest
             "UI.NWidgets.V2.NQuestListItemDataView",
+            // ShopScreenView's rows
+            "UI.NScreens.NShopScreen.NShopItem",
         };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -407,6 +422,14 @@ namespace Player
                 var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? go.AddComponent(ft);
                 if (value is Component vc) Wire(vc, prefab, made, depth + 1);
                 Carry(go, key, prefab, made, depth + 1);
+                if (prefab != null && Rows.TryGetValue(key, out var rows))
+                    for (var n = 0; n < rows.Count; n++)
+                    {
+                        var row = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + name + "Row" + n);
+                        row.transform.SetParent(go.transform);
+                        Carry(row, rows.Component, prefab, made, depth + 1);
+                        Wire(row.AddComponent(Find(rows.Component)), prefab, made, depth + 1);
+                    }
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
