@@ -214,6 +214,12 @@ namespace Player
             { "QUATELORScreens/Quests/RecommendedQuest/QuestBuild", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestProduce", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestResearch", "QUATELOR.Common.NRenderTextureMasterWidget" },
+            // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget (a premium or resource change shown on the header)
+            { "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget", "QUATELOR.Widgets.ValueChangeNotificationWidget" },
+            // the art that a building quest's render texture shows (QuestBuild_ + the building's id + RtContent): its camera
+            // (NRenderTexture.Activate: Content.GetComponentInChildren<Camera>())
+            { "QuestBuild_metalmineRtContent", "UnityEngine.Camera" },
+            { "QuestBuild_mccRtContent", "UnityEngine.Camera" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>

@@ -115,7 +115,10 @@ namespace UnityEngine
         {
             if (m_Destroyed) return;
             foreach (var child in m_Transform.m_Children.ToArray()) child.gameObject.DestroyNow();
-            foreach (var c in m_Components.ToArray()) if (!(c is Transform)) c.DestroyComponentNow();
+            // as in Unity, each component's OnDestroy still finds the object's other components
+            var components = m_Components.ToArray();
+            foreach (var c in components) if (!(c is Transform)) c.DestroyComponentNow(false);
+            foreach (var c in components) if (!(c is Transform)) { c.m_Destroyed = true; m_Components.Remove(c); }
             m_Transform.m_Parent?.m_Children.Remove(m_Transform);
             m_Transform.m_Parent = null;
             m_Transform.m_Destroyed = true;

@@ -213,7 +213,7 @@ namespace UnityEngine
 
         internal bool m_Awoken, m_Started, m_EnabledCalled;
 
-        internal void DestroyComponentNow()
+        internal void DestroyComponentNow(bool remove = true)
         {
             if (m_Destroyed) return;
             if (this is Transform) { m_GameObject.DestroyNow(); return; }
@@ -224,6 +224,7 @@ namespace UnityEngine
                 if (m_Awoken) EngineLoop.Send(this, "OnDestroy");
             }
             (this as MonoBehaviour)?.StopAllCoroutines();
+            if (!remove) return; // the object's destroy marks and removes all its components after their OnDestroy
             m_Destroyed = true;
             go?.m_Components.Remove(this);
         }
