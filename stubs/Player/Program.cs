@@ -137,8 +137,6 @@ namespace Player
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
-                // TutorialStandaloneWidget: its buttons take input while the tutorial holds it back (UICamera.RequiredTags
-                // "Tutorial"); OnSimulationAllowedHandler: _completeBtn.GetComponent<BoxCollider>()
                 // ShopScreenView: the wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView), and
                 // each row is a widget (its GetComponent<UIRect>())
                 { "UI.NScreens.NShopScreen.ShopScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
@@ -146,6 +144,8 @@ namespace Player
                 { "UI.NScreens.NShopScreen.NShopItem", (null, null, new[] { "UIWidget" }) },
                 // NQuestScreenV2View.QuestsLoaded: each quest item's GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>()
                 { "UI.NWidgets.V2.NQuestListItemDataView", (null, null, new[] { "QUATELOR.Widgets.NQuestSizePositionAnimatedFollowWidgetComponent" }) },
+                // TutorialStandaloneWidget: its buttons take input while the tutorial holds it back (UICamera.RequiredTags
+                // "Tutorial"); OnSimulationAllowedHandler: _completeBtn.GetComponent<BoxCollider>()
                 { "UI.NStandalones.TutorialStandaloneWidget._continueBtn", (null, null, new[] { "QUATELOR.Common.NTags.UITag" }) },
                 { "UI.NStandalones.TutorialStandaloneWidget._completeBtn", (null, null, new[] { "UnityEngine.BoxCollider", "QUATELOR.Common.NTags.UITag" }) },
             };

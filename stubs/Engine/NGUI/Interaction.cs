@@ -236,7 +236,7 @@ public class UICamera : MonoBehaviour
     /// OnPress(false), OnClick. Returns false when input is held back (see HeldBack).</summary>
     public static bool Click(GameObject go)
     {
-        if (HeldBack != null && !Tagged(go)) return false;
+        if (HeldBackFrom(go) != null) return false;
         hoveredObject = go;
         try
         {
@@ -249,15 +249,16 @@ public class UICamera : MonoBehaviour
         finally { currentTouch = null; currentTouchID = -100; hoveredObject = null; }
         return true;
     }
-    /// <summary>While only RequiredTags hold input back, an object that carries one of them (a tag component's TagID, on
-    /// it or a parent) still takes it.</summary>
-    static bool Tagged(GameObject go)
+    /// <summary>Why NGUI input is held back from this object, or null: with RequiredTags set, only an object that
+    /// carries (itself or a parent) a tag component (a component with a string field TagID) of a required tag gets it.</summary>
+    public static string HeldBackFrom(GameObject go)
     {
-        if (ignoreAllEvents || InputAnimationLocked || go == null) return false;
+        if (HeldBack == null) return null;
+        if (ignoreAllEvents || InputAnimationLocked || go == null) return HeldBack;
         for (var t = go.transform; t != null; t = t.parent)
-            foreach (var c in t.GetComponents<Component>())
-                if (c != null && c.GetType().GetField("TagID")?.GetValue(c) is string tag && RequiredTags.Contains(tag)) return true;
-        return false;
+            foreach (var c in t.gameObject.GetComponents<Component>())
+                if (c != null && c.GetType().GetField("TagID")?.GetValue(c) is string id && RequiredTags.Contains(id)) return null;
+        return HeldBack;
     }
     /// <summary>Why NGUI input is held back now (ignoreAllEvents, RequiredTags, InputAnimationLocked), or null.</summary>
     public static string HeldBack => ignoreAllEvents ? "UICamera.ignoreAllEvents" : RequiredTags.Count > 0 ? "UICamera.RequiredTags: " + string.Join(", ", RequiredTags)
