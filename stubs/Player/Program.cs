@@ -137,6 +137,11 @@ namespace Player
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
+                // BaseScreenQuestsPanel.SetState switches each description's parent on or off: each lies in a container of its own
+                { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._recommendedDescription", (null, "_containerTransform", new string[0]) },
+                { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._completedDescription", (null, "_completedWidget", new string[0]) },
+                // the base screen holds the reward centre's button (RewardCenterButton: its own button opens the screen)
+                { "UI.NScreens.NLocalMapScreen.BaseScreen", (null, null, new[] { "UI.NScreens.RewardCenterButton" }) },
                 // ShopScreenView: the wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView), and
                 // each row is a widget (its GetComponent<UIRect>())
                 { "UI.NScreens.NShopScreen.ShopScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
