@@ -164,6 +164,16 @@ namespace Player
                 { "UI.NScreens.NotificationSwitchItem", (null, null, new[] { "UI.NScreens.SettingsItem" }) },
                 // CommunityWidget._facebookButton: its own button (the social login button of the same field name hides itself)
                 { "UI.NScreens.CommunityWidget._facebookButton", ("communityFacebookButton", null, new string[0]) },
+                // BaseScreenQuestsPanel.SetState switches each description's parent on or off: each lies in a container of its own
+                { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._recommendedDescription", (null, "_containerTransform", new string[0]) },
+                { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._completedDescription", (null, "_completedWidget", new string[0]) },
+                // the base screen holds the reward centre's button (RewardCenterButton: its own button opens the screen)
+                { "UI.NScreens.NLocalMapScreen.BaseScreen", (null, null, new[] { "UI.NScreens.RewardCenterButton" }) },
+                // ShopScreenView: the wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView), and
+                // each row is a widget (its GetComponent<UIRect>())
+                { "UI.NScreens.NShopScreen.ShopScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NScreens.NShopScreen.NShopItem", (null, null, new[] { "UIWidget" }) },
                 // NQuestScreenV2View.QuestsLoaded: each quest item's GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>()
                 { "UI.NWidgets.V2.NQuestListItemDataView", (null, null, new[] { "QUATELOR.Widgets.NQuestSizePositionAnimatedFollowWidgetComponent" }) },
                 // TutorialStandaloneWidget: its buttons take input while the tutorial holds it back (UICamera.RequiredTags
@@ -172,12 +182,22 @@ namespace Player
                 { "UI.NStandalones.TutorialStandaloneWidget._completeBtn", (null, null, new[] { "UnityEngine.BoxCollider", "QUATELOR.Common.NTags.UITag" }) },
             };
 
+        /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
+        /// the component that the code takes from each.</summary>
+        static readonly Dictionary<string, (int Count, string Component)> Rows = new Dictionary<string, (int, string)>
+        {
+            // ShopScreenView.OnItemInitialize: each row's GetComponent<NShopItem>()
+            { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (4, "UI.NScreens.NShopScreen.NShopItem") },
+        };
+
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
         /// fields' blank objects are their own children, so that each copy shows its own entry.</summary>
         static readonly HashSet<string> Templates = new HashSet<string>
         {
             // NQuestScreenV2View._questPref: one copy for each quest
             "UI.NWidgets.V2.NQuestListItemDataView",
+            // ShopScreenView's rows
+            "UI.NScreens.NShopScreen.NShopItem",
         };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -253,6 +273,12 @@ namespace Player
             { "QUATELORScreens/Quests/RecommendedQuest/QuestBuild", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestProduce", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestResearch", "QUATELOR.Common.NRenderTextureMasterWidget" },
+            // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget (a premium or resource change shown on the header)
+            { "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget", "QUATELOR.Widgets.ValueChangeNotificationWidget" },
+            // the art that a building quest's render texture shows (QuestBuild_ + the building's id + RtContent): its camera
+            // (NRenderTexture.Activate: Content.GetComponentInChildren<Camera>())
+            { "QuestBuild_metalmineRtContent", "UnityEngine.Camera" },
+            { "QuestBuild_mccRtContent", "UnityEngine.Camera" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
@@ -488,6 +514,14 @@ namespace Player
                 var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? go.AddComponent(ft);
                 if (value is Component vc) Wire(vc, prefab, made, depth + 1);
                 Carry(go, key, prefab, made, depth + 1);
+                if (prefab != null && Rows.TryGetValue(key, out var rows))
+                    for (var n = 0; n < rows.Count; n++)
+                    {
+                        var row = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + name + "Row" + n);
+                        row.transform.SetParent(go.transform);
+                        Carry(row, rows.Component, prefab, made, depth + 1);
+                        Wire(row.AddComponent(Find(rows.Component)), prefab, made, depth + 1);
+                    }
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
