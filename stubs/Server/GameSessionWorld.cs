@@ -294,6 +294,12 @@ namespace StandInServer
                         }
                     }
                 }
+                catch (SharedException e)
+                {
+                    // The shared logic's own refusal (e.g. a cheat without the right to use cheats) goes back as its code.
+                    Log.Write("game", command.GetType().Name + " refused: " + e.Code);
+                    result = VoidResult.CreateFailed(e.Code);
+                }
                 catch (Exception e)
                 {
                     Log.Write("game", command.GetType().Name + " crashed: " + e);
