@@ -7,6 +7,7 @@ using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.SharedLogic.Transferable;
+using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Transferable;
 using SA.Shared.Logic.Transferable.GalaxyLogic;
 using SA.Shared.Logic.Transferable.MapLogic;
@@ -91,6 +92,7 @@ namespace StandInServer
                 _account.Advance?.Invoke();
                 TickItems();
                 _account.Save();
+                CheckLeagueChange();
             }
             catch (Exception e)
             {
@@ -141,6 +143,7 @@ namespace StandInServer
             if (!_world.Accounts.TryGetValue(_connection.ProfileId ?? string.Empty, out var account))
                 account = Account.Create(_world, _connection.ProfileId ?? string.Empty, connection);
             SetAccount(account);
+            _account?.ApplyRights(_world);
             if (_account == null)
             {
                 callback(DataResult<VerificationResult>.CreateSuccessData(new VerificationResult
@@ -231,6 +234,7 @@ namespace StandInServer
                     UniqueId = EventSchedule.UniqueId(start),
                     Milestones = start.Params.Milestones,
                     Rewards = start.Params.Rewards,
+                    EntityInfo = EventEntity(start.Params, EventSchedule.UniqueId(start)),
                 })
                 .ToList();
             callback(new ClientToGameProtocol.GetCurrentEventsResponse { CurrentEvents = current }.MessagePackSerialize());
@@ -272,6 +276,7 @@ namespace StandInServer
                     if (user == null)
                         throw new InvalidOperationException("No user to run " + command.GetType().Name + " on");
                     _account.Advance?.Invoke();
+                    var resourcesBefore = user.Planets.Planet?.Resources ?? default(Resources);
                     var firstNewTimeline = user.Timelines.LastTimelineProcessId;
                     result = command.Validate(user);
                     if (result.Success)
@@ -279,6 +284,7 @@ namespace StandInServer
                     if (result.Success)
                     {
                         _account.Save();
+                        CountEventPoints(command, resourcesBefore);
                         // The client hears of each timeline that the command started.
                         for (var id = firstNewTimeline; id < user.Timelines.LastTimelineProcessId; id++)
                         {
@@ -287,6 +293,12 @@ namespace StandInServer
                                     new GameToClientProtocol.ConfirmTimelineProcessCreation { TimelineId = id }.MessagePackSerialize());
                         }
                     }
+                }
+                catch (SharedException e)
+                {
+                    // The shared logic's own refusal (e.g. a cheat without the right to use cheats) goes back as its code.
+                    Log.Write("game", command.GetType().Name + " refused: " + e.Code);
+                    result = VoidResult.CreateFailed(e.Code);
                 }
                 catch (Exception e)
                 {
