@@ -131,12 +131,29 @@ namespace Player
                     "UI.NScreens.LeagueSystemScreen.LeagueSystemBackgroundRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
                 // NWidgetValue.LabelValue: GetComponentInChildren<NLabelValue>()
                 { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValue" }) },
+                // NWidgetValueSlashValue.LabelValue: GetComponentInChildren<NLabelValueSlashValue>(true)
+                { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValueSlashValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValueSlashValue" }) },
+                // CheatsScreen.FillGrid: the rows are clones of itemTemplate in its parent (the grid), each with its own
+                // title, input and accept button
+                { "UI.NScreens.NCheatsScreen.CheatsScreen.itemTemplate", (null, ".grid", new string[0]) },
+                { "UI.NScreens.NCheatsScreen.CheatItemTemplate.title", (null, ".", new string[0]) },
+                { "UI.NScreens.NCheatsScreen.CheatItemTemplate.input", (null, ".", new string[0]) },
+                { "UI.NScreens.NCheatsScreen.CheatItemTemplate.buttonAccept", (null, ".", new string[0]) },
+                // EventsListView.OnInitialized: _dragScrollView.GetComponent<BoxCollider>()
+                { "UI.NScreens.EventsScreen.EventsListView._dragScrollView", (null, null, new[] { "UnityEngine.BoxCollider" }) },
+                // EventSummaryView.OnInitialized: FollowWidget.Setup(GetComponent<UIWidget>())
+                { "UI.NScreens.EventsScreen.EventSummaryView", (null, null, new[] { "UIWidget" }) },
+                // EventSummaryView.OnInitialized: each particle system's GetComponent<Renderer>()
+                { "UI.NScreens.EventsScreen.EventSummaryView._mainUnderlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._mainOverlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureCurrentUnderlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureCurrentOverlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureNextUnderlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureNextOverlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
                 // WidgetButtonPremium.Awake: GetComponent<ViewStateControllerButtonPremium>(), GetComponentInChildren<NLocalizedButton>()
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
-                // NWidgetValueSlashValue.LabelValue: GetComponentInChildren<NLabelValueSlashValue>()
-                { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValueSlashValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValueSlashValue" }) },
                 // UnitInfoAnimator.Awake: GetComponent<ViewStateControllerUnitInfoWidget>()
                 { "UI.NScreens.ShipyardScreen.Widgets.UnitInfoAnimator", (null, null, new[] { "ViewStateControllerUnitInfoWidget" }) },
                 // NPromoOffersScreen.ActivateContents: _fadeAnimationWidget (an AlphaAnimationWidget) fades the screen's panel
@@ -174,6 +191,24 @@ namespace Player
                 // NMessengerMainMenu: GetComponentInChildren<UICenterOnChild>() centres on the tab contents, the children of
                 // _contentParent (see Children)
                 { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (null, ".", new[] { "UICenterOnChild" }) },
+                // SettingsSubScreenViewStateController.SwitchMode: _screenModes[(int)SettingsMode] holds each section's widget
+                { "UI.NScreens.SettingsSubScreenViewStateController._screenModes[2]", (null, null, new[] { "UI.NScreens.ParametersWidget" }) },
+                { "UI.NScreens.SettingsSubScreenViewStateController._screenModes[3]", (null, null, new[] { "UI.NScreens.CommunityWidget" }) },
+                { "UI.NScreens.SettingsSubScreenViewStateController._screenModes[5]", (null, null, new[] { "UI.NScreens.NotificationsWidget" }) },
+                // NotificationSwitchItem.Toggle: GetComponent<SettingsItem>()
+                { "UI.NScreens.NotificationSwitchItem", (null, null, new[] { "UI.NScreens.SettingsItem" }) },
+                // CommunityWidget._facebookButton: its own button (the social login button of the same field name hides itself)
+                { "UI.NScreens.CommunityWidget._facebookButton", ("communityFacebookButton", null, new string[0]) },
+                // BaseScreenQuestsPanel.SetState switches each description's parent on or off: each lies in a container of its own
+                { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._recommendedDescription", (null, "_containerTransform", new string[0]) },
+                { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._completedDescription", (null, "_completedWidget", new string[0]) },
+                // the base screen holds the reward centre's button (RewardCenterButton: its own button opens the screen)
+                { "UI.NScreens.NLocalMapScreen.BaseScreen", (null, null, new[] { "UI.NScreens.RewardCenterButton" }) },
+                // ShopScreenView: the wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView), and
+                // each row is a widget (its GetComponent<UIRect>())
+                { "UI.NScreens.NShopScreen.ShopScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NScreens.NShopScreen.NShopItem", (null, null, new[] { "UIWidget" }) },
                 // NQuestScreenV2View.QuestsLoaded: each quest item's GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>()
                 { "UI.NWidgets.V2.NQuestListItemDataView", (null, null, new[] { "QUATELOR.Widgets.NQuestSizePositionAnimatedFollowWidgetComponent" }) },
                 // TutorialStandaloneWidget: its buttons take input while the tutorial holds it back (UICamera.RequiredTags
@@ -225,12 +260,22 @@ namespace Player
                 { "QUATELOR.Common.NContextUseListItem.Content", (null, null, new[] { "ViewStateControllerShopListItem" }) },
             };
 
+        /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
+        /// the component that the code takes from each.</summary>
+        static readonly Dictionary<string, (int Count, string Component)> Rows = new Dictionary<string, (int, string)>
+        {
+            // ShopScreenView.OnItemInitialize: each row's GetComponent<NShopItem>()
+            { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (4, "UI.NScreens.NShopScreen.NShopItem") },
+        };
+
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
         /// fields' blank objects are their own children, so that each copy shows its own entry.</summary>
         static readonly HashSet<string> Templates = new HashSet<string>
         {
             // NQuestScreenV2View._questPref: one copy for each quest
             "UI.NWidgets.V2.NQuestListItemDataView",
+            // ShopScreenView's rows
+            "UI.NScreens.NShopScreen.NShopItem",
         };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -256,6 +301,26 @@ namespace Player
                 { ""Type"": ""LabelsFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.5 } },
                 { ""Type"": ""LabelsNoFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 2 } },
                 { ""Type"": ""FlightsBattlesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } } ] }" },
+            // NotificationsWidget: the push type of each switch (PushTypes.Attack, PushTypes.DailyEvents)
+            { "UI.NScreens.NotificationsWidget._switchItems[0].NotificationType", "256" },
+            { "UI.NScreens.NotificationsWidget._switchItems[1].NotificationType", "2" },
+            // SettingsSlider: the power steps of the battle alert slider (Value indexes them)
+            { "UI.NScreens.SettingsSlider._stepValues", "[0, 1000, 10000, 100000]" },
+        };
+
+        /// <summary>Buttons that the scene files wire to a method of the screen or widget, keyed "Type.button object" -> the
+        /// method (the button's EventDelegate).</summary>
+        static readonly Dictionary<string, string> Buttons = new Dictionary<string, string>
+        {
+            // BaseScreen.ShowCheats: the debug button of the base screen
+            { "UI.NScreens.NLocalMapScreen.BaseScreen.CheatsButton", "ShowCheats" },
+            // ShowUIScreen.ShowLeagueScreen: the base screen's league button
+            { "UI.NScreens.NLocalMapScreen.BaseScreen.LeagueButton", "UI.Helpers.ShowUIScreen:ShowLeagueScreen" },
+            // CheatsScreen: the tab buttons
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.PlanetTabButton", "ButtonUserPlanet1Handler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.GlobalTabButton", "ButtonUserGlobalHandler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.DebugTabButton", "ButtonDebugHandler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.StatesTabButton", "ButtonPreparedStatesHandler" },
         };
 
         /// <summary>Object arrays that the scene files fill, keyed "Type.field": how many blank objects they hold.</summary>
@@ -263,6 +328,13 @@ namespace Player
         {
             // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
+            // SettingsSubScreenViewStateController.SwitchMode: one section object for each SettingsMode
+            { "UI.NScreens.SettingsSubScreenViewStateController._screenModes", 8 },
+            // NotificationsWidget: one switch for each push type it offers
+            { "UI.NScreens.NotificationsWidget._switchItems", 2 },
+            // EventSummaryView: one league button (and its background) for each league from Bronze to Diamond
+            { "UI.NScreens.EventsScreen.EventSummaryView._leagueButtons", 5 },
+            { "UI.NScreens.EventsScreen.EventSummaryView._leagueButtonBgs", 5 },
             // MultipleTargetsAlphaAnimationWidget.Awake: a widget with no targets reports an init error when animated (the
             // base screen's content hide, on every screen opened over it)
             { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
@@ -354,6 +426,10 @@ namespace Player
             { "RocketTower_static_rt", "QUATELOR.Common.UIRenderTexture" },
             // LocalModeTimelineViewsPool.Get: a process label of a base building's running timeline
             { "QUATELORScreens/Base/Prefab_BaseScreenProcessLabel", "UI.NScreens.NLocalMapScreen.LocalModeTimelineView" },
+            // the art that a building quest's render texture shows (QuestBuild_ + the building's id + RtContent): its camera
+            // (NRenderTexture.Activate: Content.GetComponentInChildren<Camera>())
+            { "QuestBuild_metalmineRtContent", "UnityEngine.Camera" },
+            { "QuestBuild_mccRtContent", "UnityEngine.Camera" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
@@ -484,7 +560,23 @@ namespace Player
         {
             var prefab = Resources.Load<GameObject>(path);
             for (var t = type; IsClient(t); t = t.BaseType) Carry(prefab, t.FullName, prefab, null, 0);
-            Wire(prefab.AddComponent(type), prefab, null, 0);
+            var root = prefab.AddComponent(type);
+            Wire(root, prefab, null, 0);
+            foreach (var button in Buttons.Where(b => b.Key.StartsWith(type.FullName + ".")))
+            {
+                var go = Resources.Load<GameObject>(prefab.name + "/" + button.Key.Substring(type.FullName.Length + 1));
+                go.transform.SetParent(prefab.transform);
+                // "Method" of the screen, or "Type:Method" of a component that the screen's object carries
+                var target = root;
+                var method = button.Value;
+                if (method.Contains(':'))
+                {
+                    var t = Find(method.Substring(0, method.IndexOf(':')));
+                    target = prefab.GetComponent(t) ?? prefab.AddComponent(t);
+                    method = method.Substring(method.IndexOf(':') + 1);
+                }
+                go.AddComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)target, method));
+            }
             return prefab;
         }
 
@@ -541,19 +633,30 @@ namespace Player
             foreach (var f in Serialized(c.GetType()))
             {
                 var ft = f.FieldType;
-                if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && Counts.TryGetValue(owner + "." + f.Name, out var count))
+                var element = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+                if (element != null && typeof(Object).IsAssignableFrom(element) && Counts.TryGetValue(owner + "." + f.Name, out var count))
                 {
-                    var items = Array.CreateInstance(ft.GetElementType(), count);
+                    var items = Array.CreateInstance(element, count);
                     for (var n = 0; n < count; n++)
                     {
                         var item = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
                         if (prefab != null) item.transform.SetParent(s_Home ?? prefab.transform); else item.SetActive(false);
-                        var v = ft.GetElementType() == typeof(GameObject) ? (Object)item : item.AddComponent(ft.GetElementType());
+                        var v = element == typeof(GameObject) ? (Object)item : item.AddComponent(element);
                         if (v is Component ic) Wire(ic, prefab, made, depth + 1);
+                        // what the item carries ("Type.field[n]": a section of the owner, wired at the owner's depth), and its
+                        // own serialized values ("Type.field[n].member")
+                        var itemKey = owner + "." + f.Name + "[" + n + "]";
+                        Carry(item, itemKey, prefab, made, depth);
+                        for (var t = v.GetType(); IsClient(t); t = t.BaseType) Carry(item, t.FullName, prefab, made, depth + 1);
+                        foreach (var entry in Values.Where(e => e.Key.StartsWith(itemKey + ".")))
+                        {
+                            var member = v.GetType().GetField(entry.Key.Substring(itemKey.Length + 1));
+                            member?.SetValue(v, JsonUtility.FromJson(entry.Value, member.FieldType));
+                        }
                         made?.Add(item);
                         items.SetValue(v, n);
                     }
-                    f.SetValue(c, items);
+                    f.SetValue(c, ft.IsArray ? items : Activator.CreateInstance(ft, items));
                     continue;
                 }
                 if (ft == typeof(Material) && f.GetValue(c) == null) { f.SetValue(c, new Material((Shader)null)); continue; } // blank art
@@ -593,6 +696,14 @@ namespace Player
                 var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(subType ?? ft) ?? go.AddComponent(ft);
                 if (value is Component vc && !sub) Wire(vc, prefab, made, depth + 1);
                 if (!sub) Carry(go, key, prefab, made, depth + 1);
+                if (prefab != null && Rows.TryGetValue(key, out var rows))
+                    for (var n = 0; n < rows.Count; n++)
+                    {
+                        var row = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + name + "Row" + n);
+                        row.transform.SetParent(go.transform);
+                        Carry(row, rows.Component, prefab, made, depth + 1);
+                        Wire(row.AddComponent(Find(rows.Component)), prefab, made, depth + 1);
+                    }
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
@@ -613,9 +724,19 @@ namespace Player
             foreach (var field in byField)
                 if (Wiring.TryGetValue(owner + "." + field.Key, out var w) && w.Parent != null)
                 {
-                    // "." : the owner's own object
-                    if (w.Parent == ".") field.Value.transform.SetParent(c.transform);
-                    else if (byField.TryGetValue(w.Parent, out var parent)) field.Value.transform.SetParent(parent.transform);
+                    // the parent: another field's object, or the owner's own object ("."), or a child of it (".name")
+                    if (byField.TryGetValue(w.Parent, out var parent)) field.Value.transform.SetParent(parent.transform);
+                    else if (w.Parent == ".") field.Value.transform.SetParent(c.transform);
+                    else if (w.Parent.StartsWith("."))
+                    {
+                        var child = c.transform.Find(w.Parent.Substring(1))?.gameObject;
+                        if (child == null)
+                        {
+                            child = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + w.Parent.Substring(1)) : new GameObject(w.Parent.Substring(1));
+                            child.transform.SetParent(c.transform);
+                        }
+                        field.Value.transform.SetParent(child.transform);
+                    }
                 }
         }
 
