@@ -258,6 +258,8 @@ namespace Player
                 { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (null, "_scrollView", new string[0]) },
                 // NContextUseListItem.Awake: Content.GetComponent<ViewStateControllerWithPresetup>() switches the row's buy/use state
                 { "QUATELOR.Common.NContextUseListItem.Content", (null, null, new[] { "ViewStateControllerShopListItem" }) },
+                // the header's home button carries the HomeButton behaviour, whose OnHomeButtonPress its On Click calls (Clicks)
+                { "UI.NStandalones.Header.HeaderStandaloneWidgetView.HomeButton", (null, null, new[] { "UI.NWidgets.NMisc.HomeButton" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -360,6 +362,8 @@ namespace Player
         {
             // ShipyardProductionStateView.OnBuildClick: the train button builds the chosen count
             { "UI.NScreens.ShipyardScreen.States.ShipyardProductionStateView.TrainButton", "OnBuildClick" },
+            // "Component:Method": the handler is a component of the button's own object (HomeButton: base <-> galaxy map)
+            { "UI.NStandalones.Header.HeaderStandaloneWidgetView.HomeButton", "UI.NWidgets.NMisc.HomeButton:OnHomeButtonPress" },
             // "Type/child": a button of the prefab that no field names, a child of the component's object
             // ShipyardProgressStateView.OnCancelClick: the running batch's cancel button
             { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView/CancelButton", "OnCancelClick" },
@@ -707,7 +711,9 @@ namespace Player
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
-                if (value is UIButton button && Clicks.TryGetValue(key, out var method)) button.onClick.Add(new EventDelegate((MonoBehaviour)c, method));
+                if (value is UIButton button && Clicks.TryGetValue(key, out var method))
+                    button.onClick.Add(method.Contains(':') ? new EventDelegate((MonoBehaviour)go.GetComponent(Find(method.Split(':')[0])), method.Split(':')[1])
+                                                            : new EventDelegate((MonoBehaviour)c, method));
                 f.SetValue(c, value);
                 byField[f.Name] = go;
                 if (Children.TryGetValue(key, out var kids))
