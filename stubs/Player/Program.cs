@@ -137,6 +137,18 @@ namespace Player
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
+                // RewardCenterList.Update: _centeringAnchor.UpdateAnchors() (a UIRect: the scene gives a widget)
+                { "UI.NScreens.RewardCenterList._centeringAnchor", (null, null, new[] { "UIWidget" }) },
+                // RewardCenterList: its wrap content lies in the scroll view's panel; each row (RewardContainer) is a widget with
+                // a table and an anchor widget, and copies its item template (GetComponent<RewardCenterItem>())
+                { "UI.NScreens.RewardCenterList._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.RewardCenterList._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NScreens.RewardContainer", (null, null, new[] { "UIWidget" }) },
+                // RewardItemFxPanel.UIPanel: Panel.GetComponent<UIPanel>() (a collected item flies over it)
+                { "UI.NScreens.RewardItemFxPanel.Panel", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.RewardContainer._itemsTable", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.RewardContainer._tableAnchor", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.RewardContainer._itemPrefab", (null, null, new[] { "UI.NScreens.RewardCenterItem", "UIWidget" }) },
                 // BaseScreenQuestsPanel.SetState switches each description's parent on or off: each lies in a container of its own
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._recommendedDescription", (null, "_containerTransform", new string[0]) },
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._completedDescription", (null, "_completedWidget", new string[0]) },
@@ -161,6 +173,15 @@ namespace Player
         {
             // ShopScreenView.OnItemInitialize: each row's GetComponent<NShopItem>()
             { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (4, "UI.NScreens.NShopScreen.NShopItem") },
+            // RewardCenterList.OnInitializeItem: each row's GetComponent<RewardContainer>()
+            { "UI.NScreens.RewardCenterList._wrapContent", (2, "UI.NScreens.RewardContainer") },
+        };
+
+        /// <summary>Lists of components that the scene fills with the rows of another field's object, keyed "Type.field": that field.</summary>
+        static readonly Dictionary<string, string> Lists = new Dictionary<string, string>
+        {
+            // RewardCenterList.Subscribe: each row's RewardUpdated
+            { "UI.NScreens.RewardCenterList._rewardContainers", "_wrapContent" },
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -171,6 +192,9 @@ namespace Player
             "UI.NWidgets.V2.NQuestListItemDataView",
             // ShopScreenView's rows
             "UI.NScreens.NShopScreen.NShopItem",
+            // the reward centre's rows and the item template that each row copies
+            "UI.NScreens.RewardContainer",
+            "UI.NScreens.RewardCenterItem",
         };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -178,6 +202,8 @@ namespace Player
         {
             // the tag that the tutorial widget's buttons carry (TutorialHelper.EnterTutorialMode requires "Tutorial")
             { "QUATELOR.Common.NTags.UITag.TagID", @"""Tutorial""" },
+            // RewardContainer.SetItemsWidth: the items table's columns (two items a row)
+            { "UI.NScreens.RewardContainer._itemsTable.columns", "2" },
             // RecommendedQuestWidget.ShowBuild / ShowProduce set up the first render texture of the quest's visuals
             { "QUATELOR.Common.NRenderTextureMasterWidget._renderTexturesData", @"[ { ""BundleName"": """", ""ContentPath"": """" } ]" },
             // MapProvidersController.Init takes an entry for each provider type; each provider runs while the
@@ -376,8 +402,9 @@ namespace Player
             if (!IsClient(c.GetType())) return;
             var owner = c.GetType().FullName;
             var (home, homePath) = (s_Home, s_HomePath);
-            if (prefab != null && Templates.Contains(owner)) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name);
-            try { WireFields(c, owner, prefab, made, depth); }
+            var template = prefab != null && Templates.Contains(owner);
+            if (template) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name);
+            try { WireFields(c, owner, prefab, made, template ? Math.Min(depth, 1) : depth); } // a template is wired as deep as a screen
             finally { (s_Home, s_HomePath) = (home, homePath); }
         }
 
@@ -413,11 +440,13 @@ namespace Player
                     else if (f.GetValue(c) == null) f.SetValue(c, Empty(ft, 0));
                     continue;
                 }
-                if (depth > 4 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))) continue;
-                if (f.GetValue(c) is Object current && current != null) continue;
-
                 var key = owner + "." + f.Name;
                 Wiring.TryGetValue(key, out var w);
+                // a field of an abstract component type takes the concrete component that the Wiring table gives its object
+                var carried = ft.IsAbstract && w.Components != null && w.Components.Any(n => Find(n) is Type t && ft.IsAssignableFrom(t));
+                if (depth > 4 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || carried)))) continue;
+                if (f.GetValue(c) is Object current && current != null) continue;
+
                 var name = w.Name ?? f.Name.TrimStart('_');
                 GameObject go;
                 if (prefab != null)
@@ -430,9 +459,10 @@ namespace Player
                     go = new GameObject(name);
                     go.SetActive(false);
                 }
-                var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? go.AddComponent(ft);
+                var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? (carried ? null : go.AddComponent(ft));
                 if (value is Component vc) Wire(vc, prefab, made, depth + 1);
                 Carry(go, key, prefab, made, depth + 1);
+                value = value ?? go.GetComponent(ft);
                 if (prefab != null && Rows.TryGetValue(key, out var rows))
                     for (var n = 0; n < rows.Count; n++)
                     {
@@ -442,6 +472,8 @@ namespace Player
                         Wire(row.AddComponent(Find(rows.Component)), prefab, made, depth + 1);
                     }
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
+                foreach (var v in Values.Where(v => v.Key.StartsWith(key + "."))) // a value of the object's component set in the scene
+                    if (value.GetType().GetField(v.Key.Substring(key.Length + 1)) is FieldInfo vf) vf.SetValue(value, JsonUtility.FromJson(v.Value, vf.FieldType));
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
                 f.SetValue(c, value);
@@ -451,6 +483,11 @@ namespace Player
             foreach (var field in byField)
                 if (Wiring.TryGetValue(owner + "." + field.Key, out var w) && w.Parent != null && byField.TryGetValue(w.Parent, out var parent))
                     field.Value.transform.SetParent(parent.transform);
+            foreach (var list in Lists.Where(l => l.Key.StartsWith(owner + ".")))
+                if (c.GetType().GetField(list.Key.Substring(owner.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo lf
+                    && lf.GetValue(c) is System.Collections.IList items && byField.TryGetValue(list.Value, out var rowsObject))
+                    foreach (Transform row in rowsObject.transform)
+                        if (row.GetComponent(lf.FieldType.GetGenericArguments()[0]) is Component rc) items.Add(rc);
         }
 
         /// <summary>A serialized value's entries (a list's items, or the value itself) get a blank object in each component
