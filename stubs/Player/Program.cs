@@ -190,6 +190,8 @@ namespace Player
         {
             // NQuestScreenV2View._questPref: one copy for each quest
             "UI.NWidgets.V2.NQuestListItemDataView",
+            // a tab's own button and states (the shop's six tabs)
+            "QUATELOR.Widgets.NAnimatedTab",
             // ShopScreenView's rows
             "UI.NScreens.NShopScreen.NShopItem",
             // the reward centre's rows and the item template that each row copies
@@ -202,6 +204,19 @@ namespace Player
         {
             // the tag that the tutorial widget's buttons carry (TutorialHelper.EnterTutorialMode requires "Tutorial")
             { "QUATELOR.Common.NTags.UITag.TagID", @"""Tutorial""" },
+            // the shop's tabs: their groups (ShopScreenView.TabGroupMain, TagGroupCategory) and ids (HeaderTab, CategoryTab)
+            { "UI.NScreens.NShopScreen.ShopScreenView._shopTab._groupId", @"""ShopHeaderTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._shopTab._id", "0" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._inventoryTab._groupId", @"""ShopHeaderTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._inventoryTab._id", "1" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._resourcesTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._resourcesTab._id", "0" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._investigationTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._investigationTab._id", "1" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._battleTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._battleTab._id", "2" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._timeReduceTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._timeReduceTab._id", "3" },
             // RewardContainer.SetItemsWidth: the items table's columns (two items a row)
             { "UI.NScreens.RewardContainer._itemsTable.columns", "2" },
             // RecommendedQuestWidget.ShowBuild / ShowProduce set up the first render texture of the quest's visuals
@@ -473,7 +488,7 @@ namespace Player
                     }
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var v in Values.Where(v => v.Key.StartsWith(key + "."))) // a value of the object's component set in the scene
-                    if (value.GetType().GetField(v.Key.Substring(key.Length + 1)) is FieldInfo vf) vf.SetValue(value, JsonUtility.FromJson(v.Value, vf.FieldType));
+                    if (value.GetType().GetField(v.Key.Substring(key.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo vf) vf.SetValue(value, JsonUtility.FromJson(v.Value, vf.FieldType));
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
                 f.SetValue(c, value);
