@@ -125,6 +125,14 @@ namespace Player
                 { "UI.NScreens.NMessengerScreen.NMessengerMainMenu", (null, null, new[] { "UICenterOnChild" }) },
                 // NPromoOffersScreen.ScreenPanel: GetComponent<UIPanel>()
                 { "UI.NScreens.NPromoScreen.NPromoOffersScreen", (null, null, new[] { "UIPanel" }) },
+                // NPromoOffersScreen.CreateOfferWidgets: each copy of the offer template's GetComponent<PromoOfferWidget>()
+                { "UI.NScreens.NPromoScreen.NPromoOffersScreen._offerWidgetPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.PromoOfferWidget" }) },
+                // PromoOfferWidget.UpdateRecenterButton: its own GetComponent<UIWidget>(), _recenterButton.GetComponent<Collider>();
+                // CreateRewardItems: each copy of the reward item template's GetComponent<ItemIconWidget>()
+                { "UI.NScreens.PromoOfferWidget._recenterButton", (null, null, new[] { "UnityEngine.BoxCollider" }) },
+                { "UI.NScreens.PromoOfferWidget._rewardItemPrefab", (null, null, new[] { "UI.NScreens.ItemIconWidget" }) },
+                // NPromoOffersScreen.ActivateContents: the screen's fade (an AlphaAnimationWidget: the scene gives a panel's)
+                { "UI.NScreens.NPromoScreen.NPromoOffersScreen._fadeAnimationWidget", (null, null, new[] { "UIPanel", "QUATELOR.Common.NAnimation.AnimationWidgets.PanelAlphaAnimationWidget" }) },
                 // NCorporationSelectionScreen.ScreenAwake: GetComponent<CorporationsRecommendedState>(), GetComponent<CorporationsTopState>()
                 { "UI.NScreens.NCorporationSelectionScreen.NCorporationSelectionScreen", (null, null, new[] {
                     "UI.NScreens.NCorporationSelectionScreen.CorporationsRecommendedState", "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState" }) },
@@ -184,6 +192,16 @@ namespace Player
             { "UI.NScreens.RewardCenterList._rewardContainers", "_wrapContent" },
         };
 
+        /// <summary>Fields, keyed "Type.field", that hold a prefab asset (an item template that the code copies), not an object
+        /// of the screen: it runs only in its copies.</summary>
+        static readonly HashSet<string> Assets = new HashSet<string>
+        {
+            "UI.NScreens.NPromoScreen.NPromoOffersScreen._offerWidgetPrefab",
+            "UI.NScreens.PromoOfferWidget._rewardItemPrefab",
+            "UI.NScreens.RewardContainer._itemPrefab",
+            "UI.NScreens.NQuestScreenV2View._questPref",
+        };
+
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
         /// fields' blank objects are their own children, so that each copy shows its own entry.</summary>
         static readonly HashSet<string> Templates = new HashSet<string>
@@ -194,6 +212,9 @@ namespace Player
             "QUATELOR.Widgets.NAnimatedTab",
             // ShopScreenView's rows
             "UI.NScreens.NShopScreen.NShopItem",
+            // the promo screen's offer template and the reward icon template that it copies
+            "UI.NScreens.PromoOfferWidget",
+            "UI.NScreens.ItemIconWidget",
             // the reward centre's rows and the item template that each row copies
             "UI.NScreens.RewardContainer",
             "UI.NScreens.RewardCenterItem",
@@ -467,7 +488,7 @@ namespace Player
                 if (prefab != null)
                 {
                     go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name);
-                    go.transform.SetParent(s_Home ?? prefab.transform);
+                    if (!Assets.Contains(key)) go.transform.SetParent(s_Home ?? prefab.transform); // an asset stays out of the scene
                 }
                 else
                 {
