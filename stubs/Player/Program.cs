@@ -160,6 +160,8 @@ namespace Player
                 // BaseScreenQuestsPanel.SetState switches each description's parent on or off: each lies in a container of its own
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._recommendedDescription", (null, "_containerTransform", new string[0]) },
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._completedDescription", (null, "_completedWidget", new string[0]) },
+                // the base screen's buff panel holds the shield buff item (NBuffItem: its button opens the boost categories)
+                { "UI.NScreens.NLocalMapScreen.BaseScreen._buffPanel", (null, null, new[] { "UI.NWidgets.NMisc.NBuffItem" }) },
                 // the base screen holds the reward centre's button (RewardCenterButton: its own button opens the screen)
                 { "UI.NScreens.NLocalMapScreen.BaseScreen", (null, null, new[] { "UI.NScreens.RewardCenterButton" }) },
                 // ShopScreenView: the wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView), and
@@ -212,6 +214,8 @@ namespace Player
             "QUATELOR.Widgets.NAnimatedTab",
             // ShopScreenView's rows
             "UI.NScreens.NShopScreen.NShopItem",
+            // the base screen's buff item (its own button and sprites)
+            "UI.NWidgets.NMisc.NBuffItem",
             // the promo screen's offer template and the reward icon template that it copies
             "UI.NScreens.PromoOfferWidget",
             "UI.NScreens.ItemIconWidget",
