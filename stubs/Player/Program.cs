@@ -160,6 +160,8 @@ namespace Player
                 // BaseScreenQuestsPanel.SetState switches each description's parent on or off: each lies in a container of its own
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._recommendedDescription", (null, "_containerTransform", new string[0]) },
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._completedDescription", (null, "_completedWidget", new string[0]) },
+                // NBoostsDetailedView.ShowItems: a boost row's GetComponent<UIWidget>(); NBoostItem.Start: GetComponent<QUATELORAnimationStateManager>()
+                { "UI.NScreens.NBoostsScreen.NBoostItem", (null, null, new[] { "UIWidget", "QUATELOR.Common.NAnimation.NAnimationController.QUATELORAnimationStateManager" }) },
                 // the base screen's buff panel holds the shield buff item (NBuffItem: its button opens the boost categories)
                 { "UI.NScreens.NLocalMapScreen.BaseScreen._buffPanel", (null, null, new[] { "UI.NWidgets.NMisc.NBuffItem" }) },
                 // the base screen holds the reward centre's button (RewardCenterButton: its own button opens the screen)
@@ -285,6 +287,8 @@ namespace Player
             { "QUATELORScreens/Quests/RecommendedQuest/QuestBuild", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestProduce", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestResearch", "QUATELOR.Common.NRenderTextureMasterWidget" },
+            // NBoostsDetailedView.ShowItems: each row's GetComponent<NBoostItem>()
+            { "QUATELORScreens/BoostsScreen/BoostListItem", "UI.NScreens.NBoostsScreen.NBoostItem" },
             // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget (a premium or resource change shown on the header)
             { "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget", "QUATELOR.Widgets.ValueChangeNotificationWidget" },
             // the art that a building quest's render texture shows (QuestBuild_ + the building's id + RtContent): its camera
