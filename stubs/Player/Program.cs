@@ -244,6 +244,9 @@ namespace Player
             { "UI.NScreens.NShopScreen.ShopScreenView._battleTab._id", "2" },
             { "UI.NScreens.NShopScreen.ShopScreenView._timeReduceTab._groupId", @"""ShopTabGroup""" },
             { "UI.NScreens.NShopScreen.ShopScreenView._timeReduceTab._id", "3" },
+            // NBoostItem.RefreshItem: its row's animation states (SM_BoostItemCategory: SM_Activation, Active or Standby)
+            { "QUATELOR.Common.NAnimation.NAnimationController.QUATELORAnimationStateManager.StateInfos",
+                @"[ { ""Name"": ""SM_Activation"", ""Index"": 0, ""CurrentState"": ""Standby"", ""DefaultState"": ""Standby"", ""AvaliableStates"": [ ""Active"", ""Standby"" ], ""AvaliableStateTimings"": [ 0, 0.5 ] } ]" },
             // RewardContainer.SetItemsWidth: the items table's columns (two items a row)
             { "UI.NScreens.RewardContainer._itemsTable.columns", "2" },
             // RecommendedQuestWidget.ShowBuild / ShowProduce set up the first render texture of the quest's visuals
