@@ -1,7 +1,7 @@
 // Stand-in for the Unity player, the host that runs the built client. It does the host's part and no more:
 // sets the application folders, points Resources at the client's resources folder (001_UI/Resources), loads the
 // start scene, builds each scene's root object as the scene file would (the scene's MonoBehaviour with its
-// serialized fields wired to blank objects of their declared types; no scene file, no art), builds the level, screen
+// serialized fields wired to blank objects of their declared types; no scene file, no art), builds the level, screen, list item
 // and standalone-widget prefabs the same way, and drives the frames in real time until Application.Quit or for
 // --seconds N; between frames it runs the user's input (Input.cs: lines from --input FILE and from standard input).
 // Everything the client logs goes to stdout.
@@ -51,7 +51,7 @@ namespace Player
         };
 
         /// <summary>What the scene files hold beyond blank objects, keyed "Type" (the root object) or "Type.field":
-        /// the object's name, the field whose object is its parent, and the components that the code takes from it.</summary>
+        /// the object's name, the field whose object is its parent, ("." its owner's own object), and the components that the code takes from it.</summary>
         static readonly Dictionary<string, (string Name, string Parent, string[] Components)> Wiring =
             new Dictionary<string, (string, string, string[])>
             {
@@ -121,8 +121,6 @@ namespace Player
                 { "LanguageChatSelectionSettings._buttonGO", (null, null, new[] { "UIToggle", "UI.NScreens.LanguageSelectionButton" }) },
                 // NBoostsDefaultView.CreateCategory: the item's GetComponent<UIWidget>()
                 { "UI.NScreens.NBoostCategoriesScreen.NBoostCategory", (null, null, new[] { "UIWidget" }) },
-                // NMessengerMainMenu.InitializeCenteringScript: GetComponentInChildren<UICenterOnChild>()
-                { "UI.NScreens.NMessengerScreen.NMessengerMainMenu", (null, null, new[] { "UICenterOnChild" }) },
                 // NPromoOffersScreen.ScreenPanel: GetComponent<UIPanel>()
                 { "UI.NScreens.NPromoScreen.NPromoOffersScreen", (null, null, new[] { "UIPanel" }) },
                 // NPromoOffersScreen.CreateOfferWidgets: each copy of the offer template's GetComponent<PromoOfferWidget>()
@@ -131,8 +129,6 @@ namespace Player
                 // CreateRewardItems: each copy of the reward item template's GetComponent<ItemIconWidget>()
                 { "UI.NScreens.PromoOfferWidget._recenterButton", (null, null, new[] { "UnityEngine.BoxCollider" }) },
                 { "UI.NScreens.PromoOfferWidget._rewardItemPrefab", (null, null, new[] { "UI.NScreens.ItemIconWidget" }) },
-                // NPromoOffersScreen.ActivateContents: the screen's fade (an AlphaAnimationWidget: the scene gives a panel's)
-                { "UI.NScreens.NPromoScreen.NPromoOffersScreen._fadeAnimationWidget", (null, null, new[] { "UIPanel", "QUATELOR.Common.NAnimation.AnimationWidgets.PanelAlphaAnimationWidget" }) },
                 // NCorporationSelectionScreen.ScreenAwake: GetComponent<CorporationsRecommendedState>(), GetComponent<CorporationsTopState>()
                 { "UI.NScreens.NCorporationSelectionScreen.NCorporationSelectionScreen", (null, null, new[] {
                     "UI.NScreens.NCorporationSelectionScreen.CorporationsRecommendedState", "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState" }) },
@@ -141,12 +137,74 @@ namespace Player
                     "UI.NScreens.LeagueSystemScreen.LeagueSystemBackgroundRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
                 // NWidgetValue.LabelValue: GetComponentInChildren<NLabelValue>()
                 { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValue" }) },
+                // NWidgetValueSlashValue.LabelValue: GetComponentInChildren<NLabelValueSlashValue>(true)
+                { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValueSlashValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValueSlashValue" }) },
+                // CheatsScreen.FillGrid: the rows are clones of itemTemplate in its parent (the grid), each with its own
+                // title, input and accept button
+                { "UI.NScreens.NCheatsScreen.CheatsScreen.itemTemplate", (null, ".grid", new string[0]) },
+                { "UI.NScreens.NCheatsScreen.CheatItemTemplate.title", (null, ".", new string[0]) },
+                { "UI.NScreens.NCheatsScreen.CheatItemTemplate.input", (null, ".", new string[0]) },
+                { "UI.NScreens.NCheatsScreen.CheatItemTemplate.buttonAccept", (null, ".", new string[0]) },
+                // EventsListView.OnInitialized: _dragScrollView.GetComponent<BoxCollider>()
+                { "UI.NScreens.EventsScreen.EventsListView._dragScrollView", (null, null, new[] { "UnityEngine.BoxCollider" }) },
+                // EventSummaryView.OnInitialized: FollowWidget.Setup(GetComponent<UIWidget>())
+                { "UI.NScreens.EventsScreen.EventSummaryView", (null, null, new[] { "UIWidget" }) },
+                // EventSummaryView.OnInitialized: each particle system's GetComponent<Renderer>()
+                { "UI.NScreens.EventsScreen.EventSummaryView._mainUnderlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._mainOverlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureCurrentUnderlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureCurrentOverlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureNextUnderlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureNextOverlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
                 // WidgetButtonPremium.Awake: GetComponent<ViewStateControllerButtonPremium>(), GetComponentInChildren<NLocalizedButton>()
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
-                // RewardCenterList.Update: _centeringAnchor.UpdateAnchors() (a UIRect: the scene gives a widget)
+                // UnitInfoAnimator.Awake: GetComponent<ViewStateControllerUnitInfoWidget>()
+                { "UI.NScreens.ShipyardScreen.Widgets.UnitInfoAnimator", (null, null, new[] { "ViewStateControllerUnitInfoWidget" }) },
+                // NPromoOffersScreen.ActivateContents: _fadeAnimationWidget (an AlphaAnimationWidget) fades the screen's panel
+                { "UI.NScreens.NPromoScreen.NPromoOffersScreen._fadeAnimationWidget", (null, null, new[] {
+                    "UIPanel", "QUATELOR.Common.NAnimation.AnimationWidgets.PanelAlphaAnimationWidget" }) },
+                // WarpComplexScreenView.OnInitialized: _bgShadowAnimationWidget (an AlphaAnimationWidget) fades the shadow widget
+                { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._bgShadowAnimationWidget", (null, null, new[] {
+                    "UIWidget", "QUATELOR.Common.NAnimation.AnimationWidgets.WidgetAlphaAnimationWidget" }) },
+                // BuildingUILabelViewStateControllerAdapter: GetComponent<ViewStateControllerBuildingLabel>()
+                { "Game.LocalMode.Visual.Labels.BuildingUILabelViewStateControllerAdapter", (null, null, new[] { "ViewStateControllerBuildingLabel" }) },
+                // HomeButton: GetComponent<ViewStateControllerHomeButton>()
+                { "UI.NWidgets.NMisc.HomeButton", (null, null, new[] { "ViewStateControllerHomeButton" }) },
+                // UnlockRequirementWidget.OnInitialized: GetComponent<ViewStateControllerUnlockRequirementsWidget>()
+                { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementWidget", (null, null, new[] { "ViewStateControllerUnlockRequirementsWidget" }) },
+                // ShipyardProgressStateView.Awake: GetComponent<ViewStateControllerShipyardProgress>()
+                { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView", (null, null, new[] { "ViewStateControllerShipyardProgress" }) },
+                // ShipyardProductionStateView.Awake: GetComponent<ViewStateControllerShipyardProduction>()
+                { "UI.NScreens.ShipyardScreen.States.ShipyardProductionStateView", (null, null, new[] { "ViewStateControllerShipyardProduction" }) },
+                // CorporationMemberView.Activate: GetComponent<ViewStateControllerCorporationMemberListItem>()
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMemberView", (null, null, new[] { "ViewStateControllerCorporationMemberListItem" }) },
+                // BattleResultNotificationPopupRewardItem: GetComponent<ViewStateControllerVictoryDefeatNotificationReward>()
+                { "UI.NPopups.BattleResultNotificationPopupRewardItem", (null, null, new[] { "ViewStateControllerVictoryDefeatNotificationReward" }) },
+                // DamageStatsAnimator.Awake: GetComponent<ViewStateControllerDamageStatsWidget>()
+                { "DamageStatsAnimator", (null, null, new[] { "ViewStateControllerDamageStatsWidget" }) },
+                // WidgetShipsSliderSelectorSingle.Init: (NBasicInputLabel)_inputValue.label
+                { "QUATELOR.Widgets.NBasicInput.label", (null, null, new[] { "QUATELOR.Widgets.NBasicInputLabel" }) },
+                // NSubsequentsSubScreen.ResetPosition: SubsequentsParent.GetComponent<UITable>()
+                { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentsSubScreen.SubsequentsParent", (null, null, new[] { "UITable" }) },
+                // NWidgetUnitSimpleItem.ViewContext: GetComponent<NWContextUnitItem>()
+                { "UI.NWidgets.V2.NWidgetUnitSimpleItem", (null, null, new[] { "UI.NWidgets.V2.NWContextUnitItem" }) },
+                // RewardCenterList.Update: _centeringAnchor (a UIRect).UpdateAnchors()
                 { "UI.NScreens.RewardCenterList._centeringAnchor", (null, null, new[] { "UIWidget" }) },
+                // NQuestListScreen.AddItem: the section item's GetComponent<UIRect>() takes the side anchors
+                { "UI.NScreens.NQuestListScreen.Items.NQuestListSwitchItem", (null, null, new[] { "UIWidget" }) },
+                // NMessengerMainMenu: GetComponentInChildren<UICenterOnChild>() centres on the tab contents, the children of
+                // _contentParent (see Children)
+                { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (null, ".", new[] { "UICenterOnChild" }) },
+                // SettingsSubScreenViewStateController.SwitchMode: _screenModes[(int)SettingsMode] holds each section's widget
+                { "UI.NScreens.SettingsSubScreenViewStateController._screenModes[2]", (null, null, new[] { "UI.NScreens.ParametersWidget" }) },
+                { "UI.NScreens.SettingsSubScreenViewStateController._screenModes[3]", (null, null, new[] { "UI.NScreens.CommunityWidget" }) },
+                { "UI.NScreens.SettingsSubScreenViewStateController._screenModes[5]", (null, null, new[] { "UI.NScreens.NotificationsWidget" }) },
+                // NotificationSwitchItem.Toggle: GetComponent<SettingsItem>()
+                { "UI.NScreens.NotificationSwitchItem", (null, null, new[] { "UI.NScreens.SettingsItem" }) },
+                // CommunityWidget._facebookButton: its own button (the social login button of the same field name hides itself)
+                { "UI.NScreens.CommunityWidget._facebookButton", ("communityFacebookButton", null, new string[0]) },
                 // RewardCenterList: its wrap content lies in the scroll view's panel; each row (RewardContainer) is a widget with
                 // a table and an anchor widget, and copies its item template (GetComponent<RewardCenterItem>())
                 { "UI.NScreens.RewardCenterList._scrollView", (null, null, new[] { "UIPanel" }) },
@@ -177,6 +235,43 @@ namespace Player
                 // "Tutorial"); OnSimulationAllowedHandler: _completeBtn.GetComponent<BoxCollider>()
                 { "UI.NStandalones.TutorialStandaloneWidget._continueBtn", (null, null, new[] { "QUATELOR.Common.NTags.UITag" }) },
                 { "UI.NStandalones.TutorialStandaloneWidget._completeBtn", (null, null, new[] { "UnityEngine.BoxCollider", "QUATELOR.Common.NTags.UITag" }) },
+                // BuildingMenuView.OnActivated: MenuShadow.GetComponent<MeshRenderer>().material (the backdrop it fades)
+                { "Game.LocalMode.LocalMapGameMode.MenuShadow", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
+                // NBaseAutoResizableVerticalList.Container: GetComponent<UIWidgetContainer>() (the building screen's benefit and requirement lists)
+                { "UI.NScreens.NBuildingScreen.NBenefitsList", (null, null, new[] { "UITable" }) },
+                { "UI.NScreens.NBuildingScreen.NRequirementsList", (null, null, new[] { "UITable" }) },
+                // NBaseAutoResizableVerticalList.CreateItem: the row's GetComponent<UIRect>() is anchored to the list
+                { "UI.NScreens.NBuildingScreen.Items.NBenefitListItem", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.NBuildingScreen.Items.NRequirementListItem", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem", (null, null, new[] { "UIWidget" }) },
+                // UnlockRequirementsPanel: each requirement row is the prefab's UnlockRequirementWidget
+                { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementsPanel._requirementWidgetPrefab", (null, null, new[] { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementWidget" }) },
+                // AnchorToLargest, DamageStatsView: GetComponent<UIWidget>()
+                { "UI.NScreens.ShipyardScreen.Widgets.AnchorToLargest", (null, null, new[] { "UIWidget" }) },
+                // DamageStatsView: GetComponent<UIWidget>().Invalidate
+                { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView", (null, null, new[] { "UIWidget" }) },
+                // DamageStatsView: each bonus row is the prefab's DamageBonusItem
+                { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView._itemPrefab", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnPressVisibilityController", "UI.NScreens.DamageBonusItem" }) },
+                // DamageStatsView: the tooltip content's TooltipTextContent
+                { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView._tooltipContentPrefab", (null, null, new[] { "UI.NScreens.TooltipTextContent" }) },
+                // TooltipContainer: GetComponent<UIPanel>()
+                { "UI.NScreens.ShipyardScreen.Tooltips.TooltipContainer", (null, null, new[] { "UIPanel" }) },
+                // ShipyardProgressStateView: _speedUpButton.GetComponent<NLocalizedButton>()
+                { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView._speedUpButton", (null, null, new[] { "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
+                // ShipyardItemsPanel: _scrollView.GetComponent<UIPanel>().width
+                { "UI.NScreens.ShipyardScreen.Widgets.ShipyardItemsPanel._scrollView", (null, null, new[] { "UIPanel" }) },
+                // ShipyardScreenView: the tooltip prefabs' TooltipOrderVolumeContent and UILabel
+                { "UI.NScreens.ShipyardScreen.ShipyardScreenView._productionTooltipContentPrefab", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.TooltipOrderVolumeContent" }) },
+                // ShipyardScreenView: the defence tooltip's UILabel
+                { "UI.NScreens.ShipyardScreen.ShipyardScreenView._defenceTooltipContentPrefab", (null, null, new[] { "UILabel" }) },
+                // ShipRenderedCard.InitParent: the card's own rect (a widget) is anchored to its parent
+                { "UI.NWidgets.ShipRenderedCard.ShipRenderedCard._rectOwn", (null, null, new[] { "UIWidget" }) },
+                // UIRenderTexture.GetRenderTexHeight: the render object sits in a UITexture (FindInParents)
+                { "UI.NWidgets.ShipRenderedCard.ShipRenderedCard._transformObjectRender", (null, null, new[] { "UITexture" }) },
+                // UnitCardFxController: the rendered unit's Renderer takes the locked material
+                { "QUATELOR.Common.UIRenderTexture.targetObject", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
+                // NFleetRapidFireItem.Awake: GetComponent<OnPressVisibilityController>()
+                { "UI.NScreens.NFleetConstructionScreen.Items.NFleetRapidFireItem", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnPressVisibilityController" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -267,6 +362,26 @@ namespace Player
                 { ""Type"": ""LabelsFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.5 } },
                 { ""Type"": ""LabelsNoFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 2 } },
                 { ""Type"": ""FlightsBattlesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } } ] }" },
+            // NotificationsWidget: the push type of each switch (PushTypes.Attack, PushTypes.DailyEvents)
+            { "UI.NScreens.NotificationsWidget._switchItems[0].NotificationType", "256" },
+            { "UI.NScreens.NotificationsWidget._switchItems[1].NotificationType", "2" },
+            // SettingsSlider: the power steps of the battle alert slider (Value indexes them)
+            { "UI.NScreens.SettingsSlider._stepValues", "[0, 1000, 10000, 100000]" },
+        };
+
+        /// <summary>Buttons that the scene files wire to a method of the screen or widget, keyed "Type.button object" -> the
+        /// method (the button's EventDelegate).</summary>
+        static readonly Dictionary<string, string> Buttons = new Dictionary<string, string>
+        {
+            // BaseScreen.ShowCheats: the debug button of the base screen
+            { "UI.NScreens.NLocalMapScreen.BaseScreen.CheatsButton", "ShowCheats" },
+            // ShowUIScreen.ShowLeagueScreen: the base screen's league button
+            { "UI.NScreens.NLocalMapScreen.BaseScreen.LeagueButton", "UI.Helpers.ShowUIScreen:ShowLeagueScreen" },
+            // CheatsScreen: the tab buttons
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.PlanetTabButton", "ButtonUserPlanet1Handler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.GlobalTabButton", "ButtonUserGlobalHandler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.DebugTabButton", "ButtonDebugHandler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.StatesTabButton", "ButtonPreparedStatesHandler" },
         };
 
         /// <summary>Object arrays that the scene files fill, keyed "Type.field": how many blank objects they hold.</summary>
@@ -274,6 +389,46 @@ namespace Player
         {
             // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
+            // SettingsSubScreenViewStateController.SwitchMode: one section object for each SettingsMode
+            { "UI.NScreens.SettingsSubScreenViewStateController._screenModes", 8 },
+            // NotificationsWidget: one switch for each push type it offers
+            { "UI.NScreens.NotificationsWidget._switchItems", 2 },
+            // EventSummaryView: one league button (and its background) for each league from Bronze to Diamond
+            { "UI.NScreens.EventsScreen.EventSummaryView._leagueButtons", 5 },
+            { "UI.NScreens.EventsScreen.EventSummaryView._leagueButtonBgs", 5 },
+            // MultipleTargetsAlphaAnimationWidget.Awake: a widget with no targets reports an init error when animated (the
+            // base screen's content hide, on every screen opened over it)
+            { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
+            // NSubsequentsSubScreen.ActivateContents: UpdateAnchors on both DescriptionBasedWidgets
+            { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentsSubScreen.DescriptionBasedWidgets", 2 },
+        };
+
+        /// <summary>Child objects that the scene files give a field's object, keyed "Type.field": how many, and the components
+        /// each carries.</summary>
+        static readonly Dictionary<string, (int Count, string[] Components)> Children = new Dictionary<string, (int, string[])>
+        {
+            // NMessengerMainMenu.Awake / Recenter / RepositionContent / OnVerticalCentered: one content child per tab
+            // (channels, friends, corporation), each a UIWidget with its vertical NScrollView
+            { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (3, new[] { "UIWidget", "QUATELOR.Widgets.NScrollView" }) },
+        };
+
+        /// <summary>Click handlers that the prefab sets in a button's On Click list, keyed "Type.field" (the button field) or
+        /// "Type/child" -> the method of the field's owner that the button calls.</summary>
+        static readonly Dictionary<string, string> Clicks = new Dictionary<string, string>
+        {
+            // ShipyardProductionStateView.OnBuildClick: the train button builds the chosen count
+            { "UI.NScreens.ShipyardScreen.States.ShipyardProductionStateView.TrainButton", "OnBuildClick" },
+            // "Type/child": a button of the prefab that no field names, a child of the component's object
+            // ShipyardProgressStateView.OnCancelClick: the running batch's cancel button
+            { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView/CancelButton", "OnCancelClick" },
+        };
+
+        /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
+        static readonly HashSet<string> Inactive = new HashSet<string>
+        {
+            // ShipyardScreenView: each state view turns itself on in Enter and off in Exit
+            "UI.NScreens.ShipyardScreen.ShipyardScreenView._productionState", "UI.NScreens.ShipyardScreen.ShipyardScreenView._progressState",
+            "UI.NScreens.ShipyardScreen.ShipyardScreenView._lockedState", "UI.NScreens.ShipyardScreen.ShipyardScreenView._activateState",
         };
 
         /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from
@@ -286,14 +441,51 @@ namespace Player
             { "QUATELORScreens/ShipyardScreen/ShipyardUnitItem", "UI.NScreens.ShipyardScreen.Widgets.ShipyardUnitItem" },
             // ShipsListView.CreateSublist
             { "QUATELORScreens/MccScreen/WidgetShipsSublistItem", "UI.NScreens.NMccScreen.Items.ShipsSublistItem" },
+            // ShipyardUnitView.CreateUnitCard, NFleetShipView: GetComponent<ShipRenderedCard>()
+            { "CommonWidgets/WidgetShipRenderedCardShipyard", "UI.NWidgets.ShipRenderedCard.ShipRenderedCard" },
+            { "CommonWidgets/WidgetShipRenderedCard", "UI.NWidgets.ShipRenderedCard.ShipRenderedCard" },
+            // SimpleFlightView: GameObjectUtilities.Create<ShipItemNarrow>
+            { "CommonWidgets/WidgetShipItemNarrow", "UI.NWidgets.ShipItemNarrow.ShipItemNarrow" },
+            // FlightFleetWidget: GameObjectUtilities.Create<FleetUnitItem>
+            { "CommonWidgets/Prefab_FleetUnitItem", "UI.NScreens.NMccScreen.Widgets.FleetUnitItem" },
+            // SendFleetUnitsList.CreateUnitItems: GetComponent<NSendFleetScreenShipItem>()
+            { "QUATELORScreens/FleetSendScreen/Prefab_SendFleetShipItem", "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem" },
+            // NBenefitsList: (NBenefitListItem)CreateItem(...), NRequirementsList: (NResourcesRequirementListItem)CreateItem(...)
+            { "QUATELORScreens/BuildingScreen/Items/BenefitListItem", "UI.NScreens.NBuildingScreen.Items.NBenefitListItem" },
+            { "QUATELORScreens/BuildingScreen/Items/ResourceRequirementListItem", "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem" },
+            // NQuestListScreen.AddItem: GetComponent<NQuestListSwitchItem>(), GetComponent<UIRect>() (see Wiring)
+            { "QUATELORScreens/Quests/QuestSectionItem_Prefab", "UI.NScreens.NQuestListScreen.Items.NQuestListSwitchItem" },
             // RecommendedQuestWidget.SpawnQuestVisuals: "QUATELORScreens/Quests/RecommendedQuest/Quest" + the quest's kind
             { "QUATELORScreens/Quests/RecommendedQuest/QuestBuild", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestProduce", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestResearch", "QUATELOR.Common.NRenderTextureMasterWidget" },
             // NBoostsDetailedView.ShowItems: each row's GetComponent<NBoostItem>()
             { "QUATELORScreens/BoostsScreen/BoostListItem", "UI.NScreens.NBoostsScreen.NBoostItem" },
-            // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget (a premium or resource change shown on the header)
+            { "QUATELORScreens/BuildingScreen/Items/RequirementListItem", "UI.NScreens.NBuildingScreen.Items.NRequirementListItem" },
+            // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget: the header's resource change figures
             { "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget", "QUATELOR.Widgets.ValueChangeNotificationWidget" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "LightFighter_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "LightFighter_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "Cruiser_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "Cruiser_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "Probe_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "Probe_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "LightTransport_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "LightTransport_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "RocketTower_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "RocketTower_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // LocalModeTimelineViewsPool.Get: a process label of a base building's running timeline
+            { "QUATELORScreens/Base/Prefab_BaseScreenProcessLabel", "UI.NScreens.NLocalMapScreen.LocalModeTimelineView" },
             // the art that a building quest's render texture shows (QuestBuild_ + the building's id + RtContent): its camera
             // (NRenderTexture.Activate: Content.GetComponentInChildren<Camera>())
             { "QuestBuild_metalmineRtContent", "UnityEngine.Camera" },
@@ -343,6 +535,8 @@ namespace Player
             foreach (var item in ItemPrefabs) { var t = Find(item.Value); if (t == null) Say(item.Key + ": " + item.Value + " is not in the build"); else BuildPrefab(item.Key, t); }
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
+            foreach (var dialog in SettingsLoader.Load<List<QUATELOR.Deprecated.Dialogs.QUATELORDialogSource>>("EmbeddedSettings/QUATELOR/DialogSettings"))
+                BuildDialog(dialog.Path);
             SceneManager.LoadScene("StartScene");
             Commands.Start(input);
 
@@ -409,13 +603,40 @@ namespace Player
             if (typeof(QUATELOR.Screens.QUATELORSubScreen).IsAssignableFrom(type)) prefab.AddComponent<UIPanel>();
         }
 
+        /// <summary>A dialog prefab (the DialogSettings path, as QUATELORDialog creates it) carries the dialog class named
+        /// by the path's last part, wired the same way.</summary>
+        static void BuildDialog(string path)
+        {
+            var name = path.Substring(path.LastIndexOf('/') + 1);
+            var type = Assemblies[0].GetTypes().FirstOrDefault(t => t.Name == name && !t.IsAbstract && typeof(QUATELOR.Deprecated.Dialogs.IDialog).IsAssignableFrom(t));
+            if (type == null) { Say(path + ": no dialog class " + name + " in the build"); return; }
+            // QUATELORDialog.InitAnchors: GetComponent<UIRect>() (the dialog stretches over its parent)
+            BuildPrefab(path, type).AddComponent<UIWidget>();
+        }
+
         /// <summary>A prefab (a Resources asset) that carries the given client component, with the components that
         /// the Wiring table lists for it, wired the same way.</summary>
         static GameObject BuildPrefab(string path, Type type)
         {
             var prefab = Resources.Load<GameObject>(path);
-            Carry(prefab, type.FullName, prefab, null, 0);
-            Wire(prefab.AddComponent(type), prefab, null, 0);
+            for (var t = type; IsClient(t); t = t.BaseType) Carry(prefab, t.FullName, prefab, null, 0);
+            var root = prefab.AddComponent(type);
+            Wire(root, prefab, null, 0);
+            foreach (var button in Buttons.Where(b => b.Key.StartsWith(type.FullName + ".")))
+            {
+                var go = Resources.Load<GameObject>(prefab.name + "/" + button.Key.Substring(type.FullName.Length + 1));
+                go.transform.SetParent(prefab.transform);
+                // "Method" of the screen, or "Type:Method" of a component that the screen's object carries
+                var target = root;
+                var method = button.Value;
+                if (method.Contains(':'))
+                {
+                    var t = Find(method.Substring(0, method.IndexOf(':')));
+                    target = prefab.GetComponent(t) ?? prefab.AddComponent(t);
+                    method = method.Substring(method.IndexOf(':') + 1);
+                }
+                go.AddComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)target, method));
+            }
             return prefab;
         }
 
@@ -462,22 +683,41 @@ namespace Player
         static void WireFields(Component c, string owner, GameObject prefab, List<GameObject> made, int depth)
         {
             var byField = new Dictionary<string, GameObject>();
+            foreach (var click in Clicks.Where(k => prefab != null && k.Key.StartsWith(owner + "/")))
+            {
+                var path = click.Key.Substring(owner.Length + 1);
+                for (var t = c.transform; t != null && t != (s_Home ?? prefab.transform); t = t.parent) path = t.name + "/" + path;
+                var child = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path);
+                child.transform.SetParent(c.transform);
+                (child.GetComponent<UIButton>() ?? child.AddComponent<UIButton>()).onClick.Add(new EventDelegate((MonoBehaviour)c, click.Value));
+            }
             foreach (var f in Serialized(c.GetType()))
             {
                 var ft = f.FieldType;
-                if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && Counts.TryGetValue(owner + "." + f.Name, out var count))
+                var element = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+                if (element != null && typeof(Object).IsAssignableFrom(element) && Counts.TryGetValue(owner + "." + f.Name, out var count))
                 {
-                    var items = Array.CreateInstance(ft.GetElementType(), count);
+                    var items = Array.CreateInstance(element, count);
                     for (var n = 0; n < count; n++)
                     {
-                        var item = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
-                        if (prefab != null) item.transform.SetParent(prefab.transform); else item.SetActive(false);
-                        var v = ft.GetElementType() == typeof(GameObject) ? (Object)item : item.AddComponent(ft.GetElementType());
+                        var item = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
+                        if (prefab != null) item.transform.SetParent(s_Home ?? prefab.transform); else item.SetActive(false);
+                        var v = element == typeof(GameObject) ? (Object)item : item.AddComponent(element);
                         if (v is Component ic) Wire(ic, prefab, made, depth + 1);
+                        // what the item carries ("Type.field[n]": a section of the owner, wired at the owner's depth), and its
+                        // own serialized values ("Type.field[n].member")
+                        var itemKey = owner + "." + f.Name + "[" + n + "]";
+                        Carry(item, itemKey, prefab, made, depth);
+                        for (var t = v.GetType(); IsClient(t); t = t.BaseType) Carry(item, t.FullName, prefab, made, depth + 1);
+                        foreach (var entry in Values.Where(e => e.Key.StartsWith(itemKey + ".")))
+                        {
+                            var member = v.GetType().GetField(entry.Key.Substring(itemKey.Length + 1));
+                            member?.SetValue(v, JsonUtility.FromJson(entry.Value, member.FieldType));
+                        }
                         made?.Add(item);
                         items.SetValue(v, n);
                     }
-                    f.SetValue(c, items);
+                    f.SetValue(c, ft.IsArray ? items : Activator.CreateInstance(ft, items));
                     continue;
                 }
                 if (ft == typeof(Material) && f.GetValue(c) == null) { f.SetValue(c, new Material((Shader)null)); continue; } // blank art
@@ -498,18 +738,26 @@ namespace Player
                 GameObject go;
                 if (prefab != null)
                 {
-                    go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name);
-                    if (!Assets.Contains(key)) go.transform.SetParent(s_Home ?? prefab.transform); // an asset stays out of the scene
+                    // each field's object is a child of the object that holds the field, as in the prefab: two widgets'
+                    // fields of the same name (each menu button's button, each resource panel's amount) are two objects
+                    var path = name;
+                    for (var t = c.transform; t != null && t != (s_Home ?? prefab.transform); t = t.parent) path = t.name + "/" + path;
+                    go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path);
+                    if (!Assets.Contains(key)) go.transform.SetParent(c.transform); // an asset stays out of the scene
+                    if (Inactive.Contains(key)) go.SetActive(false);
                 }
                 else
                 {
                     go = new GameObject(name);
                     go.SetActive(false);
                 }
-                var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? (carried ? null : go.AddComponent(ft));
-                if (value is Component vc) Wire(vc, prefab, made, depth + 1);
-                Carry(go, key, prefab, made, depth + 1);
-                value = value ?? go.GetComponent(ft);
+                // the table may name a subclass of the field's type: the object then carries that one
+                var subType = w.Components?.Select(Find).FirstOrDefault(t => t != null && ft.IsAssignableFrom(t));
+                var sub = subType != null;
+                if (sub) Carry(go, key, prefab, made, depth + 1);
+                var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(subType ?? ft) ?? go.AddComponent(ft);
+                if (value is Component vc && !sub) Wire(vc, prefab, made, depth + 1);
+                if (!sub) Carry(go, key, prefab, made, depth + 1);
                 if (prefab != null && Rows.TryGetValue(key, out var rows))
                     for (var n = 0; n < rows.Count; n++)
                     {
@@ -523,13 +771,37 @@ namespace Player
                     if (value.GetType().GetField(v.Key.Substring(key.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo vf) vf.SetValue(value, JsonUtility.FromJson(v.Value, vf.FieldType));
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
+                if (value is UIButton button && Clicks.TryGetValue(key, out var method)) button.onClick.Add(new EventDelegate((MonoBehaviour)c, method));
                 f.SetValue(c, value);
                 byField[f.Name] = go;
+                if (Children.TryGetValue(key, out var kids))
+                    for (var n = 0; n < kids.Count; n++)
+                    {
+                        var kid = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + n) : new GameObject(name + n);
+                        if (prefab == null) kid.SetActive(false);
+                        kid.transform.SetParent(go.transform);
+                        foreach (var k in kids.Components) Wire(kid.AddComponent(Find(k)), prefab, made, depth + 1);
+                        made?.Add(kid);
+                    }
                 made?.Add(go); // after its own blanks: those are woken first
             }
             foreach (var field in byField)
-                if (Wiring.TryGetValue(owner + "." + field.Key, out var w) && w.Parent != null && byField.TryGetValue(w.Parent, out var parent))
-                    field.Value.transform.SetParent(parent.transform);
+                if (Wiring.TryGetValue(owner + "." + field.Key, out var w) && w.Parent != null)
+                {
+                    // the parent: another field's object, or the owner's own object ("."), or a child of it (".name")
+                    if (byField.TryGetValue(w.Parent, out var parent)) field.Value.transform.SetParent(parent.transform);
+                    else if (w.Parent == ".") field.Value.transform.SetParent(c.transform);
+                    else if (w.Parent.StartsWith("."))
+                    {
+                        var child = c.transform.Find(w.Parent.Substring(1))?.gameObject;
+                        if (child == null)
+                        {
+                            child = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + w.Parent.Substring(1)) : new GameObject(w.Parent.Substring(1));
+                            child.transform.SetParent(c.transform);
+                        }
+                        field.Value.transform.SetParent(child.transform);
+                    }
+                }
             foreach (var list in Lists.Where(l => l.Key.StartsWith(owner + ".")))
                 if (c.GetType().GetField(list.Key.Substring(owner.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo lf
                     && lf.GetValue(c) is System.Collections.IList items && byField.TryGetValue(list.Value, out var rowsObject))
