@@ -123,6 +123,12 @@ namespace Player
                 { "UI.NScreens.NBoostCategoriesScreen.NBoostCategory", (null, null, new[] { "UIWidget" }) },
                 // NPromoOffersScreen.ScreenPanel: GetComponent<UIPanel>()
                 { "UI.NScreens.NPromoScreen.NPromoOffersScreen", (null, null, new[] { "UIPanel" }) },
+                // NPromoOffersScreen.CreateOfferWidgets: each copy of the offer template's GetComponent<PromoOfferWidget>()
+                { "UI.NScreens.NPromoScreen.NPromoOffersScreen._offerWidgetPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.PromoOfferWidget" }) },
+                // PromoOfferWidget.UpdateRecenterButton: its own GetComponent<UIWidget>(), _recenterButton.GetComponent<Collider>();
+                // CreateRewardItems: each copy of the reward item template's GetComponent<ItemIconWidget>()
+                { "UI.NScreens.PromoOfferWidget._recenterButton", (null, null, new[] { "UnityEngine.BoxCollider" }) },
+                { "UI.NScreens.PromoOfferWidget._rewardItemPrefab", (null, null, new[] { "UI.NScreens.ItemIconWidget" }) },
                 // NCorporationSelectionScreen.ScreenAwake: GetComponent<CorporationsRecommendedState>(), GetComponent<CorporationsTopState>()
                 { "UI.NScreens.NCorporationSelectionScreen.NCorporationSelectionScreen", (null, null, new[] {
                     "UI.NScreens.NCorporationSelectionScreen.CorporationsRecommendedState", "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState" }) },
@@ -199,9 +205,23 @@ namespace Player
                 { "UI.NScreens.NotificationSwitchItem", (null, null, new[] { "UI.NScreens.SettingsItem" }) },
                 // CommunityWidget._facebookButton: its own button (the social login button of the same field name hides itself)
                 { "UI.NScreens.CommunityWidget._facebookButton", ("communityFacebookButton", null, new string[0]) },
+                // RewardCenterList: its wrap content lies in the scroll view's panel; each row (RewardContainer) is a widget with
+                // a table and an anchor widget, and copies its item template (GetComponent<RewardCenterItem>())
+                { "UI.NScreens.RewardCenterList._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.RewardCenterList._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NScreens.RewardContainer", (null, null, new[] { "UIWidget" }) },
+                // RewardItemFxPanel.UIPanel: Panel.GetComponent<UIPanel>() (a collected item flies over it)
+                { "UI.NScreens.RewardItemFxPanel.Panel", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.RewardContainer._itemsTable", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.RewardContainer._tableAnchor", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.RewardContainer._itemPrefab", (null, null, new[] { "UI.NScreens.RewardCenterItem", "UIWidget" }) },
                 // BaseScreenQuestsPanel.SetState switches each description's parent on or off: each lies in a container of its own
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._recommendedDescription", (null, "_containerTransform", new string[0]) },
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._completedDescription", (null, "_completedWidget", new string[0]) },
+                // NBoostsDetailedView.ShowItems: a boost row's GetComponent<UIWidget>(); NBoostItem.Start: GetComponent<QUATELORAnimationStateManager>()
+                { "UI.NScreens.NBoostsScreen.NBoostItem", (null, null, new[] { "UIWidget", "QUATELOR.Common.NAnimation.NAnimationController.QUATELORAnimationStateManager" }) },
+                // the base screen's buff panel holds the shield buff item (NBuffItem: its button opens the boost categories)
+                { "UI.NScreens.NLocalMapScreen.BaseScreen._buffPanel", (null, null, new[] { "UI.NWidgets.NMisc.NBuffItem" }) },
                 // the base screen holds the reward centre's button (RewardCenterButton: its own button opens the screen)
                 { "UI.NScreens.NLocalMapScreen.BaseScreen", (null, null, new[] { "UI.NScreens.RewardCenterButton" }) },
                 // ShopScreenView: the wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView), and
@@ -268,6 +288,25 @@ namespace Player
         {
             // ShopScreenView.OnItemInitialize: each row's GetComponent<NShopItem>()
             { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (4, "UI.NScreens.NShopScreen.NShopItem") },
+            // RewardCenterList.OnInitializeItem: each row's GetComponent<RewardContainer>()
+            { "UI.NScreens.RewardCenterList._wrapContent", (2, "UI.NScreens.RewardContainer") },
+        };
+
+        /// <summary>Lists of components that the scene fills with the rows of another field's object, keyed "Type.field": that field.</summary>
+        static readonly Dictionary<string, string> Lists = new Dictionary<string, string>
+        {
+            // RewardCenterList.Subscribe: each row's RewardUpdated
+            { "UI.NScreens.RewardCenterList._rewardContainers", "_wrapContent" },
+        };
+
+        /// <summary>Fields, keyed "Type.field", that hold a prefab asset (an item template that the code copies), not an object
+        /// of the screen: it runs only in its copies.</summary>
+        static readonly HashSet<string> Assets = new HashSet<string>
+        {
+            "UI.NScreens.NPromoScreen.NPromoOffersScreen._offerWidgetPrefab",
+            "UI.NScreens.PromoOfferWidget._rewardItemPrefab",
+            "UI.NScreens.RewardContainer._itemPrefab",
+            "UI.NScreens.NQuestScreenV2View._questPref",
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -276,8 +315,18 @@ namespace Player
         {
             // NQuestScreenV2View._questPref: one copy for each quest
             "UI.NWidgets.V2.NQuestListItemDataView",
+            // a tab's own button and states (the shop's six tabs)
+            "QUATELOR.Widgets.NAnimatedTab",
             // ShopScreenView's rows
             "UI.NScreens.NShopScreen.NShopItem",
+            // the base screen's buff item (its own button and sprites)
+            "UI.NWidgets.NMisc.NBuffItem",
+            // the promo screen's offer template and the reward icon template that it copies
+            "UI.NScreens.PromoOfferWidget",
+            "UI.NScreens.ItemIconWidget",
+            // the reward centre's rows and the item template that each row copies
+            "UI.NScreens.RewardContainer",
+            "UI.NScreens.RewardCenterItem",
         };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -285,6 +334,24 @@ namespace Player
         {
             // the tag that the tutorial widget's buttons carry (TutorialHelper.EnterTutorialMode requires "Tutorial")
             { "QUATELOR.Common.NTags.UITag.TagID", @"""Tutorial""" },
+            // the shop's tabs: their groups (ShopScreenView.TabGroupMain, TagGroupCategory) and ids (HeaderTab, CategoryTab)
+            { "UI.NScreens.NShopScreen.ShopScreenView._shopTab._groupId", @"""ShopHeaderTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._shopTab._id", "0" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._inventoryTab._groupId", @"""ShopHeaderTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._inventoryTab._id", "1" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._resourcesTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._resourcesTab._id", "0" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._investigationTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._investigationTab._id", "1" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._battleTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._battleTab._id", "2" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._timeReduceTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._timeReduceTab._id", "3" },
+            // NBoostItem.RefreshItem: its row's animation states (SM_BoostItemCategory: SM_Activation, Active or Standby)
+            { "QUATELOR.Common.NAnimation.NAnimationController.QUATELORAnimationStateManager.StateInfos",
+                @"[ { ""Name"": ""SM_Activation"", ""Index"": 0, ""CurrentState"": ""Standby"", ""DefaultState"": ""Standby"", ""AvaliableStates"": [ ""Active"", ""Standby"" ], ""AvaliableStateTimings"": [ 0, 0.5 ] } ]" },
+            // RewardContainer.SetItemsWidth: the items table's columns (two items a row)
+            { "UI.NScreens.RewardContainer._itemsTable.columns", "2" },
             // RecommendedQuestWidget.ShowBuild / ShowProduce set up the first render texture of the quest's visuals
             { "QUATELOR.Common.NRenderTextureMasterWidget._renderTexturesData", @"[ { ""BundleName"": """", ""ContentPath"": """" } ]" },
             // MapProvidersController.Init takes an entry for each provider type; each provider runs while the
@@ -405,6 +472,8 @@ namespace Player
             { "QUATELORScreens/Quests/RecommendedQuest/QuestBuild", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestProduce", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestResearch", "QUATELOR.Common.NRenderTextureMasterWidget" },
+            // NBoostsDetailedView.ShowItems: each row's GetComponent<NBoostItem>()
+            { "QUATELORScreens/BoostsScreen/BoostListItem", "UI.NScreens.NBoostsScreen.NBoostItem" },
             { "QUATELORScreens/BuildingScreen/Items/RequirementListItem", "UI.NScreens.NBuildingScreen.Items.NRequirementListItem" },
             // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget: the header's resource change figures
             { "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget", "QUATELOR.Widgets.ValueChangeNotificationWidget" },
@@ -591,7 +660,12 @@ namespace Player
             {
                 var t = Find(name);
                 if (t == null) Say(key + ": " + name + " is not in the build");
-                else if (go.GetComponent(t) == null) Wire(go.AddComponent(t), prefab, made, depth);
+                else if (go.GetComponent(t) == null)
+                {
+                    Wire(go.AddComponent(t), prefab, made, depth);
+                    // with what an object of that component always carries (its type's entries)
+                    for (var bt = t; IsClient(bt); bt = bt.BaseType) if (bt.FullName != key) Carry(go, bt.FullName, prefab, made, depth);
+                }
             }
         }
 
@@ -614,8 +688,9 @@ namespace Player
             if (!IsClient(c.GetType())) return;
             var owner = c.GetType().FullName;
             var (home, homePath) = (s_Home, s_HomePath);
-            if (prefab != null && Templates.Contains(owner)) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name);
-            try { WireFields(c, owner, prefab, made, depth); }
+            var template = prefab != null && Templates.Contains(owner);
+            if (template) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name);
+            try { WireFields(c, owner, prefab, made, template ? Math.Min(depth, 1) : depth); } // a template is wired as deep as a screen
             finally { (s_Home, s_HomePath) = (home, homePath); }
         }
 
@@ -671,11 +746,12 @@ namespace Player
                     continue;
                 }
                 var key = owner + "." + f.Name;
-                // an abstract field type takes the concrete component that the Wiring table names for it
-                if (depth > 6 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || Wiring.ContainsKey(key))))) continue;
+                Wiring.TryGetValue(key, out var w);
+                // a field of an abstract component type takes the concrete component that the Wiring table gives its object
+                var carried = ft.IsAbstract && w.Components != null && w.Components.Any(n => Find(n) is Type t && ft.IsAssignableFrom(t));
+                if (depth > 6 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || carried)))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 
-                Wiring.TryGetValue(key, out var w);
                 var name = w.Name ?? f.Name.TrimStart('_');
                 GameObject go;
                 if (prefab != null)
@@ -685,7 +761,7 @@ namespace Player
                     var path = name;
                     for (var t = c.transform; t != null && t != (s_Home ?? prefab.transform); t = t.parent) path = t.name + "/" + path;
                     go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path);
-                    go.transform.SetParent(c.transform);
+                    if (!Assets.Contains(key)) go.transform.SetParent(c.transform); // an asset stays out of the scene
                     if (Inactive.Contains(key)) go.SetActive(false);
                 }
                 else
@@ -709,6 +785,8 @@ namespace Player
                         Wire(row.AddComponent(Find(rows.Component)), prefab, made, depth + 1);
                     }
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
+                foreach (var v in Values.Where(v => v.Key.StartsWith(key + "."))) // a value of the object's component set in the scene
+                    if (value.GetType().GetField(v.Key.Substring(key.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo vf) vf.SetValue(value, JsonUtility.FromJson(v.Value, vf.FieldType));
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
                 if (value is UIButton button && Clicks.TryGetValue(key, out var method))
@@ -744,6 +822,11 @@ namespace Player
                         field.Value.transform.SetParent(child.transform);
                     }
                 }
+            foreach (var list in Lists.Where(l => l.Key.StartsWith(owner + ".")))
+                if (c.GetType().GetField(list.Key.Substring(owner.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo lf
+                    && lf.GetValue(c) is System.Collections.IList items && byField.TryGetValue(list.Value, out var rowsObject))
+                    foreach (Transform row in rowsObject.transform)
+                        if (row.GetComponent(lf.FieldType.GetGenericArguments()[0]) is Component rc) items.Add(rc);
         }
 
         /// <summary>A serialized value's entries (a list's items, or the value itself) get a blank object in each component
