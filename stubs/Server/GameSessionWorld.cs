@@ -76,15 +76,7 @@ namespace StandInServer
         {
             if (_account == null || !_account.Ready)
                 return;
-            try
-            {
-                _account.Advance?.Invoke();
-                _account.Save();
-            }
-            catch (Exception e)
-            {
-                Log.Write("game", "timelines of user " + _account.Id + ": " + e);
-            }
+            AdvanceWorld();
         }
 
         private void PushTimelineCompleted(int timelineId)
@@ -191,6 +183,8 @@ namespace StandInServer
             }
             callback(result.MessagePackSerialize());
             Log.Write("game", "ClientUserReady answered: " + result.Result + (request.Reconnect ? " (reconnect)" : ""));
+            if (_account != null)
+                SendOfflineReports(request.LastReportNumber);
             // The client attaches to the messenger once it hears its contact id.
             if (ContactIdOf(_account) != 0)
                 _communicator.Get<Protocol.SendContactId>()?.Invoke(new GameToClientProtocol.SendContactId { ContactId = ContactIdOf(_account) }.MessagePackSerialize());
@@ -259,13 +253,16 @@ namespace StandInServer
                     if (user == null)
                         throw new InvalidOperationException("No user to run " + command.GetType().Name + " on");
                     _account.Advance?.Invoke();
+                    SyncGalaxy(user);
+                    var outgoing = OutgoingFlights(user);
                     var firstNewTimeline = user.Timelines.LastTimelineProcessId;
                     result = command.Validate(user);
                     if (result.Success)
                         result = command.Execute(user);
                     if (result.Success)
                     {
-                        _account.Save();
+                        Publish(_account);
+                        WarnTargets(user, outgoing);
                         // The client hears of each timeline that the command started.
                         for (var id = firstNewTimeline; id < user.Timelines.LastTimelineProcessId; id++)
                         {
@@ -386,11 +383,13 @@ namespace StandInServer
         }
 
         /// <summary>
-        /// The stand-in's world runs no flights, so none comes at the user.
+        /// The flights of other users on their way to the user's planet (GameSessionFlights.cs).
         /// </summary>
         private void GetForeignFlights(Action<byte[]> callback)
         {
-            callback(new FlightPublicInfo[0].MessagePackSerialize());
+            var flights = _account != null ? ForeignFlights() : new FlightPublicInfo[0];
+            callback(flights.MessagePackSerialize());
+            Log.Write("game", "GetForeignFlights answered: " + flights.Length);
         }
 
         /// <summary>

@@ -60,7 +60,7 @@ namespace StandInServer
     {
         public ServerLogicContext(World world)
         {
-            MissionHandler = new ClientMissionHandler();
+            MissionHandler = new ServerMissionHandler(world);
             UserWarnings = new BaseUserWarnings();
             SystemWarnings = new BaseSystemWarnings();
             LocalMapWarnings = new BaseLocalMapWarnings();

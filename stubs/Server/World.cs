@@ -176,6 +176,23 @@ namespace StandInServer
         /// </summary>
         public Dictionary<PlanetId, GalaxyPlanet> Planets { get; } = new Dictionary<PlanetId, GalaxyPlanet>();
 
+        /// <summary>
+        /// Flights that have reached their target, waiting to be resolved (GameSessionFlights.cs).
+        /// </summary>
+        public List<SA.Shared.Logic.Modules.UserLogic.Flights.Flight> ArrivedFlights { get; } = new List<SA.Shared.Logic.Modules.UserLogic.Flights.Flight>();
+
+        private readonly Dictionary<int, List<SA.Shared.Logic.Storable.Reports.Report>> _reports = new Dictionary<int, List<SA.Shared.Logic.Storable.Reports.Report>>();
+
+        /// <summary>
+        /// The flight reports of a user, oldest first, for its offline reports.
+        /// </summary>
+        public List<SA.Shared.Logic.Storable.Reports.Report> ReportsOf(int userId)
+        {
+            if (!_reports.TryGetValue(userId, out var reports))
+                _reports[userId] = reports = new List<SA.Shared.Logic.Storable.Reports.Report>();
+            return reports;
+        }
+
         private int _lastUserId;
 
         public int NextUserId()
