@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using System.Linq;
+using SA.Common.SharedProviders;
+using SA.Shared.Client;
+using SA.Shared.Client.Context;
+using SA.Shared.Client.NoticeSystem;
+using SA.Shared.Logic.Commands;
+using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.Battle;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Bonuses;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.SharedLogic.Commands;
+using SA.Shared.Logic.Storable.Reports;
+using SA.Shared.Logic.Storable.Reports.Flight;
+using SA.Shared.Logic.Storable.Reports.Flight.Battle;
+using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
+using SA.Shared.Logic.Storable.UserLogic;
+using Xunit;
+
+namespace Tests.Shared
+{
+    /// <summary>
+    /// Flights from the start to their end: the flight reaches its target, the mission's report is
+    /// applied by the shared report handler, and the flight comes home (or does not).
+    /// </summary>
+    [Collection("Shared logic")]
+    public class FlightJobsTests
+    {
+        private sealed class NoNpcs : INpcRemover
+        {
+            public void RemoveNpcStation(PlanetId id) { }
+            public void MarkNpcDestroyed(PlanetId id) { }
+        }
+
+        private static readonly PlanetId Target = new PlanetId(20, 10);
+
+        private static User UserWithEnemy(TestTimelines timelines, int fighters)
+        {
+            TestGame.CreateParams();
+            var user = TestGame.CreateUser(timelines);
+            user.Planets.Planet.Fleet.AddUnits(TestGame.Fighters(fighters));
+            ((UserGalaxy)user.Galaxy).AddPlanet(new GalaxyPlanet(Target) { UserId = 2, MccLevel = 1 }.ToPlanetDynamicInfo(), false);
+            return user;
+        }
+
+        private static FleetFlight Attack(User user, TestTimelines timelines, int fighters)
+        {
+            var attack = new SendFleetFlightCmd { Units = TestGame.Fighters(fighters), TargetPlanet = Target, Mission = FlightMissionType.Attack, Resources = new Resources(), TimeStart = SharedTime.Instance.Now };
+            Assert.True(user.Run(attack).Success);
+            var flight = user.Flights.FleetFlights.Single();
+            timelines.RunUntil(flight.TimeFlightEnded);
+            Assert.Equal(FlightStatusType.Performing, flight.Status);
+            return flight;
+        }
+
+        private static BattleReport Fight(User user, FleetFlight flight, int defenders)
+        {
+            var defence = new Fleet(new BonusApplicator(null));
+            defence.AddUnits(TestGame.Fighters(defenders));
+            var report = new BattleCalculator().Battle(
+                new Combatant(new List<TechnologyInfo>(), new List<EntityInfo>(), flight.Fleet, flight.HomePlanetId),
+                new DefendingCombatant(new List<TechnologyInfo>(), new List<EntityInfo>(), defence, Target)).GetAsReport();
+            report.FlightId = flight.Id;
+            report.Attacker.UserId = user.Id;
+            report.Defender.UserId = 2;
+            report.Defender.Type = BattleReport.OpponentType.Player;
+            return report;
+        }
+
+        [Fact]
+        public void AnAttackIsFoughtAtTheTargetAndTheSurvivorsComeHomeWithTheLoot()
+        {
+            using var timelines = new TestTimelines();
+            var user = UserWithEnemy(timelines, 10);
+            var planet = user.Planets.Planet;
+            var flight = Attack(user, timelines, 10);
+            var report = Fight(user, flight, 2);
+            report.UserResources = new BattleReport.BattleResources { CapturedResources = new Resources { Metal = 50 } };
+            Assert.Equal(BattleReport.ResultType.Win, report.Result);
+            var lost = report.Attacker.DeadUnits?.Sum(unit => unit.Count) ?? 0;
+            var metal = planet.Resources.Metal;
+
+            new ClientMissionReportHandler(user, new NoNpcs()).Apply(report);
+            timelines.RunUntil(timelines.Running.Max(t => t.StopTime));
+            Assert.Equal(FlightStatusType.ToHome, flight.Status);
+            timelines.RunUntil(timelines.Running.Max(t => t.StopTime));
+
+            Assert.Empty(user.Flights.Flights);
+            Assert.Equal(10 - lost, planet.Fleet.GetUnitCount("Fighter"));
+            Assert.Equal(metal + 50, planet.Resources.Metal, 3);
+            Assert.Equal(1, user.WinsCount);
+        }
+
+        [Fact]
+        public void ADefeatedFleetNeverComesHomeAndAnImpossibleMissionComesBackWhole()
+        {
+            using var timelines = new TestTimelines();
+            var user = UserWithEnemy(timelines, 4);
+            var planet = user.Planets.Planet;
+            var flight = Attack(user, timelines, 2);
+            var report = Fight(user, flight, 50);
+            Assert.Equal(BattleReport.ResultType.Defeat, report.Result);
+
+            new ClientMissionReportHandler(user, new NoNpcs()).Apply(report);
+            timelines.RunUntil(timelines.Running.Max(t => t.StopTime));
+            Assert.Empty(user.Flights.Flights);
+            Assert.Equal(2, planet.Fleet.GetUnitCount("Fighter"));
+
+            flight = Attack(user, timelines, 2);
+            new ClientMissionReportHandler(user, new NoNpcs()).Apply(MissionImpossibleReport.Create(flight.Id, MissionImpossibleCode.NoTarget));
+            Assert.Equal(FlightActionResult.ReturnNoAction, flight.ActionResult);
+            while (timelines.Running.Any())
+                timelines.RunUntil(timelines.Running.Max(t => t.StopTime));
+            Assert.Empty(user.Flights.Flights);
+            Assert.Equal(2, planet.Fleet.GetUnitCount("Fighter"));
+        }
+
+        [Fact]
+        public void ASpyReportEndsTheProbesFlightAndFreesTheTarget()
+        {
+            using var timelines = new TestTimelines();
+            var user = UserWithEnemy(timelines, 0);
+            var spy = new SendPlainFlightCmd { TargetPlanet = Target, Mission = FlightMissionType.GeneralEspionage, StartTime = SharedTime.Instance.Now };
+            Assert.True(user.Run(spy).Success);
+            var flight = user.Flights.Flights.OfType<Flight>().Single();
+            timelines.RunUntil(flight.TimeFlightEnded);
+            Assert.Equal(ErrorCode.Flight_SpyLimitReached, user.Run(spy).ErrorCode);
+
+            new ClientMissionReportHandler(user, new NoNpcs()).Apply(new EspionageReport { FlightId = flight.Id, Success = true });
+            timelines.RunUntil(timelines.Running.Max(t => t.StopTime));
+
+            Assert.Empty(user.Flights.Flights);
+            spy.StartTime = SharedTime.Instance.Now;
+            Assert.True(user.Run(spy).Success);
+        }
+    }
+}
