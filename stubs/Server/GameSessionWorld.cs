@@ -389,7 +389,8 @@ namespace StandInServer
         {
             var flights = _account != null ? ForeignFlights() : new FlightPublicInfo[0];
             callback(flights.MessagePackSerialize());
-            Log.Write("game", "GetForeignFlights answered: " + flights.Length);
+            if (flights.Length > 0)
+                Log.Write("game", "GetForeignFlights answered: " + flights.Length);
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using Core.Utilities.Extensions;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Widgets;
 using UnityEngine;
@@ -14,6 +15,7 @@ namespace UI.NScreens
 
         [SerializeField] private ReportsListView _listView;
         [SerializeField] private NAnimatedTab[] _tabs;
+        [SerializeField] private UIButton _menuButton;
 
         protected override void OnInitialized()
         {
@@ -41,11 +43,29 @@ namespace UI.NScreens
         protected override void Subscribe()
         {
             NAnimatedTab.SubscribeToStateChange(TabGroupId, OnTabChanged);
+            if (_menuButton != null)
+            {
+                _menuButton.onClick.AddIfNotPresent(ShowMenu);
+            }
         }
 
         protected override void Unsubscribe()
         {
             NAnimatedTab.UnsubscribeToStateChange(TabGroupId, OnTabChanged);
+            if (_menuButton != null)
+            {
+                _menuButton.onClick.RemoveIfPresent(ShowMenu);
+            }
+        }
+
+        /// <summary>
+        /// The list's menu: read all the reports of the shown tab.
+        /// </summary>
+        private void ShowMenu()
+        {
+            var readAll = new ReportsReadAllOption { OnClickHandler = ViewModel.ReadAll };
+            QUATELOR.QUATELORSystem.Instance.ShowContextMenu(
+                new UI.NStandalones.ContextMenuStandaloneWidget.Parameters(new UI.NStandalones.BaseContextMenuOption[] { readAll }, _menuButton.transform.position));
         }
 
         private void OnTabChanged(int tabId, bool selected)

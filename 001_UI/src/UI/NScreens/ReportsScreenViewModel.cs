@@ -1,3 +1,4 @@
+using System.Linq;
 using QUATELOR.Common.BaseMVVM;
 using UI.NScreens.NMessengerScreen.Model;
 
@@ -21,6 +22,23 @@ namespace UI.NScreens
             if (ViewParams != null)
             {
                 ViewParams.Mode = mode;
+            }
+        }
+
+        /// <summary>
+        /// Every report of the shown tab is read; the unread badges follow the report store.
+        /// </summary>
+        public void ReadAll()
+        {
+            var category = CurrentCategory;
+            if (category == null)
+            {
+                return;
+            }
+
+            foreach (var report in category.Reports.ToList())
+            {
+                GameClient.Instance.ReportStore.MarkAsRead(report, SA.Shared.Client.ClientReportStatus.Read);
             }
         }
 
