@@ -318,15 +318,11 @@ namespace StandInServer
             var after = OutgoingFlights(user);
             foreach (var flight in after.Except(before))
             {
-                var target = AccountOf(_world.Planets[flight.TargetPlanetId].UserId);
-                var info = ReportInfo(flight);
-                Deliver(target, new WarningReport
+                Deliver(AccountOf(_world.Planets[flight.TargetPlanetId].UserId), new WarningReport
                 {
                     InitiatorParticipant = new UserParticipantInfo(user.Galaxy.GetEntity(user.HomePlanetId) ?? _account.Planet),
-                    Flight = info,
+                    Flight = ReportInfo(flight),
                 });
-                SessionOf(target)?._communicator.Get<Protocol.SendForeignFlight>()?.Invoke(
-                    new GameToClientProtocol.SendForeignFlight { Flight = info }.MessagePackSerialize());
             }
             foreach (var flight in before.Except(after).Where(flight => flight.Status == FlightStatusType.ToHome))
             {
@@ -349,6 +345,19 @@ namespace StandInServer
                 PlanetTo = info.PlanetTo,
                 Units = info.Units ?? new List<EntityInfo>(),
             };
+        }
+
+        /// <summary>
+        /// The flights of other users that start or end in the area, as the map shows them.
+        /// </summary>
+        private FlightReportInfo[] FlightsIn(Quads.Area area)
+        {
+            return _world.Accounts.Values.Where(account => account != _account)
+                .Select(account => account.GetUser(_world)).Where(user => user != null)
+                .SelectMany(user => user.Flights.Flights.OfType<Flight>())
+                .Where(flight => area.Contains(flight.HomePlanetId) || area.Contains(flight.TargetPlanetId))
+                .Select(ReportInfo)
+                .ToArray();
         }
 
         /// <summary>

@@ -319,13 +319,14 @@ namespace StandInServer
             var rect = new Quads.Area(info.LeftTop.X, info.LeftTop.Y, info.LeftTop.X + info.Width, info.LeftTop.Y + info.Height);
             var planets = _world.Planets.Values.Where(planet => rect.Contains(planet.Id))
                 .Select(planet => planet.ToPlanetDynamicInfo()).ToArray();
+            var flights = FlightsIn(rect);
             callback(new ZoomInfo
             {
                 PlanetDynamicInfos = planets,
                 NpcInfos = new NpcInfo[0],
-                Flights = new SA.Shared.Logic.Storable.Reports.Flight.FlightReportInfo[0],
+                Flights = flights,
             }.MessagePackSerialize());
-            Log.Write("game", "GetZoom answered: " + planets.Length + " planets");
+            Log.Write("game", "GetZoom answered: " + planets.Length + " planets, " + flights.Length + " flights");
         }
 
         private void GetPlanetInfoCommand(byte[] data, Action<byte[]> callback)
