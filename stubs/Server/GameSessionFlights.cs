@@ -102,6 +102,7 @@ namespace StandInServer
             info.AvatarUrl = user.AvatarUrl;
             info.Score = user.Power;
             info.MccLevel = user.Planets.Planet.MccLevel;
+            info.ReportEntityId = user.UserReportId;
             info.TimeStamp = account.Planet.DynamicTimeStamp;
             account.Planet.SetDynamicInfo(info);
         }

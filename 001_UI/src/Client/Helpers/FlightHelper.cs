@@ -33,14 +33,14 @@ namespace Client.Helpers
 	public static class FlightHelper
 	{
 		/// <summary>
-		/// Ordering weights per mission: Check is lowest at 1 and Colonization highest at 4;
-		/// Assembly has no entry, so lookups must allow a missing key.
+		/// Ordering weights per mission: espionage is lowest at 1 and Colonization highest at 4;
+		/// a rally has no entry, so lookups must allow a missing key.
 		/// </summary>
 		public static readonly Dictionary<FlightMissionType, int> MissionWeights = new Dictionary<FlightMissionType, int>
 		                                                                           {
-			                                                                           {FlightMissionType.Check, 1},
-			                                                                           {FlightMissionType.Battle, 2},
-			                                                                           {FlightMissionType.Guard, 3},
+			                                                                           {FlightMissionType.GeneralEspionage, 1},
+			                                                                           {FlightMissionType.Attack, 2},
+			                                                                           {FlightMissionType.Reinforce, 3},
 			                                                                           {FlightMissionType.Colonization, 4}
 		                                                                           };
 
@@ -50,10 +50,10 @@ namespace Client.Helpers
 		/// </summary>
 		private static readonly Dictionary<FlightMissionType, string> MissionTypeSprites = new Dictionary<FlightMissionType, string>
 		                                                                                   {
-			                                                                                   {FlightMissionType.Battle, "common_icon_FlightFleets_attack_M"},
-			                                                                                   {FlightMissionType.Check, "common_icon_FlightFleets_spy_M"},
-			                                                                                   {FlightMissionType.Assembly, "common_icon_FlightFleets_rally_M"},
-			                                                                                   {FlightMissionType.Guard, "common_icon_FlightFleets_defence_M"}
+			                                                                                   {FlightMissionType.Attack, "common_icon_FlightFleets_attack_M"},
+			                                                                                   {FlightMissionType.GeneralEspionage, "common_icon_FlightFleets_spy_M"},
+			                                                                                   {FlightMissionType.RallyAttack, "common_icon_FlightFleets_rally_M"},
+			                                                                                   {FlightMissionType.Reinforce, "common_icon_FlightFleets_defence_M"}
 		                                                                                   };
 
 		/// <summary>
@@ -143,12 +143,12 @@ namespace Client.Helpers
 				return false;
 			}
 
-			if (flight.Mission == FlightMissionType.Battle && flight.UnitsCount == 0)
+			if (flight.Mission == FlightMissionType.Attack && flight.UnitsCount == 0)
 			{
 				return false;
 			}
 
-			if (flight.Mission == FlightMissionType.Check)
+			if (flight.Mission == FlightMissionType.GeneralEspionage)
 			{
 				var specificFlight = flight as Flight;
 
@@ -255,7 +255,7 @@ namespace Client.Helpers
 				return FlightOwner.Player;
 			}
 
-			if (flight.Mission == FlightMissionType.Guard && GameClient.Instance.User.Planets.Contains(flight.TargetPlanetId))
+			if (flight.Mission == FlightMissionType.Reinforce && GameClient.Instance.User.Planets.Contains(flight.TargetPlanetId))
 			{
 				return FlightOwner.Ally;
 			}

@@ -157,7 +157,7 @@ namespace Client.Wrappers
 
             var cmd = new SendPlainFlightCmd()
             {
-                Mission = FlightMissionType.Spy,
+                Mission = FlightMissionType.GeneralEspionage,
                 TargetPlanet = targetPlanetId,
                 StartTime = currentTime
             };
@@ -191,7 +191,7 @@ namespace Client.Wrappers
                         GameClient.Instance.ForceResync();
                     }
                 },
-                new FlightFakeProvider(FlightMissionType.Spy, futureFlightId, currentTime, homePlanetId, targetPlanetId, 0, localFlightTimeS));
+                new FlightFakeProvider(FlightMissionType.GeneralEspionage, futureFlightId, currentTime, homePlanetId, targetPlanetId, 0, localFlightTimeS));
         }
 
         private void ShowErrorMessage(ErrorCode code)

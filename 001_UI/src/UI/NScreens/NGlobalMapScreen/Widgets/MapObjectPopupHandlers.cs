@@ -246,7 +246,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
 
         public bool OnSpyAnotherPlayersFlightPressed()
         {
-            return OnEntityMissionClicked(FlightMissionType.Espionage_ReleasePlayersScouts);
+            return OnEntityMissionClicked(FlightMissionType.FleetEspionage);
         }
 
         public bool OnInterceptFlightPressed()
@@ -395,7 +395,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
             {
                 case FlightMissionType.Attack:
                 case FlightMissionType.GeneralEspionage:
-                case FlightMissionType.Espionage_ReleasePlayersScouts:
+                case FlightMissionType.FleetEspionage:
                 case FlightMissionType.RallyAttack:
                     return true;
             }
@@ -405,7 +405,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
         private bool CheckMissionAbility(FlightMissionType mission, GalaxyEntity entity)
         {
             bool isSpyOrSpyAnnoy = mission == FlightMissionType.GeneralEspionage
-                                    || mission == FlightMissionType.Espionage_ReleasePlayersScouts;
+                                    || mission == FlightMissionType.FleetEspionage;
             bool isAttackOrRally = mission == FlightMissionType.Attack
                                     || mission == FlightMissionType.RallyAttack;
             if (entity != null)
@@ -466,7 +466,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
 
             // Releasing scouts on another player's flight also needs the fleet espionage
             // technology level.
-            if (mission == FlightMissionType.Espionage_ReleasePlayersScouts && !GameClient.Instance.User.Technologies.IsFleetEspionageLevelReached())
+            if (mission == FlightMissionType.FleetEspionage && !GameClient.Instance.User.Technologies.IsFleetEspionageLevelReached())
             {
                 var message = NLocaleSystem.GetFormattedString("MSG_OnSpyLevelLow", CommonUIHelpers.GetTechName("Espionage"));
                 MainApplication.Instance.UIPopupSystem.CreateSystemInfoPopup(message);
