@@ -94,21 +94,23 @@ namespace Client.Wrappers
 
         /// <summary>
         /// A server that knows fewer reports than the client (a reset account or realm) makes the
-        /// client drop its reports; the server's number is taken in any case.
+        /// client drop its reports and start again from none; otherwise the client keeps its number,
+        /// and the server sends the reports after it as offline reports.
         /// </summary>
         public void ValidateLastReportNumber(int serverLastNumber)
         {
-            if (LastNumber > serverLastNumber && Reports.Count > 0)
+            if (LastNumber <= serverLastNumber)
             {
-                var removed = Reports.ToList();
-                Reports.Clear();
-                _statuses.Clear();
-                _seenTimes.Clear();
-                ReportsRemoved?.Invoke(removed);
-                RaiseAllUnreadCounters();
+                return;
             }
 
-            LastNumber = serverLastNumber;
+            var removed = Reports.ToList();
+            Reports.Clear();
+            _statuses.Clear();
+            _seenTimes.Clear();
+            ReportsRemoved?.Invoke(removed);
+            RaiseAllUnreadCounters();
+            LastNumber = 0;
         }
 
         public bool IsRead(Report report)
