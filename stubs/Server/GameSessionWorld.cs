@@ -48,7 +48,17 @@ namespace StandInServer
             _communicator.Add(new Protocol.ConfirmTimelineProcessCompleted(ConfirmTimelineProcessCompleted));
             AddUserHandlers();
             AddCorporationHandlers();
+            AddItemHandlers();
         }
+
+        /// <summary>
+        /// Quests, tutorial and promos (GameSessionItems.cs).
+        /// </summary>
+        partial void AddItemHandlers();
+
+        partial void OnUserReady();
+
+        partial void TickItems();
 
         /// <summary>
         /// Users, names, leagues and event tops (GameSessionUsers.cs).
@@ -77,6 +87,15 @@ namespace StandInServer
             if (_account == null || !_account.Ready)
                 return;
             AdvanceWorld();
+            try
+            {
+                TickItems();
+                _account.Save();
+            }
+            catch (Exception e)
+            {
+                Log.Write("game", "timelines of user " + _account.Id + ": " + e);
+            }
         }
 
         private void PushTimelineCompleted(int timelineId)
@@ -188,6 +207,8 @@ namespace StandInServer
             // The client attaches to the messenger once it hears its contact id.
             if (ContactIdOf(_account) != 0)
                 _communicator.Get<Protocol.SendContactId>()?.Invoke(new GameToClientProtocol.SendContactId { ContactId = ContactIdOf(_account) }.MessagePackSerialize());
+            if (result.Success)
+                OnUserReady();
         }
 
         /// <summary>
@@ -400,8 +421,9 @@ namespace StandInServer
         private void BuyPromo(byte[] data, Action<byte[]> callback)
         {
             var request = data.MessagePackDeserialize<ClientToGameProtocol.BuyPromo>();
-            callback(VoidResult.CreateFailed(ResultErrorCode.None, "unpaid").MessagePackSerialize());
-            Log.Write("game", "BuyPromo " + request.PromoId + " answered: unpaid");
+            var result = CheckPromoPurchase(request);
+            callback(result.MessagePackSerialize());
+            Log.Write("game", "BuyPromo " + request.PromoId + " answered: " + result);
         }
     }
 
