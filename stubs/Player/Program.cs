@@ -143,6 +143,10 @@ namespace Player
                 // "Tutorial"); OnSimulationAllowedHandler: _completeBtn.GetComponent<BoxCollider>()
                 { "UI.NStandalones.TutorialStandaloneWidget._continueBtn", (null, null, new[] { "QUATELOR.Common.NTags.UITag" }) },
                 { "UI.NStandalones.TutorialStandaloneWidget._completeBtn", (null, null, new[] { "UnityEngine.BoxCollider", "QUATELOR.Common.NTags.UITag" }) },
+                // the header's home button carries HomeButton (LateUpdate picks its state; OnHomeButtonPress, see Clicks) and its state controller
+                { "UI.NStandalones.Header.HeaderStandaloneWidgetView.HomeButton", (null, null, new[] { "UI.NWidgets.NMisc.HomeButton", "ViewStateControllerHomeButton" }) },
+                // UIGalaxyObject.Awake: GetComponent<ViewStateController>() (the map label's size and shield states)
+                { "UI.NScreens.NGlobalMapScreen.Entities.UIGalaxyObject", (null, null, new[] { "Nordanor.VSM.ViewStateController" }) },
             };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -151,6 +155,8 @@ namespace Player
         {
             // NQuestScreenV2View._questPref: one copy for each quest
             "UI.NWidgets.V2.NQuestListItemDataView",
+            // ObjectsPool.Pop: each pool's Prefab is copied for each map object of its kind
+            "Game.GlobalMode.Objects.Pools.ObjectsPool",
         };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -176,7 +182,76 @@ namespace Player
                 { ""Type"": ""LabelsFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.5 } },
                 { ""Type"": ""LabelsNoFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 2 } },
                 { ""Type"": ""FlightsBattlesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } } ] }" },
+            // MapVisualSettings: the options of each planet visual type (EntityInfoStaticResolver.GenerateVisualType: 1 to 8)
+            { "Game.GlobalMode.MapVisualSettings._planetVisualOptions", "[" + string.Join(",", Enumerable.Range(1, 8).Select(type =>
+                "{ \"_visualType\": " + type + ", \"_sizeRange\": { \"_min\": 1, \"_max\": 1 }, \"_offsets\": { \"x\": 0, \"y\": 0 } }")) + "]" },
         };
+
+        /// <summary>The click handlers that the scene files put on a button's onClick, keyed "Type.field" (the button's
+        /// field): "Component.Method" of a component on the same object.</summary>
+        static readonly Dictionary<string, string> Clicks = new Dictionary<string, string>
+        {
+            { "UI.NStandalones.Header.HeaderStandaloneWidgetView.HomeButton", "UI.NWidgets.NMisc.HomeButton.OnHomeButtonPress" },
+        };
+
+        /// <summary>What the scene files put on the objects around a component (keyed by its type), that the code takes by
+        /// type: run once the component is wired, with the prefab being built (null for a scene).</summary>
+        static readonly Dictionary<string, Action<Component, GameObject>> Scenes = new Dictionary<string, Action<Component, GameObject>>
+        {
+            // FleetLineController.Init: a child per line group, each a FleetLineGroup of its type with its mesh and renderer
+            { "Game.GlobalMode.Visual.Fleets.FleetLineController", (c, prefab) =>
+                { foreach (Game.GlobalMode.Visual.Fleets.FleetLineGroupType type in Enum.GetValues(typeof(Game.GlobalMode.Visual.Fleets.FleetLineGroupType)))
+                    Put(Child(c, type.ToString(), prefab), prefab, "UnityEngine.MeshFilter", "UnityEngine.MeshRenderer", "Game.GlobalMode.Visual.Fleets.FleetLineGroup")
+                        .GetComponent<Game.GlobalMode.Visual.Fleets.FleetLineGroup>().FleetLineGroupType = type; } },
+            // GlobalMapObjects.PlaceSolar / PlacePlanet / PlaceBattle: the pooled prefab's GetComponent<SolarGlobe / PlanetGlobe / SpaceBattleControl>()
+            { "Game.GlobalMode.Objects.GlobalMapObjects", (c, prefab) => { Put(Pool(c, "SunsPool"), prefab, "Game.GlobalMode.Objects.Entities.SolarGlobe");
+                Put(Pool(c, "PlanetsPool"), prefab, "Game.GlobalMode.Objects.Entities.PlanetGlobe"); Put(Pool(c, "BattlesPool"), prefab, "Game.GlobalMode.Visual.Battle.SpaceBattleControl"); } },
+            // HabitableEntitiesController: PlaceNPC(...).GetComponent<NPCEntity>()
+            { "Game.GlobalMode.Objects.Pools.NPCPool", (c, prefab) => { foreach (var f in new[] { "_antimatterStationPool", "_metalStationPool", "_polymersStationPool" })
+                Put(Pool(c, f), prefab, "Game.GlobalMode.Objects.Entities.NPCEntity"); } },
+            // SunVisuals.SetStarColor: two star parts, each a VertexColorer with its mesh and renderer
+            { "Game.GlobalMode.Visual.EntityVisuals.SunVisuals", (c, prefab) => ((Game.GlobalMode.Visual.EntityVisuals.SunVisuals)c).starPartsColor = new[] { 0, 1 }
+                .Select(i => Put(Child(c, "starPart" + i, prefab), prefab, "UnityEngine.MeshFilter", "UnityEngine.MeshRenderer", "Game.Common.Visual.VertexColorer")
+                    .GetComponent<Game.Common.Visual.VertexColorer>()).ToArray() },
+            // PlanetDestructionEffectVisuals.Init: each part's GetComponent<MeshRenderer>()
+            { "Game.GlobalMode.Visual.EntityVisuals.PlanetDestructionEffectVisuals", (c, prefab) => { foreach (var f in c.GetType().GetFields().Where(f => f.FieldType == typeof(Transform)))
+                Put(((Transform)f.GetValue(c)).gameObject, prefab, "UnityEngine.MeshRenderer"); } },
+            // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>()
+            { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI") },
+        };
+
+        static GameObject Pool(Component c, string field) =>
+            ((Game.GlobalMode.Objects.Pools.ObjectsPool)c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c)).Prefab;
+
+        /// <summary>A child object of the component's object, in the prefab being built when there is one.</summary>
+        static GameObject Child(Component c, string name, GameObject prefab)
+        {
+            if (prefab == null) { var child = new GameObject(name); child.transform.SetParent(c.transform); return child; }
+            var go = Resources.Load<GameObject>(PathOf(c.transform, prefab) + "/" + name);
+            go.transform.SetParent(c.transform);
+            return go;
+        }
+
+        static string PathOf(Transform t, GameObject prefab)
+        {
+            var path = "";
+            for (; t != null && t != prefab.transform; t = t.parent) path = "/" + t.name + path;
+            return prefab.name + path;
+        }
+
+        /// <summary>The components on the object, each wired; in a prefab, their blank objects are the object's children.</summary>
+        static GameObject Put(GameObject go, GameObject prefab, params string[] types)
+        {
+            var (home, homePath) = (s_Home, s_HomePath);
+            if (prefab != null) (s_Home, s_HomePath) = (go.transform, PathOf(go.transform, prefab));
+            try
+            {
+                foreach (var t in types.Select(Find))
+                    if (go.GetComponent(t) == null) { var c = go.AddComponent(t); if (IsClient(t)) Wire(c, prefab, null, 2); }
+            }
+            finally { (s_Home, s_HomePath) = (home, homePath); }
+            return go;
+        }
 
         /// <summary>Object arrays that the scene files fill, keyed "Type.field": how many blank objects they hold.</summary>
         static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
@@ -408,6 +483,9 @@ namespace Player
                 if (value is Component vc) Wire(vc, prefab, made, depth + 1);
                 Carry(go, key, prefab, made, depth + 1);
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
+                if (Clicks.TryGetValue(key, out var click) && value is UIButton button)
+                    button.onClick.Add(new EventDelegate((MonoBehaviour)go.GetComponent(Find(click.Substring(0, click.LastIndexOf('.')))), click.Substring(click.LastIndexOf('.') + 1)));
+                if (value is Component scened && Scenes.TryGetValue(value.GetType().FullName, out var scene)) scene(scened, prefab);
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
                 f.SetValue(c, value);

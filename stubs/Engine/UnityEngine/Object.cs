@@ -105,7 +105,7 @@ namespace UnityEngine
                 copy.name = original.name + "(Clone)";
                 return copy;
             }
-            var map = new Dictionary<Object, Object>();
+            var map = new Dictionary<Object, Object>(SameObject.Instance); // by reference: client components may override Equals
             var clone = srcGo.CloneTree(map);
             clone.name = srcGo.name + "(Clone)";
             foreach (var pair in map) if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
@@ -135,6 +135,13 @@ namespace UnityEngine
                 }
                 return s_Fields[type] = list.ToArray();
             }
+        }
+
+        sealed class SameObject : IEqualityComparer<Object>
+        {
+            public static readonly SameObject Instance = new SameObject();
+            public bool Equals(Object a, Object b) => ReferenceEquals(a, b);
+            public int GetHashCode(Object o) => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(o);
         }
 
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
