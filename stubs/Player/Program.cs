@@ -147,6 +147,8 @@ namespace Player
                 { "UI.NStandalones.Header.HeaderStandaloneWidgetView.HomeButton", (null, null, new[] { "UI.NWidgets.NMisc.HomeButton", "ViewStateControllerHomeButton" }) },
                 // UIGalaxyObject.Awake: GetComponent<ViewStateController>() (the map label's size and shield states)
                 { "UI.NScreens.NGlobalMapScreen.Entities.UIGalaxyObject", (null, null, new[] { "Nordanor.VSM.ViewStateController" }) },
+                // MapObjectPopupContextMenuButton.AnimatedAlpha: GetComponent<AnimatedAlpha>()
+                { "MapObjectPopupContextMenuButton", (null, null, new[] { "AnimatedAlpha" }) },
             };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -157,6 +159,8 @@ namespace Player
             "UI.NWidgets.V2.NQuestListItemDataView",
             // ObjectsPool.Pop: each pool's Prefab is copied for each map object of its kind
             "Game.GlobalMode.Objects.Pools.ObjectsPool",
+            // MapObjectPopupContextMenuMenu._mapObjectButtons: each action button shows its own action
+            "MapObjectPopupContextMenuButton",
         };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -205,7 +209,11 @@ namespace Player
                         .GetComponent<Game.GlobalMode.Visual.Fleets.FleetLineGroup>().FleetLineGroupType = type; } },
             // GlobalMapObjects.PlaceSolar / PlacePlanet / PlaceBattle: the pooled prefab's GetComponent<SolarGlobe / PlanetGlobe / SpaceBattleControl>()
             { "Game.GlobalMode.Objects.GlobalMapObjects", (c, prefab) => { Put(Pool(c, "SunsPool"), prefab, "Game.GlobalMode.Objects.Entities.SolarGlobe");
-                Put(Pool(c, "PlanetsPool"), prefab, "Game.GlobalMode.Objects.Entities.PlanetGlobe"); Put(Pool(c, "BattlesPool"), prefab, "Game.GlobalMode.Visual.Battle.SpaceBattleControl"); } },
+                Put(Pool(c, "PlanetsPool"), prefab, "Game.GlobalMode.Objects.Entities.PlanetGlobe"); Put(Pool(c, "BattlesPool"), prefab, "Game.GlobalMode.Visual.Battle.SpaceBattleControl");
+                // InputReceiver.TryOpen: a tap's raycast hits the planet's collider, whose HabitableMapEntityCollider names the planet
+                var planet = Put(Pool(c, "PlanetsPool"), prefab, "UnityEngine.BoxCollider", "Game.GlobalMode.Objects.Entities.HabitableMapEntityCollider");
+                planet.GetComponent<Game.GlobalMode.Objects.Entities.HabitableMapEntityCollider>().HabitableMapEntity = planet.GetComponent<Game.GlobalMode.Objects.Entities.PlanetGlobe>();
+                planet.transform.localPosition = new Vector3(0, -100000, 0); } }, // the pool's template lies out of the map's view: only placed planets take taps
             // HabitableEntitiesController: PlaceNPC(...).GetComponent<NPCEntity>()
             { "Game.GlobalMode.Objects.Pools.NPCPool", (c, prefab) => { foreach (var f in new[] { "_antimatterStationPool", "_metalStationPool", "_polymersStationPool" })
                 Put(Pool(c, f), prefab, "Game.GlobalMode.Objects.Entities.NPCEntity"); } },
@@ -247,7 +255,7 @@ namespace Player
             try
             {
                 foreach (var t in types.Select(Find))
-                    if (go.GetComponent(t) == null) { var c = go.AddComponent(t); if (IsClient(t)) Wire(c, prefab, null, 2); }
+                    if (go.GetComponent(t) == null) { var c = go.AddComponent(t); if (IsClient(t)) Wire(c, prefab, null, 0); }
             }
             finally { (s_Home, s_HomePath) = (home, homePath); }
             return go;
@@ -258,6 +266,8 @@ namespace Player
         {
             // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
+            // MapObjectPopupContextMenuMenu: the map popup's four action buttons (_buttons[0..3])
+            { "MapObjectPopupContextMenuMenu._mapObjectButtons", 4 },
         };
 
         /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from
@@ -317,6 +327,11 @@ namespace Player
             foreach (var widget in Assemblies[0].GetTypes().Where(t => !t.IsAbstract && typeof(UI.NStandalones.BaseStandaloneWidget).IsAssignableFrom(t)))
                 BuildPrefab(StandaloneWidgetsPath + widget.Name, widget);
             foreach (var item in ItemPrefabs) { var t = Find(item.Value); if (t == null) Say(item.Key + ": " + item.Value + " is not in the build"); else BuildPrefab(item.Key, t); }
+            // PopupController.CreateMapObjectPopup: the map popup panel's first child carries the popup
+            var panel = Resources.Load<GameObject>("QUATELORScreens/GlobalMap/EntityPopup/MapObjectPopupPanel");
+            Put(Child(panel.transform, "Popup", panel), panel, "UI.NScreens.NGlobalMapScreen.Widgets.MapObjectPopupContextMenu");
+            // the map's camera is the main camera while the map is shown (InputReceiver.TryOpen raycasts from Camera.main)
+            foreach (var camera in Resources.Load<GameObject>("InternalLevels/GlobalMap").GetComponentsInChildren<Camera>(true)) camera.gameObject.tag = "MainCamera";
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
             SceneManager.LoadScene("StartScene");
@@ -448,7 +463,7 @@ namespace Player
                         var item = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
                         if (prefab != null) item.transform.SetParent(prefab.transform); else item.SetActive(false);
                         var v = ft.GetElementType() == typeof(GameObject) ? (Object)item : item.AddComponent(ft.GetElementType());
-                        if (v is Component ic) Wire(ic, prefab, made, depth + 1);
+                        if (v is Component ic) { Wire(ic, prefab, made, depth + 1); for (var t = ic.GetType(); IsClient(t); t = t.BaseType) Carry(item, t.FullName, prefab, made, depth + 1); }
                         made?.Add(item);
                         items.SetValue(v, n);
                     }
