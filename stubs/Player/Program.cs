@@ -224,6 +224,9 @@ namespace Player
             // PlanetDestructionEffectVisuals.Init: each part's GetComponent<MeshRenderer>()
             { "Game.GlobalMode.Visual.EntityVisuals.PlanetDestructionEffectVisuals", (c, prefab) => { foreach (var f in c.GetType().GetFields().Where(f => f.FieldType == typeof(Transform)))
                 Put(((Transform)f.GetValue(c)).gameObject, prefab, "UnityEngine.MeshRenderer"); } },
+            // a send fleet screen's unit row: its button's click selects the unit (OnButtonClick)
+            { "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem", (c, prefab) =>
+                Put(c.gameObject, prefab, "UIButton").GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)c, "OnButtonClick")) },
             // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>()
             { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI") },
         };
@@ -274,6 +277,8 @@ namespace Player
         /// the instance (GetComponent / GameObjectUtilities.Create&lt;T&gt;); built like the screens.</summary>
         static readonly Dictionary<string, string> ItemPrefabs = new Dictionary<string, string>
         {
+            // SendFleetUnitsList: a row for each unit kind of the send fleet screen
+            { "QUATELORScreens/FleetSendScreen/Prefab_SendFleetShipItem", "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem" },
             // NBoostsDefaultView.CreateCategory
             { "QUATELORScreens/BoostCategoriesScreen/BoostListItemCategory", "UI.NScreens.NBoostCategoriesScreen.NBoostCategory" },
             // ShipyardItemsPanel.Set
@@ -406,7 +411,9 @@ namespace Player
         {
             var prefab = Resources.Load<GameObject>(path);
             Carry(prefab, type.FullName, prefab, null, 0);
-            Wire(prefab.AddComponent(type), prefab, null, 0);
+            var root = prefab.AddComponent(type);
+            Wire(root, prefab, null, 0);
+            if (Scenes.TryGetValue(type.FullName, out var scene)) scene(root, prefab);
             return prefab;
         }
 
