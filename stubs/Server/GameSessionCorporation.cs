@@ -152,6 +152,7 @@ namespace StandInServer
         /// </summary>
         private StartSessionData StartData()
         {
+            GrantRights();
             var data = _account.StartSessionData(_world);
             data.CorporationData = CorporationDataOf(_account);
             return data;
@@ -710,6 +711,9 @@ namespace StandInServer
                 LastOnline = now,
             };
             corporation.Members[account.Id] = member;
+            // The members talk in the corporation's own messenger group.
+            corporation.Info.MessengerGroupId = _host.Messenger?.JoinGroup(corporation.Info.MessengerGroupId,
+                "[" + corporation.Info.Tag + "] " + corporation.Info.Name, ContactIdOf(account)) ?? 0;
             // A member holds no applications.
             foreach (var other in _corporations.ById.Values)
                 other.Requests.Remove(account.Id);
@@ -735,6 +739,7 @@ namespace StandInServer
         {
             var basic = new BasicCorporationInfo(corporation.Info);
             corporation.Members.Remove(account.Id);
+            _host.Messenger?.LeaveGroup(corporation.Info.MessengerGroupId, ContactIdOf(account));
             account.Planet.UpdateCorporationInfo(null);
             account.Planet.DynamicTimeStamp = DateTime.UtcNow;
             OnUser(account, user => user.CorporationEventProcessor.OnRemovedFromCorporation(basic, reason));

@@ -227,13 +227,14 @@ namespace StandInServer
         }
 
         /// <summary>
-        /// Bans are for moderators; the stand-in grants nobody moderator rights.
+        /// Bans are for users with the BanUsers right (GameSessionChat.cs).
         /// </summary>
         private void BanUser(byte[] data, Action<byte[]> callback)
         {
             var request = data.MessagePackDeserialize<ClientToGameProtocol.BanUser>();
-            callback(DataResult<ContactDetails>.CreateFailedData(ResultErrorCode.CannotBanUsers).MessagePackSerialize());
-            Log.Write("game", "BanUser " + request.ContactId + " for " + request.Minutes + " min refused");
+            var result = Ban(request);
+            callback(result.MessagePackSerialize());
+            Log.Write("game", "BanUser " + request.ContactId + " for " + request.Minutes + " min: " + result.ErrorCode);
         }
 
         /// <summary>

@@ -1,7 +1,9 @@
 // Stand-in for the game's messenger frontend: a DotNetty server with the shared part's own
 // pipeline (DotNettyPeer's framing, FrameCodec with the MessengerCodec, MainReceiver and
 // Processor), on 127.0.0.1 at the port of the settings' MessengerFrontend entry. Contacts, groups
-// and messages are kept in memory; posts go to the attached clients they are meant for.
+// and messages are kept in memory; posts go to the attached clients they are meant for. A contact
+// shows its game user's name and corporation (Describe, set by the host); the game server bans
+// contacts and puts corporation members into their corporation's group.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,8 +40,24 @@ namespace StandInServer
                 return;
             }
             _messenger = new MessengerFront(entry.PortNumber);
+            _messenger.State.Describe = DescribeContact;
             _messenger.StartAsync().GetAwaiter().GetResult();
             Log.Write("main", "messenger frontend on 127.0.0.1:" + entry.PortNumber);
+        }
+
+        /// <summary>
+        /// A contact as the game knows its user: name, avatar, and the tag and tier in the user's
+        /// corporation.
+        /// </summary>
+        private void DescribeContact(string profileId, Contact contact)
+        {
+            if (_world == null || !_world.Accounts.TryGetValue(profileId, out var account))
+                return;
+            contact.Nickname = account.Name;
+            contact.AvatarUrl = account.Info.SystemModule.AvatarUrl;
+            var corporation = Corporations.OfUser(account.Id);
+            contact.CorpTag = corporation?.Info.Tag;
+            contact.CorpTier = corporation != null ? corporation.Members[account.Id].EfficiencyTier : 0;
         }
 
         partial void StopMessenger()
@@ -137,7 +155,9 @@ namespace StandInServer
     {
         public sealed class ContactState
         {
+            public string ProfileId;
             public Contact Contact;
+            public DateTime BannedTill;
             public readonly HashSet<long> Friends = new HashSet<long>();
             public Communication Communication;
         }
@@ -149,6 +169,10 @@ namespace StandInServer
         }
 
         public const long GeneralGroupId = 1;
+        /// <summary>
+        /// The unique id by which the client knows the world chat (ChatHelper.WorldGroupId).
+        /// </summary>
+        public const string WorldGroupUniqueId = "WORLD_GROUP";
         private readonly object _sync = new object();
         private readonly Dictionary<string, ContactState> _byProfile = new Dictionary<string, ContactState>();
         private readonly Dictionary<long, ContactState> _byId = new Dictionary<long, ContactState>();
@@ -161,11 +185,16 @@ namespace StandInServer
         {
             _groups[GeneralGroupId] = new GroupState
             {
-                Group = new ContactGroup { GroupId = GeneralGroupId, UniqueId = CorrespondenceId.Make(GeneralGroupId).ToString(), Caption = "General", Private = false }
+                Group = new ContactGroup { GroupId = GeneralGroupId, UniqueId = WorldGroupUniqueId, Caption = "World", Private = false }
             };
         }
 
         public object Sync => _sync;
+
+        /// <summary>
+        /// Fills a contact from its profile's game user.
+        /// </summary>
+        public Action<string, Contact> Describe;
 
         /// <summary>
         /// The contact of a profile, made on its first attach. A numeric profile id is the contact id.
@@ -175,12 +204,103 @@ namespace StandInServer
             if (!_byProfile.TryGetValue(profileId, out var state))
             {
                 var id = long.TryParse(profileId, out var number) && number > 0 && !_byId.ContainsKey(number) ? number : ++_lastContactId + 1000000;
-                state = new ContactState { Contact = new Contact { ContactId = id, Nickname = "Player " + id } };
+                state = new ContactState { ProfileId = profileId, Contact = new Contact { ContactId = id, Nickname = "Player " + id } };
                 _byProfile[profileId] = state;
                 _byId[id] = state;
             }
             state.Communication = communication;
+            Refresh(state);
             return state;
+        }
+
+        /// <summary>
+        /// The contact with what its game user tells now.
+        /// </summary>
+        public ContactState Refresh(ContactState state)
+        {
+            if (state == null || Describe == null)
+                return state;
+            try
+            {
+                Describe(state.ProfileId, state.Contact);
+            }
+            catch (Exception e)
+            {
+                Log.Write("messenger", "contact " + state.Contact.ContactId + ": " + e.Message);
+            }
+            return state;
+        }
+
+        /// <summary>
+        /// A ban until the given time (one in the past lifts it); the contact's client hears of it.
+        /// </summary>
+        public ContactDetails Ban(long contactId, DateTime till)
+        {
+            lock (_sync)
+            {
+                var state = Refresh(Find(contactId));
+                if (state == null)
+                    return null;
+                state.BannedTill = till;
+                Send(state, new OnBanned { DateTill = till });
+                Log.Write("messenger", "contact " + contactId + " banned till " + till.ToString("u"));
+                return new ContactDetails { ContactId = contactId, Nickname = state.Contact.Nickname, BannedTill = till, AvatarUrl = state.Contact.AvatarUrl, CorpTag = state.Contact.CorpTag };
+            }
+        }
+
+        /// <summary>
+        /// Puts a contact into a private group (a corporation's chat), made with the caption when
+        /// groupId is 0; the contact's client and the other members hear of it. The answer is the
+        /// group's id.
+        /// </summary>
+        public long JoinGroup(long groupId, string caption, long contactId)
+        {
+            lock (_sync)
+            {
+                var group = Group(groupId) ?? CreateGroup(caption, new long[0]);
+                if (contactId == 0 || !group.Members.Add(contactId))
+                    return group.Group.GroupId;
+                var contact = Refresh(Find(contactId));
+                foreach (var member in MembersOf(group).Where(m => m != contact))
+                    if (contact != null)
+                        Send(member, new OnGroupJoinedByContact { GroupId = group.Group.GroupId, Contact = contact.Contact });
+                if (contact != null)
+                    Send(contact, new OnGroupJoined { Group = WithContacts(group) });
+                Log.Write("messenger", "contact " + contactId + " joined group " + group.Group.GroupId);
+                return group.Group.GroupId;
+            }
+        }
+
+        /// <summary>
+        /// Takes a contact out of a private group; the contact's client and the others hear of it.
+        /// </summary>
+        public void LeaveGroup(long groupId, long contactId)
+        {
+            lock (_sync)
+            {
+                var group = Group(groupId);
+                if (group == null || !group.Members.Remove(contactId))
+                    return;
+                var contact = Find(contactId);
+                if (contact != null)
+                    Send(contact, new OnGroupLeaved { GroupId = groupId });
+                foreach (var member in MembersOf(group))
+                    Send(member, new OnGroupLeavedByContact { GroupId = groupId, ContactId = contactId });
+                Log.Write("messenger", "contact " + contactId + " left group " + groupId);
+            }
+        }
+
+        public ContactGroup WithContacts(GroupState group)
+        {
+            group.Group.Contacts = MembersOf(group).Select(m => m.Contact).ToArray();
+            return group.Group;
+        }
+
+        public static void Send(ContactState to, SA.Network.Messages.INetworkMessage message)
+        {
+            var communication = to.Communication;
+            if (communication != null)
+                _ = communication.Send(message);
         }
 
         public void Detach(Communication communication)
@@ -270,7 +390,9 @@ namespace StandInServer
             _communication = communication;
         }
 
-        private MessengerState.ContactState Me => _state.Find(_communication);
+        private const string Banned = "Banned";
+
+        private MessengerState.ContactState Me => _state.Refresh(_state.Find(_communication));
 
         public AttachResponse Receive(Attach message)
         {
@@ -288,6 +410,7 @@ namespace StandInServer
                         {
                             ContactId = contact.ContactId,
                             Nickname = contact.Nickname,
+                            BannedTill = me.BannedTill,
                             PublicGroups = groups.Where(g => !g.Group.Private).Select(g => (Group)g.Group).ToList(),
                             PrivateGroups = groups.Where(g => g.Group.Private).Select(g => WithContacts(g)).ToList(),
                             Friends = me.Friends.Select(_state.Find).Where(f => f != null).Select(f => f.Contact).ToList(),
@@ -341,6 +464,11 @@ namespace StandInServer
                 var group = _state.Group(networkMessage.GroupId);
                 if (me == null || group == null || (group.Group.Private && !group.Members.Contains(me.Contact.ContactId)))
                     return;
+                if (me.BannedTill > DateTime.UtcNow)
+                {
+                    Log.Write("messenger", "PostToGroup " + group.Group.GroupId + " from " + me.Contact.ContactId + " refused: banned");
+                    return;
+                }
                 var message = new Message { DateTime = DateTime.UtcNow, Text = networkMessage.Text, Sender = me.Contact };
                 _state.Correspondence(CorrespondenceId.Make(group.Group.GroupId)).Add(message);
                 var members = _state.MembersOf(group).ToList();
@@ -358,6 +486,8 @@ namespace StandInServer
                 var target = _state.Find(message.ContactId);
                 if (me == null || target == null)
                     return new PostToContactResponse { ErrorCode = me == null ? NotAttached : NotFound };
+                if (me.BannedTill > DateTime.UtcNow)
+                    return new PostToContactResponse { ErrorCode = Banned };
                 var now = DateTime.UtcNow;
                 var posted = new Message { DateTime = now, Text = message.Text, Sender = me.Contact };
                 _state.Correspondence(CorrespondenceId.Make(me.Contact.ContactId, target.Contact.ContactId)).Add(posted);
@@ -515,17 +645,8 @@ namespace StandInServer
             return options.Limit > 0 ? items.Take(options.Limit) : items;
         }
 
-        private ContactGroup WithContacts(MessengerState.GroupState group)
-        {
-            group.Group.Contacts = _state.MembersOf(group).Select(m => m.Contact).ToArray();
-            return group.Group;
-        }
+        private ContactGroup WithContacts(MessengerState.GroupState group) => _state.WithContacts(group);
 
-        private static void Send(MessengerState.ContactState to, SA.Network.Messages.INetworkMessage message)
-        {
-            var communication = to.Communication;
-            if (communication != null)
-                _ = communication.Send(message);
-        }
+        private static void Send(MessengerState.ContactState to, SA.Network.Messages.INetworkMessage message) => MessengerState.Send(to, message);
     }
 }
