@@ -388,6 +388,7 @@ namespace StandInServer
                     account.Planet.DynamicTimeStamp = DateTime.UtcNow;
                     OnUser(account, user => user.CorporationEventProcessor.OnCorporationEdited(MemberInfo(corporation)));
                     Push(account, new MemberEditedCorporationNotice(MemberInfo(corporation), DateTime.UtcNow));
+                    _host.Messenger?.CorpTagChanged(ContactIdOf(account));
                 }
             }
             callback(check.MessagePackSerialize());
@@ -714,6 +715,7 @@ namespace StandInServer
             // The members talk in the corporation's own messenger group.
             corporation.Info.MessengerGroupId = _host.Messenger?.JoinGroup(corporation.Info.MessengerGroupId,
                 "[" + corporation.Info.Tag + "] " + corporation.Info.Name, ContactIdOf(account)) ?? 0;
+            _host.Messenger?.CorpTagChanged(ContactIdOf(account));
             // A member holds no applications.
             foreach (var other in _corporations.ById.Values)
                 other.Requests.Remove(account.Id);
@@ -740,6 +742,7 @@ namespace StandInServer
             var basic = new BasicCorporationInfo(corporation.Info);
             corporation.Members.Remove(account.Id);
             _host.Messenger?.LeaveGroup(corporation.Info.MessengerGroupId, ContactIdOf(account));
+            _host.Messenger?.CorpTagChanged(ContactIdOf(account));
             account.Planet.UpdateCorporationInfo(null);
             account.Planet.DynamicTimeStamp = DateTime.UtcNow;
             OnUser(account, user => user.CorporationEventProcessor.OnRemovedFromCorporation(basic, reason));

@@ -290,6 +290,19 @@ namespace StandInServer
             }
         }
 
+        /// <summary>
+        /// The contact's client hears of the corporation tag that its user bears now.
+        /// </summary>
+        public void CorpTagChanged(long contactId)
+        {
+            lock (_sync)
+            {
+                var state = Refresh(Find(contactId));
+                if (state != null)
+                    Send(state, new OnCorpTagChanged { CorpTag = state.Contact.CorpTag });
+            }
+        }
+
         public ContactGroup WithContacts(GroupState group)
         {
             group.Group.Contacts = MembersOf(group).Select(m => m.Contact).ToArray();
@@ -505,7 +518,12 @@ namespace StandInServer
                 var friend = _state.Find(message.FriendId);
                 if (me == null || friend == null)
                     return new AddFriendResponse { ErrorCode = me == null ? NotAttached : NotFound };
+                // Friendship goes both ways: the friend's client takes the new friend too, and
+                // from then on shows the private messages between the two.
                 me.Friends.Add(friend.Contact.ContactId);
+                if (friend.Friends.Add(me.Contact.ContactId))
+                    Send(friend, new OnFriendAdded { Contact = me.Contact });
+                Log.Write("messenger", "AddFriend " + me.Contact.ContactId + " <-> " + friend.Contact.ContactId);
                 return new AddFriendResponse { Contact = friend.Contact };
             }
         }
@@ -519,6 +537,9 @@ namespace StandInServer
                     return new RemoveFriendResponse { ErrorCode = NotAttached };
                 if (!me.Friends.Remove(message.FriendId))
                     return new RemoveFriendResponse { ErrorCode = NotFound };
+                var friend = _state.Find(message.FriendId);
+                if (friend != null && friend.Friends.Remove(me.Contact.ContactId))
+                    Send(friend, new OnFriendRemoved { FriendId = me.Contact.ContactId });
                 return new RemoveFriendResponse { ContactId = message.FriendId };
             }
         }
