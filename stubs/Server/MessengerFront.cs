@@ -628,11 +628,13 @@ namespace StandInServer
         {
             lock (_state.Sync)
             {
+                // The client pages back through the history: the latest messages before From (the
+                // chat models' "older than"), at most Take of them, in the order asked.
                 var options = message.FindMessagesOptions;
-                IEnumerable<Message> messages = _state.Correspondence(message.GroupId).Where(m => m.DateTime >= options.From);
-                messages = options.Sort == SortEnum.Descending ? messages.OrderByDescending(m => m.DateTime) : messages.OrderBy(m => m.DateTime);
+                IEnumerable<Message> messages = _state.Correspondence(message.GroupId).Where(m => m.DateTime < options.From).OrderByDescending(m => m.DateTime);
                 if (options.Take > 0)
                     messages = messages.Take(options.Take);
+                messages = options.Sort == SortEnum.Descending ? messages.OrderByDescending(m => m.DateTime) : messages.OrderBy(m => m.DateTime);
                 return new GetCorrespondenceResponse
                 {
                     CorrespondencePack = new CorrespondencePack { Guid = message.GroupId, DateTime = DateTime.UtcNow, Messages = messages.ToArray() }
