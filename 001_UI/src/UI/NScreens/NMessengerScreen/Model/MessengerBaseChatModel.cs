@@ -46,7 +46,10 @@ namespace UI.NScreens.NMessengerScreen.Model
 
         public long SelfContactId => Transport != null ? Transport.ContactId : 0L;
 
-        public DateTime BannedTill => GameClient.Instance.ClientMessenger.BannedTill;
+        /// <summary>
+        /// The ban as the attached messenger knows it now (a ban pushed while attached included).
+        /// </summary>
+        public DateTime BannedTill => Transport != null ? Transport.BannedTill : GameClient.Instance.ClientMessenger.BannedTill;
 
         protected static IMessenger Transport => GameClient.Instance.ClientMessenger.Transport;
 

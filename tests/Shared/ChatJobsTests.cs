@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using Client.Helpers;
+using Client.Wrappers.Messenger;
+using Comfort.Common;
+using SA.Messenger.Client;
+using SA.Messenger.Models;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using UI.NScreens.NMessengerScreen.MessengerChat;
+using Xunit;
+
+namespace Tests.Shared
+{
+    /// <summary>
+    /// The chat jobs through the shared messenger client: what the frontend pushes reaches the
+    /// chats the way the messenger screen shows them.
+    /// </summary>
+    public class ChatJobsTests
+    {
+        private static readonly Contact Friend = new Contact { ContactId = 2, Nickname = "Second" };
+
+        /// <summary>
+        /// A messenger of contact 1 whose history requests are answered at once with no messages.
+        /// </summary>
+        private static (IMessenger Messenger, EventManager Events) Attach(ContactDetails details)
+        {
+            var events = new EventManager();
+            events.GetCorrespondenceEvent += (guid, options, callback) =>
+                callback(new Result<CorrespondencePack> { Value = new CorrespondencePack { Guid = guid, DateTime = DateTime.UtcNow.AddMinutes(-1), Messages = new Message[0] } });
+            var messenger = new Messenger(new MessengerPrefs(1), 50, details, new Dictionary<long, bool>(), events);
+            messenger.Subscribe();
+            return (messenger, events);
+        }
+
+        private static Message From(Contact sender, string text) => new Message { DateTime = DateTime.UtcNow, Sender = sender, Text = text };
+
+        [Fact]
+        public void APrivateMessageReachesTheChatOnceTheSenderIsAFriend()
+        {
+            var (messenger, events) = Attach(new ContactDetails { ContactId = 1, Nickname = "First" });
+            var received = new List<string>();
+            messenger.MessageEvent += args => received.Add(args.Message.Text);
+
+            events.OnReceivePersonalMessage(From(Friend, "before"));
+            events.OnFriendAdded(Friend);
+            events.OnReceivePersonalMessage(From(Friend, "after"));
+
+            Assert.Equal(new[] { "after" }, received);
+            Assert.Equal("Second", messenger.GetFriend(2).Nickname);
+        }
+
+        [Fact]
+        public void AGroupMessageReachesOnlyAJoinedGroup()
+        {
+            var world = new Group { GroupId = 1, UniqueId = ChatHelper.WorldGroupId, Caption = "World" };
+            var (messenger, events) = Attach(new ContactDetails { ContactId = 1, PublicGroups = new List<Group> { world } });
+            var received = new List<(string, long)>();
+            messenger.GroupMessageEvent += (message, group) => received.Add((message.Text, group.GroupId));
+
+            events.OnReceiveGroupMessage(From(Friend, "world"), 1);
+            events.OnReceiveGroupMessage(From(Friend, "corporation"), 5);
+            events.OnGroupJoined(new ContactGroup { GroupId = 5, UniqueId = "5", Caption = "[TAG] Corp", Private = true, Contacts = new[] { Friend } });
+            events.OnReceiveGroupMessage(From(Friend, "corporation"), 5);
+
+            Assert.Equal(new[] { ("world", 1L), ("corporation", 5L) }, received);
+        }
+
+        [Fact]
+        public void ABanPushedWhileAttachedHoldsForTheChats()
+        {
+            var (messenger, events) = Attach(new ContactDetails { ContactId = 1 });
+            var till = DateTime.UtcNow.AddHours(1);
+
+            events.OnBanned(till);
+
+            Assert.Equal(till, messenger.BannedTill);
+        }
+
+        [Fact]
+        public void ASharedPlanetLinkReadsBackAsALinkToThatPlanet()
+        {
+            var link = new LinkMessage { Owner = "Second", EntityName = "Home", OwnerUserId = 2, PlanetId = new PlanetId((short)14, (short)-3) };
+            var message = From(Friend, link.ToString());
+
+            Assert.Equal(ChatListController.MessageType.IncomingLink, ChatHelper.GetMessageType(message, 1));
+            Assert.Equal(ChatListController.MessageType.OutgoingLink, ChatHelper.GetMessageType(message, 2));
+            var parsed = ChatHelper.TryParseLinkMessage(message.Text.Substring(LinkMessage.LinkPrefix.Length));
+            Assert.Equal(new PlanetId((short)14, (short)-3), parsed.PlanetId);
+            Assert.Equal(2, parsed.OwnerUserId);
+            Assert.Equal(ChatListController.MessageType.Incoming, ChatHelper.GetMessageType(From(Friend, LinkMessage.LinkPrefix), 1));
+        }
+    }
+}
