@@ -75,9 +75,6 @@ namespace Player
                 { "Game.GlobalMode.Objects.Pools.ObjectsPool.Prefab", (null, null, new[] { "Game.GlobalMode.Objects.Pools.PoolObjectBehaviour" }) },
                 // LocalMapGameMode.Init: GetComponent<LocalMapModeModel>(), GetComponent<LocalMapModeControllers>()
                 { "Game.LocalMode.LocalMapGameMode", (null, null, new[] { "Game.LocalMode.LocalMapModeModel", "Game.LocalMode.LocalMapModeControllers" }) },
-                // the tutorial widget's buttons take input while TutorialHelper requires the "Tutorial" tag (UITag.TagID below)
-                { "UI.NStandalones.TutorialStandaloneWidget._continueBtn", (null, null, new[] { "QUATELOR.Common.NTags.UITag" }) },
-                { "UI.NStandalones.TutorialStandaloneWidget._completeBtn", (null, null, new[] { "QUATELOR.Common.NTags.UITag", "UnityEngine.BoxCollider" }) },
                 // QUATELORScreenMVVM / QUATELORSubScreenMVVM.InitScreenView: GetComponent<the screen's view>()
                 { "UI.NScreens.BookmarkSubScreen", (null, null, new[] { "UI.NScreens.NSubScreensBookmarks.BookmarkSubScreenView" }) },
                 { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreen", (null, null, new[] { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView" }) },
@@ -144,8 +141,6 @@ namespace Player
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
         static readonly Dictionary<string, string> Values = new Dictionary<string, string>
         {
-            // the tag of the tutorial widget's buttons (see Wiring)
-            { "QUATELOR.Common.NTags.UITag.TagID", "\"Tutorial\"" },
             // MapProvidersController.Init takes an entry for each provider type; each provider runs while the
             // map's relative zoom (0 nearest .. 1 farthest) is in its band
             { "Game.GlobalMode.GlobalMapGameMode.ProvidersParams", @"{ ""LabelRectParams"": { ""Width"": 1, ""Height"": 0.25, ""YOffset"": 0 }, ""Providers"": [

@@ -236,7 +236,7 @@ public class UICamera : MonoBehaviour
     /// OnPress(false), OnClick. Returns false when input is held back (see HeldBack).</summary>
     public static bool Click(GameObject go)
     {
-        if (HeldBack != null && !Tagged(go)) return false;
+        if (HeldBack != null) return false;
         hoveredObject = go;
         try
         {
@@ -248,16 +248,6 @@ public class UICamera : MonoBehaviour
         }
         finally { currentTouch = null; currentTouchID = -100; hoveredObject = null; }
         return true;
-    }
-    /// <summary>While only RequiredTags hold input back, an object that carries (or whose parent carries) a tag component
-    /// (a TagID field) of a required tag still takes it, as the tutorial's tagged objects do.</summary>
-    public static bool Tagged(GameObject go)
-    {
-        if (ignoreAllEvents || InputAnimationLocked || RequiredTags.Count == 0) return false;
-        for (var t = go != null ? go.transform : null; t != null; t = t.parent)
-            foreach (var c in t.gameObject.GetComponents<Component>())
-                if (c != null && c.GetType().GetField("TagID")?.GetValue(c) is string id && RequiredTags.Contains(id)) return true;
-        return false;
     }
     /// <summary>Why NGUI input is held back now (ignoreAllEvents, RequiredTags, InputAnimationLocked), or null.</summary>
     public static string HeldBack => ignoreAllEvents ? "UICamera.ignoreAllEvents" : RequiredTags.Count > 0 ? "UICamera.RequiredTags: " + string.Join(", ", RequiredTags)
