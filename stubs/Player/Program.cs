@@ -126,6 +126,10 @@ namespace Player
                 { "UI.NScreens.NBoostCategoriesScreen.NBoostCategory", (null, null, new[] { "UIWidget" }) },
                 // NMessengerMainMenu.InitializeCenteringScript: GetComponentInChildren<UICenterOnChild>()
                 { "UI.NScreens.NMessengerScreen.NMessengerMainMenu", (null, null, new[] { "UICenterOnChild" }) },
+                // NMessengerScreen.ShowOnly shows the lists view (the tab menu and the two tabs) or a chat or the search
+                { "UI.NScreens.NMessengerScreen.NMessengerScreen._mainMenu", (null, "_listsView", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerScreen._channelsTab", (null, "_listsView", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerScreen._contactsTab", (null, "_listsView", new string[0]) },
                 // NPromoOffersScreen.ScreenPanel: GetComponent<UIPanel>()
                 { "UI.NScreens.NPromoScreen.NPromoOffersScreen", (null, null, new[] { "UIPanel" }) },
                 // NCorporationSelectionScreen.ScreenAwake: GetComponent<CorporationsRecommendedState>(), GetComponent<CorporationsTopState>()
@@ -164,6 +168,22 @@ namespace Player
                 { ""Type"": ""LabelsNoFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 2 } },
                 { ""Type"": ""FlightsBattlesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } } ] }" },
         };
+
+        /// <summary>Clicks that the scene files bind (a UIButton's onClick EventDelegate), keyed "Type" (the prefab's root
+        /// object) or "Type.field" (the field's object): the method of that Type's component that a click calls.</summary>
+        static readonly Dictionary<string, string> Clicks = new Dictionary<string, string>
+        {
+            // ChatStandaloneWidget: a tap on the chat preview opens the messenger on its chat, the friends counter the friends
+            { "UI.NStandalones.ChatStandaloneWidget", "ShowCurrentChatScreen" },
+            { "UI.NStandalones.ChatStandaloneWidget._friendsOnlineCounter", "ShowFriendsScreen" },
+        };
+
+        /// <summary>The click that the scene binds on the object (see Clicks).</summary>
+        static void BindClick(GameObject go, Component target, string key)
+        {
+            if (!Clicks.TryGetValue(key, out var method) || !(target is MonoBehaviour mb)) return;
+            (go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>()).onClick.Add(new EventDelegate(mb, method));
+        }
 
         /// <summary>Object arrays that the scene files fill, keyed "Type.field": how many blank objects they hold.</summary>
         static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
@@ -299,7 +319,9 @@ namespace Player
         {
             var prefab = Resources.Load<GameObject>(path);
             Carry(prefab, type.FullName, prefab, null, 0);
-            Wire(prefab.AddComponent(type), prefab, null, 0);
+            var root = prefab.AddComponent(type);
+            Wire(root, prefab, null, 0);
+            BindClick(prefab, root, type.FullName);
             return prefab;
         }
 
@@ -378,6 +400,7 @@ namespace Player
                 var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? go.AddComponent(ft);
                 if (value is Component vc) Wire(vc, prefab, made, depth + 1);
                 Carry(go, key, prefab, made, depth + 1);
+                BindClick(go, c, key);
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
