@@ -185,6 +185,28 @@ namespace Player
             (go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>()).onClick.Add(new EventDelegate(mb, method));
         }
 
+        /// <summary>The item prototype of a list (NWrapContent.WrapItemPrototype, set in the scene), keyed "Type.field" (the
+        /// field that holds the NWrapContent, or the NWrapContentContext of it): the item component that the list's bridge
+        /// takes from each item. The prototype is built like an item prefab (Resources Player/Items/Type).</summary>
+        static readonly Dictionary<string, string> Prototypes = new Dictionary<string, string>
+        {
+            // NCorporationSelectionScreen's tabs: NWrapContentBridge<CorporationItemView, ...>
+            { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" },
+            { "UI.NScreens.NCorporationSelectionScreen.CorporationsRecommendedState.WrapContent", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" },
+            // NMessengerFriendsSearchView: NWrapContentBridge<NMessengerFriendsSearchListItem, Contact, ...>
+            { "UI.NScreens.NMessengerScreen.MessengerFriends.NMessengerFriendsSearchView._wrapContext", "UI.NScreens.NMessengerScreen.MessengerFriends.NMessengerFriendsSearchListItem" },
+        };
+
+        static void Prototype(object holder, string key)
+        {
+            if (!Prototypes.TryGetValue(key, out var item) || Find(item) == null) return;
+            var wrap = holder as QUATELOR.Widgets.WrapContent.NWrapContent ?? (holder as QUATELOR.Widgets.WrapContent.NWrapContentContext)?.WrapContent;
+            if (wrap == null) return;
+            var proto = BuildPrefab("Player/Items/" + item, Find(item));
+            if (proto.GetComponent<UIRect>() == null) proto.AddComponent<UIWidget>(); // NWrapContent.Init anchors each item's UIRect
+            wrap.WrapItemPrototype = proto;
+        }
+
         /// <summary>Object arrays that the scene files fill, keyed "Type.field": how many blank objects they hold.</summary>
         static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
         {
@@ -401,6 +423,7 @@ namespace Player
                 if (value is Component vc) Wire(vc, prefab, made, depth + 1);
                 Carry(go, key, prefab, made, depth + 1);
                 BindClick(go, c, key);
+                Prototype(value, key);
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
