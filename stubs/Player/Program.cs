@@ -220,11 +220,22 @@ namespace Player
             wrap.WrapItemPrototype = proto;
         }
 
+        /// <summary>Components whose objects the scene fills even below the wiring depth (up to 6), where a screen nests them
+        /// that deep.</summary>
+        static readonly HashSet<string> Deep = new HashSet<string>
+        {
+            // RecommendedCorporationScreenView > RecommendedCorporationState > RecommendedCorporationRewardContainer >
+            // RewardItemFxContainer > LeagueRewardItem > ItemIconWidget (SetupIcons: its sprites, texture and spinner)
+            "UI.NScreens.ItemIconWidget",
+        };
+
         /// <summary>Object arrays that the scene files fill, keyed "Type.field": how many blank objects they hold.</summary>
         static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
         {
             // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
+            // NCorporationSalaryShortView.SwitchChestState: one chest per SalaryState (Awaiting, Available, Open)
+            { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationSalaryShortView.Chest", 3 },
         };
 
         /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from
@@ -286,6 +297,14 @@ namespace Player
             foreach (var item in ItemPrefabs) { var t = Find(item.Value); if (t == null) Say(item.Key + ": " + item.Value + " is not in the build"); else BuildPrefab(item.Key, t); }
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
+            // QUATELORDialog.CreateDialog: the dialog prefab of DialogSettings' path carries the dialog class of its name
+            // (IDialog) and a UIRect (InitAnchors)
+            foreach (var dialog in SettingsLoader.Load<List<QUATELOR.Deprecated.Dialogs.QUATELORDialogSource>>("EmbeddedSettings/QUATELOR/DialogSettings"))
+            {
+                var type = Assemblies[0].GetTypes().FirstOrDefault(t => t.Name == dialog.Path.Split('/').Last() && typeof(QUATELOR.Deprecated.Dialogs.IDialog).IsAssignableFrom(t));
+                if (type == null) Say(dialog.Path + ": no dialog class of that name in the build");
+                else BuildPrefab(dialog.Path, type).AddComponent<UIWidget>();
+            }
             SceneManager.LoadScene("StartScene");
             Commands.Start(input);
 
@@ -431,7 +450,7 @@ namespace Player
                     else if (f.GetValue(c) == null) f.SetValue(c, Empty(ft, 0));
                     continue;
                 }
-                if (depth > 4 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))) continue;
+                if ((depth > 4 && (depth > 6 || !Deep.Contains(owner))) || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 
                 var key = owner + "." + f.Name;
