@@ -141,6 +141,17 @@ namespace Player
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
+                // ShopScreenView: the wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView), and
+                // each row is a widget (its GetComponent<UIRect>())
+                { "UI.NScreens.NShopScreen.ShopScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NScreens.NShopScreen.NShopItem", (null, null, new[] { "UIWidget" }) },
+                // the corporation lists: the wrap content in the scroll view's panel, each row a widget (as the shop's)
+                { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.ScrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (null, "ScrollView", new string[0]) },
+                { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.ScrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (null, "ScrollView", new string[0]) },
+                { "UI.NScreens.NCorporationSelectionScreen.CorporationItemView", (null, null, new[] { "UIWidget" }) },
                 // NQuestScreenV2View.QuestsLoaded: each quest item's GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>()
                 { "UI.NWidgets.V2.NQuestListItemDataView", (null, null, new[] { "QUATELOR.Widgets.NQuestSizePositionAnimatedFollowWidgetComponent" }) },
                 // TutorialStandaloneWidget: its buttons take input while the tutorial holds it back (UICamera.RequiredTags
@@ -149,12 +160,26 @@ namespace Player
                 { "UI.NStandalones.TutorialStandaloneWidget._completeBtn", (null, null, new[] { "UnityEngine.BoxCollider", "QUATELOR.Common.NTags.UITag" }) },
             };
 
+        /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
+        /// the component that the code takes from each.</summary>
+        static readonly Dictionary<string, (int Count, string Component)> Rows = new Dictionary<string, (int, string)>
+        {
+            // ShopScreenView.OnItemInitialize: each row's GetComponent<NShopItem>()
+            { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (4, "UI.NScreens.NShopScreen.NShopItem") },
+            // the corporation lists (NWrapContentBridge<CorporationItemView, ...>): each row's GetComponent<CorporationItemView>()
+            { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (3, "UI.NScreens.NCorporationSelectionScreen.CorporationItemView") },
+            { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (3, "UI.NScreens.NCorporationSelectionScreen.CorporationItemView") },
+        };
+
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
         /// fields' blank objects are their own children, so that each copy shows its own entry.</summary>
         static readonly HashSet<string> Templates = new HashSet<string>
         {
             // NQuestScreenV2View._questPref: one copy for each quest
             "UI.NWidgets.V2.NQuestListItemDataView",
+            // ShopScreenView's rows
+            "UI.NScreens.NShopScreen.NShopItem",
+            "UI.NScreens.NCorporationSelectionScreen.CorporationItemView",
         };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -198,28 +223,6 @@ namespace Player
             (go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>()).onClick.Add(new EventDelegate(mb, method));
         }
 
-        /// <summary>The item prototype of a list (NWrapContent.WrapItemPrototype, set in the scene), keyed "Type.field" (the
-        /// field that holds the NWrapContent, or the NWrapContentContext of it): the item component that the list's bridge
-        /// takes from each item. The prototype is built like an item prefab (Resources Player/Items/Type).</summary>
-        static readonly Dictionary<string, string> Prototypes = new Dictionary<string, string>
-        {
-            // NCorporationSelectionScreen's tabs: NWrapContentBridge<CorporationItemView, ...>
-            { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" },
-            { "UI.NScreens.NCorporationSelectionScreen.CorporationsRecommendedState.WrapContent", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" },
-            // NMessengerFriendsSearchView: NWrapContentBridge<NMessengerFriendsSearchListItem, Contact, ...>
-            { "UI.NScreens.NMessengerScreen.MessengerFriends.NMessengerFriendsSearchView._wrapContext", "UI.NScreens.NMessengerScreen.MessengerFriends.NMessengerFriendsSearchListItem" },
-        };
-
-        static void Prototype(object holder, string key)
-        {
-            if (!Prototypes.TryGetValue(key, out var item) || Find(item) == null) return;
-            var wrap = holder as QUATELOR.Widgets.WrapContent.NWrapContent ?? (holder as QUATELOR.Widgets.WrapContent.NWrapContentContext)?.WrapContent;
-            if (wrap == null) return;
-            var proto = BuildPrefab("Player/Items/" + item, Find(item));
-            if (proto.GetComponent<UIRect>() == null) proto.AddComponent<UIWidget>(); // NWrapContent.Init anchors each item's UIRect
-            wrap.WrapItemPrototype = proto;
-        }
-
         /// <summary>Components whose objects the scene fills even below the wiring depth (up to 6), where a screen nests them
         /// that deep.</summary>
         static readonly HashSet<string> Deep = new HashSet<string>
@@ -252,6 +255,12 @@ namespace Player
             { "QUATELORScreens/Quests/RecommendedQuest/QuestBuild", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestProduce", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestResearch", "QUATELOR.Common.NRenderTextureMasterWidget" },
+            // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget (a premium or resource change shown on the header)
+            { "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget", "QUATELOR.Widgets.ValueChangeNotificationWidget" },
+            // the art that a building quest's render texture shows (QuestBuild_ + the building's id + RtContent): its camera
+            // (NRenderTexture.Activate: Content.GetComponentInChildren<Camera>())
+            { "QuestBuild_metalmineRtContent", "UnityEngine.Camera" },
+            { "QuestBuild_mccRtContent", "UnityEngine.Camera" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
@@ -471,7 +480,14 @@ namespace Player
                 if (value is Component vc) Wire(vc, prefab, made, depth + 1);
                 Carry(go, key, prefab, made, depth + 1);
                 BindClick(go, c, key);
-                Prototype(value, key);
+                if (prefab != null && Rows.TryGetValue(key, out var rows))
+                    for (var n = 0; n < rows.Count; n++)
+                    {
+                        var row = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + name + "Row" + n);
+                        row.transform.SetParent(go.transform);
+                        Carry(row, rows.Component, prefab, made, depth + 1);
+                        Wire(row.AddComponent(Find(rows.Component)), prefab, made, depth + 1);
+                    }
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
