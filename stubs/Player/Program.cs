@@ -147,10 +147,11 @@ namespace Player
                 { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (null, "_scrollView", new string[0]) },
                 { "UI.NScreens.NShopScreen.NShopItem", (null, null, new[] { "UIWidget" }) },
                 // the corporation lists: the wrap content in the scroll view's panel, each row a widget (as the shop's)
-                { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.ScrollView", (null, null, new[] { "UIPanel" }) },
-                { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (null, "ScrollView", new string[0]) },
-                { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.ScrollView", (null, null, new[] { "UIPanel" }) },
-                { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (null, "ScrollView", new string[0]) },
+                // (named apart from the search state's list of the same screen, whose fields bear the same names)
+                { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.ScrollView", ("RecommendedScrollView", null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", ("RecommendedList", "ScrollView", new string[0]) },
+                { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.ScrollView", ("TopScrollView", null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", ("TopList", "ScrollView", new string[0]) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationItemView", (null, null, new[] { "UIWidget" }) },
                 // NQuestScreenV2View.QuestsLoaded: each quest item's GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>()
                 { "UI.NWidgets.V2.NQuestListItemDataView", (null, null, new[] { "QUATELOR.Widgets.NQuestSizePositionAnimatedFollowWidgetComponent" }) },
