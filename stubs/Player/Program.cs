@@ -153,6 +153,13 @@ namespace Player
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.ScrollView", ("TopScrollView", null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", ("TopList", "ScrollView", new string[0]) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationItemView", (null, null, new[] { "UIWidget" }) },
+                // NCorporationMainScreen's blocks: each NCorporationShortView's own MainButton (the blocks' fields bear one name)
+                { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationNewsShortView.MainButton", ("NewsButton", null, new string[0]) },
+                { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationMembersShortView.MainButton", ("MembersButton", null, new string[0]) },
+                { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationManagementShortView.MainButton", ("ManagementButton", null, new string[0]) },
+                { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationSalaryShortView.MainButton", ("SalaryButton", null, new string[0]) },
+                { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationRallyShortView.MainButton", ("RallyButton", null, new string[0]) },
+                { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationReinforceShortView.MainButton", ("ReinforceButton", null, new string[0]) },
                 // NQuestScreenV2View.QuestsLoaded: each quest item's GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>()
                 { "UI.NWidgets.V2.NQuestListItemDataView", (null, null, new[] { "QUATELOR.Widgets.NQuestSizePositionAnimatedFollowWidgetComponent" }) },
                 // TutorialStandaloneWidget: its buttons take input while the tutorial holds it back (UICamera.RequiredTags
