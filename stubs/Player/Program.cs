@@ -153,6 +153,10 @@ namespace Player
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.ScrollView", ("TopScrollView", null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", ("TopList", "ScrollView", new string[0]) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationItemView", (null, null, new[] { "UIWidget" }) },
+                // CorporationMembersScreen.CreateExpander: NGUITools.AddChild(ObjectTable, ExpanderPrefab).GetComponent<CorporationMembersTierScript>()
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreen.ExpanderPrefab", (null, null, new[] { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript" }) },
+                // CorporationMembersTierScript.AddUser: Instantiate(ChildPrefab).GetComponent<UIWidget>(), GetComponent<CorporationMembersTierObject>()
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript.ChildPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierObject" }) },
                 // NCorporationMainScreen's blocks: each NCorporationShortView's own MainButton (the blocks' fields bear one name)
                 { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationNewsShortView.MainButton", ("NewsButton", null, new string[0]) },
                 { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationMembersShortView.MainButton", ("MembersButton", null, new string[0]) },
@@ -230,6 +234,13 @@ namespace Player
             if (!Clicks.TryGetValue(key, out var method) || !(target is MonoBehaviour mb)) return;
             (go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>()).onClick.Add(new EventDelegate(mb, method));
         }
+
+        /// <summary>Objects that the scene saves inactive (shown on demand), keyed "Type.field".</summary>
+        static readonly HashSet<string> Inactive = new HashSet<string>
+        {
+            // CorporationMemberTooltip.Awake reads the member that CorporationTooltipViewContainer.Show gives it first
+            "UI.NScreens.NCorporationMembersScreen.CorporationTooltipViewContainer.Tooltip",
+        };
 
         /// <summary>Components whose objects the scene fills even below the wiring depth (up to 6), where a screen nests them
         /// that deep.</summary>
@@ -478,6 +489,7 @@ namespace Player
                 {
                     go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name);
                     go.transform.SetParent(s_Home ?? prefab.transform);
+                    if (Inactive.Contains(key)) go.SetActive(false);
                 }
                 else
                 {
