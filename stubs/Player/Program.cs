@@ -1,7 +1,7 @@
 // Stand-in for the Unity player, the host that runs the built client. It does the host's part and no more:
 // sets the application folders, points Resources at the client's resources folder (001_UI/Resources), loads the
 // start scene, builds each scene's root object as the scene file would (the scene's MonoBehaviour with its
-// serialized fields wired to blank objects of their declared types; no scene file, no art), builds the level, screen
+// serialized fields wired to blank objects of their declared types; no scene file, no art), builds the level, screen, list item
 // and standalone-widget prefabs the same way, and drives the frames in real time until Application.Quit or for
 // --seconds N; between frames it runs the user's input (Input.cs: lines from --input FILE and from standard input).
 // Everything the client logs goes to stdout.
@@ -51,7 +51,7 @@ namespace Player
         };
 
         /// <summary>What the scene files hold beyond blank objects, keyed "Type" (the root object) or "Type.field":
-        /// the object's name, the field whose object is its parent, and the components that the code takes from it.</summary>
+        /// the object's name, the field whose object is its parent, ("." its owner's own object), and the components that the code takes from it.</summary>
         static readonly Dictionary<string, (string Name, string Parent, string[] Components)> Wiring =
             new Dictionary<string, (string, string, string[])>
             {
@@ -121,12 +121,6 @@ namespace Player
                 { "LanguageChatSelectionSettings._buttonGO", (null, null, new[] { "UIToggle", "UI.NScreens.LanguageSelectionButton" }) },
                 // NBoostsDefaultView.CreateCategory: the item's GetComponent<UIWidget>()
                 { "UI.NScreens.NBoostCategoriesScreen.NBoostCategory", (null, null, new[] { "UIWidget" }) },
-                // NMessengerMainMenu.InitializeCenteringScript: GetComponentInChildren<UICenterOnChild>()
-                { "UI.NScreens.NMessengerScreen.NMessengerMainMenu", (null, null, new[] { "UICenterOnChild" }) },
-                // NMessengerScreen.ShowOnly shows the lists view (the tab menu and the two tabs) or a chat or the search
-                { "UI.NScreens.NMessengerScreen.NMessengerScreen._mainMenu", (null, "_listsView", new string[0]) },
-                { "UI.NScreens.NMessengerScreen.NMessengerScreen._channelsTab", (null, "_listsView", new string[0]) },
-                { "UI.NScreens.NMessengerScreen.NMessengerScreen._contactsTab", (null, "_listsView", new string[0]) },
                 // NPromoOffersScreen.ScreenPanel: GetComponent<UIPanel>()
                 { "UI.NScreens.NPromoScreen.NPromoOffersScreen", (null, null, new[] { "UIPanel" }) },
                 // NCorporationSelectionScreen.ScreenAwake: GetComponent<CorporationsRecommendedState>(), GetComponent<CorporationsTopState>()
@@ -141,47 +135,103 @@ namespace Player
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
-                // ShopScreenView: the wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView), and
-                // each row is a widget (its GetComponent<UIRect>())
-                { "UI.NScreens.NShopScreen.ShopScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
-                { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (null, "_scrollView", new string[0]) },
-                { "UI.NScreens.NShopScreen.NShopItem", (null, null, new[] { "UIWidget" }) },
-                // the corporation lists: the wrap content in the scroll view's panel, each row a widget (as the shop's)
-                // (named apart from the search state's list of the same screen, whose fields bear the same names)
-                { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.ScrollView", ("RecommendedScrollView", null, new[] { "UIPanel" }) },
-                { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", ("RecommendedList", "ScrollView", new string[0]) },
-                { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.ScrollView", ("TopScrollView", null, new[] { "UIPanel" }) },
-                { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", ("TopList", "ScrollView", new string[0]) },
-                { "UI.NScreens.NCorporationSelectionScreen.CorporationItemView", (null, null, new[] { "UIWidget" }) },
+                // NMessengerScreen.ShowOnly shows the lists view (the tab menu and the two tabs) or a chat or the search
+                { "UI.NScreens.NMessengerScreen.NMessengerScreen._mainMenu", (null, "_listsView", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerScreen._channelsTab", (null, "_listsView", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerScreen._contactsTab", (null, "_listsView", new string[0]) },
+                // the corporation lists (NWrapContentBridge<CorporationItemView, ...>): the wrap content lies in the scroll
+                // view's panel (NWrapContent.Init: CacheScrollView), its rows below (Children)
+                { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.ScrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (null, "ScrollView", new string[0]) },
+                { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.ScrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (null, "ScrollView", new string[0]) },
                 // CorporationMembersScreen.CreateExpander: NGUITools.AddChild(ObjectTable, ExpanderPrefab).GetComponent<CorporationMembersTierScript>()
                 { "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreen.ExpanderPrefab", (null, null, new[] { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript" }) },
                 // CorporationMembersTierScript.AddUser: Instantiate(ChildPrefab).GetComponent<UIWidget>(), GetComponent<CorporationMembersTierObject>()
                 { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript.ChildPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierObject" }) },
-                // NCorporationMainScreen's blocks: each NCorporationShortView's own MainButton (the blocks' fields bear one name)
-                { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationNewsShortView.MainButton", ("NewsButton", null, new string[0]) },
-                { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationMembersShortView.MainButton", ("MembersButton", null, new string[0]) },
-                { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationManagementShortView.MainButton", ("ManagementButton", null, new string[0]) },
-                { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationSalaryShortView.MainButton", ("SalaryButton", null, new string[0]) },
-                { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationRallyShortView.MainButton", ("RallyButton", null, new string[0]) },
-                { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationReinforceShortView.MainButton", ("ReinforceButton", null, new string[0]) },
+                // NWidgetValueSlashValue.LabelValue: GetComponentInChildren<NLabelValueSlashValue>()
+                { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValueSlashValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValueSlashValue" }) },
+                // UnitInfoAnimator.Awake: GetComponent<ViewStateControllerUnitInfoWidget>()
+                { "UI.NScreens.ShipyardScreen.Widgets.UnitInfoAnimator", (null, null, new[] { "ViewStateControllerUnitInfoWidget" }) },
+                // NPromoOffersScreen.ActivateContents: _fadeAnimationWidget (an AlphaAnimationWidget) fades the screen's panel
+                { "UI.NScreens.NPromoScreen.NPromoOffersScreen._fadeAnimationWidget", (null, null, new[] {
+                    "UIPanel", "QUATELOR.Common.NAnimation.AnimationWidgets.PanelAlphaAnimationWidget" }) },
+                // WarpComplexScreenView.OnInitialized: _bgShadowAnimationWidget (an AlphaAnimationWidget) fades the shadow widget
+                { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._bgShadowAnimationWidget", (null, null, new[] {
+                    "UIWidget", "QUATELOR.Common.NAnimation.AnimationWidgets.WidgetAlphaAnimationWidget" }) },
+                // BuildingUILabelViewStateControllerAdapter: GetComponent<ViewStateControllerBuildingLabel>()
+                { "Game.LocalMode.Visual.Labels.BuildingUILabelViewStateControllerAdapter", (null, null, new[] { "ViewStateControllerBuildingLabel" }) },
+                // HomeButton: GetComponent<ViewStateControllerHomeButton>()
+                { "UI.NWidgets.NMisc.HomeButton", (null, null, new[] { "ViewStateControllerHomeButton" }) },
+                // UnlockRequirementWidget.OnInitialized: GetComponent<ViewStateControllerUnlockRequirementsWidget>()
+                { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementWidget", (null, null, new[] { "ViewStateControllerUnlockRequirementsWidget" }) },
+                // ShipyardProgressStateView.Awake: GetComponent<ViewStateControllerShipyardProgress>()
+                { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView", (null, null, new[] { "ViewStateControllerShipyardProgress" }) },
+                // ShipyardProductionStateView.Awake: GetComponent<ViewStateControllerShipyardProduction>()
+                { "UI.NScreens.ShipyardScreen.States.ShipyardProductionStateView", (null, null, new[] { "ViewStateControllerShipyardProduction" }) },
+                // CorporationMemberView.Activate: GetComponent<ViewStateControllerCorporationMemberListItem>()
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMemberView", (null, null, new[] { "ViewStateControllerCorporationMemberListItem" }) },
+                // BattleResultNotificationPopupRewardItem: GetComponent<ViewStateControllerVictoryDefeatNotificationReward>()
+                { "UI.NPopups.BattleResultNotificationPopupRewardItem", (null, null, new[] { "ViewStateControllerVictoryDefeatNotificationReward" }) },
+                // DamageStatsAnimator.Awake: GetComponent<ViewStateControllerDamageStatsWidget>()
+                { "DamageStatsAnimator", (null, null, new[] { "ViewStateControllerDamageStatsWidget" }) },
+                // WidgetShipsSliderSelectorSingle.Init: (NBasicInputLabel)_inputValue.label
+                { "QUATELOR.Widgets.NBasicInput.label", (null, null, new[] { "QUATELOR.Widgets.NBasicInputLabel" }) },
+                // NSubsequentsSubScreen.ResetPosition: SubsequentsParent.GetComponent<UITable>()
+                { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentsSubScreen.SubsequentsParent", (null, null, new[] { "UITable" }) },
+                // NWidgetUnitSimpleItem.ViewContext: GetComponent<NWContextUnitItem>()
+                { "UI.NWidgets.V2.NWidgetUnitSimpleItem", (null, null, new[] { "UI.NWidgets.V2.NWContextUnitItem" }) },
+                // RewardCenterList.Update: _centeringAnchor (a UIRect).UpdateAnchors()
+                { "UI.NScreens.RewardCenterList._centeringAnchor", (null, null, new[] { "UIWidget" }) },
+                // NQuestListScreen.AddItem: the section item's GetComponent<UIRect>() takes the side anchors
+                { "UI.NScreens.NQuestListScreen.Items.NQuestListSwitchItem", (null, null, new[] { "UIWidget" }) },
+                // NMessengerMainMenu: GetComponentInChildren<UICenterOnChild>() centres on the tab contents, the children of
+                // _contentParent (see Children)
+                { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (null, ".", new[] { "UICenterOnChild" }) },
                 // NQuestScreenV2View.QuestsLoaded: each quest item's GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>()
                 { "UI.NWidgets.V2.NQuestListItemDataView", (null, null, new[] { "QUATELOR.Widgets.NQuestSizePositionAnimatedFollowWidgetComponent" }) },
                 // TutorialStandaloneWidget: its buttons take input while the tutorial holds it back (UICamera.RequiredTags
                 // "Tutorial"); OnSimulationAllowedHandler: _completeBtn.GetComponent<BoxCollider>()
                 { "UI.NStandalones.TutorialStandaloneWidget._continueBtn", (null, null, new[] { "QUATELOR.Common.NTags.UITag" }) },
                 { "UI.NStandalones.TutorialStandaloneWidget._completeBtn", (null, null, new[] { "UnityEngine.BoxCollider", "QUATELOR.Common.NTags.UITag" }) },
+                // BuildingMenuView.OnActivated: MenuShadow.GetComponent<MeshRenderer>().material (the backdrop it fades)
+                { "Game.LocalMode.LocalMapGameMode.MenuShadow", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
+                // NBaseAutoResizableVerticalList.Container: GetComponent<UIWidgetContainer>() (the building screen's benefit and requirement lists)
+                { "UI.NScreens.NBuildingScreen.NBenefitsList", (null, null, new[] { "UITable" }) },
+                { "UI.NScreens.NBuildingScreen.NRequirementsList", (null, null, new[] { "UITable" }) },
+                // NBaseAutoResizableVerticalList.CreateItem: the row's GetComponent<UIRect>() is anchored to the list
+                { "UI.NScreens.NBuildingScreen.Items.NBenefitListItem", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.NBuildingScreen.Items.NRequirementListItem", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem", (null, null, new[] { "UIWidget" }) },
+                // UnlockRequirementsPanel: each requirement row is the prefab's UnlockRequirementWidget
+                { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementsPanel._requirementWidgetPrefab", (null, null, new[] { "UI.NScreens.ShipyardScreen.Widgets.UnlockRequirementWidget" }) },
+                // AnchorToLargest, DamageStatsView: GetComponent<UIWidget>()
+                { "UI.NScreens.ShipyardScreen.Widgets.AnchorToLargest", (null, null, new[] { "UIWidget" }) },
+                // DamageStatsView: GetComponent<UIWidget>().Invalidate
+                { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView", (null, null, new[] { "UIWidget" }) },
+                // DamageStatsView: each bonus row is the prefab's DamageBonusItem
+                { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView._itemPrefab", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnPressVisibilityController", "UI.NScreens.DamageBonusItem" }) },
+                // DamageStatsView: the tooltip content's TooltipTextContent
+                { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView._tooltipContentPrefab", (null, null, new[] { "UI.NScreens.TooltipTextContent" }) },
+                // TooltipContainer: GetComponent<UIPanel>()
+                { "UI.NScreens.ShipyardScreen.Tooltips.TooltipContainer", (null, null, new[] { "UIPanel" }) },
+                // ShipyardProgressStateView: _speedUpButton.GetComponent<NLocalizedButton>()
+                { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView._speedUpButton", (null, null, new[] { "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
+                // ShipyardItemsPanel: _scrollView.GetComponent<UIPanel>().width
+                { "UI.NScreens.ShipyardScreen.Widgets.ShipyardItemsPanel._scrollView", (null, null, new[] { "UIPanel" }) },
+                // ShipyardScreenView: the tooltip prefabs' TooltipOrderVolumeContent and UILabel
+                { "UI.NScreens.ShipyardScreen.ShipyardScreenView._productionTooltipContentPrefab", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.TooltipOrderVolumeContent" }) },
+                // ShipyardScreenView: the defence tooltip's UILabel
+                { "UI.NScreens.ShipyardScreen.ShipyardScreenView._defenceTooltipContentPrefab", (null, null, new[] { "UILabel" }) },
+                // ShipRenderedCard.InitParent: the card's own rect (a widget) is anchored to its parent
+                { "UI.NWidgets.ShipRenderedCard.ShipRenderedCard._rectOwn", (null, null, new[] { "UIWidget" }) },
+                // UIRenderTexture.GetRenderTexHeight: the render object sits in a UITexture (FindInParents)
+                { "UI.NWidgets.ShipRenderedCard.ShipRenderedCard._transformObjectRender", (null, null, new[] { "UITexture" }) },
+                // UnitCardFxController: the rendered unit's Renderer takes the locked material
+                { "QUATELOR.Common.UIRenderTexture.targetObject", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
+                // NFleetRapidFireItem.Awake: GetComponent<OnPressVisibilityController>()
+                { "UI.NScreens.NFleetConstructionScreen.Items.NFleetRapidFireItem", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnPressVisibilityController" }) },
             };
-
-        /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
-        /// the component that the code takes from each.</summary>
-        static readonly Dictionary<string, (int Count, string Component)> Rows = new Dictionary<string, (int, string)>
-        {
-            // ShopScreenView.OnItemInitialize: each row's GetComponent<NShopItem>()
-            { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (4, "UI.NScreens.NShopScreen.NShopItem") },
-            // the corporation lists (NWrapContentBridge<CorporationItemView, ...>): each row's GetComponent<CorporationItemView>()
-            { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (3, "UI.NScreens.NCorporationSelectionScreen.CorporationItemView") },
-            { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (3, "UI.NScreens.NCorporationSelectionScreen.CorporationItemView") },
-        };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
         /// fields' blank objects are their own children, so that each copy shows its own entry.</summary>
@@ -189,9 +239,6 @@ namespace Player
         {
             // NQuestScreenV2View._questPref: one copy for each quest
             "UI.NWidgets.V2.NQuestListItemDataView",
-            // ShopScreenView's rows
-            "UI.NScreens.NShopScreen.NShopItem",
-            "UI.NScreens.NCorporationSelectionScreen.CorporationItemView",
         };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -219,27 +266,30 @@ namespace Player
                 { ""Type"": ""FlightsBattlesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } } ] }" },
         };
 
-        /// <summary>Clicks that the scene files bind (a UIButton's onClick EventDelegate), keyed "Type" (the prefab's root
-        /// object) or "Type.field" (the field's object): the method of that Type's component that a click calls.</summary>
-        static readonly Dictionary<string, string> Clicks = new Dictionary<string, string>
+        /// <summary>Object arrays that the scene files fill, keyed "Type.field": how many blank objects they hold.</summary>
+        static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
         {
-            // ChatStandaloneWidget: a tap on the chat preview opens the messenger on its chat, the friends counter the friends
-            { "UI.NStandalones.ChatStandaloneWidget", "ShowCurrentChatScreen" },
-            { "UI.NStandalones.ChatStandaloneWidget._friendsOnlineCounter", "ShowFriendsScreen" },
+            // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
+            { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
+            // NCorporationSalaryShortView.SwitchChestState: one chest per SalaryState (Awaiting, Available, Open)
+            { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationSalaryShortView.Chest", 3 },
+            // MultipleTargetsAlphaAnimationWidget.Awake: a widget with no targets reports an init error when animated (the
+            // base screen's content hide, on every screen opened over it)
+            { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
+            // NSubsequentsSubScreen.ActivateContents: UpdateAnchors on both DescriptionBasedWidgets
+            { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentsSubScreen.DescriptionBasedWidgets", 2 },
         };
 
-        /// <summary>The click that the scene binds on the object (see Clicks).</summary>
-        static void BindClick(GameObject go, Component target, string key)
+        /// <summary>Child objects that the scene files give a field's object, keyed "Type.field": how many, and the components
+        /// each carries.</summary>
+        static readonly Dictionary<string, (int Count, string[] Components)> Children = new Dictionary<string, (int, string[])>
         {
-            if (!Clicks.TryGetValue(key, out var method) || !(target is MonoBehaviour mb)) return;
-            (go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>()).onClick.Add(new EventDelegate(mb, method));
-        }
-
-        /// <summary>Objects that the scene saves inactive (shown on demand), keyed "Type.field".</summary>
-        static readonly HashSet<string> Inactive = new HashSet<string>
-        {
-            // CorporationMemberTooltip.Awake reads the member that CorporationTooltipViewContainer.Show gives it first
-            "UI.NScreens.NCorporationMembersScreen.CorporationTooltipViewContainer.Tooltip",
+            // NMessengerMainMenu.Awake / Recenter / RepositionContent / OnVerticalCentered: one content child per tab
+            // (channels, friends, corporation), each a UIWidget with its vertical NScrollView
+            { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (3, new[] { "UIWidget", "QUATELOR.Widgets.NScrollView" }) },
+            // the corporation lists' rows: each row's GetComponent<CorporationItemView>() (a widget, for NWrapContent's anchors)
+            { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (3, new[] { "UIWidget", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" }) },
+            { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (3, new[] { "UIWidget", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" }) },
         };
 
         /// <summary>Components whose objects the scene fills even below the wiring depth (up to 6), where a screen nests them
@@ -251,13 +301,28 @@ namespace Player
             "UI.NScreens.ItemIconWidget",
         };
 
-        /// <summary>Object arrays that the scene files fill, keyed "Type.field": how many blank objects they hold.</summary>
-        static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
+        /// <summary>Click handlers that the prefab sets in a button's On Click list, keyed "Type.field" (the button field) or
+        /// "Type/child" -> the method of the field's owner that the button calls.</summary>
+        static readonly Dictionary<string, string> Clicks = new Dictionary<string, string>
         {
-            // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
-            { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
-            // NCorporationSalaryShortView.SwitchChestState: one chest per SalaryState (Awaiting, Available, Open)
-            { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationSalaryShortView.Chest", 3 },
+            // ShipyardProductionStateView.OnBuildClick: the train button builds the chosen count
+            { "UI.NScreens.ShipyardScreen.States.ShipyardProductionStateView.TrainButton", "OnBuildClick" },
+            // "Type/child": a button of the prefab that no field names, a child of the component's object
+            // ShipyardProgressStateView.OnCancelClick: the running batch's cancel button
+            { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView/CancelButton", "OnCancelClick" },
+            // ChatStandaloneWidget: a tap on the chat preview opens the messenger on its chat, the friends counter the friends
+            { "UI.NStandalones.ChatStandaloneWidget/ChatButton", "ShowCurrentChatScreen" },
+            { "UI.NStandalones.ChatStandaloneWidget/FriendsButton", "ShowFriendsScreen" },
+        };
+
+        /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
+        static readonly HashSet<string> Inactive = new HashSet<string>
+        {
+            // ShipyardScreenView: each state view turns itself on in Enter and off in Exit
+            "UI.NScreens.ShipyardScreen.ShipyardScreenView._productionState", "UI.NScreens.ShipyardScreen.ShipyardScreenView._progressState",
+            "UI.NScreens.ShipyardScreen.ShipyardScreenView._lockedState", "UI.NScreens.ShipyardScreen.ShipyardScreenView._activateState",
+            // CorporationMemberTooltip.Awake reads the member that CorporationTooltipViewContainer.Show gives it first
+            "UI.NScreens.NCorporationMembersScreen.CorporationTooltipViewContainer.Tooltip",
         };
 
         /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from
@@ -270,16 +335,49 @@ namespace Player
             { "QUATELORScreens/ShipyardScreen/ShipyardUnitItem", "UI.NScreens.ShipyardScreen.Widgets.ShipyardUnitItem" },
             // ShipsListView.CreateSublist
             { "QUATELORScreens/MccScreen/WidgetShipsSublistItem", "UI.NScreens.NMccScreen.Items.ShipsSublistItem" },
+            // ShipyardUnitView.CreateUnitCard, NFleetShipView: GetComponent<ShipRenderedCard>()
+            { "CommonWidgets/WidgetShipRenderedCardShipyard", "UI.NWidgets.ShipRenderedCard.ShipRenderedCard" },
+            { "CommonWidgets/WidgetShipRenderedCard", "UI.NWidgets.ShipRenderedCard.ShipRenderedCard" },
+            // SimpleFlightView: GameObjectUtilities.Create<ShipItemNarrow>
+            { "CommonWidgets/WidgetShipItemNarrow", "UI.NWidgets.ShipItemNarrow.ShipItemNarrow" },
+            // FlightFleetWidget: GameObjectUtilities.Create<FleetUnitItem>
+            { "CommonWidgets/Prefab_FleetUnitItem", "UI.NScreens.NMccScreen.Widgets.FleetUnitItem" },
+            // SendFleetUnitsList.CreateUnitItems: GetComponent<NSendFleetScreenShipItem>()
+            { "QUATELORScreens/FleetSendScreen/Prefab_SendFleetShipItem", "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem" },
+            // NBenefitsList: (NBenefitListItem)CreateItem(...), NRequirementsList: (NResourcesRequirementListItem)CreateItem(...)
+            { "QUATELORScreens/BuildingScreen/Items/BenefitListItem", "UI.NScreens.NBuildingScreen.Items.NBenefitListItem" },
+            { "QUATELORScreens/BuildingScreen/Items/ResourceRequirementListItem", "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem" },
+            // NQuestListScreen.AddItem: GetComponent<NQuestListSwitchItem>(), GetComponent<UIRect>() (see Wiring)
+            { "QUATELORScreens/Quests/QuestSectionItem_Prefab", "UI.NScreens.NQuestListScreen.Items.NQuestListSwitchItem" },
             // RecommendedQuestWidget.SpawnQuestVisuals: "QUATELORScreens/Quests/RecommendedQuest/Quest" + the quest's kind
             { "QUATELORScreens/Quests/RecommendedQuest/QuestBuild", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestProduce", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestResearch", "QUATELOR.Common.NRenderTextureMasterWidget" },
-            // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget (a premium or resource change shown on the header)
+            { "QUATELORScreens/BuildingScreen/Items/RequirementListItem", "UI.NScreens.NBuildingScreen.Items.NRequirementListItem" },
+            // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget: the header's resource change figures
             { "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget", "QUATELOR.Widgets.ValueChangeNotificationWidget" },
-            // the art that a building quest's render texture shows (QuestBuild_ + the building's id + RtContent): its camera
-            // (NRenderTexture.Activate: Content.GetComponentInChildren<Camera>())
-            { "QuestBuild_metalmineRtContent", "UnityEngine.Camera" },
-            { "QuestBuild_mccRtContent", "UnityEngine.Camera" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "LightFighter_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "LightFighter_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "Cruiser_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "Cruiser_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "Probe_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "Probe_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "LightTransport_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "LightTransport_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "RocketTower_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "RocketTower_static_rt", "QUATELOR.Common.UIRenderTexture" },
+            // LocalModeTimelineViewsPool.Get: a process label of a base building's running timeline
+            { "QUATELORScreens/Base/Prefab_BaseScreenProcessLabel", "UI.NScreens.NLocalMapScreen.LocalModeTimelineView" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
@@ -325,14 +423,8 @@ namespace Player
             foreach (var item in ItemPrefabs) { var t = Find(item.Value); if (t == null) Say(item.Key + ": " + item.Value + " is not in the build"); else BuildPrefab(item.Key, t); }
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
-            // QUATELORDialog.CreateDialog: the dialog prefab of DialogSettings' path carries the dialog class of its name
-            // (IDialog) and a UIRect (InitAnchors)
             foreach (var dialog in SettingsLoader.Load<List<QUATELOR.Deprecated.Dialogs.QUATELORDialogSource>>("EmbeddedSettings/QUATELOR/DialogSettings"))
-            {
-                var type = Assemblies[0].GetTypes().FirstOrDefault(t => t.Name == dialog.Path.Split('/').Last() && typeof(QUATELOR.Deprecated.Dialogs.IDialog).IsAssignableFrom(t));
-                if (type == null) Say(dialog.Path + ": no dialog class of that name in the build");
-                else BuildPrefab(dialog.Path, type).AddComponent<UIWidget>();
-            }
+                BuildDialog(dialog.Path);
             SceneManager.LoadScene("StartScene");
             Commands.Start(input);
 
@@ -399,15 +491,24 @@ namespace Player
             if (typeof(QUATELOR.Screens.QUATELORSubScreen).IsAssignableFrom(type)) prefab.AddComponent<UIPanel>();
         }
 
+        /// <summary>A dialog prefab (the DialogSettings path, as QUATELORDialog creates it) carries the dialog class named
+        /// by the path's last part, wired the same way.</summary>
+        static void BuildDialog(string path)
+        {
+            var name = path.Substring(path.LastIndexOf('/') + 1);
+            var type = Assemblies[0].GetTypes().FirstOrDefault(t => t.Name == name && !t.IsAbstract && typeof(QUATELOR.Deprecated.Dialogs.IDialog).IsAssignableFrom(t));
+            if (type == null) { Say(path + ": no dialog class " + name + " in the build"); return; }
+            // QUATELORDialog.InitAnchors: GetComponent<UIRect>() (the dialog stretches over its parent)
+            BuildPrefab(path, type).AddComponent<UIWidget>();
+        }
+
         /// <summary>A prefab (a Resources asset) that carries the given client component, with the components that
         /// the Wiring table lists for it, wired the same way.</summary>
         static GameObject BuildPrefab(string path, Type type)
         {
             var prefab = Resources.Load<GameObject>(path);
-            Carry(prefab, type.FullName, prefab, null, 0);
-            var root = prefab.AddComponent(type);
-            Wire(root, prefab, null, 0);
-            BindClick(prefab, root, type.FullName);
+            for (var t = type; IsClient(t); t = t.BaseType) Carry(prefab, t.FullName, prefab, null, 0);
+            Wire(prefab.AddComponent(type), prefab, null, 0);
             return prefab;
         }
 
@@ -453,6 +554,14 @@ namespace Player
         static void WireFields(Component c, string owner, GameObject prefab, List<GameObject> made, int depth)
         {
             var byField = new Dictionary<string, GameObject>();
+            foreach (var click in Clicks.Where(k => prefab != null && k.Key.StartsWith(owner + "/")))
+            {
+                var path = click.Key.Substring(owner.Length + 1);
+                for (var t = c.transform; t != null && t != (s_Home ?? prefab.transform); t = t.parent) path = t.name + "/" + path;
+                var child = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path);
+                child.transform.SetParent(c.transform);
+                (child.GetComponent<UIButton>() ?? child.AddComponent<UIButton>()).onClick.Add(new EventDelegate((MonoBehaviour)c, click.Value));
+            }
             foreach (var f in Serialized(c.GetType()))
             {
                 var ft = f.FieldType;
@@ -461,8 +570,8 @@ namespace Player
                     var items = Array.CreateInstance(ft.GetElementType(), count);
                     for (var n = 0; n < count; n++)
                     {
-                        var item = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
-                        if (prefab != null) item.transform.SetParent(prefab.transform); else item.SetActive(false);
+                        var item = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
+                        if (prefab != null) item.transform.SetParent(s_Home ?? prefab.transform); else item.SetActive(false);
                         var v = ft.GetElementType() == typeof(GameObject) ? (Object)item : item.AddComponent(ft.GetElementType());
                         if (v is Component ic) Wire(ic, prefab, made, depth + 1);
                         made?.Add(item);
@@ -478,17 +587,22 @@ namespace Player
                     else if (f.GetValue(c) == null) f.SetValue(c, Empty(ft, 0));
                     continue;
                 }
-                if ((depth > 4 && (depth > 6 || !Deep.Contains(owner))) || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))) continue;
+                var key = owner + "." + f.Name;
+                // an abstract field type takes the concrete component that the Wiring table names for it
+                if ((depth > 4 && (depth > 6 || !Deep.Contains(owner))) || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || Wiring.ContainsKey(key))))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 
-                var key = owner + "." + f.Name;
                 Wiring.TryGetValue(key, out var w);
                 var name = w.Name ?? f.Name.TrimStart('_');
                 GameObject go;
                 if (prefab != null)
                 {
-                    go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name);
-                    go.transform.SetParent(s_Home ?? prefab.transform);
+                    // each field's object is a child of the object that holds the field, as in the prefab: two widgets'
+                    // fields of the same name (each menu button's button, each resource panel's amount) are two objects
+                    var path = name;
+                    for (var t = c.transform; t != null && t != (s_Home ?? prefab.transform); t = t.parent) path = t.name + "/" + path;
+                    go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path);
+                    go.transform.SetParent(c.transform);
                     if (Inactive.Contains(key)) go.SetActive(false);
                 }
                 else
@@ -496,28 +610,37 @@ namespace Player
                     go = new GameObject(name);
                     go.SetActive(false);
                 }
-                var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(ft) ?? go.AddComponent(ft);
-                if (value is Component vc) Wire(vc, prefab, made, depth + 1);
-                Carry(go, key, prefab, made, depth + 1);
-                BindClick(go, c, key);
-                if (prefab != null && Rows.TryGetValue(key, out var rows))
-                    for (var n = 0; n < rows.Count; n++)
-                    {
-                        var row = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + name + "Row" + n);
-                        row.transform.SetParent(go.transform);
-                        Carry(row, rows.Component, prefab, made, depth + 1);
-                        Wire(row.AddComponent(Find(rows.Component)), prefab, made, depth + 1);
-                    }
+                // the table may name a subclass of the field's type: the object then carries that one
+                var subType = w.Components?.Select(Find).FirstOrDefault(t => t != null && ft.IsAssignableFrom(t));
+                var sub = subType != null;
+                if (sub) Carry(go, key, prefab, made, depth + 1);
+                var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(subType ?? ft) ?? go.AddComponent(ft);
+                if (value is Component vc && !sub) Wire(vc, prefab, made, depth + 1);
+                if (!sub) Carry(go, key, prefab, made, depth + 1);
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
+                if (value is UIButton button && Clicks.TryGetValue(key, out var method)) button.onClick.Add(new EventDelegate((MonoBehaviour)c, method));
                 f.SetValue(c, value);
                 byField[f.Name] = go;
+                if (Children.TryGetValue(key, out var kids))
+                    for (var n = 0; n < kids.Count; n++)
+                    {
+                        var kid = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + n) : new GameObject(name + n);
+                        if (prefab == null) kid.SetActive(false);
+                        kid.transform.SetParent(go.transform);
+                        foreach (var k in kids.Components) Wire(kid.AddComponent(Find(k)), prefab, made, depth + 1);
+                        made?.Add(kid);
+                    }
                 made?.Add(go); // after its own blanks: those are woken first
             }
             foreach (var field in byField)
-                if (Wiring.TryGetValue(owner + "." + field.Key, out var w) && w.Parent != null && byField.TryGetValue(w.Parent, out var parent))
-                    field.Value.transform.SetParent(parent.transform);
+                if (Wiring.TryGetValue(owner + "." + field.Key, out var w) && w.Parent != null)
+                {
+                    // "." : the owner's own object
+                    if (w.Parent == ".") field.Value.transform.SetParent(c.transform);
+                    else if (byField.TryGetValue(w.Parent, out var parent)) field.Value.transform.SetParent(parent.transform);
+                }
         }
 
         /// <summary>A serialized value's entries (a list's items, or the value itself) get a blank object in each component
