@@ -145,6 +145,8 @@ namespace Player
                 { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (null, "ScrollView", new string[0]) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.ScrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (null, "ScrollView", new string[0]) },
+                // NWrapContent.UpdateSize anchors every child's UIRect: the item prototype that the scene gives it is one too
+                { "QUATELOR.Widgets.WrapContent.NWrapContent.WrapItemPrototype", (null, null, new[] { "UIWidget" }) },
                 // CorporationMembersScreen.CreateExpander: NGUITools.AddChild(ObjectTable, ExpanderPrefab).GetComponent<CorporationMembersTierScript>()
                 { "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreen.ExpanderPrefab", (null, null, new[] { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript" }) },
                 // CorporationMembersTierScript.AddUser: Instantiate(ChildPrefab).GetComponent<UIWidget>(), GetComponent<CorporationMembersTierObject>()
