@@ -631,6 +631,7 @@ namespace Player
                         var kid = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + n) : new GameObject(name + n);
                         if (prefab == null) kid.SetActive(false);
                         kid.transform.SetParent(go.transform);
+                        kid.transform.SetSiblingIndex(n); // the rows come first, before the blank objects of the list's own fields (a wrap content takes its children in order)
                         foreach (var k in kids.Components) Wire(kid.AddComponent(Find(k)), prefab, made, depth + 1);
                         made?.Add(kid);
                     }
