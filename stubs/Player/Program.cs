@@ -123,6 +123,12 @@ namespace Player
                 { "UI.NScreens.NBoostCategoriesScreen.NBoostCategory", (null, null, new[] { "UIWidget" }) },
                 // NPromoOffersScreen.ScreenPanel: GetComponent<UIPanel>()
                 { "UI.NScreens.NPromoScreen.NPromoOffersScreen", (null, null, new[] { "UIPanel" }) },
+                // NPromoOffersScreen.CreateOfferWidgets: each copy of the offer template's GetComponent<PromoOfferWidget>()
+                { "UI.NScreens.NPromoScreen.NPromoOffersScreen._offerWidgetPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.PromoOfferWidget" }) },
+                // PromoOfferWidget.UpdateRecenterButton: its own GetComponent<UIWidget>(), _recenterButton.GetComponent<Collider>();
+                // CreateRewardItems: each copy of the reward item template's GetComponent<ItemIconWidget>()
+                { "UI.NScreens.PromoOfferWidget._recenterButton", (null, null, new[] { "UnityEngine.BoxCollider" }) },
+                { "UI.NScreens.PromoOfferWidget._rewardItemPrefab", (null, null, new[] { "UI.NScreens.ItemIconWidget" }) },
                 // NCorporationSelectionScreen.ScreenAwake: GetComponent<CorporationsRecommendedState>(), GetComponent<CorporationsTopState>()
                 { "UI.NScreens.NCorporationSelectionScreen.NCorporationSelectionScreen", (null, null, new[] {
                     "UI.NScreens.NCorporationSelectionScreen.CorporationsRecommendedState", "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState" }) },
@@ -131,6 +137,25 @@ namespace Player
                     "UI.NScreens.LeagueSystemScreen.LeagueSystemBackgroundRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
                 // NWidgetValue.LabelValue: GetComponentInChildren<NLabelValue>()
                 { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValue" }) },
+                // NWidgetValueSlashValue.LabelValue: GetComponentInChildren<NLabelValueSlashValue>(true)
+                { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValueSlashValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValueSlashValue" }) },
+                // CheatsScreen.FillGrid: the rows are clones of itemTemplate in its parent (the grid), each with its own
+                // title, input and accept button
+                { "UI.NScreens.NCheatsScreen.CheatsScreen.itemTemplate", (null, ".grid", new string[0]) },
+                { "UI.NScreens.NCheatsScreen.CheatItemTemplate.title", (null, ".", new string[0]) },
+                { "UI.NScreens.NCheatsScreen.CheatItemTemplate.input", (null, ".", new string[0]) },
+                { "UI.NScreens.NCheatsScreen.CheatItemTemplate.buttonAccept", (null, ".", new string[0]) },
+                // EventsListView.OnInitialized: _dragScrollView.GetComponent<BoxCollider>()
+                { "UI.NScreens.EventsScreen.EventsListView._dragScrollView", (null, null, new[] { "UnityEngine.BoxCollider" }) },
+                // EventSummaryView.OnInitialized: FollowWidget.Setup(GetComponent<UIWidget>())
+                { "UI.NScreens.EventsScreen.EventSummaryView", (null, null, new[] { "UIWidget" }) },
+                // EventSummaryView.OnInitialized: each particle system's GetComponent<Renderer>()
+                { "UI.NScreens.EventsScreen.EventSummaryView._mainUnderlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._mainOverlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureCurrentUnderlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureCurrentOverlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureNextUnderlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
+                { "UI.NScreens.EventsScreen.EventSummaryView._futureNextOverlayParticleSystem", (null, null, new[] { "UnityEngine.ParticleSystemRenderer" }) },
                 // WidgetButtonPremium.Awake: GetComponent<ViewStateControllerButtonPremium>(), GetComponentInChildren<NLocalizedButton>()
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
@@ -151,8 +176,6 @@ namespace Player
                 { "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreen.ExpanderPrefab", (null, null, new[] { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript" }) },
                 // CorporationMembersTierScript.AddUser: Instantiate(ChildPrefab).GetComponent<UIWidget>(), GetComponent<CorporationMembersTierObject>()
                 { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript.ChildPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierObject" }) },
-                // NWidgetValueSlashValue.LabelValue: GetComponentInChildren<NLabelValueSlashValue>()
-                { "QUATELOR.Widgets.Labels.LabelWidget.NWidgetValueSlashValue", (null, null, new[] { "QUATELOR.Widgets.Labels.NLabelValueSlashValue" }) },
                 // UnitInfoAnimator.Awake: GetComponent<ViewStateControllerUnitInfoWidget>()
                 { "UI.NScreens.ShipyardScreen.Widgets.UnitInfoAnimator", (null, null, new[] { "ViewStateControllerUnitInfoWidget" }) },
                 // NPromoOffersScreen.ActivateContents: _fadeAnimationWidget (an AlphaAnimationWidget) fades the screen's panel
@@ -190,6 +213,38 @@ namespace Player
                 // NMessengerMainMenu: GetComponentInChildren<UICenterOnChild>() centres on the tab contents, the children of
                 // _contentParent (see Children)
                 { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (null, ".", new[] { "UICenterOnChild" }) },
+                // SettingsSubScreenViewStateController.SwitchMode: _screenModes[(int)SettingsMode] holds each section's widget
+                { "UI.NScreens.SettingsSubScreenViewStateController._screenModes[2]", (null, null, new[] { "UI.NScreens.ParametersWidget" }) },
+                { "UI.NScreens.SettingsSubScreenViewStateController._screenModes[3]", (null, null, new[] { "UI.NScreens.CommunityWidget" }) },
+                { "UI.NScreens.SettingsSubScreenViewStateController._screenModes[5]", (null, null, new[] { "UI.NScreens.NotificationsWidget" }) },
+                // NotificationSwitchItem.Toggle: GetComponent<SettingsItem>()
+                { "UI.NScreens.NotificationSwitchItem", (null, null, new[] { "UI.NScreens.SettingsItem" }) },
+                // CommunityWidget._facebookButton: its own button (the social login button of the same field name hides itself)
+                { "UI.NScreens.CommunityWidget._facebookButton", ("communityFacebookButton", null, new string[0]) },
+                // RewardCenterList: its wrap content lies in the scroll view's panel; each row (RewardContainer) is a widget with
+                // a table and an anchor widget, and copies its item template (GetComponent<RewardCenterItem>())
+                { "UI.NScreens.RewardCenterList._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.RewardCenterList._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NScreens.RewardContainer", (null, null, new[] { "UIWidget" }) },
+                // RewardItemFxPanel.UIPanel: Panel.GetComponent<UIPanel>() (a collected item flies over it)
+                { "UI.NScreens.RewardItemFxPanel.Panel", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.RewardContainer._itemsTable", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.RewardContainer._tableAnchor", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.RewardContainer._itemPrefab", (null, null, new[] { "UI.NScreens.RewardCenterItem", "UIWidget" }) },
+                // BaseScreenQuestsPanel.SetState switches each description's parent on or off: each lies in a container of its own
+                { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._recommendedDescription", (null, "_containerTransform", new string[0]) },
+                { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._completedDescription", (null, "_completedWidget", new string[0]) },
+                // NBoostsDetailedView.ShowItems: a boost row's GetComponent<UIWidget>(); NBoostItem.Start: GetComponent<QUATELORAnimationStateManager>()
+                { "UI.NScreens.NBoostsScreen.NBoostItem", (null, null, new[] { "UIWidget", "QUATELOR.Common.NAnimation.NAnimationController.QUATELORAnimationStateManager" }) },
+                // the base screen's buff panel holds the shield buff item (NBuffItem: its button opens the boost categories)
+                { "UI.NScreens.NLocalMapScreen.BaseScreen._buffPanel", (null, null, new[] { "UI.NWidgets.NMisc.NBuffItem" }) },
+                // the base screen holds the reward centre's button (RewardCenterButton: its own button opens the screen)
+                { "UI.NScreens.NLocalMapScreen.BaseScreen", (null, null, new[] { "UI.NScreens.RewardCenterButton" }) },
+                // ShopScreenView: the wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView), and
+                // each row is a widget (its GetComponent<UIRect>())
+                { "UI.NScreens.NShopScreen.ShopScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NScreens.NShopScreen.NShopItem", (null, null, new[] { "UIWidget" }) },
                 // NQuestScreenV2View.QuestsLoaded: each quest item's GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>()
                 { "UI.NWidgets.V2.NQuestListItemDataView", (null, null, new[] { "QUATELOR.Widgets.NQuestSizePositionAnimatedFollowWidgetComponent" }) },
                 // TutorialStandaloneWidget: its buttons take input while the tutorial holds it back (UICamera.RequiredTags
@@ -233,7 +288,42 @@ namespace Player
                 { "QUATELOR.Common.UIRenderTexture.targetObject", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
                 // NFleetRapidFireItem.Awake: GetComponent<OnPressVisibilityController>()
                 { "UI.NScreens.NFleetConstructionScreen.Items.NFleetRapidFireItem", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnPressVisibilityController" }) },
+                // NSpeedupContextUseScreen: the items' wrap list sits in the scroll view (NGUI finds its panel and scroll view in
+                // the parents)
+                { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (null, "_scrollView", new string[0]) },
+                // NContextUseListItem.Awake: Content.GetComponent<ViewStateControllerWithPresetup>() switches the row's buy/use state
+                { "QUATELOR.Common.NContextUseListItem.Content", (null, null, new[] { "ViewStateControllerShopListItem" }) },
+                // the header's home button carries the HomeButton behaviour, whose OnHomeButtonPress its On Click calls (Clicks)
+                { "UI.NStandalones.Header.HeaderStandaloneWidgetView.HomeButton", (null, null, new[] { "UI.NWidgets.NMisc.HomeButton" }) },
             };
+
+        /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
+        /// the component that the code takes from each.</summary>
+        static readonly Dictionary<string, (int Count, string Component)> Rows = new Dictionary<string, (int, string)>
+        {
+            // ShopScreenView.OnItemInitialize: each row's GetComponent<NShopItem>()
+            { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (4, "UI.NScreens.NShopScreen.NShopItem") },
+            // RewardCenterList.OnInitializeItem: each row's GetComponent<RewardContainer>()
+            { "UI.NScreens.RewardCenterList._wrapContent", (2, "UI.NScreens.RewardContainer") },
+        };
+
+        /// <summary>Lists of components that the scene fills with the rows of another field's object, keyed "Type.field": that field.</summary>
+        static readonly Dictionary<string, string> Lists = new Dictionary<string, string>
+        {
+            // RewardCenterList.Subscribe: each row's RewardUpdated
+            { "UI.NScreens.RewardCenterList._rewardContainers", "_wrapContent" },
+        };
+
+        /// <summary>Fields, keyed "Type.field", that hold a prefab asset (an item template that the code copies), not an object
+        /// of the screen: it runs only in its copies.</summary>
+        static readonly HashSet<string> Assets = new HashSet<string>
+        {
+            "UI.NScreens.NPromoScreen.NPromoOffersScreen._offerWidgetPrefab",
+            "UI.NScreens.PromoOfferWidget._rewardItemPrefab",
+            "UI.NScreens.RewardContainer._itemPrefab",
+            "UI.NScreens.NQuestScreenV2View._questPref",
+        };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
         /// fields' blank objects are their own children, so that each copy shows its own entry.</summary>
@@ -241,6 +331,18 @@ namespace Player
         {
             // NQuestScreenV2View._questPref: one copy for each quest
             "UI.NWidgets.V2.NQuestListItemDataView",
+            // a tab's own button and states (the shop's six tabs)
+            "QUATELOR.Widgets.NAnimatedTab",
+            // ShopScreenView's rows
+            "UI.NScreens.NShopScreen.NShopItem",
+            // the base screen's buff item (its own button and sprites)
+            "UI.NWidgets.NMisc.NBuffItem",
+            // the promo screen's offer template and the reward icon template that it copies
+            "UI.NScreens.PromoOfferWidget",
+            "UI.NScreens.ItemIconWidget",
+            // the reward centre's rows and the item template that each row copies
+            "UI.NScreens.RewardContainer",
+            "UI.NScreens.RewardCenterItem",
         };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -248,6 +350,24 @@ namespace Player
         {
             // the tag that the tutorial widget's buttons carry (TutorialHelper.EnterTutorialMode requires "Tutorial")
             { "QUATELOR.Common.NTags.UITag.TagID", @"""Tutorial""" },
+            // the shop's tabs: their groups (ShopScreenView.TabGroupMain, TagGroupCategory) and ids (HeaderTab, CategoryTab)
+            { "UI.NScreens.NShopScreen.ShopScreenView._shopTab._groupId", @"""ShopHeaderTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._shopTab._id", "0" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._inventoryTab._groupId", @"""ShopHeaderTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._inventoryTab._id", "1" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._resourcesTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._resourcesTab._id", "0" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._investigationTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._investigationTab._id", "1" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._battleTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._battleTab._id", "2" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._timeReduceTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._timeReduceTab._id", "3" },
+            // NBoostItem.RefreshItem: its row's animation states (SM_BoostItemCategory: SM_Activation, Active or Standby)
+            { "QUATELOR.Common.NAnimation.NAnimationController.QUATELORAnimationStateManager.StateInfos",
+                @"[ { ""Name"": ""SM_Activation"", ""Index"": 0, ""CurrentState"": ""Standby"", ""DefaultState"": ""Standby"", ""AvaliableStates"": [ ""Active"", ""Standby"" ], ""AvaliableStateTimings"": [ 0, 0.5 ] } ]" },
+            // RewardContainer.SetItemsWidth: the items table's columns (two items a row)
+            { "UI.NScreens.RewardContainer._itemsTable.columns", "2" },
             // RecommendedQuestWidget.ShowBuild / ShowProduce set up the first render texture of the quest's visuals
             { "QUATELOR.Common.NRenderTextureMasterWidget._renderTexturesData", @"[ { ""BundleName"": """", ""ContentPath"": """" } ]" },
             // MapProvidersController.Init takes an entry for each provider type; each provider runs while the
@@ -266,6 +386,26 @@ namespace Player
                 { ""Type"": ""LabelsFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.5 } },
                 { ""Type"": ""LabelsNoFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 2 } },
                 { ""Type"": ""FlightsBattlesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } } ] }" },
+            // NotificationsWidget: the push type of each switch (PushTypes.Attack, PushTypes.DailyEvents)
+            { "UI.NScreens.NotificationsWidget._switchItems[0].NotificationType", "256" },
+            { "UI.NScreens.NotificationsWidget._switchItems[1].NotificationType", "2" },
+            // SettingsSlider: the power steps of the battle alert slider (Value indexes them)
+            { "UI.NScreens.SettingsSlider._stepValues", "[0, 1000, 10000, 100000]" },
+        };
+
+        /// <summary>Buttons that the scene files wire to a method of the screen or widget, keyed "Type.button object" -> the
+        /// method (the button's EventDelegate).</summary>
+        static readonly Dictionary<string, string> Buttons = new Dictionary<string, string>
+        {
+            // BaseScreen.ShowCheats: the debug button of the base screen
+            { "UI.NScreens.NLocalMapScreen.BaseScreen.CheatsButton", "ShowCheats" },
+            // ShowUIScreen.ShowLeagueScreen: the base screen's league button
+            { "UI.NScreens.NLocalMapScreen.BaseScreen.LeagueButton", "UI.Helpers.ShowUIScreen:ShowLeagueScreen" },
+            // CheatsScreen: the tab buttons
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.PlanetTabButton", "ButtonUserPlanet1Handler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.GlobalTabButton", "ButtonUserGlobalHandler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.DebugTabButton", "ButtonDebugHandler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen.StatesTabButton", "ButtonPreparedStatesHandler" },
         };
 
         /// <summary>Object arrays that the scene files fill, keyed "Type.field": how many blank objects they hold.</summary>
@@ -275,6 +415,13 @@ namespace Player
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
             // NCorporationSalaryShortView.SwitchChestState: one chest per SalaryState (Awaiting, Available, Open)
             { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationSalaryShortView.Chest", 3 },
+            // SettingsSubScreenViewStateController.SwitchMode: one section object for each SettingsMode
+            { "UI.NScreens.SettingsSubScreenViewStateController._screenModes", 8 },
+            // NotificationsWidget: one switch for each push type it offers
+            { "UI.NScreens.NotificationsWidget._switchItems", 2 },
+            // EventSummaryView: one league button (and its background) for each league from Bronze to Diamond
+            { "UI.NScreens.EventsScreen.EventSummaryView._leagueButtons", 5 },
+            { "UI.NScreens.EventsScreen.EventSummaryView._leagueButtonBgs", 5 },
             // MultipleTargetsAlphaAnimationWidget.Awake: a widget with no targets reports an init error when animated (the
             // base screen's content hide, on every screen opened over it)
             { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
@@ -292,15 +439,9 @@ namespace Player
             // the corporation lists' rows: each row's GetComponent<CorporationItemView>() (a widget, for NWrapContent's anchors)
             { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (3, new[] { "UIWidget", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" }) },
             { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (3, new[] { "UIWidget", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" }) },
-        };
-
-        /// <summary>Components whose objects the scene fills even below the wiring depth (up to 6), where a screen nests them
-        /// that deep.</summary>
-        static readonly HashSet<string> Deep = new HashSet<string>
-        {
-            // RecommendedCorporationScreenView > RecommendedCorporationState > RecommendedCorporationRewardContainer >
-            // RewardItemFxContainer > LeagueRewardItem > ItemIconWidget (SetupIcons: its sprites, texture and spinner)
-            "UI.NScreens.ItemIconWidget",
+            // NSpeedupContextUseScreen.OnRenderItem: the item list's rows (NFixedWrapContent wraps its children), each a
+            // NContextUseListItem
+            { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
         };
 
         /// <summary>Click handlers that the prefab sets in a button's On Click list, keyed "Type.field" (the button field) or
@@ -309,6 +450,8 @@ namespace Player
         {
             // ShipyardProductionStateView.OnBuildClick: the train button builds the chosen count
             { "UI.NScreens.ShipyardScreen.States.ShipyardProductionStateView.TrainButton", "OnBuildClick" },
+            // "Component:Method": the handler is a component of the button's own object (HomeButton: base <-> galaxy map)
+            { "UI.NStandalones.Header.HeaderStandaloneWidgetView.HomeButton", "UI.NWidgets.NMisc.HomeButton:OnHomeButtonPress" },
             // "Type/child": a button of the prefab that no field names, a child of the component's object
             // ShipyardProgressStateView.OnCancelClick: the running batch's cancel button
             { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView/CancelButton", "OnCancelClick" },
@@ -355,6 +498,8 @@ namespace Player
             { "QUATELORScreens/Quests/RecommendedQuest/QuestBuild", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestProduce", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestResearch", "QUATELOR.Common.NRenderTextureMasterWidget" },
+            // NBoostsDetailedView.ShowItems: each row's GetComponent<NBoostItem>()
+            { "QUATELORScreens/BoostsScreen/BoostListItem", "UI.NScreens.NBoostsScreen.NBoostItem" },
             { "QUATELORScreens/BuildingScreen/Items/RequirementListItem", "UI.NScreens.NBuildingScreen.Items.NRequirementListItem" },
             // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget: the header's resource change figures
             { "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget", "QUATELOR.Widgets.ValueChangeNotificationWidget" },
@@ -380,6 +525,10 @@ namespace Player
             { "RocketTower_static_rt", "QUATELOR.Common.UIRenderTexture" },
             // LocalModeTimelineViewsPool.Get: a process label of a base building's running timeline
             { "QUATELORScreens/Base/Prefab_BaseScreenProcessLabel", "UI.NScreens.NLocalMapScreen.LocalModeTimelineView" },
+            // the art that a building quest's render texture shows (QuestBuild_ + the building's id + RtContent): its camera
+            // (NRenderTexture.Activate: Content.GetComponentInChildren<Camera>())
+            { "QuestBuild_metalmineRtContent", "UnityEngine.Camera" },
+            { "QuestBuild_mccRtContent", "UnityEngine.Camera" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
@@ -510,7 +659,23 @@ namespace Player
         {
             var prefab = Resources.Load<GameObject>(path);
             for (var t = type; IsClient(t); t = t.BaseType) Carry(prefab, t.FullName, prefab, null, 0);
-            Wire(prefab.AddComponent(type), prefab, null, 0);
+            var root = prefab.AddComponent(type);
+            Wire(root, prefab, null, 0);
+            foreach (var button in Buttons.Where(b => b.Key.StartsWith(type.FullName + ".")))
+            {
+                var go = Resources.Load<GameObject>(prefab.name + "/" + button.Key.Substring(type.FullName.Length + 1));
+                go.transform.SetParent(prefab.transform);
+                // "Method" of the screen, or "Type:Method" of a component that the screen's object carries
+                var target = root;
+                var method = button.Value;
+                if (method.Contains(':'))
+                {
+                    var t = Find(method.Substring(0, method.IndexOf(':')));
+                    target = prefab.GetComponent(t) ?? prefab.AddComponent(t);
+                    method = method.Substring(method.IndexOf(':') + 1);
+                }
+                go.AddComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)target, method));
+            }
             return prefab;
         }
 
@@ -521,7 +686,12 @@ namespace Player
             {
                 var t = Find(name);
                 if (t == null) Say(key + ": " + name + " is not in the build");
-                else if (go.GetComponent(t) == null) Wire(go.AddComponent(t), prefab, made, depth);
+                else if (go.GetComponent(t) == null)
+                {
+                    Wire(go.AddComponent(t), prefab, made, depth);
+                    // with what an object of that component always carries (its type's entries)
+                    for (var bt = t; IsClient(bt); bt = bt.BaseType) if (bt.FullName != key) Carry(go, bt.FullName, prefab, made, depth);
+                }
             }
         }
 
@@ -536,7 +706,7 @@ namespace Player
         }
 
         /// <summary>As the scene deserializes a client component: each object field of the scene's manager (depth 0)
-        /// and of the client components on its objects (depths 1 to 4, e.g. a screen panel's button's counter's label) gets a blank object of its declared type (a
+        /// and of the client components on its objects (depths 1 to 6, e.g. a screen panel's button's counter's label) gets a blank object of its declared type (a
         /// GameObject, or a new GameObject carrying that component): inactive scene objects, woken by the caller, or
         /// for a prefab, children of the prefab. Null strings, arrays, lists and serializable classes come empty.</summary>
         static void Wire(Component c, GameObject prefab, List<GameObject> made, int depth)
@@ -544,8 +714,9 @@ namespace Player
             if (!IsClient(c.GetType())) return;
             var owner = c.GetType().FullName;
             var (home, homePath) = (s_Home, s_HomePath);
-            if (prefab != null && Templates.Contains(owner)) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name);
-            try { WireFields(c, owner, prefab, made, depth); }
+            var template = prefab != null && Templates.Contains(owner);
+            if (template) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name);
+            try { WireFields(c, owner, prefab, made, template ? Math.Min(depth, 1) : depth); } // a template is wired as deep as a screen
             finally { (s_Home, s_HomePath) = (home, homePath); }
         }
 
@@ -567,19 +738,30 @@ namespace Player
             foreach (var f in Serialized(c.GetType()))
             {
                 var ft = f.FieldType;
-                if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && Counts.TryGetValue(owner + "." + f.Name, out var count))
+                var element = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+                if (element != null && typeof(Object).IsAssignableFrom(element) && Counts.TryGetValue(owner + "." + f.Name, out var count))
                 {
-                    var items = Array.CreateInstance(ft.GetElementType(), count);
+                    var items = Array.CreateInstance(element, count);
                     for (var n = 0; n < count; n++)
                     {
                         var item = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
                         if (prefab != null) item.transform.SetParent(s_Home ?? prefab.transform); else item.SetActive(false);
-                        var v = ft.GetElementType() == typeof(GameObject) ? (Object)item : item.AddComponent(ft.GetElementType());
+                        var v = element == typeof(GameObject) ? (Object)item : item.AddComponent(element);
                         if (v is Component ic) Wire(ic, prefab, made, depth + 1);
+                        // what the item carries ("Type.field[n]": a section of the owner, wired at the owner's depth), and its
+                        // own serialized values ("Type.field[n].member")
+                        var itemKey = owner + "." + f.Name + "[" + n + "]";
+                        Carry(item, itemKey, prefab, made, depth);
+                        for (var t = v.GetType(); IsClient(t); t = t.BaseType) Carry(item, t.FullName, prefab, made, depth + 1);
+                        foreach (var entry in Values.Where(e => e.Key.StartsWith(itemKey + ".")))
+                        {
+                            var member = v.GetType().GetField(entry.Key.Substring(itemKey.Length + 1));
+                            member?.SetValue(v, JsonUtility.FromJson(entry.Value, member.FieldType));
+                        }
                         made?.Add(item);
                         items.SetValue(v, n);
                     }
-                    f.SetValue(c, items);
+                    f.SetValue(c, ft.IsArray ? items : Activator.CreateInstance(ft, items));
                     continue;
                 }
                 if (ft == typeof(Material) && f.GetValue(c) == null) { f.SetValue(c, new Material((Shader)null)); continue; } // blank art
@@ -590,11 +772,12 @@ namespace Player
                     continue;
                 }
                 var key = owner + "." + f.Name;
-                // an abstract field type takes the concrete component that the Wiring table names for it
-                if ((depth > 4 && (depth > 6 || !Deep.Contains(owner))) || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || Wiring.ContainsKey(key))))) continue;
+                Wiring.TryGetValue(key, out var w);
+                // a field of an abstract component type takes the concrete component that the Wiring table gives its object
+                var carried = ft.IsAbstract && w.Components != null && w.Components.Any(n => Find(n) is Type t && ft.IsAssignableFrom(t));
+                if (depth > 6 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || carried)))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 
-                Wiring.TryGetValue(key, out var w);
                 var name = w.Name ?? f.Name.TrimStart('_');
                 GameObject go;
                 if (prefab != null)
@@ -604,7 +787,7 @@ namespace Player
                     var path = name;
                     for (var t = c.transform; t != null && t != (s_Home ?? prefab.transform); t = t.parent) path = t.name + "/" + path;
                     go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path);
-                    go.transform.SetParent(c.transform);
+                    if (!Assets.Contains(key)) go.transform.SetParent(c.transform); // an asset stays out of the scene
                     if (Inactive.Contains(key)) go.SetActive(false);
                 }
                 else
@@ -619,10 +802,22 @@ namespace Player
                 var value = ft == typeof(GameObject) ? (Object)go : go.GetComponent(subType ?? ft) ?? go.AddComponent(ft);
                 if (value is Component vc && !sub) Wire(vc, prefab, made, depth + 1);
                 if (!sub) Carry(go, key, prefab, made, depth + 1);
+                if (prefab != null && Rows.TryGetValue(key, out var rows))
+                    for (var n = 0; n < rows.Count; n++)
+                    {
+                        var row = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + name + "Row" + n);
+                        row.transform.SetParent(go.transform);
+                        Carry(row, rows.Component, prefab, made, depth + 1);
+                        Wire(row.AddComponent(Find(rows.Component)), prefab, made, depth + 1);
+                    }
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
+                foreach (var v in Values.Where(v => v.Key.StartsWith(key + "."))) // a value of the object's component set in the scene
+                    if (value.GetType().GetField(v.Key.Substring(key.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo vf) vf.SetValue(value, JsonUtility.FromJson(v.Value, vf.FieldType));
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
-                if (value is UIButton button && Clicks.TryGetValue(key, out var method)) button.onClick.Add(new EventDelegate((MonoBehaviour)c, method));
+                if (value is UIButton button && Clicks.TryGetValue(key, out var method))
+                    button.onClick.Add(method.Contains(':') ? new EventDelegate((MonoBehaviour)go.GetComponent(Find(method.Split(':')[0])), method.Split(':')[1])
+                                                            : new EventDelegate((MonoBehaviour)c, method));
                 f.SetValue(c, value);
                 byField[f.Name] = go;
                 if (Children.TryGetValue(key, out var kids))
@@ -640,10 +835,25 @@ namespace Player
             foreach (var field in byField)
                 if (Wiring.TryGetValue(owner + "." + field.Key, out var w) && w.Parent != null)
                 {
-                    // "." : the owner's own object
-                    if (w.Parent == ".") field.Value.transform.SetParent(c.transform);
-                    else if (byField.TryGetValue(w.Parent, out var parent)) field.Value.transform.SetParent(parent.transform);
+                    // the parent: another field's object, or the owner's own object ("."), or a child of it (".name")
+                    if (byField.TryGetValue(w.Parent, out var parent)) field.Value.transform.SetParent(parent.transform);
+                    else if (w.Parent == ".") field.Value.transform.SetParent(c.transform);
+                    else if (w.Parent.StartsWith("."))
+                    {
+                        var child = c.transform.Find(w.Parent.Substring(1))?.gameObject;
+                        if (child == null)
+                        {
+                            child = prefab != null ? Resources.Load<GameObject>(prefab.name + "/" + w.Parent.Substring(1)) : new GameObject(w.Parent.Substring(1));
+                            child.transform.SetParent(c.transform);
+                        }
+                        field.Value.transform.SetParent(child.transform);
+                    }
                 }
+            foreach (var list in Lists.Where(l => l.Key.StartsWith(owner + ".")))
+                if (c.GetType().GetField(list.Key.Substring(owner.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo lf
+                    && lf.GetValue(c) is System.Collections.IList items && byField.TryGetValue(list.Value, out var rowsObject))
+                    foreach (Transform row in rowsObject.transform)
+                        if (row.GetComponent(lf.FieldType.GetGenericArguments()[0]) is Component rc) items.Add(rc);
         }
 
         /// <summary>A serialized value's entries (a list's items, or the value itself) get a blank object in each component
