@@ -160,6 +160,22 @@ namespace Player
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
+                // NMessengerScreen.ShowOnly shows the lists view (the tab menu and the two tabs) or a chat or the search
+                { "UI.NScreens.NMessengerScreen.NMessengerScreen._mainMenu", (null, "_listsView", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerScreen._channelsTab", (null, "_listsView", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerScreen._contactsTab", (null, "_listsView", new string[0]) },
+                // the corporation lists (NWrapContentBridge<CorporationItemView, ...>): the wrap content lies in the scroll
+                // view's panel (NWrapContent.Init: CacheScrollView), its rows below (Children)
+                { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.ScrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (null, "ScrollView", new string[0]) },
+                { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.ScrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (null, "ScrollView", new string[0]) },
+                // NWrapContent.UpdateSize anchors every child's UIRect: the item prototype that the scene gives it is one too
+                { "QUATELOR.Widgets.WrapContent.NWrapContent.WrapItemPrototype", (null, null, new[] { "UIWidget" }) },
+                // CorporationMembersScreen.CreateExpander: NGUITools.AddChild(ObjectTable, ExpanderPrefab).GetComponent<CorporationMembersTierScript>()
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreen.ExpanderPrefab", (null, null, new[] { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript" }) },
+                // CorporationMembersTierScript.AddUser: Instantiate(ChildPrefab).GetComponent<UIWidget>(), GetComponent<CorporationMembersTierObject>()
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript.ChildPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierObject" }) },
                 // UnitInfoAnimator.Awake: GetComponent<ViewStateControllerUnitInfoWidget>()
                 { "UI.NScreens.ShipyardScreen.Widgets.UnitInfoAnimator", (null, null, new[] { "ViewStateControllerUnitInfoWidget" }) },
                 // NPromoOffersScreen.ActivateContents: _fadeAnimationWidget (an AlphaAnimationWidget) fades the screen's panel
@@ -477,6 +493,8 @@ namespace Player
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
             // MapObjectPopupContextMenuMenu: the map popup's four action buttons (_buttons[0..3])
             { "MapObjectPopupContextMenuMenu._mapObjectButtons", 4 },
+            // NCorporationSalaryShortView.SwitchChestState: one chest per SalaryState (Awaiting, Available, Open)
+            { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationSalaryShortView.Chest", 3 },
             // SettingsSubScreenViewStateController.SwitchMode: one section object for each SettingsMode
             { "UI.NScreens.SettingsSubScreenViewStateController._screenModes", 8 },
             // NotificationsWidget: one switch for each push type it offers
@@ -498,6 +516,9 @@ namespace Player
             // NMessengerMainMenu.Awake / Recenter / RepositionContent / OnVerticalCentered: one content child per tab
             // (channels, friends, corporation), each a UIWidget with its vertical NScrollView
             { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (3, new[] { "UIWidget", "QUATELOR.Widgets.NScrollView" }) },
+            // the corporation lists' rows: each row's GetComponent<CorporationItemView>() (a widget, for NWrapContent's anchors)
+            { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (3, new[] { "UIWidget", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" }) },
+            { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (3, new[] { "UIWidget", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" }) },
             // NSpeedupContextUseScreen.OnRenderItem: the item list's rows (NFixedWrapContent wraps its children), each a
             // NContextUseListItem
             { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
@@ -514,6 +535,9 @@ namespace Player
             // "Type/child": a button of the prefab that no field names, a child of the component's object
             // ShipyardProgressStateView.OnCancelClick: the running batch's cancel button
             { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView/CancelButton", "OnCancelClick" },
+            // ChatStandaloneWidget: a tap on the chat preview opens the messenger on its chat, the friends counter the friends
+            { "UI.NStandalones.ChatStandaloneWidget/ChatButton", "ShowCurrentChatScreen" },
+            { "UI.NStandalones.ChatStandaloneWidget/FriendsButton", "ShowFriendsScreen" },
         };
 
         /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
@@ -522,6 +546,8 @@ namespace Player
             // ShipyardScreenView: each state view turns itself on in Enter and off in Exit
             "UI.NScreens.ShipyardScreen.ShipyardScreenView._productionState", "UI.NScreens.ShipyardScreen.ShipyardScreenView._progressState",
             "UI.NScreens.ShipyardScreen.ShipyardScreenView._lockedState", "UI.NScreens.ShipyardScreen.ShipyardScreenView._activateState",
+            // CorporationMemberTooltip.Awake reads the member that CorporationTooltipViewContainer.Show gives it first
+            "UI.NScreens.NCorporationMembersScreen.CorporationTooltipViewContainer.Tooltip",
         };
 
         /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from
@@ -887,6 +913,7 @@ namespace Player
                         var kid = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + n) : new GameObject(name + n);
                         if (prefab == null) kid.SetActive(false);
                         kid.transform.SetParent(go.transform);
+                        kid.transform.SetSiblingIndex(n); // the rows come first, before the blank objects of the list's own fields (a wrap content takes its children in order)
                         foreach (var k in kids.Components) Wire(kid.AddComponent(Find(k)), prefab, made, depth + 1);
                         made?.Add(kid);
                     }
