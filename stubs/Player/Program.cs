@@ -488,8 +488,8 @@ namespace Player
             { "QUATELORScreens/Base/Prefab_BaseScreenProcessLabel", "UI.NScreens.NLocalMapScreen.LocalModeTimelineView" },
             // the art that a building quest's render texture shows (QuestBuild_ + the building's id + RtContent): its camera
             // (NRenderTexture.Activate: Content.GetComponentInChildren<Camera>())
-            { "QuestBuild_metalmineRtContent", "UnityEngine.Camera" },
-            { "QuestBuild_mccRtContent", "UnityEngine.Camera" },
+            { "QuestBuild_oremineRtContent", "UnityEngine.Camera" },
+            { "QuestBuild_missioncontrolcenterRtContent", "UnityEngine.Camera" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
