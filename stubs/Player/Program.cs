@@ -272,6 +272,18 @@ namespace Player
                 { "QUATELOR.Common.UIRenderTexture.targetObject", (null, null, new[] { "UnityEngine.MeshRenderer" }) },
                 // NFleetRapidFireItem.Awake: GetComponent<OnPressVisibilityController>()
                 { "UI.NScreens.NFleetConstructionScreen.Items.NFleetRapidFireItem", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnPressVisibilityController" }) },
+                // NSpeedupContextUseScreen: the items' wrap list sits in the scroll view (NGUI finds its panel and scroll view in
+                // the parents)
+                { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (null, "_scrollView", new string[0]) },
+                // NContextUseListItem.Awake: Content.GetComponent<ViewStateControllerWithPresetup>() switches the row's buy/use state
+                { "QUATELOR.Common.NContextUseListItem.Content", (null, null, new[] { "ViewStateControllerShopListItem" }) },
+                // the header's home button carries HomeButton (LateUpdate picks its state; OnHomeButtonPress, see Clicks) and its state controller
+                { "UI.NStandalones.Header.HeaderStandaloneWidgetView.HomeButton", (null, null, new[] { "UI.NWidgets.NMisc.HomeButton", "ViewStateControllerHomeButton" }) },
+                // UIGalaxyObject.Awake: GetComponent<ViewStateController>() (the map label's size and shield states)
+                { "UI.NScreens.NGlobalMapScreen.Entities.UIGalaxyObject", (null, null, new[] { "Nordanor.VSM.ViewStateController" }) },
+                // MapObjectPopupContextMenuButton.AnimatedAlpha: GetComponent<AnimatedAlpha>()
+                { "MapObjectPopupContextMenuButton", (null, null, new[] { "AnimatedAlpha" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -319,6 +331,10 @@ namespace Player
             // the reward centre's rows and the item template that each row copies
             "UI.NScreens.RewardContainer",
             "UI.NScreens.RewardCenterItem",
+            // ObjectsPool.Pop: each pool's Prefab is copied for each map object of its kind
+            "Game.GlobalMode.Objects.Pools.ObjectsPool",
+            // MapObjectPopupContextMenuMenu._mapObjectButtons: each action button shows its own action
+            "MapObjectPopupContextMenuButton",
         };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -362,6 +378,9 @@ namespace Player
                 { ""Type"": ""LabelsFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.5 } },
                 { ""Type"": ""LabelsNoFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 2 } },
                 { ""Type"": ""FlightsBattlesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } } ] }" },
+            // MapVisualSettings: the options of each planet visual type (EntityInfoStaticResolver.GenerateVisualType: 1 to 8)
+            { "Game.GlobalMode.MapVisualSettings._planetVisualOptions", "[" + string.Join(",", Enumerable.Range(1, 8).Select(type =>
+                "{ \"_visualType\": " + type + ", \"_sizeRange\": { \"_min\": 1, \"_max\": 1 }, \"_offsets\": { \"x\": 0, \"y\": 0 } }")) + "]" },
             // NotificationsWidget: the push type of each switch (PushTypes.Attack, PushTypes.DailyEvents)
             { "UI.NScreens.NotificationsWidget._switchItems[0].NotificationType", "256" },
             { "UI.NScreens.NotificationsWidget._switchItems[1].NotificationType", "2" },
@@ -384,11 +403,80 @@ namespace Player
             { "UI.NScreens.NCheatsScreen.CheatsScreen.StatesTabButton", "ButtonPreparedStatesHandler" },
         };
 
+
+        /// <summary>What the scene files put on the objects around a component (keyed by its type), that the code takes by
+        /// type: run once the component is wired, with the prefab being built (null for a scene).</summary>
+        static readonly Dictionary<string, Action<Component, GameObject>> Scenes = new Dictionary<string, Action<Component, GameObject>>
+        {
+            // FleetLineController.Init: a child per line group, each a FleetLineGroup of its type with its mesh and renderer
+            { "Game.GlobalMode.Visual.Fleets.FleetLineController", (c, prefab) =>
+                { foreach (Game.GlobalMode.Visual.Fleets.FleetLineGroupType type in Enum.GetValues(typeof(Game.GlobalMode.Visual.Fleets.FleetLineGroupType)))
+                    Put(Child(c, type.ToString(), prefab), prefab, "UnityEngine.MeshFilter", "UnityEngine.MeshRenderer", "Game.GlobalMode.Visual.Fleets.FleetLineGroup")
+                        .GetComponent<Game.GlobalMode.Visual.Fleets.FleetLineGroup>().FleetLineGroupType = type; } },
+            // GlobalMapObjects.PlaceSolar / PlacePlanet / PlaceBattle: the pooled prefab's GetComponent<SolarGlobe / PlanetGlobe / SpaceBattleControl>()
+            { "Game.GlobalMode.Objects.GlobalMapObjects", (c, prefab) => { Put(Pool(c, "SunsPool"), prefab, "Game.GlobalMode.Objects.Entities.SolarGlobe");
+                Put(Pool(c, "PlanetsPool"), prefab, "Game.GlobalMode.Objects.Entities.PlanetGlobe"); Put(Pool(c, "BattlesPool"), prefab, "Game.GlobalMode.Visual.Battle.SpaceBattleControl");
+                // InputReceiver.TryOpen: a tap's raycast hits the planet's collider, whose HabitableMapEntityCollider names the planet
+                var planet = Put(Pool(c, "PlanetsPool"), prefab, "UnityEngine.BoxCollider", "Game.GlobalMode.Objects.Entities.HabitableMapEntityCollider");
+                planet.GetComponent<Game.GlobalMode.Objects.Entities.HabitableMapEntityCollider>().HabitableMapEntity = planet.GetComponent<Game.GlobalMode.Objects.Entities.PlanetGlobe>();
+                planet.transform.localPosition = new Vector3(0, -100000, 0); } }, // the pool's template lies out of the map's view: only placed planets take taps
+            // HabitableEntitiesController: PlaceNPC(...).GetComponent<NPCEntity>()
+            { "Game.GlobalMode.Objects.Pools.NPCPool", (c, prefab) => { foreach (var f in new[] { "_antimatterStationPool", "_metalStationPool", "_polymersStationPool" })
+                Put(Pool(c, f), prefab, "Game.GlobalMode.Objects.Entities.NPCEntity"); } },
+            // SunVisuals.SetStarColor: two star parts, each a VertexColorer with its mesh and renderer
+            { "Game.GlobalMode.Visual.EntityVisuals.SunVisuals", (c, prefab) => ((Game.GlobalMode.Visual.EntityVisuals.SunVisuals)c).starPartsColor = new[] { 0, 1 }
+                .Select(i => Put(Child(c, "starPart" + i, prefab), prefab, "UnityEngine.MeshFilter", "UnityEngine.MeshRenderer", "Game.Common.Visual.VertexColorer")
+                    .GetComponent<Game.Common.Visual.VertexColorer>()).ToArray() },
+            // PlanetDestructionEffectVisuals.Init: each part's GetComponent<MeshRenderer>()
+            { "Game.GlobalMode.Visual.EntityVisuals.PlanetDestructionEffectVisuals", (c, prefab) => { foreach (var f in c.GetType().GetFields().Where(f => f.FieldType == typeof(Transform)))
+                Put(((Transform)f.GetValue(c)).gameObject, prefab, "UnityEngine.MeshRenderer"); } },
+            // a send fleet screen's unit row: its button's click selects the unit (OnButtonClick)
+            { "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem", (c, prefab) =>
+                Put(c.gameObject, prefab, "UIButton").GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)c, "OnButtonClick")) },
+            // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>()
+            { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI") },
+        };
+
+        static GameObject Pool(Component c, string field) =>
+            ((Game.GlobalMode.Objects.Pools.ObjectsPool)c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c)).Prefab;
+
+        /// <summary>A child object of the component's object, in the prefab being built when there is one.</summary>
+        static GameObject Child(Component c, string name, GameObject prefab)
+        {
+            if (prefab == null) { var child = new GameObject(name); child.transform.SetParent(c.transform); return child; }
+            var go = Resources.Load<GameObject>(PathOf(c.transform, prefab) + "/" + name);
+            go.transform.SetParent(c.transform);
+            return go;
+        }
+
+        static string PathOf(Transform t, GameObject prefab)
+        {
+            var path = "";
+            for (; t != null && t != prefab.transform; t = t.parent) path = "/" + t.name + path;
+            return prefab.name + path;
+        }
+
+        /// <summary>The components on the object, each wired; in a prefab, their blank objects are the object's children.</summary>
+        static GameObject Put(GameObject go, GameObject prefab, params string[] types)
+        {
+            var (home, homePath) = (s_Home, s_HomePath);
+            if (prefab != null) (s_Home, s_HomePath) = (go.transform, PathOf(go.transform, prefab));
+            try
+            {
+                foreach (var t in types.Select(Find))
+                    if (go.GetComponent(t) == null) { var c = go.AddComponent(t); if (IsClient(t)) Wire(c, prefab, null, 0); }
+            }
+            finally { (s_Home, s_HomePath) = (home, homePath); }
+            return go;
+        }
+
         /// <summary>Object arrays that the scene files fill, keyed "Type.field": how many blank objects they hold.</summary>
         static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
         {
             // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
+            // MapObjectPopupContextMenuMenu: the map popup's four action buttons (_buttons[0..3])
+            { "MapObjectPopupContextMenuMenu._mapObjectButtons", 4 },
             // SettingsSubScreenViewStateController.SwitchMode: one section object for each SettingsMode
             { "UI.NScreens.SettingsSubScreenViewStateController._screenModes", 8 },
             // NotificationsWidget: one switch for each push type it offers
@@ -410,6 +498,9 @@ namespace Player
             // NMessengerMainMenu.Awake / Recenter / RepositionContent / OnVerticalCentered: one content child per tab
             // (channels, friends, corporation), each a UIWidget with its vertical NScrollView
             { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (3, new[] { "UIWidget", "QUATELOR.Widgets.NScrollView" }) },
+            // NSpeedupContextUseScreen.OnRenderItem: the item list's rows (NFixedWrapContent wraps its children), each a
+            // NContextUseListItem
+            { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
         };
 
         /// <summary>Click handlers that the prefab sets in a button's On Click list, keyed "Type.field" (the button field) or
@@ -418,6 +509,8 @@ namespace Player
         {
             // ShipyardProductionStateView.OnBuildClick: the train button builds the chosen count
             { "UI.NScreens.ShipyardScreen.States.ShipyardProductionStateView.TrainButton", "OnBuildClick" },
+            // "Component:Method": the handler is a component of the button's own object (HomeButton: base <-> galaxy map)
+            { "UI.NStandalones.Header.HeaderStandaloneWidgetView.HomeButton", "UI.NWidgets.NMisc.HomeButton:OnHomeButtonPress" },
             // "Type/child": a button of the prefab that no field names, a child of the component's object
             // ShipyardProgressStateView.OnCancelClick: the running batch's cancel button
             { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView/CancelButton", "OnCancelClick" },
@@ -435,6 +528,8 @@ namespace Player
         /// the instance (GetComponent / GameObjectUtilities.Create&lt;T&gt;); built like the screens.</summary>
         static readonly Dictionary<string, string> ItemPrefabs = new Dictionary<string, string>
         {
+            // SendFleetUnitsList: a row for each unit kind of the send fleet screen
+            { "QUATELORScreens/FleetSendScreen/Prefab_SendFleetShipItem", "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem" },
             // NBoostsDefaultView.CreateCategory
             { "QUATELORScreens/BoostCategoriesScreen/BoostListItemCategory", "UI.NScreens.NBoostCategoriesScreen.NBoostCategory" },
             // ShipyardItemsPanel.Set
@@ -448,8 +543,6 @@ namespace Player
             { "CommonWidgets/WidgetShipItemNarrow", "UI.NWidgets.ShipItemNarrow.ShipItemNarrow" },
             // FlightFleetWidget: GameObjectUtilities.Create<FleetUnitItem>
             { "CommonWidgets/Prefab_FleetUnitItem", "UI.NScreens.NMccScreen.Widgets.FleetUnitItem" },
-            // SendFleetUnitsList.CreateUnitItems: GetComponent<NSendFleetScreenShipItem>()
-            { "QUATELORScreens/FleetSendScreen/Prefab_SendFleetShipItem", "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem" },
             // NBenefitsList: (NBenefitListItem)CreateItem(...), NRequirementsList: (NResourcesRequirementListItem)CreateItem(...)
             { "QUATELORScreens/BuildingScreen/Items/BenefitListItem", "UI.NScreens.NBuildingScreen.Items.NBenefitListItem" },
             { "QUATELORScreens/BuildingScreen/Items/ResourceRequirementListItem", "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem" },
@@ -533,6 +626,11 @@ namespace Player
             foreach (var widget in Assemblies[0].GetTypes().Where(t => !t.IsAbstract && typeof(UI.NStandalones.BaseStandaloneWidget).IsAssignableFrom(t)))
                 BuildPrefab(StandaloneWidgetsPath + widget.Name, widget);
             foreach (var item in ItemPrefabs) { var t = Find(item.Value); if (t == null) Say(item.Key + ": " + item.Value + " is not in the build"); else BuildPrefab(item.Key, t); }
+            // PopupController.CreateMapObjectPopup: the map popup panel's first child carries the popup
+            var panel = Resources.Load<GameObject>("QUATELORScreens/GlobalMap/EntityPopup/MapObjectPopupPanel");
+            Put(Child(panel.transform, "Popup", panel), panel, "UI.NScreens.NGlobalMapScreen.Widgets.MapObjectPopupContextMenu");
+            // the map's camera is the main camera while the map is shown (InputReceiver.TryOpen raycasts from Camera.main)
+            foreach (var camera in Resources.Load<GameObject>("InternalLevels/GlobalMap").GetComponentsInChildren<Camera>(true)) camera.gameObject.tag = "MainCamera";
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
             foreach (var dialog in SettingsLoader.Load<List<QUATELOR.Deprecated.Dialogs.QUATELORDialogSource>>("EmbeddedSettings/QUATELOR/DialogSettings"))
@@ -637,6 +735,7 @@ namespace Player
                 }
                 go.AddComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)target, method));
             }
+            if (Scenes.TryGetValue(type.FullName, out var scene)) scene(root, prefab);
             return prefab;
         }
 
@@ -647,7 +746,12 @@ namespace Player
             {
                 var t = Find(name);
                 if (t == null) Say(key + ": " + name + " is not in the build");
-                else if (go.GetComponent(t) == null) Wire(go.AddComponent(t), prefab, made, depth);
+                else if (go.GetComponent(t) == null)
+                {
+                    Wire(go.AddComponent(t), prefab, made, depth);
+                    // with what an object of that component always carries (its type's entries)
+                    for (var bt = t; IsClient(bt); bt = bt.BaseType) if (bt.FullName != key) Carry(go, bt.FullName, prefab, made, depth);
+                }
             }
         }
 
@@ -662,7 +766,7 @@ namespace Player
         }
 
         /// <summary>As the scene deserializes a client component: each object field of the scene's manager (depth 0)
-        /// and of the client components on its objects (depths 1 to 4, e.g. a screen panel's button's counter's label) gets a blank object of its declared type (a
+        /// and of the client components on its objects (depths 1 to 6, e.g. a screen panel's button's counter's label) gets a blank object of its declared type (a
         /// GameObject, or a new GameObject carrying that component): inactive scene objects, woken by the caller, or
         /// for a prefab, children of the prefab. Null strings, arrays, lists and serializable classes come empty.</summary>
         static void Wire(Component c, GameObject prefab, List<GameObject> made, int depth)
@@ -731,7 +835,7 @@ namespace Player
                 Wiring.TryGetValue(key, out var w);
                 // a field of an abstract component type takes the concrete component that the Wiring table gives its object
                 var carried = ft.IsAbstract && w.Components != null && w.Components.Any(n => Find(n) is Type t && ft.IsAssignableFrom(t));
-                if (depth > 4 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || carried)))) continue;
+                if (depth > 6 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || carried)))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 
                 var name = w.Name ?? f.Name.TrimStart('_');
@@ -769,9 +873,12 @@ namespace Player
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
                 foreach (var v in Values.Where(v => v.Key.StartsWith(key + "."))) // a value of the object's component set in the scene
                     if (value.GetType().GetField(v.Key.Substring(key.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo vf) vf.SetValue(value, JsonUtility.FromJson(v.Value, vf.FieldType));
+                if (value is Component scened && Scenes.TryGetValue(value.GetType().FullName, out var scene)) scene(scened, prefab);
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
-                if (value is UIButton button && Clicks.TryGetValue(key, out var method)) button.onClick.Add(new EventDelegate((MonoBehaviour)c, method));
+                if (value is UIButton button && Clicks.TryGetValue(key, out var method))
+                    button.onClick.Add(method.Contains(':') ? new EventDelegate((MonoBehaviour)go.GetComponent(Find(method.Split(':')[0])), method.Split(':')[1])
+                                                            : new EventDelegate((MonoBehaviour)c, method));
                 f.SetValue(c, value);
                 byField[f.Name] = go;
                 if (Children.TryGetValue(key, out var kids))
