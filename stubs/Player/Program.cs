@@ -259,7 +259,7 @@ namespace Player
                 // NContextUseListItem.Awake: Content.GetComponent<ViewStateControllerWithPresetup>() switches the row's buy/use state
                 { "QUATELOR.Common.NContextUseListItem.Content", (null, null, new[] { "ViewStateControllerShopListItem" }) },
                 // the header's home button carries the HomeButton behaviour, whose OnHomeButtonPress its On Click calls (Clicks)
-                { "UI.NStandalones.Header.HeaderStandaloneWidgetView.HomeButton", (null, null, new[] { "UI.NWidgets.NMisc.HomeButton" }) },
+                { "UI.NStandalones.Header.HeaderStandaloneWidgetView.HomeButton", (null, null, new[] { "ViewStateControllerHomeButton", "UI.NWidgets.NMisc.HomeButton" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
