@@ -260,6 +260,8 @@ namespace Player
                 { "QUATELOR.Common.NContextUseListItem.Content", (null, null, new[] { "ViewStateControllerShopListItem" }) },
                 // the header's home button carries the HomeButton behaviour, whose OnHomeButtonPress its On Click calls (Clicks)
                 { "UI.NStandalones.Header.HeaderStandaloneWidgetView.HomeButton", (null, null, new[] { "ViewStateControllerHomeButton", "UI.NWidgets.NMisc.HomeButton" }) },
+                // NTechnologiesScreenTechCard.Button: GetComponent<UIButton>() (a tap on a technology's card opens it)
+                { "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenTechCard", (null, null, new[] { "UIButton" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -354,6 +356,8 @@ namespace Player
             // NSpeedupContextUseScreen.OnRenderItem: the item list's rows (NFixedWrapContent wraps its children), each a
             // NContextUseListItem
             { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
+            // NTechnologiesScreen: the tree's columns (NWrapContent wraps its children), each a NTechnologiesScreenWrapCell
+            { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (3, new[] { "UIWidget", "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenWrapCell" }) },
         };
 
         /// <summary>Click handlers that the prefab sets in a button's On Click list, keyed "Type.field" (the button field) or
