@@ -123,6 +123,12 @@ namespace Player
                 { "UI.NScreens.NBoostCategoriesScreen.NBoostCategory", (null, null, new[] { "UIWidget" }) },
                 // NPromoOffersScreen.ScreenPanel: GetComponent<UIPanel>()
                 { "UI.NScreens.NPromoScreen.NPromoOffersScreen", (null, null, new[] { "UIPanel" }) },
+                // NPromoOffersScreen.CreateOfferWidgets: each copy of the offer template's GetComponent<PromoOfferWidget>()
+                { "UI.NScreens.NPromoScreen.NPromoOffersScreen._offerWidgetPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.PromoOfferWidget" }) },
+                // PromoOfferWidget.UpdateRecenterButton: its own GetComponent<UIWidget>(), _recenterButton.GetComponent<Collider>();
+                // CreateRewardItems: each copy of the reward item template's GetComponent<ItemIconWidget>()
+                { "UI.NScreens.PromoOfferWidget._recenterButton", (null, null, new[] { "UnityEngine.BoxCollider" }) },
+                { "UI.NScreens.PromoOfferWidget._rewardItemPrefab", (null, null, new[] { "UI.NScreens.ItemIconWidget" }) },
                 // NCorporationSelectionScreen.ScreenAwake: GetComponent<CorporationsRecommendedState>(), GetComponent<CorporationsTopState>()
                 { "UI.NScreens.NCorporationSelectionScreen.NCorporationSelectionScreen", (null, null, new[] {
                     "UI.NScreens.NCorporationSelectionScreen.CorporationsRecommendedState", "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState" }) },
@@ -199,9 +205,23 @@ namespace Player
                 { "UI.NScreens.NotificationSwitchItem", (null, null, new[] { "UI.NScreens.SettingsItem" }) },
                 // CommunityWidget._facebookButton: its own button (the social login button of the same field name hides itself)
                 { "UI.NScreens.CommunityWidget._facebookButton", ("communityFacebookButton", null, new string[0]) },
+                // RewardCenterList: its wrap content lies in the scroll view's panel; each row (RewardContainer) is a widget with
+                // a table and an anchor widget, and copies its item template (GetComponent<RewardCenterItem>())
+                { "UI.NScreens.RewardCenterList._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.RewardCenterList._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NScreens.RewardContainer", (null, null, new[] { "UIWidget" }) },
+                // RewardItemFxPanel.UIPanel: Panel.GetComponent<UIPanel>() (a collected item flies over it)
+                { "UI.NScreens.RewardItemFxPanel.Panel", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.RewardContainer._itemsTable", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.RewardContainer._tableAnchor", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.RewardContainer._itemPrefab", (null, null, new[] { "UI.NScreens.RewardCenterItem", "UIWidget" }) },
                 // BaseScreenQuestsPanel.SetState switches each description's parent on or off: each lies in a container of its own
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._recommendedDescription", (null, "_containerTransform", new string[0]) },
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._completedDescription", (null, "_completedWidget", new string[0]) },
+                // NBoostsDetailedView.ShowItems: a boost row's GetComponent<UIWidget>(); NBoostItem.Start: GetComponent<QUATELORAnimationStateManager>()
+                { "UI.NScreens.NBoostsScreen.NBoostItem", (null, null, new[] { "UIWidget", "QUATELOR.Common.NAnimation.NAnimationController.QUATELORAnimationStateManager" }) },
+                // the base screen's buff panel holds the shield buff item (NBuffItem: its button opens the boost categories)
+                { "UI.NScreens.NLocalMapScreen.BaseScreen._buffPanel", (null, null, new[] { "UI.NWidgets.NMisc.NBuffItem" }) },
                 // the base screen holds the reward centre's button (RewardCenterButton: its own button opens the screen)
                 { "UI.NScreens.NLocalMapScreen.BaseScreen", (null, null, new[] { "UI.NScreens.RewardCenterButton" }) },
                 // ShopScreenView: the wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView), and
@@ -258,8 +278,12 @@ namespace Player
                 { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (null, "_scrollView", new string[0]) },
                 // NContextUseListItem.Awake: Content.GetComponent<ViewStateControllerWithPresetup>() switches the row's buy/use state
                 { "QUATELOR.Common.NContextUseListItem.Content", (null, null, new[] { "ViewStateControllerShopListItem" }) },
-                // the header's home button carries the HomeButton behaviour, whose OnHomeButtonPress its On Click calls (Clicks)
-                { "UI.NStandalones.Header.HeaderStandaloneWidgetView.HomeButton", (null, null, new[] { "ViewStateControllerHomeButton", "UI.NWidgets.NMisc.HomeButton" }) },
+                // the header's home button carries HomeButton (LateUpdate picks its state; OnHomeButtonPress, see Clicks) and its state controller
+                { "UI.NStandalones.Header.HeaderStandaloneWidgetView.HomeButton", (null, null, new[] { "UI.NWidgets.NMisc.HomeButton", "ViewStateControllerHomeButton" }) },
+                // UIGalaxyObject.Awake: GetComponent<ViewStateController>() (the map label's size and shield states)
+                { "UI.NScreens.NGlobalMapScreen.Entities.UIGalaxyObject", (null, null, new[] { "Nordanor.VSM.ViewStateController" }) },
+                // MapObjectPopupContextMenuButton.AnimatedAlpha: GetComponent<AnimatedAlpha>()
+                { "MapObjectPopupContextMenuButton", (null, null, new[] { "AnimatedAlpha" }) },
                 // NTechnologiesScreenTechCard.Button: GetComponent<UIButton>() (a tap on a technology's card opens it)
                 { "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenTechCard", (null, null, new[] { "UIButton" }) },
             };
@@ -270,6 +294,25 @@ namespace Player
         {
             // ShopScreenView.OnItemInitialize: each row's GetComponent<NShopItem>()
             { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (4, "UI.NScreens.NShopScreen.NShopItem") },
+            // RewardCenterList.OnInitializeItem: each row's GetComponent<RewardContainer>()
+            { "UI.NScreens.RewardCenterList._wrapContent", (2, "UI.NScreens.RewardContainer") },
+        };
+
+        /// <summary>Lists of components that the scene fills with the rows of another field's object, keyed "Type.field": that field.</summary>
+        static readonly Dictionary<string, string> Lists = new Dictionary<string, string>
+        {
+            // RewardCenterList.Subscribe: each row's RewardUpdated
+            { "UI.NScreens.RewardCenterList._rewardContainers", "_wrapContent" },
+        };
+
+        /// <summary>Fields, keyed "Type.field", that hold a prefab asset (an item template that the code copies), not an object
+        /// of the screen: it runs only in its copies.</summary>
+        static readonly HashSet<string> Assets = new HashSet<string>
+        {
+            "UI.NScreens.NPromoScreen.NPromoOffersScreen._offerWidgetPrefab",
+            "UI.NScreens.PromoOfferWidget._rewardItemPrefab",
+            "UI.NScreens.RewardContainer._itemPrefab",
+            "UI.NScreens.NQuestScreenV2View._questPref",
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -278,8 +321,22 @@ namespace Player
         {
             // NQuestScreenV2View._questPref: one copy for each quest
             "UI.NWidgets.V2.NQuestListItemDataView",
+            // a tab's own button and states (the shop's six tabs)
+            "QUATELOR.Widgets.NAnimatedTab",
             // ShopScreenView's rows
             "UI.NScreens.NShopScreen.NShopItem",
+            // the base screen's buff item (its own button and sprites)
+            "UI.NWidgets.NMisc.NBuffItem",
+            // the promo screen's offer template and the reward icon template that it copies
+            "UI.NScreens.PromoOfferWidget",
+            "UI.NScreens.ItemIconWidget",
+            // the reward centre's rows and the item template that each row copies
+            "UI.NScreens.RewardContainer",
+            "UI.NScreens.RewardCenterItem",
+            // ObjectsPool.Pop: each pool's Prefab is copied for each map object of its kind
+            "Game.GlobalMode.Objects.Pools.ObjectsPool",
+            // MapObjectPopupContextMenuMenu._mapObjectButtons: each action button shows its own action
+            "MapObjectPopupContextMenuButton",
         };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -287,6 +344,24 @@ namespace Player
         {
             // the tag that the tutorial widget's buttons carry (TutorialHelper.EnterTutorialMode requires "Tutorial")
             { "QUATELOR.Common.NTags.UITag.TagID", @"""Tutorial""" },
+            // the shop's tabs: their groups (ShopScreenView.TabGroupMain, TagGroupCategory) and ids (HeaderTab, CategoryTab)
+            { "UI.NScreens.NShopScreen.ShopScreenView._shopTab._groupId", @"""ShopHeaderTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._shopTab._id", "0" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._inventoryTab._groupId", @"""ShopHeaderTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._inventoryTab._id", "1" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._resourcesTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._resourcesTab._id", "0" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._investigationTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._investigationTab._id", "1" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._battleTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._battleTab._id", "2" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._timeReduceTab._groupId", @"""ShopTabGroup""" },
+            { "UI.NScreens.NShopScreen.ShopScreenView._timeReduceTab._id", "3" },
+            // NBoostItem.RefreshItem: its row's animation states (SM_BoostItemCategory: SM_Activation, Active or Standby)
+            { "QUATELOR.Common.NAnimation.NAnimationController.QUATELORAnimationStateManager.StateInfos",
+                @"[ { ""Name"": ""SM_Activation"", ""Index"": 0, ""CurrentState"": ""Standby"", ""DefaultState"": ""Standby"", ""AvaliableStates"": [ ""Active"", ""Standby"" ], ""AvaliableStateTimings"": [ 0, 0.5 ] } ]" },
+            // RewardContainer.SetItemsWidth: the items table's columns (two items a row)
+            { "UI.NScreens.RewardContainer._itemsTable.columns", "2" },
             // RecommendedQuestWidget.ShowBuild / ShowProduce set up the first render texture of the quest's visuals
             { "QUATELOR.Common.NRenderTextureMasterWidget._renderTexturesData", @"[ { ""BundleName"": """", ""ContentPath"": """" } ]" },
             // MapProvidersController.Init takes an entry for each provider type; each provider runs while the
@@ -305,6 +380,9 @@ namespace Player
                 { ""Type"": ""LabelsFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.5 } },
                 { ""Type"": ""LabelsNoFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 2 } },
                 { ""Type"": ""FlightsBattlesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } } ] }" },
+            // MapVisualSettings: the options of each planet visual type (EntityInfoStaticResolver.GenerateVisualType: 1 to 8)
+            { "Game.GlobalMode.MapVisualSettings._planetVisualOptions", "[" + string.Join(",", Enumerable.Range(1, 8).Select(type =>
+                "{ \"_visualType\": " + type + ", \"_sizeRange\": { \"_min\": 1, \"_max\": 1 }, \"_offsets\": { \"x\": 0, \"y\": 0 } }")) + "]" },
             // NotificationsWidget: the push type of each switch (PushTypes.Attack, PushTypes.DailyEvents)
             { "UI.NScreens.NotificationsWidget._switchItems[0].NotificationType", "256" },
             { "UI.NScreens.NotificationsWidget._switchItems[1].NotificationType", "2" },
@@ -327,11 +405,80 @@ namespace Player
             { "UI.NScreens.NCheatsScreen.CheatsScreen.StatesTabButton", "ButtonPreparedStatesHandler" },
         };
 
+
+        /// <summary>What the scene files put on the objects around a component (keyed by its type), that the code takes by
+        /// type: run once the component is wired, with the prefab being built (null for a scene).</summary>
+        static readonly Dictionary<string, Action<Component, GameObject>> Scenes = new Dictionary<string, Action<Component, GameObject>>
+        {
+            // FleetLineController.Init: a child per line group, each a FleetLineGroup of its type with its mesh and renderer
+            { "Game.GlobalMode.Visual.Fleets.FleetLineController", (c, prefab) =>
+                { foreach (Game.GlobalMode.Visual.Fleets.FleetLineGroupType type in Enum.GetValues(typeof(Game.GlobalMode.Visual.Fleets.FleetLineGroupType)))
+                    Put(Child(c, type.ToString(), prefab), prefab, "UnityEngine.MeshFilter", "UnityEngine.MeshRenderer", "Game.GlobalMode.Visual.Fleets.FleetLineGroup")
+                        .GetComponent<Game.GlobalMode.Visual.Fleets.FleetLineGroup>().FleetLineGroupType = type; } },
+            // GlobalMapObjects.PlaceSolar / PlacePlanet / PlaceBattle: the pooled prefab's GetComponent<SolarGlobe / PlanetGlobe / SpaceBattleControl>()
+            { "Game.GlobalMode.Objects.GlobalMapObjects", (c, prefab) => { Put(Pool(c, "SunsPool"), prefab, "Game.GlobalMode.Objects.Entities.SolarGlobe");
+                Put(Pool(c, "PlanetsPool"), prefab, "Game.GlobalMode.Objects.Entities.PlanetGlobe"); Put(Pool(c, "BattlesPool"), prefab, "Game.GlobalMode.Visual.Battle.SpaceBattleControl");
+                // InputReceiver.TryOpen: a tap's raycast hits the planet's collider, whose HabitableMapEntityCollider names the planet
+                var planet = Put(Pool(c, "PlanetsPool"), prefab, "UnityEngine.BoxCollider", "Game.GlobalMode.Objects.Entities.HabitableMapEntityCollider");
+                planet.GetComponent<Game.GlobalMode.Objects.Entities.HabitableMapEntityCollider>().HabitableMapEntity = planet.GetComponent<Game.GlobalMode.Objects.Entities.PlanetGlobe>();
+                planet.transform.localPosition = new Vector3(0, -100000, 0); } }, // the pool's template lies out of the map's view: only placed planets take taps
+            // HabitableEntitiesController: PlaceNPC(...).GetComponent<NPCEntity>()
+            { "Game.GlobalMode.Objects.Pools.NPCPool", (c, prefab) => { foreach (var f in new[] { "_antimatterStationPool", "_metalStationPool", "_polymersStationPool" })
+                Put(Pool(c, f), prefab, "Game.GlobalMode.Objects.Entities.NPCEntity"); } },
+            // SunVisuals.SetStarColor: two star parts, each a VertexColorer with its mesh and renderer
+            { "Game.GlobalMode.Visual.EntityVisuals.SunVisuals", (c, prefab) => ((Game.GlobalMode.Visual.EntityVisuals.SunVisuals)c).starPartsColor = new[] { 0, 1 }
+                .Select(i => Put(Child(c, "starPart" + i, prefab), prefab, "UnityEngine.MeshFilter", "UnityEngine.MeshRenderer", "Game.Common.Visual.VertexColorer")
+                    .GetComponent<Game.Common.Visual.VertexColorer>()).ToArray() },
+            // PlanetDestructionEffectVisuals.Init: each part's GetComponent<MeshRenderer>()
+            { "Game.GlobalMode.Visual.EntityVisuals.PlanetDestructionEffectVisuals", (c, prefab) => { foreach (var f in c.GetType().GetFields().Where(f => f.FieldType == typeof(Transform)))
+                Put(((Transform)f.GetValue(c)).gameObject, prefab, "UnityEngine.MeshRenderer"); } },
+            // a send fleet screen's unit row: its button's click selects the unit (OnButtonClick)
+            { "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem", (c, prefab) =>
+                Put(c.gameObject, prefab, "UIButton").GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)c, "OnButtonClick")) },
+            // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>()
+            { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI") },
+        };
+
+        static GameObject Pool(Component c, string field) =>
+            ((Game.GlobalMode.Objects.Pools.ObjectsPool)c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c)).Prefab;
+
+        /// <summary>A child object of the component's object, in the prefab being built when there is one.</summary>
+        static GameObject Child(Component c, string name, GameObject prefab)
+        {
+            if (prefab == null) { var child = new GameObject(name); child.transform.SetParent(c.transform); return child; }
+            var go = Resources.Load<GameObject>(PathOf(c.transform, prefab) + "/" + name);
+            go.transform.SetParent(c.transform);
+            return go;
+        }
+
+        static string PathOf(Transform t, GameObject prefab)
+        {
+            var path = "";
+            for (; t != null && t != prefab.transform; t = t.parent) path = "/" + t.name + path;
+            return prefab.name + path;
+        }
+
+        /// <summary>The components on the object, each wired; in a prefab, their blank objects are the object's children.</summary>
+        static GameObject Put(GameObject go, GameObject prefab, params string[] types)
+        {
+            var (home, homePath) = (s_Home, s_HomePath);
+            if (prefab != null) (s_Home, s_HomePath) = (go.transform, PathOf(go.transform, prefab));
+            try
+            {
+                foreach (var t in types.Select(Find))
+                    if (go.GetComponent(t) == null) { var c = go.AddComponent(t); if (IsClient(t)) Wire(c, prefab, null, 0); }
+            }
+            finally { (s_Home, s_HomePath) = (home, homePath); }
+            return go;
+        }
+
         /// <summary>Object arrays that the scene files fill, keyed "Type.field": how many blank objects they hold.</summary>
         static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
         {
             // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
+            // MapObjectPopupContextMenuMenu: the map popup's four action buttons (_buttons[0..3])
+            { "MapObjectPopupContextMenuMenu._mapObjectButtons", 4 },
             // SettingsSubScreenViewStateController.SwitchMode: one section object for each SettingsMode
             { "UI.NScreens.SettingsSubScreenViewStateController._screenModes", 8 },
             // NotificationsWidget: one switch for each push type it offers
@@ -385,6 +532,8 @@ namespace Player
         /// the instance (GetComponent / GameObjectUtilities.Create&lt;T&gt;); built like the screens.</summary>
         static readonly Dictionary<string, string> ItemPrefabs = new Dictionary<string, string>
         {
+            // SendFleetUnitsList: a row for each unit kind of the send fleet screen
+            { "QUATELORScreens/FleetSendScreen/Prefab_SendFleetShipItem", "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem" },
             // NBoostsDefaultView.CreateCategory
             { "QUATELORScreens/BoostCategoriesScreen/BoostListItemCategory", "UI.NScreens.NBoostCategoriesScreen.NBoostCategory" },
             // ShipyardItemsPanel.Set
@@ -398,8 +547,6 @@ namespace Player
             { "CommonWidgets/WidgetShipItemNarrow", "UI.NWidgets.ShipItemNarrow.ShipItemNarrow" },
             // FlightFleetWidget: GameObjectUtilities.Create<FleetUnitItem>
             { "CommonWidgets/Prefab_FleetUnitItem", "UI.NScreens.NMccScreen.Widgets.FleetUnitItem" },
-            // SendFleetUnitsList.CreateUnitItems: GetComponent<NSendFleetScreenShipItem>()
-            { "QUATELORScreens/FleetSendScreen/Prefab_SendFleetShipItem", "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem" },
             // NBenefitsList: (NBenefitListItem)CreateItem(...), NRequirementsList: (NResourcesRequirementListItem)CreateItem(...)
             { "QUATELORScreens/BuildingScreen/Items/BenefitListItem", "UI.NScreens.NBuildingScreen.Items.NBenefitListItem" },
             { "QUATELORScreens/BuildingScreen/Items/ResourceRequirementListItem", "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem" },
@@ -409,6 +556,8 @@ namespace Player
             { "QUATELORScreens/Quests/RecommendedQuest/QuestBuild", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestProduce", "QUATELOR.Common.NRenderTextureMasterWidget" },
             { "QUATELORScreens/Quests/RecommendedQuest/QuestResearch", "QUATELOR.Common.NRenderTextureMasterWidget" },
+            // NBoostsDetailedView.ShowItems: each row's GetComponent<NBoostItem>()
+            { "QUATELORScreens/BoostsScreen/BoostListItem", "UI.NScreens.NBoostsScreen.NBoostItem" },
             { "QUATELORScreens/BuildingScreen/Items/RequirementListItem", "UI.NScreens.NBuildingScreen.Items.NRequirementListItem" },
             // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget: the header's resource change figures
             { "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget", "QUATELOR.Widgets.ValueChangeNotificationWidget" },
@@ -481,6 +630,11 @@ namespace Player
             foreach (var widget in Assemblies[0].GetTypes().Where(t => !t.IsAbstract && typeof(UI.NStandalones.BaseStandaloneWidget).IsAssignableFrom(t)))
                 BuildPrefab(StandaloneWidgetsPath + widget.Name, widget);
             foreach (var item in ItemPrefabs) { var t = Find(item.Value); if (t == null) Say(item.Key + ": " + item.Value + " is not in the build"); else BuildPrefab(item.Key, t); }
+            // PopupController.CreateMapObjectPopup: the map popup panel's first child carries the popup
+            var panel = Resources.Load<GameObject>("QUATELORScreens/GlobalMap/EntityPopup/MapObjectPopupPanel");
+            Put(Child(panel.transform, "Popup", panel), panel, "UI.NScreens.NGlobalMapScreen.Widgets.MapObjectPopupContextMenu");
+            // the map's camera is the main camera while the map is shown (InputReceiver.TryOpen raycasts from Camera.main)
+            foreach (var camera in Resources.Load<GameObject>("InternalLevels/GlobalMap").GetComponentsInChildren<Camera>(true)) camera.gameObject.tag = "MainCamera";
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
             foreach (var dialog in SettingsLoader.Load<List<QUATELOR.Deprecated.Dialogs.QUATELORDialogSource>>("EmbeddedSettings/QUATELOR/DialogSettings"))
@@ -585,6 +739,7 @@ namespace Player
                 }
                 go.AddComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)target, method));
             }
+            if (Scenes.TryGetValue(type.FullName, out var scene)) scene(root, prefab);
             return prefab;
         }
 
@@ -595,7 +750,12 @@ namespace Player
             {
                 var t = Find(name);
                 if (t == null) Say(key + ": " + name + " is not in the build");
-                else if (go.GetComponent(t) == null) Wire(go.AddComponent(t), prefab, made, depth);
+                else if (go.GetComponent(t) == null)
+                {
+                    Wire(go.AddComponent(t), prefab, made, depth);
+                    // with what an object of that component always carries (its type's entries)
+                    for (var bt = t; IsClient(bt); bt = bt.BaseType) if (bt.FullName != key) Carry(go, bt.FullName, prefab, made, depth);
+                }
             }
         }
 
@@ -618,8 +778,9 @@ namespace Player
             if (!IsClient(c.GetType())) return;
             var owner = c.GetType().FullName;
             var (home, homePath) = (s_Home, s_HomePath);
-            if (prefab != null && Templates.Contains(owner)) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name);
-            try { WireFields(c, owner, prefab, made, depth); }
+            var template = prefab != null && Templates.Contains(owner);
+            if (template) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name);
+            try { WireFields(c, owner, prefab, made, template ? Math.Min(depth, 1) : depth); } // a template is wired as deep as a screen
             finally { (s_Home, s_HomePath) = (home, homePath); }
         }
 
@@ -675,11 +836,12 @@ namespace Player
                     continue;
                 }
                 var key = owner + "." + f.Name;
-                // an abstract field type takes the concrete component that the Wiring table names for it
-                if (depth > 6 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || Wiring.ContainsKey(key))))) continue;
+                Wiring.TryGetValue(key, out var w);
+                // a field of an abstract component type takes the concrete component that the Wiring table gives its object
+                var carried = ft.IsAbstract && w.Components != null && w.Components.Any(n => Find(n) is Type t && ft.IsAssignableFrom(t));
+                if (depth > 6 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || carried)))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 
-                Wiring.TryGetValue(key, out var w);
                 var name = w.Name ?? f.Name.TrimStart('_');
                 GameObject go;
                 if (prefab != null)
@@ -689,7 +851,7 @@ namespace Player
                     var path = name;
                     for (var t = c.transform; t != null && t != (s_Home ?? prefab.transform); t = t.parent) path = t.name + "/" + path;
                     go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path);
-                    go.transform.SetParent(c.transform);
+                    if (!Assets.Contains(key)) go.transform.SetParent(c.transform); // an asset stays out of the scene
                     if (Inactive.Contains(key)) go.SetActive(false);
                 }
                 else
@@ -713,6 +875,9 @@ namespace Player
                         Wire(row.AddComponent(Find(rows.Component)), prefab, made, depth + 1);
                     }
                 for (var t = value.GetType(); IsClient(t); t = t.BaseType) Carry(go, t.FullName, prefab, made, depth + 1); // what a component's object always carries
+                foreach (var v in Values.Where(v => v.Key.StartsWith(key + "."))) // a value of the object's component set in the scene
+                    if (value.GetType().GetField(v.Key.Substring(key.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo vf) vf.SetValue(value, JsonUtility.FromJson(v.Value, vf.FieldType));
+                if (value is Component scened && Scenes.TryGetValue(value.GetType().FullName, out var scene)) scene(scened, prefab);
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
                 if (value is UIButton button && Clicks.TryGetValue(key, out var method))
@@ -748,6 +913,11 @@ namespace Player
                         field.Value.transform.SetParent(child.transform);
                     }
                 }
+            foreach (var list in Lists.Where(l => l.Key.StartsWith(owner + ".")))
+                if (c.GetType().GetField(list.Key.Substring(owner.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo lf
+                    && lf.GetValue(c) is System.Collections.IList items && byField.TryGetValue(list.Value, out var rowsObject))
+                    foreach (Transform row in rowsObject.transform)
+                        if (row.GetComponent(lf.FieldType.GetGenericArguments()[0]) is Component rc) items.Add(rc);
         }
 
         /// <summary>A serialized value's entries (a list's items, or the value itself) get a blank object in each component

@@ -87,9 +87,9 @@ namespace StandInServer
         {
             if (_account == null || !_account.Ready)
                 return;
+            AdvanceWorld();
             try
             {
-                _account.Advance?.Invoke();
                 TickItems();
                 _account.Save();
                 CheckLeagueChange();
@@ -205,6 +205,8 @@ namespace StandInServer
             }
             callback(result.MessagePackSerialize());
             Log.Write("game", "ClientUserReady answered: " + result.Result + (request.Reconnect ? " (reconnect)" : ""));
+            if (_account != null)
+                SendOfflineReports(request.LastReportNumber);
             // The client attaches to the messenger once it hears its contact id.
             if (ContactIdOf(_account) != 0)
                 _communicator.Get<Protocol.SendContactId>()?.Invoke(new GameToClientProtocol.SendContactId { ContactId = ContactIdOf(_account) }.MessagePackSerialize());
@@ -277,6 +279,8 @@ namespace StandInServer
                         throw new InvalidOperationException("No user to run " + command.GetType().Name + " on");
                     _account.Advance?.Invoke();
                     var resourcesBefore = user.Planets.Planet?.Resources ?? default(Resources);
+                    SyncGalaxy(user);
+                    var outgoing = OutgoingFlights(user);
                     var firstNewTimeline = user.Timelines.LastTimelineProcessId;
                     result = command.Validate(user);
                     if (result.Success)
@@ -285,6 +289,8 @@ namespace StandInServer
                     {
                         _account.Save();
                         CountEventPoints(command, resourcesBefore);
+                        Publish(_account);
+                        WarnTargets(user, outgoing);
                         // The client hears of each timeline that the command started.
                         for (var id = firstNewTimeline; id < user.Timelines.LastTimelineProcessId; id++)
                         {
@@ -347,13 +353,14 @@ namespace StandInServer
             var rect = new Quads.Area(info.LeftTop.X, info.LeftTop.Y, info.LeftTop.X + info.Width, info.LeftTop.Y + info.Height);
             var planets = _world.Planets.Values.Where(planet => rect.Contains(planet.Id))
                 .Select(planet => planet.ToPlanetDynamicInfo()).ToArray();
+            var flights = FlightsIn(rect);
             callback(new ZoomInfo
             {
                 PlanetDynamicInfos = planets,
                 NpcInfos = new NpcInfo[0],
-                Flights = new SA.Shared.Logic.Storable.Reports.Flight.FlightReportInfo[0],
+                Flights = flights,
             }.MessagePackSerialize());
-            Log.Write("game", "GetZoom answered: " + planets.Length + " planets");
+            Log.Write("game", "GetZoom answered: " + planets.Length + " planets, " + flights.Length + " flights");
         }
 
         private void GetPlanetInfoCommand(byte[] data, Action<byte[]> callback)
@@ -411,11 +418,14 @@ namespace StandInServer
         }
 
         /// <summary>
-        /// The stand-in's world runs no flights, so none comes at the user.
+        /// The flights of other users on their way to the user's planet (GameSessionFlights.cs).
         /// </summary>
         private void GetForeignFlights(Action<byte[]> callback)
         {
-            callback(new FlightPublicInfo[0].MessagePackSerialize());
+            var flights = _account != null ? ForeignFlights() : new FlightPublicInfo[0];
+            callback(flights.MessagePackSerialize());
+            if (flights.Length > 0)
+                Log.Write("game", "GetForeignFlights answered: " + flights.Length);
         }
 
         /// <summary>
