@@ -300,6 +300,8 @@ namespace Player
                 { "UI.NScreens.NGlobalMapScreen.Entities.UIGalaxyObject", (null, null, new[] { "Nordanor.VSM.ViewStateController" }) },
                 // MapObjectPopupContextMenuButton.AnimatedAlpha: GetComponent<AnimatedAlpha>()
                 { "MapObjectPopupContextMenuButton", (null, null, new[] { "AnimatedAlpha" }) },
+                // NTechnologiesScreenTechCard.Button: GetComponent<UIButton>() (a tap on a technology's card opens it)
+                { "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenTechCard", (null, null, new[] { "UIButton" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -522,6 +524,8 @@ namespace Player
             // NSpeedupContextUseScreen.OnRenderItem: the item list's rows (NFixedWrapContent wraps its children), each a
             // NContextUseListItem
             { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
+            // NTechnologiesScreen: the tree's columns (NWrapContent wraps its children), each a NTechnologiesScreenWrapCell
+            { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (3, new[] { "UIWidget", "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenWrapCell" }) },
         };
 
         /// <summary>Click handlers that the prefab sets in a button's On Click list, keyed "Type.field" (the button field) or
