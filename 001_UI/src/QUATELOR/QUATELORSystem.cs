@@ -392,7 +392,7 @@ namespace QUATELOR
             {
                 // A failing Show is reported as reloadable and the new screen is hidden again.
                 // OnShow is still published below, and CurrentScreen is null by then.
-                System.Console.WriteLine("DBG " + ex); ErrorHandler.Process(new ReloadableException(GameErrorType.Excp, "ShowScreen", "Error showing screen " + ex));
+                ErrorHandler.Process(new ReloadableException(GameErrorType.Excp, "ShowScreen", "Error showing screen " + ex));
                 HideCurrentScreen(false, false);
             }
 

@@ -176,7 +176,7 @@ namespace UI.NScreens.NSpeedupContextUseScreen
             {
                 var itemParams = GameParams.Instance.GetItem(item);
 
-                // Only consumable items are considered, both for the list and for the smallest
+                // Only time-reduce (speed-up) items are considered, both for the list and for the smallest
                 // sufficient item below.
                 if (itemParams.Type != ItemParams.ItemType.TimeReduce)
                 {
