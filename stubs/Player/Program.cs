@@ -272,6 +272,13 @@ namespace Player
             "UI.NScreens.NShopScreen.NShopItem",
         };
 
+        /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>
+        static readonly HashSet<string> Deep = new HashSet<string>
+        {
+            // NTableWrapper.Refresh reads _container's children (the events screen's milestone level widgets lie deep)
+            "QUATELOR.Widgets.Tables.NTableWrapper._container",
+        };
+
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
         static readonly Dictionary<string, string> Values = new Dictionary<string, string>
         {
@@ -659,7 +666,7 @@ namespace Player
                 }
                 var key = owner + "." + f.Name;
                 // an abstract field type takes the concrete component that the Wiring table names for it
-                if (depth > 4 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || Wiring.ContainsKey(key))))) continue;
+                if ((depth > 4 && !Deep.Contains(key)) || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || Wiring.ContainsKey(key))))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 
                 Wiring.TryGetValue(key, out var w);
