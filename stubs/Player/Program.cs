@@ -141,6 +141,18 @@ namespace Player
                 { "UI.NScreens.NCheatsScreen.CheatItemTemplate.buttonAccept", (null, ".", new string[0]) },
                 // EventsListView.OnInitialized: _dragScrollView.GetComponent<BoxCollider>()
                 { "UI.NScreens.EventsScreen.EventsListView._dragScrollView", (null, null, new[] { "UnityEngine.BoxCollider" }) },
+                // ViewBase.Initialize: GetComponents<ViewComponentBase>(); the rewards and ratings views report their hide through it
+                { "UI.NScreens.EventsScreen.EventRewardsView", (null, null, new[] { "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent" }) },
+                // (the ratings' wrap content lies in the view's scroll view: NWrapContent.CacheScrollView finds its panel in the parents)
+                { "UI.NScreens.EventsScreen.EventRatingsView", (null, null, new[] { "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent", "UIPanel", "QUATELOR.Widgets.NScrollView" }) },
+                // NWidgetLabelCustomFont.Label: GetComponent<UILabel>()
+                { "NWidgetLabelCustomFont", (null, null, new[] { "UILabel" }) },
+                // EventRewardsView.ShowMyPlaceInRating: the rank row's GetComponent<FoldWidgetComponent>()
+                { "UI.NScreens.EventsScreen.EventRewardsRankRewardView", (null, null, new[] { "QUATELOR.Widgets.FoldWidgetComponent" }) },
+                // LeagueEntityIconWidget.Widget: GetComponent<UIWidget>()
+                { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityIconWidget", (null, null, new[] { "UIWidget" }) },
+                // ShowHideViewComponentBase: its animation widgets report the finished show and hide
+                { "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent._animationWidgets", (null, null, new[] { "QUATELOR.Common.NAnimation.AnimationWidgets.AlphaShowHideAnimationWidget" }) },
                 // EventSummaryView.OnInitialized: FollowWidget.Setup(GetComponent<UIWidget>())
                 { "UI.NScreens.EventsScreen.EventSummaryView", (null, null, new[] { "UIWidget" }) },
                 // EventSummaryView.OnInitialized: each particle system's GetComponent<Renderer>()
@@ -277,6 +289,10 @@ namespace Player
         {
             // NTableWrapper.Refresh reads _container's children (the events screen's milestone level widgets lie deep)
             "QUATELOR.Widgets.Tables.NTableWrapper._container",
+            "UI.NWidgets.V2.WidgetRomanNumbers._tableWrapper",
+            // ScrollViewMultipleShowHideViewComponent.OnActivated: the events screen's rewards and ratings views lie deep
+            "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent._scrollView",
+            "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent._forcedBoundsWidget",
         };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -336,6 +352,9 @@ namespace Player
             // EventSummaryView: one league button (and its background) for each league from Bronze to Diamond
             { "UI.NScreens.EventsScreen.EventSummaryView._leagueButtons", 5 },
             { "UI.NScreens.EventsScreen.EventSummaryView._leagueButtonBgs", 5 },
+            { "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent._animationWidgets", 1 },
+            // WidgetRomanNumbers.Setup: four digit sprites (the events screen's milestone levels)
+            { "UI.NWidgets.V2.WidgetRomanNumbers._numberSprites", 4 },
             // MultipleTargetsAlphaAnimationWidget.Awake: a widget with no targets reports an init error when animated (the
             // base screen's content hide, on every screen opened over it)
             { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
@@ -639,7 +658,9 @@ namespace Player
                     {
                         var item = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
                         if (prefab != null) item.transform.SetParent(s_Home ?? prefab.transform); else item.SetActive(false);
-                        var v = element == typeof(GameObject) ? (Object)item : item.AddComponent(element);
+                        // an abstract element type takes the concrete component that the Wiring table names for the field
+                        var concrete = Wiring.TryGetValue(owner + "." + f.Name, out var cw) && cw.Components.Length > 0 ? Find(cw.Components[0]) : element;
+                        var v = element == typeof(GameObject) ? (Object)item : item.AddComponent(concrete);
                         if (v is Component ic) Wire(ic, prefab, made, depth + 1);
                         // what the item carries ("Type.field[n]": a section of the owner, wired at the owner's depth), and its
                         // own serialized values ("Type.field[n].member")

@@ -140,7 +140,13 @@ namespace UnityEngine
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
             foreach (var f in SerializedFields(src.GetType()))
-                f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
+            {
+                // Unity serializes no field of a class that is not [Serializable] (an event trigger): the copy keeps its own
+                var v = f.GetValue(src);
+                if (v != null && !(v is Object) && !(v is string) && !(v is Delegate) && !(v is IEnumerable) && !v.GetType().IsValueType
+                    && !v.GetType().IsDefined(typeof(SerializableAttribute), false)) continue;
+                f.SetValue(dst, CopyValue(v, map, 0));
+            }
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
