@@ -151,6 +151,13 @@ namespace Player
                 { "UI.NScreens.EventsScreen.EventRewardsRankRewardView", (null, null, new[] { "QUATELOR.Widgets.FoldWidgetComponent" }) },
                 // LeagueEntityIconWidget.Widget: GetComponent<UIWidget>()
                 { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityIconWidget", (null, null, new[] { "UIWidget" }) },
+                // LeagueEntityList.Setup: the wrap content's and its row prototype's GetComponent<UIWidget>(); the wrap content lies in
+                // the scroll view's panel (NWrapContent.CacheScrollView)
+                { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityList._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityList._wrapContent", (null, "_scrollView", new[] { "UIWidget" }) },
+                { "QUATELOR.Widgets.WrapContent.NWrapContent.WrapItemPrototype", (null, null, new[] { "UIWidget" }) },
+                // NWrapContent.Init: each row's GetComponent<UIRect>()
+                { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityItem", (null, null, new[] { "UIWidget" }) },
                 // ShowHideViewComponentBase: its animation widgets report the finished show and hide
                 { "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent._animationWidgets", (null, null, new[] { "QUATELOR.Common.NAnimation.AnimationWidgets.AlphaShowHideAnimationWidget" }) },
                 // EventSummaryView.OnInitialized: FollowWidget.Setup(GetComponent<UIWidget>())
@@ -272,6 +279,8 @@ namespace Player
         {
             // ShopScreenView.OnItemInitialize: each row's GetComponent<NShopItem>()
             { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (4, "UI.NScreens.NShopScreen.NShopItem") },
+            // LeagueEntityList.OnItemInitialize: each row's GetComponent<LeagueEntityItem>()
+            { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityList._wrapContent", (4, "UI.NScreens.LeagueScreen.Widgets.LeagueEntityItem") },
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
