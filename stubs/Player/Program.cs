@@ -156,6 +156,11 @@ namespace Player
                 { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityList._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityList._wrapContent", (null, "_scrollView", new[] { "UIWidget" }) },
                 { "QUATELOR.Widgets.WrapContent.NWrapContent.WrapItemPrototype", (null, null, new[] { "UIWidget" }) },
+                // LeagueMarkTexture.Setup: the league's emblem prefab's GetComponent<LeagueMarkRenderObject>()
+                // LeagueMarkTexture.Setup: GetComponent<UIWidget>().ParentHasChanged()
+                { "UI.NScreens.LeagueScreen.LeagueMarkTexture", (null, null, new[] { "UIWidget" }) },
+                // (BaseRenderObject.RenderTexture: GetComponentInChildren<UIRenderTexture>())
+                { "UI.NScreens.LeagueScreen.LeagueMarkTexture._renderObjectPrefabs", (null, null, new[] { "UI.NScreens.LeagueMarkRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
                 // NWrapContent.Init: each row's GetComponent<UIRect>()
                 { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityItem", (null, null, new[] { "UIWidget" }) },
                 // ShowHideViewComponentBase: its animation widgets report the finished show and hide
@@ -364,6 +369,8 @@ namespace Player
             { "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent._animationWidgets", 1 },
             // WidgetRomanNumbers.Setup: four digit sprites (the events screen's milestone levels)
             { "UI.NWidgets.V2.WidgetRomanNumbers._numberSprites", 4 },
+            // LeagueMarkTexture.Setup: one emblem prefab for each league level, indexed by the level (0 unused)
+            { "UI.NScreens.LeagueScreen.LeagueMarkTexture._renderObjectPrefabs", 6 },
             // MultipleTargetsAlphaAnimationWidget.Awake: a widget with no targets reports an init error when animated (the
             // base screen's content hide, on every screen opened over it)
             { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
@@ -674,6 +681,7 @@ namespace Player
                         // what the item carries ("Type.field[n]": a section of the owner, wired at the owner's depth), and its
                         // own serialized values ("Type.field[n].member")
                         var itemKey = owner + "." + f.Name + "[" + n + "]";
+                        if (element == typeof(GameObject)) Carry(item, owner + "." + f.Name, prefab, made, depth + 1); // what each prefab of the list carries
                         Carry(item, itemKey, prefab, made, depth);
                         for (var t = v.GetType(); IsClient(t); t = t.BaseType) Carry(item, t.FullName, prefab, made, depth + 1);
                         foreach (var entry in Values.Where(e => e.Key.StartsWith(itemKey + ".")))
