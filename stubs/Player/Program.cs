@@ -147,6 +147,30 @@ namespace Player
                 { "UI.NScreens.NCheatsScreen.CheatItemTemplate.buttonAccept", (null, ".", new string[0]) },
                 // EventsListView.OnInitialized: _dragScrollView.GetComponent<BoxCollider>()
                 { "UI.NScreens.EventsScreen.EventsListView._dragScrollView", (null, null, new[] { "UnityEngine.BoxCollider" }) },
+                // ViewBase.Initialize: GetComponents<ViewComponentBase>(); the rewards and ratings views report their hide through it
+                { "UI.NScreens.EventsScreen.EventRewardsView", (null, null, new[] { "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent" }) },
+                // (the ratings' wrap content lies in the view's scroll view: NWrapContent.CacheScrollView finds its panel in the parents)
+                { "UI.NScreens.EventsScreen.EventRatingsView", (null, null, new[] { "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent", "UIPanel", "QUATELOR.Widgets.NScrollView" }) },
+                // NWidgetLabelCustomFont.Label: GetComponent<UILabel>()
+                { "NWidgetLabelCustomFont", (null, null, new[] { "UILabel" }) },
+                // EventRewardsView.ShowMyPlaceInRating: the rank row's GetComponent<FoldWidgetComponent>()
+                { "UI.NScreens.EventsScreen.EventRewardsRankRewardView", (null, null, new[] { "QUATELOR.Widgets.FoldWidgetComponent" }) },
+                // LeagueEntityIconWidget.Widget: GetComponent<UIWidget>()
+                { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityIconWidget", (null, null, new[] { "UIWidget" }) },
+                // LeagueEntityList.Setup: the wrap content's and its row prototype's GetComponent<UIWidget>(); the wrap content lies in
+                // the scroll view's panel (NWrapContent.CacheScrollView)
+                { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityList._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityList._wrapContent", (null, "_scrollView", new[] { "UIWidget" }) },
+                { "QUATELOR.Widgets.WrapContent.NWrapContent.WrapItemPrototype", (null, null, new[] { "UIWidget" }) },
+                // LeagueMarkTexture.Setup: the league's emblem prefab's GetComponent<LeagueMarkRenderObject>()
+                // LeagueMarkTexture.Setup: GetComponent<UIWidget>().ParentHasChanged()
+                { "UI.NScreens.LeagueScreen.LeagueMarkTexture", (null, null, new[] { "UIWidget" }) },
+                // (BaseRenderObject.RenderTexture: GetComponentInChildren<UIRenderTexture>())
+                { "UI.NScreens.LeagueScreen.LeagueMarkTexture._renderObjectPrefabs", (null, null, new[] { "UI.NScreens.LeagueMarkRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
+                // NWrapContent.Init: each row's GetComponent<UIRect>()
+                { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityItem", (null, null, new[] { "UIWidget" }) },
+                // ShowHideViewComponentBase: its animation widgets report the finished show and hide
+                { "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent._animationWidgets", (null, null, new[] { "QUATELOR.Common.NAnimation.AnimationWidgets.AlphaShowHideAnimationWidget" }) },
                 // EventSummaryView.OnInitialized: FollowWidget.Setup(GetComponent<UIWidget>())
                 { "UI.NScreens.EventsScreen.EventSummaryView", (null, null, new[] { "UIWidget" }) },
                 // EventSummaryView.OnInitialized: each particle system's GetComponent<Renderer>()
@@ -170,8 +194,6 @@ namespace Player
                 { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (null, "ScrollView", new string[0]) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.ScrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (null, "ScrollView", new string[0]) },
-                // NWrapContent.UpdateSize anchors every child's UIRect: the item prototype that the scene gives it is one too
-                { "QUATELOR.Widgets.WrapContent.NWrapContent.WrapItemPrototype", (null, null, new[] { "UIWidget" }) },
                 // CorporationMembersScreen.CreateExpander: NGUITools.AddChild(ObjectTable, ExpanderPrefab).GetComponent<CorporationMembersTierScript>()
                 { "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreen.ExpanderPrefab", (null, null, new[] { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript" }) },
                 // CorporationMembersTierScript.AddUser: Instantiate(ChildPrefab).GetComponent<UIWidget>(), GetComponent<CorporationMembersTierObject>()
@@ -310,6 +332,8 @@ namespace Player
         {
             // ShopScreenView.OnItemInitialize: each row's GetComponent<NShopItem>()
             { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (4, "UI.NScreens.NShopScreen.NShopItem") },
+            // LeagueEntityList.OnItemInitialize: each row's GetComponent<LeagueEntityItem>()
+            { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityList._wrapContent", (4, "UI.NScreens.LeagueScreen.Widgets.LeagueEntityItem") },
             // RewardCenterList.OnInitializeItem: each row's GetComponent<RewardContainer>()
             { "UI.NScreens.RewardCenterList._wrapContent", (2, "UI.NScreens.RewardContainer") },
         };
@@ -353,6 +377,17 @@ namespace Player
             "Game.GlobalMode.Objects.Pools.ObjectsPool",
             // MapObjectPopupContextMenuMenu._mapObjectButtons: each action button shows its own action
             "MapObjectPopupContextMenuButton",
+        };
+
+        /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>
+        static readonly HashSet<string> Deep = new HashSet<string>
+        {
+            // NTableWrapper.Refresh reads _container's children (the events screen's milestone level widgets lie deep)
+            "QUATELOR.Widgets.Tables.NTableWrapper._container",
+            "UI.NWidgets.V2.WidgetRomanNumbers._tableWrapper",
+            // ScrollViewMultipleShowHideViewComponent.OnActivated: the events screen's rewards and ratings views lie deep
+            "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent._scrollView",
+            "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent._forcedBoundsWidget",
         };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -504,6 +539,11 @@ namespace Player
             // EventSummaryView: one league button (and its background) for each league from Bronze to Diamond
             { "UI.NScreens.EventsScreen.EventSummaryView._leagueButtons", 5 },
             { "UI.NScreens.EventsScreen.EventSummaryView._leagueButtonBgs", 5 },
+            { "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent._animationWidgets", 1 },
+            // WidgetRomanNumbers.Setup: four digit sprites (the events screen's milestone levels)
+            { "UI.NWidgets.V2.WidgetRomanNumbers._numberSprites", 4 },
+            // LeagueMarkTexture.Setup: one emblem prefab for each league level, indexed by the level (0 unused)
+            { "UI.NScreens.LeagueScreen.LeagueMarkTexture._renderObjectPrefabs", 6 },
             // MultipleTargetsAlphaAnimationWidget.Awake: a widget with no targets reports an init error when animated (the
             // base screen's content hide, on every screen opened over it)
             { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
@@ -836,11 +876,14 @@ namespace Player
                     {
                         var item = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
                         if (prefab != null) item.transform.SetParent(s_Home ?? prefab.transform); else item.SetActive(false);
-                        var v = element == typeof(GameObject) ? (Object)item : item.AddComponent(element);
+                        // an abstract element type takes the concrete component that the Wiring table names for the field
+                        var concrete = Wiring.TryGetValue(owner + "." + f.Name, out var cw) && cw.Components.Length > 0 ? Find(cw.Components[0]) : element;
+                        var v = element == typeof(GameObject) ? (Object)item : item.AddComponent(concrete);
                         if (v is Component ic) Wire(ic, prefab, made, depth + 1);
                         // what the item carries ("Type.field[n]": a section of the owner, wired at the owner's depth), and its
                         // own serialized values ("Type.field[n].member")
                         var itemKey = owner + "." + f.Name + "[" + n + "]";
+                        if (element == typeof(GameObject)) Carry(item, owner + "." + f.Name, prefab, made, depth + 1); // what each prefab of the list carries
                         Carry(item, itemKey, prefab, made, depth);
                         for (var t = v.GetType(); IsClient(t); t = t.BaseType) Carry(item, t.FullName, prefab, made, depth + 1);
                         foreach (var entry in Values.Where(e => e.Key.StartsWith(itemKey + ".")))
@@ -865,7 +908,7 @@ namespace Player
                 Wiring.TryGetValue(key, out var w);
                 // a field of an abstract component type takes the concrete component that the Wiring table gives its object
                 var carried = ft.IsAbstract && w.Components != null && w.Components.Any(n => Find(n) is Type t && ft.IsAssignableFrom(t));
-                if (depth > 6 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || carried)))) continue;
+                if ((depth > 6 && !Deep.Contains(key)) || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || carried)))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 
                 var name = w.Name ?? f.Name.TrimStart('_');
