@@ -245,6 +245,8 @@ namespace Player
                 { "UI.NScreens.NShopScreen.ShopScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (null, "_scrollView", new string[0]) },
                 { "UI.NScreens.NShopScreen.NShopItem", (null, null, new[] { "UIWidget" }) },
+                // NShopItem.Awake: Content.GetComponent<ViewStateControllerShopListItem>() (the row's buy/use states)
+                { "UI.NScreens.NShopScreen.NShopItem.Content", (null, null, new[] { "ViewStateControllerShopListItem" }) },
                 // NQuestScreenV2View.QuestsLoaded: each quest item's GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>()
                 { "UI.NWidgets.V2.NQuestListItemDataView", (null, null, new[] { "QUATELOR.Widgets.NQuestSizePositionAnimatedFollowWidgetComponent" }) },
                 // TutorialStandaloneWidget: its buttons take input while the tutorial holds it back (UICamera.RequiredTags
@@ -329,6 +331,10 @@ namespace Player
             "UI.NScreens.PromoOfferWidget._rewardItemPrefab",
             "UI.NScreens.RewardContainer._itemPrefab",
             "UI.NScreens.NQuestScreenV2View._questPref",
+            // NWrapContent.Init takes every child as a row (ShopScreenView.OnItemInitialize: GetComponent<NShopItem>()):
+            // the scene's item prototype is a prefab, and its widget is the wrap content's own, not children of it
+            "QUATELOR.Widgets.WrapContent.NWrapContent.WrapItemPrototype",
+            "QUATELOR.Widgets.WrapContent.NWrapContent._widget",
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
