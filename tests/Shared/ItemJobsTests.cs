@@ -86,6 +86,20 @@ namespace Tests.Shared
         }
 
         [Fact]
+        public void AShopItemDearerThanThePremiumHeldIsRefusedAndNothingIsTaken()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            user.PremiumModule.AddForFree(60);
+
+            Assert.Equal(ErrorCode.Premium_NotEnough, user.Run(new BuyItemCmd { Id = "Shield_Bought", Count = 3 }).ErrorCode);
+
+            Assert.Equal(60u, user.PremiumModule.Total);
+            Assert.Equal(0, user.Inventory.GetItemCount("Shield_Bought"));
+        }
+
+        [Fact]
         public void AnUnpaidStorePurchaseReachesTheBuyerAsAFailedPromoPurchase()
         {
             new PromoParams
