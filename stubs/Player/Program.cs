@@ -170,6 +170,8 @@ namespace Player
                 { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (null, "ScrollView", new string[0]) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.ScrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (null, "ScrollView", new string[0]) },
+                // the chat's rows: NVarWrapContent (ChatListController._wrapper) lies in the chat's scroll view's panel (CacheScrollView)
+                { "UI.NScreens.NMessengerScreen.MessengerChat.ChatController._contentController", (null, null, new[] { "UIPanel", "UIScrollView" }) },
                 // NWrapContent.UpdateSize anchors every child's UIRect: the item prototype that the scene gives it is one too
                 { "QUATELOR.Widgets.WrapContent.NWrapContent.WrapItemPrototype", (null, null, new[] { "UIWidget" }) },
                 // CorporationMembersScreen.CreateExpander: NGUITools.AddChild(ObjectTable, ExpanderPrefab).GetComponent<CorporationMembersTierScript>()
@@ -526,6 +528,8 @@ namespace Player
             { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
             // NTechnologiesScreen: the tree's columns (NWrapContent wraps its children), each a NTechnologiesScreenWrapCell
             { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (3, new[] { "UIWidget", "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenWrapCell" }) },
+            // ChatListController.OnInitializeItem: the chat's message rows (NVarWrapContent wraps its children), each a ChatListItem
+            { "UI.NScreens.NMessengerScreen.MessengerChat.ChatListController._wrapper", (6, new[] { "UIWidget", "UI.NScreens.NMessengerScreen.MessengerChat.ChatListItem" }) },
         };
 
         /// <summary>Click handlers that the prefab sets in a button's On Click list, keyed "Type.field" (the button field) or
@@ -542,6 +546,9 @@ namespace Player
             // ChatStandaloneWidget: a tap on the chat preview opens the messenger on its chat, the friends counter the friends
             { "UI.NStandalones.ChatStandaloneWidget/ChatButton", "ShowCurrentChatScreen" },
             { "UI.NStandalones.ChatStandaloneWidget/FriendsButton", "ShowFriendsScreen" },
+            // ChatIncomingMessage: a tap on a message's nickname opens its context menu (PM, copy), the moderate button moderation
+            { "UI.NScreens.NMessengerScreen.MessengerChat.ChatIncomingMessage/NickButton", "OnNickButtonClick" },
+            { "UI.NScreens.NMessengerScreen.MessengerChat.ChatIncomingMessage/ModerateButton", "OnModerateClick" },
         };
 
         /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>

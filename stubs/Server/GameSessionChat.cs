@@ -1,11 +1,7 @@
-// Stand-in for the game's servers: chat moderation. The rights of named users come from
-// stubs/Server/Data/Rights.json (user name -> UserRights names, e.g. "BanUsers, ModeratorOrAdministrator");
-// a user of that name holds them from the next login on. A ban needs UserRights.BanUsers and goes
+// Stand-in for the game's servers: chat moderation. The rights of named users come from World.json
+// "Rights" (Account.ApplyRights, e.g. "Moderator": "BanUsers, ModeratorOrAdministrator"). A ban needs UserRights.BanUsers and goes
 // to the messenger frontend, which keeps the banned contact from posting until it runs out.
 using System;
-using System.Collections.Generic;
-using System.IO;
-using Newtonsoft.Json;
 using SA.Messenger.Models;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
@@ -14,47 +10,8 @@ using ResultErrorCode = SA.Shared.Logic.Commands.Results.ErrorCode;
 
 namespace StandInServer
 {
-    public sealed partial class Host
-    {
-        private Dictionary<string, UserRights> _rights;
-
-        /// <summary>
-        /// The rights that Rights.json grants to users by name.
-        /// </summary>
-        public Dictionary<string, UserRights> Rights
-        {
-            get
-            {
-                if (_rights == null)
-                {
-                    var file = Path.Combine(_root, "stubs", "Server", "Data", "Rights.json");
-                    var named = File.Exists(file)
-                        ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file))
-                        : new Dictionary<string, string>();
-                    _rights = new Dictionary<string, UserRights>(StringComparer.OrdinalIgnoreCase);
-                    foreach (var pair in named)
-                        _rights[pair.Key] = (UserRights)Enum.Parse(typeof(UserRights), pair.Value);
-                }
-                return _rights;
-            }
-        }
-    }
-
     public sealed partial class GameSession
     {
-        /// <summary>
-        /// The session's user takes the rights that the data grants to its name.
-        /// </summary>
-        private void GrantRights()
-        {
-            var user = _account?.GetUser(_world);
-            if (user == null || !_host.Rights.TryGetValue(user.Name ?? string.Empty, out var rights) || user.Rights.HasFlag(rights))
-                return;
-            user.Rights |= rights;
-            _account.Save();
-            Log.Write("game", "user " + _account.Id + " '" + user.Name + "' holds rights " + user.Rights);
-        }
-
         /// <summary>
         /// A moderator bans a messenger contact for some minutes (0 lifts the ban); the answer is the
         /// contact with the time the ban runs out.

@@ -152,7 +152,6 @@ namespace StandInServer
         /// </summary>
         private StartSessionData StartData()
         {
-            GrantRights();
             var data = _account.StartSessionData(_world);
             data.CorporationData = CorporationDataOf(_account);
             return data;

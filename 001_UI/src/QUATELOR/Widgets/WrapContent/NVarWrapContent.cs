@@ -52,6 +52,7 @@ namespace QUATELOR.Widgets.WrapContent
         public void AddChildPosition(float height)
         {
             Append(height);
+            maxIndex = Mathf.Max(maxIndex, _heights.Count - 1); // the added item is in the list
             RefreshChildren();
             WrapContent();
         }
