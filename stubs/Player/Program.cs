@@ -170,6 +170,12 @@ namespace Player
                 { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (null, "ScrollView", new string[0]) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.ScrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (null, "ScrollView", new string[0]) },
+                // ContextMenuStandaloneWidget: its arrows' and popup container's GetComponent<UIWidget>()
+                { "UI.NStandalones.ContextMenuStandaloneWidget._leftArrow", (null, null, new[] { "UIWidget" }) },
+                { "UI.NStandalones.ContextMenuStandaloneWidget._rightArrow", (null, null, new[] { "UIWidget" }) },
+                { "UI.NStandalones.ContextMenuStandaloneWidget._popupContainer", (null, null, new[] { "UIWidget" }) },
+                // NGridWidget.ShellWidget: the options grid's parent's GetComponent<UIWidget>()
+                { "UI.NStandalones.ContextMenuStandaloneWidget._optionsGrid", (null, "_optionsGridContainerWidget", new string[0]) },
                 // the chat's rows: NVarWrapContent (ChatListController._wrapper) lies in the chat's scroll view's panel (CacheScrollView)
                 { "UI.NScreens.NMessengerScreen.MessengerChat.ChatController._contentController", (null, null, new[] { "UIPanel", "UIScrollView" }) },
                 // NWrapContent.UpdateSize anchors every child's UIRect: the item prototype that the scene gives it is one too
@@ -428,6 +434,9 @@ namespace Player
         /// type: run once the component is wired, with the prefab being built (null for a scene).</summary>
         static readonly Dictionary<string, Action<Component, GameObject>> Scenes = new Dictionary<string, Action<Component, GameObject>>
         {
+            // QUATELORSystem.ContextMenu: the UI camera's child "QUATELORContextMenu" with its ContextMenuStandaloneWidget
+            { "UICamera", (c, prefab) => { var menu = Resources.Load<GameObject>("QUATELORContextMenu"); menu.transform.SetParent(c.transform);
+                Put(menu, menu, "UIPanel", "UI.NStandalones.ContextMenuStandaloneWidget"); } },
             // FleetLineController.Init: a child per line group, each a FleetLineGroup of its type with its mesh and renderer
             { "Game.GlobalMode.Visual.Fleets.FleetLineController", (c, prefab) =>
                 { foreach (Game.GlobalMode.Visual.Fleets.FleetLineGroupType type in Enum.GetValues(typeof(Game.GlobalMode.Visual.Fleets.FleetLineGroupType)))
@@ -528,6 +537,8 @@ namespace Player
             { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
             // NTechnologiesScreen: the tree's columns (NWrapContent wraps its children), each a NTechnologiesScreenWrapCell
             { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (3, new[] { "UIWidget", "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenWrapCell" }) },
+            // ContextMenuStandaloneWidget.ListItems: the options grid's rows, one per option
+            { "UI.NStandalones.ContextMenuStandaloneWidget._optionsGrid", (3, new[] { "UIWidget", "UI.NStandalones.ContextMenuStandaloneWidgetListItem" }) },
             // ChatListController.OnInitializeItem: the chat's message rows (NVarWrapContent wraps its children), each a ChatListItem
             { "UI.NScreens.NMessengerScreen.MessengerChat.ChatListController._wrapper", (6, new[] { "UIWidget", "UI.NScreens.NMessengerScreen.MessengerChat.ChatListItem" }) },
         };

@@ -88,7 +88,7 @@ public class EventDelegate
         var ps = m.GetParameters();
         var args = ps.Length == 0 ? null : ps.Select((p, i) => i < parameters.Length ? parameters[i].value : null).ToArray();
         try { m.Invoke(mTarget, args); }
-        catch (TargetInvocationException e) { throw e.InnerException ?? e; }
+        catch (TargetInvocationException e) when (e.InnerException != null) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         return true;
     }
     public void Clear() { mTarget = null; mMethodName = null; mCachedCallback = null; mParameters = null; }
