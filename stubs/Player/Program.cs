@@ -172,6 +172,8 @@ namespace Player
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (null, "ScrollView", new string[0]) },
                 // NWrapContent.UpdateSize anchors every child's UIRect: the item prototype that the scene gives it is one too
                 { "QUATELOR.Widgets.WrapContent.NWrapContent.WrapItemPrototype", (null, null, new[] { "UIWidget" }) },
+                // NWrapContent.Widget: the content's bounds widget is not one of the list's rows (Init takes every child as a row)
+                { "QUATELOR.Widgets.WrapContent.NWrapContent._widget", (null, "WrapItemPrototype", new string[0]) },
                 // CorporationMembersScreen.CreateExpander: NGUITools.AddChild(ObjectTable, ExpanderPrefab).GetComponent<CorporationMembersTierScript>()
                 { "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreen.ExpanderPrefab", (null, null, new[] { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript" }) },
                 // CorporationMembersTierScript.AddUser: Instantiate(ChildPrefab).GetComponent<UIWidget>(), GetComponent<CorporationMembersTierObject>()
@@ -302,6 +304,9 @@ namespace Player
                 { "MapObjectPopupContextMenuButton", (null, null, new[] { "AnimatedAlpha" }) },
                 // NTechnologiesScreenTechCard.Button: GetComponent<UIButton>() (a tap on a technology's card opens it)
                 { "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenTechCard", (null, null, new[] { "UIButton" }) },
+                // NTechnologiesScreen: the tree's wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView)
+                { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (null, "_scrollView", new string[0]) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -363,6 +368,8 @@ namespace Player
             // the shop's tabs: their groups (ShopScreenView.TabGroupMain, TagGroupCategory) and ids (HeaderTab, CategoryTab)
             { "UI.NScreens.NShopScreen.ShopScreenView._shopTab._groupId", @"""ShopHeaderTabGroup""" },
             { "UI.NScreens.NShopScreen.ShopScreenView._shopTab._id", "0" },
+            // the tree slot's connector pivot (NTechnologiesScreenWrapCellItem._connectorPivots[0]): Connector.MidSoloMid
+            { "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenWrapCellItem._connectorPivots[0].ConnectorType", "6" },
             { "UI.NScreens.NShopScreen.ShopScreenView._inventoryTab._groupId", @"""ShopHeaderTabGroup""" },
             { "UI.NScreens.NShopScreen.ShopScreenView._inventoryTab._id", "1" },
             { "UI.NScreens.NShopScreen.ShopScreenView._resourcesTab._groupId", @"""ShopTabGroup""" },
@@ -499,6 +506,8 @@ namespace Player
             { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationSalaryShortView.Chest", 3 },
             // SettingsSubScreenViewStateController.SwitchMode: one section object for each SettingsMode
             { "UI.NScreens.SettingsSubScreenViewStateController._screenModes", 8 },
+            // NTechnologiesScreenWrapCellItem.GetConnector: a tree slot's connector pivots, one per connector kind it draws
+            { "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenWrapCellItem._connectorPivots", 1 },
             // NotificationsWidget: one switch for each push type it offers
             { "UI.NScreens.NotificationsWidget._switchItems", 2 },
             // EventSummaryView: one league button (and its background) for each league from Bronze to Diamond
@@ -609,6 +618,8 @@ namespace Player
             { "RocketTower_static_rt", "QUATELOR.Common.UIRenderTexture" },
             // LocalModeTimelineViewsPool.Get: a process label of a base building's running timeline
             { "QUATELORScreens/Base/Prefab_BaseScreenProcessLabel", "UI.NScreens.NLocalMapScreen.LocalModeTimelineView" },
+            // NTechnologiesScreenWrapCellItem.GetConnector: the line drawn through a tree slot (GetConnectorPath)
+            { "QUATELORScreens/TechScreen/Connectors/ConnectorMidSoloMid", "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenConnector" },
             // the art that a building quest's render texture shows (QuestBuild_ + the building's id + RtContent): its camera
             // (NRenderTexture.Activate: Content.GetComponentInChildren<Camera>())
             { "QuestBuild_oremineRtContent", "UnityEngine.Camera" },

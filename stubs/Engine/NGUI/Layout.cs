@@ -373,8 +373,9 @@ public class UIWrapContent : MonoBehaviour
         if (!CacheScrollView()) return;
         mChildren.Clear();
         foreach (Transform t in mTrans) if (!hideInactive || t.gameObject.activeInHierarchy) mChildren.Add(t);
-        if (mHorizontal) mChildren.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
-        else mChildren.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
+        // a stable sort: children that stand at one place keep their order (the scene's rows before the list's own objects)
+        var sorted = mHorizontal ? mChildren.OrderBy(t => t.localPosition.x).ToList() : mChildren.OrderBy(t => -t.localPosition.y).ToList();
+        mChildren.Clear(); mChildren.AddRange(sorted);
         ResetChildPositions();
     }
     [ContextMenu("Sort Alphabetically")]
