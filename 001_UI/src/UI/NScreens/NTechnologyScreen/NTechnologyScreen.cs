@@ -220,7 +220,8 @@ namespace UI.NScreens.NTechnologyScreen
             Research research = GameClient.Instance.User.Technologies.GetResearch(CachedScreenParameters.EntityID);
             if (research == null || research.IsComplete())
             {
-                var pendingTime = GameClient.Instance.PlanetProvider.UserPlanet.CalculateDuration(ModelParamsCurrentOrProcessing);
+                // A technology not yet researched has no current level: the level it would research is priced.
+                var pendingTime = GameClient.Instance.PlanetProvider.UserPlanet.CalculateDuration(ModelParamsCurrentOrProcessing ?? ModelParamsNext);
                 var cost = GameClient.Instance.User.Timelines.CalculateSpeedUpCost(pendingTime, SpeedUpParams.Sufs.SufByTime.ToString());
                 return cost;
             }
