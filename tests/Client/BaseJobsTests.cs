@@ -70,5 +70,25 @@ namespace Tests.Client
             Assert.All(data["Technologies"].SelectMany(t => t.First.Children<JProperty>()).SelectMany(l => l.Value["Entities"]),
                 e => Assert.Contains((string)e["Id"], buildings));
         }
+
+        /// <summary>
+        /// The research tree (TechnologiesScreenModel.ParseTechTree) takes one column per TechNode column and each
+        /// card's first level from the game data: a column with no node is a null row that the model dereferences,
+        /// and a node whose technology the game data lacks has no level to research.
+        /// </summary>
+        [Fact]
+        public void TheResearchTreeNamesShippedTechnologiesInUnbrokenColumns()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "001_UI", "Resources")))
+                dir = dir.Parent;
+            var path = Path.Combine(dir.FullName, "001_UI", "Resources", "EmbeddedSettings", "Params");
+            var technologies = ((JObject)JObject.Parse(File.ReadAllText(Path.Combine(path, "GameParams.json")))["Technologies"]).Properties().Select(p => p.Name);
+            var nodes = JObject.Parse(File.ReadAllText(Path.Combine(path, "ClientGameParams.json")))["TechNodes"].ToList();
+
+            Assert.NotEmpty(nodes);
+            Assert.Equal(Enumerable.Range(1, nodes.Max(n => (int)n["Column"])), nodes.Select(n => (int)n["Column"]).Distinct().OrderBy(c => c));
+            Assert.All(nodes.Select(n => (string)n["TechId"]).Where(id => id != "Connector"), id => Assert.Contains(id, technologies));
+        }
     }
 }
