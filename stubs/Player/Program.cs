@@ -190,6 +190,8 @@ namespace Player
                 { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentsSubScreen.SubsequentsParent", (null, null, new[] { "UITable" }) },
                 // NWidgetUnitSimpleItem.ViewContext: GetComponent<NWContextUnitItem>()
                 { "UI.NWidgets.V2.NWidgetUnitSimpleItem", (null, null, new[] { "UI.NWidgets.V2.NWContextUnitItem" }) },
+                // UnitPresetList.CreateItem: Instantiate(_itemPrefab).GetComponent<UnitPresetItem>() (a fleet preset slot's row)
+                { "UI.NScreens.UnitPresetList._itemPrefab", (null, null, new[] { "UI.NScreens.UnitPresetItem" }) },
                 // RewardCenterList.Update: _centeringAnchor (a UIRect).UpdateAnchors()
                 { "UI.NScreens.RewardCenterList._centeringAnchor", (null, null, new[] { "UIWidget" }) },
                 // NQuestListScreen.AddItem: the section item's GetComponent<UIRect>() takes the side anchors
@@ -310,6 +312,7 @@ namespace Player
             "UI.NScreens.NPromoScreen.NPromoOffersScreen._offerWidgetPrefab",
             "UI.NScreens.PromoOfferWidget._rewardItemPrefab",
             "UI.NScreens.RewardContainer._itemPrefab",
+            "UI.NScreens.UnitPresetList._itemPrefab",
             "UI.NScreens.NQuestScreenV2View._questPref",
         };
 
@@ -386,6 +389,8 @@ namespace Player
             { "UI.NScreens.NotificationsWidget._switchItems[1].NotificationType", "2" },
             // SettingsSlider: the power steps of the battle alert slider (Value indexes them)
             { "UI.NScreens.SettingsSlider._stepValues", "[0, 1000, 10000, 100000]" },
+            // SendFleetProbeWidget.SetColorScheme: one colour scheme for each ColorSchemeIndex (default and the three pirate kinds)
+            { "UI.NWidgets.SendFleetProbeWidget._colorSchemes", "[" + string.Join(",", Enumerable.Repeat(@"{ ""OutlineColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""LightColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""RadarColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 } }", 4)) + "]" },
         };
 
         /// <summary>Buttons that the scene files wire to a method of the screen or widget, keyed "Type.button object" -> the
@@ -752,6 +757,8 @@ namespace Player
                     // with what an object of that component always carries (its type's entries)
                     for (var bt = t; IsClient(bt); bt = bt.BaseType) if (bt.FullName != key) Carry(go, bt.FullName, prefab, made, depth);
                 }
+                // one that the key's component required (RequireComponent) is on the object already, still blank
+                else if (Find(key)?.GetCustomAttributes(typeof(RequireComponent), true).Length > 0) Wire(go.GetComponent(t), prefab, made, depth);
             }
         }
 

@@ -21,7 +21,6 @@ namespace SA.Shared.Logic.Modules.World.GalaxyLogic
         DefaultPlanet,
         Enemies,
         EnemyColonies,
-        Galaxy,
         Me,
         NpcPlanets,
         NpcStation,
@@ -29,8 +28,10 @@ namespace SA.Shared.Logic.Modules.World.GalaxyLogic
         OwnFleets,
         OwnTargeting,
         Planet,
-        Player,
         PvpPlanet,
         UserAsteroid,
+        // the map labels (MapObjectUI) read the categorizer's values under these names: another user's planet, the own one
+        Galaxy = Enemies,
+        Player = Me,
     }
 }
