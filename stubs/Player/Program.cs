@@ -192,6 +192,9 @@ namespace Player
                 { "UI.NWidgets.V2.NWidgetUnitSimpleItem", (null, null, new[] { "UI.NWidgets.V2.NWContextUnitItem" }) },
                 // UnitPresetList.CreateItem: Instantiate(_itemPrefab).GetComponent<UnitPresetItem>() (a fleet preset slot's row)
                 { "UI.NScreens.UnitPresetList._itemPrefab", (null, null, new[] { "UI.NScreens.UnitPresetItem" }) },
+                // FlightsView (the MCC screen's flights): the wrap content lies in the scroll view's panel (NWrapContent.CacheScrollView)
+                { "UI.NScreens.NMccScreen.Views.FlightsView._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NMccScreen.Views.FlightsView._wrapContent", (null, "_scrollView", new string[0]) },
                 // RewardCenterList.Update: _centeringAnchor (a UIRect).UpdateAnchors()
                 { "UI.NScreens.RewardCenterList._centeringAnchor", (null, null, new[] { "UIWidget" }) },
                 // NQuestListScreen.AddItem: the section item's GetComponent<UIRect>() takes the side anchors
@@ -500,6 +503,8 @@ namespace Player
         /// each carries.</summary>
         static readonly Dictionary<string, (int Count, string[] Components)> Children = new Dictionary<string, (int, string[])>
         {
+            // FlightsView.OnRenderItem: the flight rows (NWrapContent wraps its children), each GetComponent<FlightItemV2>()
+            { "UI.NScreens.NMccScreen.Views.FlightsView._wrapContent", (3, new[] { "UIWidget", "UI.NScreens.NMccScreen.Widgets.FlightItemV2" }) },
             // NMessengerMainMenu.Awake / Recenter / RepositionContent / OnVerticalCentered: one content child per tab
             // (channels, friends, corporation), each a UIWidget with its vertical NScrollView
             { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (3, new[] { "UIWidget", "QUATELOR.Widgets.NScrollView" }) },
