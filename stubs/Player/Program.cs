@@ -147,6 +147,30 @@ namespace Player
                 { "UI.NScreens.NCheatsScreen.CheatItemTemplate.buttonAccept", (null, ".", new string[0]) },
                 // EventsListView.OnInitialized: _dragScrollView.GetComponent<BoxCollider>()
                 { "UI.NScreens.EventsScreen.EventsListView._dragScrollView", (null, null, new[] { "UnityEngine.BoxCollider" }) },
+                // ViewBase.Initialize: GetComponents<ViewComponentBase>(); the rewards and ratings views report their hide through it
+                { "UI.NScreens.EventsScreen.EventRewardsView", (null, null, new[] { "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent" }) },
+                // (the ratings' wrap content lies in the view's scroll view: NWrapContent.CacheScrollView finds its panel in the parents)
+                { "UI.NScreens.EventsScreen.EventRatingsView", (null, null, new[] { "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent", "UIPanel", "QUATELOR.Widgets.NScrollView" }) },
+                // NWidgetLabelCustomFont.Label: GetComponent<UILabel>()
+                { "NWidgetLabelCustomFont", (null, null, new[] { "UILabel" }) },
+                // EventRewardsView.ShowMyPlaceInRating: the rank row's GetComponent<FoldWidgetComponent>()
+                { "UI.NScreens.EventsScreen.EventRewardsRankRewardView", (null, null, new[] { "QUATELOR.Widgets.FoldWidgetComponent" }) },
+                // LeagueEntityIconWidget.Widget: GetComponent<UIWidget>()
+                { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityIconWidget", (null, null, new[] { "UIWidget" }) },
+                // LeagueEntityList.Setup: the wrap content's and its row prototype's GetComponent<UIWidget>(); the wrap content lies in
+                // the scroll view's panel (NWrapContent.CacheScrollView)
+                { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityList._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityList._wrapContent", (null, "_scrollView", new[] { "UIWidget" }) },
+                { "QUATELOR.Widgets.WrapContent.NWrapContent.WrapItemPrototype", (null, null, new[] { "UIWidget" }) },
+                // LeagueMarkTexture.Setup: the league's emblem prefab's GetComponent<LeagueMarkRenderObject>()
+                // LeagueMarkTexture.Setup: GetComponent<UIWidget>().ParentHasChanged()
+                { "UI.NScreens.LeagueScreen.LeagueMarkTexture", (null, null, new[] { "UIWidget" }) },
+                // (BaseRenderObject.RenderTexture: GetComponentInChildren<UIRenderTexture>())
+                { "UI.NScreens.LeagueScreen.LeagueMarkTexture._renderObjectPrefabs", (null, null, new[] { "UI.NScreens.LeagueMarkRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
+                // NWrapContent.Init: each row's GetComponent<UIRect>()
+                { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityItem", (null, null, new[] { "UIWidget" }) },
+                // ShowHideViewComponentBase: its animation widgets report the finished show and hide
+                { "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent._animationWidgets", (null, null, new[] { "QUATELOR.Common.NAnimation.AnimationWidgets.AlphaShowHideAnimationWidget" }) },
                 // EventSummaryView.OnInitialized: FollowWidget.Setup(GetComponent<UIWidget>())
                 { "UI.NScreens.EventsScreen.EventSummaryView", (null, null, new[] { "UIWidget" }) },
                 // EventSummaryView.OnInitialized: each particle system's GetComponent<Renderer>()
@@ -160,6 +184,20 @@ namespace Player
                 { "UI.NWidgets.V2.WidgetButtonPremium", (null, null, new[] { "ViewStateControllerButtonPremium", "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
+                // NMessengerScreen.ShowOnly shows the lists view (the tab menu and the two tabs) or a chat or the search
+                { "UI.NScreens.NMessengerScreen.NMessengerScreen._mainMenu", (null, "_listsView", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerScreen._channelsTab", (null, "_listsView", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerScreen._contactsTab", (null, "_listsView", new string[0]) },
+                // the corporation lists (NWrapContentBridge<CorporationItemView, ...>): the wrap content lies in the scroll
+                // view's panel (NWrapContent.Init: CacheScrollView), its rows below (Children)
+                { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.ScrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (null, "ScrollView", new string[0]) },
+                { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.ScrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (null, "ScrollView", new string[0]) },
+                // CorporationMembersScreen.CreateExpander: NGUITools.AddChild(ObjectTable, ExpanderPrefab).GetComponent<CorporationMembersTierScript>()
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreen.ExpanderPrefab", (null, null, new[] { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript" }) },
+                // CorporationMembersTierScript.AddUser: Instantiate(ChildPrefab).GetComponent<UIWidget>(), GetComponent<CorporationMembersTierObject>()
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript.ChildPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierObject" }) },
                 // UnitInfoAnimator.Awake: GetComponent<ViewStateControllerUnitInfoWidget>()
                 { "UI.NScreens.ShipyardScreen.Widgets.UnitInfoAnimator", (null, null, new[] { "ViewStateControllerUnitInfoWidget" }) },
                 // NPromoOffersScreen.ActivateContents: _fadeAnimationWidget (an AlphaAnimationWidget) fades the screen's panel
@@ -289,6 +327,8 @@ namespace Player
                 { "UI.NScreens.NGlobalMapScreen.Entities.UIGalaxyObject", (null, null, new[] { "Nordanor.VSM.ViewStateController" }) },
                 // MapObjectPopupContextMenuButton.AnimatedAlpha: GetComponent<AnimatedAlpha>()
                 { "MapObjectPopupContextMenuButton", (null, null, new[] { "AnimatedAlpha" }) },
+                // NTechnologiesScreenTechCard.Button: GetComponent<UIButton>() (a tap on a technology's card opens it)
+                { "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenTechCard", (null, null, new[] { "UIButton" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -297,6 +337,8 @@ namespace Player
         {
             // ShopScreenView.OnItemInitialize: each row's GetComponent<NShopItem>()
             { "UI.NScreens.NShopScreen.ShopScreenView._wrapContent", (4, "UI.NScreens.NShopScreen.NShopItem") },
+            // LeagueEntityList.OnItemInitialize: each row's GetComponent<LeagueEntityItem>()
+            { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityList._wrapContent", (4, "UI.NScreens.LeagueScreen.Widgets.LeagueEntityItem") },
             // RewardCenterList.OnInitializeItem: each row's GetComponent<RewardContainer>()
             { "UI.NScreens.RewardCenterList._wrapContent", (2, "UI.NScreens.RewardContainer") },
         };
@@ -341,6 +383,17 @@ namespace Player
             "Game.GlobalMode.Objects.Pools.ObjectsPool",
             // MapObjectPopupContextMenuMenu._mapObjectButtons: each action button shows its own action
             "MapObjectPopupContextMenuButton",
+        };
+
+        /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>
+        static readonly HashSet<string> Deep = new HashSet<string>
+        {
+            // NTableWrapper.Refresh reads _container's children (the events screen's milestone level widgets lie deep)
+            "QUATELOR.Widgets.Tables.NTableWrapper._container",
+            "UI.NWidgets.V2.WidgetRomanNumbers._tableWrapper",
+            // ScrollViewMultipleShowHideViewComponent.OnActivated: the events screen's rewards and ratings views lie deep
+            "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent._scrollView",
+            "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent._forcedBoundsWidget",
         };
 
         /// <summary>Serialized values (not objects) that the scene files hold, keyed "Type.field", as JSON of the field's type.</summary>
@@ -485,6 +538,8 @@ namespace Player
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
             // MapObjectPopupContextMenuMenu: the map popup's four action buttons (_buttons[0..3])
             { "MapObjectPopupContextMenuMenu._mapObjectButtons", 4 },
+            // NCorporationSalaryShortView.SwitchChestState: one chest per SalaryState (Awaiting, Available, Open)
+            { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationSalaryShortView.Chest", 3 },
             // SettingsSubScreenViewStateController.SwitchMode: one section object for each SettingsMode
             { "UI.NScreens.SettingsSubScreenViewStateController._screenModes", 8 },
             // NotificationsWidget: one switch for each push type it offers
@@ -492,6 +547,11 @@ namespace Player
             // EventSummaryView: one league button (and its background) for each league from Bronze to Diamond
             { "UI.NScreens.EventsScreen.EventSummaryView._leagueButtons", 5 },
             { "UI.NScreens.EventsScreen.EventSummaryView._leagueButtonBgs", 5 },
+            { "Assets.Scripts.QUATELOR.Common.ViewComponents.ScrollViewMultipleShowHideViewComponent._animationWidgets", 1 },
+            // WidgetRomanNumbers.Setup: four digit sprites (the events screen's milestone levels)
+            { "UI.NWidgets.V2.WidgetRomanNumbers._numberSprites", 4 },
+            // LeagueMarkTexture.Setup: one emblem prefab for each league level, indexed by the level (0 unused)
+            { "UI.NScreens.LeagueScreen.LeagueMarkTexture._renderObjectPrefabs", 6 },
             // MultipleTargetsAlphaAnimationWidget.Awake: a widget with no targets reports an init error when animated (the
             // base screen's content hide, on every screen opened over it)
             { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
@@ -508,9 +568,14 @@ namespace Player
             // NMessengerMainMenu.Awake / Recenter / RepositionContent / OnVerticalCentered: one content child per tab
             // (channels, friends, corporation), each a UIWidget with its vertical NScrollView
             { "UI.NScreens.NMessengerScreen.NMessengerMainMenu._contentParent", (3, new[] { "UIWidget", "QUATELOR.Widgets.NScrollView" }) },
+            // the corporation lists' rows: each row's GetComponent<CorporationItemView>() (a widget, for NWrapContent's anchors)
+            { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (3, new[] { "UIWidget", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" }) },
+            { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (3, new[] { "UIWidget", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" }) },
             // NSpeedupContextUseScreen.OnRenderItem: the item list's rows (NFixedWrapContent wraps its children), each a
             // NContextUseListItem
             { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
+            // NTechnologiesScreen: the tree's columns (NWrapContent wraps its children), each a NTechnologiesScreenWrapCell
+            { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (3, new[] { "UIWidget", "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenWrapCell" }) },
         };
 
         /// <summary>Click handlers that the prefab sets in a button's On Click list, keyed "Type.field" (the button field) or
@@ -524,6 +589,9 @@ namespace Player
             // "Type/child": a button of the prefab that no field names, a child of the component's object
             // ShipyardProgressStateView.OnCancelClick: the running batch's cancel button
             { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView/CancelButton", "OnCancelClick" },
+            // ChatStandaloneWidget: a tap on the chat preview opens the messenger on its chat, the friends counter the friends
+            { "UI.NStandalones.ChatStandaloneWidget/ChatButton", "ShowCurrentChatScreen" },
+            { "UI.NStandalones.ChatStandaloneWidget/FriendsButton", "ShowFriendsScreen" },
         };
 
         /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
@@ -532,6 +600,8 @@ namespace Player
             // ShipyardScreenView: each state view turns itself on in Enter and off in Exit
             "UI.NScreens.ShipyardScreen.ShipyardScreenView._productionState", "UI.NScreens.ShipyardScreen.ShipyardScreenView._progressState",
             "UI.NScreens.ShipyardScreen.ShipyardScreenView._lockedState", "UI.NScreens.ShipyardScreen.ShipyardScreenView._activateState",
+            // CorporationMemberTooltip.Awake reads the member that CorporationTooltipViewContainer.Show gives it first
+            "UI.NScreens.NCorporationMembersScreen.CorporationTooltipViewContainer.Tooltip",
         };
 
         /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from
@@ -591,8 +661,8 @@ namespace Player
             { "QUATELORScreens/Base/Prefab_BaseScreenProcessLabel", "UI.NScreens.NLocalMapScreen.LocalModeTimelineView" },
             // the art that a building quest's render texture shows (QuestBuild_ + the building's id + RtContent): its camera
             // (NRenderTexture.Activate: Content.GetComponentInChildren<Camera>())
-            { "QuestBuild_metalmineRtContent", "UnityEngine.Camera" },
-            { "QuestBuild_mccRtContent", "UnityEngine.Camera" },
+            { "QuestBuild_oremineRtContent", "UnityEngine.Camera" },
+            { "QuestBuild_missioncontrolcenterRtContent", "UnityEngine.Camera" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
@@ -818,11 +888,14 @@ namespace Player
                     {
                         var item = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + f.Name.TrimStart('_') + n) : new GameObject(f.Name.TrimStart('_') + n);
                         if (prefab != null) item.transform.SetParent(s_Home ?? prefab.transform); else item.SetActive(false);
-                        var v = element == typeof(GameObject) ? (Object)item : item.AddComponent(element);
+                        // an abstract element type takes the concrete component that the Wiring table names for the field
+                        var concrete = Wiring.TryGetValue(owner + "." + f.Name, out var cw) && cw.Components.Length > 0 ? Find(cw.Components[0]) : element;
+                        var v = element == typeof(GameObject) ? (Object)item : item.AddComponent(concrete);
                         if (v is Component ic) Wire(ic, prefab, made, depth + 1);
                         // what the item carries ("Type.field[n]": a section of the owner, wired at the owner's depth), and its
                         // own serialized values ("Type.field[n].member")
                         var itemKey = owner + "." + f.Name + "[" + n + "]";
+                        if (element == typeof(GameObject)) Carry(item, owner + "." + f.Name, prefab, made, depth + 1); // what each prefab of the list carries
                         Carry(item, itemKey, prefab, made, depth);
                         for (var t = v.GetType(); IsClient(t); t = t.BaseType) Carry(item, t.FullName, prefab, made, depth + 1);
                         foreach (var entry in Values.Where(e => e.Key.StartsWith(itemKey + ".")))
@@ -847,7 +920,7 @@ namespace Player
                 Wiring.TryGetValue(key, out var w);
                 // a field of an abstract component type takes the concrete component that the Wiring table gives its object
                 var carried = ft.IsAbstract && w.Components != null && w.Components.Any(n => Find(n) is Type t && ft.IsAssignableFrom(t));
-                if (depth > 6 || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || carried)))) continue;
+                if ((depth > 6 && !Deep.Contains(key)) || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || carried)))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
 
                 var name = w.Name ?? f.Name.TrimStart('_');
@@ -899,6 +972,7 @@ namespace Player
                         var kid = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + n) : new GameObject(name + n);
                         if (prefab == null) kid.SetActive(false);
                         kid.transform.SetParent(go.transform);
+                        kid.transform.SetSiblingIndex(n); // the rows come first, before the blank objects of the list's own fields (a wrap content takes its children in order)
                         foreach (var k in kids.Components) Wire(kid.AddComponent(Find(k)), prefab, made, depth + 1);
                         made?.Add(kid);
                     }
