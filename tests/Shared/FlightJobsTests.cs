@@ -135,5 +135,24 @@ namespace Tests.Shared
             spy.StartTime = SharedTime.Instance.Now;
             Assert.True(user.Run(spy).Success);
         }
+        [Fact]
+        public void ARecalledFlightTurnsHomeBeforeTheTargetAndCannotBeRecalledTwice()
+        {
+            using var timelines = new TestTimelines();
+            var user = UserWithEnemy(timelines, 4);
+            var attack = new SendFleetFlightCmd { Units = TestGame.Fighters(3), TargetPlanet = Target, Mission = FlightMissionType.Attack, Resources = new Resources(), TimeStart = SharedTime.Instance.Now };
+            Assert.True(user.Run(attack).Success);
+            var flight = user.Flights.FleetFlights.Single();
+            Assert.Equal(1, user.Planets.Planet.Fleet.GetUnitCount("Fighter"));
+
+            Assert.True(user.Run(new CancelFlightCmd { FlightId = flight.Id }).Success);
+            Assert.Equal(FlightStatusType.ToHome, flight.Status);
+            Assert.False(user.Run(new CancelFlightCmd { FlightId = flight.Id }).Success);
+            while (timelines.Running.Any())
+                timelines.RunUntil(timelines.Running.Max(t => t.StopTime));
+
+            Assert.Empty(user.Flights.Flights);
+            Assert.Equal(4, user.Planets.Planet.Fleet.GetUnitCount("Fighter"));
+        }
     }
 }
