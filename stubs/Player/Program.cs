@@ -470,22 +470,6 @@ namespace Player
             { "UI.NWidgets.SendFleetProbeWidget._colorSchemes", "[" + string.Join(",", Enumerable.Repeat(@"{ ""OutlineColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""LightColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""RadarColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 } }", 4)) + "]" },
         };
 
-        /// <summary>Buttons that the scene files wire to a method of the screen or widget, keyed "Type.button object" -> the
-        /// method (the button's EventDelegate).</summary>
-        static readonly Dictionary<string, string> Buttons = new Dictionary<string, string>
-        {
-            // BaseScreen.ShowCheats: the debug button of the base screen
-            { "UI.NScreens.NLocalMapScreen.BaseScreen.CheatsButton", "ShowCheats" },
-            // ShowUIScreen.ShowLeagueScreen: the base screen's league button
-            { "UI.NScreens.NLocalMapScreen.BaseScreen.LeagueButton", "UI.Helpers.ShowUIScreen:ShowLeagueScreen" },
-            // CheatsScreen: the tab buttons
-            { "UI.NScreens.NCheatsScreen.CheatsScreen.PlanetTabButton", "ButtonUserPlanet1Handler" },
-            { "UI.NScreens.NCheatsScreen.CheatsScreen.GlobalTabButton", "ButtonUserGlobalHandler" },
-            { "UI.NScreens.NCheatsScreen.CheatsScreen.DebugTabButton", "ButtonDebugHandler" },
-            { "UI.NScreens.NCheatsScreen.CheatsScreen.StatesTabButton", "ButtonPreparedStatesHandler" },
-        };
-
-
         /// <summary>What the scene files put on the objects around a component (keyed by its type), that the code takes by
         /// type: run once the component is wired, with the prefab being built (null for a scene).</summary>
         static readonly Dictionary<string, Action<Component, GameObject>> Scenes = new Dictionary<string, Action<Component, GameObject>>
@@ -609,7 +593,8 @@ namespace Player
         };
 
         /// <summary>Click handlers that the prefab sets in a button's On Click list, keyed "Type.field" (the button field) or
-        /// "Type/child" -> the method of the field's owner that the button calls.</summary>
+        /// "Type/child" -> the method of the field's owner that the button calls, or "Component:Method" of a component that
+        /// the button's object (a field) or the owner's object (a child) carries.</summary>
         static readonly Dictionary<string, string> Clicks = new Dictionary<string, string>
         {
             // ShipyardProductionStateView.OnBuildClick: the train button builds the chosen count
@@ -625,6 +610,15 @@ namespace Player
             // ChatIncomingMessage: a tap on a message's nickname opens its context menu (PM, copy), the moderate button moderation
             { "UI.NScreens.NMessengerScreen.MessengerChat.ChatIncomingMessage/NickButton", "OnNickButtonClick" },
             { "UI.NScreens.NMessengerScreen.MessengerChat.ChatIncomingMessage/ModerateButton", "OnModerateClick" },
+            // BaseScreen.ShowCheats: the debug button of the base screen
+            { "UI.NScreens.NLocalMapScreen.BaseScreen/CheatsButton", "ShowCheats" },
+            // ShowUIScreen.ShowLeagueScreen: the base screen's league button
+            { "UI.NScreens.NLocalMapScreen.BaseScreen/LeagueButton", "UI.Helpers.ShowUIScreen:ShowLeagueScreen" },
+            // CheatsScreen: the tab buttons
+            { "UI.NScreens.NCheatsScreen.CheatsScreen/PlanetTabButton", "ButtonUserPlanet1Handler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen/GlobalTabButton", "ButtonUserGlobalHandler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen/DebugTabButton", "ButtonDebugHandler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen/StatesTabButton", "ButtonPreparedStatesHandler" },
         };
 
         /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
@@ -835,21 +829,6 @@ namespace Player
             for (var t = type; IsClient(t); t = t.BaseType) Carry(prefab, t.FullName, prefab, null, 0);
             var root = prefab.AddComponent(type);
             Wire(root, prefab, null, 0);
-            foreach (var button in Buttons.Where(b => b.Key.StartsWith(type.FullName + ".")))
-            {
-                var go = Resources.Load<GameObject>(prefab.name + "/" + button.Key.Substring(type.FullName.Length + 1));
-                go.transform.SetParent(prefab.transform);
-                // "Method" of the screen, or "Type:Method" of a component that the screen's object carries
-                var target = root;
-                var method = button.Value;
-                if (method.Contains(':'))
-                {
-                    var t = Find(method.Substring(0, method.IndexOf(':')));
-                    target = prefab.GetComponent(t) ?? prefab.AddComponent(t);
-                    method = method.Substring(method.IndexOf(':') + 1);
-                }
-                go.AddComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)target, method));
-            }
             if (Scenes.TryGetValue(type.FullName, out var scene)) scene(root, prefab);
             return prefab;
         }
@@ -910,7 +889,16 @@ namespace Player
                 for (var t = c.transform; t != null && t != (s_Home ?? prefab.transform); t = t.parent) path = t.name + "/" + path;
                 var child = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path);
                 child.transform.SetParent(c.transform);
-                (child.GetComponent<UIButton>() ?? child.AddComponent<UIButton>()).onClick.Add(new EventDelegate((MonoBehaviour)c, click.Value));
+                // "Method" of the component, or "Type:Method" of a component that the component's object carries
+                var target = c;
+                var method = click.Value;
+                if (method.Contains(':'))
+                {
+                    var t = Find(method.Substring(0, method.IndexOf(':')));
+                    target = c.GetComponent(t) ?? c.gameObject.AddComponent(t);
+                    method = method.Substring(method.IndexOf(':') + 1);
+                }
+                (child.GetComponent<UIButton>() ?? child.AddComponent<UIButton>()).onClick.Add(new EventDelegate((MonoBehaviour)target, method));
             }
             foreach (var f in Serialized(c.GetType()))
             {
