@@ -491,7 +491,7 @@ namespace StandInServer
             callback(check.MessagePackSerialize());
             if (joined != null)
             {
-                PushReport(applicant, new CorporationRequestApprovedReport(MemberInfo(corporation)));
+                Deliver(applicant, new CorporationRequestApprovedReport(MemberInfo(corporation)));
                 AnnounceJoined(corporation, applicant, joined);
             }
             Log.Write("game", "ReplyToCorporationRequest " + request.UserId + (request.IsApproved ? " approved: " : " refused: ") + check.ErrorCode);
@@ -564,7 +564,7 @@ namespace StandInServer
                     foreach (var account in MembersOf(corporation))
                     {
                         OnUser(account, user => user.CorporationEventProcessor.OnLeaderChanged(target.UserId));
-                        PushReport(account, new CorporationLeaderChangedReport(target.UserId));
+                        Deliver(account, new CorporationLeaderChangedReport(target.UserId));
                     }
                 }
             }
@@ -731,7 +731,7 @@ namespace StandInServer
         /// </summary>
         private void AnnounceJoined(StoredCorporation corporation, Account account, CorporationMemberInfo member)
         {
-            PushReport(account, new CorporationJoinedReport(MemberInfo(corporation), FullMember(corporation, member)));
+            Deliver(account, new CorporationJoinedReport(MemberInfo(corporation), FullMember(corporation, member)));
             foreach (var other in MembersOf(corporation).Where(a => a != account))
                 Push(other, new MemberJoinedTheCorporationNotice(account.Id, account.Name));
         }
@@ -745,7 +745,7 @@ namespace StandInServer
             account.Planet.UpdateCorporationInfo(null);
             account.Planet.DynamicTimeStamp = DateTime.UtcNow;
             OnUser(account, user => user.CorporationEventProcessor.OnRemovedFromCorporation(basic, reason));
-            PushReport(account, new RemovedFromCorporationReport { CorporationInfo = basic, Reason = reason });
+            Deliver(account, new RemovedFromCorporationReport { CorporationInfo = basic, Reason = reason });
             foreach (var other in MembersOf(corporation))
                 Push(other, new MemberLeftTheCorporationNotice(account.Id, account.Name, othersReason));
 
@@ -764,7 +764,7 @@ namespace StandInServer
             corporation.Requests.Remove(applicant.Id);
             var basic = new BasicCorporationInfo(corporation.Info);
             OnUser(applicant, user => user.CorporationEventProcessor.OnRequestRefused(basic));
-            PushReport(applicant, new CorporationRequestRefusedReport(basic));
+            Deliver(applicant, new CorporationRequestRefusedReport(basic));
         }
 
         private static void SetMemberRank(CorporationMemberInfo member, CorporationRank rank)
@@ -935,21 +935,12 @@ namespace StandInServer
         }
 
         /// <summary>
-        /// A report takes the user's next report number.
-        /// </summary>
-        private void PushReport(Account account, Report report)
-        {
-            report.Id = ++account.LastReportNumber;
-            report.IsUnread = true;
-            Push(account, report);
-        }
-
-        /// <summary>
         /// To the user's client, while the user plays.
         /// </summary>
         private void Push(Account account, Notice notice)
         {
-            if (account == null || !account.Ready || !_corporations.Sessions.TryGetValue(account.Id, out var session))
+            var session = account == null ? null : SessionOf(account);
+            if (session == null)
                 return;
             try
             {
