@@ -344,6 +344,11 @@ namespace Player
                 // NTechnologiesScreen: the tree's wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView)
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (null, "_scrollView", new string[0]) },
+                // SendFleetUnitsList.SelectItem: a unit row's GetComponent<UIWidget>() scrolled into the list's panel (ListHelper.ScrollIntoView)
+                { "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.SendFleetUnitsList._shipScrollview", (null, null, new[] { "UIPanel" }) },
+                // EnemyFleetList.CreateItems: Instantiate(_itemPrefab).GetComponent<EnemyFleetItem>() (a spied unit of the target)
+                { "UI.NScreens.EnemyFleetList._itemPrefab", (null, null, new[] { "UI.NScreens.EnemyFleetItem" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -502,8 +507,8 @@ namespace Player
             // a send fleet screen's unit row: its button's click selects the unit (OnButtonClick)
             { "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem", (c, prefab) =>
                 Put(c.gameObject, prefab, "UIButton").GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)c, "OnButtonClick")) },
-            // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>()
-            { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI") },
+            // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>(), and its AnimatedAlpha (LabelsStatesController.HideLabel)
+            { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI", "AnimatedAlpha") },
         };
 
         static GameObject Pool(Component c, string field) =>

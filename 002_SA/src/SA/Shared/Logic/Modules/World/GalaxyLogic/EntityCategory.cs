@@ -31,7 +31,7 @@ namespace SA.Shared.Logic.Modules.World.GalaxyLogic
         PvpPlanet,
         UserAsteroid,
         // the map labels (MapObjectUI) read the categorizer's values under these names: another user's planet, the own one
-        Galaxy = Enemies,
+        Galaxy = EnemyColonies,
         Player = Me,
     }
 }
