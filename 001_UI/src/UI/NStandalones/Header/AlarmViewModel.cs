@@ -28,7 +28,7 @@ namespace UI.NStandalones.Header
         {
             get
             {
-                if (ClosestFlight == null || ClosestFlight.Status != FlightStatusType.Initial)
+                if (ClosestFlight == null || ClosestFlight.Status != FlightStatusType.ToTarget)
                 {
                     return new TimeSpan();
                 }
@@ -121,7 +121,7 @@ namespace UI.NStandalones.Header
 
             // Only started attack flights count; other missions or states never raise the alarm.
             var closestFlights = flights
-                                 .Where(f => f.Status == FlightStatusType.Initial && f.Mission == FlightMissionType.Attack)
+                                 .Where(f => f.Status == FlightStatusType.ToTarget && f.Mission == FlightMissionType.Attack)
                                  .ToArray();
             if (closestFlights.Length == 0)
             {
