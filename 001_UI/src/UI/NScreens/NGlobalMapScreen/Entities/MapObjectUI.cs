@@ -213,8 +213,9 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
                 case EntityCategory.Unknown:
                     Debug.LogError($"{cat} category is not suported");
                     return;
+                case EntityCategory.Empty:
                 case EntityCategory.NPC:
-                    // NPC entities get no label; the label is released instead of drawn.
+                    // Empty cells and NPC entities get no label; the label is released instead of drawn.
                     Uninit();
                     break;
                 case EntityCategory.NpcStation:
