@@ -470,6 +470,14 @@ namespace Player
             // NotificationsWidget: the push type of each switch (PushTypes.Attack, PushTypes.DailyEvents)
             { "UI.NScreens.NotificationsWidget._switchItems[0].NotificationType", "256" },
             { "UI.NScreens.NotificationsWidget._switchItems[1].NotificationType", "2" },
+            // FleetVisualShipFormation: a ship type for each unit that flies (its models are art: blank, so no billboard is drawn)
+            { "FleetVisualController.ShipTypes", "[" + string.Join(",", new[] { "LightFighter", "Cruiser", "Probe", "LightTransport" }.Select(id => "{ \"Id\": \"" + id + "\" }")) + "]" },
+            // FleetVisualController: the formations' appear curves (rising) and their zoom curves (flat)
+            { "FleetVisualController.FormationAppearCurve", @"{ ""keys"": [ { ""time"": 0, ""value"": 0 }, { ""time"": 1, ""value"": 1 } ] }" },
+            { "FleetVisualController.ShipAppearCurve", @"{ ""keys"": [ { ""time"": 0, ""value"": 0 }, { ""time"": 1, ""value"": 1 } ] }" },
+            { "FleetVisualController.zoomFormationScaleCurve", @"{ ""keys"": [ { ""time"": 0, ""value"": 1 }, { ""time"": 1, ""value"": 1 } ] }" },
+            { "FleetVisualController.zoomShipScaleCurve", @"{ ""keys"": [ { ""time"": 0, ""value"": 1 }, { ""time"": 1, ""value"": 1 } ] }" },
+            { "FleetVisualController.zoomShipDistanceCurve", @"{ ""keys"": [ { ""time"": 0, ""value"": 1 }, { ""time"": 1, ""value"": 1 } ] }" },
             // SettingsSlider: the power steps of the battle alert slider (Value indexes them)
             { "UI.NScreens.SettingsSlider._stepValues", "[0, 1000, 10000, 100000]" },
             // SendFleetProbeWidget.SetColorScheme: one colour scheme for each ColorSchemeIndex (default and the three pirate kinds)
