@@ -154,5 +154,28 @@ namespace Tests.Shared
             Assert.Empty(user.Flights.Flights);
             Assert.Equal(4, user.Planets.Planet.Fleet.GetUnitCount("Fighter"));
         }
+    
+        /// <summary>
+        /// The send command flies attacks and spies only: a transport or a reinforcement, even to
+        /// a planet that the sender counts as its own, is refused and nothing leaves the planet
+        /// (the map popup keeps both buttons locked).
+        /// </summary>
+        [Fact]
+        public void ATransportOrAReinforcementIsRefusedAndNothingLeaves()
+        {
+            using var timelines = new TestTimelines();
+            var sender = UserWithEnemy(timelines, 4);
+            var colony = new PlanetId(30, 10);
+            ((UserGalaxy)sender.Galaxy).AddPlanet(new GalaxyPlanet(colony) { UserId = sender.Id, MccLevel = 1 }.ToPlanetDynamicInfo(), false);
+            var metal = sender.Planets.Planet.Resources.Metal;
+            foreach (var mission in new[] { FlightMissionType.Transport, FlightMissionType.Reinforce })
+            {
+                var send = new SendFleetFlightCmd { Units = TestGame.Fighters(2), TargetPlanet = colony, Mission = mission, Resources = new Resources { Metal = 15 }, TimeStart = SharedTime.Instance.Now };
+                Assert.Equal(ErrorCode.Flight_MissionNotSupported, sender.Run(send).ErrorCode);
+            }
+            Assert.Empty(sender.Flights.Flights);
+            Assert.Equal(4, sender.Planets.Planet.Fleet.GetUnitCount("Fighter"));
+            Assert.Equal(metal, sender.Planets.Planet.Resources.Metal, 3);
+        }
     }
 }
