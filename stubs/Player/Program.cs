@@ -503,9 +503,11 @@ namespace Player
                 var planet = Put(Pool(c, "PlanetsPool"), prefab, "UnityEngine.BoxCollider", "Game.GlobalMode.Objects.Entities.HabitableMapEntityCollider");
                 planet.GetComponent<Game.GlobalMode.Objects.Entities.HabitableMapEntityCollider>().HabitableMapEntity = planet.GetComponent<Game.GlobalMode.Objects.Entities.PlanetGlobe>();
                 planet.transform.localPosition = new Vector3(0, -100000, 0); } }, // the pool's template lies out of the map's view: only placed planets take taps
-            // HabitableEntitiesController: PlaceNPC(...).GetComponent<NPCEntity>()
+            // HabitableEntitiesController: PlaceNPC(...).GetComponent<NPCEntity>(), with its collider as the planets have it (a tap names the station)
             { "Game.GlobalMode.Objects.Pools.NPCPool", (c, prefab) => { foreach (var f in new[] { "_antimatterStationPool", "_metalStationPool", "_polymersStationPool" })
-                Put(Pool(c, f), prefab, "Game.GlobalMode.Objects.Entities.NPCEntity"); } },
+                { var npc = Put(Pool(c, f), prefab, "Game.GlobalMode.Objects.Entities.NPCEntity", "UnityEngine.BoxCollider", "Game.GlobalMode.Objects.Entities.HabitableMapEntityCollider");
+                  npc.GetComponent<Game.GlobalMode.Objects.Entities.HabitableMapEntityCollider>().HabitableMapEntity = npc.GetComponent<Game.GlobalMode.Objects.Entities.NPCEntity>();
+                  npc.transform.localPosition = new Vector3(0, -100000, 0); } } },
             // SunVisuals.SetStarColor: two star parts, each a VertexColorer with its mesh and renderer
             { "Game.GlobalMode.Visual.EntityVisuals.SunVisuals", (c, prefab) => ((Game.GlobalMode.Visual.EntityVisuals.SunVisuals)c).starPartsColor = new[] { 0, 1 }
                 .Select(i => Put(Child(c, "starPart" + i, prefab), prefab, "UnityEngine.MeshFilter", "UnityEngine.MeshRenderer", "Game.Common.Visual.VertexColorer")

@@ -108,8 +108,8 @@ namespace StandInServer
         }
 
         /// <summary>
-        /// The user's galaxy holds the other planets of the world as they are now, so that the
-        /// shared flight checks find their targets.
+        /// The user's galaxy holds the other planets and the NPC stations of the world as they are
+        /// now, so that the shared flight checks find their targets.
         /// </summary>
         private void SyncGalaxy(User user)
         {
@@ -120,6 +120,8 @@ namespace StandInServer
                 if (!planet.Id.Equals(user.HomePlanetId))
                     galaxy.AddPlanet(planet.ToPlanetDynamicInfo(), false);
             }
+            foreach (var npc in _world.Npcs)
+                galaxy.CreateAndAddNpcStation(npc, false);
         }
 
         private Account AccountOf(int userId)

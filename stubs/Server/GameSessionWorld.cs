@@ -339,7 +339,7 @@ namespace StandInServer
                     PlanetInfos = known != 0 && known >= timestamp
                         ? new PlanetInfoDynamic[0]
                         : planets.Select(planet => planet.ToPlanetDynamicInfo()).ToArray(),
-                    NpcInfos = new NpcInfo[0],
+                    NpcInfos = _world.Npcs.Where(npc => rect.Contains(npc.PlanetId)).ToArray(),
                     Timestamp = timestamp,
                 };
             }
@@ -357,7 +357,7 @@ namespace StandInServer
             callback(new ZoomInfo
             {
                 PlanetDynamicInfos = planets,
-                NpcInfos = new NpcInfo[0],
+                NpcInfos = _world.Npcs.Where(npc => rect.Contains(npc.PlanetId)).ToArray(),
                 Flights = flights,
             }.MessagePackSerialize());
             Log.Write("game", "GetZoom answered: " + planets.Length + " planets, " + flights.Length + " flights");
@@ -368,7 +368,7 @@ namespace StandInServer
             var planetId = data.MessagePackDeserialize<ClientToGameProtocol.GetPlanetInfoCommand>().PlanetId;
             DynamicInfo info = _world.Planets.TryGetValue(planetId, out var planet)
                 ? planet.ToPlanetDynamicInfo()
-                : new GalaxyPlanet(planetId).ToPlanetDynamicInfo();
+                : (DynamicInfo)_world.Npcs.FirstOrDefault(npc => npc.PlanetId.Equals(planetId)) ?? new GalaxyPlanet(planetId).ToPlanetDynamicInfo();
             callback(info.MessagePackSerialize());
             Log.Write("game", "GetPlanetInfoCommand " + planetId.X + ";" + planetId.Y + " answered");
         }

@@ -12,6 +12,7 @@ using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Modules.World.MapLogic;
 using SA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Logic.Transferable.GalaxyLogic;
 using SA.Shared.Logic.Transferable.MapLogic;
 
 namespace StandInServer
@@ -50,6 +51,21 @@ namespace StandInServer
         /// The rights (UserRights) that the stand-in grants to the user of each name.
         /// </summary>
         public Dictionary<string, UserRights> Rights = new Dictionary<string, UserRights>();
+
+        /// <summary>
+        /// The NPC stations of the map (the shared NpcStation): a position inside a solar that is
+        /// no planet's, the solar, level, faction and power.
+        /// </summary>
+        public List<NpcData> Npcs = new List<NpcData>();
+
+        public sealed class NpcData
+        {
+            public string Id;
+            public string Solar;
+            public int Level;
+            public NpcFaction Faction;
+            public long Power;
+        }
 
         public sealed class SolarData
         {
@@ -166,7 +182,17 @@ namespace StandInServer
 
             Data = JsonConvert.DeserializeObject<WorldData>(File.ReadAllText(Path.Combine(root, "stubs", "Server", "Data", "World.json")));
             Map = new ServerMap(Data);
+            Npcs = Data.Npcs.Select(npc => MapParseUtils.GetPlanetIdFromString(npc.Id)).Zip(Data.Npcs, (id, npc) => new NpcInfo
+            {
+                PlanetId = id, SolarId = MapParseUtils.GetPlanetIdFromString(npc.Solar), Level = npc.Level, Faction = npc.Faction,
+                NpcType = NpcType.Global, Score = npc.Power, NpcId = new Guid(id.X, id.Y, 0, new byte[8]),
+            }).ToList();
         }
+
+        /// <summary>
+        /// The NPC stations, as the map's quads carry them.
+        /// </summary>
+        public List<NpcInfo> Npcs { get; }
 
         public WorldData Data { get; }
 

@@ -64,6 +64,9 @@ namespace Game.GlobalMode
 
             ModeModel.Init(this, ModeController);
             ModeController.Init(this, ModeModel, drawer);
+            // The map's object pools (planets, NPC stations, suns, battles) take their release type
+            // before the first quads place objects on the map.
+            ModeModel.Objects.PreInitWorld();
             _viewPort = ModeController.ViewportController;
             // Requires the model and controller to be initialised first, since the viewport comes
             // from the controller.

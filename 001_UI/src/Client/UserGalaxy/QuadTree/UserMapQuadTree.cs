@@ -21,7 +21,7 @@ namespace Client.UserGalaxy.QuadTree
 			EntityCategory.NPC |
 			EntityCategory.PvpPlanet;
 		private const EntityCategory NPCLimitedCategories =
-			EntityCategory.NPC;
+			EntityCategory.NPC | EntityCategory.NpcStation;
 
 		public readonly int EntitiesToGetFromEachQuad;
 		public readonly int EntitiesToShow;

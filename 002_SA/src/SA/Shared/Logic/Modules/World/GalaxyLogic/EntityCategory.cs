@@ -22,8 +22,9 @@ namespace SA.Shared.Logic.Modules.World.GalaxyLogic
         Enemies,
         EnemyColonies,
         Me,
-        NpcPlanets,
-        NpcStation,
+        // the categorizer's NPC entity: the station that the map's popup and labels show (NpcStation)
+        NpcPlanets = NpcStation,
+        NpcStation = 14,
         OthersPlayers,
         OwnFleets,
         OwnTargeting,
