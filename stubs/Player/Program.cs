@@ -349,6 +349,10 @@ namespace Player
                 { "UI.NScreens.SendFleetUnitsList._shipScrollview", (null, null, new[] { "UIPanel" }) },
                 // EnemyFleetList.CreateItems: Instantiate(_itemPrefab).GetComponent<EnemyFleetItem>() (a spied unit of the target)
                 { "UI.NScreens.EnemyFleetList._itemPrefab", (null, null, new[] { "UI.NScreens.EnemyFleetItem" }) },
+                // AgressorWidget (the user's own aggressor time after an attack): no code holds it, the header's prefab carries it
+                { "UI.NStandalones.Header.HeaderStandaloneWidgetView", (null, null, new[] { "UI.NScreens.AgressorWidget" }) },
+                { "UI.NScreens.AgressorWidget._timeLabel", (null, "_content", new string[0]) },
+                { "UI.NScreens.AgressorWidget._showTooltipButton", (null, "_content", new string[0]) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
