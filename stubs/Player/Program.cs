@@ -116,7 +116,7 @@ namespace Player
                 // FlightBoostItem.Start: GetComponent<TooltipVisibilityController>()
                 { "UI.NScreens.NMccScreen.Widgets.FlightBoostItem", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.TooltipVisibilityController" }) },
                 // LanguageSelectionSettings.Setup: the item prefab's GetComponent<LanguageSelectionButton>()
-                { "UI.NScreens.LanguageSelectionSettings._buttonPrefab", (null, null, new[] { "UI.NScreens.LanguageSelectionButton" }) },
+                { "UI.NScreens.LanguageSelectionSettings._buttonPrefab", (null, null, new[] { "UI.NScreens.LanguageSelectionButton", "UIWidget" }) },
                 // LanguageChatSelectionSettings.CreateButton: the item prefab's GetComponent<UIToggle>(), GetComponent<LanguageSelectionButton>()
                 { "LanguageChatSelectionSettings._buttonGO", (null, null, new[] { "UIToggle", "UI.NScreens.LanguageSelectionButton" }) },
                 // NBoostsDefaultView.CreateCategory: the item's GetComponent<UIWidget>()
@@ -344,6 +344,19 @@ namespace Player
                 // NTechnologiesScreen: the tree's wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView)
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (null, "_scrollView", new string[0]) },
+                // SettingsSubScreenView: each page's controls lie in its section (_screenModes[(int)SettingsMode]): the main page's
+                // buttons, the language page's system and chat buttons, the avatar, system language and chat region selections
+                { "UI.NScreens.SettingsSubScreenView._buttonEditAvatar", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._languageButton", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._parametersButton", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._communityButton", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._supportButton", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._notificationsButton", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._languageSystemButton", (null, ".screenModes1", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._languageChatButton", (null, ".screenModes1", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._avatarSelection", (null, ".screenModes4", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._languageSelection", (null, ".screenModes6", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._languageChatSelection", (null, ".screenModes7", new string[0]) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -468,6 +481,8 @@ namespace Player
             { "UI.NScreens.SettingsSlider._stepValues", "[0, 1000, 10000, 100000]" },
             // SendFleetProbeWidget.SetColorScheme: one colour scheme for each ColorSchemeIndex (default and the three pirate kinds)
             { "UI.NWidgets.SendFleetProbeWidget._colorSchemes", "[" + string.Join(",", Enumerable.Repeat(@"{ ""OutlineColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""LightColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""RadarColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 } }", 4)) + "]" },
+            // LanguageSelectionButton: the language list's toggles are one group (one language chosen)
+            { "UI.NScreens.LanguageSelectionButton._toggle.group", "4" },
         };
 
         /// <summary>What the scene files put on the objects around a component (keyed by its type), that the code takes by
