@@ -5,6 +5,7 @@
 //   click PATH         NGUI's click on the object (UICamera.Click: press, select, release, click)
 //   type PATH TEXT     a tap on the UIInput, the keyboard types TEXT and submits it (UIInput.Type)
 //   tap PATH           a touch on the world object's collider, where the main camera shows it (Input.Tap: began, ended)
+//   drag PATH VALUE    a slider's thumb dragged to VALUE (0 to 1)
 //   back               the device's back key (Input.PressKey(Escape): down, then up)
 //   wait SECONDS       the frames run that long before the next line
 // PATH: object names from the root object, '/'-separated; siblings that share a name are told apart by name[i]
@@ -86,7 +87,21 @@ namespace Player
                     return;
                 }
                 case "tap": Tap(rest); return;
-                default: Say("  unknown command (look, click PATH, type PATH TEXT, tap PATH, back, wait SECONDS)"); return;
+                case "drag":
+                {
+                    // a slider's thumb dragged to VALUE (0 to 1): the slider reports the values it passes, as NGUI does while dragging
+                    var cut = rest.LastIndexOf(' ');
+                    var go = Resolve(cut > 0 ? rest.Substring(0, cut) : rest);
+                    if (go == null) return;
+                    var slider = go.GetComponent<UISlider>();
+                    if (slider == null || !float.TryParse(rest.Substring(cut + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out var to))
+                    { Say("  drag takes a slider's PATH and a VALUE from 0 to 1"); return; }
+                    var from = slider.value;
+                    for (var i = 1; i <= 10; i++) slider.value = Mathf.Lerp(from, to, i / 10f);
+                    Say("  dragged to " + Shows(go));
+                    return;
+                }
+                default: Say("  unknown command (look, click PATH, type PATH TEXT, tap PATH, drag PATH VALUE, back, wait SECONDS)"); return;
             }
         }
 

@@ -357,6 +357,12 @@ namespace Player
                 { "UI.NScreens.SettingsSubScreenView._avatarSelection", (null, ".screenModes4", new string[0]) },
                 { "UI.NScreens.SettingsSubScreenView._languageSelection", (null, ".screenModes6", new string[0]) },
                 { "UI.NScreens.SettingsSubScreenView._languageChatSelection", (null, ".screenModes7", new string[0]) },
+                // RateUsSubScreenView: the offer's buttons, the questions and the store button lie in their sections (_screenModes[(int)RateUsMode])
+                { "UI.NScreens.RateUsSubScreenView._buttonLetsStart", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.RateUsSubScreenView._buttonNoThanks", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.RateUsSubScreenView._questionState", (null, ".screenModes1", new string[0]) },
+                { "UI.NScreens.RateUsSubScreenView._buttonGoToStore", (null, ".screenModes2", new string[0]) },
+                { "UI.NScreens.RateUsSubScreenView._buttonOk", (null, ".screenModes3", new string[0]) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -582,6 +588,14 @@ namespace Player
             { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
             // NSubsequentsSubScreen.ActivateContents: UpdateAnchors on both DescriptionBasedWidgets
             { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentsSubScreen.DescriptionBasedWidgets", 2 },
+            // RateUsSubScreenViewStateController.SwitchMode: one section for each RateUsMode (offer, questions, store, next time)
+            { "UI.NScreens.RateUsSubScreenViewStateController._screenModes", 4 },
+            // RateUsSubScreenQuestionState: two questions (the graphics and the gameplay reward), a light for each of five stars
+            { "UI.NScreens.RateUsSubScreenQuestionState._questionWidgets", 2 },
+            { "UI.NScreens.RateUsSubScreenQuestionState._lightSprites", 5 },
+            // RateUsSubScreenView: the two rewards' notices (widgets[0], widgets[1]) and its close button
+            { "UI.NScreens.RateUsSubScreenView.widgets", 2 },
+            { "UI.NScreens.RateUsSubScreenView._buttonsClose", 1 },
         };
 
         /// <summary>Child objects that the scene files give a field's object, keyed "Type.field": how many, and the components
