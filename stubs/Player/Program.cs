@@ -276,7 +276,7 @@ namespace Player
                 // the base screen's buff panel holds the shield buff item (NBuffItem: its button opens the boost categories)
                 { "UI.NScreens.NLocalMapScreen.BaseScreen._buffPanel", (null, null, new[] { "UI.NWidgets.NMisc.NBuffItem" }) },
                 // the base screen holds the reward centre's button (RewardCenterButton: its own button opens the screen)
-                { "UI.NScreens.NLocalMapScreen.BaseScreen", (null, null, new[] { "UI.NScreens.RewardCenterButton" }) },
+                { "UI.NScreens.NLocalMapScreen.BaseScreen", (null, null, new[] { "UI.NScreens.RewardCenterButton", "UI.NScreens.NLocalMapScreen.BaseLeftMenuWidget" }) },
                 // ShopScreenView: the wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView), and
                 // each row is a widget (its GetComponent<UIRect>())
                 { "UI.NScreens.NShopScreen.ShopScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
@@ -363,6 +363,8 @@ namespace Player
                 { "UI.NScreens.RateUsSubScreenView._questionState", (null, ".screenModes1", new string[0]) },
                 { "UI.NScreens.RateUsSubScreenView._buttonGoToStore", (null, ".screenModes2", new string[0]) },
                 { "UI.NScreens.RateUsSubScreenView._buttonOk", (null, ".screenModes3", new string[0]) },
+                // BaseLeftMenuWidget: the merge news button lies in the object that the widget shows while there is news
+                { "UI.NScreens.NLocalMapScreen.BaseLeftMenuWidget.ButtonNewsServer", (null, "ButtonNewsGameObject", new string[0]) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -596,6 +598,8 @@ namespace Player
             // RateUsSubScreenView: the two rewards' notices (widgets[0], widgets[1]) and its close button
             { "UI.NScreens.RateUsSubScreenView.widgets", 2 },
             { "UI.NScreens.RateUsSubScreenView._buttonsClose", 1 },
+            // MergeServerPopUpScreenViewStateController.SwitchMode: one section for each MergeUserMode (single, corporate)
+            { "MergeServerPopUpScreenViewStateController._screenModes", 2 },
         };
 
         /// <summary>Child objects that the scene files give a field's object, keyed "Type.field": how many, and the components

@@ -145,15 +145,17 @@ namespace StandInServer
 
         /// <summary>
         /// The user holds the rights that the world's data grants to its name (none when it names
-        /// no rights for it).
+        /// no rights for it), and is merged when the world's data names it among the merged users.
         /// </summary>
         public void ApplyRights(World world)
         {
             world.Data.Rights.TryGetValue(Name ?? string.Empty, out var rights);
+            Info.SystemModule.IsMerged = world.Data.Merged.Contains(Name);
             var user = GetUser(world);
             if (user != null)
             {
                 user.Rights = rights;
+                user.IsMerged = Info.SystemModule.IsMerged;
                 Save();
             }
             else

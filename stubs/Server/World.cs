@@ -51,6 +51,11 @@ namespace StandInServer
         /// </summary>
         public Dictionary<string, UserRights> Rights = new Dictionary<string, UserRights>();
 
+        /// <summary>
+        /// The names of the users who came with a server merged into this one (User.IsMerged).
+        /// </summary>
+        public List<string> Merged = new List<string>();
+
         public sealed class SolarData
         {
             public string Id;
