@@ -5,8 +5,9 @@
 // and standalone-widget prefabs the same way, and drives the frames in real time until Application.Quit or for
 // --seconds N; between frames it runs the user's input (Input.cs: lines from --input FILE and from standard input).
 // Everything the client logs goes to stdout.
-// Usage (from the repository's root): dotnet run --project stubs/Player -- [--seconds N] [--input FILE] [--data DIR]
-// (--data: the persistent data folder, .player-data/ by default; another folder plays as another user)
+// Usage (from the repository's root): dotnet run --project stubs/Player -- [--seconds N] [--input FILE] [--data DIR] [--platform P]
+// (--data: the persistent data folder, .player-data/ by default; another folder plays as another user; --platform:
+// the device the player is built for, Android or IPhonePlayer, the host's own by default)
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -365,6 +366,8 @@ namespace Player
                 { "UI.NScreens.RateUsSubScreenView._buttonOk", (null, ".screenModes3", new string[0]) },
                 // BaseLeftMenuWidget: the merge news button lies in the object that the widget shows while there is news
                 { "UI.NScreens.NLocalMapScreen.BaseLeftMenuWidget.ButtonNewsServer", (null, "ButtonNewsGameObject", new string[0]) },
+                // SocialNetworksSettings: the settings' main page shows the avatar and a sign-in button for each network
+                { "UI.NScreens.SettingsSubScreenViewStateController._screenModes[0]", (null, null, new[] { "UI.NScreens.SocialNetworksSettings" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -752,6 +755,9 @@ namespace Player
             var input = i >= 0 && i + 1 < args.Length ? Path.GetFullPath(args[i + 1]) : null;
             i = Array.IndexOf(args, "--data");
             var data = i >= 0 && i + 1 < args.Length ? Path.GetFullPath(args[i + 1]) : null;
+            // --platform: the device the player is built for (Android, IPhonePlayer; the host's own by default)
+            i = Array.IndexOf(args, "--platform");
+            if (i >= 0 && i + 1 < args.Length) Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[i + 1]);
 
             var root = FindRoot();
             EngineLoop.DataRoot = data ?? Path.Combine(root, ".player-data");

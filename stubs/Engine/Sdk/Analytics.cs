@@ -1,6 +1,7 @@
 // Stand-ins for the analytics SDKs that the project calls: Facebook (Facebook.Unity.FB), Firebase (Firebase.Analytics),
 // AppsFlyer (AppsFlyer, AppsFlyerTrackerCallbacks) and Google Analytics v4 (GoogleAnalyticsV4 and its hit builders).
 // Nothing is sent anywhere: events are kept in memory (Logged/Tracked/Hits lists) and written to the debug log.
+// Facebook's sign-in signs nobody in: its dialog answers cancelled.
 // AppsFlyer answers loadConversionData by calling the tracker back with an organic install on the next frame.
 using System;
 using System.Collections.Generic;
@@ -9,14 +10,28 @@ using UnityEngine;
 
 namespace Facebook.Unity
 {
-    /// <summary>The Facebook SDK is never initialised on the host (nothing calls FB.Init), so callers skip it.</summary>
+    /// <summary>The Facebook SDK: initialised by FB.Init; its sign-in signs nobody in (the dialog answers cancelled).</summary>
     public static class FB
     {
         public static readonly List<(string name, float? value, Dictionary<string, object> parameters)> Logged = new List<(string, float?, Dictionary<string, object>)>();
-        public static bool IsInitialized => false;
+        public static bool IsInitialized { get; private set; }
+        public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
+        public static void Init(InitDelegate onInitComplete) { IsInitialized = true; EngineLoop.Post(() => onInitComplete?.Invoke()); }
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
+        {
+            Debug.Log("[Facebook] sign-in asked for " + string.Join(", ", permissions) + ": cancelled (the stand-in signs nobody in)");
+            EngineLoop.Post(() => callback?.Invoke(new LoginResult { Cancelled = true }));
+        }
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null) => Logged.Add((logEvent, valueToSum, parameters));
         public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null) => Logged.Add(("fb_mobile_purchase", logPurchase, parameters));
     }
+
+    public delegate void InitDelegate();
+    public delegate void FacebookDelegate<T>(T result) where T : IResult;
+    public interface IResult { string Error { get; } bool Cancelled { get; } }
+    public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
+    public sealed class LoginResult : ILoginResult { public string Error { get; set; } public bool Cancelled { get; set; } public AccessToken AccessToken { get; set; } }
+    public sealed class AccessToken { public static AccessToken CurrentAccessToken { get; private set; } public string UserId { get; private set; } }
 }
 
 namespace Firebase.Analytics

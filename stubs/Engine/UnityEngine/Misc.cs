@@ -656,8 +656,8 @@ namespace UnityEngine.SocialPlatforms
         public bool isFriend => false;
         public UserState state => UserState.Offline;
         public Texture2D image => null;
-        public void Authenticate(Action<bool> callback) => callback?.Invoke(false);
-        public void Authenticate(Action<bool, string> callback) => callback?.Invoke(false, "no social platform");
+        public void Authenticate(Action<bool> callback) => Authenticate((ok, error) => callback?.Invoke(ok));
+        public void Authenticate(Action<bool, string> callback) { Debug.Log("[Social] sign-in: refused (no social platform signs anyone in)"); callback?.Invoke(false, "no social platform"); }
         public void LoadFriends(Action<bool> callback) => callback?.Invoke(false);
         public IUserProfile[] friends => new IUserProfile[0];
         public bool authenticated => false;

@@ -5,8 +5,9 @@ using SA.Common.Versioning;
 namespace Core.SocialNetworks
 {
     /// <summary>
-    /// Facebook sign-in. The network is usable only once the Facebook SDK is initialised; until then
-    /// Init and both authenticate calls report failure.
+    /// Facebook sign-in through the Facebook SDK: Init initialises it, the automatic sign-in takes the
+    /// one the SDK holds, the manual one shows Facebook's dialog. Until the SDK is initialised, both
+    /// authenticate calls report failure.
     /// </summary>
     public class MainFacebook : ISocialNetwork
     {
@@ -31,21 +32,51 @@ namespace Core.SocialNetworks
 
         public void Init(bool debug, Action<bool> callback)
         {
-            Inited = FB.IsInitialized;
+            if (FB.IsInitialized)
+            {
+                OnInited(callback);
+                return;
+            }
+
+            FB.Init(() => OnInited(callback));
+        }
+
+        /// <summary>
+        /// Takes the sign-in that the SDK already holds, without showing Facebook's dialog.
+        /// </summary>
+        public void AutoAuthenticate(Action<bool> callback)
+        {
             if (callback != null)
             {
-                callback(Inited);
+                callback(Inited && LoggedIn);
             }
         }
 
-        public void AutoAuthenticate(Action<bool> callback)
-        {
-            Authenticate(callback);
-        }
-
+        /// <summary>
+        /// Asks the user to sign in through Facebook's dialog.
+        /// </summary>
         public void ManualAuthenticate(Action<bool> callback)
         {
-            Authenticate(callback);
+            if (!Inited)
+            {
+                if (callback != null)
+                {
+                    callback(false);
+                }
+
+                return;
+            }
+
+            isLastFBActivity = true;
+            FB.LogInWithReadPermissions(new[] { "public_profile" }, result =>
+            {
+                isLastFBActivity = false;
+                TakeSignIn(result.Cancelled || !string.IsNullOrEmpty(result.Error) ? null : result.AccessToken);
+                if (callback != null)
+                {
+                    callback(LoggedIn);
+                }
+            });
         }
 
         public void Logout()
@@ -61,13 +92,21 @@ namespace Core.SocialNetworks
             Inited = false;
         }
 
-        private void Authenticate(Action<bool> callback)
+        private void OnInited(Action<bool> callback)
         {
-            isLastFBActivity = false;
+            Inited = FB.IsInitialized;
+            TakeSignIn(FB.IsLoggedIn ? AccessToken.CurrentAccessToken : null);
             if (callback != null)
             {
-                callback(Inited && LoggedIn);
+                callback(Inited);
             }
+        }
+
+        private void TakeSignIn(AccessToken token)
+        {
+            LoggedIn = token != null;
+            UserId = token != null ? token.UserId : string.Empty;
+            UserName = string.Empty;
         }
     }
 }
