@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using QUATELOR.Localization;
+using SA.Common.SharedProviders;
 using GameSettings;
 using SA.Resources;
 using Xunit;
@@ -32,11 +35,47 @@ namespace Tests.Client
                 Assert.Equal(ResourceLoaderType.Cdn, settings.ResourceLoaderType);
                 Assert.Equal(60f, settings.CommonTaskTimeout);
                 Assert.True(settings.CauseReloadOnLocalCommandError);
+                // the Facebook app and the platforms' sign-in that MainSocialNetworks offers on a phone
+                Assert.False(string.IsNullOrEmpty(settings.SocialNetworks.FacebookAppId));
+                Assert.True(settings.SocialNetworks.GpgsEnabled && settings.SocialNetworks.GameCenterEnabled);
             }
             finally
             {
                 UnityEngine.Resources.Root = previous;
             }
+        }
+
+        [Fact]
+        public void EachShippedLanguageHasItsCommonAndSystemStringsWithTheKeysOfEnglish()
+        {
+            // LoginTaskLoadStrings fails the login when the chosen language lacks either file
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "001_UI", "Resources")))
+            {
+                dir = dir.Parent;
+            }
+
+            SharedJson.SetConverter(new global::Client.SharedProviders.ClientSharedJson()); // as the start scene reads them
+            var folder = Path.Combine(dir.FullName, "001_UI", "Resources", "EmbeddedSettings", "Localization");
+            var languages = Directory.GetFiles(folder, "Strings_*.json").Select(f => Path.GetFileNameWithoutExtension(f).Substring("Strings_".Length)).ToList();
+            Assert.Contains("en", languages);
+            Assert.True(languages.Count > 1);
+            foreach (var prefix in new[] { "Strings_", "SystemStrings_" })
+            {
+                var english = Keys(Path.Combine(folder, prefix + "en.json"));
+                foreach (var language in languages)
+                {
+                    var file = Path.Combine(folder, prefix + language + ".json");
+                    Assert.True(File.Exists(file), file);
+                    Assert.Equal(english, Keys(file));
+                }
+            }
+        }
+
+        private static string[] Keys(string file)
+        {
+            var collection = SharedJson.Deserialize<NStringsCollection>(File.ReadAllText(file));
+            return collection.Values.Keys.OrderBy(k => k).ToArray();
         }
     }
 }

@@ -1,4 +1,8 @@
+using System;
+using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
+using SA.Shared.Logic.Modules.UserLogic.Items;
+using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
@@ -51,6 +55,25 @@ namespace Tests.Shared
 
             Assert.True(user.MergeBreakingNewsSeen);
             Assert.False(user.MergeNewsSeen);
+            // kept in the stored user, so that the next login shows the news no more
+            Assert.True(user.ToInfo().StatsModule.MergeBreakingNewsSeen);
+        }
+
+        [Fact]
+        public void ARewardsPremiumPackIsCollectedByItsEmptyIdAndPaysItsQuantity()
+        {
+            // the welcome reward's premium pack: collecting it (75 premium or more) is what calls the rate-us screen
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var pack = new CustomPremiumPackInfo { TypeId = "CustomPremium", Count = 100, Quantity = 100 };
+            user.Inventory.Rewards.Add(new CustomReward(5, "Reward_Welcome", new ItemInfo[] { pack }, DateTime.UtcNow));
+
+            Assert.Equal(ErrorCode.Item_Null, user.Run(new ApplyRewardItemCmd { RewardId = 6, ItemId = null }).ErrorCode);
+            Assert.True(user.Run(new ApplyRewardItemCmd { RewardId = 5, ItemId = null }).Success);
+
+            Assert.Equal(100u, user.PremiumModule.Total);
+            Assert.Empty(user.Inventory.Rewards);
         }
 
         [Fact]
