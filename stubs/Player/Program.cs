@@ -344,6 +344,13 @@ namespace Player
                 // NTechnologiesScreen: the tree's wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView)
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (null, "_scrollView", new string[0]) },
+                // LeagueChestTexture.Setup: the league's chest prefab's GetComponent<LeagueChestRenderObject>() (its RenderTexture:
+                // GetComponentInChildren<UIRenderTexture>())
+                { "UI.NScreens.LeagueScreen.LeagueChestTexture._chestPrefabs", (null, null, new[] { "UI.NScreens.LeagueChestRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
+                // LeagueRewardList.GetItem: each copy of the reward tile template's GetComponent<RewardItemFxContainer>()
+                { "UI.NScreens.LeagueRewardScreen.LeagueRewardList._rewardItemPrefab", (null, null, new[] { "UI.NScreens.LeagueRewardScreen.RewardItemFxContainer", "UIWidget" }) },
+                // LeagueRewardList.SetWidgetHeight, GetVerticalOffset: the list's GetComponent<UIWidget>()
+                { "UI.NScreens.LeagueRewardScreen.LeagueRewardList", (null, null, new[] { "UIWidget" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -378,6 +385,8 @@ namespace Player
             // the scene's item prototype is a prefab, and its widget is the wrap content's own, not children of it
             "QUATELOR.Widgets.WrapContent.NWrapContent.WrapItemPrototype",
             "QUATELOR.Widgets.WrapContent.NWrapContent._widget",
+            // the chest screen's reward tile template (LeagueRewardList.GetItem copies it)
+            "UI.NScreens.LeagueRewardScreen.LeagueRewardList._rewardItemPrefab",
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -402,6 +411,8 @@ namespace Player
             "Game.GlobalMode.Objects.Pools.ObjectsPool",
             // MapObjectPopupContextMenuMenu._mapObjectButtons: each action button shows its own action
             "MapObjectPopupContextMenuButton",
+            // the chest screen's reward tiles: each copy shows its own reward
+            "UI.NScreens.LeagueRewardScreen.RewardItemFxContainer",
         };
 
         /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>
@@ -567,6 +578,8 @@ namespace Player
             { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
             // NSubsequentsSubScreen.ActivateContents: UpdateAnchors on both DescriptionBasedWidgets
             { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentsSubScreen.DescriptionBasedWidgets", 2 },
+            // LeagueChestTexture.Setup: one chest prefab for each league level, indexed by the level
+            { "UI.NScreens.LeagueScreen.LeagueChestTexture._chestPrefabs", 6 },
         };
 
         /// <summary>Child objects that the scene files give a field's object, keyed "Type.field": how many, and the components
@@ -619,6 +632,8 @@ namespace Player
             { "UI.NScreens.NCheatsScreen.CheatsScreen/GlobalTabButton", "ButtonUserGlobalHandler" },
             { "UI.NScreens.NCheatsScreen.CheatsScreen/DebugTabButton", "ButtonDebugHandler" },
             { "UI.NScreens.NCheatsScreen.CheatsScreen/StatesTabButton", "ButtonPreparedStatesHandler" },
+            // LeagueGetRewardSubScreenView.GetReward: the chest screen's collect button (its _buttonGetReward object) opens the chest
+            { "UI.NScreens.LeagueGetRewardSubScreen.LeagueGetRewardSubScreenView/buttonGetReward", "GetReward" },
         };
 
         /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
