@@ -187,9 +187,10 @@ namespace StandInServer
         /// The purchase must name a promo that the user holds and has not bought; the stand-in
         /// checks no store receipt, so even then it is answered as not paid.
         /// </summary>
-        private VoidResult CheckPromoPurchase(ClientToGameProtocol.BuyPromo request)
+        private VoidResult CheckPromoPurchase(ClientToGameProtocol.BuyPromo request) => CheckPromoPurchase(CurrentUser(), request);
+
+        public static VoidResult CheckPromoPurchase(User user, ClientToGameProtocol.BuyPromo request)
         {
-            var user = CurrentUser();
             if (user == null)
                 return VoidResult.CreateFailed(ResultErrorCode.None, "Not verified");
             if (!user.PromoModule.Contains(request.PromoId) || user.PromoModule.IsBought(request.PromoId))
