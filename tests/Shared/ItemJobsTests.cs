@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Core.Purchasing;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Items;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
 using SA.Shared.Logic.Modules.UserLogic.VisualEvents;
@@ -11,6 +13,7 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.Quests;
 using SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived;
+using UI.NScreens.NShopScreen;
 using UnityEngine;
 using Xunit;
 
@@ -66,6 +69,35 @@ namespace Tests.Shared
             Assert.Equal(3, user.Inventory.GetItemCount("Metal_Pack"));
             Assert.Equal(1, user.Inventory.GetItemCount("Shield_Bought"));
             Assert.Equal(ErrorCode.Item_Null, user.Run(new ApplyItemCmd { Id = "Chest_League" }).ErrorCode);
+        }
+
+        /// <summary>
+        /// The inventory shows a chest that a reward gave in one tab (its row opens the chest screen), and a corporate
+        /// chest of a rank stays shut for a user outside a corporation.
+        /// </summary>
+        [Fact]
+        public void AClaimedChestHasItsInventoryTabAndACorporateChestOpensOnlyInACorporation()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var items = new ItemInfo[] { new NormalItemInfo { Id = "Metal_Pack", Count = 3 } };
+            user.Inventory.GiveReward("league", new ItemInfo[]
+            {
+                new CustomChestItemInfo { Id = "Chest_Silver", TypeId = "CustomChest", Count = 1, League = "Silver", Items = items },
+                new CustomChestItemInfo { Id = "Chest_Corporate", TypeId = "CustomChest", Count = 1, League = "Bronze", Rank = 3, IsCorporate = true, Items = items },
+            });
+            var reward = user.Inventory.Rewards.Single().Id;
+            Assert.True(user.Run(new ApplyRewardItemCmd { RewardId = reward, ItemId = "Chest_Silver" }).Success);
+            Assert.True(user.Run(new ApplyRewardItemCmd { RewardId = reward, ItemId = "Chest_Corporate" }).Success);
+
+            var type = ((CustomChestItem)user.Inventory.FindItem("Chest_Silver")).GetItemParams().Type;
+            var tabs = Enum.GetValues<ShopScreenViewParams.CategoryTab>()
+                .Where(tab => new ShopScreenViewParams(ShopScreenViewParams.HeaderTab.Inventory, tab, null).ItemTypes.Contains(type));
+            Assert.Equal(new[] { ShopScreenViewParams.CategoryTab.Battle }, tabs);
+
+            Assert.Equal(ErrorCode.Chest_NotInCorporation, user.Run(new ApplyItemCmd { Id = "Chest_Corporate" }).ErrorCode);
+            Assert.Equal(0, user.Inventory.GetItemCount("Metal_Pack"));
         }
 
         [Fact]
