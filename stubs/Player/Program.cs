@@ -351,6 +351,8 @@ namespace Player
                 { "UI.NScreens.LeagueRewardScreen.LeagueRewardList._rewardItemPrefab", (null, null, new[] { "UI.NScreens.LeagueRewardScreen.RewardItemFxContainer", "UIWidget" }) },
                 // LeagueRewardList.SetWidgetHeight, GetVerticalOffset: the list's GetComponent<UIWidget>()
                 { "UI.NScreens.LeagueRewardScreen.LeagueRewardList", (null, null, new[] { "UIWidget" }) },
+                // NShopItem.TryDisplayButtonApply: a locked chest's line lies on its notificator button (shown only for that chest)
+                { "UI.NScreens.NShopScreen.NShopItem.LabelItemNotificator", (null, "ButtonNotificator", new string[0]) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
