@@ -5,6 +5,8 @@
 //   click PATH         NGUI's click on the object (UICamera.Click: press, select, release, click)
 //   type PATH TEXT     a tap on the UIInput, the keyboard types TEXT and submits it (UIInput.Type)
 //   tap PATH           a touch on the world object's collider, where the main camera shows it (Input.Tap: began, ended)
+//   drag X1 Y1 X2 Y2   one finger moves over the screen from (X1, Y1) to (X2, Y2) in pixels (Input.Swipe: began, moved, ended)
+//   pinch SCALE        two fingers about the screen's centre move apart (SCALE > 1, zoom in) or together (< 1, zoom out)
 //   back               the device's back key (Input.PressKey(Escape): down, then up)
 //   wait SECONDS       the frames run that long before the next line
 // PATH: object names from the root object, '/'-separated; siblings that share a name are told apart by name[i]
@@ -86,7 +88,23 @@ namespace Player
                     return;
                 }
                 case "tap": Tap(rest); return;
-                default: Say("  unknown command (look, click PATH, type PATH TEXT, tap PATH, back, wait SECONDS)"); return;
+                case "drag":
+                {
+                    var v = rest.Split(' ').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+                    Input.Swipe(new[] { new Vector2(v[0], v[1]) }, new[] { new Vector2(v[2], v[3]) }, 10);
+                    Say("  drag from (" + v[0] + ", " + v[1] + ") to (" + v[2] + ", " + v[3] + ") over 10 frames");
+                    return;
+                }
+                case "pinch":
+                {
+                    var scale = float.Parse(rest, CultureInfo.InvariantCulture);
+                    var c = new Vector2(Screen.width / 2f, Screen.height / 2f);
+                    var d = new Vector2(Screen.height / 8f, 0);
+                    Input.Swipe(new[] { c - d, c + d }, new[] { c - d * scale, c + d * scale }, 10);
+                    Say("  pinch about (" + c.x + ", " + c.y + "), the fingers " + (scale > 1 ? "apart" : "together") + " by " + scale + " over 10 frames");
+                    return;
+                }
+                default: Say("  unknown command (look, click PATH, type PATH TEXT, tap PATH, drag X1 Y1 X2 Y2, pinch SCALE, back, wait SECONDS)"); return;
             }
         }
 
@@ -172,6 +190,7 @@ namespace Player
                 sb.Append("  ").Append(kind).Append(' ').Append(c.GetType().Name).Append('\n');
                 Tree(c.transform, 2, sb);
             }
+            if (Camera.main is Camera main) sb.Append("  main camera ").Append(Path(main.gameObject)).Append(" at ").Append(main.transform.position).Append('\n');
             var world = Object.FindObjectsOfType<Collider>().Where(c => c.enabled && c.GetComponentInParent<UIRoot>() == null).ToList();
             if (world.Count > 0)
             {

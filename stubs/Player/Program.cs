@@ -72,6 +72,8 @@ namespace Player
                     "UI.NScreens.NGlobalMapScreen.InputSignalsHandler", "UI.NScreens.NGlobalMapScreen.InputReceiver" }) },
                 // GlobalMapCameraViewport.Init: GetComponent<GlobalMapCameraTouchController>() (touch input)
                 { "Game.GlobalMode.Behaviour.Controllers.ModeController.ViewportController", (null, null, new[] { "Game.GlobalMode.Viewport.GlobalMapCameraTouchController" }) },
+                // GlobalMapCameraViewport.Init: the map camera's parent is the container that moves over the map
+                { "Game.GlobalMode.GlobalMapModeModel.MapCamera", (null, ".CameraContainer", new string[0]) },
                 // ObjectsPool.Init: each pooled prefab carries a PoolObjectBehaviour
                 { "Game.GlobalMode.Objects.Pools.ObjectsPool.Prefab", (null, null, new[] { "Game.GlobalMode.Objects.Pools.PoolObjectBehaviour" }) },
                 // LocalMapGameMode.Init: GetComponent<LocalMapModeModel>(), GetComponent<LocalMapModeControllers>()
@@ -344,6 +346,10 @@ namespace Player
                 // NTechnologiesScreen: the tree's wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView)
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (null, "_scrollView", new string[0]) },
+                // BookmarkSlotsView: the slot list's wrap content lies in the scroll view's panel; each row is a widget
+                { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView", (null, null, new[] { "UIWidget" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -356,6 +362,8 @@ namespace Player
             { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityList._wrapContent", (4, "UI.NScreens.LeagueScreen.Widgets.LeagueEntityItem") },
             // RewardCenterList.OnInitializeItem: each row's GetComponent<RewardContainer>()
             { "UI.NScreens.RewardCenterList._wrapContent", (2, "UI.NScreens.RewardContainer") },
+            // BookmarkSlotsView.ItemInitializing: each row's GetComponent<BookmarkSearchItemView>() (a bookmark, an empty or a buy slot)
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._wrapContent", (4, "UI.NWidgets.V2.BookmarkSearchItemView") },
         };
 
         /// <summary>Lists of components that the scene fills with the rows of another field's object, keyed "Type.field": that field.</summary>
@@ -374,6 +382,8 @@ namespace Player
             "UI.NScreens.RewardContainer._itemPrefab",
             "UI.NScreens.UnitPresetList._itemPrefab",
             "UI.NScreens.NQuestScreenV2View._questPref",
+            // ReportsListView.Rebuild: Instantiate(_itemPrefab) for each row of the reports list
+            "UI.NScreens.ReportsListView._itemPrefab",
             // NWrapContent.Init takes every child as a row (ShopScreenView.OnItemInitialize: GetComponent<NShopItem>()):
             // the scene's item prototype is a prefab, and its widget is the wrap content's own, not children of it
             "QUATELOR.Widgets.WrapContent.NWrapContent.WrapItemPrototype",
@@ -402,6 +412,10 @@ namespace Player
             "Game.GlobalMode.Objects.Pools.ObjectsPool",
             // MapObjectPopupContextMenuMenu._mapObjectButtons: each action button shows its own action
             "MapObjectPopupContextMenuButton",
+            // ReportsListView's rows: each copy shows its own report
+            "UI.NScreens.ReportsListItem",
+            // BookmarkSlotsView's rows: each shows its own slot
+            "UI.NWidgets.V2.BookmarkSearchItemView",
         };
 
         /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>
@@ -466,6 +480,10 @@ namespace Player
             { "UI.NScreens.NotificationsWidget._switchItems[1].NotificationType", "2" },
             // SettingsSlider: the power steps of the battle alert slider (Value indexes them)
             { "UI.NScreens.SettingsSlider._stepValues", "[0, 1000, 10000, 100000]" },
+            // ReportsScreenView: each tab's id is its ReportsListMode (OnTabChanged casts it)
+            { "UI.NScreens.ReportsScreenView._tabs[0]._id", "0" },
+            { "UI.NScreens.ReportsScreenView._tabs[1]._id", "1" },
+            { "UI.NScreens.ReportsScreenView._tabs[2]._id", "2" },
             // SendFleetProbeWidget.SetColorScheme: one colour scheme for each ColorSchemeIndex (default and the three pirate kinds)
             { "UI.NWidgets.SendFleetProbeWidget._colorSchemes", "[" + string.Join(",", Enumerable.Repeat(@"{ ""OutlineColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""LightColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""RadarColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 } }", 4)) + "]" },
         };
@@ -474,6 +492,9 @@ namespace Player
         /// type: run once the component is wired, with the prefab being built (null for a scene).</summary>
         static readonly Dictionary<string, Action<Component, GameObject>> Scenes = new Dictionary<string, Action<Component, GameObject>>
         {
+            // BookmarkSubScreenViewStateController.SwitchMode: its modes are the bookmark screen's three views, in BookmarkMode order
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSubScreenViewStateController", (c, prefab) => c.GetType().GetField("_screenModes", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(c, new[] { "bookmarkAddView", "bookmarkSlotsView", "bookmarkEditView" }.Select(n => c.transform.parent.Find(n).gameObject).ToList()) },
             // QUATELORSystem.ContextMenu: the UI camera's child "QUATELORContextMenu" with its ContextMenuStandaloneWidget
             { "UICamera", (c, prefab) => { var menu = Resources.Load<GameObject>("QUATELORContextMenu"); menu.transform.SetParent(c.transform);
                 Put(menu, menu, "UIPanel", "UI.NStandalones.ContextMenuStandaloneWidget"); } },
@@ -567,6 +588,8 @@ namespace Player
             { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
             // NSubsequentsSubScreen.ActivateContents: UpdateAnchors on both DescriptionBasedWidgets
             { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentsSubScreen.DescriptionBasedWidgets", 2 },
+            // ReportsScreenView: one tab for each ReportsListMode (players, pirates, notifications), its id the mode
+            { "UI.NScreens.ReportsScreenView._tabs", 3 },
         };
 
         /// <summary>Child objects that the scene files give a field's object, keyed "Type.field": how many, and the components
@@ -619,6 +642,8 @@ namespace Player
             { "UI.NScreens.NCheatsScreen.CheatsScreen/GlobalTabButton", "ButtonUserGlobalHandler" },
             { "UI.NScreens.NCheatsScreen.CheatsScreen/DebugTabButton", "ButtonDebugHandler" },
             { "UI.NScreens.NCheatsScreen.CheatsScreen/StatesTabButton", "ButtonPreparedStatesHandler" },
+            // ReportsListItem.OnClick: a tap on a report's row opens it
+            { "UI.NScreens.ReportsListItem/button", "OnClick" },
         };
 
         /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
@@ -740,6 +765,11 @@ namespace Player
             Put(Child(panel.transform, "Popup", panel), panel, "UI.NScreens.NGlobalMapScreen.Widgets.MapObjectPopupContextMenu");
             // the map's camera is the main camera while the map is shown (InputReceiver.TryOpen raycasts from Camera.main)
             foreach (var camera in Resources.Load<GameObject>("InternalLevels/GlobalMap").GetComponentsInChildren<Camera>(true)) camera.gameObject.tag = "MainCamera";
+            // the map's touch controller drags and pinches the map camera in its container (GlobalMapCameraViewport.Init takes the same two)
+            var map = Resources.Load<GameObject>("InternalLevels/GlobalMap");
+            var touch = map.GetComponentInChildren<Game.GlobalMode.Viewport.GlobalMapCameraTouchController>(true);
+            touch._cam = map.GetComponentInChildren<Game.GlobalMode.GlobalMapModeModel>(true).MapCamera;
+            touch._cameraContTransform = touch._cam.transform.parent;
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
             foreach (var dialog in SettingsLoader.Load<List<QUATELOR.Deprecated.Dialogs.QUATELORDialogSource>>("EmbeddedSettings/QUATELOR/DialogSettings"))
@@ -923,7 +953,7 @@ namespace Player
                         for (var t = v.GetType(); IsClient(t); t = t.BaseType) Carry(item, t.FullName, prefab, made, depth + 1);
                         foreach (var entry in Values.Where(e => e.Key.StartsWith(itemKey + ".")))
                         {
-                            var member = v.GetType().GetField(entry.Key.Substring(itemKey.Length + 1));
+                            var member = v.GetType().GetField(entry.Key.Substring(itemKey.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                             member?.SetValue(v, JsonUtility.FromJson(entry.Value, member.FieldType));
                         }
                         made?.Add(item);

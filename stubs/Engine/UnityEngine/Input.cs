@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Input (touches, mouse, keys, gyro): plain state that a host may set; no device is read. A host may
-// also queue a tap or a key press (Tap, PressKey): the engine loop sets the state they leave over the frames they take.
+// also queue a tap, a drag or pinch (Swipe) or a key press (Tap, Swipe, PressKey): the engine loop sets the state they leave over the frames they take.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -103,6 +104,27 @@ namespace UnityEngine
                 mousePosition = pos; KeysHeld.Remove(KeyCode.Mouse0); KeysUp.Add(KeyCode.Mouse0);
                 Touches.Add(new Touch { fingerId = 0, position = pos, rawPosition = pos, tapCount = 1, phase = TouchPhase.Ended, deltaTime = Time.deltaTime });
             });
+        }
+
+        /// <summary>Host: fingers move over the screen together, one frame for each step: each finger goes from its start to its
+        /// end point (Began in the first frame, Moved in between, Ended in the last); the frame after holds no touch. One
+        /// finger drags, two pinch.</summary>
+        public static void Swipe(Vector2[] from, Vector2[] to, int steps)
+        {
+            for (var step = 0; step <= steps; step++)
+            {
+                var t = (float)step / steps;
+                var phase = step == 0 ? TouchPhase.Began : step == steps ? TouchPhase.Ended : TouchPhase.Moved;
+                var points = from.Select((f, i) => f + (to[i] - f) * t).ToArray();
+                var last = from.Select((f, i) => f + (to[i] - f) * Math.Max(0f, (float)(step - 1) / steps)).ToArray();
+                s_Frames.Enqueue(() =>
+                {
+                    mousePosition = points[0];
+                    for (var i = 0; i < points.Length; i++)
+                        Touches.Add(new Touch { fingerId = i, position = points[i], rawPosition = points[i], deltaPosition = points[i] - last[i],
+                            deltaTime = Time.deltaTime, phase = phase, pressure = 1 });
+                });
+            }
         }
 
         /// <summary>Host: a key goes down in one frame and up in the next.</summary>
