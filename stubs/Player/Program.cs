@@ -270,6 +270,21 @@ namespace Player
                 { "UI.NScreens.RewardContainer._itemsTable", (null, null, new[] { "UIWidget" }) },
                 { "UI.NScreens.RewardContainer._tableAnchor", (null, null, new[] { "UIWidget" }) },
                 { "UI.NScreens.RewardContainer._itemPrefab", (null, null, new[] { "UI.NScreens.RewardCenterItem", "UIWidget" }) },
+                // BookmarkSlotsView: the slot list's wrap content lies in the scroll view's panel; each row is a widget
+                { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView", (null, null, new[] { "UIWidget" }) },
+                // a bookmark row shows one of its three slots (BookmarkSearchItemView.Refresh): a bookmark's labels and buttons lie in
+                // the normal slot, the buy button and price in the additional one
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelUserName", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelUserLevel", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelCommentary", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelCoordinatesX", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelCoordinatesY", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._buttonOpenContextMenu", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._buttonLocation", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._buttonBuySlot", (null, "_additionalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelBuySlot", (null, "_additionalSlot", new string[0]) },
                 // BaseScreenQuestsPanel.SetState switches each description's parent on or off: each lies in a container of its own
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._recommendedDescription", (null, "_containerTransform", new string[0]) },
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._completedDescription", (null, "_completedWidget", new string[0]) },
@@ -346,10 +361,11 @@ namespace Player
                 // NTechnologiesScreen: the tree's wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView)
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (null, "_scrollView", new string[0]) },
-                // BookmarkSlotsView: the slot list's wrap content lies in the scroll view's panel; each row is a widget
-                { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._scrollView", (null, null, new[] { "UIPanel" }) },
-                { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._wrapContent", (null, "_scrollView", new string[0]) },
-                { "UI.NWidgets.V2.BookmarkSearchItemView", (null, null, new[] { "UIWidget" }) },
+                // SendFleetUnitsList.SelectItem: a unit row's GetComponent<UIWidget>() scrolled into the list's panel (ListHelper.ScrollIntoView)
+                { "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.SendFleetUnitsList._shipScrollview", (null, null, new[] { "UIPanel" }) },
+                // EnemyFleetList.CreateItems: Instantiate(_itemPrefab).GetComponent<EnemyFleetItem>() (a spied unit of the target)
+                { "UI.NScreens.EnemyFleetList._itemPrefab", (null, null, new[] { "UI.NScreens.EnemyFleetItem" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -523,8 +539,8 @@ namespace Player
             // a send fleet screen's unit row: its button's click selects the unit (OnButtonClick)
             { "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem", (c, prefab) =>
                 Put(c.gameObject, prefab, "UIButton").GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)c, "OnButtonClick")) },
-            // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>()
-            { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI") },
+            // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>(), and its AnimatedAlpha (LabelsStatesController.HideLabel)
+            { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI", "AnimatedAlpha") },
         };
 
         static GameObject Pool(Component c, string field) =>

@@ -30,7 +30,7 @@ namespace SA.Shared.Logic.Modules.World.GalaxyLogic
         Planet,
         PvpPlanet,
         UserAsteroid,
-        // the map labels (MapObjectUI) read the categorizer's values under these names: another user's planet (colonized: EntityCategorizer), the own one
+        // the map labels (MapObjectUI) read the categorizer's values under these names: another user's planet, the own one
         Galaxy = EnemyColonies,
         Player = Me,
     }
