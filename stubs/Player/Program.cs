@@ -274,6 +274,10 @@ namespace Player
                 { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._wrapContent", (null, "_scrollView", new string[0]) },
                 { "UI.NWidgets.V2.BookmarkSearchItemView", (null, null, new[] { "UIWidget" }) },
+                // ReportHistoryList: the report's history list (earlier reports on the same enemy) lies in its scroll view's panel
+                { "UI.NScreens.ReportHistoryList._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.ReportHistoryList._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NScreens.ReportHistoryItem", (null, null, new[] { "UIWidget" }) },
                 // a bookmark row shows one of its three slots (BookmarkSearchItemView.Refresh): a bookmark's labels and buttons lie in
                 // the normal slot, the buy button and price in the additional one
                 { "UI.NWidgets.V2.BookmarkSearchItemView._labelUserName", (null, "_normalSlot", new string[0]) },
@@ -380,6 +384,8 @@ namespace Player
             { "UI.NScreens.RewardCenterList._wrapContent", (2, "UI.NScreens.RewardContainer") },
             // BookmarkSlotsView.ItemInitializing: each row's GetComponent<BookmarkSearchItemView>() (a bookmark, an empty or a buy slot)
             { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._wrapContent", (4, "UI.NWidgets.V2.BookmarkSearchItemView") },
+            // ReportHistoryList: each row's GetComponent<ReportHistoryItem>() (an earlier report on the same enemy)
+            { "UI.NScreens.ReportHistoryList._wrapContent", (3, "UI.NScreens.ReportHistoryItem") },
         };
 
         /// <summary>Lists of components that the scene fills with the rows of another field's object, keyed "Type.field": that field.</summary>
@@ -432,6 +438,8 @@ namespace Player
             "UI.NScreens.ReportsListItem",
             // BookmarkSlotsView's rows: each shows its own slot
             "UI.NWidgets.V2.BookmarkSearchItemView",
+            // ReportHistoryList's rows
+            "UI.NScreens.ReportHistoryItem",
         };
 
         /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>
@@ -500,6 +508,19 @@ namespace Player
             { "UI.NScreens.ReportsScreenView._tabs[0]._id", "0" },
             { "UI.NScreens.ReportsScreenView._tabs[1]._id", "1" },
             { "UI.NScreens.ReportsScreenView._tabs[2]._id", "2" },
+            // the bookmark views' category toggles: each view's four are one radio group (BookmarkSlotsView.ChangeState takes the first one on)
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._toggleEnemy.group", "41" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._toggleFriend.group", "41" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._toggleFarm.group", "41" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._toggleOther.group", "41" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkAddView._toggleEnemy.group", "42" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkAddView._toggleFriend.group", "42" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkAddView._toggleFarm.group", "42" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkAddView._toggleOther.group", "42" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkEditView._toggleEnemy.group", "43" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkEditView._toggleFriend.group", "43" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkEditView._toggleFarm.group", "43" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkEditView._toggleOther.group", "43" },
             // SendFleetProbeWidget.SetColorScheme: one colour scheme for each ColorSchemeIndex (default and the three pirate kinds)
             { "UI.NWidgets.SendFleetProbeWidget._colorSchemes", "[" + string.Join(",", Enumerable.Repeat(@"{ ""OutlineColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""LightColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""RadarColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 } }", 4)) + "]" },
         };
@@ -606,6 +627,9 @@ namespace Player
             { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentsSubScreen.DescriptionBasedWidgets", 2 },
             // ReportsScreenView: one tab for each ReportsListMode (players, pirates, notifications), its id the mode
             { "UI.NScreens.ReportsScreenView._tabs", 3 },
+            // ReportPowerWidget: a power ring splits the total in two (damaged and lost; recovered), one sprite and highlight each
+            { "UI.NScreens.RadialDiagramWidget._segmentSprites", 2 },
+            { "UI.NScreens.RadialDiagramWidget._highlightSprites", 2 },
         };
 
         /// <summary>Child objects that the scene files give a field's object, keyed "Type.field": how many, and the components
