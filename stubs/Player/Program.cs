@@ -481,12 +481,13 @@ namespace Player
             // RecommendedQuestWidget.ShowBuild / ShowProduce set up the first render texture of the quest's visuals
             { "QUATELOR.Common.NRenderTextureMasterWidget._renderTexturesData", @"[ { ""BundleName"": """", ""ContentPath"": """" } ]" },
             // MapProvidersController.Init takes an entry for each provider type; each provider runs while the
-            // map's relative zoom (0 nearest .. 1 farthest) is in its band
+            // map's relative zoom (0 nearest .. 1 farthest) is in its band (the three flight layers one after another:
+            // all fleets with their ship formations near, a limited number farther, own and allies' lines only farthest)
             { "Game.GlobalMode.GlobalMapGameMode.ProvidersParams", @"{ ""LabelRectParams"": { ""Width"": 1, ""Height"": 0.25, ""YOffset"": 0 }, ""Providers"": [
                 { ""Type"": ""SolarLoad"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } },
                 { ""Type"": ""FlightsFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.5 } },
-                { ""Type"": ""FlightsFullLimited"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 2 } },
-                { ""Type"": ""FlightsOwnAllies"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } },
+                { ""Type"": ""FlightsFullLimited"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 0.8 } },
+                { ""Type"": ""FlightsOwnAllies"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.8, ""MaxThreshold"": 2 } },
                 { ""Type"": ""MaxZoom"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.3 } },
                 { ""Type"": ""Matchmaking"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.3, ""MaxThreshold"": 2 } },
                 { ""Type"": ""SolarsMeshesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } },
@@ -715,6 +716,8 @@ namespace Player
             { "CommonWidgets/WidgetShipItemNarrow", "UI.NWidgets.ShipItemNarrow.ShipItemNarrow" },
             // FlightFleetWidget: GameObjectUtilities.Create<FleetUnitItem>
             { "CommonWidgets/Prefab_FleetUnitItem", "UI.NScreens.NMccScreen.Widgets.FleetUnitItem" },
+            // FleetLineController.CreateFleetLine: GetAndCreate("CommonWidgets/FleetLines/FleetLine").GetComponent<FleetLine>() (a flight's line on the map)
+            { "CommonWidgets/FleetLines/FleetLine", "Game.GlobalMode.Visual.Fleets.FleetLine" },
             // NBenefitsList: (NBenefitListItem)CreateItem(...), NRequirementsList: (NResourcesRequirementListItem)CreateItem(...)
             { "QUATELORScreens/BuildingScreen/Items/BenefitListItem", "UI.NScreens.NBuildingScreen.Items.NBenefitListItem" },
             { "QUATELORScreens/BuildingScreen/Items/ResourceRequirementListItem", "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem" },
