@@ -118,7 +118,7 @@ namespace Player
             var cam = Camera.main;
             if (cam == null) { Say("  no main camera: nothing to tap"); return; }
             var p = cam.WorldToScreenPoint(collider.bounds.center);
-            if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height) { Say("  " + Path(collider.gameObject) + " is not in the main camera's view (" + p + "): nothing tapped"); return; }
+            if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height) { Say("  " + Path(collider.gameObject) + " is not in the main camera's view (" + Path(cam.gameObject) + ": " + p + "): nothing tapped"); return; }
             var hits = Physics.RaycastAll(cam.ScreenPointToRay(p));
             Input.Tap(new Vector2(p.x, p.y));
             Say("  tap at (" + p.x.ToString("0") + ", " + p.y.ToString("0") + "); the ray hits " +
