@@ -103,8 +103,19 @@ namespace UI.NScreens
             }
         }
 
+        /// <summary>
+        /// The report screen shows battle and espionage reports (ReportHelper.GetReportViewInfo); a notice is read where
+        /// the list shows it.
+        /// </summary>
         private void OnReportSelected(Report report)
         {
+            if (UI.Helpers.ReportHelper.GetReportViewInfo(report) == null)
+            {
+                GameClient.Instance.ReportStore.MarkAsRead(report, SA.Shared.Client.ClientReportStatus.Read);
+                Rebuild();
+                return;
+            }
+
             UI.Helpers.ShowUIScreen.ShowReportScreen(report, false);
         }
     }
