@@ -6,6 +6,8 @@
 //   type PATH TEXT     a tap on the UIInput, the keyboard types TEXT and submits it (UIInput.Type)
 //   tap PATH           a touch on the world object's collider, where the main camera shows it (Input.Tap: began, ended)
 //   drag PATH VALUE    a slider's thumb dragged to VALUE (0 to 1)
+//   drag X1 Y1 X2 Y2   one finger moves over the screen from (X1, Y1) to (X2, Y2) in pixels (Input.Swipe: began, moved, ended)
+//   pinch SCALE        two fingers about the screen's centre move apart (SCALE > 1, zoom in) or together (< 1, zoom out)
 //   back               the device's back key (Input.PressKey(Escape): down, then up)
 //   wait SECONDS       the frames run that long before the next line
 // PATH: object names from the root object, '/'-separated; siblings that share a name are told apart by name[i]
@@ -89,6 +91,15 @@ namespace Player
                 case "tap": Tap(rest); return;
                 case "drag":
                 {
+                    var xy = rest.Split(' ');
+                    if (xy.Length == 4 && xy.All(x => float.TryParse(x, NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
+                    {
+                        var v = xy.Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+                        Input.Swipe(new[] { new Vector2(v[0], v[1]) }, new[] { new Vector2(v[2], v[3]) }, 10);
+                        Say("  drag from (" + v[0] + ", " + v[1] + ") to (" + v[2] + ", " + v[3] + ") over 10 frames");
+                        return;
+                    }
+
                     // a slider's thumb dragged to VALUE (0 to 1): the slider reports the values it passes, as NGUI does while dragging
                     var cut = rest.LastIndexOf(' ');
                     var go = Resolve(cut > 0 ? rest.Substring(0, cut) : rest);
@@ -101,7 +112,16 @@ namespace Player
                     Say("  dragged to " + Shows(go));
                     return;
                 }
-                default: Say("  unknown command (look, click PATH, type PATH TEXT, tap PATH, drag PATH VALUE, back, wait SECONDS)"); return;
+                case "pinch":
+                {
+                    var scale = float.Parse(rest, CultureInfo.InvariantCulture);
+                    var c = new Vector2(Screen.width / 2f, Screen.height / 2f);
+                    var d = new Vector2(Screen.height / 8f, 0);
+                    Input.Swipe(new[] { c - d, c + d }, new[] { c - d * scale, c + d * scale }, 10);
+                    Say("  pinch about (" + c.x + ", " + c.y + "), the fingers " + (scale > 1 ? "apart" : "together") + " by " + scale + " over 10 frames");
+                    return;
+                }
+                default: Say("  unknown command (look, click PATH, type PATH TEXT, tap PATH, drag PATH VALUE, drag X1 Y1 X2 Y2, pinch SCALE, back, wait SECONDS)"); return;
             }
         }
 
@@ -115,7 +135,7 @@ namespace Player
             var cam = Camera.main;
             if (cam == null) { Say("  no main camera: nothing to tap"); return; }
             var p = cam.WorldToScreenPoint(collider.bounds.center);
-            if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height) { Say("  " + Path(collider.gameObject) + " is not in the main camera's view (" + p + "): nothing tapped"); return; }
+            if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height) { Say("  " + Path(collider.gameObject) + " is not in the main camera's view (" + Path(cam.gameObject) + ": " + p + "): nothing tapped"); return; }
             var hits = Physics.RaycastAll(cam.ScreenPointToRay(p));
             Input.Tap(new Vector2(p.x, p.y));
             Say("  tap at (" + p.x.ToString("0") + ", " + p.y.ToString("0") + "); the ray hits " +
@@ -187,6 +207,7 @@ namespace Player
                 sb.Append("  ").Append(kind).Append(' ').Append(c.GetType().Name).Append('\n');
                 Tree(c.transform, 2, sb);
             }
+            if (Camera.main is Camera main) sb.Append("  main camera ").Append(Path(main.gameObject)).Append(" at ").Append(main.transform.position).Append('\n');
             var world = Object.FindObjectsOfType<Collider>().Where(c => c.enabled && c.GetComponentInParent<UIRoot>() == null).ToList();
             if (world.Count > 0)
             {

@@ -73,6 +73,8 @@ namespace Player
                     "UI.NScreens.NGlobalMapScreen.InputSignalsHandler", "UI.NScreens.NGlobalMapScreen.InputReceiver" }) },
                 // GlobalMapCameraViewport.Init: GetComponent<GlobalMapCameraTouchController>() (touch input)
                 { "Game.GlobalMode.Behaviour.Controllers.ModeController.ViewportController", (null, null, new[] { "Game.GlobalMode.Viewport.GlobalMapCameraTouchController" }) },
+                // GlobalMapCameraViewport.Init: the map camera's parent is the container that moves over the map
+                { "Game.GlobalMode.GlobalMapModeModel.MapCamera", (null, ".CameraContainer", new string[0]) },
                 // ObjectsPool.Init: each pooled prefab carries a PoolObjectBehaviour
                 { "Game.GlobalMode.Objects.Pools.ObjectsPool.Prefab", (null, null, new[] { "Game.GlobalMode.Objects.Pools.PoolObjectBehaviour" }) },
                 // LocalMapGameMode.Init: GetComponent<LocalMapModeModel>(), GetComponent<LocalMapModeControllers>()
@@ -269,6 +271,25 @@ namespace Player
                 { "UI.NScreens.RewardContainer._itemsTable", (null, null, new[] { "UIWidget" }) },
                 { "UI.NScreens.RewardContainer._tableAnchor", (null, null, new[] { "UIWidget" }) },
                 { "UI.NScreens.RewardContainer._itemPrefab", (null, null, new[] { "UI.NScreens.RewardCenterItem", "UIWidget" }) },
+                // BookmarkSlotsView: the slot list's wrap content lies in the scroll view's panel; each row is a widget
+                { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView", (null, null, new[] { "UIWidget" }) },
+                // ReportHistoryList: the report's history list (earlier reports on the same enemy) lies in its scroll view's panel
+                { "UI.NScreens.ReportHistoryList._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.ReportHistoryList._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NScreens.ReportHistoryItem", (null, null, new[] { "UIWidget" }) },
+                // a bookmark row shows one of its three slots (BookmarkSearchItemView.Refresh): a bookmark's labels and buttons lie in
+                // the normal slot, the buy button and price in the additional one
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelUserName", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelUserLevel", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelCommentary", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelCoordinatesX", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelCoordinatesY", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._buttonOpenContextMenu", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._buttonLocation", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._buttonBuySlot", (null, "_additionalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelBuySlot", (null, "_additionalSlot", new string[0]) },
                 // BaseScreenQuestsPanel.SetState switches each description's parent on or off: each lies in a container of its own
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._recommendedDescription", (null, "_containerTransform", new string[0]) },
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._completedDescription", (null, "_completedWidget", new string[0]) },
@@ -377,6 +398,11 @@ namespace Player
                 { "UI.NScreens.LeagueRewardScreen.LeagueRewardList", (null, null, new[] { "UIWidget" }) },
                 // NShopItem.TryDisplayButtonApply: a locked chest's line lies on its notificator button (shown only for that chest)
                 { "UI.NScreens.NShopScreen.NShopItem.LabelItemNotificator", (null, "ButtonNotificator", new string[0]) },
+                // SendFleetUnitsList.SelectItem: a unit row's GetComponent<UIWidget>() scrolled into the list's panel (ListHelper.ScrollIntoView)
+                { "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.SendFleetUnitsList._shipScrollview", (null, null, new[] { "UIPanel" }) },
+                // EnemyFleetList.CreateItems: Instantiate(_itemPrefab).GetComponent<EnemyFleetItem>() (a spied unit of the target)
+                { "UI.NScreens.EnemyFleetList._itemPrefab", (null, null, new[] { "UI.NScreens.EnemyFleetItem" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -389,6 +415,10 @@ namespace Player
             { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityList._wrapContent", (4, "UI.NScreens.LeagueScreen.Widgets.LeagueEntityItem") },
             // RewardCenterList.OnInitializeItem: each row's GetComponent<RewardContainer>()
             { "UI.NScreens.RewardCenterList._wrapContent", (2, "UI.NScreens.RewardContainer") },
+            // BookmarkSlotsView.ItemInitializing: each row's GetComponent<BookmarkSearchItemView>() (a bookmark, an empty or a buy slot)
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._wrapContent", (4, "UI.NWidgets.V2.BookmarkSearchItemView") },
+            // ReportHistoryList: each row's GetComponent<ReportHistoryItem>() (an earlier report on the same enemy)
+            { "UI.NScreens.ReportHistoryList._wrapContent", (3, "UI.NScreens.ReportHistoryItem") },
         };
 
         /// <summary>Lists of components that the scene fills with the rows of another field's object, keyed "Type.field": that field.</summary>
@@ -407,6 +437,8 @@ namespace Player
             "UI.NScreens.RewardContainer._itemPrefab",
             "UI.NScreens.UnitPresetList._itemPrefab",
             "UI.NScreens.NQuestScreenV2View._questPref",
+            // ReportsListView.Rebuild: Instantiate(_itemPrefab) for each row of the reports list
+            "UI.NScreens.ReportsListView._itemPrefab",
             // NWrapContent.Init takes every child as a row (ShopScreenView.OnItemInitialize: GetComponent<NShopItem>()):
             // the scene's item prototype is a prefab, and its widget is the wrap content's own, not children of it
             "QUATELOR.Widgets.WrapContent.NWrapContent.WrapItemPrototype",
@@ -439,6 +471,12 @@ namespace Player
             "MapObjectPopupContextMenuButton",
             // the chest screen's reward tiles: each copy shows its own reward
             "UI.NScreens.LeagueRewardScreen.RewardItemFxContainer",
+            // ReportsListView's rows: each copy shows its own report
+            "UI.NScreens.ReportsListItem",
+            // BookmarkSlotsView's rows: each shows its own slot
+            "UI.NWidgets.V2.BookmarkSearchItemView",
+            // ReportHistoryList's rows
+            "UI.NScreens.ReportHistoryItem",
         };
 
         /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>
@@ -480,12 +518,13 @@ namespace Player
             // RecommendedQuestWidget.ShowBuild / ShowProduce set up the first render texture of the quest's visuals
             { "QUATELOR.Common.NRenderTextureMasterWidget._renderTexturesData", @"[ { ""BundleName"": """", ""ContentPath"": """" } ]" },
             // MapProvidersController.Init takes an entry for each provider type; each provider runs while the
-            // map's relative zoom (0 nearest .. 1 farthest) is in its band
+            // map's relative zoom (0 nearest .. 1 farthest) is in its band (the three flight layers one after another:
+            // all fleets with their ship formations near, a limited number farther, own and allies' lines only farthest)
             { "Game.GlobalMode.GlobalMapGameMode.ProvidersParams", @"{ ""LabelRectParams"": { ""Width"": 1, ""Height"": 0.25, ""YOffset"": 0 }, ""Providers"": [
                 { ""Type"": ""SolarLoad"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } },
                 { ""Type"": ""FlightsFull"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.5 } },
-                { ""Type"": ""FlightsFullLimited"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 2 } },
-                { ""Type"": ""FlightsOwnAllies"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } },
+                { ""Type"": ""FlightsFullLimited"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.5, ""MaxThreshold"": 0.8 } },
+                { ""Type"": ""FlightsOwnAllies"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.8, ""MaxThreshold"": 2 } },
                 { ""Type"": ""MaxZoom"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 0.3 } },
                 { ""Type"": ""Matchmaking"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0.3, ""MaxThreshold"": 2 } },
                 { ""Type"": ""SolarsMeshesVisible"", ""Condition"": { ""Measure"": ""Relative"", ""MinThreshold"": 0, ""MaxThreshold"": 2 } },
@@ -503,6 +542,23 @@ namespace Player
             { "UI.NScreens.NotificationsWidget._switchItems[1].NotificationType", "2" },
             // SettingsSlider: the power steps of the battle alert slider (Value indexes them)
             { "UI.NScreens.SettingsSlider._stepValues", "[0, 1000, 10000, 100000]" },
+            // ReportsScreenView: each tab's id is its ReportsListMode (OnTabChanged casts it)
+            { "UI.NScreens.ReportsScreenView._tabs[0]._id", "0" },
+            { "UI.NScreens.ReportsScreenView._tabs[1]._id", "1" },
+            { "UI.NScreens.ReportsScreenView._tabs[2]._id", "2" },
+            // the bookmark views' category toggles: each view's four are one radio group (BookmarkSlotsView.ChangeState takes the first one on)
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._toggleEnemy.group", "41" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._toggleFriend.group", "41" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._toggleFarm.group", "41" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._toggleOther.group", "41" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkAddView._toggleEnemy.group", "42" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkAddView._toggleFriend.group", "42" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkAddView._toggleFarm.group", "42" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkAddView._toggleOther.group", "42" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkEditView._toggleEnemy.group", "43" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkEditView._toggleFriend.group", "43" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkEditView._toggleFarm.group", "43" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkEditView._toggleOther.group", "43" },
             // SendFleetProbeWidget.SetColorScheme: one colour scheme for each ColorSchemeIndex (default and the three pirate kinds)
             { "UI.NWidgets.SendFleetProbeWidget._colorSchemes", "[" + string.Join(",", Enumerable.Repeat(@"{ ""OutlineColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""LightColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""RadarColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 } }", 4)) + "]" },
             // LanguageSelectionButton: the language list's toggles are one group (one language chosen)
@@ -513,6 +569,9 @@ namespace Player
         /// type: run once the component is wired, with the prefab being built (null for a scene).</summary>
         static readonly Dictionary<string, Action<Component, GameObject>> Scenes = new Dictionary<string, Action<Component, GameObject>>
         {
+            // BookmarkSubScreenViewStateController.SwitchMode: its modes are the bookmark screen's three views, in BookmarkMode order
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSubScreenViewStateController", (c, prefab) => c.GetType().GetField("_screenModes", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(c, new[] { "bookmarkAddView", "bookmarkSlotsView", "bookmarkEditView" }.Select(n => c.transform.parent.Find(n).gameObject).ToList()) },
             // QUATELORSystem.ContextMenu: the UI camera's child "QUATELORContextMenu" with its ContextMenuStandaloneWidget
             { "UICamera", (c, prefab) => { var menu = Resources.Load<GameObject>("QUATELORContextMenu"); menu.transform.SetParent(c.transform);
                 Put(menu, menu, "UIPanel", "UI.NStandalones.ContextMenuStandaloneWidget"); } },
@@ -541,8 +600,8 @@ namespace Player
             // a send fleet screen's unit row: its button's click selects the unit (OnButtonClick)
             { "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem", (c, prefab) =>
                 Put(c.gameObject, prefab, "UIButton").GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)c, "OnButtonClick")) },
-            // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>()
-            { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI") },
+            // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>(), and its AnimatedAlpha (LabelsStatesController.HideLabel)
+            { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI", "AnimatedAlpha") },
         };
 
         static GameObject Pool(Component c, string field) =>
@@ -618,6 +677,11 @@ namespace Player
             { "MergeServerPopUpScreenViewStateController._screenModes", 2 },
             // LeagueChestTexture.Setup: one chest prefab for each league level, indexed by the level
             { "UI.NScreens.LeagueScreen.LeagueChestTexture._chestPrefabs", 6 },
+            // ReportsScreenView: one tab for each ReportsListMode (players, pirates, notifications), its id the mode
+            { "UI.NScreens.ReportsScreenView._tabs", 3 },
+            // ReportPowerWidget: a power ring splits the total in two (damaged and lost; recovered), one sprite and highlight each
+            { "UI.NScreens.RadialDiagramWidget._segmentSprites", 2 },
+            { "UI.NScreens.RadialDiagramWidget._highlightSprites", 2 },
         };
 
         /// <summary>Child objects that the scene files give a field's object, keyed "Type.field": how many, and the components
@@ -672,6 +736,8 @@ namespace Player
             { "UI.NScreens.NCheatsScreen.CheatsScreen/StatesTabButton", "ButtonPreparedStatesHandler" },
             // LeagueGetRewardSubScreenView.GetReward: the chest screen's collect button (its _buttonGetReward object) opens the chest
             { "UI.NScreens.LeagueGetRewardSubScreen.LeagueGetRewardSubScreenView/buttonGetReward", "GetReward" },
+            // ReportsListItem.OnClick: a tap on a report's row opens it
+            { "UI.NScreens.ReportsListItem/button", "OnClick" },
         };
 
         /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
@@ -703,6 +769,8 @@ namespace Player
             { "CommonWidgets/WidgetShipItemNarrow", "UI.NWidgets.ShipItemNarrow.ShipItemNarrow" },
             // FlightFleetWidget: GameObjectUtilities.Create<FleetUnitItem>
             { "CommonWidgets/Prefab_FleetUnitItem", "UI.NScreens.NMccScreen.Widgets.FleetUnitItem" },
+            // FleetLineController.CreateFleetLine: GetAndCreate("CommonWidgets/FleetLines/FleetLine").GetComponent<FleetLine>() (a flight's line on the map)
+            { "CommonWidgets/FleetLines/FleetLine", "Game.GlobalMode.Visual.Fleets.FleetLine" },
             // NBenefitsList: (NBenefitListItem)CreateItem(...), NRequirementsList: (NResourcesRequirementListItem)CreateItem(...)
             { "QUATELORScreens/BuildingScreen/Items/BenefitListItem", "UI.NScreens.NBuildingScreen.Items.NBenefitListItem" },
             { "QUATELORScreens/BuildingScreen/Items/ResourceRequirementListItem", "UI.NScreens.NBuildingScreen.Items.NResourcesRequirementListItem" },
@@ -796,6 +864,11 @@ namespace Player
             Put(Child(panel.transform, "Popup", panel), panel, "UI.NScreens.NGlobalMapScreen.Widgets.MapObjectPopupContextMenu");
             // the map's camera is the main camera while the map is shown (InputReceiver.TryOpen raycasts from Camera.main)
             foreach (var camera in Resources.Load<GameObject>("InternalLevels/GlobalMap").GetComponentsInChildren<Camera>(true)) camera.gameObject.tag = "MainCamera";
+            // the map's touch controller drags and pinches the map camera in its container (GlobalMapCameraViewport.Init takes the same two)
+            var map = Resources.Load<GameObject>("InternalLevels/GlobalMap");
+            var touch = map.GetComponentInChildren<Game.GlobalMode.Viewport.GlobalMapCameraTouchController>(true);
+            touch._cam = map.GetComponentInChildren<Game.GlobalMode.GlobalMapModeModel>(true).MapCamera;
+            touch._cameraContTransform = touch._cam.transform.parent;
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
             foreach (var dialog in SettingsLoader.Load<List<QUATELOR.Deprecated.Dialogs.QUATELORDialogSource>>("EmbeddedSettings/QUATELOR/DialogSettings"))
@@ -979,7 +1052,7 @@ namespace Player
                         for (var t = v.GetType(); IsClient(t); t = t.BaseType) Carry(item, t.FullName, prefab, made, depth + 1);
                         foreach (var entry in Values.Where(e => e.Key.StartsWith(itemKey + ".")))
                         {
-                            var member = v.GetType().GetField(entry.Key.Substring(itemKey.Length + 1));
+                            var member = v.GetType().GetField(entry.Key.Substring(itemKey.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                             member?.SetValue(v, JsonUtility.FromJson(entry.Value, member.FieldType));
                         }
                         made?.Add(item);
