@@ -504,7 +504,27 @@ namespace Player
                 Put(c.gameObject, prefab, "UIButton").GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)c, "OnButtonClick")) },
             // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>()
             { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI") },
+            // the messenger's lists (NWrapContentBridge over the tab's NWrapContentContext): the group chats' rows, the friends'
+            // rows (GetComponent<UIButton>() takes the row's click; the first row finds friends) and the friend search's rows
+            { "UI.NScreens.NMessengerScreen.NMessengerScreenChannelsTab", (c, prefab) => ListRows(c, prefab, 3, "UIWidget", "UI.NScreens.NMessengerScreen.NMessengerChannelListItem") },
+            { "UI.NScreens.NMessengerScreen.NMessengerScreenContactsTab", (c, prefab) => ListRows(c, prefab, 3, "UIWidget", "UIButton", "UI.NScreens.NMessengerScreen.NMessengerContactListItem") },
+            { "UI.NScreens.NMessengerScreen.MessengerFriends.NMessengerFriendsSearchView", (c, prefab) => ListRows(c, prefab, 3, "UIWidget", "UI.NScreens.NMessengerScreen.MessengerFriends.NMessengerFriendsSearchListItem") },
         };
+
+        /// <summary>A list of NWrapContentContext: its wrap content lies in its scroll view's panel (NWrapContent.CacheScrollView)
+        /// and holds the rows, first among its children, each carrying the row's components.</summary>
+        static void ListRows(Component c, GameObject prefab, int count, params string[] row)
+        {
+            var context = c.GetComponentInChildren<QUATELOR.Widgets.WrapContent.NWrapContentContext>(true);
+            Put(context.ScrollView.gameObject, prefab, "UIPanel");
+            context.WrapContent.transform.SetParent(context.ScrollView.transform);
+            for (var n = 0; n < count; n++)
+            {
+                var item = Child(context.WrapContent, n.ToString(), prefab);
+                item.transform.SetSiblingIndex(n);
+                Put(item, prefab, row);
+            }
+        }
 
         static GameObject Pool(Component c, string field) =>
             ((Game.GlobalMode.Objects.Pools.ObjectsPool)c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c)).Prefab;

@@ -261,11 +261,12 @@ namespace Client.Wrappers.Messenger
                 return;
             }
 
-            var contactId = message.Sender.ContactId;
-            var own = _user != null && contactId == _user.ContactId;
+            // An own message goes to the history of the chat with its receiver (the event's other contact).
+            var contactId = args.OtherContactId;
+            var own = _user != null && message.Sender.ContactId == _user.ContactId;
+            Append(SessionStorageType.Contact, contactId, message);
             if (!own)
             {
-                Append(SessionStorageType.Contact, contactId, message);
                 if (contactId == _lockedContactId)
                 {
                     ReadContactMessages(contactId, true);

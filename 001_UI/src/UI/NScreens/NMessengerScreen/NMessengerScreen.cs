@@ -50,6 +50,9 @@ namespace UI.NScreens.NMessengerScreen
             base.ActivateContents(parameters);
 
             Subscribe();
+            // Each showing starts from the client's kept histories (the models take them), messages of the hidden time included.
+            _channels.Clear();
+            _contacts.Clear();
             RebuildChannels();
             RebuildContacts();
 
@@ -142,7 +145,8 @@ namespace UI.NScreens.NMessengerScreen
         {
             if (_currentView != NMessengerScreenParameters.View.Channels && _currentView != NMessengerScreenParameters.View.Friends)
             {
-                ShowLists(_currentTab, false);
+                // The tab menu is set up and centred here too: the screen may have opened on a chat.
+                ShowLists(_currentTab, true);
                 return;
             }
 
@@ -207,6 +211,12 @@ namespace UI.NScreens.NMessengerScreen
 
         private void ShowOnly(GameObject view)
         {
+            // An open chat takes the header's back (ChatController.Setup); once it is left, back leaves the screen again.
+            if (view != _chatController.gameObject && QUATELOR.QUATELORSystem.Instance.HeaderWidget != null)
+            {
+                QUATELOR.QUATELORSystem.Instance.HeaderWidget.BackDelegate = null;
+            }
+
             _listsView.SetActive(view == _listsView);
             _chatController.gameObject.SetActive(view == _chatController.gameObject);
             _searchView.gameObject.SetActive(view == _searchView.gameObject);
@@ -347,7 +357,7 @@ namespace UI.NScreens.NMessengerScreen
         }
 
         /// <summary>
-        /// A private message is filed under its sender's chat.
+        /// A private message is filed under the chat with the other contact (the sender's, or the receiver's for an own one).
         /// </summary>
         private void OnPrivateMessage(MessageEventArgs args)
         {
@@ -356,7 +366,7 @@ namespace UI.NScreens.NMessengerScreen
                 return;
             }
 
-            var model = GetContact(args.Message.Sender.ContactId);
+            var model = GetContact(args.OtherContactId);
             if (model != null)
             {
                 model.AddMessage(args.Message);

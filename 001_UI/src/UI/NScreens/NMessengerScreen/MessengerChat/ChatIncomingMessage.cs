@@ -80,6 +80,8 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
                     // A private-message option is offered only outside private chats.
                     availableOptions.Add(new ChatContextMenuPrivateMessageOption());
                 }
+                // The sender's planet on the map: the option takes the sender's contact id like the others.
+                availableOptions.Add(new ChatContextMenuGoToMapOption());
                 availableOptions.Add(new ChatContextMenuCopyMessageOption(this._message));
 
                 // Every option gets the same contact id; the copy option ignores it and the

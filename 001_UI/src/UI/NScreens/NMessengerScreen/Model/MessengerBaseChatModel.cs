@@ -29,6 +29,20 @@ namespace UI.NScreens.NMessengerScreen.Model
         {
             Id = id;
             History = new ExtendedList<Message>();
+            // The chat opens on what the client kept of it while the screen was closed (ClientMessagesStore).
+            var store = GameClient.Instance.ClientMessenger?.Store;
+            if (store == null)
+            {
+                return;
+            }
+
+            foreach (var message in store.GetHistory(StorageType, id))
+            {
+                History.Add(message);
+                LastMessage = message;
+            }
+
+            UnreadCount = StorageType == SessionStorageType.Contact ? store.GetContactUnreadCount(id) : store.GetChannelUnreadCount(id);
         }
 
         /// <summary>
