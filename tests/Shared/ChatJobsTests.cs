@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Client.Helpers;
 using Client.Wrappers.Messenger;
 using Comfort.Common;
@@ -47,6 +48,24 @@ namespace Tests.Shared
 
             Assert.Equal(new[] { "after" }, received);
             Assert.Equal("Second", messenger.GetFriend(2).Nickname);
+        }
+
+        [Fact]
+        public void AnOwnPrivateMessageIsKeptInTheChatWithItsReceiver()
+        {
+            var (messenger, events) = Attach(new ContactDetails { ContactId = 1, Nickname = "First", Friends = new List<Contact> { Friend } });
+            events.PostToContactEvent += (text, contactId, callback) =>
+                callback(new Result<MessagePostConfirmation> { Value = new MessagePostConfirmation(DateTime.UtcNow) });
+            var attacher = new MessengerAttacher(events);
+            var store = new ClientMessagesStore(attacher);
+            store.Init(null);
+            attacher.OnTransportAttached.Publish(messenger);
+
+            messenger.PostToContact("hello", 2, null);
+            events.OnReceivePersonalMessage(From(Friend, "answer"));
+
+            Assert.Equal(new[] { "hello", "answer" }, store.GetHistory(SessionStorageType.Contact, 2).Select(m => m.Text));
+            Assert.Empty(store.GetHistory(SessionStorageType.Contact, 1));
         }
 
         [Fact]
