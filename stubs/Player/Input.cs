@@ -158,7 +158,8 @@ namespace Player
         {
             var shown = Object.FindObjectsOfType<MonoBehaviour>()
                 .Where(c => c is QUATELOR.Screens.QUATELORScreen || c is UI.NStandalones.BaseStandaloneWidget ||
-                            c is QUATELOR.Deprecated.Dialogs.QUATELORDialog || c is QUATELOR.Deprecated.Dialogs.IDialog)
+                            c is QUATELOR.Deprecated.Dialogs.QUATELORDialog || c is QUATELOR.Deprecated.Dialogs.IDialog ||
+                            (c is QUATELOR.Popups.UIPopupSubSystem && c.gameObject.activeInHierarchy))
                 .ToList();
             var tops = shown.Where(c => !shown.Any(o => o != c && o.gameObject != c.gameObject && c.transform.IsChildOf(o.transform))).ToList();
             if (UICamera.HeldBack != null) Say("  (NGUI input is held back: " + UICamera.HeldBack + ")");
@@ -168,7 +169,7 @@ namespace Player
             foreach (var c in tops)
             {
                 if (!done.Add(c.gameObject)) continue;
-                var kind = c is QUATELOR.Screens.QUATELORScreen ? "screen" : c is UI.NStandalones.BaseStandaloneWidget ? "widget" : "dialog";
+                var kind = c is QUATELOR.Screens.QUATELORScreen ? "screen" : c is UI.NStandalones.BaseStandaloneWidget ? "widget" : c is QUATELOR.Popups.UIPopupSubSystem ? "popup" : "dialog";
                 sb.Append("  ").Append(kind).Append(' ').Append(c.GetType().Name).Append('\n');
                 Tree(c.transform, 2, sb);
             }

@@ -65,6 +65,8 @@ namespace Player
                 { "Start.StartSceneManager._audioSystem", ("AudioSystem", null, new[] { "Core.Audio.AudioSystem" }) },
                 // QUATELORDialog.Awake: GetComponent<UIPanel>()
                 { "Start.StartSceneManager._dialogManager", (null, null, new[] { "UIPanel" }) },
+                // the popup system (info banners) lies in the UI root, which survives the scene switches (_persistentObjects)
+                { "Start.StartSceneManager._uiPopupSystem", (null, "_uiCommon", new string[0]) },
                 // BaseStandaloneWidgetMVVM.Show: GetComponent<TView>()
                 { "UI.NStandalones.HeaderStandaloneWidget", (null, null, new[] { "UI.NStandalones.Header.HeaderStandaloneWidgetView" }) },
                 // ModeController.Init takes these from the global map screen with GetComponent
@@ -504,6 +506,18 @@ namespace Player
                 Put(c.gameObject, prefab, "UIButton").GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)c, "OnButtonClick")) },
             // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>()
             { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI") },
+            // UIPopupSystem.Init: one wrapper per subsystem prefab (Instantiate copies it); the info banners (CreateBlueInfoPopup...):
+            // a switched-off prefab under the system, which survives the scene switches with it, holding its own objects
+            { "QUATELOR.Popups.UIPopupSystem", (c, prefab) => {
+                var banners = new GameObject("InfoBanners");
+                banners.SetActive(false);
+                banners.transform.SetParent(c.transform);
+                Put(banners, null, "UIWidget", "QUATELOR.Popups.UIPopupSubSystemBasicNotifications");
+                var sub = banners.GetComponent<QUATELOR.Popups.UIPopupSubSystemBasicNotifications>();
+                foreach (var f in Serialized(sub.GetType()))
+                    if (f.GetValue(sub) is Component part && part != null) { part.transform.SetParent(banners.transform); part.gameObject.SetActive(true); }
+                c.GetType().GetField("_subsystemPrefabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, new QUATELOR.Popups.UIPopupSubSystem[] { sub });
+            } },
             // the messenger's lists (NWrapContentBridge over the tab's NWrapContentContext): the group chats' rows, the friends'
             // rows (GetComponent<UIButton>() takes the row's click; the first row finds friends) and the friend search's rows
             { "UI.NScreens.NMessengerScreen.NMessengerScreenChannelsTab", (c, prefab) => ListRows(c, prefab, 3, "UIWidget", "UI.NScreens.NMessengerScreen.NMessengerChannelListItem") },
