@@ -187,6 +187,17 @@ namespace Player
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
                 // NMessengerScreen.ShowOnly shows the lists view (the tab menu and the two tabs) or a chat or the search
+                // NMessengerContactListItem.Setup / SetupAsSearchForFriends: each state's object holds that state's labels and buttons
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._searchBtn", (null, "_searchObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._existingTitle", (null, "_existingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._existingSubtitle", (null, "_existingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._existingTime", (null, "_existingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._existingNotificationCounter", (null, "_existingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._existingChatBtn", (null, "_existingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._requestingTitle", (null, "_requestingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._requestingSubtitle", (null, "_requestingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._requestingApproveBtn", (null, "_requestingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._requestingChatBtn", (null, "_requestingObject", new string[0]) },
                 { "UI.NScreens.NMessengerScreen.NMessengerScreen._mainMenu", (null, "_listsView", new string[0]) },
                 { "UI.NScreens.NMessengerScreen.NMessengerScreen._channelsTab", (null, "_listsView", new string[0]) },
                 { "UI.NScreens.NMessengerScreen.NMessengerScreen._contactsTab", (null, "_listsView", new string[0]) },
