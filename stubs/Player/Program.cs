@@ -66,6 +66,8 @@ namespace Player
                 { "Start.StartSceneManager._audioSystem", ("AudioSystem", null, new[] { "Core.Audio.AudioSystem" }) },
                 // QUATELORDialog.Awake: GetComponent<UIPanel>()
                 { "Start.StartSceneManager._dialogManager", (null, null, new[] { "UIPanel" }) },
+                // the popup system (info banners) lies in the UI root, which survives the scene switches (_persistentObjects)
+                { "Start.StartSceneManager._uiPopupSystem", (null, "_uiCommon", new string[0]) },
                 // BaseStandaloneWidgetMVVM.Show: GetComponent<TView>()
                 { "UI.NStandalones.HeaderStandaloneWidget", (null, null, new[] { "UI.NStandalones.Header.HeaderStandaloneWidgetView" }) },
                 // ModeController.Init takes these from the global map screen with GetComponent
@@ -188,6 +190,17 @@ namespace Player
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
                 // NMessengerScreen.ShowOnly shows the lists view (the tab menu and the two tabs) or a chat or the search
+                // NMessengerContactListItem.Setup / SetupAsSearchForFriends: each state's object holds that state's labels and buttons
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._searchBtn", (null, "_searchObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._existingTitle", (null, "_existingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._existingSubtitle", (null, "_existingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._existingTime", (null, "_existingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._existingNotificationCounter", (null, "_existingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._existingChatBtn", (null, "_existingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._requestingTitle", (null, "_requestingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._requestingSubtitle", (null, "_requestingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._requestingApproveBtn", (null, "_requestingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._requestingChatBtn", (null, "_requestingObject", new string[0]) },
                 { "UI.NScreens.NMessengerScreen.NMessengerScreen._mainMenu", (null, "_listsView", new string[0]) },
                 { "UI.NScreens.NMessengerScreen.NMessengerScreen._channelsTab", (null, "_listsView", new string[0]) },
                 { "UI.NScreens.NMessengerScreen.NMessengerScreen._contactsTab", (null, "_listsView", new string[0]) },
@@ -602,7 +615,39 @@ namespace Player
                 Put(c.gameObject, prefab, "UIButton").GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)c, "OnButtonClick")) },
             // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>(), and its AnimatedAlpha (LabelsStatesController.HideLabel)
             { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI", "AnimatedAlpha") },
+            // UIPopupSystem.Init: one wrapper per subsystem prefab (Instantiate copies it); the info banners (CreateBlueInfoPopup...):
+            // a switched-off prefab under the system, which survives the scene switches with it, holding its own objects
+            { "QUATELOR.Popups.UIPopupSystem", (c, prefab) => {
+                var banners = new GameObject("InfoBanners");
+                banners.SetActive(false);
+                banners.transform.SetParent(c.transform);
+                Put(banners, null, "UIWidget", "QUATELOR.Popups.UIPopupSubSystemBasicNotifications");
+                var sub = banners.GetComponent<QUATELOR.Popups.UIPopupSubSystemBasicNotifications>();
+                foreach (var f in Serialized(sub.GetType()))
+                    if (f.GetValue(sub) is Component part && part != null) { part.transform.SetParent(banners.transform); part.gameObject.SetActive(true); }
+                c.GetType().GetField("_subsystemPrefabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, new QUATELOR.Popups.UIPopupSubSystem[] { sub });
+            } },
+            // the messenger's lists (NWrapContentBridge over the tab's NWrapContentContext): the group chats' rows, the friends'
+            // rows (GetComponent<UIButton>() takes the row's click; the first row finds friends) and the friend search's rows
+            { "UI.NScreens.NMessengerScreen.NMessengerScreenChannelsTab", (c, prefab) => ListRows(c, prefab, 3, "UIWidget", "UI.NScreens.NMessengerScreen.NMessengerChannelListItem") },
+            { "UI.NScreens.NMessengerScreen.NMessengerScreenContactsTab", (c, prefab) => ListRows(c, prefab, 3, "UIWidget", "UIButton", "UI.NScreens.NMessengerScreen.NMessengerContactListItem") },
+            { "UI.NScreens.NMessengerScreen.MessengerFriends.NMessengerFriendsSearchView", (c, prefab) => ListRows(c, prefab, 3, "UIWidget", "UI.NScreens.NMessengerScreen.MessengerFriends.NMessengerFriendsSearchListItem") },
         };
+
+        /// <summary>A list of NWrapContentContext: its wrap content lies in its scroll view's panel (NWrapContent.CacheScrollView)
+        /// and holds the rows, first among its children, each carrying the row's components.</summary>
+        static void ListRows(Component c, GameObject prefab, int count, params string[] row)
+        {
+            var context = c.GetComponentInChildren<QUATELOR.Widgets.WrapContent.NWrapContentContext>(true);
+            Put(context.ScrollView.gameObject, prefab, "UIPanel");
+            context.WrapContent.transform.SetParent(context.ScrollView.transform);
+            for (var n = 0; n < count; n++)
+            {
+                var item = Child(context.WrapContent, n.ToString(), prefab);
+                item.transform.SetSiblingIndex(n);
+                Put(item, prefab, row);
+            }
+        }
 
         static GameObject Pool(Component c, string field) =>
             ((Game.GlobalMode.Objects.Pools.ObjectsPool)c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c)).Prefab;
