@@ -344,6 +344,20 @@ namespace Player
                 // NTechnologiesScreen: the tree's wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView)
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (null, "_scrollView", new string[0]) },
+                // LeagueSystemList.CreateLeagueItems: the league item prefab's GetComponent<LeagueSystemItem>(), GetComponent<UIWidget>();
+                // GetPullDistance: the scroll view's panel
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemList._leagueItemPrefab", (null, null, new[] { "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem", "UIWidget" }) },
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemList._scrollView", (null, null, new[] { "UIPanel" }) },
+                // LeagueSystemInfoWidget.SetWidthByContents: GetComponent<UIWidget>(); ShowTooltip: the tooltip prefab's GetComponent<UILabel>()
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget._tooltipContentPrefab", (null, null, new[] { "UILabel" }) },
+                // SetWidthByContents: _helpshiftButton.UpdateAnchors() (a widget: the field's type UIRect is abstract)
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget._helpshiftButton", (null, null, new[] { "UIWidget" }) },
+                // LeagueScreenView.CreateRenderPool: the pool prefab's GetComponent<LeagueRenderObjectsPool>(); its emblem and chest
+                // prefabs, one for each league level (SetupMark, SetupChest: GetComponent<LeagueMarkRenderObject / LeagueChestRenderObject>())
+                { "UI.NScreens.LeagueScreen.LeagueScreenView._renderPoolPrefab", (null, null, new[] { "UI.NScreens.LeagueRenderObjectsPool" }) },
+                { "UI.NScreens.LeagueRenderObjectsPool._markPrefabs", (null, null, new[] { "UI.NScreens.LeagueMarkRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
+                { "UI.NScreens.LeagueRenderObjectsPool._chestPrefabs", (null, null, new[] { "UI.NScreens.LeagueChestRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -378,6 +392,9 @@ namespace Player
             // the scene's item prototype is a prefab, and its widget is the wrap content's own, not children of it
             "QUATELOR.Widgets.WrapContent.NWrapContent.WrapItemPrototype",
             "QUATELOR.Widgets.WrapContent.NWrapContent._widget",
+            "UI.NScreens.LeagueSystemScreen.LeagueSystemList._leagueItemPrefab",
+            "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget._tooltipContentPrefab",
+            "UI.NScreens.LeagueScreen.LeagueScreenView._renderPoolPrefab",
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -402,6 +419,8 @@ namespace Player
             "Game.GlobalMode.Objects.Pools.ObjectsPool",
             // MapObjectPopupContextMenuMenu._mapObjectButtons: each action button shows its own action
             "MapObjectPopupContextMenuButton",
+            // LeagueSystemList.CreateLeagueItems: one copy of the league item for each league level
+            "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem",
         };
 
         /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>
@@ -468,6 +487,9 @@ namespace Player
             { "UI.NScreens.SettingsSlider._stepValues", "[0, 1000, 10000, 100000]" },
             // SendFleetProbeWidget.SetColorScheme: one colour scheme for each ColorSchemeIndex (default and the three pirate kinds)
             { "UI.NWidgets.SendFleetProbeWidget._colorSchemes", "[" + string.Join(",", Enumerable.Repeat(@"{ ""OutlineColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""LightColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""RadarColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 } }", 4)) + "]" },
+            // LeagueScreenView: its two tabs are one toggle group (one on at a time)
+            { "UI.NScreens.LeagueScreen.LeagueScreenView._playersToggle.group", "7" },
+            { "UI.NScreens.LeagueScreen.LeagueScreenView._corporationsToggle.group", "7" },
         };
 
         /// <summary>What the scene files put on the objects around a component (keyed by its type), that the code takes by
@@ -504,6 +526,14 @@ namespace Player
                 Put(c.gameObject, prefab, "UIButton").GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)c, "OnButtonClick")) },
             // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>()
             { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI") },
+            // LeagueSystemScreenViewStateController switches the league system view's own two lists (one object each in the scene)
+            { "UI.NScreens.LeaguesSystemScreen.LeagueSystemView", (c, prefab) => { var vc = c.GetType().GetField("_viewController", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
+                foreach (var name in new[] { "_userLeaguesList", "_corporationLeaguesList" })
+                {
+                    var own = vc.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+                    Object.Destroy(((Component)own.GetValue(vc)).gameObject);
+                    own.SetValue(vc, c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c));
+                } } },
         };
 
         static GameObject Pool(Component c, string field) =>
@@ -562,6 +592,9 @@ namespace Player
             { "UI.NWidgets.V2.WidgetRomanNumbers._numberSprites", 4 },
             // LeagueMarkTexture.Setup: one emblem prefab for each league level, indexed by the level (0 unused)
             { "UI.NScreens.LeagueScreen.LeagueMarkTexture._renderObjectPrefabs", 6 },
+            // LeagueRenderObjectsPool.SetupMark / SetupChest: one prefab for each league level (indexed by the level less one)
+            { "UI.NScreens.LeagueRenderObjectsPool._markPrefabs", 5 },
+            { "UI.NScreens.LeagueRenderObjectsPool._chestPrefabs", 5 },
             // MultipleTargetsAlphaAnimationWidget.Awake: a widget with no targets reports an init error when animated (the
             // base screen's content hide, on every screen opened over it)
             { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
@@ -619,6 +652,15 @@ namespace Player
             { "UI.NScreens.NCheatsScreen.CheatsScreen/GlobalTabButton", "ButtonUserGlobalHandler" },
             { "UI.NScreens.NCheatsScreen.CheatsScreen/DebugTabButton", "ButtonDebugHandler" },
             { "UI.NScreens.NCheatsScreen.CheatsScreen/StatesTabButton", "ButtonPreparedStatesHandler" },
+            // LeagueScreenView: the players' and corporations' tabs (toggles of one group, see Values) and the league system button
+            { "UI.NScreens.LeagueScreen.LeagueScreenView._playersToggle", "ShowPlayersTab" },
+            { "UI.NScreens.LeagueScreen.LeagueScreenView._corporationsToggle", "ShowCorporationsTab" },
+            { "UI.NScreens.LeagueScreen.LeagueScreenView/LeagueSystemButton", "ShowLeagueSystem" },
+            // LeagueSystemItem: a league's card opens its standings, its chest the reward popup
+            { "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem/DetailsButton", "ShowLeagueDetails" },
+            { "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem/ChestButton", "ShowRewardSubscreen" },
+            // LeagueSystemInfoWidget.ShowTooltip: the info button's popup
+            { "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget/InfoButton", "ShowTooltip" },
         };
 
         /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
@@ -871,7 +913,7 @@ namespace Player
             var owner = c.GetType().FullName;
             var (home, homePath) = (s_Home, s_HomePath);
             var template = prefab != null && Templates.Contains(owner);
-            if (template) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name);
+            if (template) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name + "#" + c.gameObject.GetInstanceID()); // two templates of one name: each its own
             try { WireFields(c, owner, prefab, made, template ? Math.Min(depth, 1) : depth); } // a template is wired as deep as a screen
             finally { (s_Home, s_HomePath) = (home, homePath); }
         }
@@ -948,11 +990,11 @@ namespace Player
 
                 var name = w.Name ?? f.Name.TrimStart('_');
                 GameObject go;
+                var path = name;
                 if (prefab != null)
                 {
                     // each field's object is a child of the object that holds the field, as in the prefab: two widgets'
                     // fields of the same name (each menu button's button, each resource panel's amount) are two objects
-                    var path = name;
                     for (var t = c.transform; t != null && t != (s_Home ?? prefab.transform); t = t.parent) path = t.name + "/" + path;
                     go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path);
                     if (!Assets.Contains(key)) go.transform.SetParent(c.transform); // an asset stays out of the scene
@@ -973,7 +1015,7 @@ namespace Player
                 if (prefab != null && Rows.TryGetValue(key, out var rows))
                     for (var n = 0; n < rows.Count; n++)
                     {
-                        var row = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + name + "Row" + n);
+                        var row = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path + "/" + name + "Row" + n); // each list its own rows
                         row.transform.SetParent(go.transform);
                         Carry(row, rows.Component, prefab, made, depth + 1);
                         Wire(row.AddComponent(Find(rows.Component)), prefab, made, depth + 1);
@@ -984,8 +1026,8 @@ namespace Player
                 if (value is Component scened && Scenes.TryGetValue(value.GetType().FullName, out var scene)) scene(scened, prefab);
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
-                if (value is UIButton button && Clicks.TryGetValue(key, out var method))
-                    button.onClick.Add(method.Contains(':') ? new EventDelegate((MonoBehaviour)go.GetComponent(Find(method.Split(':')[0])), method.Split(':')[1])
+                if ((value is UIButton || value is UIToggle) && Clicks.TryGetValue(key, out var method)) // a toggle's handler hears its change
+                    ((value as UIButton)?.onClick ?? ((UIToggle)value).onChange).Add(method.Contains(':') ? new EventDelegate((MonoBehaviour)go.GetComponent(Find(method.Split(':')[0])), method.Split(':')[1])
                                                             : new EventDelegate((MonoBehaviour)c, method));
                 f.SetValue(c, value);
                 byField[f.Name] = go;

@@ -426,7 +426,7 @@ namespace StandInServer
                 Corporation = CorporationOf(user),
                 Power = user.Power,
                 LeagueId = leagueId,
-                LeaguePosition = index + 1,
+                LeaguePosition = index,
                 Offset = 0,
             }).ToList();
         }
@@ -497,7 +497,7 @@ namespace StandInServer
                 UserCount = c.corporation.Members.Count,
                 Power = Power(c.corporation),
                 LeagueId = leagueId,
-                LeaguePosition = index + 1,
+                LeaguePosition = index,
                 Offset = 0,
             }).ToList();
         }
