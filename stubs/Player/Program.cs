@@ -358,6 +358,21 @@ namespace Player
                 { "UI.NScreens.LeagueScreen.LeagueScreenView._renderPoolPrefab", (null, null, new[] { "UI.NScreens.LeagueRenderObjectsPool" }) },
                 { "UI.NScreens.LeagueRenderObjectsPool._markPrefabs", (null, null, new[] { "UI.NScreens.LeagueMarkRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
                 { "UI.NScreens.LeagueRenderObjectsPool._chestPrefabs", (null, null, new[] { "UI.NScreens.LeagueChestRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
+                // LeagueChestTexture.Setup without a pool (the league reward popup): the chest prefab of the level
+                { "UI.NScreens.LeagueScreen.LeagueChestTexture._chestPrefabs", (null, null, new[] { "UI.NScreens.LeagueChestRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
+                // LeagueRewardList (the league reward popup): GetComponent<UIWidget>(); GetItem: the reward tile prefab's
+                // GetComponent<RewardItemFxContainer>(); DeployItemsCoroutine: the fx prefabs' GetComponent<ItemTeleportFx>()
+                { "UI.NScreens.LeagueRewardScreen.LeagueRewardList", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.LeagueRewardScreen.LeagueRewardList._rewardItemPrefab", (null, null, new[] { "UI.NScreens.LeagueRewardScreen.RewardItemFxContainer" }) },
+                { "UI.NScreens.LeagueRewardScreen.LeagueRewardList._teleportFxPrefab", (null, null, new[] { "UI.NScreens.ItemTeleportFx" }) },
+                { "UI.NScreens.LeagueRewardScreen.LeagueRewardList._chestFxPrefab", (null, null, new[] { "UI.NScreens.ItemTeleportFx" }) },
+                // EventRewardsView.ShowActiveMilestone: the milestone row's GetComponent<FoldWidgetComponent>()
+                { "UI.NScreens.EventsScreen.EventRewardsMilestoneRewardView", (null, null, new[] { "QUATELOR.Widgets.FoldWidgetComponent" }) },
+                // EventRulesListItem.Widget: GetComponent<UIWidget>() (the rule row's height)
+                { "UI.NSubScreens.EventRulesSubScreen.EventRulesListItem", (null, null, new[] { "UIWidget" }) },
+                // EventCorpRatingsSubScreenView: the wrap content lies in the scroll view's panel
+                { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView._wrapContent", (null, "_scrollView", new string[0]) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -370,6 +385,9 @@ namespace Player
             { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityList._wrapContent", (4, "UI.NScreens.LeagueScreen.Widgets.LeagueEntityItem") },
             // RewardCenterList.OnInitializeItem: each row's GetComponent<RewardContainer>()
             { "UI.NScreens.RewardCenterList._wrapContent", (2, "UI.NScreens.RewardContainer") },
+            // EventRatingsView.ItemInitializing, EventCorpRatingsSubScreenView: each row's GetComponent<WidgetRatingListItem>()
+            { "UI.NScreens.EventsScreen.EventRatingsView._wrapContent", (4, "UI.NWidgets.V2.WidgetRatingListItem") },
+            { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView._wrapContent", (4, "UI.NWidgets.V2.WidgetRatingListItem") },
         };
 
         /// <summary>Lists of components that the scene fills with the rows of another field's object, keyed "Type.field": that field.</summary>
@@ -395,6 +413,10 @@ namespace Player
             "UI.NScreens.LeagueSystemScreen.LeagueSystemList._leagueItemPrefab",
             "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget._tooltipContentPrefab",
             "UI.NScreens.LeagueScreen.LeagueScreenView._renderPoolPrefab",
+            "UI.NSubScreens.EventRulesSubScreen.EventRulesSubScreenView._itemPrefab",
+            "UI.NScreens.LeagueRewardScreen.LeagueRewardList._rewardItemPrefab",
+            "UI.NScreens.LeagueRewardScreen.LeagueRewardList._teleportFxPrefab",
+            "UI.NScreens.LeagueRewardScreen.LeagueRewardList._chestFxPrefab",
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -421,6 +443,10 @@ namespace Player
             "MapObjectPopupContextMenuButton",
             // LeagueSystemList.CreateLeagueItems: one copy of the league item for each league level
             "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem",
+            // EventRulesSubScreenView: the pool copies the rule row for each rule
+            "UI.NSubScreens.EventRulesSubScreen.EventRulesListItem",
+            // LeagueRewardList.GetItem: one reward tile for each item of the chest
+            "UI.NScreens.LeagueRewardScreen.RewardItemFxContainer",
         };
 
         /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>
@@ -595,6 +621,8 @@ namespace Player
             // LeagueRenderObjectsPool.SetupMark / SetupChest: one prefab for each league level (indexed by the level less one)
             { "UI.NScreens.LeagueRenderObjectsPool._markPrefabs", 5 },
             { "UI.NScreens.LeagueRenderObjectsPool._chestPrefabs", 5 },
+            // LeagueChestTexture.Setup: one chest prefab for each league level, indexed by the level (0 unused)
+            { "UI.NScreens.LeagueScreen.LeagueChestTexture._chestPrefabs", 6 },
             // MultipleTargetsAlphaAnimationWidget.Awake: a widget with no targets reports an init error when animated (the
             // base screen's content hide, on every screen opened over it)
             { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },

@@ -232,7 +232,7 @@ namespace StandInServer
                 {
                     EventId = start.Params.EventId,
                     StartTime = start.Time,
-                    LeagueId = start.Params.LeagueIds != null && start.Params.LeagueIds.Length > 0 ? start.Params.LeagueIds[0] : 0,
+                    LeagueId = EventLeague(start.Params),
                     UniqueId = EventSchedule.UniqueId(start),
                     Milestones = start.Params.Milestones,
                     Rewards = start.Params.Rewards,
