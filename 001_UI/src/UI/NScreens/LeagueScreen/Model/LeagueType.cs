@@ -15,6 +15,6 @@ namespace UI.NScreens.LeagueScreen.Model
         Regular = Players,
         Corporation = Corporations,
         Corporate = Corporations,
-        Solo,
+        Solo = Players,
     }
 }
