@@ -370,6 +370,8 @@ namespace Player
                 { "UI.NScreens.EventsScreen.EventRewardsMilestoneRewardView", (null, null, new[] { "QUATELOR.Widgets.FoldWidgetComponent" }) },
                 // EventRulesListItem.Widget: GetComponent<UIWidget>() (the rule row's height)
                 { "UI.NSubScreens.EventRulesSubScreen.EventRulesListItem", (null, null, new[] { "UIWidget" }) },
+                // NWrapContent.Init: each rating row's GetComponent<UIRect>() (its anchors)
+                { "UI.NWidgets.V2.WidgetRatingListItem", (null, null, new[] { "UIWidget" }) },
                 // EventCorpRatingsSubScreenView: the wrap content lies in the scroll view's panel
                 { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView._wrapContent", (null, "_scrollView", new string[0]) },
