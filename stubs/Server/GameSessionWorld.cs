@@ -227,7 +227,7 @@ namespace StandInServer
         {
             var now = DateTime.UtcNow;
             var current = EventSchedule.Starts(now)
-                .Where(start => start.Time <= now && now < start.Time.AddMinutes(start.Params.DurationM))
+                .Where(start => start.Time <= now && now < start.Time.AddMinutes(start.Params.DurationM) && TakesPart(start.Params))
                 .Select(start => new PersonalDailyEventTransferable
                 {
                     EventId = start.Params.EventId,
@@ -248,7 +248,7 @@ namespace StandInServer
             var request = data.MessagePackDeserialize<ClientToGameProtocol.GetNextEvents>();
             var now = DateTime.UtcNow;
             var next = EventSchedule.Starts(now)
-                .Where(start => start.Time > now)
+                .Where(start => start.Time > now && TakesPart(start.Params))
                 .OrderBy(start => start.Time)
                 .Take(Math.Max(0, request.Count))
                 .Select(start => new DailyEventTransferable { EventId = start.Params.EventId, StartTime = start.Time })
