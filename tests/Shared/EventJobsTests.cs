@@ -17,7 +17,8 @@ namespace Tests.Shared
         /// corporations' leagues) with the milestones and rewards of that league, and the rules
         /// subscreen shows each rule's text, or for a "function_Screen" rule a button that opens
         /// that screen (EventRulesSubScreenViewModel parses its ScreenType): the shipped events hold
-        /// a personal and a corporate event whose leagues, milestones, rewards and rules all resolve.
+        /// a personal and a corporate event whose leagues, milestones, rewards (the first place's among
+        /// them) and rules all resolve.
         /// </summary>
         [Fact]
         public void TheShippedEventsHoldAPersonalAndACorporateEventWhoseLeaguesAndRulesResolve()
@@ -39,7 +40,7 @@ namespace Tests.Shared
                 {
                     Assert.NotNull(e.Corporate ? leagues.GetCorporationLeagueParams(leagueId) : leagues.GetUserLeagueParams(leagueId));
                     Assert.Contains(e.Milestones, m => m.LeagueId == leagueId && m.Milestones.Length > 0);
-                    Assert.Contains(e.Rewards, r => r.LeagueId == leagueId && r.Rewards.Length > 0);
+                    Assert.Contains(e.Rewards, r => r.LeagueId == leagueId && r.Rewards.Any(w => w.PlaceFrom == 0)); // places count from 0
                 }
                 Assert.True(e.Rules.Length >= 2);
                 foreach (var rule in e.Rules)
