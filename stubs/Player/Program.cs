@@ -416,6 +416,32 @@ namespace Player
                 { "UI.NScreens.SendFleetUnitsList._shipScrollview", (null, null, new[] { "UIPanel" }) },
                 // EnemyFleetList.CreateItems: Instantiate(_itemPrefab).GetComponent<EnemyFleetItem>() (a spied unit of the target)
                 { "UI.NScreens.EnemyFleetList._itemPrefab", (null, null, new[] { "UI.NScreens.EnemyFleetItem" }) },
+                // LeagueSystemList.CreateLeagueItems: the league item prefab's GetComponent<LeagueSystemItem>(), GetComponent<UIWidget>();
+                // GetPullDistance: the scroll view's panel
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemList._leagueItemPrefab", (null, null, new[] { "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem", "UIWidget" }) },
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemList._scrollView", (null, null, new[] { "UIPanel" }) },
+                // LeagueSystemInfoWidget.SetWidthByContents: GetComponent<UIWidget>(); ShowTooltip: the tooltip prefab's GetComponent<UILabel>()
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget._tooltipContentPrefab", (null, null, new[] { "UILabel" }) },
+                // SetWidthByContents: _helpshiftButton.UpdateAnchors() (a widget: the field's type UIRect is abstract)
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget._helpshiftButton", (null, null, new[] { "UIWidget" }) },
+                // LeagueScreenView.CreateRenderPool: the pool prefab's GetComponent<LeagueRenderObjectsPool>(); its emblem and chest
+                // prefabs, one for each league level (SetupMark, SetupChest: GetComponent<LeagueMarkRenderObject / LeagueChestRenderObject>())
+                { "UI.NScreens.LeagueScreen.LeagueScreenView._renderPoolPrefab", (null, null, new[] { "UI.NScreens.LeagueRenderObjectsPool" }) },
+                { "UI.NScreens.LeagueRenderObjectsPool._markPrefabs", (null, null, new[] { "UI.NScreens.LeagueMarkRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
+                { "UI.NScreens.LeagueRenderObjectsPool._chestPrefabs", (null, null, new[] { "UI.NScreens.LeagueChestRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
+                // LeagueRewardList.DeployItemsCoroutine: the fx prefabs' GetComponent<ItemTeleportFx>()
+                { "UI.NScreens.LeagueRewardScreen.LeagueRewardList._teleportFxPrefab", (null, null, new[] { "UI.NScreens.ItemTeleportFx" }) },
+                { "UI.NScreens.LeagueRewardScreen.LeagueRewardList._chestFxPrefab", (null, null, new[] { "UI.NScreens.ItemTeleportFx" }) },
+                // EventRewardsView.ShowActiveMilestone: the milestone row's GetComponent<FoldWidgetComponent>()
+                { "UI.NScreens.EventsScreen.EventRewardsMilestoneRewardView", (null, null, new[] { "QUATELOR.Widgets.FoldWidgetComponent" }) },
+                // EventRulesListItem.Widget: GetComponent<UIWidget>() (the rule row's height)
+                { "UI.NSubScreens.EventRulesSubScreen.EventRulesListItem", (null, null, new[] { "UIWidget" }) },
+                // NWrapContent.Init: each rating row's GetComponent<UIRect>() (its anchors)
+                { "UI.NWidgets.V2.WidgetRatingListItem", (null, null, new[] { "UIWidget" }) },
+                // EventCorpRatingsSubScreenView: the wrap content lies in the scroll view's panel
+                { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView._wrapContent", (null, "_scrollView", new string[0]) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -432,6 +458,9 @@ namespace Player
             { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._wrapContent", (4, "UI.NWidgets.V2.BookmarkSearchItemView") },
             // ReportHistoryList: each row's GetComponent<ReportHistoryItem>() (an earlier report on the same enemy)
             { "UI.NScreens.ReportHistoryList._wrapContent", (3, "UI.NScreens.ReportHistoryItem") },
+            // EventRatingsView.ItemInitializing, EventCorpRatingsSubScreenView: each row's GetComponent<WidgetRatingListItem>()
+            { "UI.NScreens.EventsScreen.EventRatingsView._wrapContent", (4, "UI.NWidgets.V2.WidgetRatingListItem") },
+            { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView._wrapContent", (4, "UI.NWidgets.V2.WidgetRatingListItem") },
         };
 
         /// <summary>Lists of components that the scene fills with the rows of another field's object, keyed "Type.field": that field.</summary>
@@ -458,6 +487,12 @@ namespace Player
             "QUATELOR.Widgets.WrapContent.NWrapContent._widget",
             // the chest screen's reward tile template (LeagueRewardList.GetItem copies it)
             "UI.NScreens.LeagueRewardScreen.LeagueRewardList._rewardItemPrefab",
+            "UI.NScreens.LeagueSystemScreen.LeagueSystemList._leagueItemPrefab",
+            "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget._tooltipContentPrefab",
+            "UI.NScreens.LeagueScreen.LeagueScreenView._renderPoolPrefab",
+            "UI.NSubScreens.EventRulesSubScreen.EventRulesSubScreenView._itemPrefab",
+            "UI.NScreens.LeagueRewardScreen.LeagueRewardList._teleportFxPrefab",
+            "UI.NScreens.LeagueRewardScreen.LeagueRewardList._chestFxPrefab",
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -490,6 +525,10 @@ namespace Player
             "UI.NWidgets.V2.BookmarkSearchItemView",
             // ReportHistoryList's rows
             "UI.NScreens.ReportHistoryItem",
+            // LeagueSystemList.CreateLeagueItems: one copy of the league item for each league level
+            "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem",
+            // EventRulesSubScreenView: the pool copies the rule row for each rule
+            "UI.NSubScreens.EventRulesSubScreen.EventRulesListItem",
         };
 
         /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>
@@ -576,6 +615,9 @@ namespace Player
             { "UI.NWidgets.SendFleetProbeWidget._colorSchemes", "[" + string.Join(",", Enumerable.Repeat(@"{ ""OutlineColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""LightColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""RadarColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 } }", 4)) + "]" },
             // LanguageSelectionButton: the language list's toggles are one group (one language chosen)
             { "UI.NScreens.LanguageSelectionButton._toggle.group", "4" },
+            // LeagueScreenView: its two tabs are one toggle group (one on at a time)
+            { "UI.NScreens.LeagueScreen.LeagueScreenView._playersToggle.group", "7" },
+            { "UI.NScreens.LeagueScreen.LeagueScreenView._corporationsToggle.group", "7" },
         };
 
         /// <summary>What the scene files put on the objects around a component (keyed by its type), that the code takes by
@@ -632,6 +674,14 @@ namespace Player
             { "UI.NScreens.NMessengerScreen.NMessengerScreenChannelsTab", (c, prefab) => ListRows(c, prefab, 3, "UIWidget", "UI.NScreens.NMessengerScreen.NMessengerChannelListItem") },
             { "UI.NScreens.NMessengerScreen.NMessengerScreenContactsTab", (c, prefab) => ListRows(c, prefab, 3, "UIWidget", "UIButton", "UI.NScreens.NMessengerScreen.NMessengerContactListItem") },
             { "UI.NScreens.NMessengerScreen.MessengerFriends.NMessengerFriendsSearchView", (c, prefab) => ListRows(c, prefab, 3, "UIWidget", "UI.NScreens.NMessengerScreen.MessengerFriends.NMessengerFriendsSearchListItem") },
+            // LeagueSystemScreenViewStateController switches the league system view's own two lists (one object each in the scene)
+            { "UI.NScreens.LeaguesSystemScreen.LeagueSystemView", (c, prefab) => { var vc = c.GetType().GetField("_viewController", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
+                foreach (var name in new[] { "_userLeaguesList", "_corporationLeaguesList" })
+                {
+                    var own = vc.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+                    Object.Destroy(((Component)own.GetValue(vc)).gameObject);
+                    own.SetValue(vc, c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c));
+                } } },
         };
 
         /// <summary>A list of NWrapContentContext: its wrap content lies in its scroll view's panel (NWrapContent.CacheScrollView)
@@ -705,6 +755,11 @@ namespace Player
             { "UI.NWidgets.V2.WidgetRomanNumbers._numberSprites", 4 },
             // LeagueMarkTexture.Setup: one emblem prefab for each league level, indexed by the level (0 unused)
             { "UI.NScreens.LeagueScreen.LeagueMarkTexture._renderObjectPrefabs", 6 },
+            // LeagueRenderObjectsPool.SetupMark / SetupChest: one prefab for each league level (indexed by the level less one)
+            { "UI.NScreens.LeagueRenderObjectsPool._markPrefabs", 5 },
+            { "UI.NScreens.LeagueRenderObjectsPool._chestPrefabs", 5 },
+            // LeagueChestTexture.Setup: one chest prefab for each league level, indexed by the level (0 unused)
+            { "UI.NScreens.LeagueScreen.LeagueChestTexture._chestPrefabs", 6 },
             // MultipleTargetsAlphaAnimationWidget.Awake: a widget with no targets reports an init error when animated (the
             // base screen's content hide, on every screen opened over it)
             { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
@@ -720,8 +775,6 @@ namespace Player
             { "UI.NScreens.RateUsSubScreenView._buttonsClose", 1 },
             // MergeServerPopUpScreenViewStateController.SwitchMode: one section for each MergeUserMode (single, corporate)
             { "MergeServerPopUpScreenViewStateController._screenModes", 2 },
-            // LeagueChestTexture.Setup: one chest prefab for each league level, indexed by the level
-            { "UI.NScreens.LeagueScreen.LeagueChestTexture._chestPrefabs", 6 },
             // ReportsScreenView: one tab for each ReportsListMode (players, pirates, notifications), its id the mode
             { "UI.NScreens.ReportsScreenView._tabs", 3 },
             // ReportPowerWidget: a power ring splits the total in two (damaged and lost; recovered), one sprite and highlight each
@@ -783,6 +836,15 @@ namespace Player
             { "UI.NScreens.LeagueGetRewardSubScreen.LeagueGetRewardSubScreenView/buttonGetReward", "GetReward" },
             // ReportsListItem.OnClick: a tap on a report's row opens it
             { "UI.NScreens.ReportsListItem/button", "OnClick" },
+            // LeagueScreenView: the players' and corporations' tabs (toggles of one group, see Values) and the league system button
+            { "UI.NScreens.LeagueScreen.LeagueScreenView._playersToggle", "ShowPlayersTab" },
+            { "UI.NScreens.LeagueScreen.LeagueScreenView._corporationsToggle", "ShowCorporationsTab" },
+            { "UI.NScreens.LeagueScreen.LeagueScreenView/LeagueSystemButton", "ShowLeagueSystem" },
+            // LeagueSystemItem: a league's card opens its standings, its chest the reward popup
+            { "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem/DetailsButton", "ShowLeagueDetails" },
+            { "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem/ChestButton", "ShowRewardSubscreen" },
+            // LeagueSystemInfoWidget.ShowTooltip: the info button's popup
+            { "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget/InfoButton", "ShowTooltip" },
         };
 
         /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
@@ -1045,7 +1107,7 @@ namespace Player
             var owner = c.GetType().FullName;
             var (home, homePath) = (s_Home, s_HomePath);
             var template = prefab != null && Templates.Contains(owner);
-            if (template) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name);
+            if (template) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name + "#" + c.gameObject.GetInstanceID()); // two templates of one name: each its own
             try { WireFields(c, owner, prefab, made, template ? Math.Min(depth, 1) : depth); } // a template is wired as deep as a screen
             finally { (s_Home, s_HomePath) = (home, homePath); }
         }
@@ -1122,11 +1184,11 @@ namespace Player
 
                 var name = w.Name ?? f.Name.TrimStart('_');
                 GameObject go;
+                var path = name;
                 if (prefab != null)
                 {
                     // each field's object is a child of the object that holds the field, as in the prefab: two widgets'
                     // fields of the same name (each menu button's button, each resource panel's amount) are two objects
-                    var path = name;
                     for (var t = c.transform; t != null && t != (s_Home ?? prefab.transform); t = t.parent) path = t.name + "/" + path;
                     go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path);
                     if (!Assets.Contains(key)) go.transform.SetParent(c.transform); // an asset stays out of the scene
@@ -1147,7 +1209,7 @@ namespace Player
                 if (prefab != null && Rows.TryGetValue(key, out var rows))
                     for (var n = 0; n < rows.Count; n++)
                     {
-                        var row = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + name + "Row" + n);
+                        var row = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path + "/" + name + "Row" + n); // each list its own rows
                         row.transform.SetParent(go.transform);
                         Carry(row, rows.Component, prefab, made, depth + 1);
                         Wire(row.AddComponent(Find(rows.Component)), prefab, made, depth + 1);
@@ -1158,8 +1220,8 @@ namespace Player
                 if (value is Component scened && Scenes.TryGetValue(value.GetType().FullName, out var scene)) scene(scened, prefab);
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
-                if (value is UIButton button && Clicks.TryGetValue(key, out var method))
-                    button.onClick.Add(method.Contains(':') ? new EventDelegate((MonoBehaviour)go.GetComponent(Find(method.Split(':')[0])), method.Split(':')[1])
+                if ((value is UIButton || value is UIToggle) && Clicks.TryGetValue(key, out var method)) // a toggle's handler hears its change
+                    ((value as UIButton)?.onClick ?? ((UIToggle)value).onChange).Add(method.Contains(':') ? new EventDelegate((MonoBehaviour)go.GetComponent(Find(method.Split(':')[0])), method.Split(':')[1])
                                                             : new EventDelegate((MonoBehaviour)c, method));
                 f.SetValue(c, value);
                 byField[f.Name] = go;
