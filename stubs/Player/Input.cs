@@ -5,6 +5,9 @@
 //   click PATH         NGUI's click on the object (UICamera.Click: press, select, release, click)
 //   type PATH TEXT     a tap on the UIInput, the keyboard types TEXT and submits it (UIInput.Type)
 //   tap PATH           a touch on the world object's collider, where the main camera shows it (Input.Tap: began, ended)
+//   drag PATH VALUE    a slider's thumb dragged to VALUE (0 to 1)
+//   drag X1 Y1 X2 Y2   one finger moves over the screen from (X1, Y1) to (X2, Y2) in pixels (Input.Swipe: began, moved, ended)
+//   pinch SCALE        two fingers about the screen's centre move apart (SCALE > 1, zoom in) or together (< 1, zoom out)
 //   back               the device's back key (Input.PressKey(Escape): down, then up)
 //   wait SECONDS       the frames run that long before the next line
 // PATH: object names from the root object, '/'-separated; siblings that share a name are told apart by name[i]
@@ -86,7 +89,39 @@ namespace Player
                     return;
                 }
                 case "tap": Tap(rest); return;
-                default: Say("  unknown command (look, click PATH, type PATH TEXT, tap PATH, back, wait SECONDS)"); return;
+                case "drag":
+                {
+                    var xy = rest.Split(' ');
+                    if (xy.Length == 4 && xy.All(x => float.TryParse(x, NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
+                    {
+                        var v = xy.Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+                        Input.Swipe(new[] { new Vector2(v[0], v[1]) }, new[] { new Vector2(v[2], v[3]) }, 10);
+                        Say("  drag from (" + v[0] + ", " + v[1] + ") to (" + v[2] + ", " + v[3] + ") over 10 frames");
+                        return;
+                    }
+
+                    // a slider's thumb dragged to VALUE (0 to 1): the slider reports the values it passes, as NGUI does while dragging
+                    var cut = rest.LastIndexOf(' ');
+                    var go = Resolve(cut > 0 ? rest.Substring(0, cut) : rest);
+                    if (go == null) return;
+                    var slider = go.GetComponent<UISlider>();
+                    if (slider == null || !float.TryParse(rest.Substring(cut + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out var to))
+                    { Say("  drag takes a slider's PATH and a VALUE from 0 to 1"); return; }
+                    var from = slider.value;
+                    for (var i = 1; i <= 10; i++) slider.value = Mathf.Lerp(from, to, i / 10f);
+                    Say("  dragged to " + Shows(go));
+                    return;
+                }
+                case "pinch":
+                {
+                    var scale = float.Parse(rest, CultureInfo.InvariantCulture);
+                    var c = new Vector2(Screen.width / 2f, Screen.height / 2f);
+                    var d = new Vector2(Screen.height / 8f, 0);
+                    Input.Swipe(new[] { c - d, c + d }, new[] { c - d * scale, c + d * scale }, 10);
+                    Say("  pinch about (" + c.x + ", " + c.y + "), the fingers " + (scale > 1 ? "apart" : "together") + " by " + scale + " over 10 frames");
+                    return;
+                }
+                default: Say("  unknown command (look, click PATH, type PATH TEXT, tap PATH, drag PATH VALUE, drag X1 Y1 X2 Y2, pinch SCALE, back, wait SECONDS)"); return;
             }
         }
 
@@ -100,7 +135,7 @@ namespace Player
             var cam = Camera.main;
             if (cam == null) { Say("  no main camera: nothing to tap"); return; }
             var p = cam.WorldToScreenPoint(collider.bounds.center);
-            if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height) { Say("  " + Path(collider.gameObject) + " is not in the main camera's view (" + p + "): nothing tapped"); return; }
+            if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height) { Say("  " + Path(collider.gameObject) + " is not in the main camera's view (" + Path(cam.gameObject) + ": " + p + "): nothing tapped"); return; }
             var hits = Physics.RaycastAll(cam.ScreenPointToRay(p));
             Input.Tap(new Vector2(p.x, p.y));
             Say("  tap at (" + p.x.ToString("0") + ", " + p.y.ToString("0") + "); the ray hits " +
@@ -158,7 +193,8 @@ namespace Player
         {
             var shown = Object.FindObjectsOfType<MonoBehaviour>()
                 .Where(c => c is QUATELOR.Screens.QUATELORScreen || c is UI.NStandalones.BaseStandaloneWidget ||
-                            c is QUATELOR.Deprecated.Dialogs.QUATELORDialog || c is QUATELOR.Deprecated.Dialogs.IDialog)
+                            c is QUATELOR.Deprecated.Dialogs.QUATELORDialog || c is QUATELOR.Deprecated.Dialogs.IDialog ||
+                            (c is QUATELOR.Popups.UIPopupSubSystem && c.gameObject.activeInHierarchy))
                 .ToList();
             var tops = shown.Where(c => !shown.Any(o => o != c && o.gameObject != c.gameObject && c.transform.IsChildOf(o.transform))).ToList();
             if (UICamera.HeldBack != null) Say("  (NGUI input is held back: " + UICamera.HeldBack + ")");
@@ -168,10 +204,11 @@ namespace Player
             foreach (var c in tops)
             {
                 if (!done.Add(c.gameObject)) continue;
-                var kind = c is QUATELOR.Screens.QUATELORScreen ? "screen" : c is UI.NStandalones.BaseStandaloneWidget ? "widget" : "dialog";
+                var kind = c is QUATELOR.Screens.QUATELORScreen ? "screen" : c is UI.NStandalones.BaseStandaloneWidget ? "widget" : c is QUATELOR.Popups.UIPopupSubSystem ? "popup" : "dialog";
                 sb.Append("  ").Append(kind).Append(' ').Append(c.GetType().Name).Append('\n');
                 Tree(c.transform, 2, sb);
             }
+            if (Camera.main is Camera main) sb.Append("  main camera ").Append(Path(main.gameObject)).Append(" at ").Append(main.transform.position).Append('\n');
             var world = Object.FindObjectsOfType<Collider>().Where(c => c.enabled && c.GetComponentInParent<UIRoot>() == null).ToList();
             if (world.Count > 0)
             {

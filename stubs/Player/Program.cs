@@ -5,8 +5,9 @@
 // and standalone-widget prefabs the same way, and drives the frames in real time until Application.Quit or for
 // --seconds N; between frames it runs the user's input (Input.cs: lines from --input FILE and from standard input).
 // Everything the client logs goes to stdout.
-// Usage (from the repository's root): dotnet run --project stubs/Player -- [--seconds N] [--input FILE] [--data DIR]
-// (--data: the persistent data folder, .player-data/ by default; another folder plays as another user)
+// Usage (from the repository's root): dotnet run --project stubs/Player -- [--seconds N] [--input FILE] [--data DIR] [--platform P]
+// (--data: the persistent data folder, .player-data/ by default; another folder plays as another user; --platform:
+// the device the player is built for, Android or IPhonePlayer, the host's own by default)
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -65,6 +66,8 @@ namespace Player
                 { "Start.StartSceneManager._audioSystem", ("AudioSystem", null, new[] { "Core.Audio.AudioSystem" }) },
                 // QUATELORDialog.Awake: GetComponent<UIPanel>()
                 { "Start.StartSceneManager._dialogManager", (null, null, new[] { "UIPanel" }) },
+                // the popup system (info banners) lies in the UI root, which survives the scene switches (_persistentObjects)
+                { "Start.StartSceneManager._uiPopupSystem", (null, "_uiCommon", new string[0]) },
                 // BaseStandaloneWidgetMVVM.Show: GetComponent<TView>()
                 { "UI.NStandalones.HeaderStandaloneWidget", (null, null, new[] { "UI.NStandalones.Header.HeaderStandaloneWidgetView" }) },
                 // ModeController.Init takes these from the global map screen with GetComponent
@@ -72,6 +75,8 @@ namespace Player
                     "UI.NScreens.NGlobalMapScreen.InputSignalsHandler", "UI.NScreens.NGlobalMapScreen.InputReceiver" }) },
                 // GlobalMapCameraViewport.Init: GetComponent<GlobalMapCameraTouchController>() (touch input)
                 { "Game.GlobalMode.Behaviour.Controllers.ModeController.ViewportController", (null, null, new[] { "Game.GlobalMode.Viewport.GlobalMapCameraTouchController" }) },
+                // GlobalMapCameraViewport.Init: the map camera's parent is the container that moves over the map
+                { "Game.GlobalMode.GlobalMapModeModel.MapCamera", (null, ".CameraContainer", new string[0]) },
                 // ObjectsPool.Init: each pooled prefab carries a PoolObjectBehaviour
                 { "Game.GlobalMode.Objects.Pools.ObjectsPool.Prefab", (null, null, new[] { "Game.GlobalMode.Objects.Pools.PoolObjectBehaviour" }) },
                 // LocalMapGameMode.Init: GetComponent<LocalMapModeModel>(), GetComponent<LocalMapModeControllers>()
@@ -116,7 +121,7 @@ namespace Player
                 // FlightBoostItem.Start: GetComponent<TooltipVisibilityController>()
                 { "UI.NScreens.NMccScreen.Widgets.FlightBoostItem", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.TooltipVisibilityController" }) },
                 // LanguageSelectionSettings.Setup: the item prefab's GetComponent<LanguageSelectionButton>()
-                { "UI.NScreens.LanguageSelectionSettings._buttonPrefab", (null, null, new[] { "UI.NScreens.LanguageSelectionButton" }) },
+                { "UI.NScreens.LanguageSelectionSettings._buttonPrefab", (null, null, new[] { "UI.NScreens.LanguageSelectionButton", "UIWidget" }) },
                 // LanguageChatSelectionSettings.CreateButton: the item prefab's GetComponent<UIToggle>(), GetComponent<LanguageSelectionButton>()
                 { "LanguageChatSelectionSettings._buttonGO", (null, null, new[] { "UIToggle", "UI.NScreens.LanguageSelectionButton" }) },
                 // NBoostsDefaultView.CreateCategory: the item's GetComponent<UIWidget>()
@@ -185,6 +190,17 @@ namespace Player
                 // RewardCenterList.SetupNoRewardsWidget: _specialOfferContainer.GetComponent<UIWidget>()
                 { "UI.NScreens.RewardCenterList._specialOfferContainer", (null, null, new[] { "UIWidget" }) },
                 // NMessengerScreen.ShowOnly shows the lists view (the tab menu and the two tabs) or a chat or the search
+                // NMessengerContactListItem.Setup / SetupAsSearchForFriends: each state's object holds that state's labels and buttons
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._searchBtn", (null, "_searchObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._existingTitle", (null, "_existingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._existingSubtitle", (null, "_existingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._existingTime", (null, "_existingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._existingNotificationCounter", (null, "_existingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._existingChatBtn", (null, "_existingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._requestingTitle", (null, "_requestingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._requestingSubtitle", (null, "_requestingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._requestingApproveBtn", (null, "_requestingObject", new string[0]) },
+                { "UI.NScreens.NMessengerScreen.NMessengerContactListItem._requestingChatBtn", (null, "_requestingObject", new string[0]) },
                 { "UI.NScreens.NMessengerScreen.NMessengerScreen._mainMenu", (null, "_listsView", new string[0]) },
                 { "UI.NScreens.NMessengerScreen.NMessengerScreen._channelsTab", (null, "_listsView", new string[0]) },
                 { "UI.NScreens.NMessengerScreen.NMessengerScreen._contactsTab", (null, "_listsView", new string[0]) },
@@ -268,6 +284,25 @@ namespace Player
                 { "UI.NScreens.RewardContainer._itemsTable", (null, null, new[] { "UIWidget" }) },
                 { "UI.NScreens.RewardContainer._tableAnchor", (null, null, new[] { "UIWidget" }) },
                 { "UI.NScreens.RewardContainer._itemPrefab", (null, null, new[] { "UI.NScreens.RewardCenterItem", "UIWidget" }) },
+                // BookmarkSlotsView: the slot list's wrap content lies in the scroll view's panel; each row is a widget
+                { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView", (null, null, new[] { "UIWidget" }) },
+                // ReportHistoryList: the report's history list (earlier reports on the same enemy) lies in its scroll view's panel
+                { "UI.NScreens.ReportHistoryList._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.ReportHistoryList._wrapContent", (null, "_scrollView", new string[0]) },
+                { "UI.NScreens.ReportHistoryItem", (null, null, new[] { "UIWidget" }) },
+                // a bookmark row shows one of its three slots (BookmarkSearchItemView.Refresh): a bookmark's labels and buttons lie in
+                // the normal slot, the buy button and price in the additional one
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelUserName", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelUserLevel", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelCommentary", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelCoordinatesX", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelCoordinatesY", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._buttonOpenContextMenu", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._buttonLocation", (null, "_normalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._buttonBuySlot", (null, "_additionalSlot", new string[0]) },
+                { "UI.NWidgets.V2.BookmarkSearchItemView._labelBuySlot", (null, "_additionalSlot", new string[0]) },
                 // BaseScreenQuestsPanel.SetState switches each description's parent on or off: each lies in a container of its own
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._recommendedDescription", (null, "_containerTransform", new string[0]) },
                 { "UI.NScreens.NLocalMapScreen.BaseScreenQuestsPanel._completedDescription", (null, "_completedWidget", new string[0]) },
@@ -276,7 +311,7 @@ namespace Player
                 // the base screen's buff panel holds the shield buff item (NBuffItem: its button opens the boost categories)
                 { "UI.NScreens.NLocalMapScreen.BaseScreen._buffPanel", (null, null, new[] { "UI.NWidgets.NMisc.NBuffItem" }) },
                 // the base screen holds the reward centre's button (RewardCenterButton: its own button opens the screen)
-                { "UI.NScreens.NLocalMapScreen.BaseScreen", (null, null, new[] { "UI.NScreens.RewardCenterButton" }) },
+                { "UI.NScreens.NLocalMapScreen.BaseScreen", (null, null, new[] { "UI.NScreens.RewardCenterButton", "UI.NScreens.NLocalMapScreen.BaseLeftMenuWidget" }) },
                 // ShopScreenView: the wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView), and
                 // each row is a widget (its GetComponent<UIRect>())
                 { "UI.NScreens.NShopScreen.ShopScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
@@ -344,6 +379,38 @@ namespace Player
                 // NTechnologiesScreen: the tree's wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView)
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (null, "_scrollView", new string[0]) },
+                // SettingsSubScreenView: each page's controls lie in its section (_screenModes[(int)SettingsMode]): the main page's
+                // buttons, the language page's system and chat buttons, the avatar, system language and chat region selections
+                { "UI.NScreens.SettingsSubScreenView._buttonEditAvatar", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._languageButton", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._parametersButton", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._communityButton", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._supportButton", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._notificationsButton", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._languageSystemButton", (null, ".screenModes1", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._languageChatButton", (null, ".screenModes1", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._avatarSelection", (null, ".screenModes4", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._languageSelection", (null, ".screenModes6", new string[0]) },
+                { "UI.NScreens.SettingsSubScreenView._languageChatSelection", (null, ".screenModes7", new string[0]) },
+                // RateUsSubScreenView: the offer's buttons, the questions and the store button lie in their sections (_screenModes[(int)RateUsMode])
+                { "UI.NScreens.RateUsSubScreenView._buttonLetsStart", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.RateUsSubScreenView._buttonNoThanks", (null, ".screenModes0", new string[0]) },
+                { "UI.NScreens.RateUsSubScreenView._questionState", (null, ".screenModes1", new string[0]) },
+                { "UI.NScreens.RateUsSubScreenView._buttonGoToStore", (null, ".screenModes2", new string[0]) },
+                { "UI.NScreens.RateUsSubScreenView._buttonOk", (null, ".screenModes3", new string[0]) },
+                // BaseLeftMenuWidget: the merge news button lies in the object that the widget shows while there is news
+                { "UI.NScreens.NLocalMapScreen.BaseLeftMenuWidget.ButtonNewsServer", (null, "ButtonNewsGameObject", new string[0]) },
+                // SocialNetworksSettings: the settings' main page shows the avatar and a sign-in button for each network
+                { "UI.NScreens.SettingsSubScreenViewStateController._screenModes[0]", (null, null, new[] { "UI.NScreens.SocialNetworksSettings" }) },
+                // LeagueChestTexture.Setup: the league's chest prefab's GetComponent<LeagueChestRenderObject>() (its RenderTexture:
+                // GetComponentInChildren<UIRenderTexture>())
+                { "UI.NScreens.LeagueScreen.LeagueChestTexture._chestPrefabs", (null, null, new[] { "UI.NScreens.LeagueChestRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
+                // LeagueRewardList.GetItem: each copy of the reward tile template's GetComponent<RewardItemFxContainer>()
+                { "UI.NScreens.LeagueRewardScreen.LeagueRewardList._rewardItemPrefab", (null, null, new[] { "UI.NScreens.LeagueRewardScreen.RewardItemFxContainer", "UIWidget" }) },
+                // LeagueRewardList.SetWidgetHeight, GetVerticalOffset: the list's GetComponent<UIWidget>()
+                { "UI.NScreens.LeagueRewardScreen.LeagueRewardList", (null, null, new[] { "UIWidget" }) },
+                // NShopItem.TryDisplayButtonApply: a locked chest's line lies on its notificator button (shown only for that chest)
+                { "UI.NScreens.NShopScreen.NShopItem.LabelItemNotificator", (null, "ButtonNotificator", new string[0]) },
                 // SendFleetUnitsList.SelectItem: a unit row's GetComponent<UIWidget>() scrolled into the list's panel (ListHelper.ScrollIntoView)
                 { "UI.NScreens.NFleetSendScreen.NSendFleetScreenShipItem", (null, null, new[] { "UIWidget" }) },
                 { "UI.NScreens.SendFleetUnitsList._shipScrollview", (null, null, new[] { "UIPanel" }) },
@@ -353,6 +420,32 @@ namespace Player
                 { "UI.NStandalones.Header.HeaderStandaloneWidgetView", (null, null, new[] { "UI.NScreens.AgressorWidget" }) },
                 { "UI.NScreens.AgressorWidget._timeLabel", (null, "_content", new string[0]) },
                 { "UI.NScreens.AgressorWidget._showTooltipButton", (null, "_content", new string[0]) },
+                // LeagueSystemList.CreateLeagueItems: the league item prefab's GetComponent<LeagueSystemItem>(), GetComponent<UIWidget>();
+                // GetPullDistance: the scroll view's panel
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemList._leagueItemPrefab", (null, null, new[] { "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem", "UIWidget" }) },
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemList._scrollView", (null, null, new[] { "UIPanel" }) },
+                // LeagueSystemInfoWidget.SetWidthByContents: GetComponent<UIWidget>(); ShowTooltip: the tooltip prefab's GetComponent<UILabel>()
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget._tooltipContentPrefab", (null, null, new[] { "UILabel" }) },
+                // SetWidthByContents: _helpshiftButton.UpdateAnchors() (a widget: the field's type UIRect is abstract)
+                { "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget._helpshiftButton", (null, null, new[] { "UIWidget" }) },
+                // LeagueScreenView.CreateRenderPool: the pool prefab's GetComponent<LeagueRenderObjectsPool>(); its emblem and chest
+                // prefabs, one for each league level (SetupMark, SetupChest: GetComponent<LeagueMarkRenderObject / LeagueChestRenderObject>())
+                { "UI.NScreens.LeagueScreen.LeagueScreenView._renderPoolPrefab", (null, null, new[] { "UI.NScreens.LeagueRenderObjectsPool" }) },
+                { "UI.NScreens.LeagueRenderObjectsPool._markPrefabs", (null, null, new[] { "UI.NScreens.LeagueMarkRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
+                { "UI.NScreens.LeagueRenderObjectsPool._chestPrefabs", (null, null, new[] { "UI.NScreens.LeagueChestRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
+                // LeagueRewardList.DeployItemsCoroutine: the fx prefabs' GetComponent<ItemTeleportFx>()
+                { "UI.NScreens.LeagueRewardScreen.LeagueRewardList._teleportFxPrefab", (null, null, new[] { "UI.NScreens.ItemTeleportFx" }) },
+                { "UI.NScreens.LeagueRewardScreen.LeagueRewardList._chestFxPrefab", (null, null, new[] { "UI.NScreens.ItemTeleportFx" }) },
+                // EventRewardsView.ShowActiveMilestone: the milestone row's GetComponent<FoldWidgetComponent>()
+                { "UI.NScreens.EventsScreen.EventRewardsMilestoneRewardView", (null, null, new[] { "QUATELOR.Widgets.FoldWidgetComponent" }) },
+                // EventRulesListItem.Widget: GetComponent<UIWidget>() (the rule row's height)
+                { "UI.NSubScreens.EventRulesSubScreen.EventRulesListItem", (null, null, new[] { "UIWidget" }) },
+                // NWrapContent.Init: each rating row's GetComponent<UIRect>() (its anchors)
+                { "UI.NWidgets.V2.WidgetRatingListItem", (null, null, new[] { "UIWidget" }) },
+                // EventCorpRatingsSubScreenView: the wrap content lies in the scroll view's panel
+                { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView._wrapContent", (null, "_scrollView", new string[0]) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -365,6 +458,13 @@ namespace Player
             { "UI.NScreens.LeagueScreen.Widgets.LeagueEntityList._wrapContent", (4, "UI.NScreens.LeagueScreen.Widgets.LeagueEntityItem") },
             // RewardCenterList.OnInitializeItem: each row's GetComponent<RewardContainer>()
             { "UI.NScreens.RewardCenterList._wrapContent", (2, "UI.NScreens.RewardContainer") },
+            // BookmarkSlotsView.ItemInitializing: each row's GetComponent<BookmarkSearchItemView>() (a bookmark, an empty or a buy slot)
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._wrapContent", (4, "UI.NWidgets.V2.BookmarkSearchItemView") },
+            // ReportHistoryList: each row's GetComponent<ReportHistoryItem>() (an earlier report on the same enemy)
+            { "UI.NScreens.ReportHistoryList._wrapContent", (3, "UI.NScreens.ReportHistoryItem") },
+            // EventRatingsView.ItemInitializing, EventCorpRatingsSubScreenView: each row's GetComponent<WidgetRatingListItem>()
+            { "UI.NScreens.EventsScreen.EventRatingsView._wrapContent", (4, "UI.NWidgets.V2.WidgetRatingListItem") },
+            { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView._wrapContent", (4, "UI.NWidgets.V2.WidgetRatingListItem") },
         };
 
         /// <summary>Lists of components that the scene fills with the rows of another field's object, keyed "Type.field": that field.</summary>
@@ -383,10 +483,20 @@ namespace Player
             "UI.NScreens.RewardContainer._itemPrefab",
             "UI.NScreens.UnitPresetList._itemPrefab",
             "UI.NScreens.NQuestScreenV2View._questPref",
+            // ReportsListView.Rebuild: Instantiate(_itemPrefab) for each row of the reports list
+            "UI.NScreens.ReportsListView._itemPrefab",
             // NWrapContent.Init takes every child as a row (ShopScreenView.OnItemInitialize: GetComponent<NShopItem>()):
             // the scene's item prototype is a prefab, and its widget is the wrap content's own, not children of it
             "QUATELOR.Widgets.WrapContent.NWrapContent.WrapItemPrototype",
             "QUATELOR.Widgets.WrapContent.NWrapContent._widget",
+            // the chest screen's reward tile template (LeagueRewardList.GetItem copies it)
+            "UI.NScreens.LeagueRewardScreen.LeagueRewardList._rewardItemPrefab",
+            "UI.NScreens.LeagueSystemScreen.LeagueSystemList._leagueItemPrefab",
+            "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget._tooltipContentPrefab",
+            "UI.NScreens.LeagueScreen.LeagueScreenView._renderPoolPrefab",
+            "UI.NSubScreens.EventRulesSubScreen.EventRulesSubScreenView._itemPrefab",
+            "UI.NScreens.LeagueRewardScreen.LeagueRewardList._teleportFxPrefab",
+            "UI.NScreens.LeagueRewardScreen.LeagueRewardList._chestFxPrefab",
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -411,6 +521,18 @@ namespace Player
             "Game.GlobalMode.Objects.Pools.ObjectsPool",
             // MapObjectPopupContextMenuMenu._mapObjectButtons: each action button shows its own action
             "MapObjectPopupContextMenuButton",
+            // the chest screen's reward tiles: each copy shows its own reward
+            "UI.NScreens.LeagueRewardScreen.RewardItemFxContainer",
+            // ReportsListView's rows: each copy shows its own report
+            "UI.NScreens.ReportsListItem",
+            // BookmarkSlotsView's rows: each shows its own slot
+            "UI.NWidgets.V2.BookmarkSearchItemView",
+            // ReportHistoryList's rows
+            "UI.NScreens.ReportHistoryItem",
+            // LeagueSystemList.CreateLeagueItems: one copy of the league item for each league level
+            "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem",
+            // EventRulesSubScreenView: the pool copies the rule row for each rule
+            "UI.NSubScreens.EventRulesSubScreen.EventRulesListItem",
         };
 
         /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>
@@ -484,14 +606,39 @@ namespace Player
             { "FleetVisualController.zoomShipDistanceCurve", @"{ ""keys"": [ { ""time"": 0, ""value"": 1 }, { ""time"": 1, ""value"": 1 } ] }" },
             // SettingsSlider: the power steps of the battle alert slider (Value indexes them)
             { "UI.NScreens.SettingsSlider._stepValues", "[0, 1000, 10000, 100000]" },
+            // ReportsScreenView: each tab's id is its ReportsListMode (OnTabChanged casts it)
+            { "UI.NScreens.ReportsScreenView._tabs[0]._id", "0" },
+            { "UI.NScreens.ReportsScreenView._tabs[1]._id", "1" },
+            { "UI.NScreens.ReportsScreenView._tabs[2]._id", "2" },
+            // the bookmark views' category toggles: each view's four are one radio group (BookmarkSlotsView.ChangeState takes the first one on)
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._toggleEnemy.group", "41" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._toggleFriend.group", "41" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._toggleFarm.group", "41" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSlotsView._toggleOther.group", "41" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkAddView._toggleEnemy.group", "42" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkAddView._toggleFriend.group", "42" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkAddView._toggleFarm.group", "42" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkAddView._toggleOther.group", "42" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkEditView._toggleEnemy.group", "43" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkEditView._toggleFriend.group", "43" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkEditView._toggleFarm.group", "43" },
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkEditView._toggleOther.group", "43" },
             // SendFleetProbeWidget.SetColorScheme: one colour scheme for each ColorSchemeIndex (default and the three pirate kinds)
             { "UI.NWidgets.SendFleetProbeWidget._colorSchemes", "[" + string.Join(",", Enumerable.Repeat(@"{ ""OutlineColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""LightColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""RadarColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 } }", 4)) + "]" },
+            // LanguageSelectionButton: the language list's toggles are one group (one language chosen)
+            { "UI.NScreens.LanguageSelectionButton._toggle.group", "4" },
+            // LeagueScreenView: its two tabs are one toggle group (one on at a time)
+            { "UI.NScreens.LeagueScreen.LeagueScreenView._playersToggle.group", "7" },
+            { "UI.NScreens.LeagueScreen.LeagueScreenView._corporationsToggle.group", "7" },
         };
 
         /// <summary>What the scene files put on the objects around a component (keyed by its type), that the code takes by
         /// type: run once the component is wired, with the prefab being built (null for a scene).</summary>
         static readonly Dictionary<string, Action<Component, GameObject>> Scenes = new Dictionary<string, Action<Component, GameObject>>
         {
+            // BookmarkSubScreenViewStateController.SwitchMode: its modes are the bookmark screen's three views, in BookmarkMode order
+            { "UI.NScreens.NSubScreensBookmarks.BookmarkSubScreenViewStateController", (c, prefab) => c.GetType().GetField("_screenModes", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(c, new[] { "bookmarkAddView", "bookmarkSlotsView", "bookmarkEditView" }.Select(n => c.transform.parent.Find(n).gameObject).ToList()) },
             // QUATELORSystem.ContextMenu: the UI camera's child "QUATELORContextMenu" with its ContextMenuStandaloneWidget
             { "UICamera", (c, prefab) => { var menu = Resources.Load<GameObject>("QUATELORContextMenu"); menu.transform.SetParent(c.transform);
                 Put(menu, menu, "UIPanel", "UI.NStandalones.ContextMenuStandaloneWidget"); } },
@@ -524,7 +671,47 @@ namespace Player
                 Put(c.gameObject, prefab, "UIButton").GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)c, "OnButtonClick")) },
             // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>(), and its AnimatedAlpha (LabelsStatesController.HideLabel)
             { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI", "AnimatedAlpha") },
+            // UIPopupSystem.Init: one wrapper per subsystem prefab (Instantiate copies it); the info banners (CreateBlueInfoPopup...):
+            // a switched-off prefab under the system, which survives the scene switches with it, holding its own objects
+            { "QUATELOR.Popups.UIPopupSystem", (c, prefab) => {
+                var banners = new GameObject("InfoBanners");
+                banners.SetActive(false);
+                banners.transform.SetParent(c.transform);
+                Put(banners, null, "UIWidget", "QUATELOR.Popups.UIPopupSubSystemBasicNotifications");
+                var sub = banners.GetComponent<QUATELOR.Popups.UIPopupSubSystemBasicNotifications>();
+                foreach (var f in Serialized(sub.GetType()))
+                    if (f.GetValue(sub) is Component part && part != null) { part.transform.SetParent(banners.transform); part.gameObject.SetActive(true); }
+                c.GetType().GetField("_subsystemPrefabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, new QUATELOR.Popups.UIPopupSubSystem[] { sub });
+            } },
+            // the messenger's lists (NWrapContentBridge over the tab's NWrapContentContext): the group chats' rows, the friends'
+            // rows (GetComponent<UIButton>() takes the row's click; the first row finds friends) and the friend search's rows
+            { "UI.NScreens.NMessengerScreen.NMessengerScreenChannelsTab", (c, prefab) => ListRows(c, prefab, 3, "UIWidget", "UI.NScreens.NMessengerScreen.NMessengerChannelListItem") },
+            { "UI.NScreens.NMessengerScreen.NMessengerScreenContactsTab", (c, prefab) => ListRows(c, prefab, 3, "UIWidget", "UIButton", "UI.NScreens.NMessengerScreen.NMessengerContactListItem") },
+            { "UI.NScreens.NMessengerScreen.MessengerFriends.NMessengerFriendsSearchView", (c, prefab) => ListRows(c, prefab, 3, "UIWidget", "UI.NScreens.NMessengerScreen.MessengerFriends.NMessengerFriendsSearchListItem") },
+            // LeagueSystemScreenViewStateController switches the league system view's own two lists (one object each in the scene)
+            { "UI.NScreens.LeaguesSystemScreen.LeagueSystemView", (c, prefab) => { var vc = c.GetType().GetField("_viewController", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
+                foreach (var name in new[] { "_userLeaguesList", "_corporationLeaguesList" })
+                {
+                    var own = vc.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+                    Object.Destroy(((Component)own.GetValue(vc)).gameObject);
+                    own.SetValue(vc, c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c));
+                } } },
         };
+
+        /// <summary>A list of NWrapContentContext: its wrap content lies in its scroll view's panel (NWrapContent.CacheScrollView)
+        /// and holds the rows, first among its children, each carrying the row's components.</summary>
+        static void ListRows(Component c, GameObject prefab, int count, params string[] row)
+        {
+            var context = c.GetComponentInChildren<QUATELOR.Widgets.WrapContent.NWrapContentContext>(true);
+            Put(context.ScrollView.gameObject, prefab, "UIPanel");
+            context.WrapContent.transform.SetParent(context.ScrollView.transform);
+            for (var n = 0; n < count; n++)
+            {
+                var item = Child(context.WrapContent, n.ToString(), prefab);
+                item.transform.SetSiblingIndex(n);
+                Put(item, prefab, row);
+            }
+        }
 
         static GameObject Pool(Component c, string field) =>
             ((Game.GlobalMode.Objects.Pools.ObjectsPool)c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c)).Prefab;
@@ -582,11 +769,31 @@ namespace Player
             { "UI.NWidgets.V2.WidgetRomanNumbers._numberSprites", 4 },
             // LeagueMarkTexture.Setup: one emblem prefab for each league level, indexed by the level (0 unused)
             { "UI.NScreens.LeagueScreen.LeagueMarkTexture._renderObjectPrefabs", 6 },
+            // LeagueRenderObjectsPool.SetupMark / SetupChest: one prefab for each league level (indexed by the level less one)
+            { "UI.NScreens.LeagueRenderObjectsPool._markPrefabs", 5 },
+            { "UI.NScreens.LeagueRenderObjectsPool._chestPrefabs", 5 },
+            // LeagueChestTexture.Setup: one chest prefab for each league level, indexed by the level (0 unused)
+            { "UI.NScreens.LeagueScreen.LeagueChestTexture._chestPrefabs", 6 },
             // MultipleTargetsAlphaAnimationWidget.Awake: a widget with no targets reports an init error when animated (the
             // base screen's content hide, on every screen opened over it)
             { "QUATELOR.Common.NAnimation.AnimationWidgets.MultipleTargetsAlphaAnimationWidget._targetWidgets", 1 },
             // NSubsequentsSubScreen.ActivateContents: UpdateAnchors on both DescriptionBasedWidgets
             { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentsSubScreen.DescriptionBasedWidgets", 2 },
+            // RateUsSubScreenViewStateController.SwitchMode: one section for each RateUsMode (offer, questions, store, next time)
+            { "UI.NScreens.RateUsSubScreenViewStateController._screenModes", 4 },
+            // RateUsSubScreenQuestionState: two questions (the graphics and the gameplay reward), a light for each of five stars
+            { "UI.NScreens.RateUsSubScreenQuestionState._questionWidgets", 2 },
+            { "UI.NScreens.RateUsSubScreenQuestionState._lightSprites", 5 },
+            // RateUsSubScreenView: the two rewards' notices (widgets[0], widgets[1]) and its close button
+            { "UI.NScreens.RateUsSubScreenView.widgets", 2 },
+            { "UI.NScreens.RateUsSubScreenView._buttonsClose", 1 },
+            // MergeServerPopUpScreenViewStateController.SwitchMode: one section for each MergeUserMode (single, corporate)
+            { "MergeServerPopUpScreenViewStateController._screenModes", 2 },
+            // ReportsScreenView: one tab for each ReportsListMode (players, pirates, notifications), its id the mode
+            { "UI.NScreens.ReportsScreenView._tabs", 3 },
+            // ReportPowerWidget: a power ring splits the total in two (damaged and lost; recovered), one sprite and highlight each
+            { "UI.NScreens.RadialDiagramWidget._segmentSprites", 2 },
+            { "UI.NScreens.RadialDiagramWidget._highlightSprites", 2 },
         };
 
         /// <summary>Child objects that the scene files give a field's object, keyed "Type.field": how many, and the components
@@ -639,6 +846,19 @@ namespace Player
             { "UI.NScreens.NCheatsScreen.CheatsScreen/GlobalTabButton", "ButtonUserGlobalHandler" },
             { "UI.NScreens.NCheatsScreen.CheatsScreen/DebugTabButton", "ButtonDebugHandler" },
             { "UI.NScreens.NCheatsScreen.CheatsScreen/StatesTabButton", "ButtonPreparedStatesHandler" },
+            // LeagueGetRewardSubScreenView.GetReward: the chest screen's collect button (its _buttonGetReward object) opens the chest
+            { "UI.NScreens.LeagueGetRewardSubScreen.LeagueGetRewardSubScreenView/buttonGetReward", "GetReward" },
+            // ReportsListItem.OnClick: a tap on a report's row opens it
+            { "UI.NScreens.ReportsListItem/button", "OnClick" },
+            // LeagueScreenView: the players' and corporations' tabs (toggles of one group, see Values) and the league system button
+            { "UI.NScreens.LeagueScreen.LeagueScreenView._playersToggle", "ShowPlayersTab" },
+            { "UI.NScreens.LeagueScreen.LeagueScreenView._corporationsToggle", "ShowCorporationsTab" },
+            { "UI.NScreens.LeagueScreen.LeagueScreenView/LeagueSystemButton", "ShowLeagueSystem" },
+            // LeagueSystemItem: a league's card opens its standings, its chest the reward popup
+            { "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem/DetailsButton", "ShowLeagueDetails" },
+            { "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem/ChestButton", "ShowRewardSubscreen" },
+            // LeagueSystemInfoWidget.ShowTooltip: the info button's popup
+            { "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget/InfoButton", "ShowTooltip" },
         };
 
         /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
@@ -741,6 +961,9 @@ namespace Player
             var input = i >= 0 && i + 1 < args.Length ? Path.GetFullPath(args[i + 1]) : null;
             i = Array.IndexOf(args, "--data");
             var data = i >= 0 && i + 1 < args.Length ? Path.GetFullPath(args[i + 1]) : null;
+            // --platform: the device the player is built for (Android, IPhonePlayer; the host's own by default)
+            i = Array.IndexOf(args, "--platform");
+            if (i >= 0 && i + 1 < args.Length) Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[i + 1]);
 
             var root = FindRoot();
             EngineLoop.DataRoot = data ?? Path.Combine(root, ".player-data");
@@ -762,6 +985,11 @@ namespace Player
             Put(Child(panel.transform, "Popup", panel), panel, "UI.NScreens.NGlobalMapScreen.Widgets.MapObjectPopupContextMenu");
             // the map's camera is the main camera while the map is shown (InputReceiver.TryOpen raycasts from Camera.main)
             foreach (var camera in Resources.Load<GameObject>("InternalLevels/GlobalMap").GetComponentsInChildren<Camera>(true)) camera.gameObject.tag = "MainCamera";
+            // the map's touch controller drags and pinches the map camera in its container (GlobalMapCameraViewport.Init takes the same two)
+            var map = Resources.Load<GameObject>("InternalLevels/GlobalMap");
+            var touch = map.GetComponentInChildren<Game.GlobalMode.Viewport.GlobalMapCameraTouchController>(true);
+            touch._cam = map.GetComponentInChildren<Game.GlobalMode.GlobalMapModeModel>(true).MapCamera;
+            touch._cameraContTransform = touch._cam.transform.parent;
             foreach (var screen in SettingsLoader.Load<List<QUATELOR.Screens.QUATELORSettings.ScreenSource>>("EmbeddedSettings/QUATELOR/ScreenSettings"))
                 BuildScreen(screen.Name);
             foreach (var dialog in SettingsLoader.Load<List<QUATELOR.Deprecated.Dialogs.QUATELORDialogSource>>("EmbeddedSettings/QUATELOR/DialogSettings"))
@@ -893,7 +1121,7 @@ namespace Player
             var owner = c.GetType().FullName;
             var (home, homePath) = (s_Home, s_HomePath);
             var template = prefab != null && Templates.Contains(owner);
-            if (template) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name);
+            if (template) (s_Home, s_HomePath) = (c.transform, (s_HomePath ?? prefab.name) + "/" + c.gameObject.name + "#" + c.gameObject.GetInstanceID()); // two templates of one name: each its own
             try { WireFields(c, owner, prefab, made, template ? Math.Min(depth, 1) : depth); } // a template is wired as deep as a screen
             finally { (s_Home, s_HomePath) = (home, homePath); }
         }
@@ -945,7 +1173,7 @@ namespace Player
                         for (var t = v.GetType(); IsClient(t); t = t.BaseType) Carry(item, t.FullName, prefab, made, depth + 1);
                         foreach (var entry in Values.Where(e => e.Key.StartsWith(itemKey + ".")))
                         {
-                            var member = v.GetType().GetField(entry.Key.Substring(itemKey.Length + 1));
+                            var member = v.GetType().GetField(entry.Key.Substring(itemKey.Length + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                             member?.SetValue(v, JsonUtility.FromJson(entry.Value, member.FieldType));
                         }
                         made?.Add(item);
@@ -970,11 +1198,11 @@ namespace Player
 
                 var name = w.Name ?? f.Name.TrimStart('_');
                 GameObject go;
+                var path = name;
                 if (prefab != null)
                 {
                     // each field's object is a child of the object that holds the field, as in the prefab: two widgets'
                     // fields of the same name (each menu button's button, each resource panel's amount) are two objects
-                    var path = name;
                     for (var t = c.transform; t != null && t != (s_Home ?? prefab.transform); t = t.parent) path = t.name + "/" + path;
                     go = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path);
                     if (!Assets.Contains(key)) go.transform.SetParent(c.transform); // an asset stays out of the scene
@@ -995,7 +1223,7 @@ namespace Player
                 if (prefab != null && Rows.TryGetValue(key, out var rows))
                     for (var n = 0; n < rows.Count; n++)
                     {
-                        var row = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + name + "Row" + n);
+                        var row = Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + path + "/" + name + "Row" + n); // each list its own rows
                         row.transform.SetParent(go.transform);
                         Carry(row, rows.Component, prefab, made, depth + 1);
                         Wire(row.AddComponent(Find(rows.Component)), prefab, made, depth + 1);
@@ -1006,8 +1234,8 @@ namespace Player
                 if (value is Component scened && Scenes.TryGetValue(value.GetType().FullName, out var scene)) scene(scened, prefab);
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
-                if (value is UIButton button && Clicks.TryGetValue(key, out var method))
-                    button.onClick.Add(method.Contains(':') ? new EventDelegate((MonoBehaviour)go.GetComponent(Find(method.Split(':')[0])), method.Split(':')[1])
+                if ((value is UIButton || value is UIToggle) && Clicks.TryGetValue(key, out var method)) // a toggle's handler hears its change
+                    ((value as UIButton)?.onClick ?? ((UIToggle)value).onChange).Add(method.Contains(':') ? new EventDelegate((MonoBehaviour)go.GetComponent(Find(method.Split(':')[0])), method.Split(':')[1])
                                                             : new EventDelegate((MonoBehaviour)c, method));
                 f.SetValue(c, value);
                 byField[f.Name] = go;

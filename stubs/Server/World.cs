@@ -66,6 +66,9 @@ namespace StandInServer
             public NpcFaction Faction;
             public long Power;
         }
+        /// The names of the users who came with a server merged into this one (User.IsMerged).
+        /// </summary>
+        public List<string> Merged = new List<string>();
 
         public sealed class SolarData
         {
