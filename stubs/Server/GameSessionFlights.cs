@@ -1,7 +1,8 @@
 // Stand-in for the game's servers: flights reaching their end. Every user's timelines run on the
 // stand-in's copy (FlightsModule, FleetFlight, PlainFlight keep the flights in time); a flight that
 // reaches its target is handed to ServerMissionHandler and resolved here through the shared logic
-// (BattleCalculator for an attack, the target's planet for espionage). The reports go to each user
+// (BattleCalculator for an attack, the target's planet for espionage; the shared data holds no fleet
+// of an NPC station, so a flight at one comes back as mission impossible). The reports go to each user
 // involved: applied to the stand-in's copy by the shared MissionReportHandler, sent to the client
 // while it plays, and kept for the offline reports at its next login. The defender hears of an
 // incoming attack or spy (WarningReport, foreign flight) and of its recall (WarningCanceledReport).
