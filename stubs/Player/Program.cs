@@ -51,7 +51,8 @@ namespace Player
         };
 
         /// <summary>What the scene files hold beyond blank objects, keyed "Type" (the root object) or "Type.field":
-        /// the object's name, the field whose object is its parent, ("." its owner's own object), and the components that the code takes from it.</summary>
+        /// the object's name (".": the field takes the owner's own object), the field whose object is its parent, ("." its owner's own object),
+        /// and the components that the code takes from it.</summary>
         static readonly Dictionary<string, (string Name, string Parent, string[] Components)> Wiring =
             new Dictionary<string, (string, string, string[])>
             {
@@ -204,10 +205,21 @@ namespace Player
                 { "UI.NScreens.NMessengerScreen.MessengerChat.ChatController._contentController", (null, null, new[] { "UIPanel", "UIScrollView" }) },
                 // NWrapContent.Widget: the content's bounds widget is not one of the list's rows (Init takes every child as a row)
                 { "QUATELOR.Widgets.WrapContent.NWrapContent._widget", (null, "WrapItemPrototype", new string[0]) },
-                // CorporationMembersScreen.CreateExpander: NGUITools.AddChild(ObjectTable, ExpanderPrefab).GetComponent<CorporationMembersTierScript>()
-                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreen.ExpanderPrefab", (null, null, new[] { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript" }) },
+                // CorporationMembersScreen.CreateExpander: NGUITools.AddChild(ObjectTable, ExpanderPrefab).GetComponent<CorporationMembersTierScript>(),
+                // and the tier block's own GetComponent<UIWidget>() (CorporationMembersTierScript.ExpanderWidget, SetWidth)
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreen.ExpanderPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript" }) },
                 // CorporationMembersTierScript.AddUser: Instantiate(ChildPrefab).GetComponent<UIWidget>(), GetComponent<CorporationMembersTierObject>()
                 { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript.ChildPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierObject" }) },
+                // CorporationMembersTierScript.UpdateContainerHeight: ParentObject.GetComponent(typeof(UIWidget)) (the rows' back)
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript.ParentObject", (null, null, new[] { "UIWidget" }) },
+                // CorporationMembersScreenElementsPool.TryGetFreeItem: AddChild(ParentGameObject, PrefabObject); the tier row's
+                // GetComponent<CorporationMemberView>() (CorporationMembersTierObject.GetPoolObject) and its widget (SetWidth)
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreenElementsPool.PrefabObject", (null, null, new[] { "UIWidget", "UI.NScreens.NCorporationMembersScreen.CorporationMemberView" }) },
+                // CorporationMemberView.Activate: ButtonManage's and ButtonToolTip's GetComponent<UIDragScrollView>()
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMemberView.ButtonManage", (null, null, new[] { "UIDragScrollView" }) },
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMemberView.ButtonToolTip", (null, null, new[] { "UIDragScrollView" }) },
+                // CorporationMembersTierObject.ProcessPool: the row's own widget (GetPoolObject destroys the row's children)
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierObject.Widget", (".", null, new string[0]) },
                 // UnitInfoAnimator.Awake: GetComponent<ViewStateControllerUnitInfoWidget>()
                 { "UI.NScreens.ShipyardScreen.Widgets.UnitInfoAnimator", (null, null, new[] { "ViewStateControllerUnitInfoWidget" }) },
                 // NPromoOffersScreen.ActivateContents: _fadeAnimationWidget (an AlphaAnimationWidget) fades the screen's panel
@@ -945,6 +957,7 @@ namespace Player
                 var carried = ft.IsAbstract && w.Components != null && w.Components.Any(n => Find(n) is Type t && ft.IsAssignableFrom(t));
                 if ((depth > 6 && !Deep.Contains(key)) || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || carried)))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
+                if (w.Name == ".") { f.SetValue(c, ft == typeof(GameObject) ? (Object)c.gameObject : c.GetComponent(ft) ?? c.gameObject.AddComponent(ft)); continue; }
 
                 var name = w.Name ?? f.Name.TrimStart('_');
                 GameObject go;
