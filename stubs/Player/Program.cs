@@ -598,8 +598,8 @@ namespace Player
             { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
             // NTechnologiesScreen: the tree's columns (NWrapContent wraps its children), each a NTechnologiesScreenWrapCell
             { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (3, new[] { "UIWidget", "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenWrapCell" }) },
-            // ContextMenuStandaloneWidget.ListItems: the options grid's rows, one per option
-            { "UI.NStandalones.ContextMenuStandaloneWidget._optionsGrid", (3, new[] { "UIWidget", "UI.NStandalones.ContextMenuStandaloneWidgetListItem" }) },
+            // ContextMenuStandaloneWidget.ListItems: the options grid's rows, one per option (the corporation members menu has seven)
+            { "UI.NStandalones.ContextMenuStandaloneWidget._optionsGrid", (7, new[] { "UIWidget", "UI.NStandalones.ContextMenuStandaloneWidgetListItem" }) },
             // ChatListController.OnInitializeItem: the chat's message rows (NVarWrapContent wraps its children), each a ChatListItem
             { "UI.NScreens.NMessengerScreen.MessengerChat.ChatListController._wrapper", (6, new[] { "UIWidget", "UI.NScreens.NMessengerScreen.MessengerChat.ChatListItem" }) },
         };

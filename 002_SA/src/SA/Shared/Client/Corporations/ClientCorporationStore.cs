@@ -192,12 +192,12 @@ namespace SA.Shared.Client.Corporations
         }
 
         /// <summary>
-        /// Drops the cached value; a default entry has the minimum time stamp, so it reads as
-        /// timed out and the next request goes to the server.
+        /// Marks the entry timed out (the minimum time stamp), so the next request goes to the
+        /// server; the value stays for the synchronous lookups until the answer replaces it.
         /// </summary>
         private static void Invlidate<TValue>(ref SharedCachedEntry<TValue> entry)
         {
-            entry = default(SharedCachedEntry<TValue>);
+            entry = new SharedCachedEntry<TValue>(default(DateTime), entry.Value);
         }
 
     }
