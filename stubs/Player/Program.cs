@@ -195,6 +195,8 @@ namespace Player
                 { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (null, "ScrollView", new string[0]) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.ScrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (null, "ScrollView", new string[0]) },
+                { "UI.NScreens.NCorporationSelectionScreen.SearchCorporationState.ScrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NCorporationSelectionScreen.SearchCorporationState.WrapContent", (null, "ScrollView", new string[0]) },
                 // ContextMenuStandaloneWidget: its arrows' and popup container's GetComponent<UIWidget>()
                 { "UI.NStandalones.ContextMenuStandaloneWidget._leftArrow", (null, null, new[] { "UIWidget" }) },
                 { "UI.NStandalones.ContextMenuStandaloneWidget._rightArrow", (null, null, new[] { "UIWidget" }) },
@@ -593,6 +595,7 @@ namespace Player
             // the corporation lists' rows: each row's GetComponent<CorporationItemView>() (a widget, for NWrapContent's anchors)
             { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (3, new[] { "UIWidget", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" }) },
             { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (3, new[] { "UIWidget", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" }) },
+            { "UI.NScreens.NCorporationSelectionScreen.SearchCorporationState.WrapContent", (3, new[] { "UIWidget", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" }) },
             // NSpeedupContextUseScreen.OnRenderItem: the item list's rows (NFixedWrapContent wraps its children), each a
             // NContextUseListItem
             { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
