@@ -5,6 +5,8 @@ using SA.Shared.Logic.Storable.Corporations;
 using SA.Shared.Logic.Storable.Reports.Corporations;
 using SA.Shared.Logic.Transferable.Corporations;
 using SA.Shared.Logic.Transferable.Notices.Corporations;
+using SA.Shared.Client.Corporations;
+using UI.NScreens.NCorporationMembersScreen.CorporationMembersContextMenuOptions;
 using Xunit;
 
 namespace Tests.Shared
@@ -49,6 +51,51 @@ namespace Tests.Shared
             new CorporationNoticeHandler(user).Apply(new CorporationSalaryReceivedNotice(40, DateTime.UtcNow));
 
             Assert.Equal(before + 40, user.PremiumModule.Total);
+        }
+
+        [Fact]
+        public void TheStoreKeepsItsMembersForTheSynchronousLookupsOnceInvalidated()
+        {
+            // A tier change invalidates the store, and the next one looks its member up at once.
+            var store = new ClientCorporationStore(null, TimeSpan.FromMinutes(1));
+
+            store.InvalidateCache();
+
+            Assert.Null(store.GetCorporationMemberSyncObsolete(5));
+        }
+
+        [Fact]
+        public void TheLeaderManagesAMemberAndAMemberOnlyLeaves()
+        {
+            TestGame.CreateParams().CorporationMembersTiers = new System.Collections.Generic.Dictionary<int, long> { [1] = 0, [2] = 0, [3] = 0, [4] = 0 };
+            var raise = new CorporationMembersRaiseTierContextMenuOption();
+            var lower = new CorporationMembersLowerTierContextMenuOption();
+            var kick = new CorporationMembersKickOrLeaveContextMenuOption();
+            var leader = new UserCorporationMemberInfo(CorporationRank.Leader, CorporationPermissions.ManageMembers | CorporationPermissions.ManageEfficiencyTiers);
+            var member = new UserCorporationMemberInfo(CorporationRank.Member, CorporationPermissions.None);
+            void Show(UserCorporationMemberInfo initiator, CorporationRank rank, bool self)
+            {
+                var info = new CorporationMembersContextMenuItemInfo
+                {
+                    InitiatorInfo = initiator, CorporationCreator = initiator.Rank == CorporationRank.Leader, IsSelf = self,
+                    TargetInfo = new CorporationMemberInfo { Rank = rank, EfficiencyTier = 1 },
+                };
+                raise.Setup(info);
+                lower.Setup(info);
+                kick.Setup(info);
+            }
+
+            Show(leader, CorporationRank.Member, false);
+            Assert.True(raise.OptionIsAvailable && lower.OptionIsAvailable && kick.OptionIsAvailable);
+            Assert.Equal("corporationmembers_kick", kick.OptionTitle);
+
+            Show(member, CorporationRank.Leader, false);
+            Assert.False(raise.OptionIsAvailable || lower.OptionIsAvailable || kick.OptionIsAvailable);
+
+            Show(member, CorporationRank.Member, true);
+            Assert.False(raise.OptionIsAvailable || lower.OptionIsAvailable);
+            Assert.True(kick.OptionIsAvailable);
+            Assert.Equal("corporationmembers_leave", kick.OptionTitle);
         }
     }
 }
