@@ -518,6 +518,13 @@ namespace Player
                 Put(c.gameObject, prefab, "UIButton").GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)c, "OnButtonClick")) },
             // PlanetsUIPool: the pooled label's GetComponent<MapObjectUI>()
             { "Game.GlobalMode.Objects.Pools.PlanetsUIPool", (c, prefab) => Put(Pool(c, "_uiPool"), prefab, "UI.NScreens.NGlobalMapScreen.Entities.MapObjectUI") },
+            // NCorporationRegionList.Setup (NWrapContentBridge over its NWrapContentContext): the wrap content lies in the context's
+            // scroll view's panel and holds the region rows, first among its children, each a NCorporationRegionSelectionItem
+            { "UI.NSubScreens.NCorporationRegionSelectionSubScreen.NCorporationRegionList", (c, prefab) =>
+                { var context = c.GetComponentInChildren<QUATELOR.Widgets.WrapContent.NWrapContentContext>(true);
+                  Put(context.ScrollView.gameObject, prefab, "UIPanel"); context.WrapContent.transform.SetParent(context.ScrollView.transform);
+                  for (var n = 0; n < 4; n++) { var row = Child(context.WrapContent, n.ToString(), prefab); row.transform.SetSiblingIndex(n);
+                      Put(row, prefab, "UIWidget", "UI.NSubScreens.NCorporationRegionSelectionSubScreen.NCorporationRegionSelectionItem"); } } },
         };
 
         static GameObject Pool(Component c, string field) =>

@@ -363,7 +363,7 @@ namespace StandInServer
                 result = DataResult<CorporationCreationInfo>.CreateSuccessData(new CorporationCreationInfo(MemberInfo(corporation), FullMember(corporation, member)));
             }
             callback(result.MessagePackSerialize());
-            Log.Write("game", "CreateCorporation '" + model?.Name + "' [" + model?.Tag + "]: " + result.ErrorCode +
+            Log.Write("game", "CreateCorporation '" + model?.Name + "' [" + model?.Tag + "] " + model?.RegionCode + ", min power " + model?.MinPower + ": " + result.ErrorCode +
                       (result.Success ? " id " + result.Data.MemberCorporationInfo.CorporationId : ""));
         }
 
@@ -391,7 +391,7 @@ namespace StandInServer
                 }
             }
             callback(check.MessagePackSerialize());
-            Log.Write("game", "EditCorporation " + corporation?.Info.CorporationId + ": " + check.ErrorCode);
+            Log.Write("game", "EditCorporation " + corporation?.Info.CorporationId + " '" + model?.Name + "' [" + model?.Tag + "] " + model?.RegionCode + ", min power " + model?.MinPower + ": " + check.ErrorCode);
         }
 
         /// <summary>
