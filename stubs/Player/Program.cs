@@ -651,6 +651,8 @@ namespace Player
             "UI.NScreens.ShipyardScreen.ShipyardScreenView._lockedState", "UI.NScreens.ShipyardScreen.ShipyardScreenView._activateState",
             // CorporationMemberTooltip.Awake reads the member that CorporationTooltipViewContainer.Show gives it first
             "UI.NScreens.NCorporationMembersScreen.CorporationTooltipViewContainer.Tooltip",
+            // CorporationMembersScreenElementsPool: the free member views wait out of sight under the pool's parent
+            "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreenElementsPool.ParentGameObject",
         };
 
         /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from
