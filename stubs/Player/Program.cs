@@ -1017,7 +1017,7 @@ namespace Player
                 if (Children.TryGetValue(key, out var kids))
                     for (var n = 0; n < kids.Count; n++)
                     {
-                        var kid = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + n) : new GameObject(name + n);
+                        var kid = prefab != null ? Resources.Load<GameObject>(PathOf(go.transform, prefab) + "/" + n) : new GameObject(name + n); // under its own object: two lists of one name (two states of a screen) hold their own rows
                         if (prefab == null) kid.SetActive(false);
                         kid.transform.SetParent(go.transform);
                         kid.transform.SetSiblingIndex(n); // the rows come first, before the blank objects of the list's own fields (a wrap content takes its children in order)
