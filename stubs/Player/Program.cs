@@ -52,7 +52,8 @@ namespace Player
         };
 
         /// <summary>What the scene files hold beyond blank objects, keyed "Type" (the root object) or "Type.field":
-        /// the object's name, the field whose object is its parent, ("." its owner's own object), and the components that the code takes from it.</summary>
+        /// the object's name (".": the field takes the owner's own object), the field whose object is its parent, ("." its owner's own object),
+        /// and the components that the code takes from it.</summary>
         static readonly Dictionary<string, (string Name, string Parent, string[] Components)> Wiring =
             new Dictionary<string, (string, string, string[])>
             {
@@ -210,6 +211,8 @@ namespace Player
                 { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (null, "ScrollView", new string[0]) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.ScrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (null, "ScrollView", new string[0]) },
+                { "UI.NScreens.NCorporationSelectionScreen.SearchCorporationState.ScrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NCorporationSelectionScreen.SearchCorporationState.WrapContent", (null, "ScrollView", new string[0]) },
                 // ContextMenuStandaloneWidget: its arrows' and popup container's GetComponent<UIWidget>()
                 { "UI.NStandalones.ContextMenuStandaloneWidget._leftArrow", (null, null, new[] { "UIWidget" }) },
                 { "UI.NStandalones.ContextMenuStandaloneWidget._rightArrow", (null, null, new[] { "UIWidget" }) },
@@ -220,10 +223,21 @@ namespace Player
                 { "UI.NScreens.NMessengerScreen.MessengerChat.ChatController._contentController", (null, null, new[] { "UIPanel", "UIScrollView" }) },
                 // NWrapContent.Widget: the content's bounds widget is not one of the list's rows (Init takes every child as a row)
                 { "QUATELOR.Widgets.WrapContent.NWrapContent._widget", (null, "WrapItemPrototype", new string[0]) },
-                // CorporationMembersScreen.CreateExpander: NGUITools.AddChild(ObjectTable, ExpanderPrefab).GetComponent<CorporationMembersTierScript>()
-                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreen.ExpanderPrefab", (null, null, new[] { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript" }) },
+                // CorporationMembersScreen.CreateExpander: NGUITools.AddChild(ObjectTable, ExpanderPrefab).GetComponent<CorporationMembersTierScript>(),
+                // and the tier block's own GetComponent<UIWidget>() (CorporationMembersTierScript.ExpanderWidget, SetWidth)
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreen.ExpanderPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript" }) },
                 // CorporationMembersTierScript.AddUser: Instantiate(ChildPrefab).GetComponent<UIWidget>(), GetComponent<CorporationMembersTierObject>()
                 { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript.ChildPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierObject" }) },
+                // CorporationMembersTierScript.UpdateContainerHeight: ParentObject.GetComponent(typeof(UIWidget)) (the rows' back)
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierScript.ParentObject", (null, null, new[] { "UIWidget" }) },
+                // CorporationMembersScreenElementsPool.TryGetFreeItem: AddChild(ParentGameObject, PrefabObject); the tier row's
+                // GetComponent<CorporationMemberView>() (CorporationMembersTierObject.GetPoolObject) and its widget (SetWidth)
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreenElementsPool.PrefabObject", (null, null, new[] { "UIWidget", "UI.NScreens.NCorporationMembersScreen.CorporationMemberView" }) },
+                // CorporationMemberView.Activate: ButtonManage's and ButtonToolTip's GetComponent<UIDragScrollView>()
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMemberView.ButtonManage", (null, null, new[] { "UIDragScrollView" }) },
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMemberView.ButtonToolTip", (null, null, new[] { "UIDragScrollView" }) },
+                // CorporationMembersTierObject.ProcessPool: the row's own widget (GetPoolObject destroys the row's children)
+                { "UI.NScreens.NCorporationMembersScreen.CorporationMembersTierObject.Widget", (".", null, new string[0]) },
                 // UnitInfoAnimator.Awake: GetComponent<ViewStateControllerUnitInfoWidget>()
                 { "UI.NScreens.ShipyardScreen.Widgets.UnitInfoAnimator", (null, null, new[] { "ViewStateControllerUnitInfoWidget" }) },
                 // NPromoOffersScreen.ActivateContents: _fadeAnimationWidget (an AlphaAnimationWidget) fades the screen's panel
@@ -696,6 +710,8 @@ namespace Player
                     Object.Destroy(((Component)own.GetValue(vc)).gameObject);
                     own.SetValue(vc, c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c));
                 } } },
+            // NCorporationRegionList.Setup (NWrapContentBridge over its NWrapContentContext): the region rows, each a NCorporationRegionSelectionItem
+            { "UI.NSubScreens.NCorporationRegionSelectionSubScreen.NCorporationRegionList", (c, prefab) => ListRows(c, prefab, 4, "UIWidget", "UI.NSubScreens.NCorporationRegionSelectionSubScreen.NCorporationRegionSelectionItem") },
         };
 
         /// <summary>A list of NWrapContentContext: its wrap content lies in its scroll view's panel (NWrapContent.CacheScrollView)
@@ -808,13 +824,14 @@ namespace Player
             // the corporation lists' rows: each row's GetComponent<CorporationItemView>() (a widget, for NWrapContent's anchors)
             { "UI.NScreens.NCorporationSelectionScreen.RecommendedCorporationState.WrapContent", (3, new[] { "UIWidget", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" }) },
             { "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState.WrapContent", (3, new[] { "UIWidget", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" }) },
+            { "UI.NScreens.NCorporationSelectionScreen.SearchCorporationState.WrapContent", (3, new[] { "UIWidget", "UI.NScreens.NCorporationSelectionScreen.CorporationItemView" }) },
             // NSpeedupContextUseScreen.OnRenderItem: the item list's rows (NFixedWrapContent wraps its children), each a
             // NContextUseListItem
             { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
             // NTechnologiesScreen: the tree's columns (NWrapContent wraps its children), each a NTechnologiesScreenWrapCell
             { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (3, new[] { "UIWidget", "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenWrapCell" }) },
-            // ContextMenuStandaloneWidget.ListItems: the options grid's rows, one per option
-            { "UI.NStandalones.ContextMenuStandaloneWidget._optionsGrid", (3, new[] { "UIWidget", "UI.NStandalones.ContextMenuStandaloneWidgetListItem" }) },
+            // ContextMenuStandaloneWidget.ListItems: the options grid's rows, one per option (the corporation members menu has seven)
+            { "UI.NStandalones.ContextMenuStandaloneWidget._optionsGrid", (7, new[] { "UIWidget", "UI.NStandalones.ContextMenuStandaloneWidgetListItem" }) },
             // ChatListController.OnInitializeItem: the chat's message rows (NVarWrapContent wraps its children), each a ChatListItem
             { "UI.NScreens.NMessengerScreen.MessengerChat.ChatListController._wrapper", (6, new[] { "UIWidget", "UI.NScreens.NMessengerScreen.MessengerChat.ChatListItem" }) },
         };
@@ -869,6 +886,8 @@ namespace Player
             "UI.NScreens.ShipyardScreen.ShipyardScreenView._lockedState", "UI.NScreens.ShipyardScreen.ShipyardScreenView._activateState",
             // CorporationMemberTooltip.Awake reads the member that CorporationTooltipViewContainer.Show gives it first
             "UI.NScreens.NCorporationMembersScreen.CorporationTooltipViewContainer.Tooltip",
+            // CorporationMembersScreenElementsPool: the free member views wait out of sight under the pool's parent
+            "UI.NScreens.NCorporationMembersScreen.CorporationMembersScreenElementsPool.ParentGameObject",
         };
 
         /// <summary>Item prefabs (Resources paths) that lists and grids instantiate -> the component that the code takes from
@@ -1195,6 +1214,7 @@ namespace Player
                 var carried = ft.IsAbstract && w.Components != null && w.Components.Any(n => Find(n) is Type t && ft.IsAssignableFrom(t));
                 if ((depth > 6 && !Deep.Contains(key)) || (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && (!ft.IsAbstract || carried)))) continue;
                 if (f.GetValue(c) is Object current && current != null) continue;
+                if (w.Name == ".") { f.SetValue(c, ft == typeof(GameObject) ? (Object)c.gameObject : c.GetComponent(ft) ?? c.gameObject.AddComponent(ft)); continue; }
 
                 var name = w.Name ?? f.Name.TrimStart('_');
                 GameObject go;
@@ -1242,7 +1262,7 @@ namespace Player
                 if (Children.TryGetValue(key, out var kids))
                     for (var n = 0; n < kids.Count; n++)
                     {
-                        var kid = prefab != null ? Resources.Load<GameObject>((s_HomePath ?? prefab.name) + "/" + name + "/" + n) : new GameObject(name + n);
+                        var kid = prefab != null ? Resources.Load<GameObject>(PathOf(go.transform, prefab) + "/" + n) : new GameObject(name + n); // under its own object: two lists of one name (two states of a screen) hold their own rows
                         if (prefab == null) kid.SetActive(false);
                         kid.transform.SetParent(go.transform);
                         kid.transform.SetSiblingIndex(n); // the rows come first, before the blank objects of the list's own fields (a wrap content takes its children in order)
