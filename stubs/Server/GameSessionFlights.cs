@@ -295,12 +295,12 @@ namespace StandInServer
         /// </summary>
         private void SendOfflineReports(int lastReportNumber)
         {
-            var reports = _world.ReportsOf(_account.Id).Where(report => report.Id > lastReportNumber).ToList();
-            if (reports.Count == 0)
+            var reports = _world.ReportsOf(_account.Id).Where(report => report.Id > lastReportNumber).ToArray();
+            if (reports.Length == 0)
                 return;
             _communicator.Get<Protocol.OfflineReportsCommand>()?.Invoke(
                 new GameToClientProtocol.OfflineReportsCommand { Reports = reports }.MessagePackSerialize());
-            Log.Write("game", "OfflineReportsCommand to user " + _account.Id + ": " + reports.Count + " reports");
+            Log.Write("game", "OfflineReportsCommand to user " + _account.Id + ": " + reports.Length + " reports");
         }
 
         /// <summary>

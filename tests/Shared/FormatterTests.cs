@@ -8,6 +8,7 @@ using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Storable.Reports.Flight.Warning;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Protocol;
 using Xunit;
@@ -62,6 +63,16 @@ namespace Tests.Shared
             Assert.Equal(start, received.TimeStart);
             Assert.Equal(FlightMissionType.Attack, received.Mission);
             Assert.Equal(7, received.Resources.Metal);
+        }
+
+        [Fact]
+        public void OfflineReportsCrossTheWireAtLogin()
+        {
+            SharedProtocol.Init();
+            var bytes = new SA.Shared.Protocol.GameToClientProtocol.OfflineReportsCommand { Reports = new[] { new WarningReport { Id = 3 } } }.MessagePackSerialize();
+            var received = bytes.MessagePackDeserialize<SA.Shared.Protocol.GameToClientProtocol.OfflineReportsCommand>();
+
+            Assert.Equal(3, Assert.IsType<WarningReport>(Assert.Single(received.Reports)).Id);
         }
     }
 }

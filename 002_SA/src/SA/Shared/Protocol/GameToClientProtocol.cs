@@ -54,7 +54,7 @@ namespace SA.Shared.Protocol.GameToClientProtocol {
   [MessagePackObject]
   public sealed class OfflineReportsCommand {
     [Key(0)]
-    public List<Report> Reports { get; set; }
+    public Report[] Reports { get; set; }
   }
 
   [MessagePackObject]

@@ -16,7 +16,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
 
             var startOffset = offset;
             offset += global::MessagePack.MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 1);
-            offset += formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.List<global::SA.Shared.Logic.Storable.Reports.Report>>().Serialize(ref bytes, offset, value.Reports, formatterResolver);
+            offset += formatterResolver.GetFormatterWithVerify<global::SA.Shared.Logic.Storable.Reports.Report[]>().Serialize(ref bytes, offset, value.Reports, formatterResolver);
             return offset - startOffset;
         }
 
@@ -32,7 +32,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
             var length = global::MessagePack.MessagePackBinary.ReadArrayHeader(bytes, offset, out readSize);
             offset += readSize;
 
-            var __Reports__ = default(global::System.Collections.Generic.List<global::SA.Shared.Logic.Storable.Reports.Report>);
+            var __Reports__ = default(global::SA.Shared.Logic.Storable.Reports.Report[]);
 
             for (int i = 0; i < length; i++)
             {
@@ -40,7 +40,7 @@ namespace MessagePack.Formatters.SA.Shared.Protocol
                 switch (key)
                 {
                     case 0:
-                        __Reports__ = formatterResolver.GetFormatterWithVerify<global::System.Collections.Generic.List<global::SA.Shared.Logic.Storable.Reports.Report>>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                        __Reports__ = formatterResolver.GetFormatterWithVerify<global::SA.Shared.Logic.Storable.Reports.Report[]>().Deserialize(bytes, offset, formatterResolver, out readSize);
                         break;
                     default:
                         readSize = global::MessagePack.MessagePackBinary.ReadNextBlock(bytes, offset);
