@@ -468,6 +468,10 @@ namespace Player
             { "UI.NScreens.SettingsSlider._stepValues", "[0, 1000, 10000, 100000]" },
             // SendFleetProbeWidget.SetColorScheme: one colour scheme for each ColorSchemeIndex (default and the three pirate kinds)
             { "UI.NWidgets.SendFleetProbeWidget._colorSchemes", "[" + string.Join(",", Enumerable.Repeat(@"{ ""OutlineColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""LightColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 }, ""RadarColor"": { ""r"": 1, ""g"": 1, ""b"": 1, ""a"": 1 } }", 4)) + "]" },
+            // NFixedWrapContent.UpdateItem: the speed-up items run down a vertical scroll view (Movement.Vertical)
+            { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._scrollView.movement", "1" },
+            // its rows show and hide by the list's own count (OnRenderItem), not by the panel's edges
+            { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper.cullContent", "false" },
         };
 
         /// <summary>What the scene files put on the objects around a component (keyed by its type), that the code takes by
