@@ -344,6 +344,11 @@ namespace Player
                 // NTechnologiesScreen: the tree's wrap content lies in the scroll view's panel (NWrapContent.Init: CacheScrollView)
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (null, "_scrollView", new string[0]) },
+                // NResourcesContextUseScreen: the items' wrap list sits in the scroll view; AddLackResourcesWidget copies the lack
+                // widget prefab and takes its NLackResourcesWidget
+                { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._listWrapper", (null, "_scrollView", new string[0]) },
+                { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._lackOfResourcesWidget", (null, null, new[] { "UIWidget", "UI.NScreens.NResourcesContextUseScreen.NLackResourcesWidget" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -370,6 +375,7 @@ namespace Player
         static readonly HashSet<string> Assets = new HashSet<string>
         {
             "UI.NScreens.NPromoScreen.NPromoOffersScreen._offerWidgetPrefab",
+            "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._lackOfResourcesWidget",
             "UI.NScreens.PromoOfferWidget._rewardItemPrefab",
             "UI.NScreens.RewardContainer._itemPrefab",
             "UI.NScreens.UnitPresetList._itemPrefab",
@@ -394,6 +400,8 @@ namespace Player
             "UI.NWidgets.NMisc.NBuffItem",
             // the promo screen's offer template and the reward icon template that it copies
             "UI.NScreens.PromoOfferWidget",
+            // the resources screen's lack widget (one copy for each lacking resource)
+            "UI.NScreens.NResourcesContextUseScreen.NLackResourcesWidget",
             "UI.NScreens.ItemIconWidget",
             // the reward centre's rows and the item template that each row copies
             "UI.NScreens.RewardContainer",
@@ -472,6 +480,12 @@ namespace Player
             { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._scrollView.movement", "1" },
             // its rows show and hide by the list's own count (OnRenderItem), not by the panel's edges
             { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper.cullContent", "false" },
+            // the resources screen: its item list as the speed-up screen's, its tabs in the group that it switches (TabGroupName)
+            { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._scrollView.movement", "1" },
+            { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._listWrapper.cullContent", "false" },
+            { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen.TabMetal._groupId", @"""ContextRssTabGroup""" },
+            { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen.TabPoly._groupId", @"""ContextRssTabGroup""" },
+            { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen.TabAm._groupId", @"""ContextRssTabGroup""" },
         };
 
         /// <summary>What the scene files put on the objects around a component (keyed by its type), that the code takes by
@@ -588,6 +602,8 @@ namespace Player
             // NSpeedupContextUseScreen.OnRenderItem: the item list's rows (NFixedWrapContent wraps its children), each a
             // NContextUseListItem
             { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
+            // NResourcesContextUseScreen.OnRenderItem: its item rows, as the speed-up screen's
+            { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
             // NTechnologiesScreen: the tree's columns (NWrapContent wraps its children), each a NTechnologiesScreenWrapCell
             { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (3, new[] { "UIWidget", "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenWrapCell" }) },
             // ContextMenuStandaloneWidget.ListItems: the options grid's rows, one per option
@@ -623,6 +639,7 @@ namespace Player
             { "UI.NScreens.NCheatsScreen.CheatsScreen/GlobalTabButton", "ButtonUserGlobalHandler" },
             { "UI.NScreens.NCheatsScreen.CheatsScreen/DebugTabButton", "ButtonDebugHandler" },
             { "UI.NScreens.NCheatsScreen.CheatsScreen/StatesTabButton", "ButtonPreparedStatesHandler" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen/Planet2TabButton", "ButtonUserPlanet2Handler" },
         };
 
         /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
