@@ -349,6 +349,8 @@ namespace Player
                 { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._listWrapper", (null, "_scrollView", new string[0]) },
                 { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._lackOfResourcesWidget", (null, null, new[] { "UIWidget", "UI.NScreens.NResourcesContextUseScreen.NLackResourcesWidget" }) },
+                // NSubsequentsSubScreen.AddSubsequent: GetComponentInChildren<UIDragScrollView>() of each row
+                { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentItem", (null, null, new[] { "UIWidget", "UIDragScrollView" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -713,6 +715,8 @@ namespace Player
             // (NRenderTexture.Activate: Content.GetComponentInChildren<Camera>())
             { "QuestBuild_oremineRtContent", "UnityEngine.Camera" },
             { "QuestBuild_missioncontrolcenterRtContent", "UnityEngine.Camera" },
+            // NSubsequentsSubScreen.AddSubsequent: a row of what an entity unlocks (its drag scrolls the sub screen's view)
+            { "QUATELORScreens/SubScreens/SubsequentSubScreenItem", "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentItem" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
