@@ -717,6 +717,13 @@ namespace Player
             { "QuestBuild_missioncontrolcenterRtContent", "UnityEngine.Camera" },
             // NSubsequentsSubScreen.AddSubsequent: a row of what an entity unlocks (its drag scrolls the sub screen's view)
             { "QUATELORScreens/SubScreens/SubsequentSubScreenItem", "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentItem" },
+            // NTextDataGridItem.AddCell: the building screen's levels table cells, each a widget holding its label
+            { "QUATELORScreens/BuildingScreen/Items/BuildingLevelDataListCell", "UILabel" },
+            { "QUATELORScreens/BuildingScreen/Items/BuildingLevelDataTitleCell", "UILabel" },
+            { "QUATELORScreens/BuildingScreen/Items/BuildingLevelDataListSelectedCell", "UILabel" },
+            { "QUATELORScreens/BuildingScreen/Items/BuildingLevelDataListUnavailableCell", "UILabel" },
+            // NTextDataGrid.AddRow: the levels table's row (its widget anchors to the table's sides)
+            { "QUATELORScreens/BuildingScreen/Items/BuildingLevelDataListRow", "QUATELOR.Widgets.Grids.NTextDataGridItem" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
