@@ -90,5 +90,26 @@ namespace Tests.Client
             Assert.Equal(Enumerable.Range(1, nodes.Max(n => (int)n["Column"])), nodes.Select(n => (int)n["Column"]).Distinct().OrderBy(c => c));
             Assert.All(nodes.Select(n => (string)n["TechId"]).Where(id => id != "Connector"), id => Assert.Contains(id, technologies));
         }
+
+        /// <summary>
+        /// The speed-up screen (NSpeedupContextUseScreen.Setup) lists the speed-ups for any timer (SpeedUpType None) even
+        /// when none is held, and offers the smallest item longer than the time left only where no listed item has that
+        /// length; the inventory refuses an item of another timer's type (WrongSpeedUpType). So every length that the
+        /// screen can pick for a timer under an hour must be met by a shipped speed-up for any timer.
+        /// </summary>
+        [Fact]
+        public void EverySpeedUpLengthHasAnItemForAnyTimer()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "001_UI", "Resources")))
+                dir = dir.Parent;
+            var items = ((JObject)JObject.Parse(File.ReadAllText(Path.Combine(dir.FullName, "001_UI", "Resources", "EmbeddedSettings", "Params", "GameParams.json")))["Items"])
+                .Properties().Select(p => p.Value).Where(i => (string)i["Type"] == "TimeReduce").ToList();
+            var anyTimer = items.Where(i => (string)i["SpeedUpType"] == "None").Select(i => (double)i["Quantity"]).ToList();
+
+            Assert.NotEmpty(anyTimer);
+            foreach (var secondsLeft in new[] { 1, 115, 299, 301, 3599 })
+                Assert.Contains(items.Select(i => (double)i["Quantity"]).Where(q => q > secondsLeft).Min(), anyTimer);
+        }
     }
 }
