@@ -351,6 +351,10 @@ namespace Player
                 { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._lackOfResourcesWidget", (null, null, new[] { "UIWidget", "UI.NScreens.NResourcesContextUseScreen.NLackResourcesWidget" }) },
                 // NSubsequentsSubScreen.AddSubsequent: GetComponentInChildren<UIDragScrollView>() of each row
                 { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentItem", (null, null, new[] { "UIWidget", "UIDragScrollView" }) },
+                // WidgetShipItemsScroller: the repair workshop's ship grid sits in its wrapper widget (NGridWidget.ShellWidget is the
+                // grid's parent's widget); each ship item is a copy of the item prefab
+                { "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._grid", (null, "_gridWrapperWidget", new string[0]) },
+                { "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._shipItemPrefab", (null, null, new[] { "UIWidget", "UI.NWidgets.V2.NWidgetUnitSimpleItem" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -378,6 +382,7 @@ namespace Player
         {
             "UI.NScreens.NPromoScreen.NPromoOffersScreen._offerWidgetPrefab",
             "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._lackOfResourcesWidget",
+            "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._shipItemPrefab",
             "UI.NScreens.PromoOfferWidget._rewardItemPrefab",
             "UI.NScreens.RewardContainer._itemPrefab",
             "UI.NScreens.UnitPresetList._itemPrefab",
@@ -404,6 +409,8 @@ namespace Player
             "UI.NScreens.PromoOfferWidget",
             // the resources screen's lack widget (one copy for each lacking resource)
             "UI.NScreens.NResourcesContextUseScreen.NLackResourcesWidget",
+            // the repair workshop's ship items (one copy for each unit type)
+            "UI.NWidgets.V2.NWidgetUnitSimpleItem",
             "UI.NScreens.ItemIconWidget",
             // the reward centre's rows and the item template that each row copies
             "UI.NScreens.RewardContainer",
@@ -488,6 +495,9 @@ namespace Player
             { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen.TabMetal._groupId", @"""ContextRssTabGroup""" },
             { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen.TabPoly._groupId", @"""ContextRssTabGroup""" },
             { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen.TabAm._groupId", @"""ContextRssTabGroup""" },
+            // WarpComplexScreenView: its two tab toggles are one group
+            { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._toggleWarpBeacons.group", "1" },
+            { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._toggleRepairShop.group", "1" },
         };
 
         /// <summary>What the scene files put on the objects around a component (keyed by its type), that the code takes by
@@ -642,6 +652,9 @@ namespace Player
             { "UI.NScreens.NCheatsScreen.CheatsScreen/DebugTabButton", "ButtonDebugHandler" },
             { "UI.NScreens.NCheatsScreen.CheatsScreen/StatesTabButton", "ButtonPreparedStatesHandler" },
             { "UI.NScreens.NCheatsScreen.CheatsScreen/Planet2TabButton", "ButtonUserPlanet2Handler" },
+            // WarpComplexScreenView: the two tabs' toggles (On Value Change) switch the warp beacons and the repair workshop
+            { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._toggleWarpBeacons", "OnWarpComplexTabToggled" },
+            { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._toggleRepairShop", "OnRepairWorkshopTabToggled" },
         };
 
         /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
@@ -1016,6 +1029,7 @@ namespace Player
                 if (value is Component scened && Scenes.TryGetValue(value.GetType().FullName, out var scene)) scene(scened, prefab);
                 foreach (var a in Addresses.Where(a => a.Key.StartsWith(value.GetType().Name + ".")))
                     value.GetType().GetField(a.Key.Substring(a.Key.IndexOf('.') + 1))?.SetValue(value, a.Value(s_Settings));
+                if (value is UIToggle toggle && Clicks.TryGetValue(key, out var changed)) toggle.onChange.Add(new EventDelegate((MonoBehaviour)c, changed)); // a toggle's On Value Change
                 if (value is UIButton button && Clicks.TryGetValue(key, out var method))
                     button.onClick.Add(method.Contains(':') ? new EventDelegate((MonoBehaviour)go.GetComponent(Find(method.Split(':')[0])), method.Split(':')[1])
                                                             : new EventDelegate((MonoBehaviour)c, method));

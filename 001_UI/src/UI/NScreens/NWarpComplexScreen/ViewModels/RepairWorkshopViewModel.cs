@@ -94,8 +94,8 @@ namespace UI.NScreens.NWarpComplexScreen.ViewModels
         {
             get
             {
-                Building repairBuilding = UserPlanet.GetBuilding(SpecializationType.repair_shop);
-                double repairSpeedMod = repairBuilding.Params.GetBuildingBoostValue<double>(BoostTypes.speed_cost_unit_repair);
+                Building repairBuilding = UserPlanet.GetBuilding(SpecializationType.TWC);
+                double repairSpeedMod = repairBuilding.Params.GetBuildingBoostValue<double>(BoostTypes.TwcRepairSpeed);
                 float twcRepairSpeedCoef = (float)GameParams.Instance.TWCTimeCoef;
                 // Sums production time per selected type at its count, then scales by the global
                 // TWC coefficient.
