@@ -460,6 +460,17 @@ namespace Player
                 // EventCorpRatingsSubScreenView: the wrap content lies in the scroll view's panel
                 { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NSubScreens.EventCorpRatingsSubScreen.EventCorpRatingsSubScreenView._wrapContent", (null, "_scrollView", new string[0]) },
+                // NResourcesContextUseScreen: the items' wrap list sits in the scroll view; AddLackResourcesWidget copies the lack
+                // widget prefab and takes its NLackResourcesWidget
+                { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._scrollView", (null, null, new[] { "UIPanel" }) },
+                { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._listWrapper", (null, "_scrollView", new string[0]) },
+                { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._lackOfResourcesWidget", (null, null, new[] { "UIWidget", "UI.NScreens.NResourcesContextUseScreen.NLackResourcesWidget" }) },
+                // NSubsequentsSubScreen.AddSubsequent: GetComponentInChildren<UIDragScrollView>() of each row
+                { "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentItem", (null, null, new[] { "UIWidget", "UIDragScrollView" }) },
+                // WidgetShipItemsScroller: the repair workshop's ship grid sits in its wrapper widget (NGridWidget.ShellWidget is the
+                // grid's parent's widget); each ship item is a copy of the item prefab
+                { "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._grid", (null, "_gridWrapperWidget", new string[0]) },
+                { "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._shipItemPrefab", (null, null, new[] { "UIWidget", "UI.NWidgets.V2.NWidgetUnitSimpleItem" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -493,6 +504,8 @@ namespace Player
         static readonly HashSet<string> Assets = new HashSet<string>
         {
             "UI.NScreens.NPromoScreen.NPromoOffersScreen._offerWidgetPrefab",
+            "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._lackOfResourcesWidget",
+            "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._shipItemPrefab",
             "UI.NScreens.PromoOfferWidget._rewardItemPrefab",
             "UI.NScreens.RewardContainer._itemPrefab",
             "UI.NScreens.UnitPresetList._itemPrefab",
@@ -527,6 +540,10 @@ namespace Player
             "UI.NWidgets.NMisc.NBuffItem",
             // the promo screen's offer template and the reward icon template that it copies
             "UI.NScreens.PromoOfferWidget",
+            // the resources screen's lack widget (one copy for each lacking resource)
+            "UI.NScreens.NResourcesContextUseScreen.NLackResourcesWidget",
+            // the repair workshop's ship items (one copy for each unit type)
+            "UI.NWidgets.V2.NWidgetUnitSimpleItem",
             "UI.NScreens.ItemIconWidget",
             // the reward centre's rows and the item template that each row copies
             "UI.NScreens.RewardContainer",
@@ -644,6 +661,19 @@ namespace Player
             // LeagueScreenView: its two tabs are one toggle group (one on at a time)
             { "UI.NScreens.LeagueScreen.LeagueScreenView._playersToggle.group", "7" },
             { "UI.NScreens.LeagueScreen.LeagueScreenView._corporationsToggle.group", "7" },
+            // NFixedWrapContent.UpdateItem: the speed-up items run down a vertical scroll view (Movement.Vertical)
+            { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._scrollView.movement", "1" },
+            // its rows show and hide by the list's own count (OnRenderItem), not by the panel's edges
+            { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper.cullContent", "false" },
+            // the resources screen: its item list as the speed-up screen's, its tabs in the group that it switches (TabGroupName)
+            { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._scrollView.movement", "1" },
+            { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._listWrapper.cullContent", "false" },
+            { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen.TabMetal._groupId", @"""ContextRssTabGroup""" },
+            { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen.TabPoly._groupId", @"""ContextRssTabGroup""" },
+            { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen.TabAm._groupId", @"""ContextRssTabGroup""" },
+            // WarpComplexScreenView: its two tab toggles are one group
+            { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._toggleWarpBeacons.group", "1" },
+            { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._toggleRepairShop.group", "1" },
         };
 
         /// <summary>What the scene files put on the objects around a component (keyed by its type), that the code takes by
@@ -828,6 +858,8 @@ namespace Player
             // NSpeedupContextUseScreen.OnRenderItem: the item list's rows (NFixedWrapContent wraps its children), each a
             // NContextUseListItem
             { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
+            // NResourcesContextUseScreen.OnRenderItem: its item rows, as the speed-up screen's
+            { "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._listWrapper", (4, new[] { "UIWidget", "QUATELOR.Common.NContextUseListItem" }) },
             // NTechnologiesScreen: the tree's columns (NWrapContent wraps its children), each a NTechnologiesScreenWrapCell
             { "UI.NScreens.NTechnologiesScreen.NTechnologiesScreen._wrapContent", (3, new[] { "UIWidget", "UI.NScreens.NTechnologiesScreen.Items.NTechnologiesScreenWrapCell" }) },
             // ContextMenuStandaloneWidget.ListItems: the options grid's rows, one per option (the corporation members menu has seven)
@@ -876,6 +908,10 @@ namespace Player
             { "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem/ChestButton", "ShowRewardSubscreen" },
             // LeagueSystemInfoWidget.ShowTooltip: the info button's popup
             { "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget/InfoButton", "ShowTooltip" },
+            { "UI.NScreens.NCheatsScreen.CheatsScreen/Planet2TabButton", "ButtonUserPlanet2Handler" },
+            // WarpComplexScreenView: the two tabs' toggles (On Value Change) switch the warp beacons and the repair workshop
+            { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._toggleWarpBeacons", "OnWarpComplexTabToggled" },
+            { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._toggleRepairShop", "OnRepairWorkshopTabToggled" },
         };
 
         /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
@@ -953,6 +989,15 @@ namespace Player
             // (NRenderTexture.Activate: Content.GetComponentInChildren<Camera>())
             { "QuestBuild_oremineRtContent", "UnityEngine.Camera" },
             { "QuestBuild_missioncontrolcenterRtContent", "UnityEngine.Camera" },
+            // NSubsequentsSubScreen.AddSubsequent: a row of what an entity unlocks (its drag scrolls the sub screen's view)
+            { "QUATELORScreens/SubScreens/SubsequentSubScreenItem", "UI.NSubScreens.NSubsequentsSubScreen.NSubsequentItem" },
+            // NTextDataGridItem.AddCell: the building screen's levels table cells, each a widget holding its label
+            { "QUATELORScreens/BuildingScreen/Items/BuildingLevelDataListCell", "UILabel" },
+            { "QUATELORScreens/BuildingScreen/Items/BuildingLevelDataTitleCell", "UILabel" },
+            { "QUATELORScreens/BuildingScreen/Items/BuildingLevelDataListSelectedCell", "UILabel" },
+            { "QUATELORScreens/BuildingScreen/Items/BuildingLevelDataListUnavailableCell", "UILabel" },
+            // NTextDataGrid.AddRow: the levels table's row (its widget anchors to the table's sides)
+            { "QUATELORScreens/BuildingScreen/Items/BuildingLevelDataListRow", "QUATELOR.Widgets.Grids.NTextDataGridItem" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>
