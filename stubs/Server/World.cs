@@ -66,6 +66,8 @@ namespace StandInServer
             public NpcFaction Faction;
             public long Power;
         }
+
+        /// <summary>
         /// The names of the users who came with a server merged into this one (User.IsMerged).
         /// </summary>
         public List<string> Merged = new List<string>();
@@ -185,10 +187,14 @@ namespace StandInServer
 
             Data = JsonConvert.DeserializeObject<WorldData>(File.ReadAllText(Path.Combine(root, "stubs", "Server", "Data", "World.json")));
             Map = new ServerMap(Data);
-            Npcs = Data.Npcs.Select(npc => MapParseUtils.GetPlanetIdFromString(npc.Id)).Zip(Data.Npcs, (id, npc) => new NpcInfo
+            Npcs = Data.Npcs.Select(npc =>
             {
-                PlanetId = id, SolarId = MapParseUtils.GetPlanetIdFromString(npc.Solar), Level = npc.Level, Faction = npc.Faction,
-                NpcType = NpcType.Global, Score = npc.Power, NpcId = new Guid(id.X, id.Y, 0, new byte[8]),
+                var id = MapParseUtils.GetPlanetIdFromString(npc.Id);
+                return new NpcInfo
+                {
+                    PlanetId = id, SolarId = MapParseUtils.GetPlanetIdFromString(npc.Solar), Level = npc.Level, Faction = npc.Faction,
+                    NpcType = NpcType.Global, Score = npc.Power, NpcId = new Guid(id.X, id.Y, 0, new byte[8]),
+                };
             }).ToList();
         }
 
