@@ -3,6 +3,8 @@
 //   look               the open screens, standalone widgets and dialogs, each with its active objects as a tree of
 //                      paths and what each shows; then the world objects that a tap can hit (those with a collider)
 //   click PATH         NGUI's click on the object (UICamera.Click: press, select, release, click)
+//   hold PATH SECONDS  a finger held on the object for SECONDS (UICamera.PressDown), then lifted (UICamera.Release:
+//                      release, click); the next lines wait for it
 //   type PATH TEXT     a tap on the UIInput, the keyboard types TEXT and submits it (UIInput.Type)
 //   tap PATH           a touch on the world object's collider, where the main camera shows it (Input.Tap: began, ended)
 //   drag PATH VALUE    a slider's thumb dragged to VALUE (0 to 1)
@@ -29,6 +31,7 @@ namespace Player
     {
         static readonly ConcurrentQueue<string> s_Lines = new ConcurrentQueue<string>();
         static double s_ResumeAt;
+        static GameObject s_Held;
 
         /// <summary>Queues the file's lines, then reads standard input on a thread of its own until it ends.</summary>
         public static void Start(string file)
@@ -41,6 +44,13 @@ namespace Player
         /// <summary>Runs the lines that are due at the given time (seconds since the start): up to the next wait.</summary>
         public static void RunDue(double now)
         {
+            if (s_Held != null && now >= s_ResumeAt)
+            {
+                var held = s_Held;
+                s_Held = null;
+                UICamera.Release(held);
+                Say("  released " + Path(held) + ": " + Shows(held));
+            }
             while (now >= s_ResumeAt && s_Lines.TryDequeue(out var line))
             {
                 line = line.Trim();
@@ -70,6 +80,19 @@ namespace Player
                     // NGUI's raycast passes over a switched-off collider (a disabled button)
                     if (go.GetComponent<Collider>() is Collider off && !off.enabled) { Say("  its collider is off (disabled): nothing clicked"); return; }
                     Say(UICamera.Click(go) ? "  clicked " + Shows(go) : "  NGUI input is held back (" + UICamera.HeldBackFrom(go) + "): nothing clicked");
+                    return;
+                }
+                case "hold":
+                {
+                    var cut = rest.LastIndexOf(' ');
+                    if (cut < 0 || !double.TryParse(rest.Substring(cut + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out var secs)) { Say("  hold PATH SECONDS"); return; }
+                    var go = Resolve(rest.Substring(0, cut));
+                    if (go == null) return;
+                    if (go.GetComponent<Collider>() is Collider off && !off.enabled) { Say("  its collider is off (disabled): nothing held"); return; }
+                    if (!UICamera.PressDown(go)) { Say("  NGUI input is held back (" + UICamera.HeldBackFrom(go) + "): nothing held"); return; }
+                    s_Held = go;
+                    s_ResumeAt = now + secs;
+                    Say("  pressed " + Shows(go) + "; held for " + secs + " s");
                     return;
                 }
                 case "type":
@@ -121,7 +144,7 @@ namespace Player
                     Say("  pinch about (" + c.x + ", " + c.y + "), the fingers " + (scale > 1 ? "apart" : "together") + " by " + scale + " over 10 frames");
                     return;
                 }
-                default: Say("  unknown command (look, click PATH, type PATH TEXT, tap PATH, drag PATH VALUE, drag X1 Y1 X2 Y2, pinch SCALE, back, wait SECONDS)"); return;
+                default: Say("  unknown command (look, click PATH, hold PATH SECONDS, type PATH TEXT, tap PATH, drag PATH VALUE, drag X1 Y1 X2 Y2, pinch SCALE, back, wait SECONDS)"); return;
             }
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for NGUI's input side (EventDelegate, UICamera, UIButtonColor, UIButton, UIToggle, UIProgressBar, UISlider, UIInput,
 // UIPopupList, UIEventListener, UIEventTrigger, UIWidgetContainer). No device is read: a host "clicks" with UICamera.Click(go)
-// (OnPress true, OnSelect, OnPress false, OnClick, as NGUI sends them), and UIButton.onClick / EventDelegate lists run their
+// (OnPress true, OnSelect, OnPress false, OnClick, as NGUI sends them) or holds it (PressDown, then Release), and UIButton.onClick / EventDelegate lists run their
 // targets; it types with UIInput.Type (the keyboard's text, then its Done).
 using System;
 using System.Collections.Generic;
@@ -248,6 +248,27 @@ public class UICamera : MonoBehaviour
         }
         finally { currentTouch = null; currentTouchID = -100; hoveredObject = null; }
         return true;
+    }
+    /// <summary>Host helper: a finger put down on an object and held there: it is hovered, gets OnPress(true) and becomes
+    /// the selection, as in Click; Release ends the touch. Returns false when input is held back (see HeldBack).</summary>
+    public static bool PressDown(GameObject go)
+    {
+        if (HeldBackFrom(go) != null) return false;
+        hoveredObject = go;
+        Press(go, true);
+        Select(go);
+        return true;
+    }
+    /// <summary>Host helper: the finger held on the object (PressDown) lifts: OnPress(false), then OnClick, as NGUI sends them.</summary>
+    public static void Release(GameObject go)
+    {
+        try
+        {
+            Press(go, false);
+            Notify(go, "OnClick", null);
+            onClick?.Invoke(go);
+        }
+        finally { currentTouch = null; currentTouchID = -100; hoveredObject = null; }
     }
     /// <summary>Why NGUI input is held back from this object, or null: with RequiredTags set, only an object that
     /// carries (itself or a parent) a tag component (a component with a string field TagID) of a required tag gets it.</summary>

@@ -701,7 +701,7 @@ namespace UI.NScreens.NShopScreen
                                                                                                  {
                                                                                                      {CategoryTab.Resources, new[] { ItemParams.ItemType.Resource, ItemParams.ItemType.GasBalloon }},
                                                                                                      {CategoryTab.Planet, new[] {ItemParams.ItemType.Base, ItemParams.ItemType.Buff}},
-                                                                                                     {CategoryTab.Battle, new[] {ItemParams.ItemType.Booster, ItemParams.ItemType.Miscellaneous, ItemParams.ItemType.Chest}},
+                                                                                                     {CategoryTab.Battle, new[] {ItemParams.ItemType.Booster, ItemParams.ItemType.Miscellaneous, ItemParams.ItemType.Chest, ItemParams.ItemType.NicknameChange}},
                                                                                                      {CategoryTab.Speedups, new[] {ItemParams.ItemType.TimeReduce}}
                                                                                                  };
 

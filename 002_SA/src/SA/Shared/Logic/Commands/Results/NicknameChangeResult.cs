@@ -15,6 +15,5 @@ namespace SA.Shared.Logic.Commands.Results {
         IsNotUnique,
         Max_Symbol_Count,
         Min_Symbol_Count,
-        NameWasChanged,
     }
 }
