@@ -183,7 +183,8 @@ public class MapObjectPopupContextMenuMenu : MonoBehaviour
         }
         else
         {
-            Setup(State.EntityNeutral);
+            // A corporation member may also start a rally on the planet.
+            Setup(user.Corporations.InCorporation ? State.EntityNeutralRally : State.EntityNeutral);
         }
     }
     
@@ -251,6 +252,10 @@ public class MapObjectPopupContextMenuMenu : MonoBehaviour
 
             case State.EntityNeutral:
                 OnEntityNeutral();
+                break;
+
+            case State.EntityNeutralRally:
+                OnEntityNeutralRally();
                 break;
 
             case State.EntityEnemy:
@@ -357,6 +362,12 @@ public class MapObjectPopupContextMenuMenu : MonoBehaviour
         // _targetEntity when the button queries them, not when the menu is built.
         _buttons[2].Setup(MapObjectPopupContextMenuButton.ButtonAction.Spy, _functionHandler.OnSpyEntityPressed, () => _targetEntity.CanBeSpied(GameClient.Instance.User) == GalaxyEntity.Result.Ok, GetSpyCostAction, BuyRequiredResources);
         _buttons[3].Setup(MapObjectPopupContextMenuButton.ButtonAction.Attack, _functionHandler.OnAttackEntityPressed, () => _targetEntity.CanBeAttacked(GameClient.Instance.User) == GalaxyEntity.Result.Ok);
+    }
+
+    private void OnEntityNeutralRally()
+    {
+        OnEntityNeutral();
+        _buttons[4].Setup(MapObjectPopupContextMenuButton.ButtonAction.CreateRally, _functionHandler.OnRallyPressed, () => _targetEntity.CanBeAttacked(GameClient.Instance.User) == GalaxyEntity.Result.Ok);
     }
 
     private void OnEntityEnemy()

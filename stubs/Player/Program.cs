@@ -471,6 +471,16 @@ namespace Player
                 // grid's parent's widget); each ship item is a copy of the item prefab
                 { "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._grid", (null, "_gridWrapperWidget", new string[0]) },
                 { "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._shipItemPrefab", (null, null, new[] { "UIWidget", "UI.NWidgets.V2.NWidgetUnitSimpleItem" }) },
+                // RallySlotListsController.Setup: the lists' container (a UIRect: the scene's is a widget) moves its bottom anchor
+                { "UI.NScreens.RallySlotListsController._listsContainer", (null, null, new[] { "UIWidget" }) },
+                // RallySlotsList.CreateSlotItem: each slot's copy of the item prefab, GetComponent<RallySlotItem>(), <MultiDragController>(),
+                // <FoldingWidget>(), anchored by its widget (ListHelper.AnchorItemToList); the buy item, no-info item and enemy progress too
+                { "UI.NScreens.RallySlotsList._slotItemPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.RallySlotItem", "UI.NScreens.MultiDragController", "UI.NScreens.FoldingWidget" }) },
+                { "UI.NScreens.RallySlotsList._buyItem", (null, null, new[] { "UIWidget", "UI.NScreens.MultiDragController" }) },
+                { "UI.NScreens.RallySlotsList._noInfoItem", (null, null, new[] { "UIWidget" }) },
+                { "UI.NScreens.RallySlotsList._enemyFlightProgress", (null, null, new[] { "UIWidget" }) },
+                // UnitsPreviewList.Setup: each unit's copy of the item prefab, GetComponent<RallyUnitItem>()
+                { "UI.NScreens.UnitsPreviewList._unitItemPrefab", (null, null, new[] { "UI.NScreens.RallyUnitItem" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -524,6 +534,9 @@ namespace Player
             "UI.NSubScreens.EventRulesSubScreen.EventRulesSubScreenView._itemPrefab",
             "UI.NScreens.LeagueRewardScreen.LeagueRewardList._teleportFxPrefab",
             "UI.NScreens.LeagueRewardScreen.LeagueRewardList._chestFxPrefab",
+            // RallySlotsList.CreateSlotItem: Instantiate(_slotItemPrefab) for each slot of a rally side
+            "UI.NScreens.RallySlotsList._slotItemPrefab",
+            "UI.NScreens.UnitsPreviewList._unitItemPrefab",
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -564,6 +577,9 @@ namespace Player
             "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem",
             // EventRulesSubScreenView: the pool copies the rule row for each rule
             "UI.NSubScreens.EventRulesSubScreen.EventRulesListItem",
+            // RallySlotsList's slot items: each copy shows its own slot
+            "UI.NScreens.RallySlotItem",
+            "UI.NScreens.RallyUnitItem",
         };
 
         /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>
@@ -797,8 +813,8 @@ namespace Player
         {
             // NMergeServerPopUpScreenView.OnInitialized: _userInfo[0] solo, _userInfo[1] in a corporation
             { "UI.NScreens.NMergeServerPopUpScreen.NMergeServerPopUpScreenView._userInfo", 2 },
-            // MapObjectPopupContextMenuMenu: the map popup's four action buttons (_buttons[0..3])
-            { "MapObjectPopupContextMenuMenu._mapObjectButtons", 4 },
+            // MapObjectPopupContextMenuMenu: the map popup's five action buttons (_buttons[0..4]; 4 the rally of OnEntityNeutralRally)
+            { "MapObjectPopupContextMenuMenu._mapObjectButtons", 5 },
             // NCorporationSalaryShortView.SwitchChestState: one chest per SalaryState (Awaiting, Available, Open)
             { "UI.NScreens.NCorporationMainScreen.SubViews.NCorporationSalaryShortView.Chest", 3 },
             // SettingsSubScreenViewStateController.SwitchMode: one section object for each SettingsMode
