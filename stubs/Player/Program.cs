@@ -537,6 +537,8 @@ namespace Player
             // RallySlotsList.CreateSlotItem: Instantiate(_slotItemPrefab) for each slot of a rally side
             "UI.NScreens.RallySlotsList._slotItemPrefab",
             "UI.NScreens.UnitsPreviewList._unitItemPrefab",
+            // CombinedMissionList.OnActivated: Instantiate(_itemPrefab) for each joint mission of the rally list
+            "UI.NScreens.CombinedMissionList._itemPrefab",
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -580,6 +582,7 @@ namespace Player
             // RallySlotsList's slot items: each copy shows its own slot
             "UI.NScreens.RallySlotItem",
             "UI.NScreens.RallyUnitItem",
+            "UI.NScreens.RallyListItem",
         };
 
         /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>

@@ -6,6 +6,7 @@ using UI.Helpers;
 using UI.NDialogs.DialogMessage;
 using UI.NDialogs.DialogYesNo;
 using Core;
+using System.Linq;
 
 namespace UI.NScreens
 {
@@ -15,7 +16,7 @@ namespace UI.NScreens
         {
             get
             {
-                return 0;
+                return RallyProvider.Instance.GetRallies(JointMissionType.Rally).Count();
             }
         }
 

@@ -3,6 +3,7 @@ using DG.Tweening;
 using QUATELOR.Common.BaseMVVM;
 using SA.Shared.Logic.Storable.Corporations;
 using System.Collections.Generic;
+using System.Linq;
 using UI.Helpers;
 using UI.NWidgets;
 using UnityEngine;
@@ -23,8 +24,8 @@ namespace UI.NScreens
         {
             base.OnActivated(instantly);
             _togglesInited = false;
-            _rallyList.Setup(GetFakeRallyParams());
-            _reinforceList.Setup(GetFakeReinforceParams());
+            _rallyList.Setup(GetRallyParams());
+            _reinforceList.Setup(GetListParams(JointMissionType.Reinforce));
         }
 
         protected override void Subscribe()
@@ -76,80 +77,42 @@ namespace UI.NScreens
             }
         }
 
-        private CombinedMissionListParams GetFakeRallyParams()
+        private CombinedMissionListParams GetRallyParams()
         {
-            var result = new FakeCombinedMissionListParams();
-            result.ItemParams = new System.Collections.Generic.List<RallyListItemParams>();
+            var result = GetListParams(JointMissionType.Rally);
             result.SeparateInFlightItems = true;
-            var firstItem = GetFakeItemParams();
-            var secondItem = GetFakeItemParams();
-            secondItem.IsCurrent = true;
-            var thirdItem = GetFakeItemParams();
-            thirdItem.IsCurrent = true;
-            var fourthItem = GetFakeItemParams();
-            var fifthParams = GetFakeItemParams();
-            fifthParams.MissionState = JointMissionState.InFlight;
-
-            result.ItemParams.Add(firstItem);
-            result.ItemParams.Add(secondItem);
-            result.ItemParams.Add(thirdItem);
-            result.ItemParams.Add(fourthItem);
-            result.ItemParams.Add(fifthParams);
             return result;
         }
 
-        private CombinedMissionListParams GetFakeReinforceParams()
+        /// <summary>
+        /// A row for each joint mission of the type in the client's rally store.
+        /// </summary>
+        private FakeCombinedMissionListParams GetListParams(JointMissionType missionType)
         {
             var result = new FakeCombinedMissionListParams();
             result.ItemParams = new System.Collections.Generic.List<RallyListItemParams>();
-            var firstItem = GetFakeItemParams();
-            firstItem.MissionType = JointMissionType.Reinforce;
-            firstItem.MissionState = JointMissionState.SupportRequest;
-            var secondItem = GetFakeItemParams();
-            secondItem.MissionType = JointMissionType.Reinforce;
-            secondItem.MissionState = JointMissionState.InFlight;
-            secondItem.HasReport = false;
-            secondItem.IsCurrent = true;
-            var thirdItem = GetFakeItemParams();
-            thirdItem.MissionType = JointMissionType.Reinforce;
-            thirdItem.MissionState = JointMissionState.InFlight;
-            thirdItem.HasReport = true;
-            thirdItem.IsCurrent = true;
-            var fourthItem = GetFakeItemParams();
-            fourthItem.MissionType = JointMissionType.Reinforce;
-            fourthItem.MissionState = JointMissionState.InFlight;
-            fourthItem.HasReport = false;
-            var fifthParams = GetFakeItemParams();
-            fifthParams.MissionType = JointMissionType.Reinforce;
-            fifthParams.MissionState = JointMissionState.Prepare;
-            fifthParams.EnemyCount = 2;
-            fifthParams.HasReport = false;
-
-            result.ItemParams.Add(firstItem);
-            result.ItemParams.Add(secondItem);
-            result.ItemParams.Add(thirdItem);
-            result.ItemParams.Add(fourthItem);
-            result.ItemParams.Add(fifthParams);
+            foreach (var model in RallyProvider.Instance.GetRallies(missionType))
+            {
+                result.ItemParams.Add(GetItemParams(model));
+            }
             return result;
         }
 
-        private FakeRallyListItemParams GetFakeItemParams()
+        private FakeRallyListItemParams GetItemParams(RallyModel model)
         {
-            var myPlanet = GameClient.Instance.User.Planets.Planet;
-            var planet = GameClient.Instance.UserGalaxy.GetEntity(myPlanet.Id) as SA.Shared.Logic.Modules.World.GalaxyLogic.GalaxyPlanet;
             var result = new FakeRallyListItemParams()
             {
-                AllyCount = 5,
-                AllyMaxCount = 10,
-                AllyPlanet = planet,
-                AllyPower = 100500000,
-                EnemyPlanet = planet,
-                EnemyPower = 573894,
-                EnemyCount = 1,
-                HasReport = true,
-                IsCurrent = false,
-                MissionType = JointMissionType.Rally,
-                MissionState = JointMissionState.Ready,
+                AllyCount = model.Ally.UserCount,
+                AllyMaxCount = model.Ally.MaxSlotsCount,
+                AllyPlanet = model.Ally.Commander.Planet,
+                AllyPower = model.Ally.TotalPower,
+                EnemyPlanet = model.Target,
+                EnemyPower = model.Enemies.Sum(e => e.TotalPower),
+                EnemyCount = model.Enemies.Count,
+                HasReport = model.Report != null,
+                IsCurrent = model.Ally.Slots.Any(slot => slot.User == RallyProvider.Instance.CurrentUser),
+                MissionType = model.MissionType,
+                MissionState = model.Ally.Commander.State == RallyUserState.Ready ? JointMissionState.Ready : JointMissionState.Prepare,
             };
             return result;
         }

@@ -57,6 +57,11 @@ namespace UI.NScreens
             return collection.FirstOrDefault();
         }
 
+        public IEnumerable<RallyModel> GetRallies(JointMissionType missionType)
+        {
+            return _models.Where(m => m.MissionType == missionType);
+        }
+
         public RallyModel GetUserRally(RallyUser user)
         {
             // Finds the first model with the user in any ally slot, compared by reference.
