@@ -674,6 +674,10 @@ namespace Player
             // WarpComplexScreenView: its two tab toggles are one group
             { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._toggleWarpBeacons.group", "1" },
             { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._toggleRepairShop.group", "1" },
+            // ShipyardItemsView: the combat, civil and defence tab toggles are one group (OnActiveTabChanged takes the one that is on)
+            { "UI.NScreens.ShipyardScreen.Widgets.ShipyardItemsView._combatToggle.group", "13" },
+            { "UI.NScreens.ShipyardScreen.Widgets.ShipyardItemsView._civilToggle.group", "13" },
+            { "UI.NScreens.ShipyardScreen.Widgets.ShipyardItemsView._defenceToggle.group", "13" },
         };
 
         /// <summary>What the scene files put on the objects around a component (keyed by its type), that the code takes by
@@ -912,6 +916,13 @@ namespace Player
             // WarpComplexScreenView: the two tabs' toggles (On Value Change) switch the warp beacons and the repair workshop
             { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._toggleWarpBeacons", "OnWarpComplexTabToggled" },
             { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._toggleRepairShop", "OnRepairWorkshopTabToggled" },
+            // ShipyardItemsView: the shipyard's category tabs, their buttons (On Click) and toggles (On Value Change)
+            { "UI.NScreens.ShipyardScreen.Widgets.ShipyardItemsView._buttonCombat", "OnCombatClick" },
+            { "UI.NScreens.ShipyardScreen.Widgets.ShipyardItemsView._buttonCivil", "OnCivilClick" },
+            { "UI.NScreens.ShipyardScreen.Widgets.ShipyardItemsView._buttonDefense", "OnDefenseClick" },
+            { "UI.NScreens.ShipyardScreen.Widgets.ShipyardItemsView._combatToggle", "OnActiveTabChanged" },
+            { "UI.NScreens.ShipyardScreen.Widgets.ShipyardItemsView._civilToggle", "OnActiveTabChanged" },
+            { "UI.NScreens.ShipyardScreen.Widgets.ShipyardItemsView._defenceToggle", "OnActiveTabChanged" },
         };
 
         /// <summary>Objects that the prefab saves switched off, keyed "Type.field" (the code turns them on when it enters them).</summary>
@@ -998,6 +1009,10 @@ namespace Player
             { "QUATELORScreens/BuildingScreen/Items/BuildingLevelDataListUnavailableCell", "UILabel" },
             // NTextDataGrid.AddRow: the levels table's row (its widget anchors to the table's sides)
             { "QUATELORScreens/BuildingScreen/Items/BuildingLevelDataListRow", "QUATELOR.Widgets.Grids.NTextDataGridItem" },
+            // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
+            { "LaserTower_rt", "QUATELOR.Common.UIRenderTexture" },
+            // ShipRenderedCard: the unit's still render prefab
+            { "LaserTower_static_rt", "QUATELOR.Common.UIRenderTexture" },
         };
 
         /// <summary>Serialized strings that hold an address; the player hands in the one from the settings.</summary>

@@ -371,10 +371,10 @@ namespace Client.Helpers
             if (userPlanet == null)
                 return 0;
 
-            // The base limit is the replaceable BaseDefensePlaces bonus, which defaults to 0. The
-            // DefensePlaces bonuses are then applied on top of that base.
-            long defenseVolumeLimit =  (long) userPlanet.User.Bonuses.GetBonusReplaceable(BoostTypes.BaseDefensePlaces, null, 0);
-            defenseVolumeLimit = userPlanet.User.Bonuses.ApplyBonusTo(defenseVolumeLimit, BoostTypes.DefensePlaces);
+            // The base limit is the replaceable DefenseUnitsLimit bonus (the cyber plant's), which
+            // defaults to 0. The DefenseUnitsLimitBoost bonuses are then applied on top of that base.
+            long defenseVolumeLimit =  (long) userPlanet.User.Bonuses.GetBonusReplaceable(BoostTypes.DefenseUnitsLimit, null, 0);
+            defenseVolumeLimit = userPlanet.User.Bonuses.ApplyBonusTo(defenseVolumeLimit, BoostTypes.DefenseUnitsLimitBoost);
             return defenseVolumeLimit;
         }
 
