@@ -23,6 +23,7 @@ namespace UI.NWidgets.ShipRenderedCard
 			{"DeathStar", 90.0f},
 			{"LightTransport", 3.8f},
 			{"HeavyTransport", 9.7f},
+			{"Probe", 0.5f},
 
 			{"RocketTower", 0.7f},
 			{"LaserTower", 1.2f},
