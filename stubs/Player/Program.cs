@@ -471,6 +471,12 @@ namespace Player
                 // grid's parent's widget); each ship item is a copy of the item prefab
                 { "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._grid", (null, "_gridWrapperWidget", new string[0]) },
                 { "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._shipItemPrefab", (null, null, new[] { "UIWidget", "UI.NWidgets.V2.NWidgetUnitSimpleItem" }) },
+                // WarpBeaconsScrollerView.InstantiateCell: AddChild(cells, _warpBeaconCellPrefab).GetComponent<WarpBeaconCellView>() (one cell a warp slot)
+                { "UI.NScreens.NWarpComplexScreen.Views.WarpBeaconsScrollerView._warpBeaconCellPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.NWarpComplexScreen.Views.WarpBeaconCellView" }) },
+                // MerryGoRoundWidget.Instantiate / Init<WarpBeaconCellContentView>: each carousel target's GetComponent<MerryGoRoundTargetWidget>(), GetComponent<T>()
+                { "QUATELOR.Widgets.MerryGoRoundWidget._prefabTarget", (null, null, new[] { "UIWidget", "UnityEngine.Animator", "QUATELOR.Widgets.MerryGoRoundTargetWidget", "UI.NScreens.NWarpComplexScreen.Views.WarpBeaconCellContentView" }) },
+                // SoftTutorialPanelWidget.Activate: GetComponent<SoftTutorialPanelWidgetContext>() (its OK button and description)
+                { "UI.NScreens.NWarpComplexScreen.WarpBeacons.SoftTutorialPanelWidget", (null, null, new[] { "UI.NScreens.NWarpComplexScreen.WarpBeacons.SoftTutorialPanelWidgetContext" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -524,6 +530,9 @@ namespace Player
             "UI.NSubScreens.EventRulesSubScreen.EventRulesSubScreenView._itemPrefab",
             "UI.NScreens.LeagueRewardScreen.LeagueRewardList._teleportFxPrefab",
             "UI.NScreens.LeagueRewardScreen.LeagueRewardList._chestFxPrefab",
+            // the warp beacons' cell and carousel content templates (copied for each warp slot)
+            "UI.NScreens.NWarpComplexScreen.Views.WarpBeaconsScrollerView._warpBeaconCellPrefab",
+            "QUATELOR.Widgets.MerryGoRoundWidget._prefabTarget",
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -564,6 +573,9 @@ namespace Player
             "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem",
             // EventRulesSubScreenView: the pool copies the rule row for each rule
             "UI.NSubScreens.EventRulesSubScreen.EventRulesListItem",
+            // the warp beacons' cells and their carousel contents: each copy shows its own slot
+            "UI.NScreens.NWarpComplexScreen.Views.WarpBeaconCellView",
+            "UI.NScreens.NWarpComplexScreen.Views.WarpBeaconCellContentView",
         };
 
         /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>

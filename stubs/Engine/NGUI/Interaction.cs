@@ -431,7 +431,8 @@ public class UIToggle : UIWidgetContainer
 
     protected virtual void OnEnable() { list.Add(this); }
     protected virtual void OnDisable() { list.Remove(this); }
-    public void Start() { if (mStarted) return; mIsActive = !startsActive; mStarted = true; Apply(startsActive, false, false); }
+    /// <summary>Applies the starting state and notifies onChange of it (a screen that set its tab before the first frame hears it now).</summary>
+    public void Start() { if (mStarted) return; mIsActive = !startsActive; mStarted = true; Apply(startsActive, true, false); }
     protected virtual void OnClick() { if (enabled && isColliderEnabled && UICamera.currentTouch?.clickNotification != UICamera.ClickNotification.None) value = !value; }
     /// <summary>Sets the state and notifies onChange; with force the change is applied and notified even when the state is unchanged.</summary>
     public void Set(bool value, bool force = false) => Apply(value, true, force);
