@@ -477,6 +477,8 @@ namespace Player
                 { "QUATELOR.Widgets.MerryGoRoundWidget._prefabTarget", (null, null, new[] { "UIWidget", "UnityEngine.Animator", "QUATELOR.Widgets.MerryGoRoundTargetWidget", "UI.NScreens.NWarpComplexScreen.Views.WarpBeaconCellContentView" }) },
                 // SoftTutorialPanelWidget.Activate: GetComponent<SoftTutorialPanelWidgetContext>() (its OK button and description)
                 { "UI.NScreens.NWarpComplexScreen.WarpBeacons.SoftTutorialPanelWidget", (null, null, new[] { "UI.NScreens.NWarpComplexScreen.WarpBeacons.SoftTutorialPanelWidgetContext" }) },
+                // BuildingTimelinesView.GetTimelineView: AddChild(table, _timelineViewPrefab).GetComponent<BuildingTimelineView>() (the building menu's process rows)
+                { "UI.NScreens.NLocalMapScreen.BuildingTimelinesView._timelineViewPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.NLocalMapScreen.BuildingTimelineView" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -533,6 +535,7 @@ namespace Player
             // the warp beacons' cell and carousel content templates (copied for each warp slot)
             "UI.NScreens.NWarpComplexScreen.Views.WarpBeaconsScrollerView._warpBeaconCellPrefab",
             "QUATELOR.Widgets.MerryGoRoundWidget._prefabTarget",
+            "UI.NScreens.NLocalMapScreen.BuildingTimelinesView._timelineViewPrefab",
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -576,6 +579,8 @@ namespace Player
             // the warp beacons' cells and their carousel contents: each copy shows its own slot
             "UI.NScreens.NWarpComplexScreen.Views.WarpBeaconCellView",
             "UI.NScreens.NWarpComplexScreen.Views.WarpBeaconCellContentView",
+            // the building menu's process rows: each shows its own timeline
+            "UI.NScreens.NLocalMapScreen.BuildingTimelineView",
         };
 
         /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>
