@@ -194,7 +194,8 @@ namespace Player
             var shown = Object.FindObjectsOfType<MonoBehaviour>()
                 .Where(c => c is QUATELOR.Screens.QUATELORScreen || c is UI.NStandalones.BaseStandaloneWidget ||
                             c is QUATELOR.Deprecated.Dialogs.QUATELORDialog || c is QUATELOR.Deprecated.Dialogs.IDialog ||
-                            (c is QUATELOR.Popups.UIPopupSubSystem && c.gameObject.activeInHierarchy))
+                            (c is QUATELOR.Popups.UIPopupSubSystem && c.gameObject.activeInHierarchy) ||
+                            (c is UI.NStandalones.ContextMenuStandaloneWidget && (bool)c.GetType().GetField("_isShown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(c)))
                 .ToList();
             var tops = shown.Where(c => !shown.Any(o => o != c && o.gameObject != c.gameObject && c.transform.IsChildOf(o.transform))).ToList();
             if (UICamera.HeldBack != null) Say("  (NGUI input is held back: " + UICamera.HeldBack + ")");
@@ -204,7 +205,7 @@ namespace Player
             foreach (var c in tops)
             {
                 if (!done.Add(c.gameObject)) continue;
-                var kind = c is QUATELOR.Screens.QUATELORScreen ? "screen" : c is UI.NStandalones.BaseStandaloneWidget ? "widget" : c is QUATELOR.Popups.UIPopupSubSystem ? "popup" : "dialog";
+                var kind = c is QUATELOR.Screens.QUATELORScreen ? "screen" : c is UI.NStandalones.BaseStandaloneWidget || c is UI.NStandalones.ContextMenuStandaloneWidget ? "widget" : c is QUATELOR.Popups.UIPopupSubSystem ? "popup" : "dialog";
                 sb.Append("  ").Append(kind).Append(' ').Append(c.GetType().Name).Append('\n');
                 Tree(c.transform, 2, sb);
             }
@@ -253,6 +254,10 @@ namespace Player
                     case UIEventListener e when e.onClick != null || e.onPress != null: parts.Add("clickable"); break;
                     case UIEventTrigger _: parts.Add("clickable"); break;
                 }
+            // a sprite's or texture's tint (a corporation flag's colours), when it is not plain white
+            foreach (var w in go.GetComponents<UIWidget>())
+                if ((w is UISprite || w is UITexture) && w.color != Color.white)
+                    parts.Add("colour " + ((int)Math.Round(w.color.r * 255)).ToString("X2") + ((int)Math.Round(w.color.g * 255)).ToString("X2") + ((int)Math.Round(w.color.b * 255)).ToString("X2"));
             if (UICamera.RequiredTags.Count > 0 && UICamera.HeldBackFrom(go) == null && (go.transform.parent == null || UICamera.HeldBackFrom(go.transform.parent.gameObject) != null))
                 parts.Add("takes input (tag " + string.Join(", ", UICamera.RequiredTags) + ")");
             return string.Join(", ", parts);

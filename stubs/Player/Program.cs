@@ -674,6 +674,9 @@ namespace Player
             // WarpComplexScreenView: its two tab toggles are one group
             { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._toggleWarpBeacons.group", "1" },
             { "UI.NScreens.NWarpComplexScreen.Views.WarpComplexScreenView._toggleRepairShop.group", "1" },
+            // NCorporationFlagSelectionScreen.FillList: the emblem atlas's grid (2 x 2 cells, four emblems; each list's four rows)
+            { "UI.NScreens.NCorporationFlagSelectionScreen.NCorporationFlagSelectionScreen.FirstColumnEmblemsNumber", "2" },
+            { "UI.NScreens.NCorporationFlagSelectionScreen.NCorporationFlagSelectionScreen.MaxItemsInAtlas", "4" },
         };
 
         /// <summary>What the scene files put on the objects around a component (keyed by its type), that the code takes by
@@ -742,6 +745,8 @@ namespace Player
                 } } },
             // NCorporationRegionList.Setup (NWrapContentBridge over its NWrapContentContext): the region rows, each a NCorporationRegionSelectionItem
             { "UI.NSubScreens.NCorporationRegionSelectionSubScreen.NCorporationRegionList", (c, prefab) => ListRows(c, prefab, 4, "UIWidget", "UI.NSubScreens.NCorporationRegionSelectionSubScreen.NCorporationRegionSelectionItem") },
+            // NCorporationFlagSelectionScreen: its two emblem lists and its colour list (see FlagLists)
+            { "UI.NScreens.NCorporationFlagSelectionScreen.NCorporationFlagSelectionScreen", FlagLists },
         };
 
         /// <summary>A list of NWrapContentContext: its wrap content lies in its scroll view's panel (NWrapContent.CacheScrollView)
@@ -757,6 +762,49 @@ namespace Player
                 item.transform.SetSiblingIndex(n);
                 Put(item, prefab, row);
             }
+        }
+
+        /// <summary>The flag screen's lists (NWrapContentBridge over each NWrapContentContext): four rows each in the scroll view's
+        /// panel; a tap on a row centres it (UICenterOnClick, the list's NCenterOnChild) and the list's picker
+        /// (NWrapContentIosControllerEmulationWidget) reports the centred row. The colour list is the right panel's list, whose
+        /// rows fade in and out (NWrapContentShowHideAnimationWidget), and the panel's buttons are its three colour items.</summary>
+        static void FlagLists(Component c, GameObject prefab)
+        {
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            object Get(object o, string f) => o.GetType().GetField(f, all).GetValue(o);
+            void Set(object o, string f, object v) => o.GetType().GetField(f, all).SetValue(o, v);
+            const string ns = "UI.NScreens.NCorporationFlagSelectionScreen.";
+            foreach (var (field, picker, row) in new[] { ("FirstBannerContext", "_firstBannerControllerEmulationWidget", "NCorporationFlagSelectionBannerItem"),
+                         ("SecondBannerContext", "_secondBannerControllerEmulationWidget", "NCorporationFlagSelectionBannerItem"),
+                         ("ColorSelectionContext", "_colorSelectionControllerEmulationWidget", "NCorporationFlagSelectionPreColorItem") })
+            {
+                var context = (QUATELOR.Widgets.WrapContent.NWrapContentContext)Get(c, field);
+                Put(context.ScrollView.gameObject, prefab, "UIPanel");
+                context.WrapContent.transform.SetParent(context.ScrollView.transform);
+                for (var n = 0; n < 4; n++)
+                {
+                    var item = Child(context.WrapContent, n.ToString(), prefab);
+                    item.transform.SetSiblingIndex(n);
+                    Put(item, prefab, "UIWidget", ns + row, "UICenterOnClick", "QUATELOR.Common.NAnimation.AnimationWidgets.WidgetAlphaAnimationWidget");
+                }
+                Put(context.WrapContent.gameObject, prefab, "UI.NWidgets.NCenterOnChild", "UI.NWidgets.NWrapContentIosControllerEmulationWidget");
+                // the picker watches the list's own rows in the scroll view's panel
+                var watch = context.WrapContent.GetComponent<UI.NWidgets.NWrapContentIosControllerEmulationWidget>();
+                foreach (var f in new[] { "_panel", "_content" }) { Object.DestroyImmediate(((Component)Get(watch, f)).gameObject, true); Set(watch, f, null); }
+                Set(c, picker, watch);
+            }
+            var colours = ((QUATELOR.Widgets.WrapContent.NWrapContentContext)Get(c, "ColorSelectionContext")).WrapContent;
+            var panel = Get(c, "RightPanel");
+            Set(panel, "RightWrapContent", colours);
+            Set(panel, "_showHideItemsAnimationWidget", Put(colours.gameObject, prefab, "QUATELOR.Widgets.WrapContent.NWrapContentShowHideAnimationWidget")
+                .GetComponent<QUATELOR.Widgets.WrapContent.NWrapContentShowHideAnimationWidget>());
+            Set(panel, "ButtonsList", ((UI.NScreens.NCorporationFlagSelectionScreen.NCorporationFlagSelectionColorItem[])Get(panel, "_colorItems")).ToList());
+            var selection = Get(panel, "SelectionStateItem");
+            // the colour selection state belongs to the right panel itself (the panel's Start sets it so too)
+            Object.DestroyImmediate(((Component)Get(selection, "RightPanelItem")).gameObject, true);
+            Set(selection, "RightPanelItem", panel);
+            Set(selection, "CenterOnChild", colours.GetComponent<UI.NWidgets.NCenterOnChild>());
+            Set(selection, "_wrapContentIosControllerEmulationWidget", colours.GetComponent<UI.NWidgets.NWrapContentIosControllerEmulationWidget>());
         }
 
         static GameObject Pool(Component c, string field) =>
@@ -840,6 +888,9 @@ namespace Player
             // ReportPowerWidget: a power ring splits the total in two (damaged and lost; recovered), one sprite and highlight each
             { "UI.NScreens.RadialDiagramWidget._segmentSprites", 2 },
             { "UI.NScreens.RadialDiagramWidget._highlightSprites", 2 },
+            // NCorporationFlagSelectionRightPanelItem: the three colour items (first emblem, second emblem, background) and their states
+            { "UI.NScreens.NCorporationFlagSelectionScreen.NCorporationFlagSelectionRightPanelItem._colorItems", 3 },
+            { "UI.NScreens.NCorporationFlagSelectionScreen.NCorporationFlagSelectionRightPanelItem._colorItemsViewStateControllers", 3 },
         };
 
         /// <summary>Child objects that the scene files give a field's object, keyed "Type.field": how many, and the components

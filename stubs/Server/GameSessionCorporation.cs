@@ -363,7 +363,7 @@ namespace StandInServer
                 result = DataResult<CorporationCreationInfo>.CreateSuccessData(new CorporationCreationInfo(MemberInfo(corporation), FullMember(corporation, member)));
             }
             callback(result.MessagePackSerialize());
-            Log.Write("game", "CreateCorporation '" + model?.Name + "' [" + model?.Tag + "] " + model?.RegionCode + ", min power " + model?.MinPower + ": " + result.ErrorCode +
+            Log.Write("game", "CreateCorporation '" + model?.Name + "' [" + model?.Tag + "] " + model?.RegionCode + ", min power " + model?.MinPower + FlagText(model) + ": " + result.ErrorCode +
                       (result.Success ? " id " + result.Data.MemberCorporationInfo.CorporationId : ""));
         }
 
@@ -391,7 +391,7 @@ namespace StandInServer
                 }
             }
             callback(check.MessagePackSerialize());
-            Log.Write("game", "EditCorporation " + corporation?.Info.CorporationId + " '" + model?.Name + "' [" + model?.Tag + "] " + model?.RegionCode + ", min power " + model?.MinPower + ": " + check.ErrorCode);
+            Log.Write("game", "EditCorporation " + corporation?.Info.CorporationId + " '" + model?.Name + "' [" + model?.Tag + "] " + model?.RegionCode + ", min power " + model?.MinPower + FlagText(model) + ": " + check.ErrorCode);
         }
 
         /// <summary>
@@ -855,6 +855,17 @@ namespace StandInServer
         {
             var skipped = corporations.Skip(Math.Max(0, page.Skip));
             return (page.Take > 0 ? skipped.Take(page.Take) : skipped).Select(Extended).ToList();
+        }
+
+        /// <summary>
+        /// The flag of a creation or edit for the log: its colour, then each layer's atlas cell and colour.
+        /// </summary>
+        private static string FlagText(CorporationEditModel model)
+        {
+            string Colour(SharedColor c) => c.R.ToString("X2") + c.G.ToString("X2") + c.B.ToString("X2");
+            var flag = model?.Flag ?? default(CorporationFlag);
+            return ", flag " + Colour(flag.Color) + " emblem " + flag.Foreground.OffsetX + "," + flag.Foreground.OffsetY + " " + Colour(flag.Foreground.Color) +
+                   " back " + flag.Background.OffsetX + "," + flag.Background.OffsetY + " " + Colour(flag.Background.Color);
         }
 
         private static bool Contains(string value, string text)

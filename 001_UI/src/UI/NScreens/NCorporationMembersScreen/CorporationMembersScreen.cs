@@ -97,6 +97,7 @@ namespace UI.NScreens.NCorporationMembersScreen
             _corporationClientWarnings.MemberJoinedTheCorporationEvent += OnCorporationJoined;
             _corporationClientWarnings.MemberTierChangedEvent += OnMemberTierChanged;
             _corporationClientWarnings.MemberLeftTheCorporationEvent += OnMemberLeftCorporation;
+            _corporationClientWarnings.RemovedFromCorporationEvent += OnRemovedFromCorporation;
 
             UpdateContent();
         }
@@ -135,6 +136,7 @@ namespace UI.NScreens.NCorporationMembersScreen
             _corporationClientWarnings.MemberJoinedTheCorporationEvent -= OnCorporationJoined;
             _corporationClientWarnings.MemberTierChangedEvent -= OnMemberTierChanged;
             _corporationClientWarnings.MemberLeftTheCorporationEvent -= OnMemberLeftCorporation;
+            _corporationClientWarnings.RemovedFromCorporationEvent -= OnRemovedFromCorporation;
         }
 
         private void ClearContent()
@@ -267,6 +269,15 @@ namespace UI.NScreens.NCorporationMembersScreen
 
             if (user != null)
                 RepositionTable();
+        }
+
+        /// <summary>
+        /// The viewer who leaves or is kicked has no members to see: as the main screen does (which lies hidden under
+        /// this full screen), the base is opened and the history cleared.
+        /// </summary>
+        private void OnRemovedFromCorporation(IBasicCorporationInfo info, CorporationMemberRemovalReason reason)
+        {
+            MainApplication.Instance.QUATELORSystem.ShowScreenAndClearHistory(ScreenType.Base);
         }
 
         private void OnMemberTierChanged(int userId, int tierIndex, CorporationMemberTierChangeType c)
