@@ -779,7 +779,10 @@ namespace Player
                          ("ColorSelectionContext", "_colorSelectionControllerEmulationWidget", "NCorporationFlagSelectionPreColorItem") })
             {
                 var context = (QUATELOR.Widgets.WrapContent.NWrapContentContext)Get(c, field);
-                Put(context.ScrollView.gameObject, prefab, "UIPanel");
+                // a scroll view clips its rows: the view is one row wide, the row in its centre the picked one
+                var clip = Put(context.ScrollView.gameObject, prefab, "UIPanel").GetComponent<UIPanel>();
+                clip.clipping = UIDrawCall.Clipping.SoftClip;
+                clip.baseClipRegion = new Vector4(0, 0, 100, 100);
                 context.WrapContent.transform.SetParent(context.ScrollView.transform);
                 for (var n = 0; n < 4; n++)
                 {
