@@ -254,9 +254,9 @@ namespace Player
                     case UIEventListener e when e.onClick != null || e.onPress != null: parts.Add("clickable"); break;
                     case UIEventTrigger _: parts.Add("clickable"); break;
                 }
-            // a sprite's or texture's tint (a corporation flag's colours), when it is not plain white
+            // the tint of a sprite or texture of a corporation flag (a flag widget, the flag screen): the flag's colours
             foreach (var w in go.GetComponents<UIWidget>())
-                if ((w is UISprite || w is UITexture) && w.color != Color.white)
+                if ((w is UISprite || w is UITexture) && w.color != Color.white && go.GetComponentsInParent<MonoBehaviour>(true).Any(m => m.GetType().Name.Contains("Flag")))
                     parts.Add("colour " + ((int)Math.Round(w.color.r * 255)).ToString("X2") + ((int)Math.Round(w.color.g * 255)).ToString("X2") + ((int)Math.Round(w.color.b * 255)).ToString("X2"));
             if (UICamera.RequiredTags.Count > 0 && UICamera.HeldBackFrom(go) == null && (go.transform.parent == null || UICamera.HeldBackFrom(go.transform.parent.gameObject) != null))
                 parts.Add("takes input (tag " + string.Join(", ", UICamera.RequiredTags) + ")");
