@@ -250,6 +250,8 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
                         break;
                     }
                     break;
+                // a corporation mate's planet (the categorizer's Allies) is labelled as any other user's
+                case EntityCategory.Allies:
                 case EntityCategory.Galaxy:
                     if (planet == null)
                     {
@@ -406,6 +408,8 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
                         break;
                     }
                     break;
+                // a corporation mate's planet (the categorizer's Allies) is labelled as any other user's
+                case EntityCategory.Allies:
                 case EntityCategory.Galaxy:
                     if (planet == null)
                     {
