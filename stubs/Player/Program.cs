@@ -770,7 +770,9 @@ namespace Player
                     if (f.GetValue(sub) is Component part && part != null) { part.transform.SetParent(banners.transform); part.gameObject.SetActive(true); }
                 // the league change popup (CreateLeagueChangePopup): the LeagueChangePopupSubSystem prefab with its LeagueChangePopup
                 var league = BuildPrefab("Popups/LeagueChangePopup", Find("UI.NScreens.LeagueChangePopupSubSystem")).GetComponent<QUATELOR.Popups.UIPopupSubSystem>();
-                c.GetType().GetField("_subsystemPrefabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, new QUATELOR.Popups.UIPopupSubSystem[] { sub, league });
+                // the battle result popup (PopupNotificationType.Battle): its subsystem prefab with its BattleResultNotificationPopup
+                var battle = BuildPrefab("Popups/BattleResultPopup", Find("QUATELOR.Popups.UIPopupSubSystemBattleResultNotifications")).GetComponent<QUATELOR.Popups.UIPopupSubSystem>();
+                c.GetType().GetField("_subsystemPrefabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, new QUATELOR.Popups.UIPopupSubSystem[] { sub, league, battle });
             } },
             // the messenger's lists (NWrapContentBridge over the tab's NWrapContentContext): the group chats' rows, the friends'
             // rows (GetComponent<UIButton>() takes the row's click; the first row finds friends) and the friend search's rows
