@@ -236,17 +236,8 @@ public class UICamera : MonoBehaviour
     /// OnPress(false), OnClick. Returns false when input is held back (see HeldBack).</summary>
     public static bool Click(GameObject go)
     {
-        if (HeldBackFrom(go) != null) return false;
-        hoveredObject = go;
-        try
-        {
-            Press(go, true);
-            Select(go);
-            Press(go, false);
-            Notify(go, "OnClick", null);
-            onClick?.Invoke(go);
-        }
-        finally { currentTouch = null; currentTouchID = -100; hoveredObject = null; }
+        if (!PressDown(go)) return false;
+        Release(go);
         return true;
     }
     /// <summary>Host helper: a finger put down on an object and held there: it is hovered, gets OnPress(true) and becomes
@@ -255,8 +246,12 @@ public class UICamera : MonoBehaviour
     {
         if (HeldBackFrom(go) != null) return false;
         hoveredObject = go;
-        Press(go, true);
-        Select(go);
+        try
+        {
+            Press(go, true);
+            Select(go);
+        }
+        catch { EndTouch(); throw; }
         return true;
     }
     /// <summary>Host helper: the finger held on the object (PressDown) lifts: OnPress(false), then OnClick, as NGUI sends them.</summary>
@@ -268,8 +263,9 @@ public class UICamera : MonoBehaviour
             Notify(go, "OnClick", null);
             onClick?.Invoke(go);
         }
-        finally { currentTouch = null; currentTouchID = -100; hoveredObject = null; }
+        finally { EndTouch(); }
     }
+    static void EndTouch() { currentTouch = null; currentTouchID = -100; hoveredObject = null; }
     /// <summary>Why NGUI input is held back from this object, or null: with RequiredTags set, only an object that
     /// carries (itself or a parent) a tag component (a component with a string field TagID) of a required tag gets it.</summary>
     public static string HeldBackFrom(GameObject go)
