@@ -32,7 +32,9 @@ namespace Tests.Network
 
         public ComfortSessionTests()
         {
-            _server = new ServerDispatcher(_serverScheduler, _serverConnections.Add, null);
+            // The server speaks first, as its communicator does (Validate): the client counts the
+            // connection as made once that has come.
+            _server = new ServerDispatcher(_serverScheduler, c => { Send(c, "first"); _serverConnections.Add(c); }, null);
             _listener.Start();
             var acceptThread = new Thread(() =>
             {
@@ -108,6 +110,8 @@ namespace Tests.Network
             Assert.True(atServer.TryTake(out var text, Wait));
             Assert.Equal("hello server", text);
             Assert.True(atClient.TryTake(out text, Wait));
+            Assert.Equal("first", text);
+            Assert.True(atClient.TryTake(out text, Wait));
             Assert.Equal("hello client", text);
         }
 
@@ -143,6 +147,37 @@ namespace Tests.Network
             Assert.True(atServer.TryTake(out text, Wait));
             Assert.Equal("after", text);
             Assert.Equal(0, _serverConnections.Count);
+        }
+
+        [Fact]
+        public void ClientIsConnectedOnceTheServersFirstPacketHasCome()
+        {
+            // This server's first packet comes well after its connect answer.
+            var server = new ServerDispatcher(_serverScheduler, c => _serverScheduler.ScheduleExecution(() =>
+            {
+                Thread.Sleep(300);
+                Send(c, "late first");
+            }), null);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() => server.Accept(listener.AcceptSocket())) { IsBackground = true }.Start();
+            var texts = new BlockingCollection<string>();
+            var scheduler = new TestScheduler();
+            var client = TcpClientFactory.CreateClient(scheduler, c => texts = Collect(c), true, new TimeoutsConfig());
+            var deliveredWhenConnected = new BlockingCollection<int>();
+            client.StatusChangedEvent += args =>
+            {
+                if (args.Status == Status.Connected)
+                    deliveredWhenConnected.Add(texts.Count);
+            };
+
+            client.Connect("127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port, "profile-8", "game");
+
+            Assert.True(deliveredWhenConnected.TryTake(out var delivered, Wait));
+            Assert.Equal(1, delivered);
+            client.Destroy();
+            listener.Stop();
+            scheduler.Dispose();
         }
 
         public void Dispose()

@@ -24,6 +24,7 @@ namespace Comfort.Dispatching
         private long _sessionId;
         private TransportLink _link;
         private HandshakeReader _handshake;
+        private Connection.Context _connecting;
         private DateTime _handshakeDeadline;
         private bool _rejected;
         private string _profileId;
@@ -158,10 +159,11 @@ namespace Comfort.Dispatching
             StartLink(context);
 
             _acceptor(context.Connection);
-            // Packets that came with the answer may already have closed the connection (a
-            // protocol mismatch, for one); the peer then goes on to Disconnected instead.
-            if (context.State == ConnectionState.Opened)
-                _peer.SetConnected();
+            // The server's first packets (its communicator's Validate and Register) follow the
+            // answer, with it or a little later; the connection counts as made once they have been
+            // delivered, so that the server's calls are known (Deliver).
+            _connecting = context;
+            Deliver();
         }
 
         private void OnReconnectAnswer(BinaryReader reader, ArraySegment<byte> rest)
@@ -212,18 +214,29 @@ namespace Comfort.Dispatching
             _handshake = null;
             if (handshake != null)
                 handshake.Cancel();
+            _connecting = null;
         }
 
         private void Deliver()
         {
+            // Bytes that have arrived by now are delivered by this pass.
+            var connecting = _connecting;
+            var arrived = connecting != null && connecting.ReceiveBuffer.Received > 0;
             var link = _link;
             if (link != null)
                 link.Deliver();
+            if (!arrived)
+                return;
+            _connecting = null;
+            // The first packets may have closed the connection (a protocol mismatch, for one);
+            // the peer then goes on to Disconnected instead.
+            if (connecting.State == ConnectionState.Opened)
+                _peer.SetConnected();
         }
 
         private void Tick()
         {
-            if (_handshake != null)
+            if (_handshake != null || _connecting != null)
             {
                 if (DateTime.UtcNow > _handshakeDeadline)
                     _peer.Transport.Close();
