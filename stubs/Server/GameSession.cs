@@ -52,6 +52,10 @@ namespace StandInServer
                 Log.Write("game", "connection " + connection.Id + " closed (" + args.ErrorCode + ")");
                 OnClosed();
             };
+            // The Comfort server keeps a connection whose socket went (Losted) for its client to
+            // resume until someone closes it; the stand-in closes it at once, so that a client that
+            // quits ends its session (a client that is still there connects anew).
+            connection.LostedEvent += args => connection.Close(args.ErrorCode);
             _communicator.Connection = connection;
             Log.Write("game", "connection " + connection.Id + " opened for profile " + connection.ProfileId);
         }
