@@ -452,6 +452,9 @@ namespace Client.Base
             // status uses 20. HandleReconnect clears the timeout once a reply arrives that is
             // neither a failure nor a version mismatch.
             _netClient.SetResponseTimeout(25);
+            // Requests queued before the reconnect are sent now, ahead of the close that
+            // Disconnect schedules; the next FixedUpdate would put them after it.
+            Commander.FixedUpdate();
             _netClient.Disconnect();
         }
 
