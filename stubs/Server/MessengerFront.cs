@@ -646,8 +646,8 @@ namespace StandInServer
         {
             var found = _state.Contacts
                 .Where(c => c.Contact.ContactId != excludedId)
-                .Where(c => string.IsNullOrEmpty(mask) || (c.Contact.Nickname ?? string.Empty).IndexOf(mask, StringComparison.OrdinalIgnoreCase) >= 0)
-                .Select(c => c.Contact);
+                .Select(c => _state.Refresh(c).Contact)
+                .Where(c => string.IsNullOrEmpty(mask) || (c.Nickname ?? string.Empty).IndexOf(mask, StringComparison.OrdinalIgnoreCase) >= 0);
             found = options.Sort == SortEnum.Descending ? found.OrderByDescending(c => c.Nickname) : found.OrderBy(c => c.Nickname);
             return Page(found, options).ToArray();
         }
