@@ -258,8 +258,8 @@ namespace Player
                 { "UI.NScreens.ShipyardScreen.States.ShipyardProductionStateView", (null, null, new[] { "ViewStateControllerShipyardProduction" }) },
                 // CorporationMemberView.Activate: GetComponent<ViewStateControllerCorporationMemberListItem>()
                 { "UI.NScreens.NCorporationMembersScreen.CorporationMemberView", (null, null, new[] { "ViewStateControllerCorporationMemberListItem" }) },
-                // BattleResultNotificationPopupRewardItem: GetComponent<ViewStateControllerVictoryDefeatNotificationReward>()
-                { "UI.NPopups.BattleResultNotificationPopupRewardItem", (null, null, new[] { "ViewStateControllerVictoryDefeatNotificationReward" }) },
+                // BattleResultNotificationPopupRewardItem: GetComponent<ViewStateControllerVictoryDefeatNotificationReward>(), GetComponent<AnimatedAlpha>()
+                { "UI.NPopups.BattleResultNotificationPopupRewardItem", (null, null, new[] { "ViewStateControllerVictoryDefeatNotificationReward", "AnimatedAlpha" }) },
                 // DamageStatsAnimator.Awake: GetComponent<ViewStateControllerDamageStatsWidget>()
                 { "DamageStatsAnimator", (null, null, new[] { "ViewStateControllerDamageStatsWidget" }) },
                 // WidgetShipsSliderSelectorSingle.Init: (NBasicInputLabel)_inputValue.label
@@ -774,6 +774,10 @@ namespace Player
                 var battle = BuildPrefab("Popups/BattleResultPopup", Find("QUATELOR.Popups.UIPopupSubSystemBattleResultNotifications")).GetComponent<QUATELOR.Popups.UIPopupSubSystem>();
                 c.GetType().GetField("_subsystemPrefabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c, new QUATELOR.Popups.UIPopupSubSystem[] { sub, league, battle });
             } },
+            // BattleResultNotificationPopup.StartRewardAnimation / SkipAnimations: _rewardItemsForAnimation holds the popup's own reward rows
+            { "UI.NPopups.BattleResultNotificationPopup", (c, prefab) => c.GetType().GetField("_rewardItemsForAnimation", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(c,
+                new[] { "_metalReward", "_amReward", "_polyReward", "_creditsReward" }.Select(n => (UI.NPopups.BattleResultNotificationPopupRewardItem)c.GetType()
+                    .GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c)).ToArray()) },
             // the messenger's lists (NWrapContentBridge over the tab's NWrapContentContext): the group chats' rows, the friends'
             // rows (GetComponent<UIButton>() takes the row's click; the first row finds friends) and the friend search's rows
             { "UI.NScreens.NMessengerScreen.NMessengerScreenChannelsTab", (c, prefab) => ListRows(c, prefab, 3, "UIWidget", "UI.NScreens.NMessengerScreen.NMessengerChannelListItem") },
