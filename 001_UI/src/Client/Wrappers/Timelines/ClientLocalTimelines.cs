@@ -156,8 +156,12 @@ namespace Client.Wrappers.Timelines
                     SharedActionsReporter.Instance.Get().ReportCommon(
                         ReportedUserActionType.TimelineCompleted,
                         "Local: " + timelineId);
-                    TimelineCompletionValidator.AddUnconfirmed(timelineId, timelineEntry);
-                    SetTimelineCompletionConfirmationTimeout(timelineEntry);
+                    // The module releases (sanitizes) the entry once this event returns, so the
+                    // confirmation that may come later keeps a copy that still names the timeline.
+                    var completedEntry = new UserTimelineEntry();
+                    completedEntry.Setup(timelineEntry.Timeline, timelineEntry.OriginalStopTime, timelineEntry.CompletionType, timelineEntry.SpeedUpType);
+                    TimelineCompletionValidator.AddUnconfirmed(timelineId, completedEntry);
+                    SetTimelineCompletionConfirmationTimeout(completedEntry);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(timelineEntry.CompletionType),
