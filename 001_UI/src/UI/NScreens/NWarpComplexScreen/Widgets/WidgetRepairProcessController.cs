@@ -58,8 +58,9 @@ namespace UI.NScreens.NWarpComplexScreen.Widgets
 
         void Update()
         {
-            // With no repair set, or once it is complete, the bar stays at its last value.
-            if (_repairProcess == null || _repairProcess.IsComplete)
+            // With no repair set the bar stays at its last value. A complete repair is drawn from
+            // its timeline too, so one finished at once (its stop time moved to then) shows as done.
+            if (_repairProcess == null)
             {
                 return;
             }
