@@ -18,17 +18,11 @@ namespace Tests.Client
     public class ForceReconnectTests
     {
         /// <summary>The connection: what the client sends and when it disconnects, in order.</summary>
-        private sealed class Wire : IProtocolProvider, INetClient
+        private sealed class Wire : TestWire, INetClient
         {
             public readonly List<string> Log = new List<string>();
 
-            public TimeSpan Ping => TimeSpan.Zero;
-            public event Action<Exception> OnError { add { } remove { } }
-            public long Add<T>(T obj) where T : class => 0;
-            public bool Remove<T>(T obj) where T : class => false;
-            public bool Remove<T>(long index) where T : class => false;
-            public T Get<T>(long index) where T : class => Get<T>();
-            public T Get<T>() where T : class => typeof(T) != typeof(Protocol.RequestSystemAction) ? null : new Protocol.RequestSystemAction(data =>
+            public override T Get<T>() => typeof(T) != typeof(Protocol.RequestSystemAction) ? null : new Protocol.RequestSystemAction(data =>
                 Log.Add("RequestSystemAction " + data.MessagePackDeserialize<ClientToGameProtocol.RequestSystemAction>().Type)) as T;
 
             public event Action<NetClientStatus> StatusChanged { add { } remove { } }

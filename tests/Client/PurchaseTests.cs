@@ -23,21 +23,14 @@ namespace Tests.Client
     public class PurchaseTests
     {
         /// <summary>The connection to the game server: BuyPromo reaches the stand-in's check for its user.</summary>
-        private sealed class Wire : IProtocolProvider
+        private sealed class Wire : TestWire
         {
             public readonly List<ClientToGameProtocol.BuyPromo> Sent = new List<ClientToGameProtocol.BuyPromo>();
             private readonly User _user;
 
             public Wire(User user) { _user = user; }
 
-            public TimeSpan Ping => TimeSpan.Zero;
-            public event Action<Exception> OnError { add { } remove { } }
-            public long Add<T>(T obj) where T : class => 0;
-            public bool Remove<T>(T obj) where T : class => false;
-            public bool Remove<T>(long index) where T : class => false;
-            public T Get<T>(long index) where T : class => Get<T>();
-
-            public T Get<T>() where T : class => typeof(T) != typeof(Protocol.BuyPromo) ? null : new Protocol.BuyPromo((data, callback) =>
+            public override T Get<T>() => typeof(T) != typeof(Protocol.BuyPromo) ? null : new Protocol.BuyPromo((data, callback) =>
             {
                 var request = data.MessagePackDeserialize<ClientToGameProtocol.BuyPromo>();
                 Sent.Add(request);

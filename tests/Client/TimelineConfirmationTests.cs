@@ -24,18 +24,11 @@ namespace Tests.Client
     public class TimelineConfirmationTests
     {
         /// <summary>The connection to the game server: it records the completions the client asks it to confirm.</summary>
-        private sealed class Wire : IProtocolProvider
+        private sealed class Wire : TestWire
         {
             public readonly List<int> Completed = new List<int>();
 
-            public TimeSpan Ping => TimeSpan.Zero;
-            public event Action<Exception> OnError { add { } remove { } }
-            public long Add<T>(T obj) where T : class => 0;
-            public bool Remove<T>(T obj) where T : class => false;
-            public bool Remove<T>(long index) where T : class => false;
-            public T Get<T>(long index) where T : class => Get<T>();
-
-            public T Get<T>() where T : class => typeof(T) != typeof(Protocol.ConfirmTimelineProcessCompleted) ? null : new Protocol.ConfirmTimelineProcessCompleted((data, callback) =>
+            public override T Get<T>() => typeof(T) != typeof(Protocol.ConfirmTimelineProcessCompleted) ? null : new Protocol.ConfirmTimelineProcessCompleted((data, callback) =>
             {
                 Completed.Add(data.MessagePackDeserialize<ClientToGameProtocol.ConfirmTimelineProcessCompleted>().TimelineId);
                 callback(VoidResult.CreateSuccess().MessagePackSerialize());
