@@ -279,7 +279,13 @@ namespace QUATELOR.Common
 
         private static string ReductResourcesFormat(double value)
         {
-            // Convert.ToUInt64 rounds and throws on negative input.
+            // A negative value is formatted by its magnitude with the minus sign in front, e.g.
+            // -123456 gives "-123K"; Convert.ToUInt64 below rounds and so gets no negative input.
+            if (value < 0)
+            {
+                return "-" + ReductResourcesFormat(-value);
+            }
+
             var uintValue = Convert.ToUInt64(value);
 
             if (uintValue < 100000)
