@@ -37,7 +37,7 @@ namespace QUATELOR.Common.Deprecated
 
         /// <summary>
         /// How much the item gives, in its measure: a percentage ("15 %"), a time span (the
-        /// quantity is in minutes) or a plain number; empty when the item has no quantity.
+        /// quantity is in seconds) or a plain number; empty when the item has no quantity.
         /// </summary>
         public static string GetItemQuantityString(ItemParams item)
         {
@@ -51,7 +51,7 @@ namespace QUATELOR.Common.Deprecated
                 case MeasureType.Percentage:
                     return item.Quantity.ToString("0.#", CultureInfo.InvariantCulture) + " %";
                 case MeasureType.Time:
-                    return CommonUIHelpers.TimeToString(TimeSpan.FromMinutes(item.Quantity), NFormatHelperEnums.ValueFormatTime.Default);
+                    return CommonUIHelpers.TimeToString(TimeSpan.FromSeconds(item.Quantity), NFormatHelperEnums.ValueFormatTime.Default);
                 default:
                     return item.Quantity.ToString("0.#", CultureInfo.InvariantCulture);
             }
