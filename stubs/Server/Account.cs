@@ -56,6 +56,11 @@ namespace StandInServer
         public Dictionary<Guid, long> EventPoints { get; } = new Dictionary<Guid, long>();
 
         /// <summary>
+        /// The ended daily events (EventSchedule.UniqueId) whose finished report the user has had.
+        /// </summary>
+        public HashSet<Guid> FinishedEvents { get; } = new HashSet<Guid>();
+
+        /// <summary>
         /// The user league (LeaguesParams by power) that the user was last told of; null before.
         /// </summary>
         public int? LeagueId { get; set; }

@@ -81,6 +81,7 @@ namespace StandInServer
                 }
             }
             ResolveArrivals();
+            FinishEvents();
             foreach (var account in _world.Accounts.Values.ToList())
                 Publish(account);
         }

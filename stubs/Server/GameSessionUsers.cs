@@ -577,6 +577,7 @@ namespace StandInServer
                 _account.EventPoints.TryGetValue(id, out var had);
                 _account.EventPoints[id] = had + points;
                 Log.Write("game", "event " + start.Params.EventId + ": user " + _account.Id + " +" + points + " = " + (had + points));
+                ReachMilestones(start, id, points, command.GetType().Name);
             }
         }
 
