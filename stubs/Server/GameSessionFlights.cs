@@ -81,7 +81,6 @@ namespace StandInServer
                 }
             }
             ResolveArrivals();
-            FinishEvents();
             foreach (var account in _world.Accounts.Values.ToList())
                 Publish(account);
         }

@@ -93,6 +93,7 @@ namespace StandInServer
                 TickItems();
                 _account.Save();
                 CheckLeagueChange();
+                FinishEvents();
             }
             catch (Exception e)
             {
