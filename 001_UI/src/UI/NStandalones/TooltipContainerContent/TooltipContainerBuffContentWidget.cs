@@ -139,8 +139,8 @@ namespace UI.NStandalones.TooltipContainerContent
 
         private void SetupContent(GameParameters.BoostTypes boostType, bool boostActive, string boostItemId)
         {
-            _title.text = NLocaleSystem.GetString(CommonUIHelpers.GetBuffName(boostType));
-            _description.text = NLocaleSystem.GetString(CommonUIHelpers.GetBuffDescription(boostType));
+            _title.text = CommonUIHelpers.GetBuffName(boostType);
+            _description.text = CommonUIHelpers.GetBuffDescription(boostType);
 
             // Static boosts never show a countdown, so the title stays visible in its place.
             _title.gameObject.SetActive(!boostActive || _staticBoost);
