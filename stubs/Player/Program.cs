@@ -360,6 +360,8 @@ namespace Player
                 { "UI.NScreens.ShipyardScreen.Widgets.DamageStatsView._tooltipContentPrefab", (null, null, new[] { "UI.NScreens.TooltipTextContent" }) },
                 // TooltipContainer: GetComponent<UIPanel>()
                 { "UI.NScreens.ShipyardScreen.Tooltips.TooltipContainer", (null, null, new[] { "UIPanel" }) },
+                // TooltipContainerBuffContentWidget.Widget: GetComponent<UIWidget>() (the buff tooltip's height)
+                { "UI.NStandalones.TooltipContainerContent.TooltipContainerBuffContentWidget", (null, null, new[] { "UIWidget" }) },
                 // ShipyardProgressStateView: _speedUpButton.GetComponent<NLocalizedButton>()
                 { "UI.NScreens.ShipyardScreen.States.ShipyardProgressStateView._speedUpButton", (null, null, new[] { "QUATELOR.Widgets.Buttons.NLocalizedButton" }) },
                 // ShipyardItemsPanel: _scrollView.GetComponent<UIPanel>().width
@@ -1070,6 +1072,8 @@ namespace Player
             { "QUATELORScreens/BuildingScreen/Items/RequirementListItem", "UI.NScreens.NBuildingScreen.Items.NRequirementListItem" },
             // ValueChangeNotificationStandaloneWidget.InitValueChangeNotificationWidget: the header's resource change figures
             { "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget", "QUATELOR.Widgets.ValueChangeNotificationWidget" },
+            // StandaloneWidgetHelper.CreateTooltipBuffContent: the buff tooltip's GetComponent<TooltipContainerBuffContentWidget>()
+            { "QUATELORStandaloneWidgets/TooltipBuffContent", "UI.NStandalones.TooltipContainerContent.TooltipContainerBuffContentWidget" },
             // ShipRenderedCard: the unit's render prefab (PrefabName_rt), whose UIRenderTexture the card's effects drive
             { "LightFighter_rt", "QUATELOR.Common.UIRenderTexture" },
             // ShipRenderedCard: the unit's still render prefab
