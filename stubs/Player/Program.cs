@@ -473,6 +473,8 @@ namespace Player
                 // grid's parent's widget); each ship item is a copy of the item prefab
                 { "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._grid", (null, "_gridWrapperWidget", new string[0]) },
                 { "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._shipItemPrefab", (null, null, new[] { "UIWidget", "UI.NWidgets.V2.NWidgetUnitSimpleItem" }) },
+                // RepairWorkshopView.OnTooltipShow: the tooltip prefab's GetComponent<UILabel>()
+                { "UI.NScreens.NWarpComplexScreen.Views.RepairWorkshopView._tooltipContentPrefab", (null, null, new[] { "UILabel" }) },
                 // RallySlotListsController.Setup: the lists' container (a UIRect: the scene's is a widget) moves its bottom anchor
                 { "UI.NScreens.RallySlotListsController._listsContainer", (null, null, new[] { "UIWidget" }) },
                 // RallySlotsList.CreateSlotItem: each slot's copy of the item prefab, GetComponent<RallySlotItem>(), <MultiDragController>(),
@@ -526,6 +528,7 @@ namespace Player
             "UI.NScreens.NPromoScreen.NPromoOffersScreen._offerWidgetPrefab",
             "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._lackOfResourcesWidget",
             "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._shipItemPrefab",
+            "UI.NScreens.NWarpComplexScreen.Views.RepairWorkshopView._tooltipContentPrefab",
             "UI.NScreens.PromoOfferWidget._rewardItemPrefab",
             "UI.NScreens.RewardContainer._itemPrefab",
             "UI.NScreens.UnitPresetList._itemPrefab",
