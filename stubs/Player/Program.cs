@@ -473,6 +473,8 @@ namespace Player
                 // grid's parent's widget); each ship item is a copy of the item prefab
                 { "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._grid", (null, "_gridWrapperWidget", new string[0]) },
                 { "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._shipItemPrefab", (null, null, new[] { "UIWidget", "UI.NWidgets.V2.NWidgetUnitSimpleItem" }) },
+                // RepairWorkshopView.Subscribe: the occupied space tooltip's controller raises ShowTooltip (OnTooltipShow) on a click
+                { "UI.NScreens.NWarpComplexScreen.Views.RepairWorkshopView._tooltipController", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnClickVisibilityController" }) },
                 // RepairWorkshopView.OnTooltipShow: the tooltip prefab's GetComponent<UILabel>()
                 { "UI.NScreens.NWarpComplexScreen.Views.RepairWorkshopView._tooltipContentPrefab", (null, null, new[] { "UILabel" }) },
                 // RallySlotListsController.Setup: the lists' container (a UIRect: the scene's is a widget) moves its bottom anchor
