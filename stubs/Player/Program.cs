@@ -450,6 +450,9 @@ namespace Player
                 { "UI.NScreens.LeagueScreen.LeagueScreenView._renderPoolPrefab", (null, null, new[] { "UI.NScreens.LeagueRenderObjectsPool" }) },
                 { "UI.NScreens.LeagueRenderObjectsPool._markPrefabs", (null, null, new[] { "UI.NScreens.LeagueMarkRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
                 { "UI.NScreens.LeagueRenderObjectsPool._chestPrefabs", (null, null, new[] { "UI.NScreens.LeagueChestRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
+                // LeagueTopEntitiesWidget.Setup: the podium prefab's GetComponent<LeagueTopEntitiesRenderObject>() (its RenderTexture:
+                // GetComponentInChildren<UIRenderTexture>())
+                { "UI.NScreens.LeagueScreen.Widgets.LeagueTopEntitiesWidget._topPlayersPrefab", (null, null, new[] { "UI.NScreens.LeagueScreen.LeagueTopEntitiesRenderObject", "QUATELOR.Common.UIRenderTexture" }) },
                 // LeagueRewardList.DeployItemsCoroutine: the fx prefabs' GetComponent<ItemTeleportFx>()
                 { "UI.NScreens.LeagueRewardScreen.LeagueRewardList._teleportFxPrefab", (null, null, new[] { "UI.NScreens.ItemTeleportFx" }) },
                 { "UI.NScreens.LeagueRewardScreen.LeagueRewardList._chestFxPrefab", (null, null, new[] { "UI.NScreens.ItemTeleportFx" }) },
@@ -541,6 +544,7 @@ namespace Player
             "UI.NScreens.LeagueSystemScreen.LeagueSystemList._leagueItemPrefab",
             "UI.NScreens.LeagueSystemScreen.LeagueSystemInfoWidget._tooltipContentPrefab",
             "UI.NScreens.LeagueScreen.LeagueScreenView._renderPoolPrefab",
+            "UI.NScreens.LeagueScreen.Widgets.LeagueTopEntitiesWidget._topPlayersPrefab",
             "UI.NSubScreens.EventRulesSubScreen.EventRulesSubScreenView._itemPrefab",
             "UI.NScreens.LeagueRewardScreen.LeagueRewardList._teleportFxPrefab",
             "UI.NScreens.LeagueRewardScreen.LeagueRewardList._chestFxPrefab",
@@ -699,6 +703,8 @@ namespace Player
             // LeagueScreenView: its two tabs are one toggle group (one on at a time)
             { "UI.NScreens.LeagueScreen.LeagueScreenView._playersToggle.group", "7" },
             { "UI.NScreens.LeagueScreen.LeagueScreenView._corporationsToggle.group", "7" },
+            // LeagueTopEntitiesRenderObject.GetViewportPosition: a label pivot for each podium slot
+            { "UI.NScreens.LeagueScreen.LeagueTopEntitiesRenderObject._pivots", @"[ { ""x"": 0, ""y"": 0, ""z"": 0 }, { ""x"": 0, ""y"": 0, ""z"": 0 }, { ""x"": 0, ""y"": 0, ""z"": 0 } ]" },
             // NFixedWrapContent.UpdateItem: the speed-up items run down a vertical scroll view (Movement.Vertical)
             { "UI.NScreens.NSpeedupContextUseScreen.NSpeedupContextUseScreen._scrollView.movement", "1" },
             // its rows show and hide by the list's own count (OnRenderItem), not by the panel's edges
@@ -919,6 +925,11 @@ namespace Player
             // LeagueRenderObjectsPool.SetupMark / SetupChest: one prefab for each league level (indexed by the level less one)
             { "UI.NScreens.LeagueRenderObjectsPool._markPrefabs", 5 },
             { "UI.NScreens.LeagueRenderObjectsPool._chestPrefabs", 5 },
+            // LeagueTopEntitiesWidget.Setup, UpdateAnchors: one info widget and one podium slot (object, number, indicator) for each of the top three
+            { "UI.NScreens.LeagueScreen.Widgets.LeagueTopEntitiesWidget._entityInfoWidgets", 3 },
+            { "UI.NScreens.LeagueScreen.LeagueTopEntitiesRenderObject._topObjects", 3 },
+            { "UI.NScreens.LeagueScreen.LeagueTopEntitiesRenderObject._topNumbers", 3 },
+            { "UI.NScreens.LeagueScreen.LeagueTopEntitiesRenderObject._topIndicators", 3 },
             // LeagueChestTexture.Setup: one chest prefab for each league level, indexed by the level (0 unused)
             { "UI.NScreens.LeagueScreen.LeagueChestTexture._chestPrefabs", 6 },
             // MultipleTargetsAlphaAnimationWidget.Awake: a widget with no targets reports an init error when animated (the
