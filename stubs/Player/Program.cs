@@ -135,6 +135,8 @@ namespace Player
                 // CreateRewardItems: each copy of the reward item template's GetComponent<ItemIconWidget>()
                 { "UI.NScreens.PromoOfferWidget._recenterButton", (null, null, new[] { "UnityEngine.BoxCollider" }) },
                 { "UI.NScreens.PromoOfferWidget._rewardItemPrefab", (null, null, new[] { "UI.NScreens.ItemIconWidget" }) },
+                // PromoRewardSubScreenView.CreateRewardItems: each copy of the reward row template's GetComponent<PromoRewardDetailsItem>()
+                { "UI.NScreens.PromoRewardSubScreenView._rewardItemPrefab", (null, null, new[] { "UI.NScreens.PromoRewardDetailsItem" }) },
                 // NCorporationSelectionScreen.ScreenAwake: GetComponent<CorporationsRecommendedState>(), GetComponent<CorporationsTopState>()
                 { "UI.NScreens.NCorporationSelectionScreen.NCorporationSelectionScreen", (null, null, new[] {
                     "UI.NScreens.NCorporationSelectionScreen.CorporationsRecommendedState", "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState" }) },
@@ -527,6 +529,7 @@ namespace Player
             "UI.NScreens.NResourcesContextUseScreen.NResourcesContextUseScreen._lackOfResourcesWidget",
             "UI.NScreens.NWarpComplexScreen.Widgets.WidgetShipItemsScroller._shipItemPrefab",
             "UI.NScreens.PromoOfferWidget._rewardItemPrefab",
+            "UI.NScreens.PromoRewardSubScreenView._rewardItemPrefab",
             "UI.NScreens.RewardContainer._itemPrefab",
             "UI.NScreens.UnitPresetList._itemPrefab",
             "UI.NScreens.NQuestScreenV2View._questPref",
