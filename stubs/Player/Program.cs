@@ -137,6 +137,8 @@ namespace Player
                 { "UI.NScreens.PromoOfferWidget._rewardItemPrefab", (null, null, new[] { "UI.NScreens.ItemIconWidget" }) },
                 // ItemIconWidget.ShowTooltip: the tooltip prefab's GetComponent<LeagueRewardTooltip>() (Setup: its labels, its UIWidget)
                 { "UI.NScreens.ItemIconWidget._tooltipContentPrefab", (null, null, new[] { "UI.NScreens.LeagueRewardSubScreen.LeagueRewardTooltip", "UIWidget" }) },
+                // PromoRewardSubScreenView.CreateRewardItems: each copy of the reward row template's GetComponent<PromoRewardDetailsItem>()
+                { "UI.NScreens.PromoRewardSubScreenView._rewardItemPrefab", (null, null, new[] { "UI.NScreens.PromoRewardDetailsItem" }) },
                 // NCorporationSelectionScreen.ScreenAwake: GetComponent<CorporationsRecommendedState>(), GetComponent<CorporationsTopState>()
                 { "UI.NScreens.NCorporationSelectionScreen.NCorporationSelectionScreen", (null, null, new[] {
                     "UI.NScreens.NCorporationSelectionScreen.CorporationsRecommendedState", "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState" }) },
@@ -538,6 +540,7 @@ namespace Player
             "UI.NScreens.NWarpComplexScreen.Views.RepairWorkshopView._tooltipContentPrefab",
             "UI.NScreens.PromoOfferWidget._rewardItemPrefab",
             "UI.NScreens.ItemIconWidget._tooltipContentPrefab",
+            "UI.NScreens.PromoRewardSubScreenView._rewardItemPrefab",
             "UI.NScreens.RewardContainer._itemPrefab",
             "UI.NScreens.UnitPresetList._itemPrefab",
             "UI.NScreens.NQuestScreenV2View._questPref",
