@@ -306,6 +306,8 @@ namespace Player
                 { "UI.NScreens.ReportHistoryList._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.ReportHistoryList._wrapContent", (null, "_scrollView", new string[0]) },
                 { "UI.NScreens.ReportHistoryItem", (null, null, new[] { "UIWidget" }) },
+                // ReportResourceWidget.OnClick: the tooltip prefab's GetComponent<TooltipReportResources>()
+                { "UI.NScreens.ReportResourceWidget._tooltipPrefab", (null, null, new[] { "UI.NScreens.TooltipReportResources" }) },
                 // a bookmark row shows one of its three slots (BookmarkSearchItemView.Refresh): a bookmark's labels and buttons lie in
                 // the normal slot, the buy button and price in the additional one
                 { "UI.NWidgets.V2.BookmarkSearchItemView._labelUserName", (null, "_normalSlot", new string[0]) },
@@ -436,6 +438,8 @@ namespace Player
                 { "UI.NStandalones.Header.HeaderStandaloneWidgetView", (null, null, new[] { "UI.NScreens.AgressorWidget" }) },
                 { "UI.NScreens.AgressorWidget._timeLabel", (null, "_content", new string[0]) },
                 { "UI.NScreens.AgressorWidget._showTooltipButton", (null, "_content", new string[0]) },
+                // AgressorWidget.OnTooltipButtonClick: the tooltip prefab's GetComponent<TooltipTextContent>()
+                { "UI.NScreens.AgressorWidget._tooltipPrefab", (null, null, new[] { "UI.NScreens.TooltipTextContent" }) },
                 // LeagueSystemList.CreateLeagueItems: the league item prefab's GetComponent<LeagueSystemItem>(), GetComponent<UIWidget>();
                 // GetPullDistance: the scroll view's panel
                 { "UI.NScreens.LeagueSystemScreen.LeagueSystemList._leagueItemPrefab", (null, null, new[] { "UI.NScreens.LeaguesSystemScreen.LeagueSystemItem", "UIWidget" }) },
@@ -553,6 +557,7 @@ namespace Player
             "UI.NScreens.NWarpComplexScreen.Views.WarpBeaconsScrollerView._warpBeaconCellPrefab",
             "QUATELOR.Widgets.MerryGoRoundWidget._prefabTarget",
             "UI.NScreens.NLocalMapScreen.BuildingTimelinesView._timelineViewPrefab",
+            "UI.NScreens.AgressorWidget._tooltipPrefab",
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
