@@ -432,6 +432,10 @@ namespace Player
                 { "UI.NScreens.SendFleetUnitsList._shipScrollview", (null, null, new[] { "UIPanel" }) },
                 // EnemyFleetList.CreateItems: Instantiate(_itemPrefab).GetComponent<EnemyFleetItem>() (a spied unit of the target)
                 { "UI.NScreens.EnemyFleetList._itemPrefab", (null, null, new[] { "UI.NScreens.EnemyFleetItem" }) },
+                // EnemyFleetItem.ShowTooltip: the tooltip prefab's GetComponent<TooltipUnitInfo>() (a spied unit's attack and armour)
+                { "UI.NScreens.EnemyFleetItem._tooltipPrefab", (null, null, new[] { "UI.NScreens.TooltipUnitInfo" }) },
+                // NSendFleetHeaderInfoItem.ShowFleetVolumeTooltip: the tooltip prefab's GetComponent<UILabel>() (the fleet volume's text)
+                { "UI.NScreens.NFleetSendScreen.NSendFleetHeaderInfoItem._tooltipPrefab", (null, null, new[] { "UILabel" }) },
                 // AgressorWidget (the user's own aggressor time after an attack): no code holds it, the header's prefab carries it
                 { "UI.NStandalones.Header.HeaderStandaloneWidgetView", (null, null, new[] { "UI.NScreens.AgressorWidget" }) },
                 { "UI.NScreens.AgressorWidget._timeLabel", (null, "_content", new string[0]) },
@@ -553,6 +557,9 @@ namespace Player
             "UI.NScreens.NWarpComplexScreen.Views.WarpBeaconsScrollerView._warpBeaconCellPrefab",
             "QUATELOR.Widgets.MerryGoRoundWidget._prefabTarget",
             "UI.NScreens.NLocalMapScreen.BuildingTimelinesView._timelineViewPrefab",
+            // the send fleet screen's tooltip prefabs (the header's volume text, a spied unit's info)
+            "UI.NScreens.NFleetSendScreen.NSendFleetHeaderInfoItem._tooltipPrefab",
+            "UI.NScreens.EnemyFleetItem._tooltipPrefab",
         };
 
         /// <summary>Item templates that a screen holds in a field and copies (Instantiate) for each entry of a list: their
@@ -602,6 +609,8 @@ namespace Player
             "UI.NScreens.NWarpComplexScreen.Views.WarpBeaconCellContentView",
             // the building menu's process rows: each shows its own timeline
             "UI.NScreens.NLocalMapScreen.BuildingTimelineView",
+            // the spied unit's tooltip prefab (one for each enemy list): its labels are its own children
+            "UI.NScreens.TooltipUnitInfo",
         };
 
         /// <summary>Fields ("Type.field") that get their blank object below the depth limit too.</summary>
