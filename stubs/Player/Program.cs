@@ -139,6 +139,8 @@ namespace Player
                 { "UI.NScreens.ItemIconWidget._tooltipContentPrefab", (null, null, new[] { "UI.NScreens.LeagueRewardSubScreen.LeagueRewardTooltip", "UIWidget" }) },
                 // PromoRewardSubScreenView.CreateRewardItems: each copy of the reward row template's GetComponent<PromoRewardDetailsItem>()
                 { "UI.NScreens.PromoRewardSubScreenView._rewardItemPrefab", (null, null, new[] { "UI.NScreens.PromoRewardDetailsItem" }) },
+                // PromoRewardSubScreenView.Hide: _backButton.GetComponent<TweenAlpha>().PlayReverse()
+                { "UI.NScreens.PromoRewardSubScreenView._backButton", (null, null, new[] { "TweenAlpha" }) },
                 // NCorporationSelectionScreen.ScreenAwake: GetComponent<CorporationsRecommendedState>(), GetComponent<CorporationsTopState>()
                 { "UI.NScreens.NCorporationSelectionScreen.NCorporationSelectionScreen", (null, null, new[] {
                     "UI.NScreens.NCorporationSelectionScreen.CorporationsRecommendedState", "UI.NScreens.NCorporationSelectionScreen.CorporationsTopState" }) },
