@@ -41,25 +41,25 @@ namespace UI.NScreens.NMccScreen.Widgets
             {
                 switch (info.Type)
                 {
-                    case BoostTypes.ArmorBoost:
+                    case BoostTypes.HpBoost:
                         armorInfo = info;
                         break;
                     case BoostTypes.DamageBoost:
                         damageInfo = info;
                         break;
-                    case BoostTypes.FuelBoost:
+                    case BoostTypes.FuelDiscount:
                         fuelInfo = info;
                         break;
-                    case BoostTypes.SpeedBoost:
+                    case BoostTypes.SpeedUpUnits:
                         speedInfo = info;
                         break;
                 }
             }
 
-            _armor.Setup(armorInfo, BoostTypes.ArmorBoost);
+            _armor.Setup(armorInfo, BoostTypes.HpBoost);
             _damage.Setup(damageInfo, BoostTypes.DamageBoost);
-			_fuel.Setup(fuelInfo, BoostTypes.FuelBoost);
-			_speed.Setup(speedInfo, BoostTypes.SpeedBoost);
+			_fuel.Setup(fuelInfo, BoostTypes.FuelDiscount);
+			_speed.Setup(speedInfo, BoostTypes.SpeedUpUnits);
 
             if (_transparentIfNoBoosts && _content != null)
             {

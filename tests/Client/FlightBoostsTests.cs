@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using SA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Storable.Reports;
+using UI.NScreens;
+using UI.NScreens.NMccScreen.Model;
+using UI.NScreens.NMccScreen.Widgets;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Client
+{
+    [Collection("Shared logic")]
+    public class FlightBoostsTests
+    {
+        private static void Set(object owner, string name, object value) =>
+            owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, value);
+
+        /// <summary>
+        /// A report's buff items (ReportBoostInfo takes each item's BuffType) light the armour, damage, fuel and speed
+        /// slots: the widget reads HpBoost, DamageBoost, FuelDiscount and SpeedUpUnits, the types that reach it.
+        /// </summary>
+        [Fact]
+        public void EachBoostTypeLightsItsOwnSlot()
+        {
+            var grades = new[] { (BoostTypes.HpBoost, ItemGrade.Common), (BoostTypes.DamageBoost, ItemGrade.Uncommon),
+                (BoostTypes.FuelDiscount, ItemGrade.Rare), (BoostTypes.SpeedUpUnits, ItemGrade.Epic) };
+            new GameParams { Items = grades.ToDictionary(g => g.Item1.ToString(), g => new ItemParams
+                { Id = g.Item1.ToString(), Type = ItemParams.ItemType.Buff, BuffType = g.Item1, ItemGrade = g.Item2 }) };
+            var widget = new GameObject("boosts").AddComponent<FlightBoostsWidget>();
+            var slots = new Dictionary<string, FlightBoostItem>();
+            foreach (var name in new[] { "_armor", "_damage", "_fuel", "_speed" })
+            {
+                var slot = slots[name] = new GameObject(name).AddComponent<FlightBoostItem>();
+                Set(slot, "_activeState", new GameObject("active"));
+                Set(slot, "_inactiveState", new GameObject("inactive"));
+                Set(slot, "_activeBackground", new GameObject("background").AddComponent<UISprite>());
+                Set(widget, name, slot);
+            }
+
+            widget.Setup(grades.Reverse().Select(g => new ReportBoostInfo(new EntityInfo { Id = g.Item1.ToString() })).Cast<IBoostInfo>());
+
+            foreach (var (name, grade) in new[] { ("_armor", "common"), ("_damage", "uncommon"), ("_fuel", "rare"), ("_speed", "epic") })
+            {
+                var slot = slots[name];
+                Assert.True(((GameObject)typeof(FlightBoostItem).GetField("_activeState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(slot)).activeSelf);
+                Assert.Equal("common_item_bg_" + grade + "_l",
+                    ((UISprite)typeof(FlightBoostItem).GetField("_activeBackground", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(slot)).spriteName);
+            }
+        }
+    }
+}
