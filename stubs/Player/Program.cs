@@ -119,8 +119,8 @@ namespace Player
                 { "UI.NScreens.NBuildingScreen.NEntityBasicStatePanel.RightTable", (null, null, new[] { "UIPanel" }) },
                 // AnimatedAnchors.Setup: GetComponent<UIWidget>() or GetComponent<UIPanel>()
                 { "QUATELOR.Common.NAnimation.Animated.AnimatedAnchors", (null, null, new[] { "UIWidget" }) },
-                // FlightBoostItem.Start: GetComponent<TooltipVisibilityController>()
-                { "UI.NScreens.NMccScreen.Widgets.FlightBoostItem", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.TooltipVisibilityController" }) },
+                // FlightBoostItem.Start: GetComponent<TooltipVisibilityController>(), a click controller that raises ShowTooltip on a click
+                { "UI.NScreens.NMccScreen.Widgets.FlightBoostItem", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnClickVisibilityController" }) },
                 // LanguageSelectionSettings.Setup: the item prefab's GetComponent<LanguageSelectionButton>()
                 { "UI.NScreens.LanguageSelectionSettings._buttonPrefab", (null, null, new[] { "UI.NScreens.LanguageSelectionButton", "UIWidget" }) },
                 // LanguageChatSelectionSettings.CreateButton: the item prefab's GetComponent<UIToggle>(), GetComponent<LanguageSelectionButton>()
