@@ -376,6 +376,8 @@ namespace Player
                 { "UI.NScreens.ShipyardScreen.ShipyardScreenView._productionTooltipContentPrefab", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.TooltipOrderVolumeContent" }) },
                 // ShipyardScreenView: the defence tooltip's UILabel
                 { "UI.NScreens.ShipyardScreen.ShipyardScreenView._defenceTooltipContentPrefab", (null, null, new[] { "UILabel" }) },
+                // ShipyardScreenView.Subscribe: the defence tooltip's controller raises ShowTooltip (OnShowDefenceTooltip) on a click
+                { "UI.NScreens.ShipyardScreen.ShipyardScreenView._defenceTooltipController", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnClickVisibilityController" }) },
                 // ShipRenderedCard.InitParent: the card's own rect (a widget) is anchored to its parent
                 { "UI.NWidgets.ShipRenderedCard.ShipRenderedCard._rectOwn", (null, null, new[] { "UIWidget" }) },
                 // UIRenderTexture.GetRenderTexHeight: the render object sits in a UITexture (FindInParents)
