@@ -444,6 +444,8 @@ namespace Player
                 { "UI.NScreens.EnemyFleetItem._tooltipPrefab", (null, null, new[] { "UI.NScreens.TooltipUnitInfo" }) },
                 // NSendFleetHeaderInfoItem.ShowFleetVolumeTooltip: the tooltip prefab's GetComponent<UILabel>() (the fleet volume's text)
                 { "UI.NScreens.NFleetSendScreen.NSendFleetHeaderInfoItem._tooltipPrefab", (null, null, new[] { "UILabel" }) },
+                // NSendFleetSpeedItem.OnEnable: the speed tooltip's controller raises ShowTooltip (OnShowTooltip) on a click
+                { "UI.NScreens.NFleetSendScreen.NSendFleetSpeedItem._speedTooltipController", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnClickVisibilityController" }) },
                 // AgressorWidget (the user's own aggressor time after an attack): no code holds it, the header's prefab carries it
                 { "UI.NStandalones.Header.HeaderStandaloneWidgetView", (null, null, new[] { "UI.NScreens.AgressorWidget" }) },
                 { "UI.NScreens.AgressorWidget._timeLabel", (null, "_content", new string[0]) },
