@@ -378,6 +378,8 @@ namespace Player
                 { "UI.NScreens.ShipyardScreen.ShipyardScreenView._productionTooltipContentPrefab", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.TooltipOrderVolumeContent" }) },
                 // ShipyardScreenView: the defence tooltip's UILabel
                 { "UI.NScreens.ShipyardScreen.ShipyardScreenView._defenceTooltipContentPrefab", (null, null, new[] { "UILabel" }) },
+                // ShipyardScreenView.Subscribe: the defence tooltip's controller raises ShowTooltip (OnShowDefenceTooltip) on a click
+                { "UI.NScreens.ShipyardScreen.ShipyardScreenView._defenceTooltipController", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnClickVisibilityController" }) },
                 // ShipRenderedCard.InitParent: the card's own rect (a widget) is anchored to its parent
                 { "UI.NWidgets.ShipRenderedCard.ShipRenderedCard._rectOwn", (null, null, new[] { "UIWidget" }) },
                 // UIRenderTexture.GetRenderTexHeight: the render object sits in a UITexture (FindInParents)
@@ -444,6 +446,8 @@ namespace Player
                 { "UI.NScreens.EnemyFleetItem._tooltipPrefab", (null, null, new[] { "UI.NScreens.TooltipUnitInfo" }) },
                 // NSendFleetHeaderInfoItem.ShowFleetVolumeTooltip: the tooltip prefab's GetComponent<UILabel>() (the fleet volume's text)
                 { "UI.NScreens.NFleetSendScreen.NSendFleetHeaderInfoItem._tooltipPrefab", (null, null, new[] { "UILabel" }) },
+                // NSendFleetSpeedItem.OnEnable: the speed tooltip's controller raises ShowTooltip (OnShowTooltip) on a click
+                { "UI.NScreens.NFleetSendScreen.NSendFleetSpeedItem._speedTooltipController", (null, null, new[] { "UI.NScreens.ShipyardScreen.Tooltips.OnClickVisibilityController" }) },
                 // AgressorWidget (the user's own aggressor time after an attack): no code holds it, the header's prefab carries it
                 { "UI.NStandalones.Header.HeaderStandaloneWidgetView", (null, null, new[] { "UI.NScreens.AgressorWidget" }) },
                 { "UI.NScreens.AgressorWidget._timeLabel", (null, "_content", new string[0]) },
