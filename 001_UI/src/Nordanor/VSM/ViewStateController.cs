@@ -13,7 +13,8 @@ namespace Nordanor.VSM
     /// has states, each state a list of properties: a child path (P), a component type name (C),
     /// a member name (PCN), a packed value (O) and a channel mask (M, bits x=1 y=2 z=4 w=8; 0 means
     /// all). SwitchIntoState applies a state's properties at once or tweens them over the given
-    /// time; subclasses may handle known component members directly (GetTweenTo, SetValue).
+    /// time; subclasses may handle known component members directly (GetTweenTo, SetValue). A
+    /// GameObject's m_IsActive (O.x 1 or 0) sets the child's active flag at once, never tweened.
     /// </summary>
     public class ViewStateController : MonoBehaviour
     {
@@ -119,6 +120,12 @@ namespace Nordanor.VSM
             var target = string.IsNullOrEmpty(property.P) ? transform : transform.Find(property.P);
             if (target == null)
             {
+                return;
+            }
+
+            if ((property.C == "UnityEngine.GameObject" || property.C == "GameObject") && property.PCN == "m_IsActive")
+            {
+                target.gameObject.SetActive(Math.Abs(property.O.x) > float.Epsilon);
                 return;
             }
 
