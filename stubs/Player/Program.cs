@@ -277,6 +277,8 @@ namespace Player
                 // FlightsView (the MCC screen's flights): the wrap content lies in the scroll view's panel (NWrapContent.CacheScrollView)
                 { "UI.NScreens.NMccScreen.Views.FlightsView._scrollView", (null, null, new[] { "UIPanel" }) },
                 { "UI.NScreens.NMccScreen.Views.FlightsView._wrapContent", (null, "_scrollView", new string[0]) },
+                // NMccScreen.SwitchState: the state controller's properties take the details panel by its path under the controller
+                { "UI.NScreens.NMccScreen.NMccScreen._flightDetails", (null, "_stateController", new string[0]) },
                 // RewardCenterList.Update: _centeringAnchor (a UIRect).UpdateAnchors()
                 { "UI.NScreens.RewardCenterList._centeringAnchor", (null, null, new[] { "UIWidget" }) },
                 // NQuestListScreen.AddItem: the section item's GetComponent<UIRect>() takes the side anchors
@@ -750,6 +752,9 @@ namespace Player
             // NCorporationFlagSelectionScreen.FillList: the emblem atlas's grid (2 x 2 cells, four emblems; each list's four rows)
             { "UI.NScreens.NCorporationFlagSelectionScreen.NCorporationFlagSelectionScreen.FirstColumnEmblemsNumber", "2" },
             { "UI.NScreens.NCorporationFlagSelectionScreen.NCorporationFlagSelectionScreen.MaxItemsInAtlas", "4" },
+            // NMccScreen.SwitchState: the screen's three states (VSM_States); the details panel shows only in FlightDetails
+            { "ViewStateControllerMccScreen._list", @"{ ""ViewStateManagers"": [ { ""ManagerName"": ""VSM_MccScreen_Manager"", ""States"": [ " + string.Join(", ", new[] { "Flights", "Fleet", "FlightDetails" }.Select(state =>
+                "{ \"StateName\": \"" + state + "\", \"Properties\": [ { \"P\": \"flightDetails\", \"C\": \"UnityEngine.GameObject\", \"PCN\": \"m_IsActive\", \"O\": { \"x\": " + (state == "FlightDetails" ? 1 : 0) + " } } ] }")) + " ] } ] }" },
         };
 
         /// <summary>What the scene files put on the objects around a component (keyed by its type), that the code takes by
