@@ -14,7 +14,7 @@ public class AvatarData : IComparable<AvatarData>
     public ICoroutineProcessor           processor;
 
     /// <summary>
-    /// Orders by descending request count, so after Sort the least requested entry sits at index 0.
+    /// Orders by descending request count, so after Sort the most requested entry sits at index 0.
     /// </summary>
     public int CompareTo(AvatarData target)
     {

@@ -59,7 +59,7 @@ public class AvatarLoader
         {
             // Sorting puts the least requested entry first; it may still be loading, and Destroy
             // stops its coroutine.
-            facebookAvatars.Sort();
+            facebookAvatars.Sort((a, b) => a.countRequest.CompareTo(b.countRequest));
             facebookAvatars[0].Destroy();
             facebookAvatars.RemoveAt(0);
         }
