@@ -623,12 +623,15 @@ namespace Client.Base
         }
 
         /// <summary>
-        /// Unlike the other galaxy calls, this one has no IsInitialized guard, so it relies on Init
-        /// having run and Uninit not having run.
+        /// Like the other galaxy calls, this one returns without doing anything once Uninit has
+        /// run.
         /// </summary>
         public void LoadDataForQuads(LoadQuadsCmdInfo info,
             System.Action<LoadQuadsInfo> parentCallback)
         {
+            if(!IsInitialized)
+                return;
+
             MainApplication.Instance.NotificationSystem.ShowNotification(NotificationType.Loading, false);
             // Retriable request on the galaxy queue, so map loads are retried and stay ordered
             // with the other galaxy requests.
