@@ -186,9 +186,10 @@ namespace Client.Base.CommandsProcessor
                         GameErrorType.LclCmdErr + "_" + entry, 
                         $"Local Command {entry} Failed",
                         "Result: " + localResult);
-                    // Returns without calling onResult or entry.OnResult: the caller gets no
-                    // result and the queue is not flushed.
+                    // The caller gets the local result and onResult flushes the queue.
                     app.PreloaderManager.ResyncSoft();
+                    entry.OnResult(localResult);
+                    onResult?.Invoke(localResult);
                     return;
                 }
 
