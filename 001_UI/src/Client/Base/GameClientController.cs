@@ -796,8 +796,9 @@ namespace Client.Base
                 var enabled = timeoutsConfig.EnableFakeLag;
                 SetSchedulerSettings(new SchedulerSettings(enabled, fakeLagMin, fakeLag));
             }
-            // This subscribes on every call and never unsubscribes. Each state rebuild therefore
-            // adds another handler for the event.
+            // Any earlier handler is removed first, so each state rebuild keeps a single handler
+            // for the event.
+            PreloaderManager.AllTasksFinishedForSceneEvent -= OnAllPreloadingTasksFinished;
             PreloaderManager.AllTasksFinishedForSceneEvent += OnAllPreloadingTasksFinished;
         }
 
@@ -1059,6 +1060,7 @@ namespace Client.Base
             if (disposing)
             {
                 _disposed = true;
+                PreloaderManager.AllTasksFinishedForSceneEvent -= OnAllPreloadingTasksFinished;
 
                 // Each step is wrapped separately, so one failing step does not stop the rest.
                 SafeInvokers.Safe(UninitWrappers);
