@@ -90,7 +90,7 @@ namespace Client.Helpers
 		public static List<UnitInfo> SortUnitsBySize(IEnumerable<UnitInfo> units)
 		{
 			var orderedUnits = units.OrderBy(UnitSortHandler)
-									.ThenBy(u => GameParams.Instance.GetUnitParams(u.Id).Units)
+									.ThenBy(u => u != null ? GameParams.Instance.GetUnitParams(u.Id).Units : 0)
 			                        .ToList();
 
 			return orderedUnits;
