@@ -32,6 +32,7 @@ namespace Client.Helpers
                     clientUserInfo.PlanetsModule.Planet.Yield()
                            .Zip(startSessionData.UserInfo.PlanetsModule.Planet.Yield(), (cp, sp) => new {ClientPlanet = cp, ServerPlanet = sp})
                            .Where(p =>
+                               p.ServerPlanet != null &&
                                p.ClientPlanet.Buildings != null &&
                                p.ServerPlanet.Buildings != null &&
                                p.ClientPlanet.Buildings.SlotsInfo != null &&
