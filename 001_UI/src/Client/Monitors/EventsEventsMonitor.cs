@@ -56,6 +56,8 @@ namespace Client.Monitors
         /// </summary>
         public EventTrigger OnEventsLoaded = new EventTrigger();
 
+        private Action _detachUserWarnings;
+
         /// <summary>
         /// Every handler added here must be removed in Unsubscribe. Otherwise a later resubscribe
         /// after reactivation would attach it twice and each warning would be published twice.
@@ -68,10 +70,20 @@ namespace Client.Monitors
             UserWarnings.OnUserLeagueChanged += UserLeagueChanged;
             UserWarnings.OnCorporationLeagueChanged += CorporationLeagueChanged;
             UserWarnings.OnCorporationPowerChanged += CorporationPowerChanged;
+            var warnings = UserWarnings;
+            _detachUserWarnings = () =>
+            {
+                warnings.PowerValueChanged -= PowerValueChanged;
+                warnings.OnUserLeagueChanged -= UserLeagueChanged;
+                warnings.OnCorporationLeagueChanged -= CorporationLeagueChanged;
+                warnings.OnCorporationPowerChanged -= CorporationPowerChanged;
+            };
         }
 
         protected override void Unsubscribe()
         {
+            _detachUserWarnings?.Invoke();
+            _detachUserWarnings = null;
             // Without a controller or logic context, no warning source can be reached, so teardown
             // returns early and leaves the flag handling to the base class.
             if (GameClientController == null || GameClientController.LogicContext == null)
@@ -83,8 +95,8 @@ namespace Client.Monitors
                 EventWarnings.OnEventsLoaded.Del(EventsLoaded);
             }
 
-            // A missing user context ends the method here, so the user warning handlers below stay
-            // attached in that case.
+            // A missing user context ends the method here, so the user warning block below is
+            // skipped in that case; the handlers captured at subscribe were already detached above.
             if (User == null || User.Context == null)
                 return;
 
