@@ -27,9 +27,9 @@ namespace Client.ParamsLoader
 
 		public bool IsUpToDate(int hash)
 		{
-			// The manifest hash must be at least the requested hash; with no manifest this is
+			// The manifest hash must equal the requested hash; with no manifest this is
 			// false.
-			return _manifest != null && _manifest.MapHash >= hash;
+			return _manifest != null && _manifest.MapHash == hash;
 		}
 
 		string FormId(PlanetId chunkId)
