@@ -156,6 +156,34 @@ namespace Tests.Shared
         }
     
         /// <summary>
+        /// Two attacks at one planet: when the first is recalled and home, the planet is still the
+        /// target of the user's other flight (the galaxy map groups it by that).
+        /// </summary>
+        [Fact]
+        public void APlanetStaysATargetWhileAnotherOwnFlightStillFliesThere()
+        {
+            using var timelines = new TestTimelines();
+            var user = UserWithEnemy(timelines, 4);
+            var store = new global::Client.Wrappers.ClientFlightsStore();
+            store.Init(user, false);
+            foreach (var i in new[] { 1, 2 })
+            {
+                var attack = new SendFleetFlightCmd { Units = TestGame.Fighters(2), TargetPlanet = Target, Mission = FlightMissionType.Attack, Resources = new Resources(), TimeStart = SharedTime.Instance.Now };
+                Assert.True(user.Run(attack).Success);
+            }
+            var first = user.Flights.FleetFlights.First();
+            Assert.True(store.IsOutcomingFlightEntity(Target));
+
+            Assert.True(user.Run(new CancelFlightCmd { FlightId = first.Id }).Success);
+            while (user.Flights.Flights.Contains(first))
+                timelines.RunUntil(timelines.Running.Min(t => t.StopTime));
+
+            Assert.Single(user.Flights.Flights);
+            Assert.True(store.IsOutcomingFlightEntity(Target));
+            store.Uninit();
+        }
+
+        /// <summary>
         /// The send command flies attacks and spies only: a transport or a reinforcement, even to
         /// a planet that the sender counts as its own, is refused and nothing leaves the planet
         /// (the map popup keeps both buttons locked).

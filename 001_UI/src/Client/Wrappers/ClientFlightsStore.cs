@@ -30,6 +30,8 @@ namespace Client.Wrappers
         private readonly Dictionary<IFlightBasicInfo, FlightsType> _galaxyFlights = new Dictionary<IFlightBasicInfo, FlightsType>();
         private readonly HashSet<PlanetId> _incomingFlightsEntities = new HashSet<PlanetId>();
         private readonly HashSet<PlanetId> _outgoingFlightsEntities = new HashSet<PlanetId>();
+        private readonly Dictionary<PlanetId, int> _incomingFlightsCounts = new Dictionary<PlanetId, int>();
+        private readonly Dictionary<PlanetId, int> _outgoingFlightsCounts = new Dictionary<PlanetId, int>();
 
         public override void Init( User user, bool newRegistration )
         {
@@ -169,23 +171,44 @@ namespace Client.Wrappers
         {
             if ( flight.HomePlanetId != User.HomePlanetId )
             {
-                _incomingFlightsEntities.Add( flight.HomePlanetId );
+                AddCount( _incomingFlightsCounts, _incomingFlightsEntities, flight.HomePlanetId );
             }
 
             if ( flight.TargetPlanetId != User.HomePlanetId )
             {
-                _outgoingFlightsEntities.Add( flight.TargetPlanetId );
+                AddCount( _outgoingFlightsCounts, _outgoingFlightsEntities, flight.TargetPlanetId );
             }
         }
 
         /// <summary>
-        /// Removes both endpoints unconditionally. If two flights share a planet, removing one of
-        /// them clears that planet for both.
+        /// Releases both endpoints. A planet stays recorded while another flight still uses it.
         /// </summary>
         private void RemoveRelated( IFlightBasicInfo flight )
         {
-            _incomingFlightsEntities.Remove( flight.HomePlanetId );
-            _outgoingFlightsEntities.Remove( flight.TargetPlanetId );
+            RemoveCount( _incomingFlightsCounts, _incomingFlightsEntities, flight.HomePlanetId );
+            RemoveCount( _outgoingFlightsCounts, _outgoingFlightsEntities, flight.TargetPlanetId );
+        }
+
+        private static void AddCount( Dictionary<PlanetId, int> counts, HashSet<PlanetId> set, PlanetId id )
+        {
+            int count;
+            counts.TryGetValue( id, out count );
+            counts[id] = count + 1;
+            set.Add( id );
+        }
+
+        private static void RemoveCount( Dictionary<PlanetId, int> counts, HashSet<PlanetId> set, PlanetId id )
+        {
+            int count;
+            if ( !counts.TryGetValue( id, out count ) )
+                return;
+            if ( count > 1 )
+            {
+                counts[id] = count - 1;
+                return;
+            }
+            counts.Remove( id );
+            set.Remove( id );
         }
 
         public void ClearAll()
