@@ -150,7 +150,7 @@ namespace Client.Wrappers.Messenger
 
             // Retries only for users with a custom name and a positive contact id; exceptions are
             // logged so Update keeps running.
-            if (_user.CustomNameEntered && _user.ContactId > 0)
+            if (_user != null && _user.CustomNameEntered && _user.ContactId > 0)
             {
                 uLogger.Log("Client messenger reconnect attempt");
                 try
