@@ -90,7 +90,11 @@ namespace Client.Wrappers.Tutorial.ClientTutorialStepProcessors
 		{
 			LocalMapModeHelper.IgnoreHideHud = false;
 			QUATELORSystem.Instance.OnRoutesReady.Del(OnRoutingFinished);
-			QUATELORSystem.BackRouteBtn.onClick = _cachedList;
+			if (_cachedList != null)
+			{
+				QUATELORSystem.BackRouteBtn.onClick = _cachedList;
+				_cachedList = null;
+			}
 			base.Release();
 		}
 	}
