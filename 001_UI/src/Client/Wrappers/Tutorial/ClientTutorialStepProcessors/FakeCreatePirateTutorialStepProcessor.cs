@@ -209,13 +209,13 @@ namespace Client.Wrappers.Tutorial.ClientTutorialStepProcessors
 
         public override void Release()
         {
-            // The step is reported first, and then the saved handlers are added back to the label
-            // button.
+            // The step is reported first, and then the saved handlers replace the fake popup
+            // handler on the label button.
             base.Release();
 
             if (_cachedButton != null)
             {
-                _cachedButton.onClick.AddRange(_cachedList);
+                _cachedButton.onClick = _cachedList;
                 _cachedButton = null;
             }
 
