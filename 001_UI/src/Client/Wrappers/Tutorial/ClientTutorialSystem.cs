@@ -171,6 +171,8 @@ namespace Client.Wrappers.Tutorial
                 return;
 
             var step = this.CurrentSequence.Steps[this._clientTutorialBookmark.StepIndex];
+            if (!this.TutorialStepProcessors.ContainsKey(step.GetType()))
+                return;
             // Only client processors can simulate; any other processor type makes the cast null
             // and the call a no-op.
             var stepProcessor = this.TutorialStepProcessors[step.GetType()] as ClientTutorialStepProcessors.ClientBaseTutorialStepProcessor;
@@ -341,11 +343,7 @@ namespace Client.Wrappers.Tutorial
                 return;
 
             this._showingTutorial = true;
-            var nextStep = this.CurrentSequence.Steps[this._clientTutorialBookmark.StepIndex];
-            if(!this.TutorialStepProcessors.ContainsKey(nextStep.GetType()))
-            {
-                this.TutorialStepProcessors[nextStep.GetType()].Execute(nextStep);
-            }
+            // PlayFromStep runs the step's processor, or re-enters tutorial mode for a milestone.
             this.PlayFromStep(this._clientTutorialBookmark.StepIndex);
         }
 
