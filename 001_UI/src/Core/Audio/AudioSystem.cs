@@ -555,10 +555,11 @@ namespace Core.Audio
         // ReSharper disable once InconsistentNaming
         private void StopFXPlayback()
         {
-            // The loop channel is not stopped here; the repair loop stops only through the screen
-            // or construction checks.
+            // The loop channel is stopped here as well; after a new init the repair loop starts
+            // again through the screen or construction checks.
             FXUnsubscribe();
             _fxChannel.Stop();
+            _fxLoopChannel.Stop();
             _fxButtonChannel.Stop();
             _queue.Clear();
         }
