@@ -282,9 +282,8 @@ namespace Core.ErrorHandling
             List<Report> reports = client.ReportStore.Reports;
             if (reportsLimit >= 0 && reports.Count > reportsLimit)
             {
-                // Trims the store's own list in place, so the dropped reports are lost from the
-                // client, not just from the snapshot.
-                reports.RemoveRange(reportsLimit, reports.Count - reportsLimit);
+                // Takes a trimmed copy, so the store's own list keeps all its reports.
+                reports = reports.GetRange(0, reportsLimit);
             }
 
             UserInfo userInfo = client.User != null ? client.User.ToInfo() : null;
