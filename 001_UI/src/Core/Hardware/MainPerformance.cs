@@ -255,10 +255,11 @@ namespace Core.Hardware
             {
                 if (AverFpsAtMap < _globalMapThresholds[PerformanceStatus.N])
                 {
+                    status = PerformanceStatus.Vl;
                     foreach (KeyValuePair<PerformanceStatus, float> pair in _globalMapThresholds)
                     {
                         // Picks the highest status strictly below the current one, so each slow
-                        // check lowers it by one step. At Vl nothing qualifies, so it becomes G.
+                        // check lowers it by one step. At Vl nothing qualifies, so it stays Vl.
                         if (pair.Key < CurrentStatus)
                         {
                             status = pair.Key;
