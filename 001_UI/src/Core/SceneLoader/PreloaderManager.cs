@@ -135,7 +135,7 @@ namespace Core.SceneLoader
         }
 
         /// <summary>
-        /// Only this overload records _currentScene. The other overloads leave it unchanged.
+        /// Records _currentScene, as the four-argument overload also does.
         /// </summary>
         public void SwitchScene(string newSceneName, BaseSceneParameters parameters = null, float startProgress = 0f)
         {
@@ -156,6 +156,7 @@ namespace Core.SceneLoader
             // Must be captured before any task loads the new level, while loadedLevelName still
             // names the old scene.
             _unloadedScene = switchType == SwitchSceneType.Common ? Application.loadedLevelName : null;
+            _currentScene = newLevel;
 
             var previousSceneLoader = CreateLoaderForScene(Application.loadedLevelName, switchType, false);
             var nextSceneLoader = CreateLoaderForScene(newLevel, switchType, true);
