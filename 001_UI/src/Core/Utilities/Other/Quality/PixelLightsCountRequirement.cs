@@ -19,10 +19,10 @@ namespace Core.Utilities.Other.Quality
                 return;
             }
 
-            // The serialized count field is not used here; the constant 2 is passed instead.
+            // The serialized count field is passed as the requirement.
             GameClient.Instance.ClientQualityWrapper.RegisterRequirementPixelLightCount(
                 this, 
-                2);
+                _pixelLightsCount);
         }
 
         void OnDisable()
