@@ -100,9 +100,9 @@ namespace Core.Utilities.Other
             // Spherical placement around the center: the vertical angle measures from the axis, so
             // at 0 degrees the camera sits straight along it at the given distance.
             var newX = _renderObject.transform.localPosition.x + vRad* hRadcos * _distance;
-            var newY = _renderObject.transform.localPosition.y + vRad * hRad * _distance;
+            var newY = _renderObject.transform.localPosition.z + vRad * hRad * _distance;
 
-            var newZ = _renderObject.transform.localPosition.z + vRadcos * _distance;
+            var newZ = _renderObject.transform.localPosition.y + vRadcos * _distance;
 
             
             // The Y and Z results are swapped when assigned, so the computed Z becomes height.
