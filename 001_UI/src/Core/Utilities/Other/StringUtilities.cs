@@ -123,7 +123,7 @@ namespace Core.Utilities.Other
             var truncateAt = lastSpace > 0 ? lastSpace : maxChars;
 
             // Trim any whitespaces at the end of the truncated string
-            var truncatedString = wrappedString.Substring(0, truncateAt).Trim() + (lastSpace > 0 ? string.Empty : postfix);
+            var truncatedString = wrappedString.Substring(0, truncateAt).Trim() + postfix;
                 
             return truncatedString;
         }
