@@ -25,6 +25,8 @@ namespace Core.Utilities.Other
         /// </summary>
         private ManualResetEvent _manualReset;
 
+        private readonly object _resetLock = new object();
+
         private T _result;
         private Exception _exception;
 
@@ -84,7 +86,10 @@ namespace Core.Utilities.Other
             finally
             {
                 // The null check covers disposal before the work completes.
-                _manualReset?.Set();
+                lock (_resetLock)
+                {
+                    _manualReset?.Set();
+                }
             }
         }
 
@@ -93,10 +98,13 @@ namespace Core.Utilities.Other
         /// </summary>
         public void Dispose()
         {
-            if (_manualReset != null)
+            lock (_resetLock)
             {
-                _manualReset.Close();
-                _manualReset = null;
+                if (_manualReset != null)
+                {
+                    _manualReset.Close();
+                    _manualReset = null;
+                }
             }
         }
 
