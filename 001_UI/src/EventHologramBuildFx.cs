@@ -77,7 +77,8 @@ public class EventHologramBuildFx : MonoBehaviour
 				}
 				EventModelSource eventModelSource = GameClient.Instance.EventsStore.CurrentEvents[i];
 				TimeSpan timeSpan = evntModel.StartTime - MainApplication.Instance.CachedServerTime + evntModel.Duration;
-				if ((eventModelSource.StartTime - MainApplication.Instance.CachedServerTime + eventModelSource.Duration).TotalSeconds < timeSpan.TotalSeconds && timeSpan.TotalSeconds > 0.0)
+				double remaining = (eventModelSource.StartTime - MainApplication.Instance.CachedServerTime + eventModelSource.Duration).TotalSeconds;
+				if (remaining > 0.0 && (remaining < timeSpan.TotalSeconds || timeSpan.TotalSeconds <= 0.0))
 				{
 					evntModel = eventModelSource;
 				}
@@ -112,7 +113,7 @@ public class EventHologramBuildFx : MonoBehaviour
 				mainHologram.sprite = eventArt.Asset;
 				_countSize = 0;
 			}
-			else if (_countSize >= 3)
+			else if (_countSize < 3)
 			{
 				LoadBanner();
 			}
