@@ -173,13 +173,14 @@ public class FleetVisualShip
     }
 
     /// <summary>
-    /// Concatenates the ship type index and the formation angle as decimal text, then parses it.
-    /// Example: index 3 and angle 88 give "388", i.e. 388. Index -1 (type not in the list) yields a
-    /// leading minus sign.
+    /// Concatenates the ship type index, the formation angle and the angle's digit count as decimal
+    /// text, then parses it. Example: index 3 and angle 88 give "3882", i.e. 3882. Index -1 (type not
+    /// in the list) yields a leading minus sign.
     /// </summary>
     public int GetTypeRotationHash()
     {
-        var hashString = _fleetVisualController.ShipTypes.IndexOf(FormationShipType.ShipTypeSource) + Formation.RotationAngle.ToString();
+        var angleString = Formation.RotationAngle.ToString();
+        var hashString = _fleetVisualController.ShipTypes.IndexOf(FormationShipType.ShipTypeSource) + angleString + angleString.Length;
         return Convert.ToInt32(hashString);
     }
 
