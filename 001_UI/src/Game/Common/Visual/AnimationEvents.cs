@@ -160,18 +160,18 @@ namespace Game.Common.Visual
                         ae1.functionName = "EventSignaled";
                         ae1.time = ei.frameNumber / ac.frameRate;
                         events4Animation.events.Add(ae1);
-                        // Index advances only for events that were attached, so an earlier skipped
-                        // entry shifts later indices against the list.
-                        index++;
                     }
                 }
+                // Index advances for every entry, so it always matches the list position.
+                index++;
             }
             foreach (Events4Animation animationEvent in events4Animations)
             {
                 AnimationEvent[] aea = animationEvent.events.ToArray();
                 // Events are grouped per clip so each clip is marked once in the static set after
                 // all its events are added.
-                AnimationClip ac = GetComponent<Animation>()[animationEvent.animName].clip;
+                AnimationState state = GetComponent<Animation>()[animationEvent.animName];
+                AnimationClip ac = state != null ? state.clip : null;
                 if (ac != null)
                 {
                     if (_prefabsWithEvents.Contains(ac))
