@@ -10,7 +10,8 @@ namespace UnityEngine.SceneManagement
 
     public struct Scene
     {
-        internal string m_Name; internal int m_Index; internal bool m_Loaded;
+        internal string m_Name; internal int m_Index; internal bool m_Loaded; internal int m_Handle;
+        public int handle => m_Handle;
         public string name => m_Name ?? "";
         public string path => "Assets/Scenes/" + name + ".unity";
         public int buildIndex => m_Index;
@@ -27,6 +28,7 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         static Scene s_Active = new Scene { m_Name = "", m_Index = -1, m_Loaded = true };
+        static int s_LastHandle;
         static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> s_Pending = new List<(string, LoadSceneMode, AsyncOperation)>();
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
@@ -71,7 +73,7 @@ namespace UnityEngine.SceneManagement
                     if (old.IsValid()) sceneUnloaded?.Invoke(old);
                 }
                 var index = Array.IndexOf(EngineLoop.SceneNames, p.name);
-                var scene = new Scene { m_Name = p.name, m_Index = index, m_Loaded = true };
+                var scene = new Scene { m_Name = p.name, m_Index = index, m_Loaded = true, m_Handle = ++s_LastHandle };
                 if (p.mode == LoadSceneMode.Single) s_Active = scene;
                 try
                 {

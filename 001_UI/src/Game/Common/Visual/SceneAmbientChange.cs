@@ -1,5 +1,6 @@
 using Core.Utilities.Other;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Game.Common.Visual
 {
@@ -11,10 +12,11 @@ namespace Game.Common.Visual
     public class SceneAmbientChange : MonoBehaviour
     {
         /// <summary>
-        /// Static, so the base ambient is captured once per domain by whichever instance enables
-        /// first. Later instances reuse it instead of capturing another preset as the base.
+        /// Static, so the base ambient is captured once per active scene by whichever instance
+        /// enables first. Later instances reuse it instead of capturing another preset as the base.
         /// </summary>
         private static bool _baseColorSet;
+        private static int _baseSceneHandle;
 
         private static Color oldSkyColor;       // The old world ambient sky color
         private static Color oldEquatorColor;   // The old world ambient equator color
@@ -52,10 +54,13 @@ namespace Game.Common.Visual
 
         public void ChangeTo(float transitionDuration)
         {
-            // Captures the scene's own ambient only once. Capturing on every enable would record
-            // another instance's preset as the base and make ChangeBack restore that preset.
-            if (!_baseColorSet)
+            // Captures the scene's own ambient only once per active scene (the one whose lighting
+            // RenderSettings holds; this object may sit in another, e.g. a DontDestroyOnLoad
+            // container). Capturing on every enable would record another instance's preset as the
+            // base and make ChangeBack restore that preset.
+            if (!_baseColorSet || _baseSceneHandle != SceneManager.GetActiveScene().handle)
             {
+                _baseSceneHandle = SceneManager.GetActiveScene().handle;
                 oldSkyColor = RenderSettings.ambientSkyColor;
                 oldEquatorColor = RenderSettings.ambientEquatorColor;
                 oldGroundColor = RenderSettings.ambientGroundColor;
