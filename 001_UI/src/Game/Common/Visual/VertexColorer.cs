@@ -61,9 +61,10 @@ namespace Game.Common.Visual
                 return;
             }
 
-            // The mesh data is cached only once, on the first call in play mode. Later calls reuse
-            // the arrays even if a different mesh is passed.
-            if (!_meshDataInited && Application.isPlaying)
+            // In play mode the mesh data is cached only once, on the first call; outside play mode
+            // it is read on every call. Later play-mode calls reuse the arrays even if a different
+            // mesh is passed.
+            if (!_meshDataInited || !Application.isPlaying)
                 InitMesh(mesh);
 
 
