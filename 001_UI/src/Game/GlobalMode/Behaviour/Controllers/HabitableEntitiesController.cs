@@ -69,7 +69,9 @@ namespace Game.GlobalMode.Behaviour.Controllers
 			if (this._galaxy != null)
 			{
 				this._galaxy.OnNpcRemoved -= new Action<NpcStation>(this.RemoveEntity);
+				this._galaxy.OnPlanetUpdated -= new Action<GalaxyPlanet, PlanetInfoDynamic>(this.OnPlanetUpdated);
 			}
+			this._hostilesEventsReceiver.OnNpcDestroyed.Del(new Action<NpcStation>(this.HostileDestroyedHandler));
 			GameClient.Instance.NpcsEventsReceiver.OnNpcDestroyed.Del(new Action<NpcStation>(this.HostileDestroyedHandler));
 			// Iterates over a copy because RemoveEntity removes from Entities while looping.
 			using (IEnumerator<HabitableMapEntity> enumerator = (from entity in this.Entities.Values.ToList<HabitableMapEntity>()
