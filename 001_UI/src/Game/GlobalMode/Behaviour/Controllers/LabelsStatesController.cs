@@ -67,7 +67,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
 			this._galaxy.OnPlanetUpdated -= new Action<GalaxyPlanet, PlanetInfoDynamic>(this.PlanetUpdated);
 			this._galaxy.OnNpcRemoved -= new Action<NpcStation>(this.EntityRemovalSignal);
 			this._galaxy.OnNpcUpdated -= new Action<NpcStation>(this.NpcUpdated);
-			this._hostilesEventsReceiver = GameClient.Instance.NpcsEventsReceiver;
+			this._hostilesEventsReceiver.OnNpcDestroyed.Del(new Action<NpcStation>(this.EntityRemovalSignal));
         }
 
 		/// <summary>
@@ -173,7 +173,10 @@ namespace Game.GlobalMode.Behaviour.Controllers
 
 		public void HideLabel(PlanetId planetId)
 		{
-			this._ignoredEntities.Add(planetId);
+			if (!this._ignoredEntities.Contains(planetId))
+			{
+				this._ignoredEntities.Add(planetId);
+			}
 			if (!this._labels.ContainsKey(planetId))
 			{
 				return;
