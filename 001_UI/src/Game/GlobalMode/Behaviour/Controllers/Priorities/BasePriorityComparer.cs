@@ -29,9 +29,8 @@ namespace Game.GlobalMode.Behaviour.Controllers.Priorities
         {
             switch (x.Category)
             {
-                // Always returns 1, even when x and y are the same entity, so OwnTargeting
-                // entities have no stable order among themselves.
-                case EntityCategory.OwnTargeting: return 1;
+                // OwnTargeting entities are treated as equal among themselves.
+                case EntityCategory.OwnTargeting: return 0;
                 case EntityCategory.OthersPlayers: return CompareEnemies(x, y);
                 case EntityCategory.OwnFleets: return CompareAllies(x, y);
                 case EntityCategory.NPC: return CompareNpcs(x, y);
@@ -43,7 +42,7 @@ namespace Game.GlobalMode.Behaviour.Controllers.Priorities
         protected abstract int CompareNpcs(GalaxyEntity x, GalaxyEntity y);
 
         /// <summary>
-        /// Never returns 0. With equal power the result is 1 in both directions.
+        /// Orders by power. With equal power the result is 0.
         /// </summary>
         private int CompareAllies(GalaxyEntity x, GalaxyEntity y)
         {
@@ -54,7 +53,12 @@ namespace Game.GlobalMode.Behaviour.Controllers.Priorities
                 return -1;
             }
 
-            return 1;
+            if (xPower > yPower)
+            {
+                return 1;
+            }
+
+            return 0;
         }
     }
 }
