@@ -37,11 +37,16 @@ namespace Game.GlobalMode.Behaviour.Controllers.Priorities
             var power = (long)(GameClient.Instance.User.FleetPower / GameParams.Instance.FirepowerFromPriceCoeff);
             var balanceX = x.UserPower >= power ? x.UserPower - power : power - x.UserPower;
             var balanceY = y.UserPower >= power ? y.UserPower - power : power - y.UserPower;
-            // Only the less-than case is tested. A larger or equal gap falls through to
+            // An equal gap falls through to
             // ShowingPriority.
             if (balanceX < balanceY)
             {
                 return -1;
+            }
+
+            if (balanceX > balanceY)
+            {
+                return 1;
             }
 
             return x.ShowingPriority.CompareTo(y.ShowingPriority);
