@@ -140,6 +140,8 @@ namespace Game.GlobalMode.Behaviour.Controllers.Providers.Base
                         if (provider.Dirty)
                         {
                             provider.Dirty = false;
+                            provider.Exit();
+                            provider.Enter(_viewport.GetViewportTiledRect());
                         }
                         
                         // A provider that has just become active is not updated until the next
@@ -159,7 +161,12 @@ namespace Game.GlobalMode.Behaviour.Controllers.Providers.Base
                 _deactivationQueue[i].Exit();
 			
             for (int i = 0; i < _activationQueue.Count; i++)
+            {
+                // Enter builds from the current rect, so a dirty mark made while inactive (Reset)
+                // is met here and needs no second refresh on the next pass.
+                _activationQueue[i].Dirty = false;
                 _activationQueue[i].Enter(_viewport.GetViewportTiledRect());
+            }
 			
             // Both queues are fields reused across calls and must be empty at the start of each
             // pass.
