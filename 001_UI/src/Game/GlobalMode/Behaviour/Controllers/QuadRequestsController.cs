@@ -109,9 +109,9 @@ namespace Game.GlobalMode.Behaviour.Controllers
         {
             if (newAddresses.Length == 0)
             {
-                // This branch runs only when limitLoadedEntities is false, which LoadMatchMaking
-                // never passes, so the match-making cache is not filled by this path.
-                if (_matchMakingQuadsCache != null && newMatchMakingAddresses != null && !limitLoadedEntities)
+                // Once every batch has loaded, the match-making addresses are recorded in the
+                // match-making cache.
+                if (_matchMakingQuadsCache != null && newMatchMakingAddresses != null)
                 {
                     _matchMakingQuadsCache.Add(newMatchMakingAddresses);
                 }
