@@ -26,6 +26,14 @@ namespace Game.GlobalMode.Objects.Entities
                 GameClient.Instance.UserGalaxy.OnNpcRemoved += RemoveHostileHandler;
             }
         }
+
+        private void OnDestroy()
+        {
+            if (GameClient.Instance != null && GameClient.Instance.UserGalaxy != null)
+            {
+                GameClient.Instance.UserGalaxy.OnNpcRemoved -= RemoveHostileHandler;
+            }
+        }
         
         public void Init(ModeController controller, NpcStation npcStation)
         {
