@@ -26,6 +26,7 @@ namespace Game.GlobalMode.Objects.Entities
         [SerializeField] protected PlanetVisuals Visuals;
         private PlanetInfoStatic _planetInfoStatic;
         private ModeController _controller;
+        private GalaxyPlanet _subscribedPlanet;
 
         public void Init(ModeController controller, PlanetId planetId, PlanetInfoStatic planetInfoStatic, GalaxyPlanet planet)
         {
@@ -33,8 +34,8 @@ namespace Game.GlobalMode.Objects.Entities
             _controller = controller;
             _planetInfoStatic = planetInfoStatic;
 
-            // Unsubscribe runs before base Init replaces GalaxyEntity, because it reads the old
-            // entity to detach from it.
+            // Unsubscribe runs before base Init replaces GalaxyEntity, and detaches from the
+            // planet that was last subscribed.
             Unsubscribe();
             Init(controller, planetId);
 
@@ -88,6 +89,7 @@ namespace Game.GlobalMode.Objects.Entities
 
             GameClientController client = GameClient.Instance;
 
+            _subscribedPlanet = planet;
             client.UserGalaxy.OnPlanetUpdated += OnPlanetUpdated;
             planet.OnShieldTypeChanged += OnShieldTypeChanged;
             planet.OnDefeatedTimeChanged += OnDefeatedTimeChanged;
@@ -115,7 +117,8 @@ namespace Game.GlobalMode.Objects.Entities
 
         private void Unsubscribe()
         {
-            var planet = GalaxyEntity as GalaxyPlanet;
+            var planet = _subscribedPlanet;
+            _subscribedPlanet = null;
             if (planet != null)
             {
                 planet.OnShieldTypeChanged -= OnShieldTypeChanged;
