@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UI.NScreens.NGlobalMapScreen.Entities;
 using UnityEngine;
 
@@ -16,6 +17,7 @@ namespace Game.GlobalMode.Objects.Pools
 
         private Transform _uiContainer;
         private bool _inited;
+        private readonly List<MapObjectUI> _taken = new List<MapObjectUI>();
         
         public void Init(Transform uiContainer)
         {
@@ -36,8 +38,10 @@ namespace Game.GlobalMode.Objects.Pools
 
         public MapObjectUI TakeFor(Transform newParent)
         {
-            return _uiPool.Pop(newParent).
+            MapObjectUI ui = _uiPool.Pop(newParent).
                 GetComponent<MapObjectUI>();
+            _taken.Add(ui);
+            return ui;
         }
 
         /// <summary>
@@ -46,11 +50,18 @@ namespace Game.GlobalMode.Objects.Pools
         public void Release(MapObjectUI ui)
         {
             ui.Uninit();
+            _taken.Remove(ui);
             _uiPool.Push(ui.gameObject);
         }
 
         public void ReleaseAll()
         {
+            foreach (MapObjectUI ui in _taken)
+            {
+                if (ui != null)
+                    ui.Uninit();
+            }
+            _taken.Clear();
             _uiPool.ReleaseAll();
         }
     }
