@@ -171,9 +171,9 @@ namespace Game.GlobalMode.Viewport
                 yield return null;
             }
 
-            if (_inertiaSpeed < 0f)
+            if (CurrentDragState != DragState.Inertia)
             {
-                CurrentDragState = DragState.Idle;
+                yield break;
             }
 
             CurrentDragState = DragState.Idle;
