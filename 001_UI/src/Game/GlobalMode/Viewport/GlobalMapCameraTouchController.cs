@@ -104,11 +104,11 @@ namespace Game.GlobalMode.Viewport
                 _cam.transform.localPosition = candidatePosition;
                 float deltaZoom = candidatePosition.z - currPosition.z;
                 float destZoomVelocity = deltaZoom * deltaTimeReversed;
-                float zoomSpeed = ZoomVelocity.magnitude;
+                float zoomSpeed = ZoomVelocity.z;
 
                 // A faster new zoom takes over at once, a slower one blends with the current speed
                 // at 0.6, so zoom coasting fades smoothly.
-                if (zoomSpeed < destZoomVelocity)
+                if (Mathf.Abs(zoomSpeed) < Mathf.Abs(destZoomVelocity))
                 {
                     zoomSpeed = destZoomVelocity;
                 }
