@@ -253,7 +253,7 @@ namespace Game.GlobalMode.Viewport
             var entity = GameClient.Instance.UserGalaxy.GetEntity(planetId);
             if (entity != null)
             {
-                MoveToEntity(entity);
+                MoveToEntity(entity, resetZoom);
             }
             else
             {
