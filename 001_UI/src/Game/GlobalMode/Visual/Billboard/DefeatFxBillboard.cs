@@ -57,7 +57,7 @@ namespace Game.GlobalMode.Visual.Billboard
 
             if (InvertX)
             {
-                _targetTransform.localScale = new Vector3(-_targetTransform.localScale.x, -_targetTransform.localScale.y, _targetTransform.localScale.z);
+                _targetTransform.localScale = new Vector3(-_targetTransform.localScale.x, _targetTransform.localScale.y, _targetTransform.localScale.z);
             }
 
             UpdateBillboard();
