@@ -27,7 +27,7 @@ namespace Game.GlobalMode.Visual.Billboard
             // orientation is kept, with the up vector pointing away from Sun.
             if (_cameraTransform.position.z < 300.0f)
             {
-                transform.LookAt(_cameraTransform.position, -(transform.position - Sun).normalized);
+                transform.LookAt(_cameraTransform.position, (transform.position - Sun).normalized);
             }
         }
     }
