@@ -58,6 +58,7 @@ namespace Game.GlobalMode.Visual.EntityVisuals
         /// scheduled.
         /// </summary>
         private float? _fxPending;
+        private DateTime? _fxPlayInDefeatTime;
         private const float AutoRefreshS = 1.5f;
         private float _lastAutoRefresh;
 
@@ -171,16 +172,21 @@ namespace Game.GlobalMode.Visual.EntityVisuals
 
                 if (_fxDestroyedActive)
                 {
-                    // A defeat within the last 5 seconds gets the animated play-in. Older defeats
-                    // inside the window get the static destroyed state.
+                    // A defeat within the last 5 seconds gets the animated play-in once. Older defeats
+                    // inside the window without a play-in get the static destroyed state.
                     bool defeat = (SharedTime.Instance.Now - planet.LastDefeatTimeStamp).TotalSeconds <= 5f;
 
                     // The effect is removed in Update once SharedTime passes this time.
                     _fxDestroyedFinishTime = planet.LastDefeatTimeStamp +
                         TimeSpan.FromSeconds(maximumDurationFxPlanetDestroyedSeconds);
 
-                    if (defeat)
+                    if (_fxPlayInDefeatTime == planet.LastDefeatTimeStamp)
                     {
+                        // The play-in for this defeat is already scheduled or running.
+                    }
+                    else if (defeat)
+                    {
+                        _fxPlayInDefeatTime = planet.LastDefeatTimeStamp;
                         ActivateFxDestruction();
                     }
                     else
@@ -216,6 +222,7 @@ namespace Game.GlobalMode.Visual.EntityVisuals
         {
             FxDestroyed.SetActive(false);
             FxDestroyedController.RemoveDestructionIn();
+            _fxPlayInDefeatTime = null;
         }
 
         /// <summary>
