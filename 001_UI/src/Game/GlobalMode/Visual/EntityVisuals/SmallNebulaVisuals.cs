@@ -16,7 +16,7 @@ namespace Game.GlobalMode.Visual.EntityVisuals
         private void StoreSorceColors()
         {
             _mesh = GetComponent<MeshFilter>().mesh;
-            if (_mesh != null) _sourceColors = _mesh.colors;
+            if (_mesh != null && _sourceColors == null) _sourceColors = _mesh.colors;
         }
 
 
@@ -26,7 +26,7 @@ namespace Game.GlobalMode.Visual.EntityVisuals
         /// </summary>
         public void ColorizeMeshVertexAdditive(Color vertexColor)
         {
-            if (_sourceColors == null) StoreSorceColors();
+            if (_sourceColors == null || _mesh == null) StoreSorceColors();
             if (_sourceColors == null) return;
 
             if (_mesh != null)
@@ -63,7 +63,7 @@ namespace Game.GlobalMode.Visual.EntityVisuals
         /// </summary>
         public void ColorizeMeshVertexMultiply(Color vertexColor)
         {
-            if (_sourceColors == null) StoreSorceColors();
+            if (_sourceColors == null || _mesh == null) StoreSorceColors();
             if (_sourceColors == null) return;
 
             if (_mesh != null)
