@@ -135,9 +135,8 @@ namespace Game.GlobalMode.Visual.Fleets {
             for (var i = 0; i < limit; ++i) {
                 var fleetLine = FleetLines[i];
                 if (fleetLine.FleetLineGroupType == FleetLineGroupType.EnemyUnimportant) {
-                    // Returning here skips the mesh assignment below, so the mesh built last time
-                    // stays in place.
-                    return;
+                    // Skips only this line. Its slots stay zero and form degenerate triangles.
+                    continue;
                 }
 
                 var direction = (fleetLine.End - fleetLine.Start).normalized;
@@ -273,7 +272,7 @@ namespace Game.GlobalMode.Visual.Fleets {
             for (var i = 0; i < limit; ++i) {
                 var fleetLine = FleetLines[i];
                 if (fleetLine.FleetLineGroupType == FleetLineGroupType.EnemyUnimportant) {
-                    return;
+                    continue;
                 }
 
                 var dotLeft = fleetLine.dirLeft;
