@@ -17,9 +17,8 @@ namespace Game.GlobalMode.Visual.MaterialsController
         protected List<PositionalMaterial> PositionalMaterial;
 
         /// <summary>
-        /// Looks up by layer only, and matches y only when several entries share that layer. The x
-        /// check only requires that some entry has this x; it does not require the match to use
-        /// that x.
+        /// Looks up by x and layer, and matches y only when several entries share that x and layer.
+        /// The match always uses the requested x.
         /// </summary>
         public UnityEngine.Material GetMaterial(int x, int y, int layerIndex)
         {
@@ -38,7 +37,7 @@ namespace Game.GlobalMode.Visual.MaterialsController
             }
 
 
-            nw = PositionalMaterial.FindAll(q => q.layerIndex == layerIndex);
+            nw = nw.FindAll(q => q.layerIndex == layerIndex);
             //ищем по слою
             switch (nw.Count)
             {
