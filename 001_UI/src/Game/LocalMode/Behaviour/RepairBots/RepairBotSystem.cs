@@ -55,12 +55,12 @@ namespace Game.LocalMode.Behaviour.RepairBots
                 // A failed load skips this bot without advancing the waypoint, so the next bot
                 // takes the same waypoint.
                 if (go == null) continue;
-                go.transform.localPosition = pos;
-                go.transform.localRotation = rot;
+                go.transform.position = pos;
+                go.transform.rotation = rot;
 
                 go.GetComponent<RepairBotController>().TargetWaypoint = currentWaypoint;
-                // The parent is set after the local position, so the transform keeps the same
-                // local values under the new parent, not the world position.
+                // The parent is set after the world position, so the transform keeps the same
+                // world position under the new parent.
                 go.transform.parent = mn.GetGameMode<LocalMapGameMode>().Base.transform;
                 _botList.Push(go);
 
