@@ -392,15 +392,15 @@ namespace Game.LocalMode.Viewport
         }
 
         /// <summary>
-        /// Clearing the events here means their null checks and later Publish calls run against
-        /// null.
+        /// Clearing the events here replaces the triggers with empty ones, so later Publish calls
+        /// reach no old subscribers.
         /// </summary>
         private void Release()
         {
             _focusingTarget = null;
-            OnFocusStart = null;
-            OnFocused = null;
-            OnFocusLost = null;
+            OnFocusStart = new EventTrigger<BuildingVisual>();
+            OnFocused = new EventTrigger<BuildingVisual, bool>();
+            OnFocusLost = new EventTrigger();
             OnTouchMoveStart = null;
             OnTouchMoveEnd = null;
         }
