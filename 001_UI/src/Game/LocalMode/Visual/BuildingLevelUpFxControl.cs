@@ -194,7 +194,8 @@ namespace Game.LocalMode.Visual
             _currentAnimator.enabled = false;
             // The first Awake creates the shared effect once, inactive and parented here. Every
             // instance after that reuses it.
-            if (WaveAndGodLightTransform == null)
+            bool firstInstance = WaveAndGodLightTransform == null;
+            if (firstInstance)
             {
                 MainApplication instance = MainApplication.Instance;
                 MainResources mainResources = instance.MainResources;
@@ -211,11 +212,14 @@ namespace Game.LocalMode.Visual
             GodLightTransformMR = GodLightTransform.GetComponent<MeshRenderer>();
             Renderer component = ShockWaveTransform.GetComponent<Renderer>();
             Renderer component2 = GodLightTransform.GetComponent<Renderer>();
-            // Each Awake copies the shared materials, so this instance's SetFloat calls do not
-            // edit the asset. The shared object keeps the copy made by the last Awake, and every
+            // The first Awake copies the shared materials, so this instance's SetFloat calls do not
+            // edit the asset. The shared object keeps that copy, and every
             // instance uses that copy.
-            component.sharedMaterial = new Material(component.sharedMaterial);
-            component2.sharedMaterial = new Material(component2.sharedMaterial);
+            if (firstInstance)
+            {
+                component.sharedMaterial = new Material(component.sharedMaterial);
+                component2.sharedMaterial = new Material(component2.sharedMaterial);
+            }
             _shockWaveMat = ShockWaveTransform.GetComponent<Renderer>().sharedMaterial;
             _godLightMat = GodLightTransform.GetComponent<Renderer>().sharedMaterial;
             if (BuildingTransformMR != null)
@@ -288,6 +292,15 @@ namespace Game.LocalMode.Visual
             if (_currentAnimator != null)
             {
                 _currentAnimator.enabled = false;
+            }
+        }
+
+        protected void OnDestroy()
+        {
+            // The shared effect is detached so it outlives the building that last parented it.
+            if (WaveAndGodLightTransform != null && WaveAndGodLightTransform.parent == transform)
+            {
+                WaveAndGodLightTransform.parent = null;
             }
         }
 
