@@ -281,9 +281,10 @@ namespace Game.LocalMode.Visual.Labels
             var sizeType = IconsHelper.SpriteSizeType.Medium;
             _entitySprite.spriteName = IconsHelper.GetTechnologySpriteName(technologyId, sizeType, colorType);
 
-            // Kept apart from the unit cache, so switching between a research and a production
+            // Clears the unit cache, so switching between a research and a production
             // label still refreshes the sprite.
             _previousTechnologyPair = new IconPair {Id = technologyId, IsComplete = processIsComplete};
+            _previousUnitIcon = default(IconPair);
         }
 
         private void SetUnitIcon(string unitId, bool processIsComplete)
@@ -299,6 +300,7 @@ namespace Game.LocalMode.Visual.Labels
             _entitySprite.spriteName = IconsHelper.GetUnitSpriteName(unitId, sizeType, colorType);
 
             _previousUnitIcon = new IconPair {Id = unitId, IsComplete = processIsComplete};
+            _previousTechnologyPair = default(IconPair);
         }
 
         /// <summary>
