@@ -83,6 +83,8 @@ namespace Game.LocalMode.Visual.Rover
                 {
                     _waitCooldown = 0;
                     NextWaypoint();
+                    if (NextRoverWaypoint == null)
+                        return;
                     _animator[0].Play("RoverDrive");
                 }
 
