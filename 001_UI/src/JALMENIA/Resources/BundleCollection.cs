@@ -181,6 +181,11 @@ namespace SA.Resources
             get { return _bundles.Count; }
         }
 
+        int ICollection<string>.Count
+        {
+            get { return _resourceNameToBundleAssociations.Count; }
+        }
+
         public bool IsReadOnly
         {
             get { return true; }
