@@ -123,6 +123,7 @@ namespace SA.Resources.CDN
         {
             requestLoader.Complete -= LoaderOnComplete;
             requestLoader.Error -= LoaderOnError;
+            _currentLoadingAttempt = 0;
 
             // A sprite atlas loads all of its sprites at once and then drops the container, while
             // keeping the sprites.
