@@ -75,6 +75,7 @@ public class MergeServerPopUpScreenViewStateController : MonoBehaviour
         // Restarts the message; the close button stays hidden until all of it is shown.
         _discriptionText = new StringBuilder(QUATELOR.Localization.NLocaleSystem.GetString("popup_realm_merge_message"));
         _startDateTimeForRunText = DateTime.UtcNow;
+        _lastIndex = 0;
         _buttonsClose.gameObject.SetActive(false);
     }
 

@@ -1,8 +1,12 @@
+using System.Reflection;
+using System.Threading;
+using QUATELOR.Localization;
 using SA.Shared.Logic.Modules.NoticeSystem.Handlers;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Transferable.Notices;
 using Tests.Shared;
 using UI.NScreens.NShopScreen;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Client
@@ -33,6 +37,42 @@ namespace Tests.Client
             handler.Apply(new ApplyNicknameTokenNotice());
             handler.Apply(new ApplyNicknameTokenNotice());
             Assert.Equal(0, user.Inventory.GetItemCount(ItemParams.UniqueItem.NicknameToken));
+        }
+
+        /// <summary>
+        /// The merge news popup's screen is kept between openings (DestroyOnClose false) and types its message anew
+        /// each time it is activated: opened again (the base's news button), it types the whole message again and
+        /// then shows its close button again.
+        /// </summary>
+        [Fact]
+        public void TheMergePopupOpenedAgainTypesItsMessageAndShowsItsCloseButtonAgain()
+        {
+            var controller = new GameObject("viewStateController").AddComponent<MergeServerPopUpScreenViewStateController>();
+            var close = new GameObject("buttonClose").AddComponent<UIButton>();
+            var label = new GameObject("labelDiscription").AddComponent<UILabel>();
+            void Set(string field, object value) => typeof(MergeServerPopUpScreenViewStateController)
+                .GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(controller, value);
+            Set("_buttonsClose", close);
+            Set("_labelDiscription", label);
+            Set("_lettersPerSecond", 100);
+            Set("_maxPauseBetweenWords", 1);
+
+            for (var opening = 0; opening < 2; opening++)
+            {
+                controller.SetupRuningText();
+                Assert.False(close.gameObject.activeSelf);
+                Assert.True(EngineLoop.RunUntil(() =>
+                {
+                    Thread.Sleep(5);
+                    return close.gameObject.activeSelf;
+                }, 10f));
+                Assert.Equal(NLocaleSystem.GetString("popup_realm_merge_message"), label.text);
+            }
+
+            Object.Destroy(controller.gameObject);
+            Object.Destroy(close.gameObject);
+            Object.Destroy(label.gameObject);
+            EngineLoop.Step();
         }
     }
 }
