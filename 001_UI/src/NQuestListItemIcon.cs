@@ -95,6 +95,10 @@ public class NQuestListItemIcon : MonoBehaviour {
         }
 
         _isActive = false;
+        if (_resourceWaiter != null) {
+            _resourceWaiter.Stop();
+            _resourceWaiter = null;
+        }
         if (_content != null) {
             GameObject.Destroy(_content);
         }
