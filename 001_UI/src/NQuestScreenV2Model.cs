@@ -46,11 +46,14 @@ public class NQuestScreenV2Model : ViewModelBase<NQuestScreenV2Parameters>
         
         GameClient.Instance.LocalQuests.GetQuestsGroups(quests, suggestedQuests, completedQuests, ref hasActiveQuests, ref hasSuggestedQuests, ref hasCompletedQuests);
         
-        // RecommendedQuest is changed only when completed quests exist; otherwise it keeps its
-        // earlier value, which may be null.
+        // RecommendedQuest is set from the completed quests when they exist; otherwise it is null.
         if (hasCompletedQuests)
         {
             RecommendedQuest = new NQuestListItemData(completedQuests[0]);
+        }
+        else
+        {
+            RecommendedQuest = null;
         }
 
         // The list is cleared before filling, so repeated calls do not duplicate entries.
@@ -59,7 +62,7 @@ public class NQuestScreenV2Model : ViewModelBase<NQuestScreenV2Parameters>
         for (int i = 0; i < quests.Count; i++)
         {
             // The recommended quest is left out so it is not shown twice.
-            if(quests[i].Id != RecommendedQuest.Quest.Id)
+            if(RecommendedQuest == null || quests[i].Id != RecommendedQuest.Quest.Id)
                 QuestListData.Add(new NQuestListItemData(quests[i]));
         }
     }

@@ -1,5 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
+using Client.Base;
+using Client.Wrappers;
+using Core;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
@@ -40,6 +44,36 @@ namespace Tests.Shared
             Assert.Equal(25u, user.PremiumModule.Total);
             Assert.True(user.Quests.IsQuestCompleted(1));
             Assert.Equal(ErrorCode.Quest_Null, user.Run(new GetQuestRewardCmd { QuestId = 1 }).ErrorCode);
+        }
+
+        /// <summary>
+        /// The quests screen (NQuestScreenV2Model.FillQuestData) of a user whose every quest is reached, so none is left
+        /// to recommend, lists them all and recommends none.
+        /// </summary>
+        [Fact]
+        public void TheQuestsScreenListsEveryQuestWhenNoneIsLeftToRecommend()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            user.Quests.StartQuests(new[] { BuildQuest(1, 1) });
+            MainApplication.Create(null);
+            GameClient.Instance = (GameClientController)RuntimeHelpers.GetUninitializedObject(typeof(GameClientController));
+            typeof(GameClientController).GetProperty("User").SetValue(GameClient.Instance, user);
+            typeof(GameClientController).GetProperty("LocalQuests").SetValue(GameClient.Instance, new ClientLocalQuests());
+            try
+            {
+                var model = new NQuestScreenV2Model();
+                model.FillQuestData();
+
+                Assert.Null(model.RecommendedQuest);
+                Assert.Equal(new[] { 1 }, model.QuestListData.Select(q => q.Quest.Id));
+            }
+            finally
+            {
+                GameClient.Instance = null;
+                UnityEngine.Object.DestroyImmediate(MainApplication.Instance.gameObject);
+            }
         }
 
         [Fact]
