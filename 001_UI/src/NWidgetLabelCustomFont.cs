@@ -46,6 +46,7 @@ public class NWidgetLabelCustomFont : MonoBehaviour
 			_cachedCall = new CachedCall(text);
 			return;
 		}
+		_cachedCall = null;
 		// Always measure with the full font first. Otherwise a label stuck in reduced state could
 		// never switch back.
 		SetState(true, true);
