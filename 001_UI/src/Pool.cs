@@ -35,7 +35,8 @@ public sealed class Pool<T> where T : IPoolable
         for (int i = 0; i < _poolableObjects.Count; i++)
         {
             _poolableObjects[i].StateChanged -= OnStateChanged;
-            Object.Destroy(_poolableObjects[i] as Object);
+            Component component = _poolableObjects[i] as Component;
+            Object.Destroy(component != null ? component.gameObject : _poolableObjects[i] as Object);
         }
 
         _poolableObjects.Clear();
