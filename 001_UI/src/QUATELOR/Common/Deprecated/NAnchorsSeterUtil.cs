@@ -6,12 +6,11 @@ namespace QUATELOR.Common.Deprecated
     {
         public static void UnAnchor(UIRect uiRect)
         {
-            // Setting rect instead of target clears only the cached rect references; the targets
-            // stay assigned.
-            uiRect.topAnchor.rect = null;
-            uiRect.bottomAnchor.rect = null;
-            uiRect.leftAnchor.rect = null;
-            uiRect.rightAnchor.rect = null;
+            // Clearing the targets detaches every side from its anchor.
+            uiRect.topAnchor.target = null;
+            uiRect.bottomAnchor.target = null;
+            uiRect.leftAnchor.target = null;
+            uiRect.rightAnchor.target = null;
         }
 
         public static void CopyAnchors(UIRect destRect, UIRect sourceRect)
