@@ -17,6 +17,7 @@ namespace QUATELOR.Common.Deprecated
 
             // Both tweens are reset before playing, so a show started during another animation
             // still begins from hidden.
+            tweenScale.onFinished.Clear();
             tweenScale.ResetToBeginning();
             tweenAlpha.ResetToBeginning();
             tweenScale.PlayForward();
@@ -31,9 +32,9 @@ namespace QUATELOR.Common.Deprecated
             tweenScale.method = UITweener.Method.EaseInOut; tweenScale.style = UITweener.Style.Once;
             // The shrink waits for the 0.15-second fade before starting.
             tweenScale.duration = 0.2f; tweenScale.delay = 0.15f + delay;
-            // AddOnFinished adds a handler on each call, so reusing the same tween runs earlier
-            // callbacks again.
-            tweenScale.AddOnFinished(() => { if (callbackFinish != null) callbackFinish(); });
+            // SetOnFinished replaces any earlier handler, so reusing the same tween runs only this
+            // callback.
+            tweenScale.SetOnFinished(() => { if (callbackFinish != null) callbackFinish(); });
             tweenScale.to = new Vector3(0f, 0f, 0f);
             // The shrink starts from the current scale, so it stays smooth if a show animation is
             // still running.
@@ -50,8 +51,8 @@ namespace QUATELOR.Common.Deprecated
         {
             tweenPosition.method = UITweener.Method.EaseInOut; tweenPosition.style = UITweener.Style.Once;
             tweenPosition.from = from; tweenPosition.to = to; tweenPosition.duration = 0.2f;
-            // As with hiding, each call adds another finish handler to the same tween.
-            tweenPosition.AddOnFinished(() => { if (callbackFinish != null) callbackFinish(); });
+            // As with hiding, each call replaces the finish handler on the same tween.
+            tweenPosition.SetOnFinished(() => { if (callbackFinish != null) callbackFinish(); });
             tweenPosition.ResetToBeginning();
             tweenPosition.PlayForward();
         }
