@@ -60,9 +60,8 @@ namespace QUATELOR.Common.NAnimation.Animated
             }
 
             int localeIndex = (int) CurrentLocaleIndex;
-            // Only the upper bound is checked; a negative index such as -1 other than the cached
-            // start value reaches the list indexer.
-            if (AvaliableStates.Count <= localeIndex)
+            // Indices below zero or past the end of the list are rejected before the list indexer.
+            if (localeIndex < 0 || AvaliableStates.Count <= localeIndex)
             {
                 Debug.LogWarning(
                     "AnimatedLocaleIdSwitch Error: Can't set locale id beacause index \"" + localeIndex +
