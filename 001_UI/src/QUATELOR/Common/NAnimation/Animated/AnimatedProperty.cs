@@ -16,13 +16,13 @@ namespace QUATELOR.Common.NAnimation.Animated
 		public AnimatedPropertyRatio NormalizedValue;
 
 		/// <summary>
-		/// Both references are replaced with new instances here, discarding any serialized values.
+		/// Both references are created here only when missing, keeping any serialized values.
 		/// </summary>
 		private void Awake()
 		{
 			mWidget = GetComponent<UIWidget>();
-			SourcePropertyName = new AnimatedProperyReference();
-			TargetPropertyName = new AnimatedProperyReference();
+			if (SourcePropertyName == null) SourcePropertyName = new AnimatedProperyReference();
+			if (TargetPropertyName == null) TargetPropertyName = new AnimatedProperyReference();
 
 			foreach (var str in TargetPropertyName.ComponentsList)
 			{
