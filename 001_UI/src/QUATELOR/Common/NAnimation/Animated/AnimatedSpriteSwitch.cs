@@ -56,9 +56,8 @@ namespace QUATELOR.Common.NAnimation.Animated
             }
 
             _isDirty = false;
-            // Only the upper bound is checked; negative indices other than -1 reach the list
-            // indexer.
-            if (AvaliableStates.Count <= intCurrentSpriteIndex)
+            // Indices outside the list, including negative ones, are logged and skipped.
+            if (intCurrentSpriteIndex < 0 || AvaliableStates.Count <= intCurrentSpriteIndex)
             {
                 Debug.LogError("AnimatedSpriteSwitch Error: Can't set sprite because index \"" + intCurrentSpriteIndex +
                                "\" is not defined in AvaliableStates list for " + gameObject.name);
