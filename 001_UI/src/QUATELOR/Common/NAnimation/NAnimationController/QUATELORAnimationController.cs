@@ -221,13 +221,13 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 		{
 			if (!_isReady)
 				Init();
-			// With no clip parsed, ClipTags can still be null here and ContainsKey would throw.
-			return !string.IsNullOrEmpty(targetTag) && ClipTags.ContainsKey(targetTag);
+			// With no clip parsed, ClipTags can still be null here, and no state is reported.
+			return !string.IsNullOrEmpty(targetTag) && ClipTags != null && ClipTags.ContainsKey(targetTag);
 		}
 
 		public bool HasCustomTransition(string from, string to)
 		{
-			return ClipTags.ContainsKey(from + "_" + to);
+			return ClipTags != null && ClipTags.ContainsKey(from + "_" + to);
 		}
 
 		/// <summary>
@@ -282,7 +282,7 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 		{
 			if (!_isReady)
 				Init();
-			if (ClipTags.ContainsKey(targetTag))
+			if (ClipTags != null && ClipTags.ContainsKey(targetTag))
 			{
 				SetSpeed(1);
 				// Jumps within the clip currently on layer 0; the start time is normalized, which
@@ -454,8 +454,8 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 				{QUATELORAnimationClipTagType.Hidden + "_" + QUATELORAnimationClipTagType.Shown, QUATELORAnimationClipTagType.Show},
 				{QUATELORAnimationClipTagType.Shown + "_" + QUATELORAnimationClipTagType.Hidden, QUATELORAnimationClipTagType.Hide},
 
-				{QUATELORAnimationClipTagType.Active + "_" + QUATELORAnimationClipTagType.Inactive, QUATELORAnimationClipTagType.Activate},
-				{QUATELORAnimationClipTagType.Inactive + "_" + QUATELORAnimationClipTagType.Active, QUATELORAnimationClipTagType.Deactivate},
+				{QUATELORAnimationClipTagType.Active + "_" + QUATELORAnimationClipTagType.Inactive, QUATELORAnimationClipTagType.Deactivate},
+				{QUATELORAnimationClipTagType.Inactive + "_" + QUATELORAnimationClipTagType.Active, QUATELORAnimationClipTagType.Activate},
 
 				{QUATELORAnimationClipTagType.Deselected + "_" + QUATELORAnimationClipTagType.Selected, QUATELORAnimationClipTagType.Select},
 				{QUATELORAnimationClipTagType.Selected + "_" + QUATELORAnimationClipTagType.Deselected, QUATELORAnimationClipTagType.Deselect},
