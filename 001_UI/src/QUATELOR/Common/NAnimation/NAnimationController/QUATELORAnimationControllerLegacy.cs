@@ -257,6 +257,8 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 		private void OnEnterFrame()
 		{
 			cachedTime = _animation[_clipName].time;
+			if (!ClipTags.ContainsKey(CurrentState))
+				return;
 			if (DEBUG)
 				Debug.Log(String.Format("<{0}> : OnEnterFrame, Time={1} of {3}, CurrentState={2}", gameObject.name, cachedTime, CurrentState,
 				                          ClipTags[CurrentState][1]));
