@@ -163,14 +163,14 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 
 		public void SwitchState(string stateManager, string stateName, bool forceUpdate = false)
 		{
-			// Before OnEnable, only the latest request overall is kept; earlier cached requests
-			// are dropped.
+			// Before the first OnEnable, only the latest request overall is kept; earlier cached
+			// requests are dropped.
 			if (_isReady)
 				SwitchState(stateManager, Animator.StringToHash(stateName), stateName, forceUpdate);
 			else 
 			{ 
 				// need to clear all cached data if we need to store new one
-				if (CachedSetupAggregatedData != null)
+				if (CachedSetupAggregatedData != null && !_initialized)
 				{
 					CachedSetupAggregatedData.Clear();
 				}
@@ -245,11 +245,12 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 			// run switching of state manager if we have cached data 
 			if (CachedSetupAggregatedData != null)
 			{
-				foreach (var cachedData in CachedSetupAggregatedData)
+				var pendingData = CachedSetupAggregatedData.ToList();
+				CachedSetupAggregatedData.Clear();
+				foreach (var cachedData in pendingData)
 				{
 					SwitchState(cachedData.Key, cachedData.Value.ShortStateNameHash, cachedData.Value.StateName, cachedData.Value.ForceUpdate);
 				}
-				CachedSetupAggregatedData.Clear();
 			}
 		}
 
