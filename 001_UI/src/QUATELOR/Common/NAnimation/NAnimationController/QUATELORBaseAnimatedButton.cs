@@ -35,11 +35,11 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 				return;
 			}
 
-			// Kills the previous punch without completing it, so rapid taps restart the bounce
+			// Completes and kills the previous punch, so rapid taps restart the bounce
 			// instead of stacking scale offsets.
 			if (null != _scaleTweener)
 			{
-				_scaleTweener.Kill(false);
+				_scaleTweener.Kill(true);
 			}
 
 			// Punches the scale by -0.1 on x and y over 0.15 s, with 0 vibrato and 0.5 elasticity,
