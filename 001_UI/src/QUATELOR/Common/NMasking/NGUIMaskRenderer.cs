@@ -259,6 +259,11 @@ namespace QUATELOR.Common.NMasking {
 			_tex.ReadPixels(new Rect(0, 0, newRT.width, newRT.height), 0, 0, false);
 			_tex.Apply();
 
+			RenderTexture.active = null;
+			maskItem.Cam.targetTexture = null;
+			RenderTexture.ReleaseTemporary(newRT);
+			RenderTexture.ReleaseTemporary(tmpRenderTexture);
+
 			_tex.name = "MaskTex_" + maskItem.Id;
 
 			// Set mask texture for all targets using this mask
