@@ -180,13 +180,12 @@ namespace QUATELOR.Common {
 
 			UpdateRenderTarget();
 
-			// Tells the GPU the old contents need not be kept before the redraw.
-			_rt.DiscardContents();
-
 			if (Dynamic) {
 				// With TargetFrameRate 30, a redraw happens only after more than about 0.033 s
 				// since the last one.
 				if (TargetFrameRate <= 0 || Time.time - _lastTextureUpdate > 1f / TargetFrameRate) {
+					// Tells the GPU the old contents need not be kept before the redraw.
+					_rt.DiscardContents();
 					UpdateTexture();
 				}
 			}
