@@ -24,6 +24,7 @@ namespace QUATELOR.Common {
 		public List<RenderTextureData> RenderTexturesData => _renderTexturesData;
 
 		public void Activate(List<RenderTextureData> renderTexturesData) {
+			Deactivate();
 			_renderTexturesData = renderTexturesData;
 			Activate();
 		}
