@@ -251,9 +251,9 @@ namespace QUATELOR.Common
 
             if (lastDictionaryItem.Value == 0)
             {
-                // Below the first active threshold the value is truncated to int, so fractions are
-                // dropped and values above int range would overflow.
-                return negativeAsString + (int)value + numberShortingLetter;
+                // Below the first active threshold the value is truncated to long, so fractions are
+                // dropped.
+                return negativeAsString + (long)value + numberShortingLetter;
             }
 
             // K is divided by 1000 although its threshold is 10000; the other suffixes divide by
