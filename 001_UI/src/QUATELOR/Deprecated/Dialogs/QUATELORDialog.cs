@@ -129,7 +129,10 @@ namespace QUATELOR.Deprecated.Dialogs
                 _gameObjectsOpenDialogsByType.Remove(type);
                 RemoveHideAwaiter(type);
                 _gameObjectsOpenDialogs.Remove(go);
-                CurrentType = null;
+                if (_gameObjectsOpenDialogsByType.Count == 0)
+                {
+                    CurrentType = null;
+                }
                 NGUITools.Destroy(go);
 
                 if (onFinished != null)
