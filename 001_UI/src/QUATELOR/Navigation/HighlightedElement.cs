@@ -42,8 +42,8 @@ namespace QUATELOR.Navigation
         }
 
         /// <summary>
-        /// Each call adds the click and menu handlers again, so a Pause/Resume cycle leaves one
-        /// more subscription per call.
+        /// Restores the highlight and the handlers; each handler is detached before it is attached
+        /// again, so a Pause/Resume cycle leaves one subscription.
         /// </summary>
         public void Resume()
         {
@@ -68,6 +68,7 @@ namespace QUATELOR.Navigation
                     EventDelegate debugUninit = _finalStep ? 
                         new EventDelegate(UINavigationSystem.Uninit) : 
                         new EventDelegate(QUATELORSystem.Instance.NavigationSystem.GoToNextStepInSequence);
+                    buildingTarget.Button.onClick.Remove(debugUninit);
                     buildingTarget.Button.onClick.Add(debugUninit);
                 }
                 
@@ -77,6 +78,7 @@ namespace QUATELOR.Navigation
                 {
                     // Closing the building menu also advances the step, covering a click that
                     // opens the menu rather than going straight to the next screen.
+                    baseScreen.BuildingMenu.OnHidden -= QUATELORSystem.Instance.NavigationSystem.GoToNextStepInSequence;
                     baseScreen.BuildingMenu.OnHidden += QUATELORSystem.Instance.NavigationSystem.GoToNextStepInSequence;
                 }
             }
@@ -104,6 +106,7 @@ namespace QUATELOR.Navigation
                 {
                     // For a building target the step advances when its menu opens, not when the
                     // building is clicked.
+                    baseScreen.BuildingMenu.OnShown -= QUATELORSystem.Instance.NavigationSystem.GoToNextStepInSequence;
                     baseScreen.BuildingMenu.OnShown += QUATELORSystem.Instance.NavigationSystem.GoToNextStepInSequence;
                 }
             }
