@@ -86,6 +86,10 @@ namespace QUATELOR.Navigation
 					Uninit();
 					return;
 				}
+				else if (_navigationType == NavigationType.Event)
+				{
+					CreateEventRuleNavigation(_eventRuleFunctionString);
+				}
 				else
 				{
 					CreateQuestNavigation();
