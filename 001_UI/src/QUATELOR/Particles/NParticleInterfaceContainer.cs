@@ -88,7 +88,7 @@ namespace QUATELOR.Particles
             mesh.vertices = rectCorners;
             // Two triangles sharing the 0–2 diagonal cover the quad.
             mesh.triangles = new[] {
-                0, 2, 1,
+                0, 1, 2,
                 0, 2, 3
             };
             mesh.RecalculateNormals();
