@@ -120,6 +120,14 @@ namespace QUATELOR.Popups
 
         public void Init()
         {
+            if (_subsystemWrappers != null && isActiveAndEnabled)
+            {
+                foreach (var oldWrapper in _subsystemWrappers)
+                {
+                    oldWrapper.OnPopupHidden.Del(OnCurrentPopupHidden);
+                }
+            }
+
             _subsystemWrappers = new PopupSubsystemWrapper[_subsystemPrefabs.Length];
             for (var i = 0; i < _subsystemPrefabs.Length; i++)
             {
@@ -127,6 +135,11 @@ namespace QUATELOR.Popups
                 var wrapper = new PopupSubsystemWrapper();
                 wrapper.Initialize(initParams);
                 _subsystemWrappers[i] = wrapper;
+
+                if (isActiveAndEnabled)
+                {
+                    wrapper.OnPopupHidden.Subscribe(OnCurrentPopupHidden);
+                }
 
                 foreach (var type in wrapper.ApplicableNotificationTypes)
                 {
