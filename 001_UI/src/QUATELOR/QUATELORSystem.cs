@@ -331,9 +331,6 @@ namespace QUATELOR
             var startTime = Time.time;
             uLogger.Log("Showing screen " + screenType + " at " + startTime, uLogLevel.Info);
 
-            // Routes are marked not ready for the whole transition; GetRoute returns null until
-            // SetupRouting runs for the new screen.
-            IsRoutesReady = false;
             // A repeat request for the same type with equal or less detailed parameters is
             // dropped. If that type is already current, the caller gets the current screen;
             // otherwise null, so callers must handle a null result.
@@ -348,6 +345,10 @@ namespace QUATELOR
                 uLogger.Log("Skip showing " + screenType, uLogLevel.Debug, "QUATELORSystem");
                 return null;
             }
+
+            // Routes are marked not ready for the whole transition; GetRoute returns null until
+            // SetupRouting runs for the new screen.
+            IsRoutesReady = false;
 
             var baseScreen = CurrentScreen as UI.NScreens.NLocalMapScreen.BaseScreen;
             if (baseScreen != null)
@@ -879,9 +880,9 @@ namespace QUATELOR
         /// </summary>
         private QUATELORScreenHistoryItem? FindLastScreenItemInHistory()
         {
-            return _screenHistory.FirstOrDefault((screenHistoryItem) =>
+            return _screenHistory.Where((screenHistoryItem) =>
                 screenHistoryItem.Parameters == null || screenHistoryItem.Parameters.Class == AbstractScreenParameters.ScreenClass.Window
-            );
+            ).Select(screenHistoryItem => (QUATELORScreenHistoryItem?)screenHistoryItem).FirstOrDefault();
         }
 
         private void PushScreenToHistory(ScreenType screenType, AbstractScreenParameters parameters)
