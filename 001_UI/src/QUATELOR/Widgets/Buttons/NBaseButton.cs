@@ -139,6 +139,11 @@ namespace QUATELOR.Widgets.Buttons
         /// </summary>
         private bool _pressed;
 
+        /// <summary>
+        /// True while a postponed release holds the input lock.
+        /// </summary>
+        private bool _postponedReleasePending;
+
         public event Action OnPostponedClick;
 
         public event Action<State> OnStateChanged;
@@ -173,10 +178,11 @@ namespace QUATELOR.Widgets.Buttons
                 current = null;
             }
 
-            // Input stays locked until the delay elapses, so disabling the object mid-wait leaves
-            // the lock set because the coroutine stops.
-            if (OnPostponedClick != null)
+            // Input stays locked until the delay elapses; disabling the object mid-wait releases
+            // the lock in OnDisable because the coroutine stops.
+            if (OnPostponedClick != null && gameObject.activeInHierarchy)
             {
+                _postponedReleasePending = true;
                 UICamera.InputAnimationLocked = true;
                 StartCoroutine(PostponedRelease());
             }
@@ -188,6 +194,7 @@ namespace QUATELOR.Widgets.Buttons
         private IEnumerator PostponedRelease()
         {
             yield return new WaitForSeconds(PostponeClickTime);
+            _postponedReleasePending = false;
             UICamera.InputAnimationLocked = false;
             OnPostponedClick.NullCheckInvoke();
         }
@@ -344,6 +351,20 @@ namespace QUATELOR.Widgets.Buttons
         protected void OnDestroy()
         {
             _scalableContentTween?.Kill();
+        }
+
+        /// <summary>
+        /// Releases the input lock if a postponed release was pending when the object was disabled.
+        /// </summary>
+        protected override void OnDisable()
+        {
+            base.OnDisable();
+
+            if (_postponedReleasePending)
+            {
+                _postponedReleasePending = false;
+                UICamera.InputAnimationLocked = false;
+            }
         }
     }
 }
