@@ -68,9 +68,12 @@ namespace QUATELOR.Widgets
 				else
 				{
 					var sourceWidget = followComponent.Widget;
-					// Items without a folder keep their own height; the placeholder's other size
-					// comes from its anchors.
-					placeholder.SetDimensions(placeholder.width, sourceWidget.height);
+					// Items without a folder keep their own size along the scroll axis; the
+					// placeholder's other size comes from its anchors.
+					if (_scrollView.canMoveVertically)
+						placeholder.SetDimensions(placeholder.width, sourceWidget.height);
+					else
+						placeholder.SetDimensions(sourceWidget.width, placeholder.height);
 				}
 
 				followComponent.Setup(placeholder);
