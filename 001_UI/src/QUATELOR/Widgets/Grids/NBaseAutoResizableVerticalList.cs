@@ -126,9 +126,9 @@ namespace QUATELOR.Widgets.Grids
 			_items.Add(result, pathToPrefab);
 
 			// The name is the running index, which gives the alphabetic order. It resets only in
-			// Clear, and past 9 items the text order differs from the numeric one, for example
-			// "10_item" sorts before "2_item".
-			newItem.name = _index + "_item";
+			// Clear, and is zero-padded to the full width of an int so the text order matches the
+			// numeric one.
+			newItem.name = _index.ToString("D10") + "_item";
 			_index++;
 			
 			if (SidesAnchor == null)
