@@ -53,7 +53,7 @@ namespace QUATELOR.Widgets.Grids
 			}
 
 			// With _ignoreLimit the count works as one item per line, e.g. 5 items give 5 rows.
-			var itemsOnLine = _ignoreLimit ? 1 : maxPerLine;
+			var itemsOnLine = _ignoreLimit ? 1 : (maxPerLine > 0 ? maxPerLine : Mathf.Max(count, 1));
 
 			// NOTE: рассчёт ширины грида 
 			int maxHeightOfGrid = (int)cellWidth * itemsOnLine;
