@@ -56,7 +56,7 @@ namespace QUATELOR.Widgets.Grids
             for (var i = 0; i < cellsAmountWithKnownWidths; i++)
             {
                 remainingWidth -= DefinitelyExistingCellsRelativeWidths[i];
-                cellsRelativeWidths[i] = DefinitelyExistingCellsRelativeWidths[i];
+                cellsRelativeWidths[i] = DefinitelyExistingCellsRelativeWidths[i] + (i == 0 ? 0f : cellsRelativeWidths[i - 1]);
             }
 
             // Whatever width is left is split evenly among the unknown columns and accumulated.
