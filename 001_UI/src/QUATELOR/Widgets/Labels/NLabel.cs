@@ -203,10 +203,23 @@ namespace QUATELOR.Widgets.Labels
 		}
 
 		/// <summary>
-		/// Drops every style subscription on disable. They come back only through a later
-		/// ChangeStyle, so style edits while disabled and after re-enable do not redraw until the
-		/// next Setup.
+		/// Drops every style subscription on disable. They come back on enable, so style edits
+		/// after re-enable redraw the label again.
 		/// </summary>
+		protected override void OnEnable()
+		{
+			base.OnEnable();
+
+			foreach(var style in Styles)
+			{
+				if(style != null)
+				{
+					style.Changed -= OnStyleChanged;
+					style.Changed += OnStyleChanged;
+				}
+			}
+		}
+
 		protected override void OnDisable()
 		{
 			base.OnDisable();
@@ -218,7 +231,6 @@ namespace QUATELOR.Widgets.Labels
 					style.Changed -= OnStyleChanged;
 				}
 			}
-			Styles.Clear();
 		}
 
 		protected override void OnUpdate()
@@ -313,6 +325,7 @@ namespace QUATELOR.Widgets.Labels
 		public bool ShowOnlyOneValue;
 
 		string _secondValue;
+		string _secondValuePostfix;
 		ExtendedList<IBBCodeTag> _secondValueStyle;
 		ExtendedList<IBBCodeTag> _exceptionValueStyle;
 
@@ -325,6 +338,7 @@ namespace QUATELOR.Widgets.Labels
 		
 			// The double path appends postfix to the second value and passes null to the base, so
 			// the postfix shows after the second value only.
+			_secondValuePostfix = postfix;
 			_secondValue = formatHandler(secondValue) + postfix;
 
 			DataAdapterForLabelValueAnimation = DataAdapterForLabelValueAnimationDoubleType;
@@ -364,7 +378,7 @@ namespace QUATELOR.Widgets.Labels
 		public void SetSecondValue(double secondValue)
 		{
 			DataAdapterForLabelValueAnimationDoubleType.SetupSecondValue(secondValue);
-			_secondValue = DataAdapterForLabelValueAnimationDoubleType.FormatValue(secondValue);
+			_secondValue = DataAdapterForLabelValueAnimationDoubleType.FormatValue(secondValue) + _secondValuePostfix;
 			RefreshLabel();
 		}
 		
