@@ -27,7 +27,7 @@ namespace QUATELOR.Widgets
 
 		float _time;
 
-		float _animationDuration;
+		float _animationDuration = DefaultAnimationTime;
 
 		CachedCall _cachedCall;
 
@@ -164,8 +164,8 @@ namespace QUATELOR.Widgets
 				? immediately ? "Shown" : "Show"
 				: immediately ? "Hidden" : "Hide";
 			// The clips run at speed 1/duration, so clips authored one second long take
-			// _animationDuration seconds. A zero duration gives infinite speed. Setup must run
-			// first.
+			// _animationDuration seconds. A zero duration gives infinite speed. Until Setup runs,
+			// the default duration is used.
 			_animator.speed = _modifyAnimationSpeedViaDuration ? 1 / _animationDuration : 1;
 			_animator.Play(state);
 		}
