@@ -3,7 +3,7 @@ using UnityEngine;
 namespace QUATELOR.Widgets
 {
     /// <summary>
-    /// Passes each call to the base class; SetPlaceholderOverride calls base.Setup instead of the
+    /// Passes each call to the base class; SetPlaceholderOverride calls the
     /// base override.
     /// </summary>
     public class NQuestSizePositionAnimatedFollowWidgetComponent : SizePositionAnimatedFollowWidgetComponent
@@ -15,7 +15,7 @@ namespace QUATELOR.Widgets
 
         public override void SetPlaceholderOverride(UIWidget placeholderOverride)
         {
-            base.Setup(placeholderOverride);
+            base.SetPlaceholderOverride(placeholderOverride);
         }
 
         public override void ReleasePlaceholderOverride()
