@@ -496,7 +496,7 @@ namespace QUATELOR.Widgets
         /// </summary>
         protected override void OnDisable()
         {
-            var cr = panel.finalClipRegion;
+            var cr = panel.clipOffset;
 
             // save position for stretching measure
             _lastPosition = mTrans.localPosition;
@@ -512,8 +512,8 @@ namespace QUATELOR.Widgets
                 _lastPosition.x = 0f;
             }
 
-            // The Vector4 clip region narrows to its x and y, the clip centre, which is then used
-            // as a clip offset.
+            // The clip offset, with the non-scrolling axis zeroed, is later restored as the clip
+            // offset.
             _lastOffset = cr;
 
             SetScrollState(false);
@@ -859,9 +859,8 @@ namespace QUATELOR.Widgets
 
         public void SavePosition()
         {
-            // The clip region narrows to its centre x and y, which is later restored as the clip
-            // offset.
-            _cachedPositionCall = new CachedPositionCall(mTrans.localPosition, panel.finalClipRegion);
+            // The current clip offset is stored and later restored as the clip offset.
+            _cachedPositionCall = new CachedPositionCall(mTrans.localPosition, panel.clipOffset);
         }
 
         public void SavePositionSecondary(float springStrength = 8f)
