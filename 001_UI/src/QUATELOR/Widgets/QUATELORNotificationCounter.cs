@@ -70,7 +70,7 @@ namespace QUATELOR.Widgets
             // view.
             if (value == Value && _isReady) return;
             Value = value;
-            DOTween.Kill(_twCount);
+            if (_twCount != null && _twCount.IsActive()) _twCount.Kill();
            
             // Tweens are skipped when time is zero or the object is inactive, and the final state
             // is applied directly.
@@ -78,12 +78,12 @@ namespace QUATELOR.Widgets
             {
                 if (value == 0)
                 {
-                    DOTween.Kill(_twAlpha);
+                    if (_twAlpha != null && _twAlpha.IsActive()) _twAlpha.Kill();
                     _twAlpha = DOTween.To(x => { AnimatedAlpha.Alpha = x; }, AnimatedAlpha.Alpha, 0, 1).SetAutoKill();
                 }
                 else
                 {
-                    DOTween.Kill(_twAlpha);
+                    if (_twAlpha != null && _twAlpha.IsActive()) _twAlpha.Kill();
                     if (AnimatedAlpha.Alpha < 1)
                     {
                         _twAlpha = DOTween.To(x => { AnimatedAlpha.Alpha = x; }, AnimatedAlpha.Alpha, 1, 1).SetAutoKill();
