@@ -300,9 +300,9 @@ namespace QUATELOR.Widgets.Sliders
             _currentValue = (currentValue == null) ? minLimit : currentValue.Value;
             _currentValue = CalculateTargetClosetsPositionForValue(_currentValue);
             _unlimitedValue = _currentValue;
-            // Divides by Lenght without subtracting MinValue, unlike
+            // Divides by Lenght after subtracting MinValue, like
             // TargetClosetsPositionForSlider.
-            _uiSlider.value = (float) _currentValue / Lenght;
+            _uiSlider.value = (float) (_currentValue - MinValue) / Lenght;
             ForceUpdate = true;
         }
 
@@ -317,7 +317,7 @@ namespace QUATELOR.Widgets.Sliders
 
         private void RefreshSlider()
         {
-            _uiSlider.value = (float) _currentValue / Lenght;
+            _uiSlider.value = (float) (_currentValue - MinValue) / Lenght;
             OnChange(_currentValue);
             _unlimitedValue = _currentValue;
             UnlimitedValue = _currentValue;
