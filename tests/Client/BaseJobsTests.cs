@@ -5,6 +5,7 @@ using System.Linq;
 using Game.LocalMode.Behaviour.Buildings;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using QUATELOR.Widgets.WrapContent;
 using SA.Shared;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Common;
@@ -12,6 +13,7 @@ using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Protocol;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Client
@@ -110,6 +112,37 @@ namespace Tests.Client
             Assert.NotEmpty(anyTimer);
             foreach (var secondsLeft in new[] { 1, 115, 299, 301, 3599 })
                 Assert.Contains(items.Select(i => (double)i["Quantity"]).Where(q => q > secondsLeft).Min(), anyTimer);
+        }
+
+        /// <summary>
+        /// The speed-up screen (NSpeedupContextUseScreen.Setup) sets its list's MaxIndex to the last item and calls Init;
+        /// the list (NFixedWrapContent) lays its rows out one padded row apart and tells OnRenderItem which item each
+        /// row shows, which hides a row told an index past the list. With per-row paddings each row must still get its
+        /// own item, the fourth row the fourth item.
+        /// </summary>
+        [Fact]
+        public void TheSpeedUpListsPaddedRowsShowTheirOwnItems()
+        {
+            var scroll = new GameObject("_scrollView");
+            scroll.AddComponent<UIPanel>();
+            scroll.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+            var list = new GameObject("_listWrapper");
+            list.transform.SetParent(scroll.transform);
+            list.AddComponent<UIWidget>();
+            var wrapper = list.AddComponent<NFixedWrapContent>();
+            wrapper.cullContent = false;
+            wrapper.PaddingItemTop = 10;
+            wrapper.PaddingItemBot = 10;
+            for (var i = 0; i < 4; i++)
+                new GameObject("row" + i).transform.SetParent(list.transform);
+            var shown = new Dictionary<string, int>();
+            wrapper.onInitializeItem += (go, wrapIndex, realIndex) => shown[go.name] = realIndex;
+
+            wrapper.MaxIndex = 3;
+            wrapper.Init();
+
+            Assert.Equal(new[] { 0, 1, 2, 3 }, Enumerable.Range(0, 4).Select(i => shown["row" + i]));
+            UnityEngine.Object.DestroyImmediate(scroll);
         }
     }
 }

@@ -92,7 +92,7 @@ namespace QUATELOR.Widgets.WrapContent {
             Widget.UpdateAnchors();
             var offSet = PaddingBot + PaddingTop;
             var l = Widget.leftAnchor.absolute;
-            var r = Widget.leftAnchor.absolute;
+            var r = Widget.rightAnchor.absolute;
             Widget.UpdateAnchors();
             // The height is (maxIndex + 1) * itemWithPaddingsSize + PaddingTop + PaddingBot, and
             // the bottom edge sits that far below the local y. With maxIndex 9, rows of 115 and
@@ -103,7 +103,7 @@ namespace QUATELOR.Widgets.WrapContent {
                             ( maxIndex + 1 ) * itemWithPaddingsSize + offSet );
 
             Widget.leftAnchor.absolute = l;
-            Widget.leftAnchor.absolute = r;
+            Widget.rightAnchor.absolute = r;
             Widget.UpdateAnchors();
         }
 
@@ -127,9 +127,9 @@ namespace QUATELOR.Widgets.WrapContent {
             // from the panel centre is moved by ext, the full span, so it reappears at the
             // opposite end.
             var childPosition = itemWithPaddingsSize * mChildren.Count * 0.5f;
-            // The vertical threshold subtracts the per-row paddings, so the vertical path compares
-            // distances against a smaller value than childPosition.
-            var paddedChildPosition = childPosition - mChildren.Count * ( PaddingItemTop + PaddingItemBot );
+            // The vertical threshold equals childPosition, since the per-row paddings are already
+            // part of itemWithPaddingsSize.
+            var paddedChildPosition = childPosition;
             var panelWorldCorners = mPanel.worldCorners;
             var widgetWorldCorners = Widget.worldCorners;
             for ( int i = 0; i < 4; ++i ) {
@@ -211,7 +211,7 @@ namespace QUATELOR.Widgets.WrapContent {
                         Vector3 pos = t.localPosition;
                         pos.y += ext;
                         distance = pos.y - center.y;
-                        int realIndex = -Mathf.RoundToInt( pos.y / itemSize );
+                        int realIndex = -Mathf.RoundToInt( ( pos.y - _offsetY + PaddingTop + PaddingItemTop ) / itemWithPaddingsSize );
                         if ( minIndex <= realIndex && realIndex <= maxIndex ) {
                             t.localPosition = pos;
                             UpdateItem( t, i );
@@ -224,7 +224,7 @@ namespace QUATELOR.Widgets.WrapContent {
                         Vector3 pos = t.localPosition;
                         pos.y -= ext;
                         distance = pos.y - center.y;
-                        int realIndex = -Mathf.RoundToInt( pos.y / itemSize );
+                        int realIndex = -Mathf.RoundToInt( ( pos.y - _offsetY + PaddingTop + PaddingItemTop ) / itemWithPaddingsSize );
                         if ( minIndex <= realIndex && realIndex <= maxIndex ) {
                             t.localPosition = pos;
                             UpdateItem( t, i );
@@ -261,7 +261,7 @@ namespace QUATELOR.Widgets.WrapContent {
             // Rows run down into negative y, so the rounded position is negated to give a
             // non-negative data index.
             int realIndex = mScroll.movement == UIScrollView.Movement.Vertical
-                                ? Mathf.RoundToInt( item.localPosition.y / itemSize )
+                                ? Mathf.RoundToInt( ( item.localPosition.y - _offsetY + PaddingTop + PaddingItemTop ) / itemWithPaddingsSize )
                                 : Mathf.RoundToInt( item.localPosition.x / itemSize );
 
             InvokeOnInitializeItem( item.gameObject, index, -realIndex );
