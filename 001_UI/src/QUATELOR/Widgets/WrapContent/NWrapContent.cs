@@ -515,7 +515,7 @@ namespace QUATELOR.Widgets.WrapContent
                 Transform t = mChildren[i];
 
                 if (mHorizontal)
-                    t.localPosition = new Vector3(i * ItemWithPaddingsSize - PaddingItemTopOrLeft + PaddingTopOrLeft, AnchorTopOrLeft, 0);
+                    t.localPosition = new Vector3(i * ItemWithPaddingsSize + PaddingItemTopOrLeft + PaddingTopOrLeft, AnchorTopOrLeft, 0);
                 else
                     t.localPosition = new Vector3(AnchorTopOrLeft, -(i * ItemWithPaddingsSize + PaddingItemTopOrLeft) - PaddingTopOrLeft, 0);
 
