@@ -81,8 +81,15 @@ namespace QUATELOR.Widgets.WrapContent
 
             float currentSourceTime = 0;
             // Each active child gets an equal slot of the total time. With no active child,
-            // nothing starts, so completion never fires and IsPlaying stays true.
-            float totalSourceTime = totalAnimationTime / _transforms.Count(q => q.gameObject.activeSelf);
+            // nothing starts, so completion fires at once.
+            int activeCount = _transforms.Count(q => q.gameObject.activeSelf);
+            if (activeCount == 0)
+            {
+                IsPlaying = false;
+                onComplete.NullCheckInvoke();
+                return;
+            }
+            float totalSourceTime = totalAnimationTime / activeCount;
             foreach (Transform eachTransform in _transforms)
             {
                 if (!eachTransform.gameObject.activeSelf)
