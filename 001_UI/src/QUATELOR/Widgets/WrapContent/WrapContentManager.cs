@@ -41,10 +41,14 @@ namespace QUATELOR.Widgets.WrapContent
         
         /// <summary>
         /// Maps the unbounded realIndex onto the list so it loops. With 5 items, 7 maps to 2, -1 to
-        /// 4, -5 to 0 and -6 to 4. The list must not be empty, because modulo by zero throws.
+        /// 4, -5 to 0 and -6 to 4. While the list is empty, entries are left as they are.
         /// </summary>
         private void OnInitializeItem(GameObject go, int wrapIndex, int realIndex)
         {
+            if (_items.Count == 0)
+            {
+                return;
+            }
             int itemIndex;
             if (realIndex < 0)
             {
