@@ -96,12 +96,11 @@ public class RateUsSubScreenCall : MonoBehaviour
     #region Destruction
 
     /// <summary>
-    /// Handlers are removed only when rating was completed, so after other destroys the static
-    /// triggers keep referencing this component.
+    /// Handlers are removed whenever this component is destroyed while still subscribed.
     /// </summary>
     private void OnDestroy()
     {
-        if (_rateUsSubScreenCompleted)
+        if (_subscribed)
             UnSubscribe();
     }
 
@@ -111,6 +110,7 @@ public class RateUsSubScreenCall : MonoBehaviour
         RateUsSubScreenDeclineEvent.Del(RateUsSubScreenDeclineEventHandler);
         RateUsSubScreenCompleteEvent.Del(RateUsSubScreenCompleteEventHandler);
         RewardCenterScreenCloseEvent.Del(RewardCenterScreenCloseEventHandler);
+        _subscribed = false;
     }
 
     #endregion
