@@ -154,6 +154,8 @@ public class ResourcesAwaiter
 			// from static methods have a null Target and are skipped.
 			if(_externalCallback?.Target != null && _callbackOwner != null)	
 				_externalCallback?.Invoke(_currentResource);
+			else
+				(_currentResource as IDisposable)?.Dispose();
 			Stop();
 		}
 
