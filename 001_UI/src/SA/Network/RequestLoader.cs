@@ -62,6 +62,7 @@ namespace SA.Network
 			// Reusing a loader disposes the previous request and cancels any pending delayed
 			// start.
 			Close();
+			_rawData = string.Empty;
 
 			_loader = request;
 			_loader.OnDone += LoaderOnDone;
