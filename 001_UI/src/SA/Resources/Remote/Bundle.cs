@@ -69,8 +69,8 @@ namespace SA.Resources.Remote
         {
             if (_bundle == null)
             {
-                // A new request is made only while no loader exists; repeat calls just fire the
-                // pending loaded callback.
+                // A new request is made only while no loader exists; repeat calls fire the
+                // pending loaded callback once the AssetBundle exists.
                 WebRequestBase webrequest = WebRequestFactory.Instance.CreateBundleRequest(Url, -1);
                 _bundle = new BundleLoader(string.Format("bundle {0}", Name));
                 _bundle.Complete += LoaderOnComplete;
@@ -80,7 +80,7 @@ namespace SA.Resources.Remote
             }
             else
             {
-                if (_onBundleLoaded != null)
+                if (_onBundleLoaded != null && _bundle.AssetBundle != null)
                 {
                     _onBundleLoaded(Name);
                     _onBundleLoaded = null;
