@@ -170,7 +170,11 @@ namespace SA.Shared.Presentation
             if (!_inited) Init();
             if (!fxLayer)
             {
-                if (HashToIndex.ContainsKey(hash)) return HashToIndex[hash];
+                if (HashToIndex.ContainsKey(hash))
+                {
+                    Occupied[HashToIndex[hash]] = true;
+                    return HashToIndex[hash];
+                }
                 
                 for (int i = 0; i < Occupied.Length; i++)
                 {
