@@ -73,6 +73,7 @@ public class TrailElementEventPoint : MonoBehaviour, IWidgetPoolable
 	public void Play(Vector3 from, Vector3 to, Action<TrailElementEventPoint> action = null)
 	{
 		_wayBuilt = false;
+		isFreeFly = false;
 		_matIndex = Shader.PropertyToID("_DiffTex");
 		_matIndex2 = Shader.PropertyToID("_NormalTex");
 		transform.position = from;
