@@ -54,9 +54,12 @@ namespace UI.NParticles
             }
             // Index 8 is read from amPosition and amScale and from the child list, so each needs
             // at least 9 entries.
-            if (attentionMarkerTarget.amPosition != null) 
+            if (attentionMarkerTarget.amPosition != null && attentionMarkerTarget.amPosition.Length > 8
+                && attentionMarkerTarget.amScale != null && attentionMarkerTarget.amScale.Length > 8)
+            {
                 MeshFiltered.GetComponent<Transform>().position = attentionMarkerTarget.amPosition[8];
-            MeshFiltered.GetComponent<Transform>().localScale = attentionMarkerTarget.amScale[8];
+                MeshFiltered.GetComponent<Transform>().localScale = attentionMarkerTarget.amScale[8];
+            }
             CachedMesh = MarkerTransform.GetChild(8).GetComponentInChildren<MeshFilter>(true).mesh;
             RefreshMesh();
 
