@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
+using Client.Base;
 using SA.Common.SharedProviders;
 using SA.Shared.Client;
 using SA.Shared.Client.Context;
@@ -17,6 +19,7 @@ using SA.Shared.Logic.Storable.Reports.Flight;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
 using SA.Shared.Logic.Storable.UserLogic;
+using UI.NPopups;
 using Xunit;
 
 namespace Tests.Shared
@@ -115,6 +118,43 @@ namespace Tests.Shared
                 timelines.RunUntil(timelines.Running.Max(t => t.StopTime));
             Assert.Empty(user.Flights.Flights);
             Assert.Equal(2, planet.Fleet.GetUnitCount("Fighter"));
+        }
+
+        /// <summary>
+        /// The battle popup (UIPopupSystem.CreateBattleResultPopup) shows the power that the user's side
+        /// lost: the report keeps it as a negative difference, the popup as a positive loss.
+        /// </summary>
+        [Fact]
+        public void ADefeatsPopupShowsThePowerTheAttackerLost()
+        {
+            using var timelines = new TestTimelines();
+            var user = UserWithEnemy(timelines, 4);
+            var report = Fight(user, Attack(user, timelines, 2), 50);
+            // The game server fights with the user's power (the stand-in gives Combatant user.Power), which
+            // holds at least the power of the fleet that flew; the test user keeps no power of its own.
+            report.Attacker.UserPowerBeforeBattle = user.Power + report.Attacker.ShipUnitsPower;
+            Assert.Equal(BattleReport.ResultType.Defeat, report.Result);
+            Assert.True(report.Attacker.UserPowerDif < 0);
+            new ClientGameParams { UserScoreRangsList = new List<ClientGameParams.UserScoreRangInfo>
+            {
+                new ClientGameParams.UserScoreRangInfo { MinValue = -1, MaxValue = 100000, Rangs = UserScoreRangs.Blue },
+                new ClientGameParams.UserScoreRangInfo { MinValue = 99999, MaxValue = long.MaxValue, Rangs = UserScoreRangs.Silver },
+            } };
+            GameClient.Instance = (GameClientController)RuntimeHelpers.GetUninitializedObject(typeof(GameClientController));
+            try
+            {
+                typeof(GameClientController).GetProperty("User").SetValue(GameClient.Instance, user);
+
+                var popup = new BattleResultNotificationPopupModel(report);
+
+                Assert.False(popup.IsVictory);
+                Assert.True(popup.HasLosses);
+                Assert.Equal(-report.Attacker.UserPowerDif, popup.BattlePowerLoss);
+            }
+            finally
+            {
+                GameClient.Instance = null;
+            }
         }
 
         [Fact]

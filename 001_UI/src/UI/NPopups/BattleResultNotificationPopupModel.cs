@@ -59,7 +59,7 @@ namespace UI.NPopups
             // Report.Defender otherwise, whatever the local variable is called.
             BattlePowerAfterBattle = enemy.GetPower() + enemy.UserPowerDif;
             RankAfterBattle = UserHelper.GetRang(BattlePowerAfterBattle);
-            BattlePowerLoss = enemy.UserPowerDif;
+            BattlePowerLoss = -enemy.UserPowerDif;
 
             if (IsVictory)
             {
