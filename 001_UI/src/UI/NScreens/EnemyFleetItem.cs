@@ -190,7 +190,7 @@ namespace UI.NScreens
 
             return new TooltipUnitInfoParams
             {
-                UnitId = EntityParams.Id,
+                UnitId = _entityInfo.Id,
                 Count = _entityInfo.Value,
                 AttackBoost = attackBoost,
                 AttackTechBonus = attackTechBonus,
