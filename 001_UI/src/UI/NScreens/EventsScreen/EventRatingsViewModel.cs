@@ -46,7 +46,7 @@ namespace UI.NScreens.EventsScreen
 
 		public bool IsCorporate => EventModelSource.IsCorporate;
 		public bool ContainsMyPosition => EventModelSource.MyRatingsIndex >= 0;
-		public bool ContainsTopPosition => RatingListData.Count <= 0 || RatingListData[0].IsTop3;
+		public bool ContainsTopPosition => RatingListData.Count <= 0 || (RatingListData[0] != null && RatingListData[0].IsTop3);
 		public bool HasEventPoints => EventModelSource.RankingInfo != null && EventModelSource.RankingInfo.Points > 0;
 		/// <summary>
 		/// The source index counts only real entries. Adding _indexMineOffset turns it into an
@@ -185,7 +185,7 @@ namespace UI.NScreens.EventsScreen
 				}
 				item.OnClicked.Del(OnRatingItemClicked);
 				item.OnIconClicked.Del(OnRatingItemIconClicked);
-				item.OnIconClicked.Del(OnRatingItemInfoClicked);
+				item.OnInfoClicked.Del(OnRatingItemInfoClicked);
 			}
 		}
 
