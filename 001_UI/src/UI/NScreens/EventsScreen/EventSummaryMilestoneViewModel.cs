@@ -76,7 +76,8 @@ namespace UI.NScreens.EventsScreen
             // meaningful result.
             PointsRequired = ActualMilestone != null ? ActualMilestone.PointsCount : -1;
 
-            var prevMilestoneCount = MilestoneIndex > 0 ? milestones[MilestoneIndex - 1].PointsCount : 0;
+            var prevMilestoneIndex = MilestoneIndex < milestones.Count() ? MilestoneIndex - 1 : MilestoneIndex - 2;
+            var prevMilestoneCount = prevMilestoneIndex >= 0 ? milestones[prevMilestoneIndex].PointsCount : 0;
             ProgressMade = (float) (PointsAcquired - prevMilestoneCount) / (PointsRequired - prevMilestoneCount);
             EventParams = EventModelSource.Params;
         }
