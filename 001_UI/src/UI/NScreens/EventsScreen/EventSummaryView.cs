@@ -581,12 +581,12 @@ namespace UI.NScreens.EventsScreen
             {
                 // particular case of current
                 var timeToFinish = ViewModel.TimeTillFinish;
-                this._timeTillStartLabel.text = TimeFormatHelper.ApplyFormatTime(timeToFinish, NFormatHelperEnums.ValueFormatTime.Process);
+                this._timeTillFinishLabel.text = TimeFormatHelper.ApplyFormatTime(timeToFinish, NFormatHelperEnums.ValueFormatTime.Process);
                 return;
             }
 
             var timeToStart = ViewModel.TimeTillStart;
-            this._timeTillFinishLabel.text = TimeFormatHelper.ApplyFormatTime(timeToStart, NFormatHelperEnums.ValueFormatTime.Process);
+            this._timeTillStartLabel.text = TimeFormatHelper.ApplyFormatTime(timeToStart, NFormatHelperEnums.ValueFormatTime.Process);
         }
 
         private void EventClicked()
