@@ -126,7 +126,7 @@ namespace UI.NScreens
             // Squaring the progress keeps labels nearly transparent early in the unfold, e.g.
             // progress 0.5 gives alpha 0.25.
             _activeLabel.alpha = value * value;
-            _inactiveLabel.alpha = value * value;
+            _inactiveLabel.alpha = (1f - value) * (1f - value);
             _widget.width = Mathf.RoundToInt(Mathf.Lerp(_inactiveWidth, _activeWidth, value));
             // Anchored widgets are refreshed on every step so they follow the width change during
             // the tween.
