@@ -24,8 +24,9 @@ namespace UI.NScreens
 
 		public void PlayAt(Vector3 position, bool isBackground)
 		{
-			// _target is not cleared, so a target set earlier still pulls the effect back to that
+			// _target is cleared, so a target set earlier no longer pulls the effect back to that
 			// target on the next Update.
+			_target = null;
 			transform.position = position;
 			Play(isBackground);
 		}
