@@ -136,6 +136,8 @@ namespace UI.NScreens.LeagueGetRewardSubScreen
             // Unsubscribing here stops an opening that finishes late from playing details on a
             // closed screen.
             _chestTexture.ChestOpened -= OnChestOpened;
+            _rewardList.ItemsCollected -= OnItemsCollected;
+            _rewardList.ItemsDeployed -= OnItemsDeployed;
             _chestTexture.Dispose();
             _markTexture.Dispose();
 
