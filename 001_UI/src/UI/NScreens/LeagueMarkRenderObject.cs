@@ -64,9 +64,9 @@ namespace UI.NScreens
 
             if (_markListener != null)
             {
-                // A multicast delegate is added by value, so handlers subscribed to this object's
-                // event after Start are not forwarded.
-                _markListener.LeagueTransitionCompleted += LeagueTransitionCompleted;
+                // The event is read at invocation time, so handlers subscribed to this object's
+                // event after Start are also forwarded.
+                _markListener.LeagueTransitionCompleted += league => LeagueTransitionCompleted(league);
             }
         }
 
