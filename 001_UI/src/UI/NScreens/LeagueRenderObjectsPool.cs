@@ -60,7 +60,7 @@ namespace UI.NScreens
         private void ReleasePrevRenderObject(UITexture target)
         {
             //release anyone currently using this texture
-            var prevObject = _markRenderObjects.Values.FirstOrDefault(m => m.RenderTexture.uiTexture == target);
+            var prevObject = _markRenderObjects.Values.Concat(_chestRenderObjects.Values).FirstOrDefault(m => m.RenderTexture.uiTexture == target);
 
             if (prevObject != null)
             {
