@@ -111,7 +111,10 @@ namespace UI.NScreens.LeagueRewardScreen
 					select new LeagueItemRewardInfo(i) into i
 					select (LeagueRewardInfo)i);
 			}
-			_items = new List<RewardItemFxContainer>();
+			if (_items == null)
+			{
+				_items = new List<RewardItemFxContainer>();
+			}
 			DisableItems();
 			CreateRewardItems(list);
 			// Height follows the reward count, so it must be set after the list is built.
