@@ -41,8 +41,9 @@ namespace UI.NScreens.LeagueScreen
             }
             _chestRenderObject.RenderTexture.uiTexture = _chestTexture;
             _chestRenderObject.RenderTexture.manualUpdate = manualUpdate;
-            // Repeated Setup on the same instance adds the handler again and ChestOpened is then
-            // raised once per subscription.
+            // Repeated Setup on the same instance keeps a single handler, so ChestOpened is
+            // raised once per opening.
+            _chestRenderObject.ChestOpened -= OnChestOpened;
             _chestRenderObject.ChestOpened += OnChestOpened;
         }
 
