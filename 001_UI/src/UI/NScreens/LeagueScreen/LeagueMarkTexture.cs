@@ -52,14 +52,19 @@ namespace UI.NScreens.LeagueScreen
 
             // Removing before adding prevents a duplicate handler when Setup runs again on the
             // same render object.
-            _renderObject.LeagueTransitionCompleted -= LeagueTransitionCompleted;
-            _renderObject.LeagueTransitionCompleted += LeagueTransitionCompleted;
+            _renderObject.LeagueTransitionCompleted -= OnRenderObjectTransitionCompleted;
+            _renderObject.LeagueTransitionCompleted += OnRenderObjectTransitionCompleted;
 
             _renderObject.RenderTexture.uiTexture = _targetTexture;
             _renderObject.Setup(leagueLevel);
 
             // Makes NGUI re-register the widget so the new texture is drawn.
             GetComponent<UIWidget>().ParentHasChanged();
+        }
+
+        private void OnRenderObjectTransitionCompleted(int league)
+        {
+            LeagueTransitionCompleted?.Invoke(league);
         }
 
         public void PlayTransition(LeagueLevel leagueLevel)
