@@ -31,6 +31,7 @@ namespace UI.NScreens.LeagueScreen.Widgets
                     _levelWidget.gameObject.SetActive(false);
                     _shipLabel.gameObject.SetActive(false);
                     _playerNameLabel.enabled = false;
+                    _nameLabel.text = ViewParams.Value.UserName;
                     _corpFlag.gameObject.SetActive(true);
                     // Assumes a corporation entry always has a CorporationFlag; an empty flag
                     // throws on Value.
