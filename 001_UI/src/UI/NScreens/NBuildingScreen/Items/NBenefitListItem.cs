@@ -156,7 +156,14 @@ namespace UI.NScreens.NBuildingScreen.Items
             // changed; either way no diff is appended.
             if (!prevValue.Equals(default(T)) && !prevValue.Equals(value))
             {
-                var diffString = GetDiffString(type, buffedValue, prevBuffedValue, valueType);
+                // A percentage change is the same with or without the buff, so integer currency
+                // values keep their own type and reach the percentage branch.
+                bool isPercentDiff = (typeof(T) == typeof(long) || typeof(T) == typeof(int)) &&
+                                     valueType != ValueType.Time && valueType != ValueType.VolumeUnit &&
+                                     valueType != ValueType.Number;
+                var diffString = isPercentDiff
+                                 ? GetDiffString(type, value, prevValue, valueType)
+                                 : GetDiffString(type, buffedValue, prevBuffedValue, valueType);
                 sb.Append(diffString);
             }
 
