@@ -141,13 +141,13 @@ namespace UI.NScreens.NBuildingScreen
                                     buildingIsActuallyInSpecialized = BuffsHelper.IsAnyBuffsOfTypeIsActive(GameParameters.BoostTypes.Resource_ReservAll);
                                 }
 
-                                // currentBoostsJson is indexed directly, so a current level
-                                // without the same boost key throws KeyNotFoundException.
+                                // A current level without the same boost key gives a previous
+                                // value of 0.
                                 PrepareBenefit(titlePair.ElementAt(0), resources.GetValue(resType), string.Empty,
                                     nextLvlParams.Level,
                                     // previousValue isn't null only when current level isn't 1.
                                     // In this case we have to show a diff between values on different levels
-                                    previousValue: currentLvlParams != null ? ((Resources) currentBoostsJson[benefit.Value]).GetValue(resType) : 0,
+                                    previousValue: currentLvlParams != null && currentBoostsJson.TryGetValue(boostType, out var prevBoost) ? ((Resources) prevBoost).GetValue(resType) : 0,
                                     forNextLevel: forNextLevel, buffBonusValue, buildingIsActuallyInSpecialized);
                             }
                         }
@@ -159,7 +159,7 @@ namespace UI.NScreens.NBuildingScreen
                             nextLvlParams.Level,
                             // previousValue isn't null only when current level isn't 1.
                             // In this case we have to show a diff between values on different levels
-                            previousValue: currentLvlParams != null ? currentBoostsJson[boostType] : null,
+                            previousValue: currentLvlParams != null && currentBoostsJson.TryGetValue(boostType, out var prevValue) ? prevValue : null,
                             forNextLevel: forNextLevel, buffBonusValue, buildingIsActuallyInSpecialized);
                     }
                 }
