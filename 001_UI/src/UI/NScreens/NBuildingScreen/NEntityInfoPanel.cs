@@ -89,12 +89,11 @@ namespace UI.NScreens.NBuildingScreen
         }
 
         /// <summary>
-        /// Reloads only when the prefab name changes; the force argument is not consulted, so the
-        /// same name never triggers a reload.
+        /// Reloads when the prefab name changes, or for the same name when force is set.
         /// </summary>
         void SetRenderObject(string objectName, bool force = false)
         {
-            if (_renderObjectName != objectName)
+            if (force || _renderObjectName != objectName)
             {
                
                 _renderObjectName = objectName;
