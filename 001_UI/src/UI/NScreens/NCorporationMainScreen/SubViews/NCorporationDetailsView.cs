@@ -96,7 +96,7 @@ namespace UI.NScreens.NCorporationMainScreen.SubViews {
 				// The arrow is flipped by 180 degrees only when it is not already at the target
 				// angle, so calling this again on every update never makes it swing back and
 				// forth.
-				if(System.Math.Abs(IncomeSprite.transform.rotation.eulerAngles.z-270)>Mathf.Epsilon) {
+				if(System.Math.Abs(Mathf.DeltaAngle(IncomeSprite.transform.rotation.eulerAngles.z, 270))>90f) {
 					IncomeSprite.transform.Rotate(new Vector3(0,0,180));
 				}
 
@@ -105,7 +105,7 @@ namespace UI.NScreens.NCorporationMainScreen.SubViews {
 			else if(corporationIncome<0) {
 				pref = "-";
 
-				if(System.Math.Abs(IncomeSprite.transform.rotation.eulerAngles.z-90)>Mathf.Epsilon) {
+				if(System.Math.Abs(Mathf.DeltaAngle(IncomeSprite.transform.rotation.eulerAngles.z, 90))>90f) {
 					IncomeSprite.transform.Rotate(new Vector3(0,0,180));
 				}
 
