@@ -171,7 +171,7 @@ namespace UI.NScreens.NCorporationMainScreen.SubViews {
 			}
 
 			var assets = myInfo.Assets;
-			_canRequest = myMemberInfo.CanRequestSalary;
+			_canRequest = myMemberInfo != null && myMemberInfo.CanRequestSalary;
 			
 			// The closure keeps this assets object and reads the shared clock on each call, so the
 			// countdown changes without new events.
@@ -188,9 +188,9 @@ namespace UI.NScreens.NCorporationMainScreen.SubViews {
 					if(uLogger.CanSendLog()) {
 					uLogger.Log("Received salary with result " + result.Success);
 					}
-					// On failure the pending flag stays set, and Update then keeps the chest in
-					// the waiting state.
+					// On failure the pending flag is cleared, so another claim can be made.
 					if(!result.Success) {
+						_chestIsOpening = false;
 						return;
 					}
 					var target = transform ?? QUATELORSystem.Instance.MenuWidget.CorporationButton.transform;
