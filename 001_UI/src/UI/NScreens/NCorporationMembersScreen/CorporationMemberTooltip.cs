@@ -49,8 +49,11 @@ namespace UI.NScreens.NCorporationMembersScreen
             // progress fill.
             _progressWidth = ProgressSpriteBack.width;
             _toolTipSprite = GetComponent<UISprite>();
-            // When Awake runs before Init, _member is still unset when SetProgress is called here.
-            SetProgress();
+            // When Awake runs before Init, _member is still unset, so Init sets the progress instead.
+            if (_member != null)
+            {
+                SetProgress();
+            }
         }
 
         public void Init(CorporationMemberFullViewModel member)
