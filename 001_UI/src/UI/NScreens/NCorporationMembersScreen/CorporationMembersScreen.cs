@@ -133,6 +133,7 @@ namespace UI.NScreens.NCorporationMembersScreen
             // Content is cleared before the handlers are removed. Release on each expander returns
             // its rows to the pool before the pool itself is destroyed.
             ClearContent();
+            _lastContentUpdateTime = null;
             _corporationClientWarnings.MemberJoinedTheCorporationEvent -= OnCorporationJoined;
             _corporationClientWarnings.MemberTierChangedEvent -= OnMemberTierChanged;
             _corporationClientWarnings.MemberLeftTheCorporationEvent -= OnMemberLeftCorporation;
