@@ -22,6 +22,9 @@ namespace UI.NScreens.NFleetConstructionScreen.Items
 
         private RapidFire _rapidFireParams;
         private TooltipVisibilityController _visibilityController;
+        private bool _frameSizeStored;
+        private int _frameWidth;
+        private int _frameHeight;
 
         public event Action<UIWidget, RapidFire> ShowTooltip = (w, p) => { };
         public event Action HideTooltip = () => { };
@@ -41,8 +44,14 @@ namespace UI.NScreens.NFleetConstructionScreen.Items
             _labelBottom.text = percent + "%";
             // The widget size is read before the sprite is swapped, so the original frame size
             // bounds the new icon.
-            var spriteWidth = _sprite.width;
-            var spriteHeight = _sprite.height;
+            if (!_frameSizeStored)
+            {
+                _frameWidth = _sprite.width;
+                _frameHeight = _sprite.height;
+                _frameSizeStored = true;
+            }
+            var spriteWidth = _frameWidth;
+            var spriteHeight = _frameHeight;
             _sprite.spriteName = IconsHelper.GetUnitSpriteName(GameParams.Instance.GetUnitParams(rapidFireParams.Id));
             var atlasSprite = _sprite.GetAtlasSprite();
             if (atlasSprite != null)
