@@ -419,6 +419,8 @@ namespace UI.NScreens.NFleetSendScreen
                 return;
             }
 
+            _lastReport = report;
+
             foreach (Transform child in _againstNTable.GetChildList())
             {
                 NSendFleetScreenPredictionBonusItems bonusItemScript =
@@ -432,7 +434,8 @@ namespace UI.NScreens.NFleetSendScreen
                 EspionageReport espionageReport = (EspionageReport)report;
                 // Only the report's Ships are checked here. Defence units are not, although the
                 // rows are first built from ships and defence units together.
-                bonusItemScript.UpdateIsInReportState(espionageReport.Ships.Any(z => z.Id == bonusItemScript.Params.Id));
+                bonusItemScript.UpdateIsInReportState(espionageReport.Ships != null &&
+                    espionageReport.Ships.Any(z => z.Id == bonusItemScript.Params.Id));
             }
 
             CheckPowers();
