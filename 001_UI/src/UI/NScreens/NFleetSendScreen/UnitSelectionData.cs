@@ -26,7 +26,7 @@ MaxCount = maxCount;
 Count = count;
 // Rounds the share up to whole percent, so 1 of 3 gives 0.34; a MaxCount of zero yields NaN or
 // infinity rather than throwing.
-Percentage = System.Math.Ceiling((double) Count / MaxCount * 100) / 100;
+Percentage = System.Math.Ceiling((double) Count * 100 / MaxCount) / 100;
 }
 
 public int MaxCount { get; private set; }
