@@ -98,6 +98,7 @@ namespace UI.NScreens.NGlobalMapScreen
             PlanetId planetId = line.Flight.HomePlanetId;
 
             var entity = GameClient.Instance.UserGalaxy.GetEntity(planetId);
+            _popup.Value.WantsToShow = entity == null;
             if (entity != null)
                 _popup.Value.Setup(line, entity, instantly);
 
@@ -169,6 +170,10 @@ namespace UI.NScreens.NGlobalMapScreen
             // is hidden or cleared.
             if(GameClient.Instance.TutorialSystem.WasGlobalMapInputDisabled)
                 return false;
+            if (_currentRequest != null)
+                _currentRequest.Stop();
+            if (_popup != null && _popup.NotNull)
+                _popup.Value.WantsToShow = false;
             
             _cachedPlanetId = null;
             
