@@ -166,6 +166,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
             if (_cachedGalaxyEntity != null)
             {
                 _modeModel.ModeController.LabelsVisibilityController.ShowLabel(_cachedGalaxyEntity.Id);
+                Unsubscribe();
             }
 
             _cachedGalaxyEntity = entity;
@@ -208,9 +209,8 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
 
                     _shownEntity = Entity.Planet;
                     _planetVisuals.Setup(_modeModel, planetInfo.Static, planet);
-                    // Subscribed on every Setup. The matching unsubscribe only happens in
-                    // Unsubscribe when the popup hides, so switching planets while shown keeps
-                    // earlier handlers attached.
+                    // Subscribed on every Setup. Unsubscribe removes it when the popup hides or
+                    // switches to another entity.
                     planet.OnDefeatedTimeChanged += OnDefeatedTimeChanged;
 
                     if (planet.BelongsToCurrentUser())
@@ -234,6 +234,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
 
             _modeModel.ModeController.LabelsVisibilityController.HideLabel(entity.Id);
 
+            _buttonAddBookmark.gameObject.SetActive(true);
             _buttonAddBookmark.onClick.AddIfNotPresent(OnButtonAddBookmark);
             BookmarkEvents.OnBookmarkAdded.Subscribe(OnBookmarkAdded);
 
@@ -415,7 +416,7 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
 
             // A non-instant hide of an already hidden popup would replay the hide animation, so it
             // is skipped.
-            if (!isShown && !IsShown && !instantly)
+            if (!isShown && !_isShown && !instantly)
             {
                 return;
             }
