@@ -92,8 +92,9 @@ namespace UI.NScreens.NHyperBunker.Views
 
             UpdateWidget();
 
-            // Copies the formatted count into the input field, so it may contain comma separators.
-            _labelInput.value = _labelValue.text;
+            // Copies the formatted count into the input field without its comma separators, so the
+            // input handler parses it back to the same count.
+            _labelInput.value = _labelValue.text.Replace(",", "");
 
             if (!IsShown)
             {
