@@ -54,11 +54,11 @@ namespace UI.NScreens.NLocalMapScreen
                     break;
                 yield return new WaitForSeconds(0.05f);
             }
+            // Set first because RefreshHelpshiftNotifier does nothing until it is true; the call
+            // below therefore reads the count on the first run too.
+            _initialized = true;
             RefreshHelpshiftNotifier();
             Subscribe();
-            // Set last because RefreshHelpshiftNotifier does nothing until it is true; the call
-            // above therefore has no effect on the first run.
-            _initialized = true;
         }
 
         private bool _firstShowMergeButton = true;
@@ -76,7 +76,7 @@ namespace UI.NScreens.NLocalMapScreen
             logger += "_needShowMergeButton=" + _needShowMergeButton + ";";
             // The merge check runs once per widget lifetime; afterwards only _needShowMergeButton
             // decides visibility.
-            if (_firstShowMergeButton && GameClient.Instance.User.IsMerged &&
+            if (_firstShowMergeButton && GameClient.Instance != null && GameClient.Instance.User.IsMerged &&
                 GameClient.Instance.User.MergeBreakingNewsSeen == false)
             {
                 _needShowMergeButton = true;
