@@ -322,16 +322,16 @@ namespace UI.NScreens.NLocalMapScreen
 		#region Unsubscribe
 
 		/// <summary>
-		/// Does nothing when there is no target, leaving subscriptions and
-		/// _subscribedToQuestAddedEvent as they are.
+		/// Skips the target handlers when there is no target; the other subscriptions are
+		/// always removed.
 		/// </summary>
 		private void Unsubscribe()
 		{
-            if (_target == null)
-                return;
-
-			_target.OnFinish -= Finished;
-			_target.OnRewarded -= Rewarded;
+            if (_target != null)
+            {
+				_target.OnFinish -= Finished;
+				_target.OnRewarded -= Rewarded;
+            }
 
 			var controller = GameClient.Instance;
 			if (controller != null)
