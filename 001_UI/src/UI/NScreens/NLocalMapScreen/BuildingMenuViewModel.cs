@@ -216,6 +216,10 @@ namespace UI.NScreens.NLocalMapScreen
 			
 			// Clearing the process makes IsConstructionInProgress false and the instant cost 0.
 			ConstructionProcess = null;
+			uint cost = InstantCost;
+			InstantCost = GetInstantCost();
+			if (cost > 0 && InstantCost == 0)
+				TimelineFinishTypeChanged();
 			OnStateChanged.SafeInvoke();
 		}
 
