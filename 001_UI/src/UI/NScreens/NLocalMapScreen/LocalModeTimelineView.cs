@@ -161,6 +161,9 @@ namespace UI.NScreens.NLocalMapScreen
         /// </summary>
         private bool AvailableForFree()
         {
+            if(ViewModel.HasTimelineBeenCompleted)
+                return false;
+
             if(ViewModel.ProcessType == BuildingUIHelper.ProcessType.Construction)
             {
                 // Remaining seconds are rounded up, so 4.2 s is checked as 5 s and a job is never
