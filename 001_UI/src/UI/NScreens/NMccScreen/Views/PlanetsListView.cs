@@ -40,18 +40,27 @@ namespace UI.NScreens.NMccScreen.Views
 
 			// Scrolls back to the start before items are added.
 			_scroll.SetDragAmount(0f, 0f, false);
+			ClearPlanetItems();
 			UpdateView();
 			UpdatePlanetSelecting();
 		}
 
 		private void Update()
 		{
-			// Runs on every frame the property is set, and each UpdateView call creates and
-			// appends another item.
-			if (UserPlanet != null)
+			// Runs on every frame the property is set, and builds the item only while none exists.
+			if (UserPlanet != null && _planetItems.Count == 0)
 			{
 				UpdateView();
 			}
+		}
+
+		private void ClearPlanetItems()
+		{
+			foreach (PlanetItem planetItem in _planetItems)
+			{
+				UnityEngine.Object.Destroy(planetItem.gameObject);
+			}
+			_planetItems.Clear();
 		}
 
 		private void UpdateView()
