@@ -34,7 +34,11 @@ namespace UI.NScreens.NMccScreen.Widgets
             }
 
             //Выбор текущего активной цели привязки
-            var target = _anchorTargets.First(t => t != null && t.activeSelf);
+            var target = _anchorTargets.FirstOrDefault(t => t != null && t.activeSelf);
+            if (target == null)
+            {
+                return;
+            }
 
             // Without force, re-anchoring is skipped while the same target stays active; callers
             // pass true when the target's size changed.
