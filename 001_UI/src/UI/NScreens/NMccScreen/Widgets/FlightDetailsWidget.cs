@@ -57,6 +57,8 @@ namespace UI.NScreens.NMccScreen.Widgets
         [SerializeField]
         private UISprite _targetLabelSprite;
 
+        private IFlight _currentFlight;
+
         #region UI Methods
 
         public void OnMapClick()
@@ -100,6 +102,7 @@ namespace UI.NScreens.NMccScreen.Widgets
             // cleared on deactivate and on disable.
             QUATELOR.QUATELORSystem.Instance.HeaderWidget.BackDelegate = new EventDelegate(BackToFleetsList);
 
+            _currentFlight = ViewParams.Value;
             _fleetFlightDetails.SetActive(!ViewModel.IsRallyFlight);
             _rallyFlightDetails.SetActive(ViewModel.IsRallyFlight);
 
@@ -163,6 +166,7 @@ namespace UI.NScreens.NMccScreen.Widgets
                 _flightItem.Deactivate(false);
             }
 
+            _currentFlight = flight;
             _flightItem.Activate(new ViewParams<IFlight>(flight), false);
             _flightBoosts.Setup(ViewModel.Buffs);
         }
@@ -177,8 +181,8 @@ namespace UI.NScreens.NMccScreen.Widgets
         private void OnFlightStatusUpdated()
         {
             UpdateShipsList();
-            // ViewParams.Value is the flight passed at activation, not the reinited one.
-            UpdateFlightItem(ViewParams.Value);
+            // _currentFlight is the latest flight, including a reinited one.
+            UpdateFlightItem(_currentFlight);
         }
 
         private void OnReturnFlightClicked(SA.Shared.Logic.Modules.UserLogic.Flights.Flight flight)
