@@ -120,6 +120,7 @@ namespace UI.NScreens.NMccScreen.Widgets
         {
             _targetFlag.Setup(ViewModel.TargetInfo, ViewModel.IsFriendlyFlight);
             _targetInfo.Setup(ViewModel.TargetInfo, null);
+            _targetAvatar.SetActive(ViewModel.ShowTargetAvatar);
         }
 
         /// <summary>
