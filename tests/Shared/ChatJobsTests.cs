@@ -1,13 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Client.Helpers;
 using Client.Wrappers.Messenger;
 using Comfort.Common;
+using QUATELOR.Widgets.WrapContent;
 using SA.Messenger.Client;
 using SA.Messenger.Models;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UI.NScreens.NMessengerScreen.MessengerChat;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Shared
@@ -107,6 +110,40 @@ namespace Tests.Shared
             Assert.Equal(new PlanetId((short)14, (short)-3), parsed.PlanetId);
             Assert.Equal(2, parsed.OwnerUserId);
             Assert.Equal(ChatListController.MessageType.Incoming, ChatHelper.GetMessageType(From(Friend, LinkMessage.LinkPrefix), 1));
+        }
+
+        /// <summary>
+        /// Older messages pulled into an open chat (ChatController.OnHistoryMessagesLoaded: Setup with fromHistory)
+        /// go in front of the ones shown, and the list's wrapper still reaches the newest message.
+        /// </summary>
+        [Fact]
+        public void OlderMessagesPulledIntoAnOpenChatKeepItsNewestMessageInTheList()
+        {
+            var list = new GameObject("chat").AddComponent<ChatListController>();
+            var wrapper = new GameObject("wrapContent").AddComponent<NVarWrapContent>();
+            void Set(string name, object value) =>
+                typeof(ChatListController).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(list, value);
+            Set("_wrapper", wrapper);
+            foreach (var label in new[] { "_incomingLabelExample", "_outgoingLabelExample", "_nickLabelExample", "_timeLabelExample" })
+                Set(label, new GameObject(label).AddComponent<UILabel>());
+            foreach (var size in new[] { "_maxIncomingTextSize", "_maxOutgoingTextSize" })
+            {
+                var widget = new GameObject(size).AddComponent<UIWidget>();
+                widget.width = 400;
+                Set(size, widget);
+            }
+            var now = DateTime.UtcNow;
+            ChatListController.Message Row(string text, int minutesAgo) => new ChatListController.Message
+            {
+                Hash = text, Type = ChatListController.MessageType.Incoming, Nick = "Second",
+                DateTime = now.AddMinutes(-minutesAgo), MessageText = text
+            };
+
+            list.Setup(new List<ChatListController.Message> { Row("fourth", 2), Row("fifth", 1) });
+            list.Setup(new List<ChatListController.Message> { Row("first", 5), Row("second", 4), Row("third", 3) }, true);
+
+            // "fifth", the newest, is the fifth row of the merged list.
+            Assert.InRange(4, wrapper.minIndex, wrapper.maxIndex);
         }
     }
 }

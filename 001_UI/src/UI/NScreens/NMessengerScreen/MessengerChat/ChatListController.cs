@@ -84,9 +84,9 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat
             // calls while enabled add the handler more than once.
             _wrapper.onInitializeItem += OnInitializeItem;
             _wrapper.minIndex = 0;
-            // Set from the incoming batch, not the merged _messages, so after a history merge
-            // indices past it are never requested.
-            _wrapper.maxIndex = messages.Count;
+            // Set from the merged _messages, so after a history merge every message index can be
+            // requested.
+            _wrapper.maxIndex = _messages.Count;
 
             _wrapper.SetChildrensPosition(_widgetHeights);
             _wrapper.SetChildrensPosition(_widgetHeights);
