@@ -60,6 +60,7 @@ namespace UI.NScreens.NPromoScreen
 				if (_instantiatedItems.Count > index)
 				{
 					item = _instantiatedItems[index];
+					item.gameObject.SetActive(true);
 				}
 				else
 				{
