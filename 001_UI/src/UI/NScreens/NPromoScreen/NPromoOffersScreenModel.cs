@@ -85,6 +85,7 @@ namespace UI.NScreens.NPromoScreen
 				// removes every existing model and adds all new ones.
 				if (!promoModels.Contains(offerModel))
 				{
+					offerModel.Uninit();
 					_offerModels.Remove(offerModel);
 				}
 			}
