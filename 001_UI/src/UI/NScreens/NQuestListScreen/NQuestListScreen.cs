@@ -39,8 +39,8 @@ namespace UI.NScreens.NQuestListScreen
 		private List<QuestItemInfo> _questItemsInfo = new List<QuestItemInfo>();
 		private Transform _listItemPrototype;
         /// <summary>
-        /// Keys are item views and values are the quest each was first created with; later reuse
-        /// does not update the value.
+        /// Keys are item views and values are the quest each was last set up with through AddItem;
+        /// reuse updates the value.
         /// </summary>
         private readonly Dictionary<NQuestListSwitchItem, UserQuest> _items = new Dictionary<NQuestListSwitchItem, UserQuest>();
 		
@@ -67,8 +67,7 @@ namespace UI.NScreens.NQuestListScreen
 		protected override void SetupRouting()
 		{
 			base.SetupRouting();
-			// Tutorial buttons are bound from the stored quest, so a reused view can carry an
-			// outdated quest id here.
+			// Tutorial buttons are bound from the stored quest of each view.
 			foreach (var kvp in _items.Where(kvp => kvp.Key != null && kvp.Value != null))
 			{
 				if (kvp.Key.CompletedItem.isActiveAndEnabled)
@@ -296,6 +295,7 @@ namespace UI.NScreens.NQuestListScreen
 	        else
 	        {
 		        switcher = _items.ElementAt(currentItemIndex).Key;
+		        _items[switcher] = userQuest;
 		        widgetObject = switcher.transform;
 	        }
 	         var isHeader = widgetObject.GetComponent<NTableDepricatedIgnoreTag>();
