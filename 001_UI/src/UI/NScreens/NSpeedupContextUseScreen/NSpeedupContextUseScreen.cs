@@ -323,11 +323,11 @@ namespace UI.NScreens.NSpeedupContextUseScreen
             {
                 return;
             }
-            InventoryHelper.UseItem(data.Params, result => OnItemUsedResult(result, data, item, fromInventory),
-                _cachedScreenParameters.Target);
-
             // Blocks ScreenUpdate until the use result arrives and its animation runs.
             _progressBar.IsAnimating = true;
+
+            InventoryHelper.UseItem(data.Params, result => OnItemUsedResult(result, data, item, fromInventory),
+                _cachedScreenParameters.Target);
         }
 
         private void ShowPowerEffect()
@@ -348,6 +348,7 @@ namespace UI.NScreens.NSpeedupContextUseScreen
         {
             if (!isSuccess)
             {
+                _progressBar.IsAnimating = false;
                 return;
             }
 
