@@ -94,18 +94,19 @@ namespace UI.NScreens.NTechnologiesScreen.Items
         }
 
         /// <summary>
-        /// _isSubscribed is checked but never set here, so the guard never skips, and repeated
-        /// calls add duplicate handlers unless Unsubscribe ran first.
+        /// _isSubscribed is set here and cleared by Unsubscribe, so repeated calls do not add
+        /// duplicate handlers.
         /// </summary>
         private void Subscribe()
         {
-            if (_isSubscribed)
+            if (_isSubscribed || Model == null)
             {
                 return;
             }
 
             Model.OnResearchApplied += ResearchApplyComplete;
             Model.OnResearchCompleted += ResearchComplete;
+            _isSubscribed = true;
         }
         
         private void ResearchApplyComplete(User user, IList<Research> researchesList)
@@ -129,6 +130,7 @@ namespace UI.NScreens.NTechnologiesScreen.Items
                 Model.OnResearchApplied -= ResearchApplyComplete;
                 Model.OnResearchCompleted -= ResearchComplete;
             }
+            _isSubscribed = false;
         }
 
         private void OnEnable()
