@@ -107,9 +107,8 @@ namespace UI.NScreens.NTechnologiesScreen
                 case QUATELORScreen.ShowType.BackFromSubscreen:
                 case QUATELORScreen.ShowType.Back:
 
-                    // A null TechId is not caught here and goes on to GetTechCellPosition; only an
-                    // empty string falls back to the focus index.
-                    if (_screenParameters == null || _screenParameters.TechId == string.Empty)
+                    // A null or empty TechId falls back to the focus index.
+                    if (_screenParameters == null || string.IsNullOrEmpty(_screenParameters.TechId))
                     {
                         _wrapContent.CenterOn(_model.FocusIndex, true);
                     }
