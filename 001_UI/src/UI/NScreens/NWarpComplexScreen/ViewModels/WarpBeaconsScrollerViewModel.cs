@@ -160,9 +160,9 @@ using QUATELOR.Common.BaseMVVM;
             }
 
             int count = this.WarpBeaconCellViewModels.Count;
-            // The start index is count - 1. With 3 cells and 5 entries it removes indices 2 and 3
-            // and keeps index 4.
-            this.WarpBeaconCellContentViewModelParams.RemoveRange(count - 1, this.WarpBeaconCellContentViewModelParams.Count - count);
+            // The start index is count. With 3 cells and 5 entries it removes indices 3 and 4
+            // and keeps indices 0 to 2.
+            this.WarpBeaconCellContentViewModelParams.RemoveRange(count, this.WarpBeaconCellContentViewModelParams.Count - count);
         }
 
         /// <summary>
