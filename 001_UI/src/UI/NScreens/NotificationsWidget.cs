@@ -28,6 +28,7 @@ namespace UI.NScreens
         [SerializeField]
         private List<NotificationSwitchItem> _switchItems;
         private bool _inited;
+        private bool _handlersAdded;
 
         private void Setup()
         {
@@ -38,17 +39,23 @@ namespace UI.NScreens
                 // Each item stands for one flag of the push type bitmask.
                 bool allowed = pushSettings.AllowedPushes.HasFlag(item.NotificationType);
                 item.Toggle.Value = allowed;
+                if (_handlersAdded)
+                    continue;
                 // Copied into a local so each handler reports its own item.
                 NotificationSwitchItem innerItem = item;
                 item.Toggle.ValueChanged += () => StatisticsHelper.SendUiAction(innerItem.NotificationType, innerItem.Toggle.Value);
             }
 
             _powerSlider.SetPower(pushSettings.MinEnemyPower);
-            _powerSlider.ValueChanged += () => StatisticsHelper.SendMinPowerSet(_powerSlider.Value);
-            // Handlers are attached before the values are set, so loading the stored popup values
-            // also reports them to analytics.
-            _battlePopupsItem.ValueChanged += OnBattlePopupsValueChanged;
-            _eventPopupsItem.ValueChanged += OnEventPopupsValueChanged;
+            if (!_handlersAdded)
+            {
+                _powerSlider.ValueChanged += () => StatisticsHelper.SendMinPowerSet(_powerSlider.Value);
+                // Handlers are attached before the values are set, so loading the stored popup values
+                // also reports them to analytics.
+                _battlePopupsItem.ValueChanged += OnBattlePopupsValueChanged;
+                _eventPopupsItem.ValueChanged += OnEventPopupsValueChanged;
+                _handlersAdded = true;
+            }
             
             _battlePopupsItem.Value = MainApplication.Instance.Preferences.ShowBattlePopups;
             _eventPopupsItem.Value = MainApplication.Instance.Preferences.ShowEventPopups;
