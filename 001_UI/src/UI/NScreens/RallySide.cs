@@ -128,9 +128,9 @@ namespace UI.NScreens
 
             if (IsAlly)
             {
-                // Allies pick the first user after ordering by ascending FlightTime; enemies
+                // Allies pick the first user after ordering by descending FlightTime; enemies
                 // simply take the first occupied slot.
-                SlowestUser = Slots.Where(s => s.User != null).OrderBy(s => s.User.FlightTime).Select(s => s.User).FirstOrDefault();
+                SlowestUser = Slots.Where(s => s.User != null).OrderByDescending(s => s.User.FlightTime).Select(s => s.User).FirstOrDefault();
             }
             else
             {
