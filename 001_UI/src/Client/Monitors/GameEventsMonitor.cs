@@ -110,10 +110,10 @@ namespace Client.Monitors
 
     protected override void Unsubscribe()
     {
-      // Without a user context there is nothing to detach from, so the early return skips every
-      // source at once. Handlers attached while the context existed are not removed here.
-      if (User == null
-          || User.Context == null)
+      // The sources come from the logic context, as in Subscribe, so only a missing logic context
+      // skips the teardown; a missing user context does not.
+      if (GameClientController == null
+          || GameClientController.LogicContext == null)
       {
         return;
       }
