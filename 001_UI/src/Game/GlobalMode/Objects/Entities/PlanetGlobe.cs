@@ -140,6 +140,14 @@ namespace Game.GlobalMode.Objects.Entities
             }
         }
 
+        private void OnDestroy()
+        {
+            if (GameClient.Instance != null && GameClient.Instance.UserGalaxy != null && GameClient.Instance.User != null)
+            {
+                Unsubscribe();
+            }
+        }
+
         /// <summary>
         /// Both shield and destroyed visuals are revalidated because the destroyed effect also
         /// depends on shield state.
