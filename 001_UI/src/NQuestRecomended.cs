@@ -45,11 +45,13 @@ public class NQuestRecomended : MonoBehaviour
     
     /// <summary>
     /// Setup skips the rebuild when the same quest id is passed again, so reward items are not
-    /// destroyed and re-created without need.
+    /// destroyed and re-created without need. Without a recommended quest (null) the panel is
+    /// hidden until one is set up again.
     /// </summary>
     public void Setup(IQuestListItemData itemData)
     {
-        if(_model != null && _model.Quest.Id == itemData.Quest.Id)
+        gameObject.SetActive(itemData != null);
+        if(itemData == null || _model != null && _model.Quest.Id == itemData.Quest.Id)
             return;
         
         _model = itemData;
