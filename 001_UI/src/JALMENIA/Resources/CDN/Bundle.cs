@@ -93,7 +93,7 @@ namespace SA.Resources.CDN
 
         /// <summary>
         /// Delay is measured from the current Time.time. If a task already exists, only the pending
-        /// loaded-callbacks fire, once.
+        /// loaded-callbacks fire, once, and only when its package is already downloaded.
         /// </summary>
         private void CreateRequest(float delay)
         {
@@ -111,7 +111,7 @@ namespace SA.Resources.CDN
             }
             else
             {
-                if (_onBundleLoaded != null)
+                if (_onBundleLoaded != null && _bundle.Loader.AssetBundle != null)
                 {
                     _onBundleLoaded(Name);
                     _onBundleLoaded = null;
