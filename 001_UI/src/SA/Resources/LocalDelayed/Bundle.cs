@@ -27,7 +27,7 @@ namespace SA.Resources.LocalDelayed
         protected override void LoadBundle()
         {
             // The timer doubles as the loaded-once flag: a second call only fires the pending
-            // loaded callback.
+            // loaded callback, once the timer has fired.
             if (_loadTimer == null)
             {
                 _loadTimer = Timer.Create(2f, LoaderOnComplete, false);
@@ -35,7 +35,7 @@ namespace SA.Resources.LocalDelayed
             }
             else
             {
-                if (_onBundleLoaded != null)
+                if (_onBundleLoaded != null && _loaded)
                 {
                     _onBundleLoaded(Name);
                     _onBundleLoaded = null;
