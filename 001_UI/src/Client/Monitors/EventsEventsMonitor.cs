@@ -94,19 +94,6 @@ namespace Client.Monitors
                 EventWarnings.OnEventsChangedDrastically.Del(EventsDrasticallyChanged);
                 EventWarnings.OnEventsLoaded.Del(EventsLoaded);
             }
-
-            // A missing user context ends the method here, so the user warning block below is
-            // skipped in that case; the handlers captured at subscribe were already detached above.
-            if (User == null || User.Context == null)
-                return;
-
-            if (UserWarnings != null)
-            {
-                UserWarnings.PowerValueChanged -= PowerValueChanged;
-                UserWarnings.OnUserLeagueChanged -= UserLeagueChanged;
-                UserWarnings.OnCorporationLeagueChanged -= CorporationLeagueChanged;
-                UserWarnings.OnCorporationPowerChanged -= CorporationPowerChanged;
-            }
         }
 
         private void CorporationPowerChanged(long oldValue, long value)
