@@ -24,6 +24,7 @@ namespace UI.NScreens
         private int _currentRating;
         private int _currentSingleRating;
         private int _currentWidgetIndex;
+        private bool _allRatingsSubmitted;
 
         public event Action<int> SubmitRating = rating => { };
         public event Action<int> SubmitAllRatings = rating => { };
@@ -106,6 +107,9 @@ namespace UI.NScreens
 
         private void OnSubmitResult()
         {
+            if (_allRatingsSubmitted)
+                return;
+
             // Every answer adds to the running total, and the total is never cleared here, so it
             // must only be read at the last question.
             _currentRating += _currentSingleRating;
@@ -114,6 +118,7 @@ namespace UI.NScreens
             // for that answer.
             if (_currentWidgetIndex == _questionWidgets.Length - 1)
             {
+                _allRatingsSubmitted = true;
                 SubmitAllRatings(_currentRating);
             }
             else
