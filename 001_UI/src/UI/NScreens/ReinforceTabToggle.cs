@@ -101,7 +101,7 @@ namespace UI.NScreens
         private void UpdateToggle(bool instant)
         {
             if (instant)
-                TweenHandler(_tweenProgress);
+                TweenHandler(_value ? 1f : 0f);
             else    
                 PlayTween();
         }
