@@ -186,10 +186,9 @@ namespace UI.NScreens
 
 		public long ApplyTo(long value, BoostTypes bonusType, string entityId)
 		{
-			// Only tech bonuses are used here. The bonus is truncated to a whole number before
-			// multiplying, so 0.5 makes the result 0.
+			// Only tech bonuses are used here. The boosted value is truncated toward zero.
 			var bonus = GetBonus(bonusType, entityId, _unitTechBonuses, _globalTechBonuses);
-			var result = value * (long)bonus;
+			var result = (long)(value + value * bonus);
 			return result;
 		}
 	}
