@@ -1,9 +1,13 @@
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Client.Base;
 using Client.Wrappers;
 using SA.Shared.Client;
 using SA.Shared.Client.Context;
 using SA.Shared.Client.NoticeSystem;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Parameters;
 using SA.Shared.Logic.Storable.Reports;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
@@ -84,6 +88,39 @@ namespace Tests.Shared
             store.MarkAsRead(warning, ClientReportStatus.Read);
             store.MarkAsRead(pirates, ClientReportStatus.Read);
             Assert.Equal(0, store.GetTotalUnreadCount());
+        }
+
+        /// <summary>
+        /// The report screen keeps its power block: a battle in which the user defended shows the user's turrets; the
+        /// spy report opened next has no battle, so no turret block shows.
+        /// </summary>
+        [Fact]
+        public void ASpyReportOpenedAfterADefenceShowsNoTurrets()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            new LeaguesParams { UserLeagues = new UserLeagueParam[0], CorporationLeagues = new LeagueParam[0] };
+            GameClient.Instance = (GameClientController)RuntimeHelpers.GetUninitializedObject(typeof(GameClientController));
+            typeof(GameClientController).GetProperty("User", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(GameClient.Instance, user);
+            try
+            {
+                var power = new ReportPowerViewModel();
+                power.Initialize();
+                var defence = new BattleReport { Attacker = { UserId = 2, Type = BattleReport.OpponentType.Player },
+                    Defender = { UserId = user.Id, PlanetId = user.Planets.Planet.Id, Type = BattleReport.OpponentType.Player } };
+                power.Activate(new ReportViewParams(new BattleReportViewInfo(defence), null));
+                Assert.True(power.ShowUserTurrets);
+                power.Deactivate();
+
+                var spied = new EspionageReport { InitiatorParticipant = new UserParticipantInfo(), OpponentParticipant = new UserParticipantInfo() };
+                power.Activate(new ReportViewParams(new EspionageReportViewInfo(spied), null));
+                Assert.False(power.ShowUserTurrets);
+            }
+            finally
+            {
+                GameClient.Instance = null;
+            }
         }
     }
 }

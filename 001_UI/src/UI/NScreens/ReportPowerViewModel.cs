@@ -41,8 +41,11 @@ namespace UI.NScreens {
         protected override void OnActivated() {
             base.OnActivated();
             
-            // For non-battle reports turrets and warp stay hidden, as all flags keep their false
-            // default.
+            // For non-battle reports turrets and warp stay hidden, as all flags are reset to false
+            // here.
+            ShowUserTurrets = false;
+            ShowEnemyTurrets = false;
+            CanWarpUnits = false;
             if (!ViewParams.ReportInfo.IsBattleReport) return;
 
             // Only the defender's turrets fought, so the side that was attacked shows them.
