@@ -47,7 +47,7 @@ namespace UI.NScreens
 		{
 			get
 			{
-				return Model.GetHistoryReports(CurrentReport).Count;
+				return Model == null ? 0 : Model.GetHistoryReports(CurrentReport).Count;
 			}
 		}
 
@@ -219,6 +219,8 @@ namespace UI.NScreens
 				_categoryModel = _reportsModel.GetReportsCategoryModel(ReportCategoryTab.Players);
 			else if (withNpc)
 				_categoryModel = _reportsModel.GetReportsCategoryModel(ReportCategoryTab.Npc);
+			else
+				_categoryModel = null;
 
 			if (_categoryModel != null)
 				_categoryModel.ReportAdded += OnReportAdded;
