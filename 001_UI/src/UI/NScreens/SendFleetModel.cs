@@ -227,8 +227,8 @@ namespace UI.NScreens
             var lowest = ActiveSelection.ToList();
 
             UnitInfo slowest = null;
-            // With a single active type, no slowest unit is set and SlowestUnit stays null.
-            if (lowest.Count > 1)
+            // With no active type, no slowest unit is set and SlowestUnit stays null.
+            if (lowest.Count > 0)
             {
                 // Orders by speed after the BattleSpeed bonus, and on a tie picks the type with
                 // the larger Units value.
