@@ -194,7 +194,7 @@ namespace UI.NScreens
 
         public void OnViewReportButtonPressed()
         {
-            if (_lastReport == null)
+            if (_lastReport.Value == null)
             {
                 return;
             }
