@@ -300,6 +300,7 @@ namespace UI.NScreens
             // maximum of 0.
             if (_maxCount == 0)
             {
+                _limitByVolume = 0;
                 Hide();
             }
             
