@@ -222,8 +222,10 @@ namespace UI.NScreens.ShipyardScreen
         private void TryApplyCompleteProductions()
         {
             var unitProductionBuildings = GameClient.Instance.PlanetProvider.UserPlanet.UnitProductionBuildings;
-            // Only the building type this screen was opened for is checked; this reads ViewParams
-            // without a null check, unlike Enter.
+            // Only the building type this screen was opened for is checked; without ViewParams there
+            // is no building type, so nothing is checked.
+            if (ViewParams == null)
+                return;
             var readyProduction = unitProductionBuildings.GetCompleteProduction(ViewParams.Specialization).Data;
             if (readyProduction != null)
             {
