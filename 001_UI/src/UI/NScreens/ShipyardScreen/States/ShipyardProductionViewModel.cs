@@ -282,7 +282,7 @@ namespace UI.NScreens.ShipyardScreen.States
 
                 // Clamped to at least 1 even when resources cover none, but never above the queue
                 // limit, so a zero queue gives 0.
-                count = Mathf.Clamp(maxUnitCount, 1, volumeLimit);
+                count = Math.Min(Math.Max(maxUnitCount, 1), volumeLimit);
                 if (IsDefenceUnit)
                 {
                     var limitByWh = UserPlanetHelper.GetDefenceBuildLimitByVolume(UnitParams.Units);
