@@ -73,6 +73,8 @@ namespace UI.NScreens.ShipyardScreen.Widgets
                 {
                     _slider.CurrentValue++;
                 }
+
+                OnButtonPressed.Publish(true);
             }
         }
         
