@@ -41,14 +41,15 @@ namespace UI.NScreens
         }
         
         /// <summary>
-        /// When the user has the technology and game parameters also hold a level 1 entry, both
-        /// calls run and the technologies screen is opened twice.
+        /// When the user has the technology, the technologies screen opens with the owned entry;
+        /// otherwise it opens with the level 1 entry from game parameters, if there is one.
         /// </summary>
         private void OnClick()
         {
             if (_techParams != null)
             {
                 ShowUIScreen.ShowTechnologiesScreen(_techParams.Id);
+                return;
             }
 
             var techs = SA.Shared.Logic.Parameters.GameParameters.GameParams.Instance.Technologies.FirstOrDefault(t => t.Key == _techId);
