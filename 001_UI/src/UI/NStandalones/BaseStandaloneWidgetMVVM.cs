@@ -44,7 +44,10 @@ namespace UI.NStandalones
 
         public override void Dispose()
         {
-            View.Deinitialize();
+            if (View != null)
+            {
+                View.Deinitialize();
+            }
 
             base.Dispose();
         }
