@@ -283,7 +283,7 @@ namespace UI.NStandalones
             var currentUser = gameClient?.User;
 
             // Only corporation members get a badge. It is a flag, 1 or 0, not a salary amount.
-            if (CorporationButton?.NotificationCounter != null && gameClient != null && currentUser != null && currentUser.Corporations.InCorporation)
+            if (CorporationButton?.NotificationCounter != null && gameClient != null && gameClient.CorporationSystem != null && currentUser != null && currentUser.Corporations.InCorporation)
             {
                 var corporationSystem = gameClient.CorporationSystem;
                 var memberInfo = corporationSystem.GetCurrentMemberInfo();
