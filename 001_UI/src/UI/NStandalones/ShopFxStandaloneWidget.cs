@@ -20,7 +20,7 @@ namespace UI.NStandalones
 
         static ShopFxStandaloneWidget()
         {
-            Name = nameof(RewardStandaloneWidget);
+            Name = nameof(ShopFxStandaloneWidget);
         }
 
         public override void Show(StandaloneWidgetParams widgetParams)
