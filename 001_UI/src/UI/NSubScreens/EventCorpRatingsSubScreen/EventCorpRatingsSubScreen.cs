@@ -152,6 +152,15 @@ namespace UI.NSubScreens.EventCorpRatingsSubScreen
                 return;
             }
 
+            foreach (var itemData in ItemsData)
+            {
+                itemData.OnClicked.Del(RatingItemClicked);
+                itemData.OnIconClicked.Del(RatingItemIconClicked);
+                itemData.OnInfoClicked.Del(RatingItemInfoClicked);
+            }
+            ItemsData.Clear();
+            _itemsDataPool.ReleaseUsedItems();
+
             if (EventModelSource.RatingsForCorporationEventMembers != null)
             {
                 foreach (DailyEventUser dailyEventUser in EventModelSource.RatingsForCorporationEventMembers)
