@@ -22,8 +22,8 @@ namespace UI.NSubScreens.NCorporationRegionSelectionSubScreen
         [SerializeField] private NCorporationRegionList _regionsList;
 
         /// <summary>
-        /// Begins as the enum's default and changes only when a row is picked, so OK without a pick
-        /// reports that default.
+        /// Set to the previously selected region on activation and changed when a row is picked, so OK
+        /// without a pick reports the previous region.
         /// </summary>
         private Regions _selectedRegion;
 
@@ -42,6 +42,7 @@ namespace UI.NSubScreens.NCorporationRegionSelectionSubScreen
             {
                 return;
             }
+            _selectedRegion = CorporationRegions.PreviouslySelectedRegions;
             foreach (Regions region in regions)
             {
                 // One row per value of Regions; only the one equal to PreviouslySelectedRegions
