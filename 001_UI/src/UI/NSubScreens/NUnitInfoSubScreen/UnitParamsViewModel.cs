@@ -125,9 +125,9 @@ namespace UI.NSubScreens.NUnitInfoSubScreen
             UnitsBoost = 0;
 
             Capacity = Bonuses.ApplyBonusTo(unitParams.Capacity, BoostTypes.Cargo, unitParams.Id);
-            // The capacity boost reads the FlightSpeed buff, while the capacity value itself uses
-            // the Cargo bonus.
-            CapacityBoost = ConvertBoostValueToDelta(Buffs.NGetBuff(BoostTypes.FlightSpeed, unitParams.Id, DefaultBoostValue));
+            // The capacity boost reads the Cargo buff, matching the Cargo bonus used for the
+            // capacity value itself.
+            CapacityBoost = ConvertBoostValueToDelta(Buffs.NGetBuff(BoostTypes.Cargo, unitParams.Id, DefaultBoostValue));
         }
 
         /// <summary>
