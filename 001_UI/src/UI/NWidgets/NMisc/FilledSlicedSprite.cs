@@ -26,8 +26,8 @@ namespace UI.NWidgets.NMisc
             var v4 = mWidth * fillAmount;
              
             // Each t is how much of one column is covered: left border, centre, right border. A
-            // zero-width border divides by zero here.
-            float[] t = new float[]{Mathf.Clamp01(v4 / v1), Mathf.Clamp01((v4 - v1) / v2), Mathf.Clamp01((v4 - v1 - v2) / v3)};
+            // zero-width column counts as uncovered.
+            float[] t = new float[]{Coverage(v4, v1), Coverage(v4 - v1, v2), Coverage(v4 - v1 - v2, v3)};
 
             mTempPos[0].x = v.x;
             mTempPos[0].y = v.y;
@@ -81,6 +81,11 @@ namespace UI.NWidgets.NMisc
                     cols.Add(col);
                 }
             }
+        }
+
+        private static float Coverage(float filled, float size)
+        {
+            return size != 0f ? Mathf.Clamp01(filled / size) : 0f;
         }
     }
 }
