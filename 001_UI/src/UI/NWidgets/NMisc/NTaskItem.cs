@@ -235,8 +235,12 @@ namespace UI.NWidgets.NMisc
     private void UpdateButton()
     {
       // Runs every frame, so the free button appears as soon as the remaining time becomes cheap
-      // enough.
-      SwitchToSpeedUpOrFree();
+      // enough; until then a corporation member sees the help button.
+      if(GameClient.Instance.User.Corporations.InCorporation && (_unitProduction != null ||
+        !GameParams.Instance.SpeedUpParams.CanTimeCostFree(_entityParams, (float) _remainingTime.TotalSeconds)))
+        SwitchToHelp();
+      else
+        SwitchToSpeedUpOrFree();
     }
 
     private void DestroyMe()
