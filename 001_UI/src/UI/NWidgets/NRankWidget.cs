@@ -27,7 +27,12 @@ namespace UI.NWidgets
             
             // Bounds are exclusive: a score exactly equal to a band's MinValue or MaxValue matches
             // no band, and FirstOrDefault then yields null.
-            UserScoreRangs userScoreRang = ClientGameParams.Instance.UserScoreRangsList.FirstOrDefault(z =>z.MinValue < score && z.MaxValue > score).Rangs;
+            var scoreBand = ClientGameParams.Instance.UserScoreRangsList.FirstOrDefault(z =>z.MinValue < score && z.MaxValue > score);
+            if (scoreBand == null)
+            {
+                return;
+            }
+            UserScoreRangs userScoreRang = scoreBand.Rangs;
             
             // Bands other than Blue, Silver and Gold leave the view state unchanged.
             switch (userScoreRang)
