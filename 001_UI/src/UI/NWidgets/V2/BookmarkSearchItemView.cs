@@ -148,12 +148,9 @@ namespace UI.NWidgets.V2
                         }
                         else { _labelUserLevel.text = "0"; }
 
-                        if (item.AvatarUrl != null)
-                        {
-                            // The avatar is set only when the planet has an avatar URL; otherwise
-                            // the texture from a previous use of the row stays.
-                            _nWidgetSocialAvatar.SetTexture(_model.userAvatar, 50, 50, false);
-                        }
+                        // The avatar is set from this bookmark's stored avatar (none resets it),
+                        // so nothing from a previous use of the row stays.
+                        _nWidgetSocialAvatar.SetTexture(_model.userAvatar, 50, 50, false);
                         _nWidgetSocialAvatar.SetRank(item.UserPower);
                         _labelUserName.text = generatedUserName;
                     }
