@@ -211,6 +211,7 @@ public class UnitCardFxController
 	private void ActivateAnimationCompleteHandler()
 	{
 		// Runs with initial false, so the camera distance does not re-animate after the unlock.
+		_currentState = ShipViewState.Normal;
 		EnterNormalState(false, true);
 	}
 
