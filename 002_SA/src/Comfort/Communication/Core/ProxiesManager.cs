@@ -33,11 +33,13 @@ namespace Comfort.Communication.Core
 
 		internal void Stop()
 		{
-            // Iterates without taking the _items lock, unlike the other accessors.
-            foreach (var value in _items.Values)
-				value.Drop();
-			
-			_items.Clear();
+			lock (_items)
+			{
+				foreach (var value in _items.Values)
+					value.Drop();
+				
+				_items.Clear();
+			}
 		}
 
 		internal T Get<T>(long index) where T : class
@@ -78,12 +80,15 @@ namespace Comfort.Communication.Core
 					var proxy = new Proxy(obj);
 					// The duplicate check comes after the proxy is created, so a duplicate id
 					// still builds an object first. The existing entry wins.
-					if (_items.ContainsKey(id))
+					lock (_items)
 					{
-						_errorHandler.ErrorFormat("Proxy with id[{0},{1}] already registered", id.RegistryId, id.Index);
-						return;
+						if (_items.ContainsKey(id))
+						{
+							_errorHandler.ErrorFormat("Proxy with id[{0},{1}] already registered", id.RegistryId, id.Index);
+							return;
+						}
+						_items.Add(id, proxy);
 					}
-					_items.Add(id, proxy);
 					return;
 				}
 			}
