@@ -247,9 +247,9 @@ namespace Comfort.Communication.Core
             private static TypeSerializer CreateFieldSerializer(FieldInfo fieldInfo, ISerializeCodeFactory codeFactory)
             {
                 Type fieldType = fieldInfo.FieldType;
-                // A null result here is not checked. It would only fail when the member is
-                // actually written.
+                // A null result here is passed on, so the enclosing serializer is null too.
                 TypeSerializer elementSerializer = codeFactory.CreateSerializer(fieldType);
+                if (elementSerializer == null) return null;
                 return new TypeSerializer((writer, pipe, value) =>
                 {
                     object fieldValue = fieldInfo.GetValue(value);
@@ -261,6 +261,7 @@ namespace Comfort.Communication.Core
             {
                 Type propertyType = propertyInfo.PropertyType;
                 TypeSerializer elementSerializer = codeFactory.CreateSerializer(propertyType);
+                if (elementSerializer == null) return null;
                 return new TypeSerializer((writer, pipe, value) =>
                 {
                     object fieldValue = propertyInfo.GetValue(value, null);
