@@ -48,7 +48,9 @@ namespace Comfort.Communication.Core
             };
             remoteCommunicator.Validate(definition);
 
-            CommunicationId[] ids = _items.Keys.ToArray();
+            CommunicationId[] ids;
+            lock (_items)
+                ids = _items.Keys.ToArray();
             if (ids.Any())
                 remoteCommunicator.Register(ids);
 
