@@ -58,7 +58,13 @@ namespace Comfort.Communication.Proxies
 				}
 
 				types[i] = ti;
-				factories[i] = TryGetProxy4ActionFactory(ti, codeFactory, method);
+				var methodFactory = TryGetProxy4ActionFactory(ti, codeFactory, method);
+				if (methodFactory == null)
+				{
+					return null;
+				}
+
+				factories[i] = methodFactory;
 			}
 
 			// The caller's offset is ignored. Method proxies are numbered 0, 1, 2 in interface
