@@ -103,7 +103,28 @@ namespace Comfort.Communication
 			return crc;
 		}
 
+		[ThreadStatic]
+		private static HashSet<Type> expandingTypes;
+
 		private static int CalculateCrc(this Type type, IDictionary<long, Type> dictionary, ref int checkSum)
+		{
+			// A delegate or interface that takes itself is not expanded again inside its own walk.
+			if (!(expandingTypes ?? (expandingTypes = new HashSet<Type>())).Add(type))
+			{
+				return type.Name.CalculateCrc(ref checkSum);
+			}
+
+			try
+			{
+				return type.CalculateTypeCrc(dictionary, ref checkSum);
+			}
+			finally
+			{
+				expandingTypes.Remove(type);
+			}
+		}
+
+		private static int CalculateTypeCrc(this Type type, IDictionary<long, Type> dictionary, ref int checkSum)
 		{
 			var crc = type.Name.CalculateCrc(ref checkSum);
 			var method = type.GetMethod("Invoke");
