@@ -300,8 +300,25 @@ namespace Comfort.Communication
             {
                 list.Add(type);
             }
-            TryAddMethod(invokeMethod, list);
+
+            // A delegate that takes itself is not walked again inside its own walk.
+            if (!(walkingTypes ?? (walkingTypes = new HashSet<Type>())).Add(type))
+            {
+                return;
+            }
+
+            try
+            {
+                TryAddMethod(invokeMethod, list);
+            }
+            finally
+            {
+                walkingTypes.Remove(type);
+            }
         }
+
+        [ThreadStatic]
+        private static HashSet<Type> walkingTypes;
     }
 
     public static class TypesRegistryFactoryExclusions
