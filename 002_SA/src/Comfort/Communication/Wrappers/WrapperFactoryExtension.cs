@@ -53,6 +53,10 @@ namespace Comfort.Communication.Wrappers
                 }
                 actionTypes[i] = actionType;
                 factories[i] = TryCreateActionWrapperFactory(actionType, codeFactory, method);
+                if (factories[i] == null)
+                {
+                    return null;
+                }
             }
 
             return new WrapperFactory((obj) =>
