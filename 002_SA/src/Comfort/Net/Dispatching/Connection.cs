@@ -232,9 +232,9 @@ namespace Comfort.Net.Dispatching
                 }
             }
             /// <summary>
-            /// From any state other than Opened, setting a sender makes the connection Opened and
-            /// raises Restored once, after the lock is released. If the connection is already
-            /// Opened, only the sender is replaced and no event fires.
+            /// From Losted, setting a sender makes the connection Opened and raises Restored once,
+            /// after the lock is released. In any other state, only the sender is replaced and no
+            /// event fires.
             /// </summary>
             internal void SenderSet(Action sender)
             {
@@ -242,7 +242,7 @@ namespace Comfort.Net.Dispatching
                 {
                     _sender = sender;
 
-                    if (State == ConnectionState.Opened)
+                    if (State != ConnectionState.Losted)
                     {
                         return;
                     }
@@ -304,6 +304,8 @@ namespace Comfort.Net.Dispatching
             }
             private int Write(ref ArraySegment<byte> segment)
             {
+                lock (SendBuffer)
+                {
                 var header = _header.Array;
                 var head = 0;
                 header[head++] = DataMarker;
@@ -337,15 +339,12 @@ namespace Comfort.Net.Dispatching
                 header[head++] = (byte)(count >> 16);
                 header[head] = (byte)(count >> 24);
 
-                int result;
-                // Header and body are appended under one lock, so another Write cannot land
-                // between them. The result is 26 plus the body length.
-                lock (SendBuffer)
-                {
-	                result = SendBuffer.Write(ref _header);
-					result += SendBuffer.Write(ref segment);
-                }
+                // The header is filled and appended with the body under one lock, so another Write
+                // cannot overwrite it or land between them. The result is 26 plus the body length.
+                var result = SendBuffer.Write(ref _header);
+                result += SendBuffer.Write(ref segment);
                 return result;
+                }
             }
             private void WriteClosePacket(ErrorCode errorCode)
             {
@@ -465,7 +464,8 @@ namespace Comfort.Net.Dispatching
                     }
                     if (buffer[offset++] != DataIndicator3 || buffer[offset++] != DataIndicator4 || buffer[offset++] != DataIndicator5 || buffer[offset++] != DataIndicator6)
                     {
-                        throw new Exception();
+                        Close(ErrorCode.BadPacket);
+                        return -1;
                     }
                     // The sender's own clock becomes our remote time.
                     _connection.RemoteDateTime = new DateTime(BitConverter.ToInt64(buffer, offset));
@@ -479,7 +479,8 @@ namespace Comfort.Net.Dispatching
                     handled += DataHeaderWithPingSize;
                     if (_packetSize < 0)
                     {
-                        throw new Exception();
+                        Close(ErrorCode.BadPacket);
+                        return -1;
                     }
                     // A body follows. TryReceive hands it to the receiver before any further
                     // header is parsed.
