@@ -97,6 +97,7 @@ namespace Comfort.Net.Tcp
 
             // Clears a previous Destroy so the connector can be reused.
             _isDestroyed = false;
+            _errorCount = 0;
 
             _endPoint = endPoint;
             _timeout = timeout;
