@@ -152,6 +152,7 @@ namespace Comfort.Net.Tcp
                 lock (this)
                 {
                     _sendCallback = null;
+                    _sendArgs.UserToken = null;
                 }
                 Close();
                 return false;
@@ -230,6 +231,7 @@ namespace Comfort.Net.Tcp
                 lock (this)
                 {
                     _receiveCallback = null;
+                    _receiveArgs.UserToken = null;
                 }
                 Close();
                 return false;
