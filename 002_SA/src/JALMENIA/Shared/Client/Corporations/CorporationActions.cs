@@ -328,17 +328,18 @@ namespace SA.Shared.Client.Corporations
             }
 
             /// <summary>
-            /// A failed reply completes the helper at once; a successful one also waits for the
-            /// joined event. If that event never comes, the callback is never called.
+            /// A failed reply or a pending request completes the helper at once; an instant join
+            /// also waits for the joined event. If that event never comes, the callback is never called.
             /// </summary>
             private bool WillCallCallback()
             {
-                return _applicationCallbackArrived && (_applicationRequestResult.Failure || _joinedReportArrived);
+                return _applicationCallbackArrived && (_applicationRequestResult.Failure || _joinedReportArrived
+                    || _applicationRequestResult.Data.ApplicationRequest != null);
             }
 
             private void SetResult()
             {
-                // On success _corporationInfo comes from the joined event, which WillCallCallback
+                // On an instant join _corporationInfo comes from the joined event, which WillCallCallback
                 // requires to have arrived.
                 _result = _applicationRequestResult.Success
                     ? DataResult<CorporationFinalApplicationResult>.CreateSuccessData(
