@@ -248,11 +248,12 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 
 		private void RegisterFlight()
 			{
-			// Only the travel stages register with planets, so calling this in any other stage
-			// throws. The order differs only in which planet is notified first.
+			// Only the travel and mission stages register with planets, so calling this in any
+			// other stage throws. The order differs only in which planet is notified first.
 			switch (Status)
 				{
 				case FlightStatusType.ToTarget:
+				case FlightStatusType.OnMission:
 					RegisterFlight(TargetPlanetId);
 					RegisterFlight(HomePlanetId);
 					break;
