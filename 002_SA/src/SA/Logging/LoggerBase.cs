@@ -53,6 +53,7 @@ namespace SA.Logging
             if (newOutput != null && ReferenceEquals(newOutput, output))
             {
                 newOutput.LogError($"Same output initialized: {output}");
+                return;
             }
 
             if (output is IDisposable disposable)
