@@ -16,6 +16,7 @@ namespace SA.Messenger.Client
         ISyncReceiverT<ClientToFrontendProtocol.OnColorChanged>, ISyncReceiverT<ClientToFrontendProtocol.ReceivePersonalMessage>,
         ISyncReceiverT<ClientToFrontendProtocol.ReceiveGroupMessage>, ISyncReceiverT<ClientToFrontendProtocol.OnGroupJoined>,
         ISyncReceiverT<ClientToFrontendProtocol.OnGroupLeaved>, ISyncReceiverT<ClientToFrontendProtocol.OnGroupJoinedByContact>,
+        ISyncReceiverT<ClientToFrontendProtocol.OnGroupLeavedByContact>,
         ISyncReceiverT<ClientToFrontendProtocol.OnFriendAdded>, ISyncReceiverT<ClientToFrontendProtocol.OnFriendRemoved>,
         ISyncReceiverT<ClientToFrontendProtocol.OnFriendAttached>, ISyncReceiverT<ClientToFrontendProtocol.OnFriendDettached>,
         ISyncReceiverT<ClientToFrontendProtocol.OnCorpTagChanged>, ISyncReceiverT<ClientToFrontendProtocol.OnCorpTierChanged>,
@@ -128,16 +129,14 @@ namespace SA.Messenger.Client
         }
 
         /// <summary>
-        /// OnGroupLeavedByContact is absent from the implemented interface list, so this overload
-        /// is not reached through ISyncReceiverT dispatch.
+        /// OnGroupLeavedByContact is in the implemented interface list, so this overload
+        /// is reached through ISyncReceiverT dispatch.
         /// </summary>
         public void Receive(ClientToFrontendProtocol.OnGroupLeavedByContact networkMessage)
         {
             _scheduler.ScheduleExecution(() =>
             {
-                // The argument order here is contact before group, the reverse of
-                // OnGroupJoinedByContact.
-                _messengerEvents.OnGroupLeavedByContact(networkMessage.ContactId, networkMessage.GroupId);
+                _messengerEvents.OnGroupLeavedByContact(networkMessage.GroupId, networkMessage.ContactId);
             });
         }
 
