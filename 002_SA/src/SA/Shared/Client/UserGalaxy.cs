@@ -220,7 +220,7 @@ namespace SA.Shared.Client
                     entityReplace.SetDynamicInfo(npcInfo);
                 }
 
-                if (OnNpcUpdated != null)
+                if (entityReplace != null && OnNpcUpdated != null)
                 {
                     OnNpcUpdated(entityReplace);
                 }
