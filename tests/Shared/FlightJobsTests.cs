@@ -97,6 +97,22 @@ namespace Tests.Shared
         }
 
         [Fact]
+        public void TheAttackersReportedDamageIsWhatTheDefenderLost()
+        {
+            TestGame.CreateParams();
+            var attacker = new Fleet(new BonusApplicator(null));
+            attacker.AddUnits(TestGame.Fighters(10));
+            var defence = new Fleet(new BonusApplicator(null));
+            defence.AddUnits(TestGame.Fighters(2));
+            var report = new BattleCalculator().Battle(
+                new Combatant(new List<TechnologyInfo>(), new List<EntityInfo>(), attacker, new PlanetId(10, 10)),
+                new DefendingCombatant(new List<TechnologyInfo>(), new List<EntityInfo>(), defence, Target)).GetAsReport();
+
+            Assert.Equal(2, report.Defender.DeadUnits.Sum(unit => unit.Count));
+            Assert.Equal((ulong)BattleFleet.ConvertFleetToBattleFleet(defence, Target).TotalHp, report.Attacker.FleetDamage);
+        }
+
+        [Fact]
         public void ADefeatedFleetNeverComesHomeAndAnImpossibleMissionComesBackWhole()
         {
             using var timelines = new TestTimelines();

@@ -119,7 +119,7 @@ namespace SA.Shared.Logic.Modules.Battle
 
                 Defender =
                 {
-                    StartUnits = defenderUnitInfos[defenderPlanetId.ToString()],
+                    StartUnits = defenderUnitInfos.GetValueOrDefault(defenderPlanetId.ToString()) ?? new List<UnitInfo>(),
                     ShipUnitsPower = defender.Fleet.ShipUnitsPower,
                     DefenseUnitsPower = defender.Fleet.DefenseUnitsPower,
                     Technologies = defender.Technologies,
@@ -229,16 +229,14 @@ namespace SA.Shared.Logic.Modules.Battle
                         SharedLogs.Instance.Log(
                             $"Defender unit {defenderUnit.Params.Id} made {defenderAttack.AttackerDefenseContributedDamage + defenderAttack.AttackerFleetContributedDamage} damage to attacker");
                     }
-                }
 
-                // These sums run again after the defender's turn, but from the attacker's
-                // contributedDamage with the attacker and defender fields swapped. The defender's
-                // own results (defenderAttack, defenseAttack, defenceAttack) never reach the
-                // totals.
-                totalAttackerDefenceDamage += contributedDamage.DefenderDefenseContributedDamage;
-                totalAttackerFleetDamage += contributedDamage.DefenderFleetContributedDamage;
-                totalDefenderDefenceDamage += contributedDamage.AttackerDefenseContributedDamage;
-                totalDefenderFleetDamage += contributedDamage.AttackerFleetContributedDamage;
+                    // These sums run again after the defender's turn, from the defender's own
+                    // result with the attacker and defender fields swapped.
+                    totalAttackerDefenceDamage += defenderAttack.DefenderDefenseContributedDamage;
+                    totalAttackerFleetDamage += defenderAttack.DefenderFleetContributedDamage;
+                    totalDefenderDefenceDamage += defenderAttack.AttackerDefenseContributedDamage;
+                    totalDefenderFleetDamage += defenderAttack.AttackerFleetContributedDamage;
+                }
 
                 if (defenderDefenseUnits.MoveNext())
                 {
@@ -252,7 +250,7 @@ namespace SA.Shared.Logic.Modules.Battle
                         SharedLogs.Instance.Log($"Defender attacks with {defenderUnit.Params.Id}");
                     }
 
-                    var defenseAttack = PerformAttack(attacker, defenderUnit, skipShooting);
+                    var defenseAttack = PerformAttack(attacker, defenderUnit, !skipShooting);
                     battleLoopStat.DefenceUnitsAttacks++;
 
                     if (EnableLogs)
@@ -260,12 +258,12 @@ namespace SA.Shared.Logic.Modules.Battle
                         SharedLogs.Instance.Log(
                             $"Defender unit {defenderUnit.Params.Id} made {defenseAttack.AttackerDefenseContributedDamage + defenseAttack.AttackerFleetContributedDamage} damage to attacker");
                     }
-                }
 
-                totalAttackerDefenceDamage += contributedDamage.DefenderDefenseContributedDamage;
-                totalAttackerFleetDamage += contributedDamage.DefenderFleetContributedDamage;
-                totalDefenderDefenceDamage += contributedDamage.AttackerDefenseContributedDamage;
-                totalDefenderFleetDamage += contributedDamage.AttackerFleetContributedDamage;
+                    totalAttackerDefenceDamage += defenseAttack.DefenderDefenseContributedDamage;
+                    totalAttackerFleetDamage += defenseAttack.DefenderFleetContributedDamage;
+                    totalDefenderDefenceDamage += defenseAttack.AttackerDefenseContributedDamage;
+                    totalDefenderFleetDamage += defenseAttack.AttackerFleetContributedDamage;
+                }
 
                 // While any military or defense unit of the defender acted, the loop keeps going.
                 // Civil units fire only once both of those are used up.
@@ -296,10 +294,10 @@ namespace SA.Shared.Logic.Modules.Battle
                         $"Defender unit {defenderUnit.Params.Id} made {defenceAttack.AttackerDefenseContributedDamage + defenceAttack.AttackerFleetContributedDamage} damage to attacker");
                 }
 
-                totalAttackerDefenceDamage += contributedDamage.DefenderDefenseContributedDamage;
-                totalAttackerFleetDamage += contributedDamage.DefenderFleetContributedDamage;
-                totalDefenderDefenceDamage += contributedDamage.AttackerDefenseContributedDamage;
-                totalDefenderFleetDamage += contributedDamage.AttackerFleetContributedDamage;
+                totalAttackerDefenceDamage += defenceAttack.DefenderDefenseContributedDamage;
+                totalAttackerFleetDamage += defenceAttack.DefenderFleetContributedDamage;
+                totalDefenderDefenceDamage += defenceAttack.AttackerDefenseContributedDamage;
+                totalDefenderFleetDamage += defenceAttack.AttackerFleetContributedDamage;
             }
 
             // Any attacker HP left counts as a win, even if the defender still has units.
