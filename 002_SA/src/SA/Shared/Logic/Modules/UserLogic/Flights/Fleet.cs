@@ -505,11 +505,14 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 			if(units == null)
 			    return ErrorCode.Unit_Null;
             // Rejects lists where no entry is non-null with a positive count. A null entry among
-            // valid ones is still read by the loop below.
+            // valid ones is rejected by the loop below.
             if(units.Count == 0 || !(units.Any(x => (x != null && x.Count > 0))))
                 return  ErrorCode.Unit_Zero;
             foreach(var unit in units)
 			{
+				if(unit == null)
+					return ErrorCode.Unit_Null;
+
 				if(string.IsNullOrEmpty(unit.Id))
 					return ErrorCode.Unit_NullOrEmptyId;
 
