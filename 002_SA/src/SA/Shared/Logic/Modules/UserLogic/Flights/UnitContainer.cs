@@ -104,6 +104,12 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 				return moveCheck;
 			}
 
+			if(operation == UnitMoveOperation.Remove
+			   && units.GroupBy(u => u.Id).Any(g => (GetUnit(g.Key)?.Count ?? 0) < g.Sum(u => u.Count)))
+			{
+				return ErrorCode.Fleet_UnitCountInvalid;
+			}
+
 			var result = ModifyUnitAmount(owner, units, operation, validateOnly: false);
 			if(result.Failure)
 			{
