@@ -61,16 +61,16 @@ namespace SA.Shared.Logic.Modules.UserLogic
 
         /// <summary>
         /// PromoDurationS is compared in Equals but not hashed, which still keeps equal objects
-        /// with equal hashes. Null PromoItemId, BannerPath or CharacterPicturePath makes this
-        /// throw.
+        /// with equal hashes. Null PromoItemId, BannerPath or CharacterPicturePath hashes as
+        /// zero.
         /// </summary>
         public override int GetHashCode()
         {
             var hash = 13;
-            hash = (7) * hash + PromoItemId.GetHashCode();
+            hash = (7) * hash + (PromoItemId?.GetHashCode() ?? 0);
             hash = (7) * hash + ShowDelay.GetHashCode();
-            hash = (7) * hash + BannerPath.GetHashCode();
-            hash = (7) * hash + CharacterPicturePath.GetHashCode();
+            hash = (7) * hash + (BannerPath?.GetHashCode() ?? 0);
+            hash = (7) * hash + (CharacterPicturePath?.GetHashCode() ?? 0);
             hash = (7) * hash + Credits.GetHashCode();
             hash = (7) * hash + BonusCredits.GetHashCode();
             hash = (7) * hash + Profit.GetHashCode();
