@@ -29,9 +29,9 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests.Quests
 
         public override bool FirstCheck(User user)
         {
-            // No bunker counts as 0 units; a null Planet is not handled here, unlike
+            // No bunker or no current planet counts as 0 units, as in
             // BuildingUserQuest.
-            int totalUnits = user.Planets.Planet.BunkerBuilding != null
+            int totalUnits = user.Planets.Planet != null && user.Planets.Planet.BunkerBuilding != null
                 ? user.Planets.Planet.BunkerBuilding.Fleet.UnitsCount
                 : 0;
 
