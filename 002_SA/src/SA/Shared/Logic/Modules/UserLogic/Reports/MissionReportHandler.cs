@@ -208,7 +208,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Reports
             }
             // The FlightActionResult is mapped from the defender's view, so an attacker defeat
             // counts as a win here.
-            user.Context.UserWarnings.OnUserEncounter(user, report.Defender.StartUnits, report.Defender.DeadUnits, report.Attacker.Type == BattleReport.OpponentType.Player, FlightMissionType.None, report.Result == BattleReport.ResultType.Defeat ? FlightActionResult.DefeatNoReturn : FlightActionResult.WinReturn);
+            user.Context.UserWarnings.OnUserEncounter(user, report.Defender.StartUnits, report.Defender.DeadUnits, report.Attacker.Type == BattleReport.OpponentType.Player, FlightMissionType.None, report.Result == BattleReport.ResultType.Defeat ? FlightActionResult.WinReturn : FlightActionResult.DefeatNoReturn);
             user.Context.UserWarnings.OnFleetDefense(user, report);
             user.NotifyPowerChanged(oldPower);
         }
