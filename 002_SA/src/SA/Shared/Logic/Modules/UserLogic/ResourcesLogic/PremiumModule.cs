@@ -19,7 +19,10 @@ namespace SA.Shared.Logic.Modules.UserLogic.ResourcesLogic
         public PremiumModule(UserPremiumModuleInfo info)
         {
             if (info == null)
+            {
+                _freeDailyIncome = new FreeDailyIncome();
                 return;
+            }
 
             ForFree = info.ForFree;
             ForPay = info.ForPay;
