@@ -324,8 +324,8 @@ namespace SA.Shared.Logic.Modules.UserLogic.Timelines
 			_logger.Add(entry.Timeline.Id.UserId, entry.TimelineId);
 			// Loaded ids can exceed the counter, so the counter is raised to stay ahead of every
 			// known id.
-			if (entry.TimelineId > LastTimelineProcessId)
-				LastTimelineProcessId = entry.TimelineId;
+			if (entry.TimelineId >= LastTimelineProcessId)
+				LastTimelineProcessId = entry.TimelineId >= int.MaxValue - 1 ? MinTimelineId : entry.TimelineId + 1;
 
 			var handler = TimelineProcessAddedEvent;
 			handler.SafeInvoke(entry);
