@@ -57,6 +57,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Tutorial.TutorialStepProcessors
             if (_startProductionQuest != null)
                 _startProductionQuest.OnFinish -= OnStepTriggered;
             _startProductionQuest = null;
+            TutorialSystem.User.Quests.QuestsStartedEvent -= SubscribeToQuest;
 
             base.Release();
         }
