@@ -129,8 +129,13 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings
                 return result;
             }
 
-            // Slots are used before resources are spent, and a spending failure does not give the
-            // slots back.
+            if (!_planet.Has(cost))
+            {
+                return ErrorCode.TWC_NotEnoughResources;
+            }
+
+            // Resources are checked before slots are used, so spending does not fail after the
+            // slots are taken.
             slots.ForEach(slot => _planet.User.Warp.UseSlot(slot));
 
             return _planet.User.SpendResources(_planet, cost, RemoveResourcesReason.TwcRessurect);
