@@ -42,14 +42,15 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings
                 _specializationMap[buildings.SpecializationType] = buildings;
             }
 
-            // A null SlotsInfo returns here, before ActivatedUnits is read, so activated units are
-            // not restored in that case.
-            if (info.SlotsInfo == null)
+            // Returns here only when both lists are null; a null SlotsInfo alone skips the slot
+            // loop and still restores activated units.
+            if (info.SlotsInfo == null && info.ActivatedUnits == null)
             {
                 return;
             }
 
-            foreach (UnitProductionSlotInfo unitProductionInfo in info.SlotsInfo)
+            foreach (UnitProductionSlotInfo unitProductionInfo in
+                     info.SlotsInfo ?? Enumerable.Empty<UnitProductionSlotInfo>())
             {
                 // Slots that are empty or hold no action entity are skipped instead of failing the
                 // whole load.
