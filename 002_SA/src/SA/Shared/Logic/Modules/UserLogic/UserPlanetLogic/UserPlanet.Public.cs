@@ -46,7 +46,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic
             SetResources(info.State.Resources);
 
             // This must be set before the buildings module is created. Applying a storage
-            // building's effect reads ResourcesCapacity, which in turn reads this base.
+            // building's effect reads this base.
             _resourceCapacityBase = GameParams.Instance.DefaultPlanetResourcesCapacity;
          
             var unitOwner = new UserPlanetUnitOwner{PlanetId = info.Id, UserId = user.Id};
@@ -106,7 +106,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic
             for (var i = previousLevel + 1; i <= building.Level; i++)
                 User.OnBuildingPowerIncrease(GameParams.Instance.GetBuilding(building.Id, i).Resources);
         else if (building.Level - previousLevel < 0)
-            for (var i = building.Level; i <= previousLevel; i++)
+            for (var i = building.Level + 1; i <= previousLevel; i++)
                 User.OnPowerDecrease(GameParams.Instance.GetBuilding(building.Id, i).Resources);
 
         User.NotifyPowerChanged(prevPower);
@@ -146,7 +146,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic
                     if (bonusCapacity > 0)
                         planetResourcesCapacity += Resources.Create(resType, bonusCapacity);
                     else
-                        planetResourcesCapacity += Resources.Create(resType, ResourcesCapacity.GetValue(resType));
+                        planetResourcesCapacity += Resources.Create(resType, _resourceCapacityBase.GetValue(resType));
                 }
 
                 // The base capacity is replaced as a whole, not added to. Types with no capacity
