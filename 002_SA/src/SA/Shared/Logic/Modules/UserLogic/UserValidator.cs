@@ -10,9 +10,9 @@ namespace SA.Shared.Logic.Modules.UserLogic
     {
         /// <summary>
         /// Escape turns a space into a backslash and a space; the optional group accepts one such
-        /// escaped space between runs of letters and digits.
+        /// escaped space before each further run of letters and digits.
         /// </summary>
-        private static readonly Regex ValidNamePattern = new Regex(@"^([\p{L}\d]*(\\ )?[\p{L}\d]+)*$", RegexOptions.None);
+        private static readonly Regex ValidNamePattern = new Regex(@"^[\p{L}\d]*(\\ [\p{L}\d]+)*$", RegexOptions.None);
         private static readonly Regex SpecialSymbols = new Regex(@"^[\p{L}\d]*$", RegexOptions.None);
 
         private const RegexOptions SpecialSymbolsOptions = RegexOptions.None;
