@@ -37,8 +37,8 @@ namespace SA.Shared.Logic.Parameters
         /// </summary>
         public void Init()
         {
-            // This check runs outside the lock, so two threads calling Init together can both
-            // parse and the second Add throws on a duplicate key.
+            // This check runs outside the lock as a fast path; it is repeated inside the lock so
+            // two threads calling Init together parse only once.
             if (_isInitialized)
             {
                 return;
@@ -46,6 +46,11 @@ namespace SA.Shared.Logic.Parameters
 
             lock (_parsedFormulas)
             {
+                if (_isInitialized)
+                {
+                    return;
+                }
+
                 // Formulas must contain an entry for every enum value except None, or the indexer
                 // throws KeyNotFoundException and Init stops partway with _isInitialized still
                 // false.
@@ -61,9 +66,9 @@ namespace SA.Shared.Logic.Parameters
                     // failure fails on the keys already added.
                     _parsedFormulas.Add(formula, expression);
                 }
-            }
 
-            _isInitialized = true;
+                _isInitialized = true;
+            }
         }
         
         /// <summary>
