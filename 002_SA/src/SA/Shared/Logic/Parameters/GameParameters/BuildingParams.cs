@@ -154,7 +154,12 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 
             if (type.IsPrimitive)
             {
-                // Every primitive goes through Int64 first, so fractions are rounded and values
+                if (type == typeof(double) || type == typeof(float))
+                {
+                    return (T) Convert.ChangeType(obj, type, CultureInfo.InvariantCulture);
+                }
+
+                // Other primitives go through Int64 first, so fractions are rounded and values
                 // too large for the target type throw OverflowException; for example 2.6 requested
                 // as int gives 3.
                 var l = Convert.ToInt64(obj);
