@@ -63,7 +63,7 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 				}
 			}
 
-			// Every key here has a non-empty list, so the cheapest-pack lookup fails only when a
+			// Every key here has a non-empty list, so the cheapest-pack lookup gives null only when a
 			// resource type has no item at that level.
 			foreach (PrerequisitesParams.Entity item in _itemsByRequirements.Keys)
 			{
@@ -82,8 +82,16 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 
 			// Picks the highest unlocked requirement at or below the user's level; for example,
 			// with keys at levels 1, 5 and 10 and a user at level 7, level 5 is chosen.
-			PrerequisitesParams.Entity requirementEntity = _cheapestResourceItemsByReq.Select(k => k.Key)
+			var candidates = _cheapestResourceItemsByReq.Select(k => k.Key)
 				.Where(c => c.Id == requirement.Id && c.Level <= requirement.Level)
+				.ToList();
+
+			if (candidates.Count == 0)
+			{
+				return null;
+			}
+
+			PrerequisitesParams.Entity requirementEntity = candidates
 				.Aggregate((p, n) => p.Level == Math.Max(p.Level, n.Level) ? p : n);
 
 			_cheapestResourceItemsByReq.TryGetValue(requirementEntity, out Dictionary<Type, ItemParams> items);
@@ -185,9 +193,14 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 
 			var resultDictionary = new Dictionary<Type, ItemParams>();
 
-			var costMetalItem = items.Last(itemParams => itemParams.Affected == "Metal");
-			var costPolymerItem = items.Last(itemParams => itemParams.Affected == "Polymer");
-			var costAmItem = items.Last(itemParams => itemParams.Affected == "AM");
+			var costMetalItem = items.LastOrDefault(itemParams => itemParams.Affected == "Metal");
+			var costPolymerItem = items.LastOrDefault(itemParams => itemParams.Affected == "Polymer");
+			var costAmItem = items.LastOrDefault(itemParams => itemParams.Affected == "AM");
+
+			if (costMetalItem == null || costPolymerItem == null || costAmItem == null)
+			{
+				return null;
+			}
 
 			resultDictionary.Add(Type.Metal, costMetalItem);
 			resultDictionary.Add(Type.Polymer, costPolymerItem);

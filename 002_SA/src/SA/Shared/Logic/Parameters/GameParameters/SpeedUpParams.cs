@@ -115,8 +115,7 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 		{
 			var cheapTypeResIt = GameParams.Helper.GetCheapestResourceItemsForUser(user);
 
-			// A null result means no resource packs are available. Note that the lookup above
-			// throws if no requirement key matches the user.
+			// A null result means no resource packs are available.
 			if (cheapTypeResIt == null)
 				return 0;
 
