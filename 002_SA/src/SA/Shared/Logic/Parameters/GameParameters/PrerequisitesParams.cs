@@ -71,7 +71,7 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 			// A null Resources on this side throws, because Resources.Equals is called on it.
 			return pp.Resources.Equals(Resources)
 			       && ((Entities == null && pp.Entities == null)
-			           || (Entities != null && Entities.SequenceEqual(pp.Entities)));
+			           || (Entities != null && pp.Entities != null && Entities.SequenceEqual(pp.Entities)));
 		}
 
 		public override int GetHashCode()
