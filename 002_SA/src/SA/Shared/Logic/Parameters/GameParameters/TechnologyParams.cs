@@ -38,7 +38,8 @@ namespace SA.Shared.Logic.Parameters.GameParameters
             if (other == null)
                 return          false;
 
-            return other.Category == Category &&
+            return base.Equals(obj) &&
+                   other.Category == Category &&
                    (other.Affected == null && Affected == null || (other.Affected != null && Affected != null && Affected.SequenceEqual(other.Affected))) &&
                    TechBoosts.DictionaryEqual(other.TechBoosts);
         }
