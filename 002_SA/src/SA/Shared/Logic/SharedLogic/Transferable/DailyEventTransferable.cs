@@ -35,10 +35,10 @@ namespace SA.Shared.Logic.SharedLogic.Transferable
 
 			var intRes = StartTime.CompareTo(other.StartTime);
 
-			// Equal start times with different ids return 1 either way, so two such events each
-			// compare greater than the other and the ordering is not symmetric.
+			// Equal start times with different ids are ordered by id, so the ordering stays
+			// symmetric.
 			if (intRes is 0)
-				intRes = EventId == other.EventId ? intRes : 1;
+				intRes = EventId.CompareTo(other.EventId);
 
 			return intRes;
 		}
