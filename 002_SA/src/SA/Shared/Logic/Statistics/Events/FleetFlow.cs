@@ -249,6 +249,7 @@ namespace SA.Shared.Logic.Statistics.Events
             CombatantType = CombatantType.None;
             MissionType = MissionType.None;
             DaysToUnlock = 0;
+            UnitType = default(UnitType);
             FleetActionResult = FleetActionResult.None;
             SourceType = null;
         }
