@@ -296,9 +296,10 @@ namespace SA.Shared.Logic.Statistics.Events
             CreditsOutcome = 0;
             CreditsIncome = 0;
 
-            // Units is not cleared here; after a TwcInstant use, the old unit dictionary stays on
-            // the instance until SetInstantTwc runs again.
+            // Units is cleared here too, so a unit dictionary from a TwcInstant use does not stay
+            // on the instance.
             PremFlowReason = TdEnums.PremFlowReason.None;
+            Units = default;
             OfferId = default;
             PackId = default;
             ItemCount = 0;
