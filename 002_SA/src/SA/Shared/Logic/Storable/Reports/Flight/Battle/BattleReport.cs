@@ -120,10 +120,10 @@ namespace SA.Shared.Logic.Storable.Reports.Flight.Battle
                     Defender.Level ?? 0, Defender.UserCorporation, Defender.CorporationName, Defender.CorporationFlag, Defender.AvatarUri, false, Defender.ReportEntityId);
             }
 
-            // Every non-player defender is reported with the fixed values -1, Antimatter and
-            // Global, whatever its stored Faction or Level.
+            // A non-player defender is reported with its stored Level and Faction, falling back to
+            // -1 and Antimatter when they are missing; its type is always Global.
             return new NpcParticipantInfo(Defender.PlanetId, Defender.UserName, Convert.ToInt64(Defender.UserPowerBeforeBattle),
-                -1, NpcFaction.Antimatter, NpcType.Global, false, Defender.ReportEntityId);
+                Defender.Level ?? -1, Defender.Faction ?? NpcFaction.Antimatter, NpcType.Global, false, Defender.ReportEntityId);
         }
 
         [MessagePackObject(false)]
