@@ -544,9 +544,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Technologies
             }
             else if ((newTechnology.Level - previousLevel) < 0)
             {
-                // The decrease loop includes both endpoints, so levels newTechnology.Level through
-                // previousLevel are removed.
-                for (int i = newTechnology.Level; i <= previousLevel; i++)
+                for (int i = newTechnology.Level + 1; i <= previousLevel; i++)
                 {
                     _user.OnPowerDecrease(GameParams.Instance.GetTechnology(newTechnology.Id, i).Resources);
                 }
