@@ -18,6 +18,7 @@ using Xunit;
 
 namespace Tests.Client
 {
+    [Collection("Shared logic")]
     public class BaseJobsTests
     {
         /// <summary>
