@@ -1,54 +1,47 @@
-using System;
+using SA.Shared.Logic.Modules.Timelines;
+using SA.Shared.Logic.Modules.UserLogic.Timelines;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
-using SA.Shared.Logic.Modules.Timelines;
-using SA.Shared.Logic.Modules.World.GalaxyLogic;
 
 namespace SA.Shared.Logic.Modules.UserLogic
 {
-    /// <summary>
-    /// Base for timed actions that report completion once through a callback typed to the concrete
-    /// subclass, which must pass itself as TActionEntity.
-    /// </summary>
-    public abstract class ActionEntity<TActionEntity, TParams, TInfo> :
-        ActionEntity<TInfo>
-        where TActionEntity : ActionEntity<TActionEntity, TParams, TInfo>
-        where TParams : PrerequisitesParams
-        where TInfo : ActionEntityInfo
-    {
-        private readonly TParams _params;
+	public abstract class ActionEntity<TInfo> : ActionEntity where TInfo : ActionEntityInfo
+	{
+		public abstract TInfo ToInfo();
 
-        private Action<TActionEntity> _onActionDone;
+		protected ActionEntity(IUserTimelineController timelineController, TimelineEntityInfo timelineEntityInfo)
+			: base(timelineController, timelineEntityInfo)
+		{
+		}
+	}
 
-        protected ActionEntity(IUserTimelineController timelineController, PlanetId planetId, TParams @params, Action<TActionEntity> onActionDone, TimelineEntityInfo timelineEntityInfo)
-            : base(timelineController, timelineEntityInfo)
-        {
-            // Both arguments are required, so a missing one fails here at construction and not
-            // later when the action finishes.
-            if (@params == null) throw new ArgumentNullException("params");
-            if (onActionDone == null) throw new ArgumentNullException("onActionDone");
-            _params = @params;
-            _onActionDone = onActionDone;
-        }
+	public abstract class ActionEntity : TimelineEntity, IBoostableEntity
+	{
+		public abstract BoostableEntityType BoostableType { get; }
+		public abstract PrerequisitesParams PrerequisitesParams { get; }
 
-        public TParams Params { get { return _params; } }
+		protected ActionEntity(IUserTimelineController timelineController, TimelineEntityInfo timelineEntityInfo)
+			: base(timelineController, timelineEntityInfo)
+		{
+		}
 
-        public override PrerequisitesParams PrerequisitesParams { get { return _params; } }
+		public int Level => PrerequisitesParams.Level;
 
-        /// <summary>
-        /// After this call, finishing the action notifies no one. It cannot be subscribed again.
-        /// </summary>
-        public void Unsubscribe()
-        {
-            _onActionDone = null;
-        }
+		/// <summary>
+		/// Re-read from GameParams on each access with the same Id; at level 3 this asks for level
+		/// 4, and EntityParamsPrevious asks for level 2.
+		/// </summary>
+		public PrerequisitesParams EntityParamsNext =>
+			GameParams.Instance.GetEntity(PrerequisitesParams.Id, Level + 1);
 
-        protected override void ActionDone()
-        {
-            // The delegate is copied to a local first, so an Unsubscribe running at the same
-            // moment cannot null it between the check and the call.
-            var butt = _onActionDone;
-            if (butt != null) butt(this as TActionEntity);
-        }
-    }
+		public PrerequisitesParams EntityParamsPrevious =>
+			GameParams.Instance.GetEntity(PrerequisitesParams.Id, Level - 1);
+
+		/// <summary>
+		/// The timeline name is the configuration Id, so entities with one Id share a name.
+		/// </summary>
+		public override string TimelineName => Id;
+
+		public string Id => PrerequisitesParams.Id;
+	}
 }

@@ -4,63 +4,6 @@
  
  namespace SA.Shared.Logic.Statistics.Events.PdEnums {
       /// <summary>
-      /// EnumMember values are the strings sent in analytics, so renaming a member is safe but
-      /// changing a Value string splits the reported data. Members are numbered implicitly from 0,
-      /// so insert new ones only at the end.
-      /// </summary>
-      [DisplayEnumName ("push_settings_change/pd16")]
-      public enum PushSettingsChange : UInt16 {
-           [EnumMember (Value = @"none")]
-           None,
-           [EnumMember (Value = @"shield")]
-           Shield,
-           [EnumMember (Value = @"planet_progress")]
-           PlanetProgress,
-           [EnumMember (Value = @"fleet_repair")]
-           FleetRepair,
-           [EnumMember (Value = @"events")]
-           Events,
-           [EnumMember (Value = @"corporation")]
-           Corporation,
-           [EnumMember (Value = @"espionage")]
-           Espionage,
-           [EnumMember (Value = @"attack")]
-           Attack,
-           [EnumMember (Value = @"fleet_return")]
-           FleetReturn,
-           [EnumMember (Value = @"power_range")]
-           PowerRange
-      }
-      /// <summary>
-      /// The underlying type is UInt16, so the enum holds at most 65536 values. Append new members
-      /// after EventPopups so existing numeric values keep their meaning.
-      /// </summary>
-      [DisplayEnumName ("settings_change/pd16")]
-      public enum SettingsChange : UInt16 {
-           [EnumMember (Value = @"none")]
-           None,
-           [EnumMember (Value = @"bind_gamecenter")]
-           BindGamecenter,
-           [EnumMember (Value = @"bind_facebook")]
-           BindFacebook,
-           [EnumMember (Value = @"fb_link_tap")]
-           FbLinkTap,
-           [EnumMember (Value = @"vk_link_tap")]
-           VkLinkTap,
-           [EnumMember (Value = @"sounds_change")]
-           SoundsChange,
-           [EnumMember (Value = @"music_change")]
-           MusicChange,
-           [EnumMember (Value = @"safe_battery_mode")]
-           SafeBatteryMode,
-           [EnumMember (Value = @"userpic_change")]
-           UserpicChange,
-           [EnumMember (Value = @"battle_popups")]
-           BattlePopups,
-           [EnumMember (Value = @"event_popups")]
-           EventPopups
-      }
-      /// <summary>
       /// Member names and wire strings differ in places, for example HyperBunker is sent as
       /// "bunker". Search by the EnumMember value when matching analytics data. Values are
       /// positional, so reordering changes every following number.
