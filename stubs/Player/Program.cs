@@ -1,5 +1,5 @@
 // Stand-in for the Unity player, the host that runs the built client. It does the host's part and no more:
-// sets the application folders, points Resources at the client's resources folder (001_UI/Resources), loads the
+// sets the application folders, points Resources at the client's resources folder (UI/Resources), loads the
 // start scene, builds each scene's root object as the scene file would (the scene's MonoBehaviour with its
 // serialized fields wired to blank objects of their declared types; no scene file, no art), builds the level, screen, list item
 // and standalone-widget prefabs the same way, and drives the frames in real time until Application.Quit or for
@@ -1195,7 +1195,7 @@ namespace Player
 
             var root = FindRoot();
             EngineLoop.DataRoot = data ?? Path.Combine(root, ".player-data");
-            Resources.Root = Path.Combine(root, "001_UI", "Resources");
+            Resources.Root = Path.Combine(root, "UI", "Resources");
             EngineLoop.SceneNames = new[] { "StartScene", "PreloaderScene", "LoginScene", "GameScene", "ClearScene" };
             EngineLoop.BuildScene = BuildScene;
             AppDomain.CurrentDomain.UnhandledException += (s, e) => Say("unhandled exception: " + e.ExceptionObject);
@@ -1544,13 +1544,13 @@ namespace Player
             catch (Exception e) { Console.WriteLine("[Player] cannot load " + name + ": " + e.Message); return null; }
         }
 
-        /// <summary>The repository's root: the folder above this program that holds 001_UI/Resources.</summary>
+        /// <summary>The repository's root: the folder above this program that holds UI/Resources.</summary>
         static string FindRoot()
         {
             foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
                 for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
-                    if (Directory.Exists(Path.Combine(d.FullName, "001_UI", "Resources"))) return d.FullName;
-            throw new DirectoryNotFoundException("001_UI/Resources not found above " + Directory.GetCurrentDirectory());
+                    if (Directory.Exists(Path.Combine(d.FullName, "UI", "Resources"))) return d.FullName;
+            throw new DirectoryNotFoundException("UI/Resources not found above " + Directory.GetCurrentDirectory());
         }
 
         static void Say(string line) => Console.WriteLine("[Player] " + line);

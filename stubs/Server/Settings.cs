@@ -1,5 +1,5 @@
 // Stand-in for the game's servers: reads the client's own settings file
-// (001_UI/Resources/EmbeddedSettings/ApplicationSettings.*) for the addresses to listen on, so the
+// (UI/Resources/EmbeddedSettings/ApplicationSettings.*) for the addresses to listen on, so the
 // client and the stand-in always agree. Only the members that name servers are read here.
 using System;
 using System.Collections.Generic;
@@ -31,7 +31,7 @@ namespace StandInServer
 
     public sealed class Settings
     {
-        public const string SettingsPath = "001_UI/Resources/EmbeddedSettings/ApplicationSettings";
+        public const string SettingsPath = "UI/Resources/EmbeddedSettings/ApplicationSettings";
 
         public ServerEntry ReleaseServer;
         public List<ServerEntry> PreReleaseServers = new List<ServerEntry>();

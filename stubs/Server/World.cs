@@ -1,5 +1,5 @@
 // Stand-in for the game's servers: the one game world it keeps in memory. Game parameters come
-// from the same files the client loads (001_UI/Resources, listed by EmbeddedSettings/ParamsManifest)
+// from the same files the client loads (UI/Resources, listed by EmbeddedSettings/ParamsManifest)
 // through the shared params loader; the galaxy and the stand-in's own settings come from
 // stubs/Server/Data/World.json. Users live only as long as the process.
 using System;
@@ -179,7 +179,7 @@ namespace StandInServer
     {
         public World(string root)
         {
-            var resources = Path.Combine(root, "001_UI", "Resources");
+            var resources = Path.Combine(root, "UI", "Resources");
             new ServerParamsLoader(new ServerParamsContext(resources)).LoadAll();
             // As the client does once its params are in (LoginTaskActualizeParams, LoginTaskInitParams).
             SA.Shared.Logic.Parameters.GameParameters.GameParams.Helper.GetListOfSubsequents(true);

@@ -15,13 +15,13 @@ namespace Tests.Client
         public void TheShippedSettingsFileIsReadWithItsServersAndKeepsTheDefaultsItLeavesOut()
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "001_UI", "Resources")))
+            while (!Directory.Exists(Path.Combine(dir.FullName, "UI", "Resources")))
             {
                 dir = dir.Parent;
             }
 
             var previous = UnityEngine.Resources.Root;
-            UnityEngine.Resources.Root = Path.Combine(dir.FullName, "001_UI", "Resources");
+            UnityEngine.Resources.Root = Path.Combine(dir.FullName, "UI", "Resources");
             try
             {
                 var settings = ApplicationSettings.Deserialize();
@@ -50,13 +50,13 @@ namespace Tests.Client
         {
             // LoginTaskLoadStrings fails the login when the chosen language lacks either file
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "001_UI", "Resources")))
+            while (!Directory.Exists(Path.Combine(dir.FullName, "UI", "Resources")))
             {
                 dir = dir.Parent;
             }
 
             SharedJson.SetConverter(new global::Client.SharedProviders.ClientSharedJson()); // as the start scene reads them
-            var folder = Path.Combine(dir.FullName, "001_UI", "Resources", "EmbeddedSettings", "Localization");
+            var folder = Path.Combine(dir.FullName, "UI", "Resources", "EmbeddedSettings", "Localization");
             var languages = Directory.GetFiles(folder, "Strings_*.json").Select(f => Path.GetFileNameWithoutExtension(f).Substring("Strings_".Length)).ToList();
             Assert.Contains("en", languages);
             Assert.True(languages.Count > 1);

@@ -61,9 +61,9 @@ namespace Tests.Client
         public void EveryShippedBuildingIsASiteOfTheBase()
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "001_UI", "Resources")))
+            while (!Directory.Exists(Path.Combine(dir.FullName, "UI", "Resources")))
                 dir = dir.Parent;
-            var data = JObject.Parse(File.ReadAllText(Path.Combine(dir.FullName, "001_UI", "Resources", "EmbeddedSettings", "Params", "GameParams.json")));
+            var data = JObject.Parse(File.ReadAllText(Path.Combine(dir.FullName, "UI", "Resources", "EmbeddedSettings", "Params", "GameParams.json")));
             var sites = Enum.GetNames(typeof(BuildingVisualType));
 
             var buildings = ((JObject)data["Buildings"]).Properties().Select(p => p.Name).ToList();
@@ -83,9 +83,9 @@ namespace Tests.Client
         public void TheResearchTreeNamesShippedTechnologiesInUnbrokenColumns()
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "001_UI", "Resources")))
+            while (!Directory.Exists(Path.Combine(dir.FullName, "UI", "Resources")))
                 dir = dir.Parent;
-            var path = Path.Combine(dir.FullName, "001_UI", "Resources", "EmbeddedSettings", "Params");
+            var path = Path.Combine(dir.FullName, "UI", "Resources", "EmbeddedSettings", "Params");
             var technologies = ((JObject)JObject.Parse(File.ReadAllText(Path.Combine(path, "GameParams.json")))["Technologies"]).Properties().Select(p => p.Name);
             var nodes = JObject.Parse(File.ReadAllText(Path.Combine(path, "ClientGameParams.json")))["TechNodes"].ToList();
 
@@ -104,9 +104,9 @@ namespace Tests.Client
         public void EverySpeedUpLengthHasAnItemForAnyTimer()
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "001_UI", "Resources")))
+            while (!Directory.Exists(Path.Combine(dir.FullName, "UI", "Resources")))
                 dir = dir.Parent;
-            var items = ((JObject)JObject.Parse(File.ReadAllText(Path.Combine(dir.FullName, "001_UI", "Resources", "EmbeddedSettings", "Params", "GameParams.json")))["Items"])
+            var items = ((JObject)JObject.Parse(File.ReadAllText(Path.Combine(dir.FullName, "UI", "Resources", "EmbeddedSettings", "Params", "GameParams.json")))["Items"])
                 .Properties().Select(p => p.Value).Where(i => (string)i["Type"] == "TimeReduce").ToList();
             var anyTimer = items.Where(i => (string)i["SpeedUpType"] == "None").Select(i => (double)i["Quantity"]).ToList();
 

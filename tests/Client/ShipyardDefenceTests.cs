@@ -57,9 +57,9 @@ namespace Tests.Client
         public void EveryShippedUnitHasARenderedCard()
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "001_UI", "Resources")))
+            while (!Directory.Exists(Path.Combine(dir.FullName, "UI", "Resources")))
                 dir = dir.Parent;
-            var units = JObject.Parse(File.ReadAllText(Path.Combine(dir.FullName, "001_UI", "Resources", "EmbeddedSettings", "Params", "GameParams.json")))["Units"]
+            var units = JObject.Parse(File.ReadAllText(Path.Combine(dir.FullName, "UI", "Resources", "EmbeddedSettings", "Params", "GameParams.json")))["Units"]
                 .Select(u => new UnitParams { Id = (string)u["Id"], PrefabName = (string)u["PrefabName"] }).ToList();
             new GameParams { Units = units };
 

@@ -24,9 +24,9 @@ namespace Tests.Shared
         public void TheShippedEventsHoldAPersonalAndACorporateEventWhoseLeaguesAndRulesResolve()
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "001_UI", "Resources")))
+            while (!Directory.Exists(Path.Combine(dir.FullName, "UI", "Resources")))
                 dir = dir.Parent;
-            var settings = Path.Combine(dir.FullName, "001_UI", "Resources", "EmbeddedSettings");
+            var settings = Path.Combine(dir.FullName, "UI", "Resources", "EmbeddedSettings");
             var auto = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
             var leagues = JsonConvert.DeserializeObject<LeaguesParams>(File.ReadAllText(Path.Combine(settings, "Params", "LeaguesParams.json")), auto);
             var events = JsonConvert.DeserializeObject<EventsParams>(File.ReadAllText(Path.Combine(settings, "Params", "EventsParams.json")), auto);

@@ -44,9 +44,9 @@ namespace Tests.Shared
         public void TheShippedLeaguesHoldEveryLevelOfBothKindsWithItsChest()
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "001_UI", "Resources")))
+            while (!Directory.Exists(Path.Combine(dir.FullName, "UI", "Resources")))
                 dir = dir.Parent;
-            var json = File.ReadAllText(Path.Combine(dir.FullName, "001_UI", "Resources", "EmbeddedSettings", "Params", "LeaguesParams.json"));
+            var json = File.ReadAllText(Path.Combine(dir.FullName, "UI", "Resources", "EmbeddedSettings", "Params", "LeaguesParams.json"));
             var leagues = JsonConvert.DeserializeObject<LeaguesParams>(json, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto });
 
             foreach (var level in Enumerable.Range(1, LeagueSettings.LeaguesCount).Select(id => (LeagueLevel)id))
