@@ -76,17 +76,17 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
         /// caller must check CanStartUnitProduction separately because no other checks run here.
         /// </summary>
         public UnitProduction AddUnitProduction([NotNull] UnitParams unit, int count) {
-            bool flag =
+            bool categoryNotAllowed =
                 this.UnitTypes.All(c => c != unit.Category);
             UnitProduction result;
-            if (flag) {
+            if (categoryNotAllowed) {
                 result = null;
             } else {
                 UnitProduction unitProduction = new UnitProduction(this.Planet.Id, unit, count,
                     new Action<UnitProduction>(this.OnUnitProductionDone), this.Planet.User.Timelines,
                     this.GetApplicableType());
-                bool flag2 = base.AddActionEntityToSlot(unitProduction) != ErrorCode.None;
-                if (flag2) {
+                bool notAdded = base.AddActionEntityToSlot(unitProduction) != ErrorCode.None;
+                if (notAdded) {
                     result = null;
                 } else {
                     result = unitProduction;
@@ -102,9 +102,9 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
             List<UnitProduction> productionInfos = (from slot in base.Slots
                                                     where slot.Entity != null && slot.Entity.IsComplete
                                                     select slot.Entity).ToList<UnitProduction>();
-            bool flag = productionInfos.Count == 0;
+            bool noneCompleted = productionInfos.Count == 0;
             VoidResult result;
-            if (flag) {
+            if (noneCompleted) {
                 result = ErrorCode.None;
             } else {
                 foreach (UnitProduction current in productionInfos) {
@@ -171,9 +171,9 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
             UnitProduction unitProduction =
                 base.Entities.FirstOrDefault(
                     p => p.Params.Id == id);
-            bool flag = unitProduction == null;
+            bool notFound = unitProduction == null;
             VoidResult result;
-            if (flag) {
+            if (notFound) {
                 result = ErrorCode.Unit_ProductionNull;
             } else {
                 // The timeline is stopped before removal so it cannot complete a production that
@@ -195,8 +195,8 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
 
         public void LoadUnitProduction(ActionEntitySlotInfo<UnitProductionInfo> slotInfo) {
             // Slot infos with no action entity are ignored, leaving that slot as constructed.
-            bool flag = slotInfo.ActionEntity == null;
-            if (!flag) {
+            bool noEntity = slotInfo.ActionEntity == null;
+            if (!noEntity) {
                 base.LoadSlotInfo(slotInfo);
             }
         }
@@ -212,9 +212,9 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
             // Looked up by production id, unlike CancelUnitProduction and GetUnitInProduction,
             // which match the unit params id.
             UnitProduction unitProduction = base.Entities.FirstOrDefault(p => p.Id == id);
-            bool flag = unitProduction == null;
+            bool notFound = unitProduction == null;
             DataResult<UnitProduction> result;
-            if (flag) {
+            if (notFound) {
                 result = ErrorCode.Unit_Null;
             } else {
                 bool isActive = unitProduction.IsActive;
@@ -232,9 +232,9 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
 
         public DataResult<UnitProduction> GetActiveProduction() {
             UnitProduction unitProduction = this.GetActiveProductions().FirstOrDefault<UnitProduction>();
-            bool flag = unitProduction == null;
+            bool notFound = unitProduction == null;
             DataResult<UnitProduction> result;
-            if (flag) {
+            if (notFound) {
                 result = ErrorCode.Unit_Null;
             } else {
                 result = unitProduction;
@@ -245,9 +245,9 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
 
         public DataResult<UnitProduction> GetCompletedProduction() {
             UnitProduction unitProduction = this.GetCompletedProductions().FirstOrDefault<UnitProduction>();
-            bool flag = unitProduction == null;
+            bool notFound = unitProduction == null;
             DataResult<UnitProduction> result;
-            if (flag) {
+            if (notFound) {
                 result = ErrorCode.Unit_Null;
             } else {
                 result = unitProduction;
@@ -281,8 +281,8 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
             // Slots without an entity give null here, hence the check below.
             foreach (UnitProduction current in from s in base.Slots
                                                select s.Entity) {
-                bool flag = current != null;
-                if (flag) {
+                bool hasEntity = current != null;
+                if (hasEntity) {
                     current.Unsubscribe();
                 }
             }
@@ -301,40 +301,40 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
         /// time, activation, building, construction, quantity limit, prerequisites.
         /// </summary>
         public virtual VoidResult CanStartUnitProduction(string id, int count) {
-            bool flag = count <= 0;
+            bool invalidCount = count <= 0;
             VoidResult result;
-            if (flag) {
+            if (invalidCount) {
                 result = VoidResult.CreateFailed(ErrorCode.Unit_InvalidCount,
                     "Unit production count requested is " + count);
             } else {
-                bool flag2 = this.FreeUnitProcesses <= 0;
-                if (flag2) {
+                bool noFreeSlot = this.FreeUnitProcesses <= 0;
+                if (noFreeSlot) {
                     result = VoidResult.CreateFailed(ErrorCode.Unit_NoFreeSlots,
                         "Unit production no free process slots");
                 } else {
                     UnitParams unitParams = GameParameters.GameParams.Instance.GetUnitParams(id);
                     // A free slot is not enough; the new entity also needs time left in some slot,
                     // such as a bonus slot that expires soon.
-                    bool flag3 = this.NewActionEntityMaxTimeLimit <= 0;
-                    if (flag3) {
+                    bool noSlotTime = this.NewActionEntityMaxTimeLimit <= 0;
+                    if (noSlotTime) {
                         result = VoidResult.CreateFailed(ErrorCode.Unit_BuffSlotExpiresSooner,
                             "Unit production no free slot with enough time");
                     } else {
-                        bool flag4 = !this.IsUnitActivated(id);
-                        if (flag4) {
+                        bool notActivated = !this.IsUnitActivated(id);
+                        if (notActivated) {
                             result = VoidResult.CreateFailed(ErrorCode.Unit_NotActivated, null);
                         } else {
                             Building building = this.Planet.GetBuilding(this.SpecializationType);
-                            bool flag5 = building == null;
-                            if (flag5) {
+                            bool noBuilding = building == null;
+                            if (noBuilding) {
                                 result = VoidResult.CreateFailed(ErrorCode.Unit_NoBuilding,
                                     "Unit production no unit building");
                             } else {
                                 // Production is blocked while this specialization's building is
                                 // the planet's current construction.
-                                bool flag6 = this.Planet.ConstructionInProgress != null &&
+                                bool underConstruction = this.Planet.ConstructionInProgress != null &&
                                              this.Planet.ConstructionInProgress.Id == building.Id;
-                                if (flag6) {
+                                if (underConstruction) {
                                     result = VoidResult.CreateFailed(ErrorCode.Unit_BuildingUnderConstruction,
                                         "Unit production building is in construction");
                                 } else {
@@ -342,15 +342,15 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
                                     // Widened to long so the units times count product cannot
                                     // overflow int; for example 5 units times 30 is 150, checked
                                     // against the cap.
-                                    long num = unitParams.Units * (long) count;
-                                    bool flag7 = num > (long) maxUnitProduction;
-                                    if (flag7) {
+                                    long unitsNeeded = unitParams.Units * (long) count;
+                                    bool overLimit = unitsNeeded > (long) maxUnitProduction;
+                                    if (overLimit) {
                                         result = VoidResult.CreateFailed(ErrorCode.Unit_QueueLimit,
-                                            "Unit production need " + num + " but max is " + maxUnitProduction);
+                                            "Unit production need " + unitsNeeded + " but max is " + maxUnitProduction);
                                     } else {
                                         ErrorCode errorCode = this.Planet.ValidatePrerequisites(unitParams, count);
-                                        bool flag8 = errorCode != ErrorCode.None;
-                                        if (flag8) {
+                                        bool prerequisitesMismatch = errorCode != ErrorCode.None;
+                                        if (prerequisitesMismatch) {
                                             // A prerequisites mismatch is reported with the queue
                                             // limit code; the real code is only in the message.
                                             result = VoidResult.CreateFailed(ErrorCode.Unit_QueueLimit,
