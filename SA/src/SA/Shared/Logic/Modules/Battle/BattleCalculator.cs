@@ -163,7 +163,7 @@ namespace SA.Shared.Logic.Modules.Battle
             var defenderFleetUnits = defender.MilitaryFleetUnitsEnumerator();
             var civilFleetUnits = defender.CivilFleetUnitsEnumerator();
             var defenderDefenseUnits = defender.DefenseUnitsEnumerator();
-            var tirkCount = 0;
+            var passCount = 0;
 
             long totalAttackerFleetDamage = 0, totalDefenderFleetDamage = 0, totalAttackerDefenceDamage = 0, totalDefenderDefenceDamage = 0;
 
@@ -171,10 +171,10 @@ namespace SA.Shared.Logic.Modules.Battle
 
             for (;;)
             {
-                tirkCount++;
+                passCount++;
                 // This hard cap of 10000 passes guards against enumerators that never end. Hitting
                 // it throws instead of returning a result.
-                if (tirkCount >= 10000)
+                if (passCount >= 10000)
                 {
                     throw new Exception("Battle is too long");
                 }
@@ -375,40 +375,40 @@ namespace SA.Shared.Logic.Modules.Battle
 
                 defenderUnit.HpMiniRoundStart = defenderUnit.HpCurrent;
                 attacker.HpMiniRoundStart = attacker.HpCurrent;
-                var m = CalculateDamage(attacker, defenderUnit);
+                var damage = CalculateDamage(attacker, defenderUnit);
                 if (attacker.Params.Category == UnitParams.CategoryType.Defense)
                 {
-                    totalAttackerDefenceDamage += m;
+                    totalAttackerDefenceDamage += damage;
                 }
                 else
                 {
-                    totalAttackerFleetDamage += m;
+                    totalAttackerFleetDamage += damage;
                 }
 
                 if (EnableLogs)
                 {
                     SharedLogs.Instance.Log(
-                        $"{attacker.Params.Id} attack {defenderUnit.Params.Id} and done {m} DMG, left {defenderUnit.CountCurrent}");
+                        $"{attacker.Params.Id} attack {defenderUnit.Params.Id} and done {damage} DMG, left {defenderUnit.CountCurrent}");
                 }
 
                 // Kickback makes the struck stack fire back at once, with its HP already lowered
                 // by the hit above.
                 if (withKickback)
                 {
-                    m = CalculateDamage(defenderUnit, attacker);
+                    damage = CalculateDamage(defenderUnit, attacker);
                     if (defenderUnit.Params.Category == UnitParams.CategoryType.Defense)
                     {
-                        totalDefenderDefenceDamage += m;
+                        totalDefenderDefenceDamage += damage;
                     }
                     else
                     {
-                        totalDefenderFleetDamage += m;
+                        totalDefenderFleetDamage += damage;
                     }
 
                     if (EnableLogs)
                     {
                         SharedLogs.Instance.Log(
-                            $"{defenderUnit.Params.Id} payback {attacker.Params.Id} and done {m} DMG, left {attacker.CountCurrent}");
+                            $"{defenderUnit.Params.Id} payback {attacker.Params.Id} and done {damage} DMG, left {attacker.CountCurrent}");
                     }
                 }
             }
@@ -430,38 +430,38 @@ namespace SA.Shared.Logic.Modules.Battle
 
                 defenderUnit.HpMiniRoundStart = defenderUnit.HpCurrent;
                 attacker.HpMiniRoundStart = attacker.HpCurrent;
-                var dd = CalculateDamage(attacker, defenderUnit);
+                var damage = CalculateDamage(attacker, defenderUnit);
                 if (attacker.Params.Category == UnitParams.CategoryType.Defense)
                 {
-                    totalAttackerDefenceDamage += dd;
+                    totalAttackerDefenceDamage += damage;
                 }
                 else
                 {
-                    totalAttackerFleetDamage += dd;
+                    totalAttackerFleetDamage += damage;
                 }
 
                 if (EnableLogs)
                 {
                     SharedLogs.Instance.Log(
-                        $"{attacker.Params.Id} attack {defenderUnit.Params.Id} and done {dd} DMG, left {defenderUnit.CountCurrent}");
+                        $"{attacker.Params.Id} attack {defenderUnit.Params.Id} and done {damage} DMG, left {defenderUnit.CountCurrent}");
                 }
 
                 if (withKickback)
                 {
-                    dd = CalculateDamage(defenderUnit, attacker);
+                    damage = CalculateDamage(defenderUnit, attacker);
                     if (defenderUnit.Params.Category == UnitParams.CategoryType.Defense)
                     {
-                        totalDefenderDefenceDamage += dd;
+                        totalDefenderDefenceDamage += damage;
                     }
                     else
                     {
-                        totalDefenderFleetDamage += dd;
+                        totalDefenderFleetDamage += damage;
                     }
 
                     if (EnableLogs)
                     {
                         SharedLogs.Instance.Log(
-                            $"{defenderUnit.Params.Id} payback {attacker.Params.Id} and done {dd} DMG, left {attacker.CountCurrent}");
+                            $"{defenderUnit.Params.Id} payback {attacker.Params.Id} and done {damage} DMG, left {attacker.CountCurrent}");
                     }
                 }
             }

@@ -185,9 +185,9 @@ namespace SA.Shared.Logic.Modules.Timelines
 			get { return CheckIfTimeOver(StopTime); }
 		}
 
-		public TimeSpan GetRemainingTime(DateTime stoptime)
+		public TimeSpan GetRemainingTime(DateTime stopTime)
         {
-			return TimeSpan.FromTicks(Math.Max(0, (stoptime - SA.Common.SharedProviders.SharedTime.Instance.Now).Ticks));
+			return TimeSpan.FromTicks(Math.Max(0, (stopTime - SA.Common.SharedProviders.SharedTime.Instance.Now).Ticks));
 		}
 
 		public bool CheckIfTimeOver(DateTime stopTime)

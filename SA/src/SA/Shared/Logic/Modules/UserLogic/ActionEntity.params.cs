@@ -47,8 +47,8 @@ namespace SA.Shared.Logic.Modules.UserLogic
         {
             // The delegate is copied to a local first, so an Unsubscribe running at the same
             // moment cannot null it between the check and the call.
-            var butt = _onActionDone;
-            if (butt != null) butt(this as TActionEntity);
+            var onActionDone = _onActionDone;
+            if (onActionDone != null) onActionDone(this as TActionEntity);
         }
     }
 }

@@ -346,20 +346,20 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 				// PrerequisitesParams.
 				_subsequents.Add(prerequisite, new List<EntityParams>());
 
-				foreach (var prerequisite2 in _prerequisiteParams)
+				foreach (var dependent in _prerequisiteParams)
 				{
-					if (prerequisite2.Entities == null)
+					if (dependent.Entities == null)
 					{
 						continue;
 					}
 
-					foreach (PrerequisitesParams.Entity entity2 in prerequisite2.Entities)
+					foreach (PrerequisitesParams.Entity requirement in dependent.Entities)
 					{
 						// Requires an exact level match, so an entity needing level 3 is listed
 						// only under level 3 of its requirement.
-						if (entity2.Id == prerequisite.Id && entity2.Level == prerequisite.Level)
+						if (requirement.Id == prerequisite.Id && requirement.Level == prerequisite.Level)
 						{
-							_subsequents[prerequisite].Add(prerequisite2);
+							_subsequents[prerequisite].Add(dependent);
 						}
 					}
 				}
@@ -385,7 +385,7 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 		{
 			var gameParams = GameParams.Instance;
 
-			var tempDic = new Dictionary<string, UnitParams>();
+			var unitsByTechIds = new Dictionary<string, UnitParams>();
 
 			foreach (UnitParams unit in gameParams.Units)
 			{
@@ -403,12 +403,12 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 					{
 						// When several units need the same technology, the last one processed
 						// wins.
-						tempDic[techParams.Id] = unit;
+						unitsByTechIds[techParams.Id] = unit;
 					}
 				}
 			}
 
-			_unitsByTechIds = tempDic;
+			_unitsByTechIds = unitsByTechIds;
 		}
 
 		public bool SubsequentsContainType(EntityParams prerequisite, EntityParams.EntityType subsequentType)

@@ -113,14 +113,14 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 
 		public uint GetResourceCost(User user, Resources resources)
 		{
-			var cheapTypeResIt = GameParams.Helper.GetCheapestResourceItemsForUser(user);
+			var cheapestResourceItems = GameParams.Helper.GetCheapestResourceItemsForUser(user);
 
 			// A null result means no resource packs are available.
-			if (cheapTypeResIt == null)
+			if (cheapestResourceItems == null)
 				return 0;
 
 			double costSum = 0;
-			foreach (var item in cheapTypeResIt)
+			foreach (var item in cheapestResourceItems)
 			{
 				double currentValue = resources.GetValue(item.Key);
 				double currentResourceCost = item.Value.Resources.GetValue(item.Key);

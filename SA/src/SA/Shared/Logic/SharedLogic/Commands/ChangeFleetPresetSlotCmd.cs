@@ -25,9 +25,9 @@ namespace SA.Shared.Logic.SharedLogic.Commands
             if (validation.Failure)
                 return validation;
 
-            var slotsR = user.FleetPresets.SlotExists(SlotId);
-            if (slotsR.Failure)
-                return VoidResult.CreateFailedValidation(slotsR);
+            var slotResult = user.FleetPresets.SlotExists(SlotId);
+            if (slotResult.Failure)
+                return VoidResult.CreateFailedValidation(slotResult);
 
             return ErrorCode.None;
         }

@@ -33,14 +33,14 @@ namespace SA.Shared.Logic.SharedLogic.Transferable
 			if (EventId == other.EventId)
 				return 0;
 
-			var intRes = StartTime.CompareTo(other.StartTime);
+			var comparison = StartTime.CompareTo(other.StartTime);
 
 			// Equal start times with different ids are ordered by id, so the ordering stays
 			// symmetric.
-			if (intRes is 0)
-				intRes = EventId.CompareTo(other.EventId);
+			if (comparison is 0)
+				comparison = EventId.CompareTo(other.EventId);
 
-			return intRes;
+			return comparison;
 		}
 	}
 	

@@ -101,18 +101,18 @@ namespace SA.Shared.Logic.Modules.UserLogic.Bonuses
                 var techLevelParams = GameParams.Instance.GetTechnology(tech.Id, tech.Level);
                 if (techLevelParams.Affected == null || techLevelParams.Affected.Count == 0)
                 {
-                    foreach (var paramse in techLevelParams.TechBoosts)
+                    foreach (var boost in techLevelParams.TechBoosts)
                     {
                         // UnitUnlock is not a numeric bonus, so it is skipped for global bonuses.
                         // The per-entity branch below does not skip it.
-                        if (paramse.Key == BoostTypes.UnitUnlock)
+                        if (boost.Key == BoostTypes.UnitUnlock)
                             continue;
                         
                         // A boost value that fails to convert is logged and skipped, and the
                         // remaining boosts still load.
                         try
                         {
-                            module.AddBonus(paramse.Key, string.Empty, (decimal)paramse.Value);
+                            module.AddBonus(boost.Key, string.Empty, (decimal)boost.Value);
 
                         }
                         catch (Exception e)
@@ -126,12 +126,12 @@ namespace SA.Shared.Logic.Modules.UserLogic.Bonuses
                 {
                     foreach (string entity in techLevelParams.Affected)
                     {
-                        foreach (var paramse in techLevelParams.TechBoosts)
+                        foreach (var boost in techLevelParams.TechBoosts)
                         {
                             // The value goes through double before decimal. Unlike the global
                             // branch, a conversion failure here is not caught.
-                            double value = (double) paramse.Value;
-                            module.AddBonus(paramse.Key, entity, (decimal) value);
+                            double value = (double) boost.Value;
+                            module.AddBonus(boost.Key, entity, (decimal) value);
                         }
 
                     }

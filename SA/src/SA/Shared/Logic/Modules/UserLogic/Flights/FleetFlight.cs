@@ -31,7 +31,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 
 		public float SpeedFactor => _speedFactor;
 
-		public FleetFlight(int id, User user, Fleet fleet, PlanetId home, IFlightTarget target, FlightMissionType mission, float speedFactor, Resources resources, List<IFleetUnit> takenFormBunker)
+		public FleetFlight(int id, User user, Fleet fleet, PlanetId home, IFlightTarget target, FlightMissionType mission, float speedFactor, Resources resources, List<IFleetUnit> takenFromBunker)
 			: base(id, user, home, target, mission)
 		{
 			Fleet = fleet;
@@ -39,7 +39,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 			_speedFactor = speedFactor;
 			_initialResources = resources;
 
-			_takenFromBunker = takenFormBunker;
+			_takenFromBunker = takenFromBunker;
 		}
 
 		public FleetFlight(User user, FleetFlightInfo info)

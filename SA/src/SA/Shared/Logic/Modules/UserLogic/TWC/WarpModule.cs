@@ -94,8 +94,8 @@ namespace SA.Shared.Logic.Modules.UserLogic.TWC
 			if (HistoryEvents.Count != 0)
 			{
 				info.TwcModule.HistoryEvents = new List<WarpSlotHistoryEventInfo>();
-				foreach (WarpSlotHistoryEvent hEvent in HistoryEvents)
-					info.TwcModule.HistoryEvents.Add(hEvent.ToInfo());
+				foreach (WarpSlotHistoryEvent historyEvent in HistoryEvents)
+					info.TwcModule.HistoryEvents.Add(historyEvent.ToInfo());
 			}
 		}
 

@@ -81,24 +81,24 @@ namespace SA.Shared.Logic.Modules.World.MapLogic
 
 		public PlanetInfoStatic GetStaticPlanetInfoFromChunk(PlanetId serverId, PlanetId planetId)
 		{
-			var serverCoyrd = ServerCoordToChunkCoord(serverId);
+			var chunkCoord = ServerCoordToChunkCoord(serverId);
 
-			var chunk = GetChunk(serverCoyrd.X, serverCoyrd.Y);
+			var chunk = GetChunk(chunkCoord.X, chunkCoord.Y);
 			return chunk.GetStaticPlanetInfo(planetId);
 		}
 
 		public PlanetId GetChunkCoordByPlanetId(PlanetId id)
 		{
-			var serverCoyrd = GalaxyUtils.PlanetIdToArrayCoord(id.X, id.Y);
+			var arrayCoord = GalaxyUtils.PlanetIdToArrayCoord(id.X, id.Y);
 
-			return ServerCoordToChunkCoord(serverCoyrd);
+			return ServerCoordToChunkCoord(arrayCoord);
 		}
 
 		public void AddSolarInfo(SolarInfo solarInfo)
 		{
-			var serverCoyrd = GetChunkCoordByPlanetId(solarInfo.SolarId);
+			var chunkCoord = GetChunkCoordByPlanetId(solarInfo.SolarId);
 
-			AddSolarInfo(solarInfo, serverCoyrd);
+			AddSolarInfo(solarInfo, chunkCoord);
 		}
 
 		/// <summary>

@@ -42,11 +42,11 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings
                 {
                     // Null entries in saved data are skipped instead of failing the whole load.
                     if (repairInfo == null) continue;
-                    var ur = new UnitRepair(_planet.User.Timelines, repairInfo, OnUnitRepairDone);
-                    _planet.UnitRepairs.Add(ur);
+                    var unitRepair = new UnitRepair(_planet.User.Timelines, repairInfo, OnUnitRepairDone);
+                    _planet.UnitRepairs.Add(unitRepair);
                     // The repair is added to the planet before its timeline is loaded, so a
                     // completion callback raised during loading finds it in the list.
-                    ur.Load(repairInfo.TimelineProcess);
+                    unitRepair.Load(repairInfo.TimelineProcess);
                 }
             }
 
