@@ -392,10 +392,9 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 		public static long CalculateFleetPower(UnitParams unitParams, int count, IPowerApplicator powerApplicator)
 		{
 		    var oneUnitPower = CalculateUnitPower(unitParams, powerApplicator);
-			var count1 = count;
 			// Power is worked out per unit and then multiplied, so the cut to a long happens once
 			// per unit rather than once for the whole group.
-			var power = (long)(oneUnitPower * count1);
+			var power = oneUnitPower * count;
 
 			return power;
 		}

@@ -83,7 +83,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
                 result = null;
             } else {
                 UnitProduction unitProduction = new UnitProduction(this.Planet.Id, unit, count,
-                    new Action<UnitProduction>(this.OnUnitProductionDone), this.Planet.User.Timelines,
+                    this.OnUnitProductionDone, this.Planet.User.Timelines,
                     this.GetApplicableType());
                 bool notAdded = base.AddActionEntityToSlot(unitProduction) != ErrorCode.None;
                 if (notAdded) {
@@ -182,8 +182,8 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
                 base.RemoveEntity(unitProduction);
                 // Refund is cost times count times the refund factor; for example a cost of 100
                 // per unit, count 4 and factor 0.5 gives 200.
-                Resources resources = unitProduction.Params.Resources * (double) unitProduction.Count *
-                                (double) GameParameters.GameParams.Instance.RefundUnitProduction;
+                Resources resources = unitProduction.Params.Resources * unitProduction.Count *
+                                GameParameters.GameParams.Instance.RefundUnitProduction;
                 this.Planet.User.Context.UserWarnings.OnProductionResourceUsage(this.Planet.User, unitProduction, 0,
                     true);
                 this.Planet.AddResources(resources, World.GalaxyLogic.AddResourcesReason.UnitProductionCancel);
@@ -204,7 +204,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
         protected override UnitProduction LoadActionEntity(UnitProductionInfo info) {
             // Loaded productions get the same completion callback and timelines as new ones, so
             // they finish the same way after a reload.
-            return new UnitProduction(this.Planet.Id, info, new Action<UnitProduction>(this.OnUnitProductionDone),
+            return new UnitProduction(this.Planet.Id, info, this.OnUnitProductionDone,
                 this.Planet.User.Timelines, this.GetApplicableType());
         }
 
@@ -342,8 +342,8 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings {
                                     // Widened to long so the units times count product cannot
                                     // overflow int; for example 5 units times 30 is 150, checked
                                     // against the cap.
-                                    long unitsNeeded = unitParams.Units * (long) count;
-                                    bool overLimit = unitsNeeded > (long) maxUnitProduction;
+                                    long unitsNeeded = unitParams.Units * count;
+                                    bool overLimit = unitsNeeded > maxUnitProduction;
                                     if (overLimit) {
                                         result = VoidResult.CreateFailed(ErrorCode.Unit_QueueLimit,
                                             "Unit production need " + unitsNeeded + " but max is " + maxUnitProduction);
