@@ -34,7 +34,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
             var distance = (float) CalculateDistance(fromTarget, toTarget);
             // Plain time ignores units and bonuses: distance divided by 5000, floored at
             // FlightMinTimeS. Example: distance 100000 gives 20 s unless the minimum is higher.
-            var time = Math.Max((float) GameParams.Instance.FlightMinTimeS, distance / 5000f);
+            var time = Math.Max((float) GameParams.Instance.FlightMinTimeS, distance / PlainFlight.ProbeSpeed);
             return time;
         }
 
