@@ -33,14 +33,14 @@ namespace SA.Shared.Logic.Utilities
                 throw new ArgumentNullException("pools");
             }
 
-            var dictionary = new Dictionary<Type, IObjectPool>(pools.Count);
+            var poolsByType = new Dictionary<Type, IObjectPool>(pools.Count);
 
             foreach (var pool in pools)
             {
-                dictionary.Add(pool.ObjectType, pool);
+                poolsByType.Add(pool.ObjectType, pool);
             }
 
-            _instance = new ObjectPool(dictionary);
+            _instance = new ObjectPool(poolsByType);
         }
 
         /// <summary>

@@ -728,9 +728,9 @@ namespace SA.Shared.Logic.Modules.UserLogic
         /// </summary>
         public void Update()
         {
-            var cur = SharedTime.Instance.Now;
-            var deltaTime = cur - LastTimingsUpdate;
-            LastTimingsUpdate = cur;
+            var now = SharedTime.Instance.Now;
+            var deltaTime = now - LastTimingsUpdate;
+            LastTimingsUpdate = now;
 
             if (Planets.Planet != null)
                 Planets.Planet.Update(deltaTime);

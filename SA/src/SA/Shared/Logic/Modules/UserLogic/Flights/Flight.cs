@@ -276,10 +276,10 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 
 		public IAwaitableUserTimelineProcess GetCurrentTimelineProcessView()
 			{
-			var tp = TimelineState.Timeline;
-			if (tp == null)
+			var timeline = TimelineState.Timeline;
+			if (timeline == null)
 				return null;
-			return new TimelineProcessView(TimelinesController, tp.Value);
+			return new TimelineProcessView(TimelinesController, timeline.Value);
 			}
 
 		public VoidResult StartFlight(DateTime requestedStartTime)

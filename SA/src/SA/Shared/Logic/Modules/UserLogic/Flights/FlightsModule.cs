@@ -161,9 +161,9 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 			fleet.AddFleet(homePlanet.Fleet);
 			fleet.AddFleet(homePlanet.BunkerBuilding.Fleet);
 
-			VoidResult cankTakeFleetResult = fleet.CanTakeFleet(units);
-			if (cankTakeFleetResult.Failure)
-				return cankTakeFleetResult;
+			VoidResult canTakeFleetResult = fleet.CanTakeFleet(units);
+			if (canTakeFleetResult.Failure)
+				return canTakeFleetResult;
 
 			return ErrorCode.None;
 		}

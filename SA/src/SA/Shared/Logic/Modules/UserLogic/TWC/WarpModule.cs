@@ -293,15 +293,15 @@ namespace SA.Shared.Logic.Modules.UserLogic.TWC
 		{
 			WarpSlotContents contents = null;
 			int conflictingFlightId = 0;
-			var l = units.ToList();
+			var unitList = units.ToList();
 			for (int i = 0; i < Slots.Count; i++)
 			{
 				WarpSlot slot = Slots[i];
 				if (i == 0)
 				{
 					contents = slot.Contents;
-					slot.Contents = new WarpSlotContents {Units = l, FlightId = flightId};
-					_fleetMovementLogger.Log(new WarpSlotUnitOwner { UserId = _unitOwner.UserId, FlightId = flightId}, new FleetMoveInfo(UnitMoveOperation.Add, l.SafeCast<IFleetUnit>(), owner));
+					slot.Contents = new WarpSlotContents {Units = unitList, FlightId = flightId};
+					_fleetMovementLogger.Log(new WarpSlotUnitOwner { UserId = _unitOwner.UserId, FlightId = flightId}, new FleetMoveInfo(UnitMoveOperation.Add, unitList.SafeCast<IFleetUnit>(), owner));
 				}
 				else
 				{
@@ -525,9 +525,9 @@ namespace SA.Shared.Logic.Modules.UserLogic.TWC
 		{
 			List<UnitInfo> unitsToRepair = new List<UnitInfo>();
 			List<UnitInfo> unitsToLose = new List<UnitInfo>();
-			var q = units.OrderByDescending(u => GameParams.Instance.GetUnitParams(u.Id).Units);
+			var sortedUnits = units.OrderByDescending(u => GameParams.Instance.GetUnitParams(u.Id).Units);
 
-			foreach (IFleetUnit unit in q)
+			foreach (IFleetUnit unit in sortedUnits)
 			{
 				UnitParams param = GameParams.Instance.GetUnitParams(unit.Id);
 				if (param.Category == UnitParams.CategoryType.Defense)
