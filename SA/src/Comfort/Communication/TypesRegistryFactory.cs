@@ -54,9 +54,9 @@ namespace Comfort.Communication
             categories = categories.OrderBy(category => category.FullName).ToArray();
             // Enumerate can return duplicates across categories only if Get lets them through; Get
             // checks Contains before adding, so each type appears once.
-            var array = Enumerate(categories).OrderBy(item => item.FullName).ToArray();
+            var sortedTypes = Enumerate(categories).OrderBy(item => item.FullName).ToArray();
 
-            return new TypesRegistry(categories, array);
+            return new TypesRegistry(categories, sortedTypes);
         }
 
         /// <summary>
@@ -73,20 +73,20 @@ namespace Comfort.Communication
                 {
                     Get(type, list, pair.Key);
                 }
-                foreach (var child1Type in pair.Value)
+                foreach (var type in pair.Value)
                 {
-                    var child2Types = child1Type.GetNestedTypes();
-                    foreach (var child2Type in child2Types)
+                    var nestedTypes = type.GetNestedTypes();
+                    foreach (var nestedType in nestedTypes)
                     {
-                        Get(child2Type, list, pair.Key);
+                        Get(nestedType, list, pair.Key);
                     }
                 }
             }
 
             // Types are sorted by FullName so the order is stable. The categories are kept in
             // dictionary order, not sorted.
-            var array = list.OrderBy(item => item.FullName).ToArray();
-            return new TypesRegistry(categories.Keys.ToArray(), array);
+            var sortedTypes = list.OrderBy(item => item.FullName).ToArray();
+            return new TypesRegistry(categories.Keys.ToArray(), sortedTypes);
         }
 
         /// <summary>
@@ -192,10 +192,10 @@ namespace Comfort.Communication
 
             foreach (var method in methods)
             {
-                var com = (RemoteProcedureAttribute)Attribute.GetCustomAttribute(method, typeof(RemoteProcedureAttribute));
-                if (com != null)
+                var attribute = (RemoteProcedureAttribute)Attribute.GetCustomAttribute(method, typeof(RemoteProcedureAttribute));
+                if (attribute != null)
                 {
-                    if (attributeType.IsInstanceOfType(com) || com.GetType() == typeof(RemoteProcedureAttribute))
+                    if (attributeType.IsInstanceOfType(attribute) || attribute.GetType() == typeof(RemoteProcedureAttribute))
                     {
                         TryAddMethod(method, list);
                     }

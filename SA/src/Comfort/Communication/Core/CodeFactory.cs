@@ -44,7 +44,7 @@ namespace Comfort.Communication.Core
 			// construction would leave wrappers carrying the old one.
 			var id = TypesRegistry.Identifier(interfaceType);
 
-			var wf = new WrapperFactory(
+			var wrapperFactory = new WrapperFactory(
 				delegate(object obj)
 				{
 					return Wrapper4IRemoteCommunicator.Create(id, (IRemoteCommunicator)obj);
@@ -53,12 +53,12 @@ namespace Comfort.Communication.Core
 			
 			if (_remoteCommunicatorCreator == null)
 				_remoteCommunicatorCreator = new ProxyFactory(CreateRemoteCommunicatorProxy);
-			var pf = _remoteCommunicatorCreator;
+			var proxyFactory = _remoteCommunicatorCreator;
 
 			lock (_syncObject)
 			{
-				_wrapperFactories.Add(interfaceType, wf);
-				_proxyFactories.Add(interfaceType, pf);
+				_wrapperFactories.Add(interfaceType, wrapperFactory);
+				_proxyFactories.Add(interfaceType, proxyFactory);
 			}
 		}
 
@@ -168,10 +168,10 @@ namespace Comfort.Communication.Core
 		{
 			// Built outside the lock. Dictionary.Add throws if the type already has a proxy
 			// factory, including IRemoteCommunicator.
-			var pf = ProxyFactoryExtension.CreateProxyFactory4Interface(type, this, interfaceFactory);
+			var proxyFactory = ProxyFactoryExtension.CreateProxyFactory4Interface(type, this, interfaceFactory);
 			lock (_syncObject)
 			{
-				_proxyFactories.Add(type, pf);
+				_proxyFactories.Add(type, proxyFactory);
 			}
 		}
 		#endregion

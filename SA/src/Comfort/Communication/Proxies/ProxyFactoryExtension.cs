@@ -51,14 +51,14 @@ namespace Comfort.Communication.Proxies
 			for (var i = 0; i < count; i++)
 			{
 				var method = methods[i];
-				var ti = method.ToActionType();
-				if (ti == null)
+				var actionType = method.ToActionType();
+				if (actionType == null)
 				{
 					return null;
 				}
 
-				types[i] = ti;
-				var methodFactory = TryGetProxy4ActionFactory(ti, codeFactory, method);
+				types[i] = actionType;
+				var methodFactory = TryGetProxy4ActionFactory(actionType, codeFactory, method);
 				if (methodFactory == null)
 				{
 					return null;

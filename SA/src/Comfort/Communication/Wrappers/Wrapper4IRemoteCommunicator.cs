@@ -38,13 +38,13 @@ namespace Comfort.Communication.Wrappers
                 case 2:
                     {
                         var count = ReadCount(reader);
-                        var array = new CommunicationId[count];
+                        var ids = new CommunicationId[count];
                         for (var i = 0; i < count; i++)
                         {
-                            array[i] = CommunicationId.Deserialize(reader);
+                            ids[i] = CommunicationId.Deserialize(reader);
                         }
 
-                        _target.Register(array);
+                        _target.Register(ids);
                     }
                     break;
                 case 3:
@@ -53,13 +53,13 @@ namespace Comfort.Communication.Wrappers
                 case 4:
                     {
                         var count = ReadCount(reader);
-                        var array = new CommunicationId[count];
+                        var ids = new CommunicationId[count];
                         for (var i = 0; i < count; i++)
                         {
-                            array[i] = CommunicationId.Deserialize(reader);
+                            ids[i] = CommunicationId.Deserialize(reader);
                         }
 
-                        _target.Unregister(array);
+                        _target.Unregister(ids);
                     }
                     break;
                 default:
@@ -76,7 +76,7 @@ namespace Comfort.Communication.Wrappers
 
         /// <summary>
         /// Rejects a count that is negative or larger than the number of bytes left, before the
-        /// array is allocated. For example, with 10 bytes left a count of 11 throws. This check is
+        /// ids is allocated. For example, with 10 bytes left a count of 11 throws. This check is
         /// only possible when the stream can seek.
         /// </summary>
         private static int ReadCount(BinaryReader reader)

@@ -366,8 +366,8 @@ namespace Comfort.Net.Dispatching
                 // Handles at most one popped segment per call. The callback reports how many of
                 // its bytes were consumed.
                 if (!ReceiveBuffer.Pop(out segment, out callback)) return;
-                var writtted = TryReceive(ref segment, receiveDelegate);
-                callback(writtted);
+                var consumed = TryReceive(ref segment, receiveDelegate);
+                callback(consumed);
             }
             /// <summary>
             /// _packetSize carries over between calls, so one packet body can span several
@@ -388,18 +388,18 @@ namespace Comfort.Net.Dispatching
                 {
                     if (_packetSize == 0)
                     {
-                        var packetHedaer = ParsePacketHeader(buffer, offset, length);
+                        var headerLength = ParsePacketHeader(buffer, offset, length);
 
-                        switch (packetHedaer)
+                        switch (headerLength)
                         {
                             case -1: return 0;
                             // 0 means the remaining bytes are too short for a full header; they
                             // are left for the next segment.
                             case 0: return handled;
                         }
-                        length -= packetHedaer;
-                        handled += packetHedaer;
-                        offset += packetHedaer;
+                        length -= headerLength;
+                        handled += headerLength;
+                        offset += headerLength;
                     }
 
                     // Offer no more than the rest of the current body, so the receiver never sees

@@ -14,7 +14,7 @@ namespace Comfort.Net.Dispatching
         /// Действие, которое будет запущено шедуллером, при необходимости совершить чтение из сетевых сокетов. Если не установлено, то метод <see cref="TryReceive"/> ни к чему не приведет.
         /// </summary>
         public Action ReceiveAction { get; set; }
-        private bool _receiveFlag = false;
+        private bool _receiveRequested = false;
 
         private Action _pingAction;
         /// <summary>
@@ -23,7 +23,7 @@ namespace Comfort.Net.Dispatching
         public Action PingAction { set => _pingAction = value; }
 
         private readonly Queue<Action> _queue = new Queue<Action>();
-        private DateTime _dateTime;
+        private DateTime _pingTimerStart;
 
         /// <summary>
         /// Инициализирует новый экземпляр класса Comfort.Net.Dispatching.DispatchingScheduler4Unity.
@@ -65,10 +65,10 @@ namespace Comfort.Net.Dispatching
         /// </summary>
         public void TryReceive()
         {
-            _receiveFlag = true;
+            _receiveRequested = true;
             // Also restarts the ping timer, so pings go out only after more than a second with no
             // receive request.
-            _dateTime = DateTime.UtcNow;
+            _pingTimerStart = DateTime.UtcNow;
         }
 
         private IEnumerator DispatchCoroutine()
@@ -95,11 +95,11 @@ namespace Comfort.Net.Dispatching
                 }
 
                 //receive
-                while (_receiveFlag)
+                while (_receiveRequested)
                 {
                     // Cleared before the call, so a TryReceive made during the receive action runs
                     // another pass in this frame.
-                    _receiveFlag = false;
+                    _receiveRequested = false;
                     var receive = ReceiveAction;
                     if (receive != null)
                         receive();
@@ -110,9 +110,9 @@ namespace Comfort.Net.Dispatching
                     var now = DateTime.UtcNow;
                     // Example: with the last receive request at 10.0 s and no further activity, a
                     // ping fires on the first frame after 11.0 s, then about once a second.
-                    if ((now - _dateTime).TotalMilliseconds > 1000)
+                    if ((now - _pingTimerStart).TotalMilliseconds > 1000)
                     {
-                        _dateTime = now;
+                        _pingTimerStart = now;
                         _pingAction();
                     }
                 }

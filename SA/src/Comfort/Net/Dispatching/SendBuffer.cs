@@ -20,7 +20,7 @@ namespace Comfort.Net.Dispatching
         /// </summary>
         private int _offset;
         private int _count;
-        private ulong _sended;
+        private ulong _sent;
         private int _popIndex = 0;
         /// <summary>
         /// Инициализирует новый экземпляр класса Comfort.Net.Dispatching.SendBuffer.
@@ -47,7 +47,7 @@ namespace Comfort.Net.Dispatching
             {
                 _offset = 0;
                 _count = 0;
-                _sended = 0;
+                _sent = 0;
                 _locked = false;
             }
         }
@@ -60,17 +60,17 @@ namespace Comfort.Net.Dispatching
         /// <param name="correction">Значение корректировки количества отправленных байт.</param>
         public void Unlock(ulong correction)
         {
-            // correction is the received-byte count to rewind to. Example: _sended 1000,
-            // correction 900 and _offset 300 give cutLength 100, then _offset 200, _sended 900 and
+            // correction is the received-byte count to rewind to. Example: _sent 1000,
+            // correction 900 and _offset 300 give cutLength 100, then _offset 200, _sent 900 and
             // 100 more bytes pending again.
-            // It throws if correction exceeds _sended or the backup holds fewer than cutLength
+            // It throws if correction exceeds _sent or the backup holds fewer than cutLength
             // bytes. _locked is cleared in every case.
             lock (this)
             {
                 _locked = false;
-                if (_sended >= correction)
+                if (_sent >= correction)
                 {
-                    var cutLength = (int)(_sended - correction);
+                    var cutLength = (int)(_sent - correction);
                     if (cutLength == 0)
                     {
                         return;
@@ -79,7 +79,7 @@ namespace Comfort.Net.Dispatching
                     {
                         _offset -= cutLength;
                         _count += cutLength;
-                        _sended = correction;
+                        _sent = correction;
                         return;
                     }
                 }
@@ -152,7 +152,7 @@ namespace Comfort.Net.Dispatching
         {
             lock (this)
             {
-                _sended += (ulong)count;
+                _sent += (ulong)count;
                 ReduceBuffer(count);
                 _locked = false;
             }
