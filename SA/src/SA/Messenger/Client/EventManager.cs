@@ -52,39 +52,39 @@ namespace SA.Messenger.Client
         /// the call cannot cause a NullReferenceException. A handler that throws stops the
         /// remaining handlers, and the exception reaches the caller.
         /// </summary>
-        public void OnNicknameChanged(string obj) => NicknameChangedEvent?.Invoke(obj);
+        public void OnNicknameChanged(string nickname) => NicknameChangedEvent?.Invoke(nickname);
         
-        public void OnBanned(DateTime obj) => BannedEvent?.Invoke(obj);
+        public void OnBanned(DateTime bannedTill) => BannedEvent?.Invoke(bannedTill);
         
-        public void OnColorChanged(int obj) => ColorChangedEvent?.Invoke(obj);
+        public void OnColorChanged(int color) => ColorChangedEvent?.Invoke(color);
         
-        public void OnReceivePersonalMessage(Message obj) => ReceivePersonalMessageEvent?.Invoke(obj);
+        public void OnReceivePersonalMessage(Message message) => ReceivePersonalMessageEvent?.Invoke(message);
         
-        public void OnGroupJoined(ContactGroup obj) => GroupJoinedEvent?.Invoke(obj);
+        public void OnGroupJoined(ContactGroup group) => GroupJoinedEvent?.Invoke(group);
         
-        public void OnGroupLeaved(long obj) => GroupLeavedEvent?.Invoke(obj);
+        public void OnGroupLeaved(long groupId) => GroupLeavedEvent?.Invoke(groupId);
         
-        public void OnGroupJoinedByContact(long arg1, Contact arg2) => GroupJoinedByContactEvent?.Invoke(arg1, arg2);
+        public void OnGroupJoinedByContact(long groupId, Contact contact) => GroupJoinedByContactEvent?.Invoke(groupId, contact);
         
-        public void OnGroupLeavedByContact(long arg1, long arg2) => GroupLeavedByContactEvent?.Invoke(arg1, arg2);
+        public void OnGroupLeavedByContact(long groupId, long contactId) => GroupLeavedByContactEvent?.Invoke(groupId, contactId);
         
-        public void OnFriendAdded(Contact obj) => FriendAddedEvent?.Invoke(obj);
+        public void OnFriendAdded(Contact contact) => FriendAddedEvent?.Invoke(contact);
         
-        public void OnFriendRemoved(long obj) => FriendRemovedEvent?.Invoke(obj);
+        public void OnFriendRemoved(long friendId) => FriendRemovedEvent?.Invoke(friendId);
         
-        public void OnFriendAttached(long obj) => FriendAttachedEvent?.Invoke(obj);
+        public void OnFriendAttached(long friendId) => FriendAttachedEvent?.Invoke(friendId);
         
-        public void OnFriendDettached(long obj) => FriendDettachedEvent?.Invoke(obj);
+        public void OnFriendDettached(long friendId) => FriendDettachedEvent?.Invoke(friendId);
         
-        public void OnCorpTagChanged(string obj) => CorpTagChangedEvent?.Invoke(obj);
+        public void OnCorpTagChanged(string corpTag) => CorpTagChangedEvent?.Invoke(corpTag);
         
-        public void OnCorpTierChanged(int obj) => CorpTierChangedEvent?.Invoke(obj);
+        public void OnCorpTierChanged(int tier) => CorpTierChangedEvent?.Invoke(tier);
         
-        public void OnLeagueChanged(int obj) => LeagueChangedEvent?.Invoke(obj);
+        public void OnLeagueChanged(int league) => LeagueChangedEvent?.Invoke(league);
         
-        public void OnAvatarUrlChanged(string obj) => AvatarUrlChangedEvent?.Invoke(obj);
+        public void OnAvatarUrlChanged(string avatarUrl) => AvatarUrlChangedEvent?.Invoke(avatarUrl);
 
-        public void OnReceiveGroupMessage(Message arg1, long arg2) => ReceiveGroupMessageEvent?.Invoke(arg1, arg2);
+        public void OnReceiveGroupMessage(Message message, long groupId) => ReceiveGroupMessageEvent?.Invoke(message, groupId);
         
         /// <summary>
         /// Request events hand each callback to the subscriber, which decides when it runs. With

@@ -63,15 +63,15 @@ namespace SA.Messenger.Common
 		{
 			lock (_syncObject)
 			{
-				if (!_sortedGroupsMessages.TryGetValue(guid, out var value))
+				if (!_sortedGroupsMessages.TryGetValue(guid, out var groupMessages))
 				{
 					return;
 				}
-				value.Insert(0, message);
+				groupMessages.Insert(0, message);
 				// Add skips the duplicate and order checks and assumes the message is the newest.
-				if (value.Count > Limit)
+				if (groupMessages.Count > Limit)
 				{
-					value.RemoveAt(value.Count - 1);
+					groupMessages.RemoveAt(groupMessages.Count - 1);
 				}
 			}
 		}
@@ -84,38 +84,38 @@ namespace SA.Messenger.Common
 			}
 			lock (_syncObject)
 			{
-				if (!_sortedGroupsMessages.TryGetValue(guid, out var value))
+				if (!_sortedGroupsMessages.TryGetValue(guid, out var groupMessages))
 				{
 					return;
 				}
 				// A message counts as a duplicate when time, sender ContactId and text all match;
 				// the first duplicate ends the call without changing the list.
-				if (value.Any((global::SA.Messenger.Models.Message m) => m.DateTime.CompareTo(message.DateTime) == 0 && m.Sender.ContactId == message.Sender.ContactId && m.Text == message.Text))
+				if (groupMessages.Any((global::SA.Messenger.Models.Message m) => m.DateTime.CompareTo(message.DateTime) == 0 && m.Sender.ContactId == message.Sender.ContactId && m.Text == message.Text))
 				{
 					return;
 				}
 				// The list is kept newest first, so the message goes before the first entry that
 				// is not newer; equal times place it ahead of existing ones.
-				for (int i = 0; i < value.Count; i++)
+				for (int i = 0; i < groupMessages.Count; i++)
 				{
-					if (value[i].DateTime.CompareTo(message.DateTime) <= 0)
+					if (groupMessages[i].DateTime.CompareTo(message.DateTime) <= 0)
 					{
-						value.Insert(i, message);
-						_sortedGroupsMessages[guid] = value;
-						if (value.Count > Limit)
+						groupMessages.Insert(i, message);
+						_sortedGroupsMessages[guid] = groupMessages;
+						if (groupMessages.Count > Limit)
 						{
-							value.RemoveAt(value.Count - 1);
+							groupMessages.RemoveAt(groupMessages.Count - 1);
 						}
 						return;
 					}
 				}
 				// Reached when the list is empty or every entry is newer, so the message becomes
 				// the oldest.
-				value.Insert(value.Count, message);
-				_sortedGroupsMessages[guid] = value;
-				if (value.Count > Limit)
+				groupMessages.Insert(groupMessages.Count, message);
+				_sortedGroupsMessages[guid] = groupMessages;
+				if (groupMessages.Count > Limit)
 				{
-					value.RemoveAt(value.Count - 1);
+					groupMessages.RemoveAt(groupMessages.Count - 1);
 				}
 			}
 		}
@@ -128,32 +128,32 @@ namespace SA.Messenger.Common
 			}
 			lock (_syncObject)
 			{
-				if (!_sortedGroupsMessages.TryGetValue(guid, out var value))
+				if (!_sortedGroupsMessages.TryGetValue(guid, out var groupMessages))
 				{
 					return;
 				}
-				bool flag = false;
+				bool added = false;
 				foreach (global::SA.Messenger.Models.Message msg in newPack)
 				{
-					if (!value.Any((global::SA.Messenger.Models.Message m) => msg.DateTime.CompareTo(m.DateTime) == 0 && msg.Sender.ContactId == m.Sender.ContactId && msg.Text == m.Text))
+					if (!groupMessages.Any((global::SA.Messenger.Models.Message m) => msg.DateTime.CompareTo(m.DateTime) == 0 && msg.Sender.ContactId == m.Sender.ContactId && msg.Text == m.Text))
 					{
-						flag = true;
-						value.Add(msg);
+						added = true;
+						groupMessages.Add(msg);
 					}
 				}
-				if (!flag)
+				if (!added)
 				{
 					return;
 				}
 				// The pack is appended unsorted, so the whole list is re-sorted newest first and
 				// replaced by a new list.
-				value = value.OrderByDescending((global::SA.Messenger.Models.Message m) => m.DateTime).Where((global::SA.Messenger.Models.Message m) => m != null).ToList();
-				_sortedGroupsMessages[guid] = value;
+				groupMessages = groupMessages.OrderByDescending((global::SA.Messenger.Models.Message m) => m.DateTime).Where((global::SA.Messenger.Models.Message m) => m != null).ToList();
+				_sortedGroupsMessages[guid] = groupMessages;
 				// Trimming from the end drops the oldest messages; a pack can push the count
 				// several past Limit, hence the loop.
-				while (value.Count > Limit && value.Count > 0)
+				while (groupMessages.Count > Limit && groupMessages.Count > 0)
 				{
-					value.RemoveAt(value.Count - 1);
+					groupMessages.RemoveAt(groupMessages.Count - 1);
 				}
 			}
 		}
@@ -172,11 +172,11 @@ namespace SA.Messenger.Common
 			}
 			lock (_syncObject)
 			{
-				List<global::SA.Messenger.Models.Message> value;
+				List<global::SA.Messenger.Models.Message> groupMessages;
 				global::SA.Messenger.Models.Message[] messages;
 				// Returns up to Take messages at or before From, newest first, or null when
 				// nothing matches or the group is not registered.
-				if (!_sortedGroupsMessages.TryGetValue(groupGuid, out value) || value.Count == 0 || (messages = value.Where((global::SA.Messenger.Models.Message m) => m.DateTime.CompareTo(options.From) <= 0).Take(options.Take).ToArray()).Length == 0)
+				if (!_sortedGroupsMessages.TryGetValue(groupGuid, out groupMessages) || groupMessages.Count == 0 || (messages = groupMessages.Where((global::SA.Messenger.Models.Message m) => m.DateTime.CompareTo(options.From) <= 0).Take(options.Take).ToArray()).Length == 0)
 				{
 					return null;
 				}
@@ -190,7 +190,7 @@ namespace SA.Messenger.Common
 			if (messages.Length > 0)
 			{
 				// The pack time is that of its newest message.
-				updatedAt = messages.Max((global::SA.Messenger.Models.Message value) => value.DateTime);
+				updatedAt = messages.Max((global::SA.Messenger.Models.Message m) => m.DateTime);
 			}
 			return new global::SA.Messenger.Models.CorrespondencePack
 			{
