@@ -31,8 +31,7 @@ namespace SA.Messenger.Client
             // CreateContextedMap produces the type-to-receiver map that DispatchingReceiver uses
             // to route incoming messages.
             Dictionary<System.Type, INetworkReceiver> map = CreateContextedMap(receiver);
-            var res = new DispatchingReceiver(map);
-            return res;
+            return new DispatchingReceiver(map);
         }
 
         #endregion
