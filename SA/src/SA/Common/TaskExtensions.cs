@@ -22,8 +22,8 @@ namespace SA.Common
             // effect.
             using (cancellationToken.Register(s => ((TaskCompletionSource<object>) s).TrySetResult(null), tcs)) 
             {
-                var task2 = await Task.WhenAny(task, tcs.Task);
-                if (ReferenceEquals(task2, tcs.Task)) throw new OperationCanceledException(cancellationToken);
+                var completedTask = await Task.WhenAny(task, tcs.Task);
+                if (ReferenceEquals(completedTask, tcs.Task)) throw new OperationCanceledException(cancellationToken);
             }
 
             return await task;

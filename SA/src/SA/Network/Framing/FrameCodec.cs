@@ -40,13 +40,13 @@ namespace SA.Network.Framing
 					throw new NetworkException($"{nameof(INetworkMessageWithResponse)} must be wrapped");
 				case NetworkMessageResponse _:
 					throw new NetworkException($"{nameof(NetworkMessageResponse)} must be wrapped");
-				case NetworkMessageWithResponseWrapper responseWrapper3:
+				case NetworkMessageWithResponseWrapper requestWrapper:
 					buffer.WriteByte(2);
-					this.WriteResponseWrapper(buffer, responseWrapper3);
+					this.WriteResponseWrapper(buffer, requestWrapper);
 					break;
-				case NetworkMessageResponseWrapper responseWrapper2:
+				case NetworkMessageResponseWrapper responseWrapper:
 					buffer.WriteByte(3);
-					this.WriteResponseWrapper(buffer, responseWrapper2);
+					this.WriteResponseWrapper(buffer, responseWrapper);
 					break;
 				// Anything not matched above is written as a plain message, so new wrapper types
 				// must get a case before this one.

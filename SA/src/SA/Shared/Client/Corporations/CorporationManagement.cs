@@ -72,11 +72,11 @@ namespace SA.Shared.Client.Corporations
             {
                 if (createResult.Success)
                 {
-                    var cci = createResult.Data;
+                    var creationInfo = createResult.Data;
 
                     // The joined event fires before the caller's callback, so the callback already
                     // sees the player as a member.
-                    EventProcessor.OnCorporationJoined(cci.MemberCorporationInfo, cci.MemberInfo);
+                    EventProcessor.OnCorporationJoined(creationInfo.MemberCorporationInfo, creationInfo.MemberInfo);
                 }
 
                 callback?.Invoke(createResult);
