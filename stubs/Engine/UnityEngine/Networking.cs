@@ -153,8 +153,7 @@ namespace UnityEngine.Networking
             => new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(Uri.EscapeDataString(postData ?? "")).ToArray()) { contentType = "application/x-www-form-urlencoded" });
         public static UnityWebRequest Post(string uri, WWWForm form)
         {
-            var r = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(form.data) { contentType = form.headers["Content-Type"] });
-            return r;
+            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(form.data) { contentType = form.headers["Content-Type"] });
         }
         public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
         {

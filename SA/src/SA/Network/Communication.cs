@@ -154,8 +154,7 @@ namespace SA.Network
 
                 // A reply that is not a typed response is cast directly; a mismatched type throws
                 // InvalidCastException to the caller.
-                var result = (TResponse)(object)responseNetworkMessage;
-                return result;
+                return (TResponse)(object)responseNetworkMessage;
             }
             catch (Exception)
             {

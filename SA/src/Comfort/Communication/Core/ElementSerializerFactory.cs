@@ -31,8 +31,7 @@ namespace Comfort.Communication.Core
 			MemberInfo[] members;
 			var memberInfos = TypeSerializationExtension.TypesWithCustomMembers.TryGetValue(type, out members) ? members : GetDefaultMembers(type);
 			
-			var elementSerializers = CreateElementSerializers(memberInfos, codeFactory);
-			return elementSerializers;
+			return CreateElementSerializers(memberInfos, codeFactory);
 		}
 		#endregion
 

@@ -287,8 +287,7 @@ namespace Comfort.Communication.Proxies
 
         internal static Proxy4IRemoteCommunicator Create(ref CommunicationId id, IPipe pipe)
         {
-            Proxy4IRemoteCommunicator proxy = new Proxy4IRemoteCommunicator(ref id, pipe);
-            return proxy;
+            return new Proxy4IRemoteCommunicator(ref id, pipe);
         }
 
         public void Validate(Comfort.Communication.Core.CommunicatorDefinition definition)

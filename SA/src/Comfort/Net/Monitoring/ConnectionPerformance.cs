@@ -18,8 +18,7 @@ namespace Comfort.Net.Monitoring
         }
         public static ConnectionPerformance Create(IPerformanceCountersRegistry registry)
         {
-            var result = new ConnectionPerformance();
-            return result;
+            return new ConnectionPerformance();
         }
 
         /// <summary>

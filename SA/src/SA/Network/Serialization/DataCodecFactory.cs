@@ -10,8 +10,7 @@ namespace SA.Network.Serialization
         /// </summary>
         public static IDataCodec Create(params ProtocolContract[] protocols)
         {
-            var separator = new ProtocolSeparator(null, protocols);
-            return separator;
+            return new ProtocolSeparator(null, protocols);
         }
 
         /// <summary>
@@ -19,8 +18,7 @@ namespace SA.Network.Serialization
         /// </summary>
         public static IDataCodec Create(Func<IDataCodec> codecFactory, params ProtocolContract[] protocols)
         {
-            var separator = new ProtocolSeparator(codecFactory, protocols);
-            return separator;
+            return new ProtocolSeparator(codecFactory, protocols);
         }
     }
 }

@@ -50,8 +50,7 @@ namespace SA.Network.Serialization
             // the body.
             var stream = new ByteBufferStream(buffer, canWrite: false);
 
-            var message = (INetworkMessage)MessagePackSerializer.Deserialize<TNetworkMessage>(stream);
-            return message;
+            return MessagePackSerializer.Deserialize<TNetworkMessage>(stream);
         }
     }
 }
