@@ -111,10 +111,10 @@ namespace SA.ParamsManager {
             /// version fields; Success stays false.
             /// </summary>
             public VersionLoadResult LoadVersion(ParamsFile paramsInfo) {
-                var loadContent = _converter.LoadForVersion(LoadResource(paramsInfo.Path));
+                var document = _converter.LoadForVersion(LoadResource(paramsInfo.Path));
                 return new VersionLoadResult() {
-                    Timestamp = loadContent.Timestamp,
-                    Tier = loadContent.Tier
+                    Timestamp = document.Timestamp,
+                    Tier = document.Tier
                 };
             }
 
@@ -136,12 +136,12 @@ namespace SA.ParamsManager {
             /// </summary>
             private ContentsLoadResult LoadFromString(ParamsFile paramsInfo, string contents) {
                 var type = GetParamsType(paramsInfo);
-                var loadContent = _converter.LoadForContents(contents, type);
+                var document = _converter.LoadForContents(contents, type);
                 return new ContentsLoadResult() {
                     Contents = contents,
                     Success = true,
-                    Timestamp = loadContent.Timestamp,
-                    Tier = loadContent.Tier
+                    Timestamp = document.Timestamp,
+                    Tier = document.Tier
                 };
             }
 

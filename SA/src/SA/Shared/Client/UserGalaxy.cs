@@ -207,24 +207,24 @@ namespace SA.Shared.Client
                 throw new ArgumentNullException("npcInfo");
             }
 
-            var existNpcAtLocation = GetEntity(npcInfo.PlanetId);
-            if (existNpcAtLocation != null)
+            var existingEntity = GetEntity(npcInfo.PlanetId);
+            if (existingEntity != null)
             {
-                var entityReplace = existNpcAtLocation as NpcStation;
-                if (entityReplace == null)
+                var existingNpc = existingEntity as NpcStation;
+                if (existingNpc == null)
                 {
                     SharedLogs.Instance.LogError("UserGalaxy error: planet is found in UserGalaxy instead of an npc with id = " + npcInfo.PlanetId.X + ";" + npcInfo.PlanetId.Y);
                 }
                 else
                 {
-                    entityReplace.SetDynamicInfo(npcInfo);
+                    existingNpc.SetDynamicInfo(npcInfo);
                 }
 
-                if (entityReplace != null && OnNpcUpdated != null)
+                if (existingNpc != null && OnNpcUpdated != null)
                 {
-                    OnNpcUpdated(entityReplace);
+                    OnNpcUpdated(existingNpc);
                 }
-                return entityReplace;
+                return existingNpc;
             }
 
             return AddNpcStation(new ClientNpcStation(npcInfo), needUpdateLabels);
@@ -399,8 +399,8 @@ namespace SA.Shared.Client
         {
             // The values are copied first, because removing during enumeration would invalidate
             // the dictionary enumerator.
-            var fakeNpcs = _npcStations.Values.ToArray();
-            foreach (var npc in fakeNpcs)
+            var npcStations = _npcStations.Values.ToArray();
+            foreach (var npc in npcStations)
             {
                 if (npc is FakeNpcStation)
                 {
