@@ -53,9 +53,9 @@ namespace Comfort.Communication
 		/// </summary>
 		private static void GetInterfaceMethods(Type type, List<MethodInfo> methods)
 		{
-			foreach (var it in type.GetInterfaces())
+			foreach (var baseInterface in type.GetInterfaces())
 			{
-				GetInterfaceMethods(it, methods);
+				GetInterfaceMethods(baseInterface, methods);
 			}
 
 			methods.AddRange(type.GetMethods());
@@ -75,9 +75,9 @@ namespace Comfort.Communication
 
 		private static void GetInterfaceMapping(Type type, Type interfaceType, List<MethodBase> methods)
 		{
-			foreach (var it in interfaceType.GetInterfaces())
+			foreach (var baseInterface in interfaceType.GetInterfaces())
 			{
-				GetInterfaceMapping(type, it, methods);
+				GetInterfaceMapping(type, baseInterface, methods);
 			}
 
 			var mapping = type.GetInterfaceMap(interfaceType);
@@ -149,9 +149,9 @@ namespace Comfort.Communication
 			var crc = 0;
 			var parameterTypes = info.GetParameters().Select(param => param.ParameterType)
 				;
-			foreach (var it in parameterTypes)
+			foreach (var parameterType in parameterTypes)
 			{
-				crc ^= it.CalculateCrc(dictionary, ref checkSum);
+				crc ^= parameterType.CalculateCrc(dictionary, ref checkSum);
 			}
 
 			return crc;
