@@ -17,23 +17,17 @@ using SA.Shared.Logic.Modules.World.GalaxyLogic;
 
 namespace UI.NScreens.NGlobalMapScreen
 {
-    // Token: 0x02000777 RID: 1911
     public class InputReceiver : MonoBehaviour
     {
-        // Token: 0x04002559 RID: 9561
         private PopupController _popupController;
 
-        // Token: 0x0400255A RID: 9562
         private InputSignalsHandler _inputHandler;
 
-        // Token: 0x0400255B RID: 9563
         private GlobalMapCameraViewport _viewport;
 
-        // Token: 0x02000778 RID: 1912
         [StructLayout(LayoutKind.Sequential, Size = 1)]
         private struct TouchState
         {
-            // Token: 0x06002885 RID: 10373 RVA: 0x0004CF68 File Offset: 0x0004B168
             public TouchState(Vector2 touchPosition, bool touchOrClickEnded)
             {
                 // The struct is zeroed first so that the auto-property backing fields are assigned
@@ -44,18 +38,11 @@ namespace UI.NScreens.NGlobalMapScreen
                 this.TouchOrClickEnded = touchOrClickEnded;
             }
 
-            // Token: 0x1700064D RID: 1613
-            // (get) Token: 0x06002887 RID: 10375 RVA: 0x0004CF78 File Offset: 0x0004B178
-            // (set) Token: 0x06002888 RID: 10376 RVA: 0x0004CF80 File Offset: 0x0004B180
             public Vector2 TouchPosition { get; private set; }
 
-            // Token: 0x1700064E RID: 1614
-            // (get) Token: 0x06002889 RID: 10377 RVA: 0x0004CF89 File Offset: 0x0004B189
-            // (set) Token: 0x0600288A RID: 10378 RVA: 0x0004CF91 File Offset: 0x0004B191
             public bool TouchOrClickEnded { get; private set; }
         }
 
-        // Token: 0x0600289A RID: 10394 RVA: 0x0004D34C File Offset: 0x0004B54C
         public void Init(PopupController popupController, InputSignalsHandler inputHandler, GlobalMapCameraViewport viewport)
         {
             this._popupController = popupController;
@@ -63,7 +50,6 @@ namespace UI.NScreens.NGlobalMapScreen
             this._viewport = viewport;
         }
 
-        // Token: 0x0600289B RID: 10395 RVA: 0x0004D364 File Offset: 0x0004B564
         private void Update()
         {
             // Map input stops completely while only UI is interactable, including the back key.
@@ -108,7 +94,6 @@ namespace UI.NScreens.NGlobalMapScreen
             this.TryConsumeBackKey();
         }
 
-        // Token: 0x0600289F RID: 10399 RVA: 0x0004D4E1 File Offset: 0x0004B6E1
         public void LabelPressed(PlanetId planetId)
         {
             // A drag that ends on a label is not a press.
@@ -118,7 +103,6 @@ namespace UI.NScreens.NGlobalMapScreen
             this._inputHandler.EntityPressed(planetId);
         }
 
-        // Token: 0x060028A0 RID: 10400 RVA: 0x0004D500 File Offset: 0x0004B700
         private bool TryOpen(InputReceiver.TouchState state)
         {
             if (InputHelper.DragThresholdCrossed())
@@ -154,7 +138,6 @@ namespace UI.NScreens.NGlobalMapScreen
             return false;
         }
 
-        // Token: 0x060028A1 RID: 10401 RVA: 0x0004D5F0 File Offset: 0x0004B7F0
         private void TryConsumeBackKey()
         {
             var mainApplication = MainApplication.Instance;
@@ -167,7 +150,6 @@ namespace UI.NScreens.NGlobalMapScreen
             }
         }
 
-        // Token: 0x060028A2 RID: 10402 RVA: 0x0004D63C File Offset: 0x0004B83C
         private InputReceiver.TouchState GetTouchState()
         {
             InputHelper.GetInfo();

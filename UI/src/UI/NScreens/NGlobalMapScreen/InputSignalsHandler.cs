@@ -13,10 +13,8 @@ using SA.Shared.Logic.Modules.World.GalaxyLogic;
 
 namespace UI.NScreens.NGlobalMapScreen
 {
-    // Token: 0x0200077B RID: 1915
     public sealed class InputSignalsHandler : MonoBehaviour
     {
-        // Token: 0x060028B1 RID: 10417 RVA: 0x0004D9DC File Offset: 0x0004BBDC
         public void Init(ModeController controller)
         {
             this._controller = controller;
@@ -29,7 +27,6 @@ namespace UI.NScreens.NGlobalMapScreen
 
         public Camera Camera { get; private set; }
 
-        // Token: 0x060028B2 RID: 10418 RVA: 0x0004DA30 File Offset: 0x0004BC30
         public void BackKeyPresed()
         {
             // Back closes an open popup first; only with no popup does it leave for the local map.
@@ -43,13 +40,11 @@ namespace UI.NScreens.NGlobalMapScreen
             MainApplication.Instance.GetScene<GameSceneManager>().ActivateLocalMapMode(true, true);
         }
 
-        // Token: 0x060028B3 RID: 10419 RVA: 0x0004DA6B File Offset: 0x0004BC6B
         public void PlainCellPressed()
         {
             this._popupController.HideEntityMenu(false);
         }
 
-        // Token: 0x060028B6 RID: 10422 RVA: 0x0004DA8C File Offset: 0x0004BC8C
         public void FleetLinePressed(FleetLine fleetLine)
         {
             ClientActionsReporter.ReportFlightTapped(fleetLine);
@@ -59,7 +54,6 @@ namespace UI.NScreens.NGlobalMapScreen
             this._popupController.ShowForFleetLine(fleetLine, false);
         }
 
-        // Token: 0x060028B7 RID: 10423 RVA: 0x0004DAE0 File Offset: 0x0004BCE0
         public void EntityPressed(PlanetId planetId)
         {
             this._popupController.HideEntityMenu(false);
@@ -93,13 +87,11 @@ namespace UI.NScreens.NGlobalMapScreen
             };
         }
 
-        // Token: 0x060028B8 RID: 10424 RVA: 0x0004DBD9 File Offset: 0x0004BDD9
         private void LateUpdate()
         {
             this.ProcessDelayedAction();
         }
 
-        // Token: 0x060028B9 RID: 10425 RVA: 0x0004DBE1 File Offset: 0x0004BDE1
         private void ProcessDelayedAction()
         {
             // The action is cleared after it runs, so it fires once; an exception inside it leaves
@@ -111,7 +103,6 @@ namespace UI.NScreens.NGlobalMapScreen
             }
         }
 
-        // Token: 0x060028BA RID: 10426 RVA: 0x0004DC00 File Offset: 0x0004BE00
         private void OnDisable()
         {
             // Disabling drops any pending popup so that it is not shown once the handler is
@@ -119,13 +110,10 @@ namespace UI.NScreens.NGlobalMapScreen
             this.delayedAction = null;
         }
 
-        // Token: 0x0400255F RID: 9567
         private ModeController _controller;
 
-        // Token: 0x04002560 RID: 9568
         private PopupController _popupController;
 
-        // Token: 0x04002561 RID: 9569
         private Action delayedAction;
     }
 }

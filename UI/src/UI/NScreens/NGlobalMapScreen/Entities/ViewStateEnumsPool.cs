@@ -4,28 +4,20 @@ using static VSM_Prefab_MapObject;
 
 namespace UI.NScreens.NGlobalMapScreen.Entities
 {
-	// Token: 0x02000768 RID: 1896
 	public static class ViewStateEnumsPool
 	{
-		// Token: 0x04002526 RID: 9510
 		public static readonly Dictionary<Managers, string> ManagersEnumPool;
 
-		// Token: 0x04002527 RID: 9511
 		public static readonly Dictionary<VSM_Prefab_MapObject_Shield, string> ShieldEnumPool;
 
-		// Token: 0x04002528 RID: 9512
 		public static readonly Dictionary<VSM_Prefab_MapObject_Size, string> SizeEnumPool;
 
-		// Token: 0x04002529 RID: 9513
 		public static readonly Dictionary<VSM_Prefab_MapObject_Stargate, string> StargateEnumPool;
 
-		// Token: 0x0400252A RID: 9514
 		public static readonly Dictionary<VSM_Prefab_MapObject_Visible, string> VisibleEnumPool;
 
-		// Token: 0x0400252B RID: 9515
 		public static readonly Dictionary<VSM_Prefab_MapObject_Type, string> ObjectEnumPool;
 
-		// Token: 0x06002852 RID: 10322 RVA: 0x0004CD04 File Offset: 0x0004AF04
 		static ViewStateEnumsPool()
 		{
 			// Each dictionary uses a struct comparer that compares enum values directly and hashes
@@ -72,16 +64,13 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 			}
 		}
 
-		// Token: 0x02000769 RID: 1897
 		public struct MapObjectEnumComparer : IEqualityComparer<VSM_Prefab_MapObject_Type>
 		{
-			// Token: 0x06002854 RID: 10324 RVA: 0x0004D1B4 File Offset: 0x0004B3B4
 			public bool Equals(VSM_Prefab_MapObject_Type x, VSM_Prefab_MapObject_Type y)
 			{
 				return x == y;
 			}
 
-			// Token: 0x06002855 RID: 10325 RVA: 0x0004D1BC File Offset: 0x0004B3BC
 			public int GetHashCode(VSM_Prefab_MapObject_Type obj)
 			{
 				// Hashing by the integer value is collision-free across distinct enum values.
@@ -89,80 +78,65 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 			}
 		}
 
-		// Token: 0x0200076A RID: 1898
 		public struct ManagerEnumComparer : IEqualityComparer<Managers>
 		{
-			// Token: 0x06002857 RID: 10327 RVA: 0x0004D1C4 File Offset: 0x0004B3C4
 			public bool Equals(Managers x, Managers y)
 			{
 				return x == y;
 			}
 
-			// Token: 0x06002858 RID: 10328 RVA: 0x0004D1CC File Offset: 0x0004B3CC
 			public int GetHashCode(Managers obj)
 			{
 				return (int)obj;
 			}
 		}
 
-		// Token: 0x0200076B RID: 1899
 		public struct SizeEnumComparer : IEqualityComparer<VSM_Prefab_MapObject_Size>
 		{
-			// Token: 0x0600285A RID: 10330 RVA: 0x0004D1D4 File Offset: 0x0004B3D4
 			public bool Equals(VSM_Prefab_MapObject_Size x, VSM_Prefab_MapObject_Size y)
 			{
 				return x == y;
 			}
 
-			// Token: 0x0600285B RID: 10331 RVA: 0x0004D1DC File Offset: 0x0004B3DC
 			public int GetHashCode(VSM_Prefab_MapObject_Size obj)
 			{
 				return (int)obj;
 			}
 		}
 
-		// Token: 0x0200076C RID: 1900
 		public struct ShieldEnumComparer : IEqualityComparer<VSM_Prefab_MapObject_Shield>
 		{
-			// Token: 0x0600285D RID: 10333 RVA: 0x0004D1E4 File Offset: 0x0004B3E4
 			public bool Equals(VSM_Prefab_MapObject_Shield x, VSM_Prefab_MapObject_Shield y)
 			{
 				return x == y;
 			}
 
-			// Token: 0x0600285E RID: 10334 RVA: 0x0004D1EC File Offset: 0x0004B3EC
 			public int GetHashCode(VSM_Prefab_MapObject_Shield obj)
 			{
 				return (int)obj;
 			}
 		}
 
-		// Token: 0x0200076D RID: 1901
 		public struct StargateEnumComparer : IEqualityComparer<VSM_Prefab_MapObject_Stargate>
 		{
-			// Token: 0x06002860 RID: 10336 RVA: 0x0004D1F4 File Offset: 0x0004B3F4
 			public bool Equals(VSM_Prefab_MapObject_Stargate x, VSM_Prefab_MapObject_Stargate y)
 			{
 				return x == y;
 			}
 
-			// Token: 0x06002861 RID: 10337 RVA: 0x0004D1FC File Offset: 0x0004B3FC
 			public int GetHashCode(VSM_Prefab_MapObject_Stargate obj)
 			{
 				return (int)obj;
 			}
 		}
 
-		// Token: 0x0200076E RID: 1902
 		public struct VisibleEnumComparer : IEqualityComparer<VSM_Prefab_MapObject_Visible>
 		{
-			// Token: 0x06002863 RID: 10339 RVA: 0x0004D204 File Offset: 0x0004B404
 			public bool Equals(VSM_Prefab_MapObject_Visible x, VSM_Prefab_MapObject_Visible y)
 			{
 				return x == y;
 			}
 
-			// Token: 0x06002864 RID: 10340 RVA: 0x0004D20C File Offset: 0x0004B40C
 			public int GetHashCode(VSM_Prefab_MapObject_Visible obj)
 			{
 				return (int)obj;
