@@ -36,7 +36,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 
 		private VSM_Prefab_MapObject_Stargate _stargate;
 
-		private VSM_Prefab_MapObject_Visible _visibile;
+		private VSM_Prefab_MapObject_Visible _visibility;
 
 		private UIGalaxyObject.ObjectGroup _group;
 
@@ -84,8 +84,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 			}
 			// An unknown type leaves the group None; SetLabels then writes nothing, returns true,
 			// and the label stays enabled.
-			bool flag = this.SetLabels(objectName, objectLvl);
-			if (!flag)
+			if (!this.SetLabels(objectName, objectLvl))
 			{
 				// Disable raises OnFullyInvisible before turning the component off, so listeners
 				// hear about a label that failed validation.
@@ -105,7 +104,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 			this.SetSize(mapObjectSize);
 			// Shield and visibility go through the cached-state check; visibility fades in over
 			// VisibilityEasingSpeed (0.3 s) with linear easing.
-			this.SetShieldState(shieldState, 0f, false);
+			this.SetShieldState(shieldState, ShieldEasingSpeed, false);
 			this.SetVisibilityState(true, VisibilityEasingSpeed, false);
 			// The table is repositioned last, after label text and bookmark visibility have
 			// changed, so the layout uses final widget sizes.
@@ -119,15 +118,14 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 			{
 				return;
 			}
-			bool flag = this.SetLabels(objectName, objectLvl);
-			if (!flag)
+			if (!this.SetLabels(objectName, objectLvl))
 			{
 				this.Disable();
 				return;
 			}
 			// This overload leaves type, size and bookmark as they were and updates only the
 			// labels and shield.
-			this.SetShieldState(shieldState, 0f, false);
+			this.SetShieldState(shieldState, ShieldEasingSpeed, false);
 		}
 
 		public void UpdateValues(VSM_Prefab_MapObject_Type type, string objectName, string objectLvl, bool shieldState = false, bool stargateState = false, bool isInBookmarks = false)
@@ -136,8 +134,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 			{
 				return;
 			}
-			bool flag = this.SetLabels(objectName, objectLvl);
-			if (!flag)
+			if (!this.SetLabels(objectName, objectLvl))
 			{
 				this.Disable();
 				return;
@@ -153,7 +150,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 			// The type changes here but the size is not reapplied, so a type that moves to another
 			// group keeps the previous group's size state.
 			this.SetType(type);
-			this.SetShieldState(shieldState, 0f, false);
+			this.SetShieldState(shieldState, ShieldEasingSpeed, false);
 			this._table.Reposition();
 		}
 
@@ -172,7 +169,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 
 		private void SetType(VSM_Prefab_MapObject_Type type)
 		{
-			this._vsm.SwitchIntoState(ViewStateEnumsPool.ManagersEnumPool[Managers.VSM_Prefab_MapObject_Type], ViewStateEnumsPool.ObjectEnumPool[type], 0f, Ease.OutExpo, true);
+			this._vsm.SwitchIntoState(ViewStateEnumsPool.ManagersEnumPool[Managers.VSM_Prefab_MapObject_Type], ViewStateEnumsPool.ObjectEnumPool[type], 0f, TypeEasingType, true);
 			this._group = this.GetObjectGroup(type);
 		}
 
@@ -189,15 +186,14 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 				return;
 			}
 			VSM_Prefab_MapObject_Size objectSize = this.GetObjectSize(mapObjectSize, this._group);
-			VSM_Prefab_MapObject_Size? size = this._size;
 			// _size is null until the first switch, so the first call always applies a state;
 			// after that, identical sizes are skipped.
-			if (size != null && size.Value == objectSize)
+			if (this._size != null && this._size.Value == objectSize)
 			{
 				return;
 			}
-			this._vsm.SwitchIntoState(ViewStateEnumsPool.ManagersEnumPool[Managers.VSM_Prefab_MapObject_Size], ViewStateEnumsPool.SizeEnumPool[objectSize], 0f, Ease.OutExpo, true);
-			this._size = new VSM_Prefab_MapObject_Size?(objectSize);
+			this._vsm.SwitchIntoState(ViewStateEnumsPool.ManagersEnumPool[Managers.VSM_Prefab_MapObject_Size], ViewStateEnumsPool.SizeEnumPool[objectSize], 0f, SizeEasingType, true);
+			this._size = objectSize;
 		}
 
 		public bool SetLabels(string objectName, string objectLvl)
@@ -232,41 +228,41 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 			return true;
 		}
 
-		public void SetShieldState(bool enable, float shieldEasingSpeed = 0f, bool force = false)
+		public void SetShieldState(bool enable, float shieldEasingSpeed = ShieldEasingSpeed, bool force = false)
 		{
 			// _shield starts at the enum's default value, so a first request for that value is
 			// skipped unless force is true.
-			VSM_Prefab_MapObject_Shield vsm_Prefab_MapObject_Shield = (!enable) ? VSM_Prefab_MapObject_Shield.Off : VSM_Prefab_MapObject_Shield.On;
-			if (vsm_Prefab_MapObject_Shield == this._shield && !force)
+			VSM_Prefab_MapObject_Shield shield = (!enable) ? VSM_Prefab_MapObject_Shield.Off : VSM_Prefab_MapObject_Shield.On;
+			if (shield == this._shield && !force)
 			{
 				return;
 			}
-			this._vsm.SwitchIntoState(ViewStateEnumsPool.ManagersEnumPool[Managers.VSM_Prefab_MapObject_Shield], ViewStateEnumsPool.ShieldEnumPool[vsm_Prefab_MapObject_Shield], shieldEasingSpeed, Ease.OutExpo, true);
-			this._shield = vsm_Prefab_MapObject_Shield;
+			this._vsm.SwitchIntoState(ViewStateEnumsPool.ManagersEnumPool[Managers.VSM_Prefab_MapObject_Shield], ViewStateEnumsPool.ShieldEnumPool[shield], shieldEasingSpeed, ShieldEasingType, true);
+			this._shield = shield;
 		}
 
-		public void SetStargateState(bool enable, float stargateEasingSpeed = 0f, bool force = false)
+		public void SetStargateState(bool enable, float stargateEasingSpeed = StargateEasingSpeed, bool force = false)
 		{
-			VSM_Prefab_MapObject_Stargate vsm_Prefab_MapObject_Stargate = (!enable) ? VSM_Prefab_MapObject_Stargate.Off : VSM_Prefab_MapObject_Stargate.On;
-			if (vsm_Prefab_MapObject_Stargate == this._stargate && !force)
+			VSM_Prefab_MapObject_Stargate stargate = (!enable) ? VSM_Prefab_MapObject_Stargate.Off : VSM_Prefab_MapObject_Stargate.On;
+			if (stargate == this._stargate && !force)
 			{
 				return;
 			}
-			this._vsm.SwitchIntoState(ViewStateEnumsPool.ManagersEnumPool[Managers.VSM_Prefab_MapObject_Stargate], ViewStateEnumsPool.StargateEnumPool[vsm_Prefab_MapObject_Stargate], stargateEasingSpeed, Ease.OutExpo, true);
-			this._stargate = vsm_Prefab_MapObject_Stargate;
+			this._vsm.SwitchIntoState(ViewStateEnumsPool.ManagersEnumPool[Managers.VSM_Prefab_MapObject_Stargate], ViewStateEnumsPool.StargateEnumPool[stargate], stargateEasingSpeed, StargateEasingType, true);
+			this._stargate = stargate;
 		}
 
-		public void SetVisibilityState(bool enable, float visibilityEasingSpeed = 0.3f, bool force = false)
+		public void SetVisibilityState(bool enable, float visibilityEasingSpeed = VisibilityEasingSpeed, bool force = false)
 		{
-			VSM_Prefab_MapObject_Visible vsm_Prefab_MapObject_Visible = (!enable) ? VSM_Prefab_MapObject_Visible.Off : VSM_Prefab_MapObject_Visible.On;
+			VSM_Prefab_MapObject_Visible visibility = (!enable) ? VSM_Prefab_MapObject_Visible.Off : VSM_Prefab_MapObject_Visible.On;
 			// The same cache rule applies: a repeated request is ignored unless force is true, so
 			// pass force to replay a fade on a state that is already cached.
-			if (vsm_Prefab_MapObject_Visible == this._visibile && !force)
+			if (visibility == this._visibility && !force)
 			{
 				return;
 			}
-			this._vsm.SwitchIntoState(ViewStateEnumsPool.ManagersEnumPool[Managers.VSM_Prefab_MapObject_Visible], ViewStateEnumsPool.VisibleEnumPool[vsm_Prefab_MapObject_Visible], visibilityEasingSpeed, Ease.Linear, true);
-			this._visibile = vsm_Prefab_MapObject_Visible;
+			this._vsm.SwitchIntoState(ViewStateEnumsPool.ManagersEnumPool[Managers.VSM_Prefab_MapObject_Visible], ViewStateEnumsPool.VisibleEnumPool[visibility], visibilityEasingSpeed, VisibilityEasingType, true);
+			this._visibility = visibility;
 		}
 
 		public void OnFullyinvisible()
