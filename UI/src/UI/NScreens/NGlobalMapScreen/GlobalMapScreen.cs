@@ -77,10 +77,9 @@ namespace UI.NScreens.NGlobalMapScreen
 
       private void UpdatePopupArea()
       {
-         Transform transform = QUATELORSystem.Instance.UICameraObject.transform;
-         UIRoot componentInParent = transform.GetComponentInParent<UIRoot>();
+         UIRoot uiRoot = QUATELORSystem.Instance.UICameraObject.transform.GetComponentInParent<UIRoot>();
          // Bounds are rounded up to whole pixels; for example 10.2 becomes 11.
-         this.AllowedPopupArea.SetAnchor(componentInParent.gameObject,
+         this.AllowedPopupArea.SetAnchor(uiRoot.gameObject,
             Mathf.CeilToInt(this.PopupBounds.x), Mathf.CeilToInt(this.PopupBounds.y),
             Mathf.CeilToInt(this.PopupBounds.z), Mathf.CeilToInt(this.PopupBounds.w));
       }

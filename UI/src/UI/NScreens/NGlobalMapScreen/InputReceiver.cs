@@ -58,15 +58,14 @@ namespace UI.NScreens.NGlobalMapScreen
             InputReceiver.TouchState touchState = this.GetTouchState();
             if (touchState.TouchOrClickEnded)
             {
-                var gameClientController = GameClient.Instance;
-                bool passedTutorial = gameClientController.User.PassedTutorial;
+                bool passedTutorial = GameClient.Instance.User.PassedTutorial;
                 bool overUI = UICamera.isOverUI;
                 // Map taps count only after the tutorial is passed; before that, only the back key
                 // is handled.
-                bool comfirmInput = InputHelper.GetTapNew(true);
+                bool confirmInput = InputHelper.GetTapNew(true);
                 if (passedTutorial)
                 {
-                    if (comfirmInput)
+                    if (confirmInput)
                     {
                         if (!overUI)
                         {
@@ -117,11 +116,11 @@ namespace UI.NScreens.NGlobalMapScreen
             Ray ray = Camera.main.ScreenPointToRay(touchPosition);
             if (Physics.Raycast(ray, out var raycastHit, float.PositiveInfinity))
             {
-                HabitableMapEntityCollider component =
+                HabitableMapEntityCollider entityCollider =
                     raycastHit.collider.gameObject.GetComponent<HabitableMapEntityCollider>();
-                if (component != null)
+                if (entityCollider != null)
                 {
-                    this._inputHandler.EntityPressed(component.HabitableMapEntity.PlanetId);
+                    this._inputHandler.EntityPressed(entityCollider.HabitableMapEntity.PlanetId);
                     return true;
                 }
 
@@ -153,7 +152,7 @@ namespace UI.NScreens.NGlobalMapScreen
         private InputReceiver.TouchState GetTouchState()
         {
             InputHelper.GetInfo();
-            var flag = false;
+            var touchEnded = false;
             var position = Vector2.zero;
             if (InputHelper.InputMode == Game.GlobalMode.InputMode.Touch)
             {
@@ -162,17 +161,17 @@ namespace UI.NScreens.NGlobalMapScreen
                 if (Input.touchCount > 0)
                 {
                     var touch = Input.GetTouch(0);
-                    flag = touch.phase == TouchPhase.Ended;
+                    touchEnded = touch.phase == TouchPhase.Ended;
                     position = touch.position;
                 }
             }
             else
             {
-                flag = DragMouseInput.IsTouchEnded;
+                touchEnded = DragMouseInput.IsTouchEnded;
                 position = Input.mousePosition;
             }
 
-            return new InputReceiver.TouchState(position, flag);
+            return new InputReceiver.TouchState(position, touchEnded);
         }
     }
 }

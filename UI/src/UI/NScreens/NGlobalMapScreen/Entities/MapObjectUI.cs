@@ -204,14 +204,14 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
             // size.
             _mapObjectSize = mapObjectSize;
 
-            var cat = GalaxyEntity.Category;
+            var category = GalaxyEntity.Category;
             var npc = GalaxyEntity as NpcStation;
             var planet = GalaxyEntity as GalaxyPlanet;
 
-            switch (cat)
+            switch (category)
             {
                 case EntityCategory.Unknown:
-                    Debug.LogError($"{cat} category is not suported");
+                    Debug.LogError($"{category} category is not suported");
                     return;
                 case EntityCategory.Empty:
                 case EntityCategory.NPC:
@@ -361,8 +361,8 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
             // With null, the cached entity is redrawn as is.
             if (entity != null)
             {
-                var oldcat = GalaxyEntity.Category;
-                var temppower = GalaxyEntity.UserPower;
+                var oldCategory = GalaxyEntity.Category;
+                var oldPower = GalaxyEntity.UserPower;
 
                 // The category is worked out on the new entity before the old values are compared
                 // with it.
@@ -371,7 +371,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 
                 // A change in category or owner power can change the label type, so the label is
                 // rebuilt through SetUI instead of updating values.
-                if (oldcat != GalaxyEntity.Category || temppower != GalaxyEntity.UserPower) //fleet table changes
+                if (oldCategory != GalaxyEntity.Category || oldPower != GalaxyEntity.UserPower) //fleet table changes
                 {
                     if (_mapObjectSize != null)
                     {
@@ -387,9 +387,9 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
                 }
             }
 
-            var cat = GalaxyEntity.Category;
+            var category = GalaxyEntity.Category;
             var planet = GalaxyEntity as GalaxyPlanet;
-            switch (cat)
+            switch (category)
             {
                 case EntityCategory.Unknown:
                 // Both have no label to update.
@@ -404,7 +404,7 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
                     else
                     {
                         // Stations show only level and stargate; no name and no shield.
-                        _uiGalaxyObject.UpdateValues((string)null, npc.Level.ToString(), false, GalaxyEntity.HasStargate);
+                        _uiGalaxyObject.UpdateValues(null, npc.Level.ToString(), false, GalaxyEntity.HasStargate);
                         break;
                     }
                     break;

@@ -30,37 +30,37 @@ namespace UI.NScreens.NGlobalMapScreen.Entities
 			ViewStateEnumsPool.ObjectEnumPool = new Dictionary<VSM_Prefab_MapObject_Type, string>(default(ViewStateEnumsPool.MapObjectEnumComparer));
 			// Each enum value is stored with its ToString() name, which is the state name passed
 			// to SwitchIntoState, so state names must match the enum member names.
-			foreach (object obj in Enum.GetValues(typeof(VSM_Prefab_MapObject_Type)))
+			foreach (object value in Enum.GetValues(typeof(VSM_Prefab_MapObject_Type)))
 			{
 				// Add throws on a duplicate key; two members sharing one underlying value would
 				// make the static constructor fail and the type unusable.
-				VSM_Prefab_MapObject_Type vsm_Prefab_MapObject_Type = (VSM_Prefab_MapObject_Type)((int)obj);
-				ViewStateEnumsPool.ObjectEnumPool.Add(vsm_Prefab_MapObject_Type, vsm_Prefab_MapObject_Type.ToString());
+				VSM_Prefab_MapObject_Type type = (VSM_Prefab_MapObject_Type)((int)value);
+				ViewStateEnumsPool.ObjectEnumPool.Add(type, type.ToString());
 			}
-			foreach (object obj2 in Enum.GetValues(typeof(Managers)))
+			foreach (object value in Enum.GetValues(typeof(Managers)))
 			{
-				Managers managers = (Managers)((int)obj2);
-				ViewStateEnumsPool.ManagersEnumPool.Add(managers, managers.ToString());
+				Managers manager = (Managers)((int)value);
+				ViewStateEnumsPool.ManagersEnumPool.Add(manager, manager.ToString());
 			}
-			foreach (object obj3 in Enum.GetValues(typeof(VSM_Prefab_MapObject_Shield)))
+			foreach (object value in Enum.GetValues(typeof(VSM_Prefab_MapObject_Shield)))
 			{
-				VSM_Prefab_MapObject_Shield vsm_Prefab_MapObject_Shield = (VSM_Prefab_MapObject_Shield)((int)obj3);
-				ViewStateEnumsPool.ShieldEnumPool.Add(vsm_Prefab_MapObject_Shield, vsm_Prefab_MapObject_Shield.ToString());
+				VSM_Prefab_MapObject_Shield shield = (VSM_Prefab_MapObject_Shield)((int)value);
+				ViewStateEnumsPool.ShieldEnumPool.Add(shield, shield.ToString());
 			}
-			foreach (object obj4 in Enum.GetValues(typeof(VSM_Prefab_MapObject_Size)))
+			foreach (object value in Enum.GetValues(typeof(VSM_Prefab_MapObject_Size)))
 			{
-				VSM_Prefab_MapObject_Size vsm_Prefab_MapObject_Size = (VSM_Prefab_MapObject_Size)((int)obj4);
-				ViewStateEnumsPool.SizeEnumPool.Add(vsm_Prefab_MapObject_Size, vsm_Prefab_MapObject_Size.ToString());
+				VSM_Prefab_MapObject_Size size = (VSM_Prefab_MapObject_Size)((int)value);
+				ViewStateEnumsPool.SizeEnumPool.Add(size, size.ToString());
 			}
-			foreach (object obj5 in Enum.GetValues(typeof(VSM_Prefab_MapObject_Stargate)))
+			foreach (object value in Enum.GetValues(typeof(VSM_Prefab_MapObject_Stargate)))
 			{
-				VSM_Prefab_MapObject_Stargate vsm_Prefab_MapObject_Stargate = (VSM_Prefab_MapObject_Stargate)((int)obj5);
-				ViewStateEnumsPool.StargateEnumPool.Add(vsm_Prefab_MapObject_Stargate, vsm_Prefab_MapObject_Stargate.ToString());
+				VSM_Prefab_MapObject_Stargate stargate = (VSM_Prefab_MapObject_Stargate)((int)value);
+				ViewStateEnumsPool.StargateEnumPool.Add(stargate, stargate.ToString());
 			}
-			foreach (object obj6 in Enum.GetValues(typeof(VSM_Prefab_MapObject_Visible)))
+			foreach (object value in Enum.GetValues(typeof(VSM_Prefab_MapObject_Visible)))
 			{
-				VSM_Prefab_MapObject_Visible vsm_Prefab_MapObject_Visible = (VSM_Prefab_MapObject_Visible)((int)obj6);
-				ViewStateEnumsPool.VisibleEnumPool.Add(vsm_Prefab_MapObject_Visible, vsm_Prefab_MapObject_Visible.ToString());
+				VSM_Prefab_MapObject_Visible visibility = (VSM_Prefab_MapObject_Visible)((int)value);
+				ViewStateEnumsPool.VisibleEnumPool.Add(visibility, visibility.ToString());
 			}
 		}
 
