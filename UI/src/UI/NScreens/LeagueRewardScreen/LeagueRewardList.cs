@@ -206,17 +206,17 @@ namespace UI.NScreens.LeagueRewardScreen
 
 		private void SetWidgetHeight(int infosCount)
 		{
-			UIWidget component = GetComponent<UIWidget>();
+			UIWidget widget = GetComponent<UIWidget>();
 			// Rows are rounded up. For example, 7 rewards in 3 columns make 3 rows, giving the
 			// default height plus 2 row heights, capped at the maximum.
-			int num = Mathf.CeilToInt((float)infosCount / (float)_rewardsTable.columns);
-			int num2 = _defaultHeight;
-			if (num > 1)
+			int rowCount = Mathf.CeilToInt((float)infosCount / _rewardsTable.columns);
+			int height = _defaultHeight;
+			if (rowCount > 1)
 			{
-				num2 += _rowHeight * (num - 1);
+				height += _rowHeight * (rowCount - 1);
 			}
-			num2 = Mathf.Clamp(num2, 0, _maxHeight);
-			component.height = num2;
+			height = Mathf.Clamp(height, 0, _maxHeight);
+			widget.height = height;
 		}
 
 		private void CreateRewardItems(List<LeagueRewardInfo> rewardInfos)
@@ -245,10 +245,10 @@ namespace UI.NScreens.LeagueRewardScreen
 			// creates 3 more. New tiles start inactive.
 			for (int i = 0; i < index - _items.Count + 1; i++)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(_rewardItemPrefab, base.transform);
-				RewardItemFxContainer component = gameObject.GetComponent<RewardItemFxContainer>();
-				component.gameObject.SetActive(false);
-				_items.Add(component);
+				GameObject itemObject = UnityEngine.Object.Instantiate(_rewardItemPrefab, base.transform);
+				RewardItemFxContainer item = itemObject.GetComponent<RewardItemFxContainer>();
+				item.gameObject.SetActive(false);
+				_items.Add(item);
 			}
 			return _items[index];
 		}

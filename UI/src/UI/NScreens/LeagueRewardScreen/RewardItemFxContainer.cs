@@ -92,16 +92,16 @@ namespace UI.NScreens.LeagueRewardScreen
 
 		private void MoveItemToInventory()
 		{
-			Transform transform = _itemFxPanel.InventoryTarget;
+			Transform moveTarget = _itemFxPanel.InventoryTarget;
 			// Level rewards fly to the avatar; everything else flies to the inventory.
 			if (_rewardItem.ItemInfo is LeagueLevelRewardInfo)
 			{
-				transform = _itemFxPanel.AvatarTarget;
+				moveTarget = _itemFxPanel.AvatarTarget;
 			}
 			// The copy is parented with its world position kept, so it starts exactly over the
 			// tile while the original stays in place for layout.
-			RewardItemFxContainer component = Object.Instantiate(base.gameObject, _itemFxPanel.Panel, true).GetComponent<RewardItemFxContainer>();
-			component.PlayAnimation(transform);
+			RewardItemFxContainer copy = Object.Instantiate(base.gameObject, _itemFxPanel.Panel, true).GetComponent<RewardItemFxContainer>();
+			copy.PlayAnimation(moveTarget);
 			_rewardAlpha.Alpha = 0f;
 			_itemFxPanel.UIPanel.Refresh();
 		}
@@ -112,7 +112,7 @@ namespace UI.NScreens.LeagueRewardScreen
 			_rewardAlpha.Alpha = 1f;
 			// Scale and fade start late so they end together with the move. For example, with
 			// collect 1.0 and move 0.4, both start at 0.6.
-			float num = _collectItemTime - _moveItemTime;
+			float scaleAndFadeDelay = _collectItemTime - _moveItemTime;
 			Transform itemTransform = base.transform;
 			Sequence sequence = DOTween.Sequence();
 			sequence.Append(DOTween.To(() => itemTransform.position, delegate(Vector3 value)
@@ -122,12 +122,12 @@ namespace UI.NScreens.LeagueRewardScreen
 			{
 				itemTransform.localScale = value;
 			}, _collectItemFinalSize, _moveItemTime).SetEase(Ease.OutQuad)
-				.SetDelay(num))
+				.SetDelay(scaleAndFadeDelay))
 				.Join(DOTween.To(() => _rewardAlpha.Alpha, delegate(float value)
 				{
 					_rewardAlpha.Alpha = value;
 				}, 0f, _moveItemTime).SetEase(Ease.OutQuad)
-				.SetDelay(num))
+				.SetDelay(scaleAndFadeDelay))
 				.SetAutoKill()
 				.OnComplete(OnAnimationCompleted);
 			sequence.Play();

@@ -30,8 +30,8 @@ namespace UI.NScreens.LeagueRewardSubScreen
 			// never shrinks, so repeated Setup calls on the same tooltip keep adding height.
 			if (_descriptionLabel.height > _descriptionMaxHeight)
 			{
-				UIWidget component = GetComponent<UIWidget>();
-				component.height += _descriptionLabel.height - _descriptionMaxHeight;
+				UIWidget widget = GetComponent<UIWidget>();
+				widget.height += _descriptionLabel.height - _descriptionMaxHeight;
 			}
 		}
 

@@ -70,16 +70,16 @@ namespace UI.NScreens.LeagueRewardSubScreen
 
 				DateTime dt = DateTime.Now;
 
-				int r = UnityEngine.Random.Range(1, maxItemsInList);
+				int itemsCount = UnityEngine.Random.Range(1, maxItemsInList);
 				List<ItemInfo> items = new List<ItemInfo>();
-				for (int j = 0; j < r; j++)
+				for (int j = 0; j < itemsCount; j++)
 				{
 					int index = UnityEngine.Random.Range(0, possibleRewards.Count);
 					// Only CustomChestItemInfo entries are kept above, so this cast relies on them
 					// implementing ICustomChestItemInfo.
 					var info = (ICustomChestItemInfo)possibleRewards[index];
-					int index1 = UnityEngine.Random.Range(0, info.Items.Length);
-					items.Add(info.Items[index1]);
+					int itemIndex = UnityEngine.Random.Range(0, info.Items.Length);
+					items.Add(info.Items[itemIndex]);
 				}
 
 				var reward = new CustomReward(i, header, items.ToArray(), dt);
