@@ -71,7 +71,7 @@ namespace UI.NScreens.NLocalMapScreen
 		private WidgetsAlphaAnimationWidget _buildingLabelTitlesAlphaWidget;
 		private WidgetAlphaAnimationWidget _buildingLabelBubblesAlphaWidget;
 		private PanelAlphaAnimationWidget _buildingLabelsAlphaWidget;
-		private bool _buildinglabeslInitialized;
+		private bool _buildingLabelsInitialized;
 		private float _timeUserNeedsToStayInactiveUntilLabelTitlesHide = -1f;
 		private float _timeUserNeedsToStayActiveUntilLabelTitlesShowUp = -1f;
 		private bool _showLabelTitlesOnNextInput;
@@ -244,7 +244,7 @@ namespace UI.NScreens.NLocalMapScreen
 			}
 			// Remaining time is rounded up to whole seconds before the free check, e.g. 299.2 s is
 			// checked as 300 s, so a process is never judged free while slightly over the limit.
-			if (GameParams.Instance.SpeedUpParams.CanTimeCostFree(SpeedUpParams.Sufs.Free.ToString(), (float)((int)Math.Ceiling(construction.RemainingTime.TotalSeconds))))
+			if (GameParams.Instance.SpeedUpParams.CanTimeCostFree(SpeedUpParams.Sufs.Free.ToString(), (int)Math.Ceiling(construction.RemainingTime.TotalSeconds)))
 			{
 				GameClient.Instance.Commander.EnqueueCommand(new SpeedUpCmd
 				{
@@ -273,7 +273,7 @@ namespace UI.NScreens.NLocalMapScreen
 					while (enumerator.MoveNext() && enumerator.Current != null)
 					{
 						Research research = enumerator.Current;
-						if (!research.IsComplete && GameParams.Instance.SpeedUpParams.CanTimeCostFree(SpeedUpParams.Sufs.Free.ToString(), (float)((int)Math.Ceiling(research.RemainingTime.TotalSeconds))))
+						if (!research.IsComplete && GameParams.Instance.SpeedUpParams.CanTimeCostFree(SpeedUpParams.Sufs.Free.ToString(), (int)Math.Ceiling(research.RemainingTime.TotalSeconds)))
 						{
 							GameClient.Instance.Commander.EnqueueCommand(new SpeedUpCmd
 							{
@@ -576,8 +576,7 @@ namespace UI.NScreens.NLocalMapScreen
 
 		private void UpdatePanels()
 		{
-			RefreshablePanel[] array = refreshablePanels;
-			foreach (RefreshablePanel refreshablePanel in array)
+			foreach (RefreshablePanel refreshablePanel in refreshablePanels)
 			{
 				if (refreshablePanel != null)
 				{
@@ -594,45 +593,43 @@ namespace UI.NScreens.NLocalMapScreen
 		{
 			// Labels are built once per screen instance, because each build would add another set
 			// of label objects and event points.
-			if (_buildinglabeslInitialized)
+			if (_buildingLabelsInitialized)
 			{
 				return;
 			}
-			MainApplication instance = MainApplication.Instance;
-			MainResources mainResources = instance.MainResources;
-			GameObject gameObject = BuildingLabelTitlesAlphaWidget.gameObject;
-			GameObject gameObject2 = BuildingLabelBubblesAlphaWidget.gameObject;
-			GameObject obj = new GameObject("LocalModeTimelineViewsPool");
-			Transform transform = obj.transform;
-			transform.parent = base.transform;
-			LocalModeTimelineViewsPool localModeTimelineViewsPool = obj.AddComponent<LocalModeTimelineViewsPool>();
+			MainResources mainResources = MainApplication.Instance.MainResources;
+			GameObject titlesParent = BuildingLabelTitlesAlphaWidget.gameObject;
+			GameObject bubblesParent = BuildingLabelBubblesAlphaWidget.gameObject;
+			GameObject poolObject = new GameObject("LocalModeTimelineViewsPool");
+			poolObject.transform.parent = base.transform;
+			LocalModeTimelineViewsPool localModeTimelineViewsPool = poolObject.AddComponent<LocalModeTimelineViewsPool>();
 			foreach (BuildingVisual item in _localMap.ModeModel.Context.BuildingVisuals)
 			{
 				// The star gate gets no label or process indicator.
 				if (item.BuildingEnum != BuildingVisualType.StarGate)
 				{
-					BuildingHudLabelSystemUI component = mainResources.GetAndCreate("QUATELORScreens/Base/Prefab_BuildingLabel").Instance.GetComponent<BuildingHudLabelSystemUI>();
-					LocalModeTimelineViewAdapter component2 = mainResources.GetAndCreate("QUATELORScreens/Base/Prefab_BaseScreenProcessLabels").Instance.GetComponent<LocalModeTimelineViewAdapter>();
-					NGUITools.AddInstanceChild(gameObject, component.gameObject);
+					BuildingHudLabelSystemUI hudLabel = mainResources.GetAndCreate("QUATELORScreens/Base/Prefab_BuildingLabel").Instance.GetComponent<BuildingHudLabelSystemUI>();
+					LocalModeTimelineViewAdapter processIndicator = mainResources.GetAndCreate("QUATELORScreens/Base/Prefab_BaseScreenProcessLabels").Instance.GetComponent<LocalModeTimelineViewAdapter>();
+					NGUITools.AddInstanceChild(titlesParent, hudLabel.gameObject);
 					// Each label is registered with the current alpha value as its target, so
 					// fading it in restores its original opacity rather than full opacity.
-					BuildingLabelTitlesAlphaWidget.AddWidget(component.Label, component.Label.alpha);
+					BuildingLabelTitlesAlphaWidget.AddWidget(hudLabel.Label, hudLabel.Label.alpha);
 					// The label object takes the building's name, and GetBuildingHudLabel relies
 					// on that name to find it.
-					component.gameObject.name = item.BuildingName;
-					component.LocalMapGameMode = _localMap;
-					component.BuildingVisual = item;
-					component.gameObject.SetActive(true);
-					_buildingsUIs.Add(component);
-					NGUITools.AddInstanceChild(gameObject2, component2.gameObject);
-					component2.transform.gameObject.name = "ProcessIndicator_" + item.BuildingName;
-					component2.SetBuildingVisual(item, localModeTimelineViewsPool);
-					component2.gameObject.SetActive(true);
+					hudLabel.gameObject.name = item.BuildingName;
+					hudLabel.LocalMapGameMode = _localMap;
+					hudLabel.BuildingVisual = item;
+					hudLabel.gameObject.SetActive(true);
+					_buildingsUIs.Add(hudLabel);
+					NGUITools.AddInstanceChild(bubblesParent, processIndicator.gameObject);
+					processIndicator.transform.gameObject.name = "ProcessIndicator_" + item.BuildingName;
+					processIndicator.SetBuildingVisual(item, localModeTimelineViewsPool);
+					processIndicator.gameObject.SetActive(true);
 					EventPointInterestHelper eventPointInterestHelper = new EventPointInterestHelper
 					{
 						EventType = EventType.ChangeState,
 						Context = item.BuildingName,
-						Target = component2.transform
+						Target = processIndicator.transform
 					};
 					// Registers the process indicator as the point of interest for this building's
 					// state-change events. Some building types add a second, type-specific event
@@ -644,7 +641,7 @@ namespace UI.NScreens.NLocalMapScreen
 						{
 							EventType = EventType.CompleteProduction,
 							Context = "ProductionComplete",
-							Target = component2.transform
+							Target = processIndicator.transform
 						};
 						QUATELORSystem.Instance.AddNewEventPointInterest(eventPointInterestHelper);
 					}
@@ -654,7 +651,7 @@ namespace UI.NScreens.NLocalMapScreen
 						{
 							EventType = EventType.CompleteRepair,
 							Context = "RepairComplete",
-							Target = component2.transform
+							Target = processIndicator.transform
 						};
 						QUATELORSystem.Instance.AddNewEventPointInterest(eventPointInterestHelper);
 					}
@@ -664,13 +661,13 @@ namespace UI.NScreens.NLocalMapScreen
 						{
 							EventType = EventType.CompleteQuest,
 							Context = "MissionControlCenter",
-							Target = component2.transform
+							Target = processIndicator.transform
 						};
 						QUATELORSystem.Instance.AddNewEventPointInterest(eventPointInterestHelper);
 					}
 				}
 			}
-			_buildinglabeslInitialized = true;
+			_buildingLabelsInitialized = true;
 		}
 
 		private void InitBuildingMenu()
