@@ -125,8 +125,8 @@ namespace UI.NScreens.NBuildingScreen
                                     buffBonusValue = BuffsHelper.TryGetBonusByResourceType(resType, BuffsHelper.MineResourcesBoosts);
                                     // The buff type name is built from the resource name, so
                                     // Enum.Parse throws if no matching MineBoost entry exists.
-                                    var t = (GameParameters.BoostTypes) Enum.Parse(typeof(GameParameters.BoostTypes), "MineBoost" + resType);
-                                    buildingIsActuallyInSpecialized = BuffsHelper.IsAnyBuffsOfTypeIsActive(t);
+                                    var mineBoostType = (GameParameters.BoostTypes) Enum.Parse(typeof(GameParameters.BoostTypes), "MineBoost" + resType);
+                                    buildingIsActuallyInSpecialized = BuffsHelper.IsAnyBuffsOfTypeIsActive(mineBoostType);
                                 }
 
                                 if (specialization == BuildingParams.SpecializationType.Storage)

@@ -62,9 +62,9 @@ namespace UI.NScreens.NBuildingScreen
             Requirements.Initialize(this);
             // One delegate instance is shared by both buttons, so either button press goes through
             // the same requirement check before reaching the screen.
-            var workaroundFix = new EventDelegate(OnMakeOrUpgradeBtnPressed);
-            MakeBtn.onClick.Add(workaroundFix);
-            UpgradeBtn.onClick.Add(workaroundFix);
+            var makeOrUpgradeDelegate = new EventDelegate(OnMakeOrUpgradeBtnPressed);
+            MakeBtn.onClick.Add(makeOrUpgradeDelegate);
+            UpgradeBtn.onClick.Add(makeOrUpgradeDelegate);
             InstantBtn.OnButtonClickAction += OnInstantBtnPressed;
         }
 

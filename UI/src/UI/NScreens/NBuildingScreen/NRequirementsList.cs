@@ -96,8 +96,7 @@ namespace UI.NScreens.NBuildingScreen
 			var item = (NRequirementListItem)listItem;
 			_requirements.Add(item);
 
-			var res = item.Setup(pEntity);
-			return res;
+			return item.Setup(pEntity);
 		}
 
 		private bool CreateResourceRequirement(Resources.Type resourceType, double requiredResourceValue, Action<Resources.Type> lackOfResourcesCallback)
