@@ -504,18 +504,18 @@ namespace UI.NScreens.NCheatsScreen
                                                                      ? "Disable"
                                                                      : "Enable") + " Debug Widget", () =>
                                                                      {
-                                                                         bool r = MainApplication.Instance.Debug.Provider.DebugWindow;
-                                                                         MainApplication.Instance.Debug.Provider.DebugWindow = !r;
+                                                                         bool wasShown = MainApplication.Instance.Debug.Provider.DebugWindow;
+                                                                         MainApplication.Instance.Debug.Provider.DebugWindow = !wasShown;
                                                                      });
 
                     this.CreateCheatTemplate(this.itemTemplate, (MainApplication.Instance.Debug.Provider.DebugWindowShowHeap
                                                                      ? "Disable"
                                                                      : "Enable") + " Debug Heap Widget", () =>
                                                                      {
-                                                                         bool r = MainApplication.Instance.Debug.Provider.DebugWindowShowHeap;
+                                                                         bool wasShown = MainApplication.Instance.Debug.Provider.DebugWindowShowHeap;
                                                                          // The new heap-widget state is assigned and
                                                                          // persisted in one step, as 1 for on and 0 for off.
-                                                                         PlayerPrefs.SetInt("DebugWindowShowHeap", (MainApplication.Instance.Debug.Provider.DebugWindowShowHeap = !r)
+                                                                         PlayerPrefs.SetInt("DebugWindowShowHeap", (MainApplication.Instance.Debug.Provider.DebugWindowShowHeap = !wasShown)
                                                                                                                  ? 1
                                                                                                                  : 0);
                                                                      });
@@ -594,28 +594,28 @@ namespace UI.NScreens.NCheatsScreen
                 for (int i = 0; i < QualitySettings.names.Length; i ++)
                 {
                     // Per-iteration copy of the index, so each row sets its own level.
-                    int i1 = i;
-                    this.CreateCheatTemplate(this.itemTemplate, "Set Quality to " + QualitySettings.names[i1] + (currentQuality == i1 ? " [Current]" : string.Empty), () =>
+                    int qualityLevel = i;
+                    this.CreateCheatTemplate(this.itemTemplate, "Set Quality to " + QualitySettings.names[qualityLevel] + (currentQuality == qualityLevel ? " [Current]" : string.Empty), () =>
                     {
-                        QualitySettings.SetQualityLevel(i1);
+                        QualitySettings.SetQualityLevel(qualityLevel);
                     });
                 }
 
                 // The label uses the state from build time. The click reads the live flag, and
                 // when it is disabling lines it clears the existing ones first so none stay on
                 // screen.
-                bool debugfleetlineStatus = this.GlobalMapGameMode.FleetLineController.DisableFleetLines;
-                this.CreateCheatTemplate(this.itemTemplate, "Global Map: " + (debugfleetlineStatus
+                bool fleetLinesDisabled = this.GlobalMapGameMode.FleetLineController.DisableFleetLines;
+                this.CreateCheatTemplate(this.itemTemplate, "Global Map: " + (fleetLinesDisabled
                                                                      ? "Enable"
                                                                      : "Disable") + " Fleet Lines", () =>
                                                                          {
-                                                                             bool r = this.GlobalMapGameMode.FleetLineController.DisableFleetLines;
-                                                                             if (!r)
+                                                                             bool linesDisabled = this.GlobalMapGameMode.FleetLineController.DisableFleetLines;
+                                                                             if (!linesDisabled)
                                                                              {
                                                                                  this.GlobalMapGameMode.FleetLineController.ClearAllLines();
                                                                              }
 
-                                                                             this.GlobalMapGameMode.FleetLineController.DisableFleetLines = !r;
+                                                                             this.GlobalMapGameMode.FleetLineController.DisableFleetLines = !linesDisabled;
                                                                          });
 
                 this.CreateCheatTemplate(this.itemTemplate, "Activate fog (force)", () =>

@@ -77,12 +77,12 @@ namespace UI.NScreens.NCorporationFlagSelectionScreen
         {
             base.ActivateContents(parameters);
 
-            var clientFlagProvide = GameClient.Instance.FlagProvider;
-            _previous = clientFlagProvide.GetEditFlagSource();
+            var flagProvider = GameClient.Instance.FlagProvider;
+            _previous = flagProvider.GetEditFlagSource();
             _current = new Game.LocalMode.Behaviour.Buildings.EditFlagSource();
             // A missing flag starts the copy from a default flag.
             _current.Edit(_previous.Flag.GetValueOrDefault());
-            clientFlagProvide.AttachEditSource(_current);
+            flagProvider.AttachEditSource(_current);
             
             _confirmed = false;
             InitForegroudList();
@@ -136,13 +136,13 @@ namespace UI.NScreens.NCorporationFlagSelectionScreen
 
             if (_previous.Flag != null)
             {
-                var z =
+                var previousBanner =
                     list.FirstOrDefault(
                         (y) => y.OffsetX == _previous.Flag.Value.Foreground.OffsetX
                                && y.OffsetY == _previous.Flag.Value.Foreground.OffsetY);
-                if (z != null)
+                if (previousBanner != null)
                 {
-                    int index = list.IndexOf(z);
+                    int index = list.IndexOf(previousBanner);
                     FirstBannerContext.WrapContent.CenterOn(index);
                 }    
             }
@@ -165,13 +165,13 @@ namespace UI.NScreens.NCorporationFlagSelectionScreen
             
             if (_previous.Flag != null)
             {
-                var z =
+                var previousBanner =
                     list.FirstOrDefault(
                         (y) => y.OffsetX == _previous.Flag.Value.Background.OffsetX
                                && y.OffsetY == _previous.Flag.Value.Background.OffsetY);
-                if (z != null)
+                if (previousBanner != null)
                 {
-                    int index = list.IndexOf(z);
+                    int index = list.IndexOf(previousBanner);
                     SecondBannerContext.WrapContent.CenterOn(index);
                 }
             }
@@ -365,19 +365,19 @@ namespace UI.NScreens.NCorporationFlagSelectionScreen
                 return;
             }
 
-            var clientFlagProvide = GameClient.Instance.FlagProvider;
-            clientFlagProvide.AttachEditSource(_previous);
+            var flagProvider = GameClient.Instance.FlagProvider;
+            flagProvider.AttachEditSource(_previous);
         }
 
         private void OnConfirmButtonPressed()
         {
             _confirmed = true;
-            var clientFlagProvide = GameClient.Instance.FlagProvider;
+            var flagProvider = GameClient.Instance.FlagProvider;
             // The original source is reset and refilled from the edited copy rather than replaced,
             // so holders of _previous see the new flag.
             _previous.Reset(true);
             _previous.Edit(_current.Flag.GetValueOrDefault());
-            clientFlagProvide.AttachEditSource(_previous);
+            flagProvider.AttachEditSource(_previous);
             QUATELORSystem.Instance.Back();
         }
     }
