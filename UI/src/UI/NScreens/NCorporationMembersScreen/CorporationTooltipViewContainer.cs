@@ -17,7 +17,7 @@ namespace UI.NScreens.NCorporationMembersScreen
             // screen.
             if (screenPosition.y < Tooltip.Height * 0.5)
             {
-                screenY = (float) Tooltip.Height * 0.5f;
+                screenY = Tooltip.Height * 0.5f;
             }
             // Checked after the bottom clamp, so the top margin wins when the popup is taller than
             // the screen; 60 pixels stay free below the top edge.

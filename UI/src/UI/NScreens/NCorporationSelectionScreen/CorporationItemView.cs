@@ -139,7 +139,7 @@ namespace UI.NScreens.NCorporationSelectionScreen
                     if (GameClient.Instance.User.Power < _corporationInfo.Info.MinPower)
                     {
                         message = NLocaleSystem.GetString("Corporation_OnCorporationJoinRejected_LowPower_Format_Message");
-                        message = string.Format(message, (object)_corporationInfo.Info.MinPower);
+                        message = string.Format(message, _corporationInfo.Info.MinPower);
                     }
                     else
                     {

@@ -177,7 +177,7 @@ namespace UI.NScreens.NLocalMapScreen
             {
                 // Remaining seconds are rounded up to a whole number before the check, so 12.1 s
                 // is tested as 13.
-                if (GameParams.Instance.SpeedUpParams.CanTimeCostFree(SpeedUpParams.Sufs.Buildings.ToString(), (float)(int)Math.Ceiling(ViewModel.RemainingTime.TotalSeconds)))
+                if (GameParams.Instance.SpeedUpParams.CanTimeCostFree(SpeedUpParams.Sufs.Buildings.ToString(), (int)Math.Ceiling(ViewModel.RemainingTime.TotalSeconds)))
                 {
                     return true;
                 }
@@ -185,7 +185,7 @@ namespace UI.NScreens.NLocalMapScreen
 
             if (ViewModel.ProcessType == BuildingUIHelper.ProcessType.Research)
             {
-                if (GameParams.Instance.SpeedUpParams.CanTimeCostFree(SpeedUpParams.Sufs.Tech.ToString(), (float)(int)Math.Ceiling(ViewModel.RemainingTime.TotalSeconds)))
+                if (GameParams.Instance.SpeedUpParams.CanTimeCostFree(SpeedUpParams.Sufs.Tech.ToString(), (int)Math.Ceiling(ViewModel.RemainingTime.TotalSeconds)))
                 {
                     return true;
                 }

@@ -261,7 +261,7 @@ namespace UI.NScreens.NHyperBunker.Views
                 return;
 
             // Converts percent back to a count, e.g. 23% of 30 is 6.9, rounded to 7.
-            double absoluteCount = Math.Round((double) (_slider.CurrentValue * _unit.MaxCount * 0.01f));
+            double absoluteCount = Math.Round(_slider.CurrentValue * _unit.MaxCount * 0.01f);
             string valueText = ValueFormatHelper.ApplyFormatDouble(absoluteCount, NFormatHelperEnums.ValueFormatDouble.DivideWithCommas);
             _labelValue.text = valueText;
         }
@@ -369,7 +369,7 @@ namespace UI.NScreens.NHyperBunker.Views
             if (_lastValule == _slider.CurrentValue)
                 return;
 
-            _unit.SelectedCount = Math.Round((double) (_slider.CurrentValue * _unit.MaxCount * 0.01f));
+            _unit.SelectedCount = Math.Round(_slider.CurrentValue * _unit.MaxCount * 0.01f);
 
             UpdateQuantity();
             UpdateVolumeAndPower();
