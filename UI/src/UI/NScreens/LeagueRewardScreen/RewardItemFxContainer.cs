@@ -66,9 +66,9 @@ namespace UI.NScreens.LeagueRewardScreen
 				return;
 			}
 			_rewardAlpha.Alpha = 0f;
-			_tweener = DOTween.To(() => _rewardAlpha.Alpha, delegate(float a)
+			_tweener = DOTween.To(() => _rewardAlpha.Alpha, delegate(float value)
 			{
-				_rewardAlpha.Alpha = a;
+				_rewardAlpha.Alpha = value;
 			}, 1f, _showTime).SetEase(_showEase).SetAutoKill();
 		}
 

@@ -31,13 +31,13 @@ namespace UI.NScreens.NCorporationMembersScreen
             Clear();
             for (var t = 0; t < PoolSize; t++)
             {
-                var wnd = NGUITools.AddChild(ParentGameObject, PrefabObject);
-                var controller = wnd.GetComponent<IPoolableObject>();
+                var row = NGUITools.AddChild(ParentGameObject, PrefabObject);
+                var controller = row.GetComponent<IPoolableObject>();
                 if (controller != null)
                 {
                     controller.ReturnObjectAction = ReturnGameObjectToPool;
                 }
-                _gameObjectsPool.Add(wnd);
+                _gameObjectsPool.Add(row);
             }
         }
 
@@ -68,13 +68,13 @@ namespace UI.NScreens.NCorporationMembersScreen
             var freeItem = _gameObjectsPool.FirstOrDefault();
             if (freeItem == null)
             {
-                var wnd = NGUITools.AddChild(ParentGameObject, PrefabObject);
-                var controller = wnd.GetComponent<IPoolableObject>();
+                var row = NGUITools.AddChild(ParentGameObject, PrefabObject);
+                var controller = row.GetComponent<IPoolableObject>();
                 if (controller != null)
                 {
                     controller.ReturnObjectAction = ReturnGameObjectToPool;
                 }
-                return wnd;
+                return row;
 
             }
             else

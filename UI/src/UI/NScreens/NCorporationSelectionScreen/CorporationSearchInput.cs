@@ -88,12 +88,12 @@ namespace UI.NScreens.NCorporationSelectionScreen
             ClearSearchState();
         }
 
-        protected virtual void OnSubmit(string obj)
+        protected virtual void OnSubmit(string searchValue)
         {
             var action = Submit;
             if (action != null)
             {
-                action(obj);
+                action(searchValue);
             }
         }
 

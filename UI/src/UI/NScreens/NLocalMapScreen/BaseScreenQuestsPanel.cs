@@ -104,17 +104,17 @@ namespace UI.NScreens.NLocalMapScreen
 			var uncompletedQuests = new List<UserQuest>();
 
 			// A copy, so the RemoveAll below never changes the user's own quest list.
-			var competedQuests = new List<UserQuest>(GameClient.Instance.User.Quests.UserQuests);
+			var allQuests = new List<UserQuest>(GameClient.Instance.User.Quests.UserQuests);
 
             // When the Corporations functionality is unavailable, building quests targeting
             // "AnsibleRing" are dropped before grouping.
             if (!MainApplication.Instance.MainVersioning.CheckIfAvailable(Core.Versioning.MainVersioning.Functionality.Corporations))
             {
-                int s = competedQuests.RemoveAll(x => x is BuildingUserQuest && ((BuildingUserQuest) x).TargetId == "AnsibleRing");
-                uLogger.Log($"Removed {s} unsupported quests");
+                int removedCount = allQuests.RemoveAll(x => x is BuildingUserQuest && ((BuildingUserQuest) x).TargetId == "AnsibleRing");
+                uLogger.Log($"Removed {removedCount} unsupported quests");
             }
 
-            GameClient.Instance.LocalQuests.GetQuestsGroups(competedQuests, completedQuests, uncompletedQuests, 
+            GameClient.Instance.LocalQuests.GetQuestsGroups(allQuests, completedQuests, uncompletedQuests, 
 				ref completedExist, ref recommendedExist, ref normalExist);
 
 			// Completed quests win over recommended ones, so a reward to claim is always shown

@@ -63,15 +63,15 @@ namespace UI.NScreens.NCorporationMainScreen.SubViews {
 			UpdateSalary();
 		}
 
-        private void OnEfficiencyEarned(long arg1, int arg2, int arg3) {
+        private void OnEfficiencyEarned(long efficiency, int salaryIncome, int assetsIncome) {
 		    UpdateSalary();
         }
 
-        private void OnMemberSalaryTaken(int arg1, DateTime arg2) {
+        private void OnMemberSalaryTaken(int salary, DateTime time) {
           UpdateSalary();
         }
 
-        private void OnCorporationAssetsUpdated(int arg1, int arg2, CorporationAssetsInfo arg3) {
+        private void OnCorporationAssetsUpdated(int currentSalary, int nextSalary, CorporationAssetsInfo assets) {
             UpdateSalary();
         }
 
