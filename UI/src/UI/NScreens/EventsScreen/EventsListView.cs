@@ -163,9 +163,9 @@ namespace UI.NScreens.EventsScreen
 			// widget.
 			for (var i = 0; i < widgetsCount; i++)
 			{
-				var followWidget1 = this._followWidgets[i];
-				followWidget1.transform.position = widgetsPositions[i];
-				followWidget1.Checkpoint();
+				var widget = this._followWidgets[i];
+				widget.transform.position = widgetsPositions[i];
+				widget.Checkpoint();
 			}
 
 			if (immediately)

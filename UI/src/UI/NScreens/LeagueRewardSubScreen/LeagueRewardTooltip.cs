@@ -53,12 +53,12 @@ namespace UI.NScreens.LeagueRewardSubScreen
 					case ItemParams.ItemType.Blocker:
 					{
 						string itemInfo = NItemsLocalizationHelper.GetItemInfo(item);
-						string oldValue = itemInfo.Replace("{affected}", rewardInfo.Title);
-						string oldValue2 = oldValue.Replace("{quantity}", NItemsLocalizationHelper.GetItemQuantityString(item));
-						string oldValue3 = oldValue2.Replace("{duration}", CommonUIHelpers.TimeToString(item.BuffDuration, NFormatHelperEnums.ValueFormatTime.Default));
+						string withTitle = itemInfo.Replace("{affected}", rewardInfo.Title);
+						string withQuantity = withTitle.Replace("{quantity}", NItemsLocalizationHelper.GetItemQuantityString(item));
+						string withDuration = withQuantity.Replace("{duration}", CommonUIHelpers.TimeToString(item.BuffDuration, NFormatHelperEnums.ValueFormatTime.Default));
 						// Strips every plus and minus sign from the filled-in text, including any
 						// inside the title or duration.
-						text = Regex.Replace(oldValue3, "[\\+\\-]", string.Empty);
+						text = Regex.Replace(withDuration, "[\\+\\-]", string.Empty);
 						break;
 					}
 					}

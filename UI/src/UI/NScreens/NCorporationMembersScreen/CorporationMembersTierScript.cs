@@ -133,13 +133,13 @@ namespace UI.NScreens.NCorporationMembersScreen
             _leaderWidget.gameObject.SetActive(_isLeader);
             _onlineWidget.gameObject.SetActive(!_isLeader);
             Color color;
-            Color color2;
+            Color labelColor;
             if (_isLeader)
             {
                 MemberIcon.color = NColoursHelper.HexToColor("fffd68");
                 MembersCountLabel.text = NLocaleSystem.GetString("corporationmain_leader");
                 color = SharedSpriteHelper.SharedToColor(new SharedColor(255, 209, 69, 255));
-                color2 = SharedSpriteHelper.SharedToColor(new SharedColor(253, 254, 144, 255));
+                labelColor = SharedSpriteHelper.SharedToColor(new SharedColor(253, 254, 144, 255));
             }
             else
             {
@@ -147,7 +147,7 @@ namespace UI.NScreens.NCorporationMembersScreen
                 UpdateUsersCount();
                 // Badge 1 gets a green palette, and every other badge shares the blue one.
                 color = tier == 1 ? SharedSpriteHelper.SharedToColor(new SharedColor(69, 255, 148, 255)) : SharedSpriteHelper.SharedToColor(new SharedColor(69, 139, 255, 255));
-                color2 = tier == 1 ? SharedSpriteHelper.SharedToColor(new SharedColor(153, 238, 153, 255)) : SharedSpriteHelper.SharedToColor(new SharedColor(144, 214, 254, 255));
+                labelColor = tier == 1 ? SharedSpriteHelper.SharedToColor(new SharedColor(153, 238, 153, 255)) : SharedSpriteHelper.SharedToColor(new SharedColor(144, 214, 254, 255));
             }
 
             SetRomanNumerals(tier);
@@ -155,8 +155,8 @@ namespace UI.NScreens.NCorporationMembersScreen
             BackSprite.defaultColor = color;
             BackSprite.hover = color;
             BackSprite.pressed = color;
-            MembersCountLabel.color = color2;
-            TierSalaryLabel.color = color2;
+            MembersCountLabel.color = labelColor;
+            TierSalaryLabel.color = labelColor;
             // The salary backing reuses the header hue at 8% alpha, so it stays a faint tint of
             // the same colour.
             SalaryBackground.color = new Color(color.r, color.g, color.b, 0.08f);

@@ -296,16 +296,16 @@ namespace UI.NScreens.NFleetSendScreen
 
             List<UnitParams> listOfShipsAgainstCurrentShip = new List<UnitParams>();
 
-            foreach (UnitParams params1 in GameParams.Instance.Units)
+            foreach (UnitParams unitParams in GameParams.Instance.Units)
             {
-                UnitParams.RapidFire[] rapidFires = GameParams.Instance.GetRapidFiresFor(params1.Id);
+                UnitParams.RapidFire[] rapidFires = GameParams.Instance.GetRapidFiresFor(unitParams.Id);
                 // A unit is listed only if its own rapid-fire list names the current ship.
                 if (rapidFires == null || rapidFires.All(z => z.Id != _currentShipParams.Id))
                 {
                     continue;
                 }
 
-                listOfShipsAgainstCurrentShip.Add(params1);
+                listOfShipsAgainstCurrentShip.Add(unitParams);
             }
 
             if (listOfShipsAgainstCurrentShip.Count > 0)
