@@ -84,17 +84,17 @@ namespace UI.NScreens.NWarpComplexScreen.Views
         /// bottom anchor, so DOTween can tween all three at once.
         /// </summary>
         private readonly Vector3 _spriteTablePositionShownAnchorsLeftRightBottom = new Vector3(
-            -(float)51, (float)54, (float)0);
+            -51f, 54f, 0f);
         private readonly Vector3 _spriteTablePositionHiddenAnchorsLeftRightBottom = new Vector3(
-            -(float)300, (float)300, -(float)500);
+            -300f, 300f, -500f);
 
-        private float _backgroundAnimationTime = (float)0.4;
-        private float _tableAnimationTime = (float)0.5;
+        private float _backgroundAnimationTime = 0.4f;
+        private float _tableAnimationTime = 0.5f;
         /// <summary>
         /// Extra background height used on the repair tab; on a 1080-pixel screen the texture grows
         /// to 1180 there and returns to 1080 on the beacons tab.
         /// </summary>
-        private float _backgroundHeightOversize = (float)100;
+        private float _backgroundHeightOversize = 100f;
 
         private Ease _spriteTableShowEase = Ease.OutSine;
         private Ease _spriteTableHideEase = Ease.InSine;
@@ -355,7 +355,7 @@ namespace UI.NScreens.NWarpComplexScreen.Views
             }
             else
             {
-                _progressBarRepairWorkshopSpace.AnimateValue(value, (float)0.3);
+                _progressBarRepairWorkshopSpace.AnimateValue(value, 0.3f);
                 _animatorAdapterRepairWorkshopSpaceProgressBar.SetBool("IsGreen", isGreen);
                 _tabBlinkAnimatorController.Play("Blink");
             }
@@ -367,7 +367,7 @@ namespace UI.NScreens.NWarpComplexScreen.Views
             _stateScontoller.SwitchIntoState(
                 VSM_TWCScreen.Managers.VSM_TWCScreenManager.ToString(),
                 VSM_TWCScreen.VSM_TWCScreenManager.RepairWorkshopState.ToString(),
-                (float)0.3);
+                0.3f);
 
             // The repair tab grows the background by the oversize amount, while the beacons tab
             // shrinks it back to the screen height, both over the same duration.
@@ -391,7 +391,7 @@ namespace UI.NScreens.NWarpComplexScreen.Views
             _stateScontoller.SwitchIntoState(
                 VSM_TWCScreen.Managers.VSM_TWCScreenManager.ToString(),
                 VSM_TWCScreen.VSM_TWCScreenManager.WarpBeaconsState.ToString(),
-                (float)0.3);
+                0.3f);
 
 
             DOTween.To(
