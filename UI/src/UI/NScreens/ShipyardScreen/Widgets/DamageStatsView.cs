@@ -66,7 +66,6 @@ namespace UI.NScreens.ShipyardScreen.Widgets
 
         private void OnEnable()
         {
-            // Workarond for mantis #12245
             StartCoroutine(SetupCoroutine());
         }
 
