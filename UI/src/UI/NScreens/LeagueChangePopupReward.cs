@@ -56,7 +56,7 @@ namespace UI.NScreens
                 if(chestIsNew)
                 {
                     var chestInfo       = model.ChestInfos[i];
-                    var chestRewardInfo = new LeagueItemRewardInfo((ItemInfo)chestInfo);
+                    var chestRewardInfo = new LeagueItemRewardInfo(chestInfo);
 
                     chest.Setup(chestRewardInfo, false, false);
                 }

@@ -116,7 +116,7 @@ namespace UI.NScreens
 
             for (int i = 0; i < _folowingWidgetsList.Count; i++)
             {
-                widgetList.Add((SizePositionAnimatedFollowWidgetComponent)_folowingWidgetsList[i].GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>());
+                widgetList.Add(_folowingWidgetsList[i].GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>());
             }
             
             _foldController.Activate(widgetList.ToArray());
@@ -152,7 +152,7 @@ namespace UI.NScreens
                 
                 // Each quest prefab must carry an NQuestSizePositionAnimatedFollowWidgetComponent
                 // for the fold controller.
-                widgetList.Add((SizePositionAnimatedFollowWidgetComponent)reward.GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>());
+                widgetList.Add(reward.GetComponent<NQuestSizePositionAnimatedFollowWidgetComponent>());
 
                 _folowingWidgetsList.Add(reward);
             }

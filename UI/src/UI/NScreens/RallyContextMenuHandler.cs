@@ -137,8 +137,7 @@ namespace UI.NScreens
 
         private void ShowOnMap()
         {
-            // The cast assumes the user's planet is a GalaxyEntity and throws if it is not.
-            GlobalMapModeHelper.ShowObjectOnMap(((GalaxyEntity)_slot.User.Planet).Id);
+            GlobalMapModeHelper.ShowObjectOnMap(_slot.User.Planet.Id);
         }
     }
 

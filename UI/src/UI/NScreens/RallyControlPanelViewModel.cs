@@ -26,11 +26,11 @@ namespace UI.NScreens
         public bool SpyingInProgress => _espionageMonitor.SpyingInProgress;
         public bool HasSpyFlight => SpyingInProgress && _espionageMonitor.CurrentSpyFlight != null;
         /// <summary>
-        /// TimeFlightStarted and TimeFlightEnded cast the current flight, so they are only valid
+        /// TimeFlightStarted and TimeFlightEnded read the current flight, so they are only valid
         /// when HasSpyFlight is true.
         /// </summary>
-        public DateTime TimeFlightStarted => ((IFlightBasicInfo) _espionageMonitor.CurrentSpyFlight).TimeFlightStarted;
-        public DateTime TimeFlightEnded => ((IFlightBasicInfo) _espionageMonitor.CurrentSpyFlight).TimeFlightEnded;
+        public DateTime TimeFlightStarted => _espionageMonitor.CurrentSpyFlight.TimeFlightStarted;
+        public DateTime TimeFlightEnded => _espionageMonitor.CurrentSpyFlight.TimeFlightEnded;
         public bool IsCommander => ViewParams.CurrentUser == ViewParams.Model.Ally.Commander;
         public string CancelRallyText => IsCommander ? CancelRallyKey : ExitRallyKey;
         public bool HasReport => ViewParams.Model.Report != null;

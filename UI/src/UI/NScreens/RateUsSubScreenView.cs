@@ -217,7 +217,7 @@ namespace UI.NScreens
         private void OnAcceptOffer()
         {
             SwitchMode(RateUsMode.Questions);
-            _windowAction.RateUsCompliance = (byte)1;
+            _windowAction.RateUsCompliance = 1;
         }
 
         //Реакция на кнопку - Перейти в магазин
