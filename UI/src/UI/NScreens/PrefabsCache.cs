@@ -22,8 +22,7 @@ namespace UI.NScreens
         public GameObject GetScreen(ScreenType screenType)
         {
             // Returns null when no cached prefab declares this screen type.
-            var result = _screenPrefabs.GetValueOrDefault(screenType);
-            return result;
+            return _screenPrefabs.GetValueOrDefault(screenType);
         }
 
         public void AddToCache(List<GameObject> newPrefabs)  

@@ -142,14 +142,12 @@ namespace UI.NScreens
 		public long ApplyBonusTo(long value, BoostTypes bonusType, string entityId)
 		{
 			// The result is truncated toward zero when cast back to long or int.
-			var valueResult = ApplyBonusTo((decimal)value, bonusType, entityId);
-			return (long)valueResult;
+			return (long)ApplyBonusTo((decimal)value, bonusType, entityId);
 		}
 
 		public int ApplyBonusTo(int value, BoostTypes bonusType, string entityId)
 		{
-			var valueResult = ApplyBonusTo((decimal)value, bonusType, entityId);
-			return (int)valueResult;
+			return (int)ApplyBonusTo((decimal)value, bonusType, entityId);
 		}
 
 		/// <summary>
@@ -166,8 +164,7 @@ namespace UI.NScreens
 			if (globalBonuses.ContainsKey(bonusType))
 				globalBonus = globalBonuses[bonusType];
 
-			var result = unitBonus + globalBonus;
-			return result;
+			return unitBonus + globalBonus;
 		}
 
 		/// <summary>
@@ -180,16 +177,14 @@ namespace UI.NScreens
 			var boostBonus = GetBonus(bonusType, entityId, _unitBoostBonuses, _globalBoostBonuses);
 			var bonus = techBonus + boostBonus + techBonus*boostBonus;
 
-			var result = value + value*bonus;
-			return result;
+			return value + value*bonus;
 		}
 
 		public long ApplyTo(long value, BoostTypes bonusType, string entityId)
 		{
 			// Only tech bonuses are used here. The boosted value is truncated toward zero.
 			var bonus = GetBonus(bonusType, entityId, _unitTechBonuses, _globalTechBonuses);
-			var result = (long)(value + value * bonus);
-			return result;
+			return (long)(value + value * bonus);
 		}
 	}
 }

@@ -186,8 +186,7 @@ namespace UI.NScreens
 
             // The template receives the number as {0} and the event title, or an empty string, as
             // {1}.
-            string result = string.Format(template, value, eventName);
-            return result;
+            return string.Format(template, value, eventName);
         }
     }
 }

@@ -71,8 +71,7 @@ namespace UI.NScreens.NPromoScreen
 
 		public List<NPromoOffersScreenOfferModel> GetActualOffers()
 		{
-			var templist = _offerModels.Where(m => m.UserPromo != null).ToList();
-			return templist;
+			return _offerModels.Where(m => m.UserPromo != null).ToList();
 		}
 
 		private void RefreshOffers()

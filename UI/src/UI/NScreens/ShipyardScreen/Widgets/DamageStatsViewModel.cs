@@ -43,8 +43,7 @@ namespace UI.NScreens.ShipyardScreen.Widgets
         public string GetPopupHeader(UnitParams.RapidFire statItem)
         {
             // The locale key is "Unit_Name_" followed by the unit id.
-            string result = NLocaleSystem.GetString("Unit_Name_" + statItem.Id).ToUpperInvariant();
-            return result;
+            return NLocaleSystem.GetString("Unit_Name_" + statItem.Id).ToUpperInvariant();
         }
 
         public string GetPopupDescription(UnitParams.RapidFire statItem)
@@ -59,8 +58,7 @@ namespace UI.NScreens.ShipyardScreen.Widgets
                 rapidFireKey = ShowBonus ? RapidFireBonusTooltipKey : RapidFireWeaknessTooltipKey;
 
             // Damage is shown as a total percent, so a Damage of 50 is formatted as 150.
-            var result = string.Format(NLocaleSystem.GetString(rapidFireKey), (int)(100f + statItem.Damage));
-            return result;
+            return string.Format(NLocaleSystem.GetString(rapidFireKey), (int)(100f + statItem.Damage));
         }
 
         #endregion
