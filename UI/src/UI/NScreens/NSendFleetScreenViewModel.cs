@@ -72,8 +72,8 @@ namespace UI.NScreens
 			return UserPlanet.Fleet.UnitContainer.ConvertUnitsToUnitInfos()
 			                 .Where(info =>
 			                 {
-				                 var u = _model.GetUnitParams(info.Id);
-				                 return u.Category != UnitParams.CategoryType.Defense;
+				                 var unitParams = _model.GetUnitParams(info.Id);
+				                 return unitParams.Category != UnitParams.CategoryType.Defense;
 			                 })
 			                 .ToList();
 		}

@@ -201,10 +201,10 @@ namespace UI.NScreens
 				var itemInfo = new LeagueRewardSubScreen.Model.LeagueItemRewardInfo(itemModel.Item);
 				GameObject icon = Instantiate(_rewardItemPrefab, _rewardsTable.transform);
 
-				ItemIconWidget iw = icon.GetComponent<ItemIconWidget>();
-				iw.Setup(itemInfo, false, false);
+				ItemIconWidget itemIcon = icon.GetComponent<ItemIconWidget>();
+				itemIcon.Setup(itemInfo, false, false);
 
-				_itemIcons.Add(iw);
+				_itemIcons.Add(itemIcon);
 			}
 
 			// setting amount of rows according to items count

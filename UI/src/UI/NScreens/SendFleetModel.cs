@@ -95,15 +95,15 @@ namespace UI.NScreens
 
         public UnitInfo GetSelection(string typeId)
         {
-            var res = SelectedUnits.FirstOrDefault(q => q.Id == typeId);
-            if (res == null)
+            var selection = SelectedUnits.FirstOrDefault(q => q.Id == typeId);
+            if (selection == null)
             {
                 // Adds a zero-count entry on lookup, so reading a type also creates its selection.
-                res = new UnitInfo {Id = typeId, Count = 0};
-                SelectedUnits.Add(res);
+                selection = new UnitInfo {Id = typeId, Count = 0};
+                SelectedUnits.Add(selection);
             }
 
-            return res;
+            return selection;
         }
 
         public int GetMaxCount(string unitId)
@@ -138,13 +138,13 @@ namespace UI.NScreens
         {
             if (!_unitParamsCache.ContainsKey(unitId))
             {
-                var ret = GameParams.Instance.GetUnitParams(unitId);
+                var unitParams = GameParams.Instance.GetUnitParams(unitId);
                 // Missing params are not cached, so the lookup is tried again next time.
-                if (ret == null)
+                if (unitParams == null)
                 {
                     return null;
                 }
-                _unitParamsCache.Add(unitId, ret);
+                _unitParamsCache.Add(unitId, unitParams);
             }
 
             return _unitParamsCache[unitId];
@@ -184,10 +184,10 @@ namespace UI.NScreens
 
         private void SetUnitSelection(string unitId, int count)
         {
-            var s = GetSelection(unitId);
+            var selection = GetSelection(unitId);
             var max = GetMaxCount(unitId);
             // Clamp keeps the count between zero and what is on hand; with max 0 it is always 0.
-            s.Count = Mathf.Clamp(count, 0, max);
+            selection.Count = Mathf.Clamp(count, 0, max);
         }
 
         private List<UnitInfo> GetTotalUnits()
@@ -196,8 +196,8 @@ namespace UI.NScreens
             // differ from the FullFleet merge.
             Func<UnitInfo, bool> excludePlasma = info =>
             {
-                var p = GetUnitParams(info.Id);
-                return p.Category != UnitParams.CategoryType.Plasma;
+                var unitParams = GetUnitParams(info.Id);
+                return unitParams.Category != UnitParams.CategoryType.Plasma;
             };
 
             var user = GameClient.Instance.User;

@@ -75,9 +75,8 @@ namespace UI.NScreens
                 panelBoundsMax.y -= _panel.clipSoftness.y;
             }
             
-            Vector3 vector3 = (Vector3) InverseConstrainRect(scrollViewBoundsMin, scrollViewBoundsMax,
+            return (Vector3) InverseConstrainRect(scrollViewBoundsMin, scrollViewBoundsMax,
                 panelBoundsMin, panelBoundsMax);
-            return vector3;
         }
  
         /// <summary>
@@ -86,16 +85,16 @@ namespace UI.NScreens
         /// </summary>
         public Vector2 InverseConstrainRect(Vector2 minRect, Vector2 maxRect, Vector2 minArea, Vector2 maxArea)
         {
-            Vector2 vector2 = Vector2.zero;
+            Vector2 offset = Vector2.zero;
             if (maxRect.y < maxArea.y)
             {
-                vector2.y = maxArea.y - maxRect.y;
+                offset.y = maxArea.y - maxRect.y;
             }
             if (minRect.x > minArea.x)
             {
-                vector2.x = minArea.x - minRect.x;
+                offset.x = minArea.x - minRect.x;
             }
-            return vector2;
+            return offset;
         }
     }
 }

@@ -77,9 +77,9 @@ namespace UI.NScreens.NMessengerScreen
 			}
 
 			DateTime now = DateTime.UtcNow;
-			TimeSpan ts = now - lastMessage.DateTime;
+			TimeSpan elapsed = now - lastMessage.DateTime;
 
-			string timeSpanApproximationString = NLocaleSystem.GetTimeSpanApproximationString(ts);
+			string timeSpanApproximationString = NLocaleSystem.GetTimeSpanApproximationString(elapsed);
 			// A null approximation leaves the time blank. An empty one shows "recently". Any other
 			// value gets " ago" appended.
 			_time.text = timeSpanApproximationString == null ? string.Empty :

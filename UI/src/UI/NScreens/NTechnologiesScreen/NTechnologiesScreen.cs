@@ -88,13 +88,13 @@ namespace UI.NScreens.NTechnologiesScreen
             {
                 case QUATELORScreen.ShowType.Open:
 
-                    NTechnologiesScreenParameters t = parameters as NTechnologiesScreenParameters;
+                    NTechnologiesScreenParameters screenParameters = parameters as NTechnologiesScreenParameters;
 
-                    if (t != null && !string.IsNullOrEmpty(t.TechId))
+                    if (screenParameters != null && !string.IsNullOrEmpty(screenParameters.TechId))
                     {
                         // Routing to the technology centres the list on it and fetches its button,
                         // so no separate CenterOn is needed in this branch.
-                        _highlightedElement = new HighlightedElement(new ButtonTarget(GetRoute(new ScreenWithExtraInfo(ScreenType.Technology, t.TechId), true)), null, false, false);
+                        _highlightedElement = new HighlightedElement(new ButtonTarget(GetRoute(new ScreenWithExtraInfo(ScreenType.Technology, screenParameters.TechId), true)), null, false, false);
                     }
                     else
                     {

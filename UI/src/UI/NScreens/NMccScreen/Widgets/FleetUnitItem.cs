@@ -32,8 +32,8 @@ namespace UI.NScreens.NMccScreen.Widgets
 
         public void OnButtonInfoClick()
         {
-            var sp = new UI.NSubScreens.NUnitInfoSubScreen.SSParamsUnitInfo(GameParams.Instance.GetUnitParams(_shipId));
-            QUATELORSystem.Instance.ShowScreen(QUATELOR.Screens.ScreenType.UnitInfo, sp);
+            var unitInfoParams = new UI.NSubScreens.NUnitInfoSubScreen.SSParamsUnitInfo(GameParams.Instance.GetUnitParams(_shipId));
+            QUATELORSystem.Instance.ShowScreen(QUATELOR.Screens.ScreenType.UnitInfo, unitInfoParams);
         }
 
         public void Init(SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.UserPlanet userPlanet, string shipId,

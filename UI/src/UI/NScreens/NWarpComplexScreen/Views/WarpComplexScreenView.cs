@@ -314,8 +314,8 @@ namespace UI.NScreens.NWarpComplexScreen.Views
         {
 
             var target = _toggleRepairWorkshopValueChangeNotificationTarget.Target;
-            var w = QUATELORSystem.Instance.ValueChangeNotificationStandaloneWidget;
-            w.ShowValueChangeNotificationLong(target,
+            var notificationWidget = QUATELORSystem.Instance.ValueChangeNotificationStandaloneWidget;
+            notificationWidget.ShowValueChangeNotificationLong(target,
             change,
                 new ValueChangeNotificationWidgetParams()
                 {
@@ -426,9 +426,9 @@ namespace UI.NScreens.NWarpComplexScreen.Views
             // A zero repair shows no pop-up, but the capacity bar is still refreshed.
             if (amount != 0)
             {
-                var w = QUATELORSystem.Instance.ValueChangeNotificationStandaloneWidget;
+                var notificationWidget = QUATELORSystem.Instance.ValueChangeNotificationStandaloneWidget;
 
-                w.ShowValueChangeNotificationLong(
+                notificationWidget.ShowValueChangeNotificationLong(
                     _toggleRepairWorkshopValueChangeNotificationTarget.Target,
                     amount,
                     new ValueChangeNotificationWidgetParams()
