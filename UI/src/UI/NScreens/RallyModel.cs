@@ -47,13 +47,13 @@ namespace UI.NScreens
 
             // Custom settings for testing
             var enemyPlayer = new RallyUser(Target);
-            var enemy1 = new RallySide(false, enemyPlayer);
-            var slot = enemy1.AddSlot();
+            var enemySide = new RallySide(false, enemyPlayer);
+            var slot = enemySide.AddSlot();
             slot.SetUser(enemyPlayer);
 
             // Raised inside the constructor, so only the default empty handler receives this first
             // event.
-            AddEnemy(enemy1);
+            AddEnemy(enemySide);
         }
 
         private void SetupReinforce(RallyUser target)

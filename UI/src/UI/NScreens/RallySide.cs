@@ -98,23 +98,23 @@ namespace UI.NScreens
                 return;
             }
 
-            RallyUser user1 = @from.User;
-            RallyUser user2 = to.User;
+            RallyUser fromUser = @from.User;
+            RallyUser toUser = to.User;
 
-            if (user2 != null)
+            if (toUser != null)
             {
                 // Both slots must be cleared first because SetUser refuses a slot that already has
                 // a user.
                 to.Clear();
                 @from.Clear();
-                @from.SetUser(user2);
+                @from.SetUser(toUser);
             }
             else
             {
                 @from.Clear();
             }
 
-            to.SetUser(user1);
+            to.SetUser(fromUser);
         }
 
         /// <summary>

@@ -33,8 +33,8 @@ namespace UI.NScreens {
             if (warpBeacon != null) {
                 ShowUIScreen.ShowTwcScreen(WarpComplexScreenView.ViewComposition.WarpBeacons);
             } else {
-                var params0 = new MessageDialogParameters(NLocaleSystem.GetString("N_Report_Dlg_OnTWC_Title"), NLocaleSystem.GetString("N_Report_Dlg_OnTWC_Text"), NLocaleSystem.GetString("Common_OkBtn"));
-                MainApplication.Instance.DialogManager.Show(QUATELORDialogType.Message, params0);
+                var dialogParams = new MessageDialogParameters(NLocaleSystem.GetString("N_Report_Dlg_OnTWC_Title"), NLocaleSystem.GetString("N_Report_Dlg_OnTWC_Text"), NLocaleSystem.GetString("Common_OkBtn"));
+                MainApplication.Instance.DialogManager.Show(QUATELORDialogType.Message, dialogParams);
             }
         }
 

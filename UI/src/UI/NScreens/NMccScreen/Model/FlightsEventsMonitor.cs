@@ -93,7 +93,7 @@ namespace UI.NScreens.NMccScreen.Model
             OnForeignFlighsChanged.SafeInvoke();
         }
 
-        private void EnemyAttackStarted(SA.Shared.Logic.Modules.UserLogic.User arg1, WarningReport arg2)
+        private void EnemyAttackStarted(SA.Shared.Logic.Modules.UserLogic.User user, WarningReport warningReport)
         {
             OnUserFlightsChanged.Invoke();
             OnForeignFlighsChanged.SafeInvoke();

@@ -107,15 +107,15 @@ namespace UI.NScreens.NWarpComplexScreen.ViewModels
             this.OnRepairWorkshopUnitsAdded.SafeInvoke(units, unitsSpace);
         }
 
-        private void WarpSlotUnitsMovedHandler(User arg1, WarpSlot arg2)
+        private void WarpSlotUnitsMovedHandler(User user, WarpSlot warpSlot)
         {
-            var unitsSpace = arg2.Contents.Units.Sum(unitInfo => unitInfo.Count * GameParams.Instance.GetUnitParams(unitInfo.Id).Units);
+            var unitsSpace = warpSlot.Contents.Units.Sum(unitInfo => unitInfo.Count * GameParams.Instance.GetUnitParams(unitInfo.Id).Units);
             // Moved units are reported as a negative amount. Repairs report 0, which only signals
             // a refresh.
             this.RepairApplied(-unitsSpace);
         }
 
-        private void OnRepairApplied(User arg1, IList<UnitRepair> arg2)
+        private void OnRepairApplied(User user, IList<UnitRepair> repairs)
         {
             this.RepairApplied(0);
         }

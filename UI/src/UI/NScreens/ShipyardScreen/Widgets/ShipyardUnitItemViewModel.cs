@@ -152,17 +152,17 @@ namespace UI.NScreens.ShipyardScreen.Widgets
         /// Upgrades, research and new buildings can change whether the unit is locked, so the tile
         /// is redrawn.
         /// </summary>
-        void OnBuildingUpgraded(SA.Shared.Logic.Modules.UserLogic.User arg1, UserPlanet arg2, Construction arg3)
+        void OnBuildingUpgraded(SA.Shared.Logic.Modules.UserLogic.User user, UserPlanet userPlanet, Construction construction)
         {
             ValuesUpdated();
         }
 
-        void OnBuildingFirstLevelCompleted(SA.Shared.Logic.Modules.UserLogic.User arg1, UserPlanet arg2, Construction arg3)
+        void OnBuildingFirstLevelCompleted(SA.Shared.Logic.Modules.UserLogic.User user, UserPlanet userPlanet, Construction construction)
         {
             ValuesUpdated();
         }
 
-        void OnResearchApplied(SA.Shared.Logic.Modules.UserLogic.User arg1, System.Collections.Generic.IList<SA.Shared.Logic.Modules.UserLogic.Technologies.Research> arg2)
+        void OnResearchApplied(SA.Shared.Logic.Modules.UserLogic.User user, System.Collections.Generic.IList<SA.Shared.Logic.Modules.UserLogic.Technologies.Research> researches)
         {
             ValuesUpdated();
         }

@@ -118,12 +118,12 @@ namespace UI.NScreens.ShipyardScreen.Widgets
             RefreshUnlockStatus();
         }
 
-        private void ModelBuildingFirstLevelCompleted(User user, UserPlanet userPlanet, Construction arg3)
+        private void ModelBuildingFirstLevelCompleted(User user, UserPlanet userPlanet, Construction construction)
         {
             RefreshUnlockStatus();
         }
         
-        private void OnBuildingUpgraded(User arg1, UserPlanet arg2, Construction arg3)
+        private void OnBuildingUpgraded(User user, UserPlanet userPlanet, Construction construction)
         {
             RefreshUnlockStatus();
         }
