@@ -296,20 +296,20 @@ namespace UI.NScreens.NShopScreen
                     // comes first.
                     _currentItems.Sort((infoA, infoB) =>
                                        {
-                                           var infoAcusom = infoA as CustomItemStack;
+                                           var customStackA = infoA as CustomItemStack;
                                            var compare = 0;
-                                           if (infoAcusom != null)
+                                           if (customStackA != null)
                                            {
-                                               compare= infoAcusom.CompareTo(infoB);
+                                               compare= customStackA.CompareTo(infoB);
                                                if (compare != 0)
                                                {
                                                    return compare;
                                                }
                                            }
-                                           var sortOrderSompare = infoA.Params.SortOrder.CompareTo(infoB.Params.SortOrder);
-                                           if (sortOrderSompare!=0)
+                                           var sortOrderCompare = infoA.Params.SortOrder.CompareTo(infoB.Params.SortOrder);
+                                           if (sortOrderCompare!=0)
                                            {
-                                               return sortOrderSompare;
+                                               return sortOrderCompare;
                                            }
 
 

@@ -104,8 +104,8 @@ namespace UI.NScreens.NMccScreen.Widgets
                 DateTime startTime = Flight.TimeFlightStarted;
                 DateTime finishTime = Flight.TimeFlightEnded;
 
-                double val = ((nowTime - startTime).TotalMilliseconds) / ((finishTime - startTime).TotalMilliseconds);
-                return (float)val;
+                double progress = ((nowTime - startTime).TotalMilliseconds) / ((finishTime - startTime).TotalMilliseconds);
+                return (float)progress;
             }
         }
 

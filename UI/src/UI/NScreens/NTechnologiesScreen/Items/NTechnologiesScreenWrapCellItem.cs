@@ -65,9 +65,9 @@ namespace UI.NScreens.NTechnologiesScreen.Items
             var spawn = resources.GetAndCreate(GetConnectorPath(connector));
             var go = spawn.Instance;
             NGUITools.AddInstanceChild(_connectorPivotsOrganized[connector], go);
-            var component = go.GetComponent<NTechnologiesScreenConnector>();
-            _connectors.Add(connector, component);
-            return component;
+            var connectorComponent = go.GetComponent<NTechnologiesScreenConnector>();
+            _connectors.Add(connector, connectorComponent);
+            return connectorComponent;
         }
 
         /// <summary>

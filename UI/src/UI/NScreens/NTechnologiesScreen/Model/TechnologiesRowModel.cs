@@ -39,17 +39,17 @@ namespace UI.NScreens.NTechnologiesScreen.Model
 
         public TechnologiesCellModel GetCellAbove(Cell cell)
         {
-            int val = (int)cell + 1;
+            int aboveIndex = (int)cell + 1;
             // Returns null above Top; it also returns null when that slot exists but holds no
             // cell.
-            if (Enum.IsDefined(typeof(Cell), val)) return GetCell((Cell) val);
+            if (Enum.IsDefined(typeof(Cell), aboveIndex)) return GetCell((Cell) aboveIndex);
             return null;
         }
         
         public TechnologiesCellModel GetCellBelow(Cell cell)
         {
-            int val = (int)cell - 1;
-            if (Enum.IsDefined(typeof(Cell), val)) return GetCell((Cell) val);
+            int belowIndex = (int)cell - 1;
+            if (Enum.IsDefined(typeof(Cell), belowIndex)) return GetCell((Cell) belowIndex);
             return null;
         }
     }

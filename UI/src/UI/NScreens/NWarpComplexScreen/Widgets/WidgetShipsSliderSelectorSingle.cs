@@ -222,12 +222,12 @@ namespace UI.NScreens.NWarpComplexScreen.Widgets
             var empty = string.IsNullOrEmpty(_inputValue.value);
             // int.Parse throws on text that is not a number or that overflows. Empty text counts
             // as 0.
-            var num = empty ? 0 : int.Parse(_inputValue.value);
-            var val = Mathf.Clamp(num, _min, _max);
+            var enteredValue = empty ? 0 : int.Parse(_inputValue.value);
+            var clampedValue = Mathf.Clamp(enteredValue, _min, _max);
             // The slider is moved while the flag is set, so the echo back into the text box is
             // suppressed.
             _ignoreSliderEvents = true;
-            _slider.Set(CalculateSliderValue(val), true);
+            _slider.Set(CalculateSliderValue(clampedValue), true);
             _ignoreSliderEvents = false;
         }
 
