@@ -54,11 +54,11 @@ namespace QUATELOR.Deprecated.Dialogs
         {
             // The show is reported before creation, so it is logged even when creation is skipped.
             SA.Common.SharedProviders.Reporter.SharedActionsReporter.Instance.Get().ReportCommon(SA.Common.SharedProviders.Reporter.ReportedUserActionType.DialogOpen, type.ToString());
-            GameObject gameObject = CreateDialog(type, hideAwaiter);
-            if (gameObject != null)
+            GameObject dialogObject = CreateDialog(type, hideAwaiter);
+            if (dialogObject != null)
             {
-                InitAnchors(gameObject);
-                InitDialog(type, gameObject, parameters, onFinished);
+                InitAnchors(dialogObject);
+                InitDialog(type, dialogObject, parameters, onFinished);
             }
         }
 
@@ -91,12 +91,12 @@ namespace QUATELOR.Deprecated.Dialogs
                 RemoveHideAwaiter(type);
             }
 
-            string pathFor = QUATELORDialogSettings.GetPathFor(type);
-            GameObject gameObject = GameObjectUtilities.Create(pathFor, _uiPanelParent.gameObject);
+            string prefabPath = QUATELORDialogSettings.GetPathFor(type);
+            GameObject dialogObject = GameObjectUtilities.Create(prefabPath, _uiPanelParent.gameObject);
             // The list and the per-type map must stay in step; every removal path updates both.
-            _gameObjectsOpenDialogs.Add(gameObject);
+            _gameObjectsOpenDialogs.Add(dialogObject);
 
-            _gameObjectsOpenDialogsByType.Add(type, gameObject);
+            _gameObjectsOpenDialogsByType.Add(type, dialogObject);
 
             if (hideAwaiter != null)
             {
@@ -104,16 +104,16 @@ namespace QUATELOR.Deprecated.Dialogs
                 _dialogHideAwaiters.Add(type, hideAwaiter);
             }
 
-            return gameObject;
+            return dialogObject;
         }
 
         private void InitAnchors(GameObject go)
         {
-            UIRect component = go.GetComponent<UIRect>();
-            NAnchorsSeterUtil.SetLeftAnchor(component, _transformParent, 0f);
-            NAnchorsSeterUtil.SetRightAnchor(component, _transformParent, 1f);
-            NAnchorsSeterUtil.SetTopAnchor(component, _transformParent, 1f);
-            NAnchorsSeterUtil.SetBottomAnchor(component, _transformParent, 0f);
+            UIRect rect = go.GetComponent<UIRect>();
+            NAnchorsSeterUtil.SetLeftAnchor(rect, _transformParent, 0f);
+            NAnchorsSeterUtil.SetRightAnchor(rect, _transformParent, 1f);
+            NAnchorsSeterUtil.SetTopAnchor(rect, _transformParent, 1f);
+            NAnchorsSeterUtil.SetBottomAnchor(rect, _transformParent, 0f);
         }
 
         private void InitDialog(QUATELORDialogType type, GameObject go, INUIDialogParameters parameters, Action<INUIDialogResult> onFinished = null)
@@ -121,10 +121,10 @@ namespace QUATELOR.Deprecated.Dialogs
             MainApplication.Instance.Analytics.UI.LogPopup(type.ToString());
             
             CurrentType = type;
-            IDialog component = go.GetComponent<IDialog>();
+            IDialog dialog = go.GetComponent<IDialog>();
             // Closing from inside the dialog cleans up bookkeeping before the callback, and
             // onFinished is nulled so it runs at most once.
-            component.Init(parameters, result =>
+            dialog.Init(parameters, result =>
             {
                 _gameObjectsOpenDialogsByType.Remove(type);
                 RemoveHideAwaiter(type);
@@ -153,8 +153,8 @@ namespace QUATELOR.Deprecated.Dialogs
                 _dialogHideAwaiters.Remove(dialogType);
 
                 // CurrentType is cleared only when the last open dialog of any type closes.
-                bool flag = _gameObjectsOpenDialogsByType.Keys.Count > 0;
-                if (!flag)
+                bool hasOpenDialogs = _gameObjectsOpenDialogsByType.Keys.Count > 0;
+                if (!hasOpenDialogs)
                 {
                     CurrentType = null;
                 }
@@ -169,12 +169,12 @@ namespace QUATELOR.Deprecated.Dialogs
         }
 
         /// <summary>
-        /// By default, error dialogs survive; flag records that one did, so CurrentType is kept.
+        /// By default, error dialogs survive; when one does, CurrentType is kept.
         /// </summary>
         public void HideAll(bool closeErrorDialogs)
         {
-            var newCachedGameObjectOpenDialogs = new List<GameObject>();
-            bool flag = false;
+            var dialogsToClose = new List<GameObject>();
+            bool errorDialogKept = false;
             foreach (GameObject item in _gameObjectsOpenDialogs)
             {
                 if (item == null)
@@ -183,29 +183,28 @@ namespace QUATELOR.Deprecated.Dialogs
                 }
                 else
                 {
-                    ErrorDialog component = item.GetComponent<ErrorDialog>();
-                    if (component == null || closeErrorDialogs)
+                    ErrorDialog errorDialog = item.GetComponent<ErrorDialog>();
+                    if (errorDialog == null || closeErrorDialogs)
                     {
-                        newCachedGameObjectOpenDialogs.Add(item);
+                        dialogsToClose.Add(item);
                     }
                     else
                     {
-                        flag = true;
+                        errorDialogKept = true;
                     }
                 }
             }
             
-            // Destroyed items are removed from the source list, so iteration runs over a copy.
-            var localNewCachedGameObjectOpenDialogs = new List<GameObject>(newCachedGameObjectOpenDialogs);
-            foreach (var current2 in localNewCachedGameObjectOpenDialogs)
+            // Destroyed items leave the source list, so iteration runs over the list built above.
+            foreach (var dialog in dialogsToClose)
             {
-                NGUITools.Destroy(current2);
-                _gameObjectsOpenDialogs.Remove(current2);
+                NGUITools.Destroy(dialog);
+                _gameObjectsOpenDialogs.Remove(dialog);
             }
 
-            var list2 = _gameObjectsOpenDialogsByType.Keys.ToList();
+            var openTypes = _gameObjectsOpenDialogsByType.Keys.ToList();
             
-            foreach (var type in list2)
+            foreach (var type in openTypes)
             {
                 if ((type == QUATELORDialogType.Error & closeErrorDialogs) || type != QUATELORDialogType.Error)
                 {
@@ -214,7 +213,7 @@ namespace QUATELOR.Deprecated.Dialogs
                 }
             }
 
-            if (!flag)
+            if (!errorDialogKept)
             {
                 CurrentType = null;
             }
