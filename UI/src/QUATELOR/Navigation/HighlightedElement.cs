@@ -57,19 +57,19 @@ namespace QUATELOR.Navigation
         void StartHighlight()
         {
             //==Building click
-            var buildingTarget = ElementTarget as ButtonTarget;
-            if (buildingTarget != null)
+            var buttonTarget = ElementTarget as ButtonTarget;
+            if (buttonTarget != null)
             {
-                QUATELORSystem.Instance.ParticleSystem.SetupTutorialHighlight(buildingTarget.Button, _updateResize, sortingOrder: 15);
+                QUATELORSystem.Instance.ParticleSystem.SetupTutorialHighlight(buttonTarget.Button, _updateResize, sortingOrder: 15);
                 if (UINavigationSystem != null)
                 {
                     // On the final step a click ends navigation through Uninit instead of
                     // advancing to another step.
-                    EventDelegate debugUninit = _finalStep ? 
+                    EventDelegate clickHandler = _finalStep ? 
                         new EventDelegate(UINavigationSystem.Uninit) : 
                         new EventDelegate(QUATELORSystem.Instance.NavigationSystem.GoToNextStepInSequence);
-                    buildingTarget.Button.onClick.Remove(debugUninit);
-                    buildingTarget.Button.onClick.Add(debugUninit);
+                    buttonTarget.Button.onClick.Remove(clickHandler);
+                    buttonTarget.Button.onClick.Add(clickHandler);
                 }
                 
                 //---Screen on Building click
@@ -84,11 +84,11 @@ namespace QUATELOR.Navigation
             }
 
             //==Building highlight
-            var buildingTarget1 = ElementTarget as BuildingTarget;
-            if (buildingTarget1 != null)
+            var buildingTarget = ElementTarget as BuildingTarget;
+            if (buildingTarget != null)
             {
-                var trans = buildingTarget1.Building.transform;
-                var filter = buildingTarget1.Building.GetMainMesh();
+                var trans = buildingTarget.Building.transform;
+                var filter = buildingTarget.Building.GetMainMesh();
                 // Without a mesh there is nothing to outline, so only a warning is logged, but the
                 // menu handler below is still attached.
                 if (filter != null)
@@ -97,7 +97,7 @@ namespace QUATELOR.Navigation
                 }
                 else
                 {
-                    uLogger.Log($"Null mesh filter for {buildingTarget1.Building.name}", uLogLevel.Warning);
+                    uLogger.Log($"Null mesh filter for {buildingTarget.Building.name}", uLogLevel.Warning);
                 }
 
                 //---Building menu on local map screen
