@@ -161,26 +161,26 @@ namespace QUATELOR.Widgets
 		#region Placeholders pooling 
 		private UIWidget GetPlaceholder(int index)
 		{
-			var name = "Placeholder" + index.ToString("000");
+			var placeholderName = "Placeholder" + index.ToString("000");
 			if (_pooledPlaceholders.Count > 0)
 			{
 				var widget = _pooledPlaceholders.Dequeue();
-				widget.name = name;
+				widget.name = placeholderName;
 				widget.cachedGameObject.SetActive(true);
 				_usedPlaceholders.Add(widget);
 				return widget;
 			}
 
-			var gameObject = new GameObject(name);
+			var placeholderObject = new GameObject(placeholderName);
 			// Uses the UI camera layer so the placeholder is drawn and hit-tested by it.
-			gameObject.layer = UICamera.mainCamera.gameObject.layer; 
+			placeholderObject.layer = UICamera.mainCamera.gameObject.layer; 
 				
-			Transform transform;
-			(transform = gameObject.transform).SetParent(_tableWrapper.Container.transform);
-			transform.localScale = Vector3.one;
-			transform.localRotation = Quaternion.identity;
+			var placeholderTransform = placeholderObject.transform;
+			placeholderTransform.SetParent(_tableWrapper.Container.transform);
+			placeholderTransform.localScale = Vector3.one;
+			placeholderTransform.localRotation = Quaternion.identity;
 
-			var newWidget = gameObject.AddComponent<UIWidget>();
+			var newWidget = placeholderObject.AddComponent<UIWidget>();
 
 			newWidget.pivot = UIWidget.Pivot.TopLeft;
 			newWidget.updateAnchors = UIRect.AnchorUpdate.OnEnable;

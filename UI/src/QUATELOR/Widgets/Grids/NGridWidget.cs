@@ -56,23 +56,22 @@ namespace QUATELOR.Widgets.Grids
 			var itemsOnLine = _ignoreLimit ? 1 : (maxPerLine > 0 ? maxPerLine : Mathf.Max(count, 1));
 
 			// NOTE: рассчёт ширины грида 
-			int maxHeightOfGrid = (int)cellWidth * itemsOnLine;
+			int gridWidth = (int)cellWidth * itemsOnLine;
 
 			// NOTE: рассчёт высоты грида 
 			int rows = Mathf.CeilToInt((float)count / (float)itemsOnLine);
-			// Despite its name, this value is the height: offsets plus rows times cell height,
-			// e.g. 20+20+3*50 gives 190.
-			int maxWidthOfGrid = topOffset + botOffset + ((int)cellHeight * rows);
+			// The height is the offsets plus rows times cell height, e.g. 20+20+3*50 gives 190.
+			int gridHeight = topOffset + botOffset + ((int)cellHeight * rows);
 
 			// An axis with any anchor target keeps its anchored size, so the computed size is
 			// applied only to an unanchored axis.
 			if (ShellWidget.leftAnchor.target == null && ShellWidget.rightAnchor.target == null)
-				ShellWidget.width = maxHeightOfGrid;
+				ShellWidget.width = gridWidth;
 			if (ShellWidget.topAnchor.target == null && ShellWidget.bottomAnchor.target == null)
-				ShellWidget.height = maxWidthOfGrid;
+				ShellWidget.height = gridHeight;
 
 			// NOTE: смещение по горизонтали
-			float offset = pivot == UIWidget.Pivot.TopLeft && ShellWidget.pivot == UIWidget.Pivot.Top ? -maxHeightOfGrid / 2f : 0;
+			float offset = pivot == UIWidget.Pivot.TopLeft && ShellWidget.pivot == UIWidget.Pivot.Top ? -gridWidth / 2f : 0;
 			// NOTE: смещение по вертикали
 			transform.localPosition = new Vector3(offset, -topOffset, 0f);
 		}

@@ -182,10 +182,10 @@ namespace QUATELOR.Widgets.Tables
 
             // Only UIGrid and NTableDepricated containers are repositioned here, so a UITable of
             // any other type is not repositioned.
-            var c = _container as UIGrid;
-            if (c != null)
+            var grid = _container as UIGrid;
+            if (grid != null)
             {
-                c.Reposition();
+                grid.Reposition();
             }
             else
             {

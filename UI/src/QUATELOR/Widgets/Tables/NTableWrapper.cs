@@ -81,9 +81,9 @@ namespace QUATELOR.Widgets.Tables
             var container = _container.transform;
             bool hasActiveChildren = false;
 
-            foreach (Transform transform in container)
+            foreach (Transform child in container)
             {
-                if(transform.gameObject.activeSelf)
+                if(child.gameObject.activeSelf)
                 {
                     hasActiveChildren = true;
                     break;

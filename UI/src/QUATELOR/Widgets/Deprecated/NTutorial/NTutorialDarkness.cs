@@ -96,12 +96,12 @@ namespace QUATELOR.Widgets.Deprecated.NTutorial
 			// callback is re-attached to the new object.
 			if (!bPopup && uiRect == null)
 			{
-				var gameObject = GameObject.Find(this.uiRectGameObjectName);
-				if (gameObject != null)
+				var targetObject = GameObject.Find(this.uiRectGameObjectName);
+				if (targetObject != null)
 				{
-					uiRect = gameObject.GetComponent<UIRect>();
+					uiRect = targetObject.GetComponent<UIRect>();
 
-					AddCallbackFor(gameObject, this.Callback);
+					AddCallbackFor(targetObject, this.Callback);
 
 					UpdateMesh();
 				}
