@@ -32,9 +32,9 @@ namespace QUATELOR.Common.NAnimation.Animated
 	    {
 	        if (mTrans != null)
 	        {
-	        	var vector3 = mTrans.localPosition;
-	            vector3.x = xPosition;
-	            mTrans.localPosition = vector3;
+	        	var position = mTrans.localPosition;
+	            position.x = xPosition;
+	            mTrans.localPosition = position;
 	            mWidget.SetDirty();
 	            mWidget.Update();
 	        }

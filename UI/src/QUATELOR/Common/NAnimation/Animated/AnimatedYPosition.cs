@@ -31,9 +31,9 @@ namespace QUATELOR.Common.NAnimation.Animated
 	    {
 	        if (mTrans != null)
 	        {
-	        	var vector3 = mTrans.localPosition;
-	            vector3.y = yPosition;
-	            mTrans.localPosition = vector3;
+	        	var position = mTrans.localPosition;
+	            position.y = yPosition;
+	            mTrans.localPosition = position;
 	            mWidget.SetDirty();
 	            mWidget.Update();
 	        }

@@ -51,10 +51,10 @@ namespace QUATELOR.Common.NAnimation.AnimationWidgets
 	        var t = transform;
 	        // Without a saved start, the current position is used. A show that interrupts a hide
 	        // would then take the displaced position as its rest point.
-	        var temp = _hasStartPosition ? _startPosition : t.localPosition;
+	        var restPosition = _hasStartPosition ? _startPosition : t.localPosition;
 	        
-	        var fromPosition = temp + ShowStartOffset;
-	        var toPosition = temp;
+	        var fromPosition = restPosition + ShowStartOffset;
+	        var toPosition = restPosition;
 	
 	        // Snaps to the offset before the delay, so the widget waits at its start point.
 	        t.localPosition = fromPosition;
@@ -67,9 +67,9 @@ namespace QUATELOR.Common.NAnimation.AnimationWidgets
 	    protected override void OnHideAnimationStarting(float delay)
 	    {
 	        var t = transform;
-	        var temp = _hasStartPosition ? _startPosition : t.localPosition;	        
+	        var restPosition = _hasStartPosition ? _startPosition : t.localPosition;	        
 	        // For example, a rest Y of 50 with the default offset ends the hide at Y -50.
-	        var toPosition = temp + HideFinishOffset;
+	        var toPosition = restPosition + HideFinishOffset;
 	        Animate(0, toPosition, delay);
 	    }
 	

@@ -149,18 +149,18 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 			var clipInfo = _animator.GetCurrentAnimatorClipInfo(0);
 			if (clipInfo.Length > 0)
 			{
-				var clic = clipInfo[0];
+				var firstClipInfo = clipInfo[0];
 				if (DEBUG)
 					uLogger.Log("Animation for <" + gameObject.name + "> Parsing...");
 
-				_clipName = clic.clip.name;
+				_clipName = firstClipInfo.clip.name;
 
 				//create a dictionary whith tags
 				ClipTags = new Dictionary<string, float[]>();
 				// Tag events whose int value is 10 are skipped, and custom tags need a non-empty
 				// string; all remaining events become section boundaries in clip order.
 				var filteredEvents =
-					clic
+					firstClipInfo
 						.clip
 						.events
 						.Where(x => x.functionName == "Tag" && x.intParameter != 10 || x.functionName == "TagCustom" && !string.IsNullOrEmpty(x.stringParameter))
@@ -174,13 +174,13 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 					var times = new float[2];
 					if (i < filteredEvents.Count - 1)
 					{
-						var e2 = filteredEvents[i + 1];
-						times[0] = ((float)e.time) / clic.clip.length;
-						times[1] = ((float)e2.time) / clic.clip.length;
+						var nextEvent = filteredEvents[i + 1];
+						times[0] = e.time / firstClipInfo.clip.length;
+						times[1] = nextEvent.time / firstClipInfo.clip.length;
 					}
 					else
 					{
-						times[0] = ((float)e.time) / clic.clip.length;
+						times[0] = e.time / firstClipInfo.clip.length;
 						times[1] = 1f;
 					}
 

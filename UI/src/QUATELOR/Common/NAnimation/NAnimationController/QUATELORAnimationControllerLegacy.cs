@@ -121,9 +121,9 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 			{
 				// An Animator on the same object is disabled so it cannot override the legacy
 				// Animation component.
-				var c = GetComponent<Animator>();
-				if (c)
-					c.enabled = false;
+				var animator = GetComponent<Animator>();
+				if (animator)
+					animator.enabled = false;
 
 				_animation = GetComponent<Animation>();
 				if (_animation.GetClipCount() > 0)
@@ -148,9 +148,9 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 						// and 1.5 s in a 2 s clip give [0.5, 1.5] and [1.5, 2].
 						if (i < eventsList.Count - 1)
 						{
-							var e2 = eventsList[i + 1];
+							var nextEvent = eventsList[i + 1];
 							times[0] = e.time;
-							times[1] = e2.time;
+							times[1] = nextEvent.time;
 						}
 						else
 						{
