@@ -115,9 +115,9 @@ namespace Core.ErrorHandling
 
             string type = GetType().ToString();
 
-            string name32 = ErrorUniqueType;
+            string errorName32Symbols = ErrorUniqueType;
             string message = !string.IsNullOrEmpty(Message) ? Message : "No message.";
-            string str = !string.IsNullOrEmpty(StackTrace) ? StackTrace : string.Empty;
+            string stackTrace = !string.IsNullOrEmpty(StackTrace) ? StackTrace : string.Empty;
 
             // Puts the title first in the message, so the external report carries it.
             message = ErrorTitle + "\n" + message;
@@ -130,7 +130,7 @@ namespace Core.ErrorHandling
             }
 
             // Each subclass decides where the report goes.
-            SendExternalReport(type, name32, message, innerExceptionMesages, str);
+            SendExternalReport(type, errorName32Symbols, message, innerExceptionMesages, stackTrace);
         }
     }
 }

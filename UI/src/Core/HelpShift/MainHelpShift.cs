@@ -31,12 +31,12 @@ namespace Core.HelpShift
 				return;
 
 			_support = HelpshiftSdk.getInstance();
-			var config1 = new Dictionary<string, object>
+			var installConfig = new Dictionary<string, object>
 			{
 				{"enableDialogUIForTablets", "yes"}
 			};
 
-			_support.install(config.ApiKey, config.AppDomain, config.AppId, config1);
+			_support.install(config.ApiKey, config.AppDomain, config.AppId, installConfig);
 			Login();
 		}
 
@@ -115,8 +115,8 @@ namespace Core.HelpShift
 			};
 			data.Add("hs-custom-metadata", config);
 			
-			var config1 = new Dictionary<string, object>();
-			data.Add("config", config1);
+			var emptyConfig = new Dictionary<string, object>();
+			data.Add("config", emptyConfig);
 
 			return data;
 		}
@@ -199,8 +199,8 @@ namespace Core.HelpShift
 				{"version", Application.version}
 			};
 			first.Add("hs-custom-metadata", config);
-			var config1 = new Dictionary<string, object>();
-			first.Add("config", config1);
+			var emptyConfig = new Dictionary<string, object>();
+			first.Add("config", emptyConfig);
 
 			var second = new Dictionary<string, object>
 			{

@@ -98,8 +98,8 @@ namespace Core.SceneLoader
             get
             {
                 // When no manager exists, progress reads as 0 rather than throwing.
-                var temp = _taskManager == null ? null : (float?)_taskManager.CurrentProgress;
-                return temp != null ? temp.Value : 0f;
+                var progress = _taskManager == null ? null : (float?)_taskManager.CurrentProgress;
+                return progress != null ? progress.Value : 0f;
             }
         }
 
@@ -299,8 +299,8 @@ namespace Core.SceneLoader
             {
                 // Progress is on a 0–100 scale. For example, 42.7 shows "42%" and sets the bar to
                 // 0.427.
-                var progressString1 = (int) progress + "%";
-                loginScreen.ProgressBar.SetValueTo(progressString1, progress / 100);
+                var progressText = (int) progress + "%";
+                loginScreen.ProgressBar.SetValueTo(progressText, progress / 100);
                 loginScreen.ProgressBar.gameObject.SetActive(true);
             }
         }
