@@ -157,13 +157,13 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 
 				//create a dictionary whith tags
 				ClipTags = new Dictionary<string, float[]>();
-				// Tag events whose int value is 10 are skipped, and custom tags need a non-empty
+				// Tag events tagged None are skipped, and custom tags need a non-empty
 				// string; all remaining events become section boundaries in clip order.
 				var filteredEvents =
 					firstClipInfo
 						.clip
 						.events
-						.Where(x => x.functionName == "Tag" && x.intParameter != 10 || x.functionName == "TagCustom" && !string.IsNullOrEmpty(x.stringParameter))
+						.Where(x => x.functionName == "Tag" && x.intParameter != (int)QUATELORAnimationClipTagType.None || x.functionName == "TagCustom" && !string.IsNullOrEmpty(x.stringParameter))
 						.ToList();
 
 				// Each section runs from its event to the next one, normalized by clip length. For

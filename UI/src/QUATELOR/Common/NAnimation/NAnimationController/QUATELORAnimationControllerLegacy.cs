@@ -135,10 +135,10 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 
 					//create a dictionary whith tags
 					ClipTags = new Dictionary<QUATELORAnimationClipTagType, float[]>();
-					// Only enum tags are read here; TagCustom events are ignored, and tag value 10
+					// Only enum tags are read here; TagCustom events are ignored, and the None tag
 					// is skipped.
 					var eventsList =
-						_animation.clip.events.Where(x => x.functionName == "Tag" && x.intParameter != 10).ToList();
+						_animation.clip.events.Where(x => x.functionName == "Tag" && x.intParameter != (int)QUATELORAnimationClipTagType.None).ToList();
 
 					for (int i = 0; i < eventsList.Count; i++)
 					{
