@@ -947,8 +947,8 @@ namespace QUATELOR
         /// </summary>
         public bool Has(EventPointInterestHelper point)
         {
-            var res = EventPointInterestHelpers.FirstOrDefault(p => p.IsPermanent && p.Context == point.Context && p.Target.name == point.Target.name);
-            return EventPointInterestHelpers.Count > 0 && res != null;
+            var match = EventPointInterestHelpers.FirstOrDefault(p => p.IsPermanent && p.Context == point.Context && p.Target.name == point.Target.name);
+            return EventPointInterestHelpers.Count > 0 && match != null;
         }
 
         public void AddNewEventPointInterest(EventPointInterestHelper point)

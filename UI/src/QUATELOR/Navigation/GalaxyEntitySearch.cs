@@ -45,8 +45,7 @@ namespace QUATELOR.Navigation
                 var globalMode = MainApplication.Instance.GetScene<Game.GameSceneManager>()
     .GetMode<GlobalMapGameMode>(GameModeType.GlobalMap);
 
-                var requestPerformerNew = globalMode.ModeModel.ModeController.RequestsController;
-                return requestPerformerNew;
+                return globalMode.ModeModel.ModeController.RequestsController;
             }
         }
 

@@ -217,19 +217,18 @@ namespace QUATELOR.Widgets
             // Unsubscribing before subscribing keeps handlers single if subscription runs again.
             // Each component moves one stage ahead: show starts with the animation, hold follows
             // the show stage.
-            var componentsInChildren = GetComponentsInChildren<IMoveParticleFX>(true);
-            foreach (var component in componentsInChildren)
+            foreach (var moveEffect in GetComponentsInChildren<IMoveParticleFX>(true))
             {
-                OnAnimationStarted -= component.OnShow;
-                OnAnimationStarted += component.OnShow;
-                OnShowAnimationFinished -= component.OnHold;
-                OnShowAnimationFinished += component.OnHold;
-                OnHoldAnimationFinished -= component.OnMove;
-                OnHoldAnimationFinished += component.OnMove;
-                OnMoveAnimationFinished -= component.OnHide;
-                OnMoveAnimationFinished += component.OnHide;
-                OnAllAnimationFinished -= component.OnFinish;
-                OnAllAnimationFinished += component.OnFinish;
+                OnAnimationStarted -= moveEffect.OnShow;
+                OnAnimationStarted += moveEffect.OnShow;
+                OnShowAnimationFinished -= moveEffect.OnHold;
+                OnShowAnimationFinished += moveEffect.OnHold;
+                OnHoldAnimationFinished -= moveEffect.OnMove;
+                OnHoldAnimationFinished += moveEffect.OnMove;
+                OnMoveAnimationFinished -= moveEffect.OnHide;
+                OnMoveAnimationFinished += moveEffect.OnHide;
+                OnAllAnimationFinished -= moveEffect.OnFinish;
+                OnAllAnimationFinished += moveEffect.OnFinish;
             }
         }
     }
