@@ -186,10 +186,10 @@ namespace Core.Analytics
 			var wasSwipe = false;
 			if( UICamera.currentTouch != null )
 			{
-				var res = _swipeTracker.RegisterEnd(UICamera.currentTouch.pos);
-				if( res != null )
+				var swipe = _swipeTracker.RegisterEnd(UICamera.currentTouch.pos);
+				if( swipe != null )
 				{
-					_analytics.LogSwipe( CurrentScreenOrPopup, CurrentTab, X, Y, res.Length, System.TimeSpan.FromMilliseconds(res.Time));
+					_analytics.LogSwipe( CurrentScreenOrPopup, CurrentTab, X, Y, swipe.Length, System.TimeSpan.FromMilliseconds(swipe.Time));
 					wasSwipe = true;
 				}
 			}

@@ -492,11 +492,10 @@ namespace Core.Statistics
 		/// Sends one named event with a single lower-cased parameter to Facebook, Firebase and
 		/// AppsFlyer directly, bypassing ClientStatistics.
 		/// </summary>
-		public static void SendEvent(StatisticsClientEvent evt, StatisticsClientEventParam param, int val = 0)
+		public static void SendEvent(StatisticsClientEvent evt, StatisticsClientEventParam param, int value = 0)
 		{
 			var type = evt.ToString().ToLower();
 			var key = param.ToString().ToLower();
-			var value = val;
 			var fbParam = new Dictionary<string, object>
 			{
 				{key, value}
@@ -513,16 +512,16 @@ namespace Core.Statistics
 				case StatisticsClientEvent.Session:
 					// Session events are sent only at the 3rd, 5th and 10th values, and any other
 					// count is skipped.
-					needSkip = val != 3 && val != 5 && val != 10;
+					needSkip = value != 3 && value != 5 && value != 10;
 					break;
 				case StatisticsClientEvent.Day:
 					// Day events are skipped below 24, so only values from 24 upward are sent.
-					needSkip = val < 24;
+					needSkip = value < 24;
 					break;
 				case StatisticsClientEvent.Mcc:
 					break;
-				// Tutorial events always report 1 to Facebook and AppsFlyer, whatever val was
-				// passed. The log line and Firebase still get the original val.
+				// Tutorial events always report 1 to Facebook and AppsFlyer, whatever value was
+				// passed. The log line and Firebase still get the original value.
 				case StatisticsClientEvent.Tutorial:
 					fbParam[key] = 1;
 					dataParameter[key] = "1";
