@@ -381,13 +381,12 @@ namespace QUATELOR
             _currentParameters = parameters;
             UpdateViewController(screenType);
 
-            var needToPushToHistory = pushToHistory;
-            var showScreen = false;
+            var isShown = false;
             try
             {
                 parameters.ShowType = showType;
-                screen.Show(parameters, needToPushToHistory, startTime);
-                showScreen = true;
+                screen.Show(parameters, pushToHistory, startTime);
+                isShown = true;
             }
             catch (Exception ex)
             {
@@ -397,7 +396,7 @@ namespace QUATELOR
                 HideCurrentScreen(false, false);
             }
 
-            if (showScreen)
+            if (isShown)
             {
                 // Routes may be built later by the screen; in that case the back button is cleared
                 // and SetupRouting runs once on the screen's OnRoutesCreated event.
@@ -600,10 +599,10 @@ namespace QUATELOR
                 var instance = _screenAssets.GetScreenAsset(source);
                 var isActive = instance.gameObject.activeSelf;
                 instance.gameObject.SetActive(false);
-                var ok = NGUITools.AddChild(UICameraObject, instance);
-                ok.name = source.Name;
+                var screenObject = NGUITools.AddChild(UICameraObject, instance);
+                screenObject.name = source.Name;
 
-                screen = ok.GetComponent<QUATELORScreen>();
+                screen = screenObject.GetComponent<QUATELORScreen>();
                 _screens.Add(screen);
 
                 screen.ScreenCreated();

@@ -305,8 +305,7 @@ namespace Core.Audio
             _fxClips[SoundId.EnterScreen].Cache();
 
 
-            var user = GameClient.Instance;
-            var isTutorial = !user.User.PassedTutorial;
+            var isTutorial = !GameClient.Instance.User.PassedTutorial;
 
             // Before the tutorial is passed, only the sounds the tutorial uses are preloaded; the
             // rest load when first played.
