@@ -113,8 +113,8 @@ namespace QUATELOR.Navigation
 
 			// More than one path entry can share a screen type. For Building screens only the
 			// entry whose building name matches counts, so the loop continues past the others.
-			IEnumerable<ScreenTarget> screenTargetCheck = _path.Where(s => s.ScreenType == currentScreenType);
-			foreach (ScreenTarget screenTarget in screenTargetCheck)
+			IEnumerable<ScreenTarget> matchingTargets = _path.Where(s => s.ScreenType == currentScreenType);
+			foreach (ScreenTarget screenTarget in matchingTargets)
 			{
 				if (currentScreenType == ScreenType.Building)
 				{
@@ -361,12 +361,12 @@ namespace QUATELOR.Navigation
 					break;
 
 				case ScreenType.FleetConstruction:
-					StartProductionUserQuest fqSetForProductionQuest = quest as StartProductionUserQuest;
-					ProduceUserQuest fqProduceQuest = quest as ProduceUserQuest;
+					StartProductionUserQuest startProductionQuest = quest as StartProductionUserQuest;
+					ProduceUserQuest produceQuest = quest as ProduceUserQuest;
 					// Ship production quests carry the ship id in the target slot. A PRODUCE quest
 					// takes precedence over a start-production quest.
 					start = new ScreenTarget(QUATELORSystem.Instance.CurrentScreen.ScreenType, null,
-					fqProduceQuest != null ? fqProduceQuest.TargetId : fqSetForProductionQuest != null ? fqSetForProductionQuest.TargetId : null);
+					produceQuest != null ? produceQuest.TargetId : startProductionQuest != null ? startProductionQuest.TargetId : null);
 					break;
 
 				case ScreenType.Technology:
@@ -466,7 +466,7 @@ namespace QUATELOR.Navigation
 			}
 			else
 			{
-				string idMaster = to.TargetId;
+				string targetId = to.TargetId;
 				_path = _navigationMap.GetPathFromToScreen(from, to);
 
 				if (_path == null)
@@ -485,7 +485,7 @@ namespace QUATELOR.Navigation
 				{
 					// The target id is passed so the Base screen can choose the right production
 					// building for FleetConstruction.
-					CreateChangeScreenClickSequence(_path[0], _path[1], idMaster);
+					CreateChangeScreenClickSequence(_path[0], _path[1], targetId);
 				}
 			}
 
