@@ -31,8 +31,8 @@ namespace QUATELOR.Navigation
                 buttonTarget.Button.onClick.Remove(
                     new EventDelegate(highlightedElement.UINavigationSystem.GoToNextStepInSequence));
 
-            var buildingtarget = highlightedElement.ElementTarget as BuildingTarget;
-            if (buildingtarget != null)
+            var buildingTarget = highlightedElement.ElementTarget as BuildingTarget;
+            if (buildingTarget != null)
             {
                 // Using FindOrCreateScreen means clearing a building highlight can create the base
                 // screen if it does not exist yet.

@@ -14,7 +14,7 @@ namespace QUATELOR.Particles
         private static int[] _clipRange;
         private static int[] _clipArgs;
 
-        private ParticleSystem[] _particelSystems;
+        private ParticleSystem[] _particleSystems;
         private Dictionary<ParticleSystem, Material> _particleMaterials;
         private UIPanel _panel;
         private UIWidget _widget;
@@ -37,10 +37,10 @@ namespace QUATELOR.Particles
                 _clipArgs = new[] { Shader.PropertyToID("_ClipArgs0") };
             }
 
-            if (_particelSystems == null)
+            if (_particleSystems == null)
             {
                 // Inactive children are left out, unlike the containers.
-                _particelSystems = GetComponentsInChildren<ParticleSystem>();
+                _particleSystems = GetComponentsInChildren<ParticleSystem>();
             }
 
             if (_particleMaterials == null)
@@ -68,7 +68,7 @@ namespace QUATELOR.Particles
         /// </summary>
         private void Deinit()
         {
-            _particelSystems = null;
+            _particleSystems = null;
             _particleMaterials.Clear();
             _panel = null;
             _widget = null;
@@ -82,35 +82,35 @@ namespace QUATELOR.Particles
                 return;
             }
 
-            for (var count = 0; count < _particelSystems.Length; ++count)
+            for (var i = 0; i < _particleSystems.Length; ++i)
             {
-                var rendeder = _particelSystems[count].GetComponent<Renderer>();
+                var particleRenderer = _particleSystems[i].GetComponent<Renderer>();
                 // Renderer.material makes a per-renderer copy, so clip values here don't leak into
                 // other users of the shared material.
-                if (rendeder == null || rendeder.material == null || _particleMaterials.ContainsKey(_particelSystems[count]))
+                if (particleRenderer == null || particleRenderer.material == null || _particleMaterials.ContainsKey(_particleSystems[i]))
                 {
                     continue;
                 }
 
                 // This has to be done to not link to the shared material and make this specific behaviour
-                _particleMaterials.Add(_particelSystems[count], rendeder.material);
+                _particleMaterials.Add(_particleSystems[i], particleRenderer.material);
             }
 
-            var parenPanel = _panel;
+            var panel = _panel;
             var clipCount = 0;
             // Panels are walked from this one outward, and each clipping panel takes the next
             // index.
-            while (parenPanel != null)
+            while (panel != null)
             {
-                if (parenPanel.hasClipping == true)
+                if (panel.hasClipping == true)
                 {
                     var angle = 0f;
-                    var clipRange = parenPanel.drawCallClipRange;
+                    var clipRange = panel.drawCallClipRange;
 
-                    if (parenPanel != _panel)
+                    if (panel != _panel)
                     {
                         // Panel-relative offset
-                        var offset = parenPanel.cachedTransform.InverseTransformPoint(_panel.cachedTransform.position);
+                        var offset = panel.cachedTransform.InverseTransformPoint(_panel.cachedTransform.position);
                         // The clip range is moved into this panel's local space so the shader sees
                         // one frame for all.
                         clipRange.x -= offset.x;
@@ -118,8 +118,8 @@ namespace QUATELOR.Particles
 
                         // Calculate relative rotation
                         var deltaAngles = _panel.cachedTransform.rotation.eulerAngles;
-                        var parentAngels = parenPanel.cachedTransform.rotation.eulerAngles;
-                        var relative = parentAngels - deltaAngles;
+                        var parentAngles = panel.cachedTransform.rotation.eulerAngles;
+                        var relative = parentAngles - deltaAngles;
                         relative.x = NGUIMath.WrapAngle(relative.x);
                         relative.y = NGUIMath.WrapAngle(relative.y);
                         relative.z = NGUIMath.WrapAngle(relative.z);
@@ -132,9 +132,9 @@ namespace QUATELOR.Particles
                         angle = relative.z;
                     }
 
-                    SetClipping(clipCount++, clipRange, parenPanel.clipSoftness, angle);
+                    SetClipping(clipCount++, clipRange, panel.clipSoftness, angle);
                 }
-                parenPanel = parenPanel.parentPanel;
+                panel = panel.parentPanel;
             }
         }
 
@@ -164,10 +164,10 @@ namespace QUATELOR.Particles
                     _particleMaterials[item.Key].SetVector(_clipRange[index], new Vector4(-cr.x / cr.z, -cr.y / cr.w, 1.0f / cr.z, 1.0f / cr.w));
                     _particleMaterials[item.Key].SetVector(_clipArgs[index], new Vector4(sharpness.x, sharpness.y, Mathf.Sin(angle), Mathf.Cos(angle)));
 
-                    Renderer particelRenderer = item.Key.GetComponent<Renderer>();
-                    if (particelRenderer != null)
+                    Renderer particleRenderer = item.Key.GetComponent<Renderer>();
+                    if (particleRenderer != null)
                     {
-                        particelRenderer.material = _particleMaterials[item.Key];
+                        particleRenderer.material = _particleMaterials[item.Key];
                     }
                 }
             }

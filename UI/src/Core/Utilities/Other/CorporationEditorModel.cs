@@ -80,11 +80,11 @@ namespace Core.Utilities.Other
 
         public void EditCorporation()
         {
-            var corprotaionInfo = GameClient.Instance.CorporationSystem.GetCurrentCorporation();
+            var corporationInfo = GameClient.Instance.CorporationSystem.GetCurrentCorporation();
             // The edit sends the name with "!" appended, so every edit changes the name even when
             // Name is unchanged.
             Management.EditCorporation(
-                new SA.Shared.Logic.Modules.World.Corporations.CorporationEditModel(Name+"!", Tag, corprotaionInfo),
+                new SA.Shared.Logic.Modules.World.Corporations.CorporationEditModel(Name+"!", Tag, corporationInfo),
                 ( result =>
                 {
                 }));

@@ -412,22 +412,22 @@ namespace QUATELOR.Widgets.Labels
 				formattedSecondValue = Common.Helpers.BBCode.BBCodeTagHelper.ApplyStyleToText(formattedSecondValue, _secondValueStyle);
 			}
 
-			var fomattedText = new System.Text.StringBuilder();
+			var formattedText = new System.Text.StringBuilder();
 			if(ReverseValuesOrder)
 			{
-				fomattedText.Append(formattedSecondValue);
-				fomattedText.Append(formattedValue);
+				formattedText.Append(formattedSecondValue);
+				formattedText.Append(formattedValue);
 			}
 			else
 			{
-				fomattedText.Append(formattedValue);
-				fomattedText.Append(formattedSecondValue);
+				formattedText.Append(formattedValue);
+				formattedText.Append(formattedSecondValue);
 			}
 			// In the long path Postfix is appended once after both halves. In the double path it
 			// is null, so nothing is appended.
-			fomattedText.Append(Postfix);
+			formattedText.Append(Postfix);
 
-			text = fomattedText.ToString();
+			text = formattedText.ToString();
 		}
 
 		void Setup(double animatedValue, Func<double, string> formatHandler = null, string postfix = null, ExtendedList<IBBCodeTag> valueStyle = null)
