@@ -74,10 +74,10 @@ namespace QUATELOR.Widgets
             // The pool is empty, so a new widget is instantiated under this object.
             if (widget == null)
             {
-                var msg = MainApplication.Instance;
-                MainResources mr = msg.MainResources;
+                var mainApplication = MainApplication.Instance;
+                MainResources mainResources = mainApplication.MainResources;
 
-                var instance = mr.GetAndCreate(gameObject.transform,
+                var instance = mainResources.GetAndCreate(gameObject.transform,
                         "QUATELORStandaloneWidgets/ValueChangeNotificationWidget/ValueChangeNotificationWidget")
                     .Instance;
 

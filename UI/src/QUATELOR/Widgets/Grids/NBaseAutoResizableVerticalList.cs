@@ -39,10 +39,10 @@ namespace QUATELOR.Widgets.Grids
 					return _container;
 				}
 				
-				var tList = _container as UITable;
-				if (tList != null)
+				var table = _container as UITable;
+				if (table != null)
 				{
-					tList.sorting = UITable.Sorting.Alphabetic;
+					table.sorting = UITable.Sorting.Alphabetic;
 					return _container;
 				}
 				

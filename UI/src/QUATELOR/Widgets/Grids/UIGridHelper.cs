@@ -25,9 +25,9 @@ namespace QUATELOR.Widgets.Grids
             // NOTE: определяем максимальное число элементов в гриде 
             var maxPerLine = (int)(_widget.width / _grid.cellWidth);
             // NOTE: определяем ширину ячейки грида
-            var hori = (int)(_widget.width * 1f / maxPerLine);
+            var cellWidth = (int)(_widget.width * 1f / maxPerLine);
 
-            _grid.cellWidth = hori;
+            _grid.cellWidth = cellWidth;
             _grid.maxPerLine = maxPerLine;
             _grid.Reposition();
         }

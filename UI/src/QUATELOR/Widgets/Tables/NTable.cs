@@ -38,10 +38,10 @@ namespace QUATELOR.Widgets.Tables
 
             mReposition = false;
             var myTrans = transform;
-            var ctrs = GetChildList();
+            var children = GetChildList();
 
-            if (ctrs.Count > 0)
-                RepositionVariableSizeAlternative(ctrs);
+            if (children.Count > 0)
+                RepositionVariableSizeAlternative(children);
 
             // Wrap all the items within the panel
             if (keepWithinPanel && mPanel != null)

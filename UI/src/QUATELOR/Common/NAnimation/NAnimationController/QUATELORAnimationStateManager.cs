@@ -90,7 +90,7 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 				return;
 
 
-			var sm = StateInfos.First(x => x.Name == stateManager);
+			var stateInfo = StateInfos.First(x => x.Name == stateManager);
 			var layerInd = StateInfos.First(x => x.Name == stateManager).Index;
 
 			if (layerInd < 0)
@@ -109,23 +109,23 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 			}
 
 			// now we must calculate the proper time corresponding to given stateName
-			var targetTime = sm.AvaliableStateTimings[nextState];
-			if (sm.IsUsingStateTags)
+			var targetTime = stateInfo.AvaliableStateTimings[nextState];
+			if (stateInfo.IsUsingStateTags)
 			{
 				var runtimeController = AnimatorRef.runtimeAnimatorController;
-				var pos = runtimeController.animationClips.Select(x => x.name).ToList().IndexOf(sm.MainClipName);
+				var pos = runtimeController.animationClips.Select(x => x.name).ToList().IndexOf(stateInfo.MainClipName);
 				if (pos < 0)
 				{
-					Debug.LogWarning("QUATELORAnimationStateManager Error: Cant find animation clip '" + sm.MainClipName + "' for StateManager '" + stateManager + "'");
+					Debug.LogWarning("QUATELORAnimationStateManager Error: Cant find animation clip '" + stateInfo.MainClipName + "' for StateManager '" + stateManager + "'");
 					return;	
 				}
 
 				// The speed parameter is briefly set to 1 and one animator update is forced, so
 				// the pose at targetTime is applied, then frozen at speed 0.
-				AnimatorRef.SetFloat("Speed_" + sm.Name, 1);
+				AnimatorRef.SetFloat("Speed_" + stateInfo.Name, 1);
 				AnimatorRef.Play(shortStateNameHash, layerInd, targetTime);
 				AnimatorRef.Update(Time.deltaTime);
-				AnimatorRef.SetFloat("Speed_" + sm.Name, 0);
+				AnimatorRef.SetFloat("Speed_" + stateInfo.Name, 0);
 
 				// The UI widget is marked dirty so the new frozen pose is redrawn.
 				if (gameObject.GetComponent<UIWidget>() != null)
@@ -136,10 +136,10 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 			else
 				AnimatorRef.Play(shortStateNameHash, layerInd);
 
-			sm.CurrentStateHash = shortStateNameHash;
-			sm.CurrentState = stateName;
+			stateInfo.CurrentStateHash = shortStateNameHash;
+			stateInfo.CurrentState = stateName;
 
-			sm.HasBeenSet = true;
+			stateInfo.HasBeenSet = true;
 		}
 
 		private void CacheCall(string stateManager, int shortStateNameHash, string stateName, bool forceUpdate = false)
@@ -208,14 +208,14 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 
 					Debug.Log(AnimatorRef.GetLayerName(i) + " - GetCurrentAnimatorStateInfo = " + AnimatorRef.GetCurrentAnimatorStateInfo(i));
 
-					var sm = new StateManagerInfo()
+					var stateInfo = new StateManagerInfo()
 					{
 						DefaultStateHash = AnimatorRef.GetCurrentAnimatorStateInfo(i).shortNameHash
 					};
-					sm.CurrentStateHash = sm.DefaultStateHash;
-					sm.Name = AnimatorRef.GetLayerName(i);
-					sm.Index = i;
-					StateInfos.Add(sm);
+					stateInfo.CurrentStateHash = stateInfo.DefaultStateHash;
+					stateInfo.Name = AnimatorRef.GetLayerName(i);
+					stateInfo.Index = i;
+					StateInfos.Add(stateInfo);
 				}
 			}
 
