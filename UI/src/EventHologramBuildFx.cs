@@ -43,7 +43,7 @@ public class EventHologramBuildFx : MonoBehaviour
 
 	public Color titlegoldColor;
 
-	private EventModelSource evntModel;
+	private EventModelSource _eventModel;
 
 	private int _countSize;
 
@@ -70,28 +70,28 @@ public class EventHologramBuildFx : MonoBehaviour
 		{
 			for (int i = 0; i < GameClient.Instance.EventsStore.CurrentEvents.Count; i++)
 			{
-				if (evntModel == null)
+				if (_eventModel == null)
 				{
-					evntModel = GameClient.Instance.EventsStore.CurrentEvents[i];
+					_eventModel = GameClient.Instance.EventsStore.CurrentEvents[i];
 					continue;
 				}
 				EventModelSource eventModelSource = GameClient.Instance.EventsStore.CurrentEvents[i];
-				TimeSpan timeSpan = evntModel.StartTime - MainApplication.Instance.CachedServerTime + evntModel.Duration;
+				TimeSpan timeSpan = _eventModel.StartTime - MainApplication.Instance.CachedServerTime + _eventModel.Duration;
 				double remaining = (eventModelSource.StartTime - MainApplication.Instance.CachedServerTime + eventModelSource.Duration).TotalSeconds;
 				if (remaining > 0.0 && (remaining < timeSpan.TotalSeconds || timeSpan.TotalSeconds <= 0.0))
 				{
-					evntModel = eventModelSource;
+					_eventModel = eventModelSource;
 				}
 			}
 		}
 		else
 		{
-			evntModel = null;
+			_eventModel = null;
 		}
 		// Remaining time of zero or less means the event is over, so no banner is shown.
-		if (evntModel != null && (evntModel.StartTime - MainApplication.Instance.CachedServerTime + evntModel.Duration).TotalSeconds <= 0.0)
+		if (_eventModel != null && (_eventModel.StartTime - MainApplication.Instance.CachedServerTime + _eventModel.Duration).TotalSeconds <= 0.0)
 		{
-			evntModel = null;
+			_eventModel = null;
 		}
 	}
 
@@ -106,7 +106,7 @@ public class EventHologramBuildFx : MonoBehaviour
 		_countSize++;
 		// The art path depends on current, league, corporate and event type, so the sprite matches
 		// the event's category.
-		ResourcesAwaiter.Instance.GetResource(EventsScreen.EventArtPath(evntModel.IsCurrent, evntModel.LeagueId != 0, evntModel.IsCorporate, evntModel.Params.Type.ToString()), delegate(IResource<Sprite> eventArt)
+		ResourcesAwaiter.Instance.GetResource(EventsScreen.EventArtPath(_eventModel.IsCurrent, _eventModel.LeagueId != 0, _eventModel.IsCorporate, _eventModel.Params.Type.ToString()), delegate(IResource<Sprite> eventArt)
 		{
 			if (eventArt != null)
 			{
@@ -128,114 +128,105 @@ public class EventHologramBuildFx : MonoBehaviour
 			return;
 		}
 		GetEventModel();
-		if (GameClient.Instance.EventsStore.CurrentEvents.Count > 0 && evntModel != null)
+		if (GameClient.Instance.EventsStore.CurrentEvents.Count > 0 && _eventModel != null)
 		{
 			LoadBanner();
 			banner.gameObject.SetActive(value: true);
-			UILabel[] array = timers;
-			foreach (UILabel uILabel in array)
+			foreach (UILabel timer in timers)
 			{
-				TimeSpan t = evntModel.StartTime - MainApplication.Instance.CachedServerTime + evntModel.Duration;
-				uILabel.text = QUATELOR.Common.TimeFormatHelper.ApplyFormatTime(t, QUATELOR.Common.Helpers.NFormatHelperEnums.ValueFormatTime.Process);
+				TimeSpan t = _eventModel.StartTime - MainApplication.Instance.CachedServerTime + _eventModel.Duration;
+				timer.text = QUATELOR.Common.TimeFormatHelper.ApplyFormatTime(t, QUATELOR.Common.Helpers.NFormatHelperEnums.ValueFormatTime.Process);
 			}
-			if (evntModel.LeagueId == 0)
+			if (_eventModel.LeagueId == 0)
 			{
 				string text = QUATELOR.Localization.NLocaleSystem.GetString("events_special");
-				UILabel[] array2 = titles;
-				foreach (UILabel uILabel2 in array2)
+				foreach (UILabel title in titles)
 				{
-					uILabel2.text = text.ToUpper();
+					title.text = text.ToUpper();
 				}
 			}
 			else
 			{
 				string text = QUATELOR.Localization.NLocaleSystem.GetString("competition");
-				UILabel[] array3 = titles;
-				foreach (UILabel uILabel3 in array3)
+				foreach (UILabel title in titles)
 				{
-					uILabel3.text = text.ToUpper();
+					title.text = text.ToUpper();
 				}
 			}
 			// The colour scheme goes by priority: corporate is blue, then non-league is gold, then
 			// league is green.
-			if (evntModel.IsCorporate)
+			if (_eventModel.IsCorporate)
 			{
 				SetColors(blueColor, blueColorAlpha);
-				int num = 0;
-				UILabel[] array4 = titles;
-				foreach (UILabel uILabel4 in array4)
+				int labelIndex = 0;
+				foreach (UILabel title in titles)
 				{
-					uILabel4.effectColor = titleblueColor;
+					title.effectColor = titleblueColor;
 					// The first label in each array keeps its own main colour and gets only the
 					// effect colour. Later labels get both.
-					if (num > 0)
+					if (labelIndex > 0)
 					{
-						uILabel4.color = titleblueColor;
+						title.color = titleblueColor;
 					}
-					num++;
+					labelIndex++;
 				}
-				num = 0;
-				UILabel[] array5 = timers;
-				foreach (UILabel uILabel5 in array5)
+				labelIndex = 0;
+				foreach (UILabel timer in timers)
 				{
-					uILabel5.effectColor = titleblueColor;
-					if (num > 0)
+					timer.effectColor = titleblueColor;
+					if (labelIndex > 0)
 					{
-						uILabel5.color = titleblueColor;
+						timer.color = titleblueColor;
 					}
-					num++;
+					labelIndex++;
 				}
 			}
-			else if (evntModel.LeagueId == 0)
+			else if (_eventModel.LeagueId == 0)
 			{
 				SetColors(goldColor, goldColorAlpha);
-				int num2 = 0;
-				UILabel[] array6 = titles;
-				foreach (UILabel uILabel6 in array6)
+				int labelIndex = 0;
+				foreach (UILabel title in titles)
 				{
-					uILabel6.effectColor = titlegoldColor;
-					if (num2 > 0)
+					title.effectColor = titlegoldColor;
+					if (labelIndex > 0)
 					{
-						uILabel6.color = titlegoldColor;
+						title.color = titlegoldColor;
 					}
-					num2++;
+					labelIndex++;
 				}
-				num2 = 0;
-				UILabel[] array7 = timers;
-				foreach (UILabel uILabel7 in array7)
+				labelIndex = 0;
+				foreach (UILabel timer in timers)
 				{
-					uILabel7.effectColor = titlegoldColor;
-					if (num2 > 0)
+					timer.effectColor = titlegoldColor;
+					if (labelIndex > 0)
 					{
-						uILabel7.color = titlegoldColor;
+						timer.color = titlegoldColor;
 					}
-					num2++;
+					labelIndex++;
 				}
 			}
 			else
 			{
 				SetColors(greenColor, greenColorAlpha);
-				int num3 = 0;
-				UILabel[] array8 = titles;
-				foreach (UILabel uILabel8 in array8)
+				int labelIndex = 0;
+				foreach (UILabel title in titles)
 				{
-					uILabel8.effectColor = titlegreenColor;
-					if (num3 > 0)
+					title.effectColor = titlegreenColor;
+					if (labelIndex > 0)
 					{
-						uILabel8.color = titlegreenColor;
+						title.color = titlegreenColor;
 					}
-					num3++;
+					labelIndex++;
 				}
-				num3 = 0;
-				UILabel[] array9 = timers;
-				foreach (UILabel uILabel9 in array9)
+				labelIndex = 0;
+				foreach (UILabel timer in timers)
 				{
-					uILabel9.effectColor = titlegreenColor;
-					if (num3 > 0)
+					timer.effectColor = titlegreenColor;
+					if (labelIndex > 0)
 					{
-						uILabel9.color = titlegreenColor;
+						timer.color = titlegreenColor;
 					}
-					num3++;
+					labelIndex++;
 				}
 			}
 		}
@@ -249,19 +240,17 @@ public class EventHologramBuildFx : MonoBehaviour
 
 	private void SetColors(Color color, Color alphaColor)
 	{
-		Renderer[] array = glows;
-		foreach (Renderer renderer in array)
+		foreach (Renderer renderer in glows)
 		{
 			// The renderer.material accessor creates a per-renderer material instance, so these
 			// colour changes do not affect other objects that share the material.
 			renderer.material.SetColor("_Color", alphaColor);
 			renderer.material.SetColor("_TintColor", alphaColor);
 		}
-		Renderer[] buildingLights = _buildingLights;
-		foreach (Renderer renderer2 in buildingLights)
+		foreach (Renderer buildingLight in _buildingLights)
 		{
-			renderer2.material.SetColor("_Color", color);
-			renderer2.material.SetColor("_TintColor", alphaColor);
+			buildingLight.material.SetColor("_Color", color);
+			buildingLight.material.SetColor("_TintColor", alphaColor);
 		}
 		mainHologram.material.SetColor("_BevelColorTint", color);
 		mainHologram.material.SetColor("_LinesColorTint", color);
