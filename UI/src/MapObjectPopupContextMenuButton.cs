@@ -260,8 +260,8 @@ public class MapObjectPopupContextMenuButton : MonoBehaviour
         }
         if (!skipAction)
         {
-            bool flag = _onPressedFunc();
-            _superController.OnAnyButtonPressed(flag);
+            bool actionDone = _onPressedFunc();
+            _superController.OnAnyButtonPressed(actionDone);
         }
     }
 
@@ -272,14 +272,14 @@ public class MapObjectPopupContextMenuButton : MonoBehaviour
     /// </summary>
     private void RefreshButtonState(bool forced)
     {
-        bool flag = _isUnlockedFunc == null || _isUnlockedFunc();
+        bool isUnlocked = _isUnlockedFunc == null || _isUnlockedFunc();
         _lastRefreshTimer = Time.time;
-        if (!forced && flag == _isUnlocked && !flag)
+        if (!forced && isUnlocked == _isUnlocked && !isUnlocked)
         {
             return;
         }
 
-        _isUnlocked = flag;
+        _isUnlocked = isUnlocked;
         VSM_Prefab_MapPopupButton.VSM_MapObjectPopupButtonLock lockState = VSM_Prefab_MapPopupButton.VSM_MapObjectPopupButtonLock.Normal;
 
         if (_actionCostFunc != null)
@@ -302,15 +302,14 @@ public class MapObjectPopupContextMenuButton : MonoBehaviour
 
         _reportSign.SetActive(_buttonAction == MapObjectPopupContextMenuButton.ButtonAction.Spy && _superController.HasEspionageReport());
 
-        _lockSign.SetActive(!flag);
+        _lockSign.SetActive(!isUnlocked);
     }
 
     private bool IsEnoughResources(Resources cost)
     {
         SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.UserPlanet planet = GameClient.Instance.User.Planets.Planet;
         // Enough means the planet's resources are not less than the cost.
-        bool flag = !planet.Resources.IsLess(cost, true);
-        return flag;
+        return !planet.Resources.IsLess(cost, true);
     }
 
     protected void Update()

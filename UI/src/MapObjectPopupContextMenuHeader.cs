@@ -47,9 +47,9 @@ public class MapObjectPopupContextMenuHeader : MonoBehaviour
     public void Setup(SA.Shared.Logic.Modules.World.GalaxyLogic.GalaxyEntity galaxyEntity, bool animated)
     {
         // Asteroids have no header; the whole object is hidden.
-        bool flag = galaxyEntity.Category == SA.Shared.Logic.Modules.World.GalaxyLogic.EntityCategory.Asteroid;
-        base.gameObject.SetActive(!flag);
-        if (flag)
+        bool isAsteroid = galaxyEntity.Category == SA.Shared.Logic.Modules.World.GalaxyLogic.EntityCategory.Asteroid;
+        base.gameObject.SetActive(!isAsteroid);
+        if (isAsteroid)
         {
             return;
         }
