@@ -40,8 +40,8 @@ public class NQuestScreenV2Model : ViewModelBase<NQuestScreenV2Parameters>
         // unavailable, so they never reach the list.
         if (!MainApplication.Instance.MainVersioning.CheckIfAvailable(MainVersioning.Functionality.Corporations))
         {
-            var c = quests.RemoveAll(x => x is BuildingUserQuest q && q.TargetId == "AnsibleRing");
-            uLogger.Log("Removed " + c + " unsupported quests");
+            var removedCount = quests.RemoveAll(x => x is BuildingUserQuest q && q.TargetId == "AnsibleRing");
+            uLogger.Log("Removed " + removedCount + " unsupported quests");
         }
         
         GameClient.Instance.LocalQuests.GetQuestsGroups(quests, suggestedQuests, completedQuests, ref hasActiveQuests, ref hasSuggestedQuests, ref hasCompletedQuests);

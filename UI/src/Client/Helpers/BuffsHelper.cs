@@ -58,15 +58,14 @@ namespace Client.Helpers
         {
             double longest = 0f;
             Buff result = null;
-            var load = GameClient.Instance.User.Buffs.BuffList;
-            foreach (var i in load)
+            foreach (var buff in GameClient.Instance.User.Buffs.BuffList)
             {
-                if (i.Params.BuffType != type) continue;
-                if (!string.IsNullOrEmpty(affected) && i.Params.Affected != affected) continue;
+                if (buff.Params.BuffType != type) continue;
+                if (!string.IsNullOrEmpty(affected) && buff.Params.Affected != affected) continue;
                 // Strict greater-than, so on a tie the earlier buff in the list is kept.
-                if (!(i.Timeline.RemainingTime.TotalSeconds > longest)) continue;
-                result = i;
-                longest = i.Timeline.RemainingTime.TotalSeconds;
+                if (!(buff.Timeline.RemainingTime.TotalSeconds > longest)) continue;
+                result = buff;
+                longest = buff.Timeline.RemainingTime.TotalSeconds;
             }
             return result;
         }

@@ -245,15 +245,15 @@ namespace Client.Wrappers
 
         public void Clear()
         {
-            var v = GameClient.Instance.User.VisualEvents.Events;
+            var events = GameClient.Instance.User.VisualEvents.Events;
 
             // One RemoveVisualEventCmd is queued per event, starting from the last index. The list
             // itself is not changed here.
-            for (var i = v.Count - 1; i >= 0; i--)
+            for (var i = events.Count - 1; i >= 0; i--)
             {
                 var cmd = new RemoveVisualEventCmd
                 {
-                    Id = v[i].EventId
+                    Id = events[i].EventId
                 };
 
                 GameClient.Instance.Commander.EnqueueCommand(cmd,
@@ -335,9 +335,9 @@ namespace Client.Wrappers
                     return false;
                 }
 
-                var v = ((ItemAcquiredVisualEvent) q).ItemType;
+                var itemType = ((ItemAcquiredVisualEvent) q).ItemType;
 
-                return itemTypes.Contains(v);
+                return itemTypes.Contains(itemType);
             });
 
             // If nothing matches, a command with an empty id array is still queued.

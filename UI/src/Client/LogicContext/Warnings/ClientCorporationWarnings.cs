@@ -16,19 +16,19 @@ namespace Client.LogicContext.Warnings
             CorporationMemberRemovalReason reason)
         {
             base.OnRemovedFromCorporation(corporationInfo, reason);
-            string m = null;
+            string messageId = null;
             switch (reason)
             {
                 case CorporationMemberRemovalReason.Leave:
                     break;
                 case CorporationMemberRemovalReason.Kicked:
-                    m = "MSG_OnKickFromAlliance";
+                    messageId = "MSG_OnKickFromAlliance";
                     break;
             }
 
-            if (m != null)
+            if (messageId != null)
             {
-                MainApplication.Instance.UIPopupSystem.CreateBlueInfoPopup(QUATELOR.Localization.NLocaleSystem.GetString(m));
+                MainApplication.Instance.UIPopupSystem.CreateBlueInfoPopup(QUATELOR.Localization.NLocaleSystem.GetString(messageId));
             }
 
             UpdateMapLabels();
@@ -53,10 +53,10 @@ namespace Client.LogicContext.Warnings
         // Update Map labels
         private void UpdateMapLabels()
         {
-            var g = MainApplication.Instance.GetGameMode<Game.GlobalMode.GlobalMapGameMode>();
-            if (g != null)
+            var globalMapGameMode = MainApplication.Instance.GetGameMode<Game.GlobalMode.GlobalMapGameMode>();
+            if (globalMapGameMode != null)
             {
-                g.ModeModel.ModeController.LabelsVisibilityController.RefreshAllLabels();
+                globalMapGameMode.ModeModel.ModeController.LabelsVisibilityController.RefreshAllLabels();
             }
         }
     }

@@ -545,16 +545,16 @@ namespace Game.LocalMode.Viewport
                 return;
             }
 
-            var v = 0f;
-            var h = 0f;
+            var vertical = 0f;
+            var horizontal = 0f;
 
             if (IsMovementMode)
             {
-                v = UnityEngine.Input.GetAxis("Vertical");
-                h = -UnityEngine.Input.GetAxis("Horizontal");
+                vertical = UnityEngine.Input.GetAxis("Vertical");
+                horizontal = -UnityEngine.Input.GetAxis("Horizontal");
             }
 
-            transform.Translate(h, 0, v);
+            transform.Translate(horizontal, 0, vertical);
 
             QUATELORHelper.UnlockFps();
         }

@@ -197,11 +197,10 @@ namespace Game.LocalMode.Visual
             bool firstInstance = WaveAndGodLightTransform == null;
             if (firstInstance)
             {
-                MainApplication instance = MainApplication.Instance;
-                MainResources mainResources = instance.MainResources;
-                GameObject instance2 = mainResources.GetAndCreate("DynamicContent/LocalMap/BuildingsObjects/Effects/FXWaveGodlight").Instance;
-                instance2.SetActive(false);
-                WaveAndGodLightTransform = instance2.transform;
+                MainResources mainResources = MainApplication.Instance.MainResources;
+                GameObject waveAndGodLight = mainResources.GetAndCreate("DynamicContent/LocalMap/BuildingsObjects/Effects/FXWaveGodlight").Instance;
+                waveAndGodLight.SetActive(false);
+                WaveAndGodLightTransform = waveAndGodLight.transform;
                 WaveAndGodLightTransform.parent = transform;
             }
             // The prefab's child order matters: child 0 must be the god light and child 1 the

@@ -29,29 +29,29 @@ namespace Game.GlobalMode.Visual.MaterialsController
                 PositionalMaterial = new List<PositionalMaterial>();
             }
 
-            var nw = PositionalMaterial.FindAll(q => q.x == x);
+            var matching = PositionalMaterial.FindAll(q => q.x == x);
             //если такой Х не нашли, то сразу возвращаем пустой результат
-            if (nw.Count == 0)
+            if (matching.Count == 0)
             {
                 return null;
             }
 
 
-            nw = nw.FindAll(q => q.layerIndex == layerIndex);
+            matching = matching.FindAll(q => q.layerIndex == layerIndex);
             //ищем по слою
-            switch (nw.Count)
+            switch (matching.Count)
             {
                 case 1:
-                    return nw[0].material;
+                    return matching[0].material;
 
                 case 0:
                     return null;
             }
 
-            var nw2 = nw.Find(q => q.y == y);
+            var match = matching.Find(q => q.y == y);
 
-            return nw2 != null
-                ? nw2.material
+            return match != null
+                ? match.material
                 : null;
         }
 
