@@ -46,21 +46,21 @@ namespace Game.GlobalMode.Behaviour.Controllers
 				this.Deactivate();
 			}
 			this._galaxy = GameClient.Instance.UserGalaxy;
-			this._galaxy.OnNpcRemoved += new Action<NpcStation>(this.RemoveEntity);
-			this._galaxy.OnPlanetUpdated += new Action<GalaxyPlanet, PlanetInfoDynamic>(this.OnPlanetUpdated);
-			this._hostilesEventsReceiver.OnNpcDestroyed.Subscribe(new Action<NpcStation>(this.HostileDestroyedHandler));
+			this._galaxy.OnNpcRemoved += this.RemoveEntity;
+			this._galaxy.OnPlanetUpdated += this.OnPlanetUpdated;
+			this._hostilesEventsReceiver.OnNpcDestroyed.Subscribe(this.HostileDestroyedHandler);
 			// The same destroyed handler is subscribed here and above; when both receivers are the
 			// same object the handler may run twice, which the temporary hostiles check absorbs.
-			GameClient.Instance.NpcsEventsReceiver.OnNpcDestroyed.Subscribe(new Action<NpcStation>(this.HostileDestroyedHandler));
+			GameClient.Instance.NpcsEventsReceiver.OnNpcDestroyed.Subscribe(this.HostileDestroyedHandler);
 			this.UpdateNPCs();
         }
 
         public void Deactivate()
         {
-			this._galaxy.OnNpcRemoved -= new Action<NpcStation>(this.RemoveEntity);
-			this._galaxy.OnPlanetUpdated -= new Action<GalaxyPlanet, PlanetInfoDynamic>(this.OnPlanetUpdated);
-			this._hostilesEventsReceiver.OnNpcDestroyed.Del(new Action<NpcStation>(this.HostileDestroyedHandler));
-			GameClient.Instance.NpcsEventsReceiver.OnNpcDestroyed.Del(new Action<NpcStation>(this.HostileDestroyedHandler));
+			this._galaxy.OnNpcRemoved -= this.RemoveEntity;
+			this._galaxy.OnPlanetUpdated -= this.OnPlanetUpdated;
+			this._hostilesEventsReceiver.OnNpcDestroyed.Del(this.HostileDestroyedHandler);
+			GameClient.Instance.NpcsEventsReceiver.OnNpcDestroyed.Del(this.HostileDestroyedHandler);
 			this._temporaryHostiles.Clear();
         }
 
@@ -68,21 +68,17 @@ namespace Game.GlobalMode.Behaviour.Controllers
         {
 			if (this._galaxy != null)
 			{
-				this._galaxy.OnNpcRemoved -= new Action<NpcStation>(this.RemoveEntity);
-				this._galaxy.OnPlanetUpdated -= new Action<GalaxyPlanet, PlanetInfoDynamic>(this.OnPlanetUpdated);
+				this._galaxy.OnNpcRemoved -= this.RemoveEntity;
+				this._galaxy.OnPlanetUpdated -= this.OnPlanetUpdated;
 			}
-			this._hostilesEventsReceiver.OnNpcDestroyed.Del(new Action<NpcStation>(this.HostileDestroyedHandler));
-			GameClient.Instance.NpcsEventsReceiver.OnNpcDestroyed.Del(new Action<NpcStation>(this.HostileDestroyedHandler));
+			this._hostilesEventsReceiver.OnNpcDestroyed.Del(this.HostileDestroyedHandler);
+			GameClient.Instance.NpcsEventsReceiver.OnNpcDestroyed.Del(this.HostileDestroyedHandler);
 			// Iterates over a copy because RemoveEntity removes from Entities while looping.
-			using (IEnumerator<HabitableMapEntity> enumerator = (from entity in this.Entities.Values.ToList<HabitableMapEntity>()
+			foreach (HabitableMapEntity habitableMapEntity in from entity in this.Entities.Values.ToList<HabitableMapEntity>()
 			where entity != null
-			select entity).GetEnumerator())
+			select entity)
 			{
-				while (enumerator.MoveNext())
-				{
-					HabitableMapEntity habitableMapEntity = enumerator.Current;
-					this.RemoveEntity(habitableMapEntity.PlanetId);
-				}
+				this.RemoveEntity(habitableMapEntity.PlanetId);
 			}
         }
 
@@ -172,7 +168,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
 					npcexplosionVisualEffect.Init((Vector4)TiledWorldConverter.ConvertToWorldFrom(solarInfo.Position.ToVec2()), this._controller.ViewportController);
 					// When the explosion is released, the entity refreshes its state from current
 					// data.
-					npcexplosionVisualEffect.ReleaseHandler = new Action(entity.UpdateState);
+					npcexplosionVisualEffect.ReleaseHandler = entity.UpdateState;
 				}
 			});
 		}

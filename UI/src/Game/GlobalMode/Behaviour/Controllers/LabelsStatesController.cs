@@ -44,17 +44,17 @@ namespace Game.GlobalMode.Behaviour.Controllers
 		{
 			if (this._galaxy != null)
 			{
-				this._galaxy.OnPlanetUpdated -= new Action<GalaxyPlanet, PlanetInfoDynamic>(this.PlanetUpdated);
-				this._galaxy.OnNpcRemoved -= new Action<NpcStation>(this.EntityRemovalSignal);
-				this._galaxy.OnNpcUpdated -= new Action<NpcStation>(this.NpcUpdated);
-				this._hostilesEventsReceiver.OnNpcDestroyed.Del(new Action<NpcStation>(this.EntityRemovalSignal));
+				this._galaxy.OnPlanetUpdated -= this.PlanetUpdated;
+				this._galaxy.OnNpcRemoved -= this.EntityRemovalSignal;
+				this._galaxy.OnNpcUpdated -= this.NpcUpdated;
+				this._hostilesEventsReceiver.OnNpcDestroyed.Del(this.EntityRemovalSignal);
 			}
 			this._galaxy = GameClient.Instance.UserGalaxy;
 			this._hostilesEventsReceiver = GameClient.Instance.NpcsEventsReceiver;
-			this._galaxy.OnPlanetUpdated += new Action<GalaxyPlanet, PlanetInfoDynamic>(this.PlanetUpdated);
-			this._galaxy.OnNpcRemoved += new Action<NpcStation>(this.EntityRemovalSignal);
-			this._galaxy.OnNpcUpdated += new Action<NpcStation>(this.NpcUpdated);
-			this._hostilesEventsReceiver.OnNpcDestroyed.Subscribe(new Action<NpcStation>(this.EntityRemovalSignal));
+			this._galaxy.OnPlanetUpdated += this.PlanetUpdated;
+			this._galaxy.OnNpcRemoved += this.EntityRemovalSignal;
+			this._galaxy.OnNpcUpdated += this.NpcUpdated;
+			this._hostilesEventsReceiver.OnNpcDestroyed.Subscribe(this.EntityRemovalSignal);
 		}
 
 		public void Deactivate()
@@ -64,10 +64,10 @@ namespace Game.GlobalMode.Behaviour.Controllers
 
 		public void Uninit()
 		{
-			this._galaxy.OnPlanetUpdated -= new Action<GalaxyPlanet, PlanetInfoDynamic>(this.PlanetUpdated);
-			this._galaxy.OnNpcRemoved -= new Action<NpcStation>(this.EntityRemovalSignal);
-			this._galaxy.OnNpcUpdated -= new Action<NpcStation>(this.NpcUpdated);
-			this._hostilesEventsReceiver.OnNpcDestroyed.Del(new Action<NpcStation>(this.EntityRemovalSignal));
+			this._galaxy.OnPlanetUpdated -= this.PlanetUpdated;
+			this._galaxy.OnNpcRemoved -= this.EntityRemovalSignal;
+			this._galaxy.OnNpcUpdated -= this.NpcUpdated;
+			this._hostilesEventsReceiver.OnNpcDestroyed.Del(this.EntityRemovalSignal);
         }
 
 		/// <summary>
@@ -107,19 +107,19 @@ namespace Game.GlobalMode.Behaviour.Controllers
 			{
 				return true;
 			}
-			MapObjectUI mapObjectUI2 = this._controller.Objects.PlacePlanetUI();
-			if (mapObjectUI2 == null)
+			MapObjectUI newLabel = this._controller.Objects.PlacePlanetUI();
+			if (newLabel == null)
 			{
 				throw new Exception("Unable to create map UI object");
 			}
-			this._labels.Add(id, mapObjectUI2);
+			this._labels.Add(id, newLabel);
 			// Removes the handler before adding it so the subscription is never doubled.
-			mapObjectUI2.OnFullyInvisibleEvent -= new Action<PlanetId>(this.OnNotVisible);
-			mapObjectUI2.OnFullyInvisibleEvent += new Action<PlanetId>(this.OnNotVisible);
+			newLabel.OnFullyInvisibleEvent -= this.OnNotVisible;
+			newLabel.OnFullyInvisibleEvent += this.OnNotVisible;
 			Vector2 vec = EntityInfoStaticResolver.GeneratePosition(id).ToVec2();
 			Vector2 position = TiledWorldConverter.ConvertToWorldFrom(vec);
-			mapObjectUI2.Init(id, position, this._controller, mapObjectSize);
-			mapObjectUI2.Show(null);
+			newLabel.Init(id, position, this._controller, mapObjectSize);
+			newLabel.Show(null);
 			return true;
 		}
 
@@ -128,13 +128,9 @@ namespace Game.GlobalMode.Behaviour.Controllers
 			// Any size other than Full is stored as ShortMedium, so new uncollapsed labels then
 			// come out Medium while existing ones get exactly the given size.
 			this._sizeState = ((mapObjectSize != UIGalaxyObject.MapObjectSize.Full) ? LabelsStatesController.SizeState.ShortMedium : LabelsStatesController.SizeState.Full);
-			using (Dictionary<PlanetId, MapObjectUI>.ValueCollection.Enumerator enumerator = this._labels.Values.GetEnumerator())
+			foreach (MapObjectUI mapObjectUI in this._labels.Values)
 			{
-				while (enumerator.MoveNext())
-				{
-					MapObjectUI mapObjectUI = enumerator.Current;
-					mapObjectUI.SetSize(mapObjectSize);
-				}
+				mapObjectUI.SetSize(mapObjectSize);
 			}
 		}
 
@@ -199,13 +195,9 @@ namespace Game.GlobalMode.Behaviour.Controllers
 
 		public void RefreshAllLabels()
 		{
-			using (Dictionary<PlanetId, MapObjectUI>.ValueCollection.Enumerator enumerator = this._labels.Values.GetEnumerator())
+			foreach (MapObjectUI mapObjectUI in this._labels.Values)
 			{
-				while (enumerator.MoveNext())
-				{
-					MapObjectUI mapObjectUI = enumerator.Current;
-					mapObjectUI.RefreshUIValues();
-				}
+				mapObjectUI.RefreshUIValues();
 			}
 		}
 
@@ -234,7 +226,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
 		private void OnNotVisible(PlanetId id)
 		{
 			MapObjectUI mapObjectUI = this._labels[id];
-			mapObjectUI.OnFullyInvisibleEvent -= new Action<PlanetId>(this.OnNotVisible);
+			mapObjectUI.OnFullyInvisibleEvent -= this.OnNotVisible;
 			this._controller.Objects.RemoveMapObjectUI(mapObjectUI);
 			this._labels.Remove(id);
 		}
@@ -255,7 +247,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
 				return;
 			}
 			MapObjectUI mapObjectUI = this._labels[id];
-			mapObjectUI.OnFullyInvisibleEvent -= new Action<PlanetId>(this.OnNotVisible);
+			mapObjectUI.OnFullyInvisibleEvent -= this.OnNotVisible;
 			this._controller.Objects.RemoveMapObjectUI(mapObjectUI);
 			this._labels.Remove(id);
 		}
