@@ -80,13 +80,13 @@ public sealed class ClientMessenger : Client.Wrappers.ClientBase
             return;
         }
 
-        CoroutineManager m = instance.CoroutineManager;
-        if (m == null)
+        CoroutineManager coroutineManager = instance.CoroutineManager;
+        if (coroutineManager == null)
         {
             return;
         }
 
-        m.StartCoroutine(this, ReattachToServer());
+        coroutineManager.StartCoroutine(this, ReattachToServer());
     }
 
     /// <summary>

@@ -209,15 +209,15 @@ namespace Game.LocalMode.Visual
             ShockWaveTransform = WaveAndGodLightTransform.GetChild(1);
             ShockWaveTransformMR = ShockWaveTransform.GetComponent<MeshRenderer>();
             GodLightTransformMR = GodLightTransform.GetComponent<MeshRenderer>();
-            Renderer component = ShockWaveTransform.GetComponent<Renderer>();
-            Renderer component2 = GodLightTransform.GetComponent<Renderer>();
+            Renderer shockWaveRenderer = ShockWaveTransform.GetComponent<Renderer>();
+            Renderer godLightRenderer = GodLightTransform.GetComponent<Renderer>();
             // The first Awake copies the shared materials, so this instance's SetFloat calls do not
             // edit the asset. The shared object keeps that copy, and every
             // instance uses that copy.
             if (firstInstance)
             {
-                component.sharedMaterial = new Material(component.sharedMaterial);
-                component2.sharedMaterial = new Material(component2.sharedMaterial);
+                shockWaveRenderer.sharedMaterial = new Material(shockWaveRenderer.sharedMaterial);
+                godLightRenderer.sharedMaterial = new Material(godLightRenderer.sharedMaterial);
             }
             _shockWaveMat = ShockWaveTransform.GetComponent<Renderer>().sharedMaterial;
             _godLightMat = GodLightTransform.GetComponent<Renderer>().sharedMaterial;

@@ -102,9 +102,9 @@ namespace Game.GlobalMode.Behaviour.Controllers
 			PlanetId id = npcStation.Id;
 			Vector2 vec = npcStation.Position.ToVec2();
 			// Throws if the id is already present, because Dictionary.Add rejects duplicates.
-			NPCEntity component = this._controller.Objects.PlaceNPC(npcStation.Faction, vec).GetComponent<NPCEntity>();
-			component.Init(this._controller, npcStation);
-			this.Entities.Add(id, component);
+			NPCEntity npcEntity = this._controller.Objects.PlaceNPC(npcStation.Faction, vec).GetComponent<NPCEntity>();
+			npcEntity.Init(this._controller, npcStation);
+			this.Entities.Add(id, npcEntity);
 		}
 
 		/// <summary>
