@@ -278,7 +278,7 @@ public class FleetVisualController : MonoBehaviour
 			// fraction in blue; for 90 degrees blue is 0.25. The billboard material is expected to
 			// read these to pick the view.
 			color[i] = new Color(direction.x,direction.y, (float)rotationAngle/360);
-			uv2[i] = new Vector2((float)direction.x, (float)direction.y);
+			uv2[i] = new Vector2(direction.x, direction.y);
 		}
 		mesh.colors = color;
 		mesh.uv2 = uv2;

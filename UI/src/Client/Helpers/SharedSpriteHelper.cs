@@ -10,14 +10,14 @@ namespace Client.Helpers
         {
             // Each byte channel maps onto Unity's 0..1 range by dividing by 255, so R = 128
             // becomes about 0.502.
-            return new Color(color.R/(float)255, color.G/(float)255, color.B/(float)255, color.A/(float)255);
+            return new Color(color.R/255f, color.G/255f, color.B/255f, color.A/255f);
         }
 
         public static SharedColor ColorToShared(Color color)
         {
             // The cast truncates rather than rounds, so 0.999 * 255 = 254.7 becomes 254. Channels
             // are expected to be in 0..1.
-            return new SharedColor((byte)(color.r*(float)255), (byte)(color.g*(float)255), (byte)(color.b*(float)255), (byte)(color.a*(float)255));
+            return new SharedColor((byte)(color.r*255f), (byte)(color.g*255f), (byte)(color.b*255f), (byte)(color.a*255f));
         }
 
         /// <summary>
