@@ -318,7 +318,7 @@ public class MapObjectPopupContextMenuButton : MonoBehaviour
         // refreshed here.
         if (Mathf.Abs(AnimatedAlpha.Alpha - 1f) >= float.Epsilon)
         {
-            if (Time.time >= _lastRefreshTimer + 3f)
+            if (Time.time >= _lastRefreshTimer + RefreshStateInterval)
             {
                 RefreshButtonState(false);
             }

@@ -422,7 +422,7 @@ namespace Game.GlobalMode.Viewport
                 if (_timeTillUpdate < 0f)
                 {
                     ChangeCameraXy(position.x, position.y);
-                    _timeTillUpdate = 0.5f;
+                    _timeTillUpdate = TimeTillUpdateWhileFocusedOnFleet;
                 }
                 else
                 {
