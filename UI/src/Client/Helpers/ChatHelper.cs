@@ -269,8 +269,7 @@ namespace Client.Helpers {
         }
 
         public static string FormatNickname(Contact contact) {
-            var text = contact.GetFullName();
-            return text;
+            return contact.GetFullName();
         }
 
         public static int SortChannels(MessengerScreenChatChannelModel a, MessengerScreenChatChannelModel b) {

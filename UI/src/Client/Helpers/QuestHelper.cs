@@ -407,8 +407,7 @@ namespace Client.Helpers
         {
             var ilvlQuestActionParams = quest.QuestConfig.ActionParams as ILvlQuestActionParams;
             // 0 when the params carry no level.
-            int result = (ilvlQuestActionParams == null ? 0 : ilvlQuestActionParams.Level);
-            return result;
+            return (ilvlQuestActionParams == null ? 0 : ilvlQuestActionParams.Level);
         }
 
         public static string GetRewardSpriteName(UserQuestRewardInfo reward, ItemGrade grade = ItemGrade.None, ItemParams param = null)

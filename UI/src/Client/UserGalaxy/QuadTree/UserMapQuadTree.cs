@@ -242,8 +242,7 @@ namespace Client.UserGalaxy.QuadTree
 			var result = new long[addresses.Length];
 			for (int i = 0; i < addresses.Length; ++i)
 			{
-				var tmp = addresses[i];
-				result[i] = GetNodesTimestamps(tmp);
+				result[i] = GetNodesTimestamps(addresses[i]);
 			}
 				
 			return result;

@@ -34,8 +34,7 @@ namespace Game.Common.Visual
         {
             // Uniform value in [minValue, maxValue); e.g. min 0.03, max 0.08 and Random.value 0.5
             // give 0.055.
-            float result = Random.value * (maxValue - minValue) + minValue;
-            return result;
+            return Random.value * (maxValue - minValue) + minValue;
         }
 
         /// <summary>

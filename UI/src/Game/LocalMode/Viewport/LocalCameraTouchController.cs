@@ -24,9 +24,7 @@ namespace Game.LocalMode.Viewport
         {
             get
             {
-                Plane result;
-                result = LocalMapModeHelper.GroundPlane;
-                return result;
+                return LocalMapModeHelper.GroundPlane;
             }
         }
 

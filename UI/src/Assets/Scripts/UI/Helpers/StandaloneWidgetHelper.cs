@@ -86,8 +86,7 @@ namespace Assets.Scripts.UI.Helpers
         /// </summary>
         private static GameObject CreateTooltipBuffContent()
         {
-            var gameObject = GameObjectUtilities.Instantiate(MainResources.GetResourceDirectStatic<GameObject>("QUATELORStandaloneWidgets/TooltipBuffContent"));
-            return gameObject;
+            return GameObjectUtilities.Instantiate(MainResources.GetResourceDirectStatic<GameObject>("QUATELORStandaloneWidgets/TooltipBuffContent"));
         }
 
         public static void HideTooltip()
