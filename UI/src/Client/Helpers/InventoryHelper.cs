@@ -711,7 +711,7 @@ namespace Client.Helpers
 			// Returns the first enum value with a positive amount, in enum declaration order. When
 			// there is none, FirstOrDefault yields the default enum value, and callers compare
 			// that with Type.None.
-			return ((IEnumerable<Type>) Enum.GetValues(typeof (Type))).Cast<Type>().FirstOrDefault(type => resources.GetValue(type) > 0);
+			return Enum.GetValues(typeof (Type)).Cast<Type>().FirstOrDefault(type => resources.GetValue(type) > 0);
 		}
 
 		private static Type GetItemResourceType(ItemParams itemParams)

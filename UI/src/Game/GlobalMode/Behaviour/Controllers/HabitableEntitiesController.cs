@@ -74,7 +74,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
 			this._hostilesEventsReceiver.OnNpcDestroyed.Del(this.HostileDestroyedHandler);
 			GameClient.Instance.NpcsEventsReceiver.OnNpcDestroyed.Del(this.HostileDestroyedHandler);
 			// Iterates over a copy because RemoveEntity removes from Entities while looping.
-			foreach (HabitableMapEntity habitableMapEntity in from entity in this.Entities.Values.ToList<HabitableMapEntity>()
+			foreach (HabitableMapEntity habitableMapEntity in from entity in this.Entities.Values.ToList()
 			where entity != null
 			select entity)
 			{
@@ -115,7 +115,7 @@ namespace Game.GlobalMode.Behaviour.Controllers
 		{
 			(from entity in Entities
 			where predicate(entity)
-			select entity).ToList<KeyValuePair<PlanetId, HabitableMapEntity>>().ForEach(delegate(KeyValuePair<PlanetId, HabitableMapEntity> kvp)
+			select entity).ToList().ForEach(delegate(KeyValuePair<PlanetId, HabitableMapEntity> kvp)
 			{
 				this.RemoveEntity(kvp.Key);
 			});			

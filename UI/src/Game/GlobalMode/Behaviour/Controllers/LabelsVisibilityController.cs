@@ -120,22 +120,22 @@ namespace Game.GlobalMode.Behaviour.Controllers
         /// </summary>
         public void RemoveLabels(List<PlanetId> ids)
         {
-            List<PlanetId> list = Core.MainApplication.Instance.Pool.PlanetIdListPool.Pop();
+            List<PlanetId> idsToRemove = Core.MainApplication.Instance.Pool.PlanetIdListPool.Pop();
             foreach (PlanetId item in VisibleLabels)
             {
                 if (!ids.Contains(item))
                 {
-                    list.Add(item);
+                    idsToRemove.Add(item);
                 }
             }
-            foreach (PlanetId item in list)
+            foreach (PlanetId item in idsToRemove)
             {
                 _labelsStatesController.RemoveEntityUI(item);
                 _visibleLabels.Remove(item);
                 if (OnRemoveLabel != null)
                     OnRemoveLabel(item);
             }
-            Core.MainApplication.Instance.Pool.PlanetIdListPool.Push(list);
+            Core.MainApplication.Instance.Pool.PlanetIdListPool.Push(idsToRemove);
         }
 
         public void RemoveFarLabels(List<PlanetId> ids)
