@@ -163,10 +163,10 @@ namespace Client.Helpers
                 // The key is built as "<Type>_<Targeting>_Title" when params carry a targeting
                 // value; otherwise the shared "<Type>_Title" path with format arguments is used.
                 var questType = quest.Type.ToString();
-                var itap = quest.QuestConfig.ActionParams as ITargetingQuestActionParams;
-                if (itap != null)
+                var targetingParams = quest.QuestConfig.ActionParams as ITargetingQuestActionParams;
+                if (targetingParams != null)
                 {
-                    questType += "_" + itap.Targeting;
+                    questType += "_" + targetingParams.Targeting;
                     questType += "_Title";
                     questTitle = NLocaleSystem.GetString(questType);
                 }
@@ -215,11 +215,11 @@ namespace Client.Helpers
         {
             var questActionParams = quest.QuestConfig.ActionParams;
             string goal = null;
-            var iqntqap = questActionParams as IQntQuestActionParams;
-            var ilqap = questActionParams as ILvlQuestActionParams;
+            var quantityParams = questActionParams as IQntQuestActionParams;
+            var levelParams = questActionParams as ILvlQuestActionParams;
             // && binds tighter than ||, so this reads as (quantity == 1) or (level == 1). For
             // example, Produce with Quantity 1 tries "Produce_Goal_Single" first.
-            if (iqntqap != null && iqntqap.Quantity == 1 || ilqap != null && ilqap.Level == 1)
+            if (quantityParams != null && quantityParams.Quantity == 1 || levelParams != null && levelParams.Level == 1)
             {
                 var key = quest.Type + "_" + typeString + "_Single";
                 // HasString is checked first so a missing "_Single" key falls back to the plural
@@ -424,11 +424,11 @@ namespace Client.Helpers
                 case UserQuestRewardType.CustomShipPack:
                     // The casts assume the runtime reward class matches RewardType; a mismatch
                     // throws InvalidCastException.
-                    var cspur = (CustomShipPackUserQuestReward) reward;
-                    return IconsHelper.GetUnitSpriteName(GameParams.Instance.GetUnitParams(cspur.ShipId), IconsHelper.SpriteSizeType.Default, IconsHelper.SpriteColorType.Default);
+                    var shipPackReward = (CustomShipPackUserQuestReward) reward;
+                    return IconsHelper.GetUnitSpriteName(GameParams.Instance.GetUnitParams(shipPackReward.ShipId), IconsHelper.SpriteSizeType.Default, IconsHelper.SpriteColorType.Default);
                 case UserQuestRewardType.CustomResourcePack:
-                    var craur = (CustomResourcePackUserQuestReward) reward;
-                    return CommonUIHelpers.GetIconResource(craur.Type, CommonUIHelpers.SizeChart.L);
+                    var resourcePackReward = (CustomResourcePackUserQuestReward) reward;
+                    return CommonUIHelpers.GetIconResource(resourcePackReward.Type, CommonUIHelpers.SizeChart.L);
                 default:
                     uLogger.Log("Developer Error! Reward type: " + reward.RewardType + " - is not implemented!", uLogLevel.Error);
                     return null;

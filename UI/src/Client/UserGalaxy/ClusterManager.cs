@@ -67,11 +67,11 @@ namespace Client.UserGalaxy
 			_cachedClusters.Clear();
 			_overlapCache.Clear();
 			_rectsCache.Clear();
-			var ents = _listsPool.Pop();
-			ents.AddRange(entities);
-			FillClusters(ents, _cachedClusters, entitiesToShow, substitutePair);
-			ents.Clear();
-			_listsPool.Push(ents);
+			var entitiesCopy = _listsPool.Pop();
+			entitiesCopy.AddRange(entities);
+			FillClusters(entitiesCopy, _cachedClusters, entitiesToShow, substitutePair);
+			entitiesCopy.Clear();
+			_listsPool.Push(entitiesCopy);
 			return _cachedClusters;
 		}
 

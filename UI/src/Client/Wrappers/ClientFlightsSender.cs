@@ -347,12 +347,12 @@ namespace Client.Wrappers
             var user = GameClient.Instance.User;
             // The slot count in the text includes the premium slot only when it is active.
             var flightsText = string.Format(NLocaleSystem.GetString("warning_flight_send_no_beacons"), premiumSlotIsUnlocked ? user.Warp.Slots.Count : user.Warp.Slots.Count - 1);
-            var pars = new YesNoDialogParameters(NLocaleSystem.GetString("warning_flight_send_no_beacons_title"),
+            var dialogParameters = new YesNoDialogParameters(NLocaleSystem.GetString("warning_flight_send_no_beacons_title"),
                 flightsText,
                 NLocaleSystem.GetString("n_continue"),
                 NLocaleSystem.GetString("sendfleetscreen_show_twc"),
                 NLocaleSystem.GetString("common_cancel"));
-            MainApplication.Instance.DialogManager.Show(QUATELORDialogType.YesNo, pars, result =>
+            MainApplication.Instance.DialogManager.Show(QUATELORDialogType.YesNo, dialogParameters, result =>
             {
                 var yesNoResult = result as YesNoDialogResult;
                 if (yesNoResult == null)
@@ -373,11 +373,11 @@ namespace Client.Wrappers
 
         private void ShowMoveToRepairWorkshopDialog(FlightSendRequest request)
         {
-            var pars = new YesNoDialogParameters(NLocaleSystem.GetString("warning_flight_send_no_capacity_title"),
+            var dialogParameters = new YesNoDialogParameters(NLocaleSystem.GetString("warning_flight_send_no_capacity_title"),
                 NLocaleSystem.GetString("warning_flight_send_no_capacity"),
                 NLocaleSystem.GetString("warning_flight_send_no_send_fleet"),
                 NLocaleSystem.GetString("warning_flight_send_no_goto_repair"));
-            MainApplication.Instance.DialogManager.Show(QUATELORDialogType.YesNo, pars, result =>
+            MainApplication.Instance.DialogManager.Show(QUATELORDialogType.YesNo, dialogParameters, result =>
             {
                 var yesNoResult = result as YesNoDialogResult;
                 if (yesNoResult == null)

@@ -117,8 +117,7 @@ namespace Game.LocalMode
 
             SharedActionsReporter.Instance.Get().ReportMajor(ReportedUserActionType.LocalModeOpen, showMainMenuIfCan.ToString());
 
-            var scrn = MainApplication.Instance.QUATELORSystem.CurrentScreen;
-            BaseScreen baseScreen = scrn as BaseScreen;
+            BaseScreen baseScreen = MainApplication.Instance.QUATELORSystem.CurrentScreen as BaseScreen;
             if(baseScreen!=null)
                 baseScreen.Subscribe(this);
         }
@@ -136,8 +135,7 @@ namespace Game.LocalMode
         /// </summary>
         public override bool PreDeactivate()
         {
-            var scrn = MainApplication.Instance.QUATELORSystem.CurrentScreen;
-            BaseScreen baseScreen = scrn as BaseScreen;
+            BaseScreen baseScreen = MainApplication.Instance.QUATELORSystem.CurrentScreen as BaseScreen;
             if (baseScreen != null)
             {
                 baseScreen.HideUserRangPanel();

@@ -62,8 +62,8 @@ namespace Client.UserGalaxy.QuadTree
 			for (int i = depth; i >= 0; i--)
 			{
 				var index = depth - i;
-				var devider = Mathf.Pow(4, index);
-				_quadAreas.Add(mapArea / devider);
+				var divisor = Mathf.Pow(4, index);
+				_quadAreas.Add(mapArea / divisor);
 			}
 		}
 
@@ -193,7 +193,7 @@ namespace Client.UserGalaxy.QuadTree
 			var result = new List<byte[]>();
 			foreach (var corner in GetRectCorners(viewRect))
 			{
-				var lst = new byte[lookUpDepth];
+				var nodePath = new byte[lookUpDepth];
 				var minX = rootRect.xMin;
 				var minY = rootRect.yMin;
 				var maxX = rootRect.xMax;
@@ -221,16 +221,16 @@ namespace Client.UserGalaxy.QuadTree
 						index += 2;
 					}
 
-					lst[deep] = QuadIndices[index];
+					nodePath[deep] = QuadIndices[index];
 				}
-				if(result.Any(s => s.Take(lookUpDepth).SequenceEqual(lst)))
+				if(result.Any(s => s.Take(lookUpDepth).SequenceEqual(nodePath)))
 					continue;
 				for (byte i = 0; i < 4; ++i)
 				{
-					var newLst = new byte[lst.Length+1];
-					lst.CopyTo(newLst, 0);
-					newLst[lst.Length] = i;
-					result.Add(newLst);
+					var childPath = new byte[nodePath.Length+1];
+					nodePath.CopyTo(childPath, 0);
+					childPath[nodePath.Length] = i;
+					result.Add(childPath);
 				}
 			}
 

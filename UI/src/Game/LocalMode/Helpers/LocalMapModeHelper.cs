@@ -219,9 +219,9 @@ namespace Game.LocalMode.Helpers
         public static void GoToCurrentPlanetBase()
         {
             var scene = MainApplication.Instance.GetScene<GameSceneManager>();
-            var gmode = scene.GetMode<GlobalMapGameMode>(Common.Modes.GameModeType.GlobalMap);
+            var globalMapGameMode = scene.GetMode<GlobalMapGameMode>(Common.Modes.GameModeType.GlobalMap);
 
-            if (gmode.gameObject.activeSelf)
+            if (globalMapGameMode.gameObject.activeSelf)
             {
                 scene.ActivateLocalMapMode(true, true);
             }

@@ -270,10 +270,10 @@ namespace SA.Resources.CDN
         /// </summary>
         private void SendNullForSubscribers()
         {
-            var tempSubs = new List<IResourceRequest>(_requestList);
-            for (var i = 0; i < tempSubs.Count; i++)
+            var requestsCopy = new List<IResourceRequest>(_requestList);
+            for (var i = 0; i < requestsCopy.Count; i++)
             {
-                tempSubs[i].LoadingFailed();
+                requestsCopy[i].LoadingFailed();
             }
         }
 

@@ -377,8 +377,8 @@ namespace Game.GlobalMode.Visual.Fleets
             }
             else
             {
-                var ffEntity = Flight as FlightFakeProvider.FakeFlight;
-                if (!flightsStore.IsKnownGalaxyFlight(Flight) && (ffEntity == null || !ffEntity.Shown) ||
+                var fakeFlight = Flight as FlightFakeProvider.FakeFlight;
+                if (!flightsStore.IsKnownGalaxyFlight(Flight) && (fakeFlight == null || !fakeFlight.Shown) ||
                     _flightEndTime <= SharedTime.Instance.Now)
                 {
                     Uninit();

@@ -27,11 +27,11 @@ namespace Game.LocalMode.Behaviour.RepairBots
             {
                 if (go.name == "repairDronrDummy")
                 {
-                    var gdummy = GameObjectUtilities.Instantiate(repairDronrDummy, go.transform);
-                    gdummy.transform.localPosition = Vector3.zero;
-                    gdummy.transform.localRotation = Quaternion.identity;
-                    gdummy.transform.localScale = Vector3.one;
-                    gdummy.name = "repairDronrDummyMesh";
+                    var dummyMesh = GameObjectUtilities.Instantiate(repairDronrDummy, go.transform);
+                    dummyMesh.transform.localPosition = Vector3.zero;
+                    dummyMesh.transform.localRotation = Quaternion.identity;
+                    dummyMesh.transform.localScale = Vector3.one;
+                    dummyMesh.name = "repairDronrDummyMesh";
                 }
             }
 
@@ -42,12 +42,12 @@ namespace Game.LocalMode.Behaviour.RepairBots
                     // The second pass instantiates without a parent and then calls SetParent,
                     // while the first pass passes the parent directly. The local values are reset
                     // to identity either way.
-                    var gdummy = GameObjectUtilities.Instantiate(repairDroneFloorDummy);
-                    gdummy.transform.SetParent(go.transform);
-                    gdummy.transform.localPosition = Vector3.zero;
-                    gdummy.transform.localRotation = Quaternion.identity;
-                    gdummy.transform.localScale = Vector3.one;
-                    gdummy.name = "repairDroneFloorDummyMesh";
+                    var dummyMesh = GameObjectUtilities.Instantiate(repairDroneFloorDummy);
+                    dummyMesh.transform.SetParent(go.transform);
+                    dummyMesh.transform.localPosition = Vector3.zero;
+                    dummyMesh.transform.localRotation = Quaternion.identity;
+                    dummyMesh.transform.localScale = Vector3.one;
+                    dummyMesh.name = "repairDroneFloorDummyMesh";
                 }
             }
         }

@@ -62,9 +62,9 @@ namespace Game.GlobalMode.Behaviour.Controllers.Providers.Entities
 
             // A zero-height or zero-width rect gives an infinite ratio here.
             var hRatio =  height / tiledRect.height;
-            var wRadio = width / tiledRect.width;
+            var wRatio = width / tiledRect.width;
 
-            MapUtils.ScaleRect(ref tiledRect, wRadio, hRatio);
+            MapUtils.ScaleRect(ref tiledRect, wRatio, hRatio);
             _solarsController.UpdateSolarsStatic(tiledRect);
         }
     }
