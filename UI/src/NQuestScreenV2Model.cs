@@ -24,16 +24,16 @@ public class NQuestScreenV2Model : ViewModelBase<NQuestScreenV2Parameters>
     public NQuestListItemData       RecommendedQuest;
     
     /// <summary>
-    /// Rebuilds the list of quests and picks the first completed quest as the recommended one.
+    /// Rebuilds the list of quests and picks the first unfinished quest as the recommended one.
     /// </summary>
     public void FillQuestData()
     {
-        bool hasActiveQuests = false;
-        bool hasSuggestedQuests = false;
         bool hasCompletedQuests = false;
+        bool hasQuestsInProgress = false;
+        bool hasRecommendedQuest = false;
         
-        var suggestedQuests = new List<UserQuest>();
         var completedQuests = new List<UserQuest>();
+        var inProgressQuests = new List<UserQuest>();
         var quests          = new List<UserQuest>(GameClient.Instance.User.Quests.UserQuests);
 
         // Quests that target "AnsibleRing" are removed when the Corporations feature is
@@ -44,12 +44,12 @@ public class NQuestScreenV2Model : ViewModelBase<NQuestScreenV2Parameters>
             uLogger.Log("Removed " + removedCount + " unsupported quests");
         }
         
-        GameClient.Instance.LocalQuests.GetQuestsGroups(quests, suggestedQuests, completedQuests, ref hasActiveQuests, ref hasSuggestedQuests, ref hasCompletedQuests);
+        GameClient.Instance.LocalQuests.GetQuestsGroups(quests, completedQuests, inProgressQuests, ref hasCompletedQuests, ref hasQuestsInProgress, ref hasRecommendedQuest);
         
-        // RecommendedQuest is set from the completed quests when they exist; otherwise it is null.
-        if (hasCompletedQuests)
+        // RecommendedQuest is the first unfinished quest when there is one; otherwise it is null.
+        if (hasRecommendedQuest)
         {
-            RecommendedQuest = new NQuestListItemData(completedQuests[0]);
+            RecommendedQuest = new NQuestListItemData(inProgressQuests[0]);
         }
         else
         {
