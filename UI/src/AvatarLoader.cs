@@ -7,7 +7,7 @@ using UnityEngine;
 [Serializable]
 public class AvatarLoader
 {
-    private static readonly int maxTextureInCachee = 40;
+    private static readonly int maxTexturesInCache = 40;
 
     private List<AvatarData> facebookAvatars = new List<AvatarData>();
 
@@ -55,7 +55,7 @@ public class AvatarLoader
 
     private void CheckMaxCount()
     {
-        if (facebookAvatars.Count > maxTextureInCachee)
+        if (facebookAvatars.Count > maxTexturesInCache)
         {
             // Sorting puts the least requested entry first; it may still be loading, and Destroy
             // stops its coroutine.
