@@ -5,23 +5,23 @@ namespace UI.Helpers
 {
     public sealed class AwaitableTimelineDialogHideAwaiter : DialogHideAwaiter
     {
-        IAwaitableUserTimelineProcess _tp;
+        IAwaitableUserTimelineProcess _timelineProcess;
 
-        public AwaitableTimelineDialogHideAwaiter(IAwaitableUserTimelineProcess tp)
+        public AwaitableTimelineDialogHideAwaiter(IAwaitableUserTimelineProcess timelineProcess)
         {
             // The continuation is registered before the field is set; Uninit removes it so a later
             // completion cannot hide an already released dialog.
-            tp.ContinueWith(HideDialog);
-            SA.Common.SharedProviders.SharedLogs.Instance.Log("TimelineProcess " + tp.Timeline + " assigned to awaiter");
-            _tp = tp;
+            timelineProcess.ContinueWith(HideDialog);
+            SA.Common.SharedProviders.SharedLogs.Instance.Log("TimelineProcess " + timelineProcess.Timeline + " assigned to awaiter");
+            _timelineProcess = timelineProcess;
         }
 
         public override void Uninit()
         {
             // Uninit must not run twice, since the second call would dereference the cleared
             // field.
-            _tp.RemoveContinuation(HideDialog);
-            _tp = null;
+            _timelineProcess.RemoveContinuation(HideDialog);
+            _timelineProcess = null;
             base.Uninit();
         }
 

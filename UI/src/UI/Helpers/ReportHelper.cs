@@ -63,8 +63,7 @@ namespace UI.Helpers
 			{
 				return new Resources();
 			}
-			var capured = isWin ? report.CapturedDebris : report.Debris - report.CapturedDebris;
-			return capured;
+			return isWin ? report.CapturedDebris : report.Debris - report.CapturedDebris;
 		}
 
 		/// <summary>

@@ -9,13 +9,13 @@ namespace UI.Helpers
 {
     public sealed class TimelineDialogHideAwaiter : DialogHideAwaiter
     {
-        private ITimelineProcess _tp;
+        private ITimelineProcess _timelineProcess;
         private IEnumerator _coroutine;
         private ICoroutineProcessor _curCoroutineProcessor;
 
-        public TimelineDialogHideAwaiter(ITimelineProcess tp)
+        public TimelineDialogHideAwaiter(ITimelineProcess timelineProcess)
         {
-            _tp = tp;
+            _timelineProcess = timelineProcess;
             _coroutine = Wait();
             // Runs on the application object so polling outlives any dialog object.
             _curCoroutineProcessor = MainApplication.Instance.CoroutineManager.StartCoroutine(MainApplication.Instance.gameObject, _coroutine);
@@ -32,7 +32,7 @@ namespace UI.Helpers
                 _curCoroutineProcessor.Stop();
                 _curCoroutineProcessor = null;
             }
-            _tp = null;
+            _timelineProcess = null;
             base.Uninit();
         }
 
@@ -42,9 +42,9 @@ namespace UI.Helpers
         /// </summary>
         IEnumerator Wait()
         {
-            while (_tp != null)
+            while (_timelineProcess != null)
             {
-                if (_tp.IsComplete)
+                if (_timelineProcess.IsComplete)
                 {
                     HideDialog();
                     break;

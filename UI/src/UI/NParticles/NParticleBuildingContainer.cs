@@ -87,8 +87,8 @@ namespace UI.NParticles
             var activeRenderer = buildingVisual.GetActiveRenderer();
             if (activeRenderer != null && activeRenderer.gameObject.activeInHierarchy)
             {
-                var transf = activeRenderer.transform;
-                GameObject obj = null;
+                var sourceTransform = activeRenderer.transform;
+                GameObject highlightObject = null;
 
                 try
                 {
@@ -96,29 +96,27 @@ namespace UI.NParticles
                     // resource; any exception here falls back to cloning the active renderer.
                     if (activeRenderer.gameObject.name.Contains("placeholder"))
                     {
-                        var instance = MainApplication.Instance;
-                        var mainResources = instance.MainResources;
-                        var cachedResource = mainResources.GetAndCreate(BuildingVisual.GetResourcePath(buildingVisual.BuildingEnum, ObjectType.Placeholder));
-                        var newObj = cachedResource.Instance;
-                        var component = newObj.GetComponent<PlaceholderSubVisual>();
-                        obj = component.Renderer.gameObject;
+                        var cachedResource = MainApplication.Instance.MainResources.GetAndCreate(BuildingVisual.GetResourcePath(buildingVisual.BuildingEnum, ObjectType.Placeholder));
+                        var placeholderObject = cachedResource.Instance;
+                        var placeholderVisual = placeholderObject.GetComponent<PlaceholderSubVisual>();
+                        highlightObject = placeholderVisual.Renderer.gameObject;
                     }
                 }
                 catch (Exception){}
-                if (obj == null)
+                if (highlightObject == null)
                 {
-                    obj = GameObjectUtilities.Instantiate(activeRenderer.gameObject, transf.position, transf.rotation);
+                    highlightObject = GameObjectUtilities.Instantiate(activeRenderer.gameObject, sourceTransform.position, sourceTransform.rotation);
                 }
                 // Taking the source's parent first makes the local scale match it before the copy
                 // moves under this container.
-                obj.transform.parent = transf.parent;
-                obj.transform.localScale = transf.localScale;
+                highlightObject.transform.parent = sourceTransform.parent;
+                highlightObject.transform.localScale = sourceTransform.localScale;
 
                 // The copy is given the scanning material so the building itself keeps its own
                 // material.
-                obj.GetComponent<Renderer>().material = ScaningMaterial;
-                _highlightedObject.Add(obj);
-                obj.transform.parent = transform;
+                highlightObject.GetComponent<Renderer>().material = ScaningMaterial;
+                _highlightedObject.Add(highlightObject);
+                highlightObject.transform.parent = transform;
             }
             // Toggling the object off and on re-runs its OnDisable/OnEnable handlers after the new
             // setup.

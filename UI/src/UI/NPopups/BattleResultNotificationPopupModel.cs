@@ -30,13 +30,12 @@ namespace UI.NPopups
         public BattleResultNotificationPopupModel(SA.Shared.Logic.Storable.Reports.Flight.Battle.BattleReport report)
         {
             Report = report;
-            ProccessReport();
+            ProcessReport();
         }
 
-        private void ProccessReport()
+        private void ProcessReport()
         {
-            var gameClientInstance = GameClient.Instance;
-            var currentUser = gameClientInstance.User;
+            var currentUser = GameClient.Instance.User;
             // With no logged-in user, every derived field keeps its default: no victory, no losses
             // and a default Reward.
             if (currentUser == null)
@@ -45,7 +44,7 @@ namespace UI.NPopups
             var result = Report.Result;
 
             bool isAttacker = Report.Attacker.UserId == currentUser.Id;
-            var enemy = isAttacker
+            var ownSide = isAttacker
                 ? Report.Attacker
                 : Report.Defender;
 
@@ -55,11 +54,11 @@ namespace UI.NPopups
             IsVictory = isVictory;
             IsAttacker = isAttacker;
 
-            // The power figures come from Report.Attacker when the user attacked and from
-            // Report.Defender otherwise, whatever the local variable is called.
-            BattlePowerAfterBattle = enemy.GetPower() + enemy.UserPowerDif;
+            // The power figures are the current user's own: Report.Attacker when the user attacked
+            // and Report.Defender otherwise.
+            BattlePowerAfterBattle = ownSide.GetPower() + ownSide.UserPowerDif;
             RankAfterBattle = UserHelper.GetRang(BattlePowerAfterBattle);
-            BattlePowerLoss = -enemy.UserPowerDif;
+            BattlePowerLoss = -ownSide.UserPowerDif;
 
             if (IsVictory)
             {

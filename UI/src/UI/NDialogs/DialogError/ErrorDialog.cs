@@ -50,22 +50,22 @@ namespace UI.NDialogs.DialogError
         /// </summary>
         public void OnButtonClipboard()
         {
-            var s = string.Empty;
+            var clipboardText = string.Empty;
             try
             {
-                s = s + LabelTextDebug.text + "\n" + SharedActionsReporter.Instance.Get().GetSnapshot();
+                clipboardText = clipboardText + LabelTextDebug.text + "\n" + SharedActionsReporter.Instance.Get().GetSnapshot();
             }
 
             catch (Exception e)
             {
-                s += "Error getting snapshot " + e;
+                clipboardText += "Error getting snapshot " + e;
             }
 
             // Clipboard failures are swallowed so that the manual error report below is still
             // sent.
             try
             {
-                GUIUtility.systemCopyBuffer = s;
+                GUIUtility.systemCopyBuffer = clipboardText;
             }
             catch (Exception)
             {
