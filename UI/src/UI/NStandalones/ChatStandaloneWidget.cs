@@ -70,7 +70,7 @@ namespace UI.NStandalones
             // Mirrors the subscriptions made in Awake, which stay active while the widget is
             // disabled.
             MainApplication.Instance.Preferences.OnChatRegionChanged.Del(ChatRegionChangedHandler);
-            GameClient.Instance.ClientMessenger.OnAttachedToServer.Del(MessengedAttachedToServerHandler);
+            GameClient.Instance.ClientMessenger.OnAttachedToServer.Del(MessengerAttachedToServerHandler);
             
             base.Dispose();
         }
@@ -133,11 +133,11 @@ namespace UI.NStandalones
 
         private void Awake()
         {
-            GameClient.Instance.ClientMessenger.OnAttachedToServer.Subscribe(MessengedAttachedToServerHandler);
+            GameClient.Instance.ClientMessenger.OnAttachedToServer.Subscribe(MessengerAttachedToServerHandler);
             MainApplication.Instance.Preferences.OnChatRegionChanged.Subscribe(ChatRegionChangedHandler);
         }
 
-        void MessengedAttachedToServerHandler()
+        void MessengerAttachedToServerHandler()
         {
             // After the messenger attaches, the current tab resubscribes and reloads its history.
             SwitchMode(_currentMode);

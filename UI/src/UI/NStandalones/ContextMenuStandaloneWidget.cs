@@ -173,8 +173,8 @@ namespace UI.NStandalones
                 // Corner 0 is bottom-left and corner 3 bottom-right; a point farther from the
                 // right corner sits in the left half, so the menu opens to the right of it on a
                 // Left pivot.
-                var aboutCenter = (targetPanelCorners[3] - menuPosition).sqrMagnitude > (targetPanelCorners[0] - menuPosition).sqrMagnitude;
-                if (aboutCenter)
+                var isInLeftHalf = (targetPanelCorners[3] - menuPosition).sqrMagnitude > (targetPanelCorners[0] - menuPosition).sqrMagnitude;
+                if (isInLeftHalf)
                 {
                     _animationContainer.pivot = UIWidget.Pivot.Left;
                     enter = LeftRight.HiddenLeft;
@@ -317,17 +317,17 @@ namespace UI.NStandalones
         {
             // Walks up from the dragged object; a drag that starts inside this menu, such as
             // scrolling its list, does not close it.
-            var parent = transform;
-            var self = go.transform;
+            var menuRoot = transform;
+            var ancestor = go.transform;
             do
             {
-                if (self == parent)
+                if (ancestor == menuRoot)
                 {
                     return;
                 }
-                self = self.parent;
+                ancestor = ancestor.parent;
             } 
-            while (self != null);
+            while (ancestor != null);
             _shouldHide = true;
         }
 

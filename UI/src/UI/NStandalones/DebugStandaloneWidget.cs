@@ -29,7 +29,7 @@ namespace UI.NStandalones
         private float _storedMem;
         private long _storedMemTime;
         private int _memFrames;
-        private float _memLeakage2;
+        private float _memLeakage;
 
         public bool ShowResolution;
 
@@ -89,11 +89,11 @@ namespace UI.NStandalones
 
             if ( ShowFps && output)
             {
-                Core.Hardware.MainPerformance.PerformanceStatus? ps = GlobalMapEnvironment.PreviousStatus;
+                Core.Hardware.MainPerformance.PerformanceStatus? performanceStatus = GlobalMapEnvironment.PreviousStatus;
                 FpsResult = StringFps + MainApplication.Instance.Performance.CurrentValue.ToString( StringFormatF2 );
                 // Game mode type 0 shows the base average FPS and any other value the map average;
                 // only the map branch appends the performance status.
-                FpsLabel.text = FpsResult + "/~" + ( (int) Game.GameSceneManager.CurrentGameModeType == 0 ? main.Performance.AverFpsAtBase.ToString( StringFormatF2 ) : main.Performance.AverFpsAtMap.ToString( StringFormatF2 ) + ( ps == null ? string.Empty : "/" + ps.Value ) );
+                FpsLabel.text = FpsResult + "/~" + ( (int) Game.GameSceneManager.CurrentGameModeType == 0 ? main.Performance.AverFpsAtBase.ToString( StringFormatF2 ) : main.Performance.AverFpsAtMap.ToString( StringFormatF2 ) + ( performanceStatus == null ? string.Empty : "/" + performanceStatus.Value ) );
             }
 
             long now = System.Diagnostics.Stopwatch.GetTimestamp();
@@ -123,7 +123,7 @@ namespace UI.NStandalones
                     {
                         // Growth per frame in KB; e.g. 2 MB gained over 100 frames gives 20.48 KB
                         // per frame.
-                        _memLeakage2 = ( ( gcMem - _storedMem ) / _memFrames ) * 1024.0f;
+                        _memLeakage = ( ( gcMem - _storedMem ) / _memFrames ) * 1024.0f;
                         _storedMemTime = now;
                         _storedMem = gcMem;
                         _memFrames = 0;
@@ -139,7 +139,7 @@ namespace UI.NStandalones
                     float usedBytesSize = Profiler.GetTotalAllocatedMemoryLong() / ( 1024.0f * 1024.0f );
                     string realUsedBytesSizeString = usedBytesSize.ToString( StringFormatF2 );
                     HeapResult = StringUsedMemorySize + gcMem.ToString( StringFormatF2 ) + "(" + realUsedBytesSizeString + ")" + StringMb + "\n";
-                    HeapResult = HeapResult + "Leak:" + _memLeakage2.ToString( StringFormatF1 ) + "/" + StringKbframe;
+                    HeapResult = HeapResult + "Leak:" + _memLeakage.ToString( StringFormatF1 ) + "/" + StringKbframe;
                     string bundles = "Bundle: " + AsyncMgr.Instance.BundleToLoadCount + "\n";
                     HeapLabel.text = bundles + HeapResult;
                 }
@@ -181,7 +181,7 @@ namespace UI.NStandalones
             _maxGcMem = 0.0f;
             _storedMem = _minGcMemShown;
             _storedMemTime = now;
-            _memLeakage2 = 0.0f;
+            _memLeakage = 0.0f;
             _memFrames = 0;
 
             if ( ShowResolution )

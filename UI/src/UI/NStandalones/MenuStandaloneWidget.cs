@@ -87,7 +87,7 @@ namespace UI.NStandalones
             NQuestEvents.ClaimReward.Subscribe(QuestCompletedCounterRefresh);
         }
 
-        private void QuestCompletedEventNotifier(SA.Shared.Logic.Modules.UserLogic.Quests.UserQuest obj)
+        private void QuestCompletedEventNotifier(SA.Shared.Logic.Modules.UserLogic.Quests.UserQuest quest)
         {
             QuestCompletedCounterRefresh();
         }

@@ -163,7 +163,7 @@ namespace UI.NStandalones
             {
                 // Copied into a local so each callback captures its own index rather than the loop
                 // variable.
-                var activeItem = i;
+                var itemIndex = i;
 
                 mainSequence.AppendInterval(DefaultInterval * animationTimeMultiplier);
 
@@ -176,7 +176,7 @@ namespace UI.NStandalones
                 mainSequence.AppendCallback(
                 () =>
                 {
-                    _rewardUsedListItems[activeItem].Play(_rewardUsedListItems[activeItem].transform, target, animationTimeMultiplier);
+                    _rewardUsedListItems[itemIndex].Play(_rewardUsedListItems[itemIndex].transform, target, animationTimeMultiplier);
                 });
             }
 

@@ -55,18 +55,18 @@ namespace UI.NStandalones
             {
                 // Signed sideways bend of up to 20% of the flight distance, so repeated icons take
                 // different curved paths.
-                var coeff = Random.Range(-0.2f, 0.2f);
+                var bendFactor = Random.Range(-0.2f, 0.2f);
                 var direction = (Target != null ? Target.position : TargetPosition) - transform.position;
                 var perpendicularVector = new Vector3(-direction.y, direction.x, 0);
-                perpendicularVector = perpendicularVector.normalized * (direction.magnitude * coeff);
+                perpendicularVector = perpendicularVector.normalized * (direction.magnitude * bendFactor);
 
-                // The sideways bulge peaks after 20–50% of the move time; e.g. part 0.3 with a 1 s
+                // The sideways bulge peaks after 20–50% of the move time; e.g. outFraction 0.3 with a 1 s
                 // move gives 0.3 s out and 0.7 s back.
-                var part = Random.Range(0.2f, 0.5f);
-                var current = 0f;
-                var finalScale = 1f;
-                var timePart1 = MoveAnimationTime * part;
-                var timePart2 = MoveAnimationTime * (1 - part);
+                var outFraction = Random.Range(0.2f, 0.5f);
+                var bulgeFactor = 0f;
+                var baseMoveTime = 1f;
+                var bulgeOutTime = MoveAnimationTime * outFraction;
+                var bulgeBackTime = MoveAnimationTime * (1 - outFraction);
 
                 // Captured once; the straight-line tween inserted at time zero moves this base
                 // point while the two bulge tweens add the offset to it.
@@ -74,29 +74,29 @@ namespace UI.NStandalones
 
                 var sequence = DOTween.Sequence().Pause();
                 sequence.Append(DOTween.To(
-                    () => { return current; },
+                    () => { return bulgeFactor; },
                     value =>
                     {
-                        current = value;
-                        transform.position = position + current * perpendicularVector;
-                    }, 1, timePart1).SetEase(Ease.OutQuad));
+                        bulgeFactor = value;
+                        transform.position = position + bulgeFactor * perpendicularVector;
+                    }, 1, bulgeOutTime).SetEase(Ease.OutQuad));
                 sequence.Append(DOTween.To(
-                    () => { return current; },
+                    () => { return bulgeFactor; },
                     value =>
                     {
-                        current = value;
-                        transform.position = position + current * perpendicularVector;
+                        bulgeFactor = value;
+                        transform.position = position + bulgeFactor * perpendicularVector;
                         // Alpha follows the bulge factor as it falls from 1 to 0, so the icon
                         // fades out as it reaches the target.
                         SetTransparency(value);
-                    }, 0, timePart2).SetEase(Ease.InQuad));
+                    }, 0, bulgeBackTime).SetEase(Ease.InQuad));
 
-                // The base point reaches the target after finalScale seconds (1), regardless of
+                // The base point reaches the target after baseMoveTime seconds (1), regardless of
                 // MoveAnimationTime.
                 sequence.Insert(0f, DOTween.To(
                     () => { return position; },
                     value => { position = value; },
-                    Target != null ? Target.position : TargetPosition, finalScale));
+                    Target != null ? Target.position : TargetPosition, baseMoveTime));
 
                 // Quick fade-in over the first 2% of the move time.
                 sequence.Insert(0f, DOTween.To(

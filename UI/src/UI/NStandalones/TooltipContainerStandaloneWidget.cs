@@ -22,9 +22,9 @@ namespace UI.NStandalones
         
         public override void Show(StandaloneWidgetParams widgetParams)
         {
-            var ttParams = widgetParams as TooltipContainerParams;
+            var tooltipParams = widgetParams as TooltipContainerParams;
 
-            if (ttParams == null)
+            if (tooltipParams == null)
             {
                 Core.ErrorHandling.GameError.Silent(Core.ErrorHandling.GameErrorType.ArgNull, "Error! Wrong params provided for Tooltip Container Standalone Widget!");
                 return;
@@ -32,18 +32,18 @@ namespace UI.NStandalones
             
             // A second show for the same target while visible toggles the tooltip off and discards
             // the newly built content.
-            if(_isShown && _cachedParams != null && _cachedParams.Target == ttParams.Target)
+            if(_isShown && _cachedParams != null && _cachedParams.Target == tooltipParams.Target)
             {
                 Hide(false);
-                ttParams.Content.transform.parent = transform;
-                Destroy(ttParams.Content);
+                tooltipParams.Content.transform.parent = transform;
+                Destroy(tooltipParams.Content);
                 return;
             }
 
             _isShown = true;
             _shouldHide = false;
-            _tooltip.Show(ttParams.Content, ttParams.Target, ttParams.TooltipPosition, ttParams.BackgroundFlip, ttParams.IgnoreChildrenBounds);
-            _cachedParams = ttParams;
+            _tooltip.Show(tooltipParams.Content, tooltipParams.Target, tooltipParams.TooltipPosition, tooltipParams.BackgroundFlip, tooltipParams.IgnoreChildrenBounds);
+            _cachedParams = tooltipParams;
         }
 
         public override void Hide()

@@ -34,12 +34,12 @@ namespace UI.NStandalones.Header
                 }
                 var now = SA.Common.SharedProviders.SharedTime.Instance.Now;
                 var timeFlightEnded = ClosestFlight.TimeFlightEnded;
-                var buffer = timeFlightEnded - now;
-                if (buffer.Ticks < 0)
+                var remaining = timeFlightEnded - now;
+                if (remaining.Ticks < 0)
                 {
                     return new TimeSpan();
                 }
-                return buffer;
+                return remaining;
             }
         }
 
@@ -120,18 +120,18 @@ namespace UI.NStandalones.Header
             }
 
             // Only started attack flights count; other missions or states never raise the alarm.
-            var closestFlights = flights
+            var attackFlights = flights
                                  .Where(f => f.Status == FlightStatusType.ToTarget && f.Mission == FlightMissionType.Attack)
                                  .ToArray();
-            if (closestFlights.Length == 0)
+            if (attackFlights.Length == 0)
             {
                 return null;
             }
 
             // Keeps the earliest end time; on equal times the first flight found stays.
             var closestFlight =
-                    closestFlights.Aggregate((aggr, f) =>
-                                             aggr == null || aggr.TimeFlightEnded > f.TimeFlightEnded ? f : aggr);
+                    attackFlights.Aggregate((closest, f) =>
+                                             closest == null || closest.TimeFlightEnded > f.TimeFlightEnded ? f : closest);
             return closestFlight;
         }
 

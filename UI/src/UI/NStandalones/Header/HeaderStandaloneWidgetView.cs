@@ -324,19 +324,19 @@ namespace UI.NStandalones.Header
         /// <summary>
         /// Updates cache and label together so later diffs compare against what is displayed.
         /// </summary>
-        private void SetResources(bool setBlue, bool setGray, bool setGreen, bool animate = false)
+        private void SetResources(bool setPoly, bool setMetal, bool setAm, bool animate = false)
         {
-            if (setBlue)
+            if (setPoly)
             {
                 _cachedPoly = ViewModel.Resources.Polymer;
                 PolymerPanelItem.SetResourceAmount(_cachedPoly, ViewModel.ResourcesCapacity.Polymer, animate);
             }
-            if (setGray)
+            if (setMetal)
             {
                 _cachedMetal = ViewModel.Resources.Metal;
                 MetalPanelItem.SetResourceAmount(_cachedMetal, ViewModel.ResourcesCapacity.Metal, animate);
             }
-            if (setGreen)
+            if (setAm)
             {
                 _cachedAm = ViewModel.Resources.AM;
                 AMPanelItem.SetResourceAmount(_cachedAm, ViewModel.ResourcesCapacity.AM, animate);
