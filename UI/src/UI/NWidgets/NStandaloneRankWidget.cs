@@ -63,8 +63,8 @@ namespace UI.NWidgets
             // Exclusive bounds: a score on a band edge matches no band and FirstOrDefault yields
             // null.
             _userScoreRang = ClientGameParams.Instance.UserScoreRangsList.FirstOrDefault(
-                z =>
-                z.MinValue < score && z.MaxValue > score).Rangs;
+                band =>
+                band.MinValue < score && band.MaxValue > score).Rangs;
 
             // Ranked entries use the frame icon, the rest the plain power icon at _rankSpriteSize.
             var spriteName = hasRank ? CommonUIHelpers.GetIconPowerFrame(_userScoreRang) : CommonUIHelpers.GetIconPower(_userScoreRang, _rankSpriteSize);

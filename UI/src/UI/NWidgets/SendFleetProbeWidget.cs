@@ -77,7 +77,7 @@ namespace UI.NWidgets
         private const string AnimatorParamHideImmediately = "HideImmediately";
 
 
-        private RenderTexture _rt;
+        private RenderTexture _renderTexture;
 
 
         public void Show(bool immediately, GalaxyEntity target)
@@ -216,7 +216,7 @@ namespace UI.NWidgets
 
             // A new texture is made on each enable so it follows the current widget size; it is
             // destroyed in OnDisable.
-            _rt = new RenderTexture((int) resolution.x, (int) resolution.y, 16, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Linear)
+            _renderTexture = new RenderTexture((int) resolution.x, (int) resolution.y, 16, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Linear)
             {
                 useMipMap = true,
                 autoGenerateMips = true,
@@ -224,8 +224,8 @@ namespace UI.NWidgets
                 filterMode = FilterMode.Bilinear,
                 antiAliasing = 1
             };
-            _renderCamera.targetTexture = _rt;
-            _renderTarget.mainTexture = _rt;
+            _renderCamera.targetTexture = _renderTexture;
+            _renderTarget.mainTexture = _renderTexture;
         }
 
         private void OnDisable()
@@ -240,7 +240,7 @@ namespace UI.NWidgets
             // destroyed reference.
             _renderCamera.targetTexture = null;
             _renderTarget.mainTexture = null;
-            Destroy(_rt);
+            Destroy(_renderTexture);
         }
 
         private void HandleStateHiddenEntered()

@@ -40,16 +40,16 @@ namespace UI.NWidgets.Deprecated
 
             CommonUIHelpers.SetLabel(Name, prerequisiteParams.GetEntityName());
 
-		    int lvl = 0;
+		    int currentLevel = 0;
 
             // Anything that is not a building is read as a technology level.
             if (prerequisiteParams is BuildingParams)
-                lvl = planet.BuildingsModule.GetBuildingLevel(prerequisiteParams.Id);
+                currentLevel = planet.BuildingsModule.GetBuildingLevel(prerequisiteParams.Id);
             else
-			    lvl = GameClient.Instance.User.Technologies.GetTechnologyLevel(prerequisiteParams.Id);
+			    currentLevel = GameClient.Instance.User.Technologies.GetTechnologyLevel(prerequisiteParams.Id);
 
             // For example a current level of 3 and a required level of 5 show "3/5".
-            CommonUIHelpers.SetLabel(Level, lvl + LEVEL_SEPARATOR + prerequisiteParams.Level);
+            CommonUIHelpers.SetLabel(Level, currentLevel + LEVEL_SEPARATOR + prerequisiteParams.Level);
 
 		    if (IconParent != null)
 			{

@@ -18,24 +18,24 @@ namespace UI.NWidgets.NMisc
             Color color = drawingColor;
             Vector4 v = drawingDimensions;
 
-            float v1 = border.x;
-            float v2 = mWidth -border.x -border.z;
-            float v3 = border.z;
-            // Filled width in pixels. Example: width 100, borders 10 and 10, fill 0.5 gives v4 =
-            // 50, so t = {1, 0.5, 0}.
-            var v4 = mWidth * fillAmount;
+            float leftWidth = border.x;
+            float centerWidth = mWidth -border.x -border.z;
+            float rightWidth = border.z;
+            // Filled width in pixels. Example: width 100, borders 10 and 10, fill 0.5 gives
+            // filledWidth = 50, so t = {1, 0.5, 0}.
+            var filledWidth = mWidth * fillAmount;
              
             // Each t is how much of one column is covered: left border, centre, right border. A
             // zero-width column counts as uncovered.
-            float[] t = new float[]{Coverage(v4, v1), Coverage(v4 - v1, v2), Coverage(v4 - v1 - v2, v3)};
+            float[] t = new float[]{Coverage(filledWidth, leftWidth), Coverage(filledWidth - leftWidth, centerWidth), Coverage(filledWidth - leftWidth - centerWidth, rightWidth)};
 
             mTempPos[0].x = v.x;
             mTempPos[0].y = v.y;
             // The right edge grows only once the centre is full, because t[2] stays 0 until then.
-            mTempPos[3].x = v.x + v1 + v2 + v3 * t[2];
+            mTempPos[3].x = v.x + leftWidth + centerWidth + rightWidth * t[2];
             mTempPos[3].y = v.w;
-            mTempPos[1].x = mTempPos[0].x + v1 * t[0];
-            mTempPos[2].x = mTempPos[0].x + v1 + v2 * t[1];
+            mTempPos[1].x = mTempPos[0].x + leftWidth * t[0];
+            mTempPos[2].x = mTempPos[0].x + leftWidth + centerWidth * t[1];
 
             mTempUVs[0].x = mOuterUV.xMin;
             mTempUVs[1].x = mOuterUV.xMin + (mInnerUV.xMin - mOuterUV.xMin) * t[0];

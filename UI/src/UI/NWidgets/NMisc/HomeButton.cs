@@ -35,9 +35,9 @@ namespace UI.NWidgets.NMisc
 
         private void LateUpdate()
         {
-            var gameClientController = GameClient.Instance;
+            var gameClient = GameClient.Instance;
             // Waits while the galaxy is loading. With no client or galaxy it goes on to evaluate.
-            if (gameClientController != null && gameClientController.UserGalaxy != null && !gameClientController.UserGalaxy.GalaxyReady)
+            if (gameClient != null && gameClient.UserGalaxy != null && !gameClient.UserGalaxy.GalaxyReady)
                 return;
 
             var state = VSM_HomeButtonContainer.HomeButtonManager.Base;
@@ -77,10 +77,10 @@ namespace UI.NWidgets.NMisc
             var baseMode = gameScene.GetMode<GameMode>(GameModeType.Base);
             if (baseMode == null) return false;
             
-            var baseScreen = QUATELORSystem.Instance != null ? QUATELORSystem.Instance.CurrentScreen : null;  
-            if (baseScreen == null) return false;
+            var currentScreen = QUATELORSystem.Instance != null ? QUATELORSystem.Instance.CurrentScreen : null;  
+            if (currentScreen == null) return false;
             
-            var screenType = baseScreen.ScreenType;
+            var screenType = currentScreen.ScreenType;
             var isSubscreenState = true;
             for (int i = 0; i < _baseScreenTypes.Length; i++)
             {

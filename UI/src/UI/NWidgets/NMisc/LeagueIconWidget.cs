@@ -107,11 +107,10 @@ namespace UI.NWidgets.NMisc
 
             if (!hasLeague) return;
 
-            // The variable is named for diamond but holds the Platinum id, so Platinum and every
-            // higher id get particles.
-            var diamondLeagueId = LeagueSettings.LeagueLevelToId(LeagueLevel.Platinum);
+            // Platinum and every higher id get particles.
+            var platinumLeagueId = LeagueSettings.LeagueLevelToId(LeagueLevel.Platinum);
 
-            var hasParticles = leagueParam.Id >= diamondLeagueId;
+            var hasParticles = leagueParam.Id >= platinumLeagueId;
             _underlayParticleSystem.gameObject.SetActive(hasParticles);
             _overlayParticleSystem.gameObject.SetActive(hasParticles);
 

@@ -280,14 +280,14 @@ namespace UI.NWidgets.NMisc
                 return;
 
             bool nameLabelState;
-            foreach (NTaskItem _taskItem in _taskItems)
+            foreach (NTaskItem taskItem in _taskItems)
             {
                 // Every item is timed off the first item's remaining seconds, so all rows flip
                 // between name and time together. Example: name 3 s and time 2 s give a 5 s
                 // period, and 12 % 5 = 2 < 3 shows the name.
                 nameLabelState = _taskItems[0].RemainingSeconds % 
-                    (_taskItem.NameLabelDurationSeconds + _taskItem.TimeLabelDurationSeconds) < _taskItem.NameLabelDurationSeconds;
-                _taskItem.ChooseUpdateLabelMethod(nameLabelState);
+                    (taskItem.NameLabelDurationSeconds + taskItem.TimeLabelDurationSeconds) < taskItem.NameLabelDurationSeconds;
+                taskItem.ChooseUpdateLabelMethod(nameLabelState);
             }
         }
 

@@ -83,12 +83,12 @@ namespace UI.NWidgets.NMisc
 			_widgetAvatar.SetRank(SocialNetworksHelper.GetRank(score));
 			}
 
-		private void OnPowerChanged(long powerPevious, long powerNew)
+		private void OnPowerChanged(long powerPrevious, long powerNew)
 			{
 			if(_accumulatedPowerDiff.HasValue)
-				_accumulatedPowerDiff += powerNew - powerPevious;
+				_accumulatedPowerDiff += powerNew - powerPrevious;
 			else
-				_accumulatedPowerDiff = powerNew - powerPevious;
+				_accumulatedPowerDiff = powerNew - powerPrevious;
 			}
 
 		private void Update()

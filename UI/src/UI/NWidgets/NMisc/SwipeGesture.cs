@@ -48,21 +48,21 @@ namespace UI.NWidgets.NMisc
             // Measured from the drag start rather than summing deltas, so the test uses the total
             // displacement.
             Vector2 dragVector = UICamera.currentTouch.pos - _dragStartPos;
-            var swipeVariable = 0f;
-            var deviationVariable = 0f;
+            var swipeOffset = 0f;
+            var deviation = 0f;
             
             if (_swipeDirection == SwipeDirection.Horizontal)
             {
-                swipeVariable = dragVector.x;
-                deviationVariable = dragVector.y;
+                swipeOffset = dragVector.x;
+                deviation = dragVector.y;
             }
             else if(_swipeDirection == SwipeDirection.Vertical)
             {
-                swipeVariable = dragVector.y;
-                deviationVariable = dragVector.x;
+                swipeOffset = dragVector.y;
+                deviation = dragVector.x;
             }
 
-            if (Mathf.Abs(deviationVariable) > _maxDeviation)
+            if (Mathf.Abs(deviation) > _maxDeviation)
             {
                 // Once the cross-axis drift exceeds the limit the whole drag is discarded, even if
                 // it later returns to the axis.
@@ -70,9 +70,9 @@ namespace UI.NWidgets.NMisc
                 return;
             }
             
-            if (Mathf.Abs(swipeVariable) > _swipeDistance)
+            if (Mathf.Abs(swipeOffset) > _swipeDistance)
             {
-                Swipe(swipeVariable > 0);
+                Swipe(swipeOffset > 0);
                 // Suppresses the click that would otherwise follow this touch, so a swipe does not
                 // also press what lies under it.
                 UICamera.currentTouch.clickNotification = UICamera.ClickNotification.None;

@@ -48,9 +48,9 @@ namespace UI.NWidgets.ShipRenderedCard
 
 		protected virtual void OnSetup(string shipId)
 		{
-			UnitParams params_ = GameParams.Instance.GetUnitParams(shipId);
-			RtPrefabName = params_.PrefabRt;
-			StaticRtPrefabName = params_.PrefabStaticRt;
+			UnitParams unitParams = GameParams.Instance.GetUnitParams(shipId);
+			RtPrefabName = unitParams.PrefabRt;
+			StaticRtPrefabName = unitParams.PrefabStaticRt;
 			// Throws KeyNotFoundException for any id not in the table.
 			float size = _sizeByShipId[shipId];
 			// Ratio to the previous unit's size, for example Cruiser followed by Battleship gives

@@ -128,30 +128,30 @@ namespace UI.NWidgets.V2
                 string generatedUserName = string.Empty;
                 if (entity != null)
                 {
-                    if (entity is ClientGalaxyPlanet item)
+                    if (entity is ClientGalaxyPlanet planet)
                     {
 
-                        if (!string.IsNullOrEmpty(item.CorporationTag))
+                        if (!string.IsNullOrEmpty(planet.CorporationTag))
                         {
                             generatedUserName =
-                                generatedUserName + "[" + item.CorporationTag + "] ";
+                                generatedUserName + "[" + planet.CorporationTag + "] ";
                         }
 
-                        if (item.UserName != null)
+                        if (planet.UserName != null)
                         {
-                            generatedUserName = generatedUserName + item.UserName;
+                            generatedUserName = generatedUserName + planet.UserName;
                         }
 
-                        if (item.MccLevel != 0)
+                        if (planet.MccLevel != 0)
                         {
-                            _labelUserLevel.text = item.MccLevel.ToString();
+                            _labelUserLevel.text = planet.MccLevel.ToString();
                         }
                         else { _labelUserLevel.text = "0"; }
 
                         // The avatar is set from this bookmark's stored avatar (none resets it),
                         // so nothing from a previous use of the row stays.
                         _nWidgetSocialAvatar.SetTexture(_model.userAvatar, 50, 50, false);
-                        _nWidgetSocialAvatar.SetRank(item.UserPower);
+                        _nWidgetSocialAvatar.SetRank(planet.UserPower);
                         _labelUserName.text = generatedUserName;
                     }
                 }

@@ -101,9 +101,9 @@ namespace UI.NWidgets.V2 {
             var rewards = _model.Quest.Reward;    
 
             for (int i = 0; i < rewards.Count; i++) {
-                var obj = Instantiate(_itemPref, _itemsTable.transform);
-                obj.Setup(new LeagueQuestRewardInfo(rewards[i]));
-                _itemsList.Add(obj);
+                var rewardItem = Instantiate(_itemPref, _itemsTable.transform);
+                rewardItem.Setup(new LeagueQuestRewardInfo(rewards[i]));
+                _itemsList.Add(rewardItem);
             }
             
             // Lays out the new items at once.

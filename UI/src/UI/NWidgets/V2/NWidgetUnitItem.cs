@@ -70,11 +70,11 @@ namespace UI.NWidgets.V2
         /// <summary>
         /// Инициализация кнопки для работы с конкретным типом юнита
         /// </summary>
-        public void Init([NotNull] UnitSharedData usd)
+        public void Init([NotNull] UnitSharedData unitSharedData)
         {
             // Init only stores the data and redraws; it does not subscribe, so later data changes
             // are not drawn until Activate.
-            _unitSharedData = usd;
+            _unitSharedData = unitSharedData;
             UpdateWidget();
         }
 

@@ -20,8 +20,8 @@ namespace UI.NWidgets.V2 {
         [SerializeField] private UISprite[] _numberSprites = new UISprite[4];
 
         public void Setup(Color color) {
-            foreach (var sp in _numberSprites) {
-                sp.color = color;
+            foreach (var sprite in _numberSprites) {
+                sprite.color = color;
             }
         }
 
@@ -122,17 +122,17 @@ namespace UI.NWidgets.V2 {
             _tableWrapper.RefreshWithTable();
         }
 
-        private void Set(int index, RomanNumeral numeral, UISprite[] _sprites, bool[] isSpriteActive) {
+        private void Set(int index, RomanNumeral numeral, UISprite[] sprites, bool[] isSpriteActive) {
             isSpriteActive[index] = true;
             switch (numeral) {
                 case RomanNumeral.I:
-                    _sprites[index].spriteName = "common_numeric_I_D";
+                    sprites[index].spriteName = "common_numeric_I_D";
                     break;
                 case RomanNumeral.V:
-                    _sprites[index].spriteName = "common_numeric_V_D";
+                    sprites[index].spriteName = "common_numeric_V_D";
                     break;
                 case RomanNumeral.X:
-                    _sprites[index].spriteName = "common_numeric_X_D";
+                    sprites[index].spriteName = "common_numeric_X_D";
                     break;
                 default:
                     throw new System.ArgumentOutOfRangeException(nameof(numeral), numeral, null);
