@@ -150,20 +150,20 @@ namespace UI.NSubScreens
                 return;
             }
 
-            var gc = GameClient.Instance;
-            if (gc == null || 
-                gc.Commander == null ||
-                gc.User == null)
+            var gameClient = GameClient.Instance;
+            if (gameClient == null || 
+                gameClient.Commander == null ||
+                gameClient.User == null)
             {
                     return;
             }
 
             // The local user and stored preference change only in the callback, after the
             // commander accepts the URL.
-            gc.Commander.SetAvatarUrl(url, ava=>
+            gameClient.Commander.SetAvatarUrl(url, avatarUrl=>
             {
-                gc.User.AvatarUrl = ava;
-                PlayerPrefs.SetString("avatarUrl", ava);
+                gameClient.User.AvatarUrl = avatarUrl;
+                PlayerPrefs.SetString("avatarUrl", avatarUrl);
                 PlayerPrefs.Save();
             });
         }

@@ -71,7 +71,7 @@ namespace UI.NSubScreens.ChangeNameSubScreen
         private float _scale = 1f;
         private float _progressTime = 0;
         private float _errorTime = 0;
-        private bool _isVaidating;
+        private bool _isValidating;
         private bool _isChecking = false;
         private bool _canSave = true;
         public override ScreenType ScreenType
@@ -218,7 +218,7 @@ namespace UI.NSubScreens.ChangeNameSubScreen
             {
                 // Guards against sending a second validation while one is pending; UpdateState
                 // clears the flag on each state change.
-                if (!_isVaidating)
+                if (!_isValidating)
                 {
                     ValidateName();
                 }
@@ -269,7 +269,7 @@ namespace UI.NSubScreens.ChangeNameSubScreen
         {
             // Toggled on entry; it is false here because Check is only entered from Idle through
             // UpdateState.
-            _isVaidating = !_isVaidating;
+            _isValidating = !_isValidating;
             string name = _inputName.value.Trim();
             if (!UserValidator.ValidName(name))
             {
@@ -325,7 +325,7 @@ namespace UI.NSubScreens.ChangeNameSubScreen
             if (result == NicknameChangeResult.Success)
             {
                 CurrentState = FingerprintState.Hold;
-                _isVaidating = false;
+                _isValidating = false;
             }
             else
             {
@@ -386,7 +386,7 @@ namespace UI.NSubScreens.ChangeNameSubScreen
                 ? _internalCircleSpeed
                 : _internalCircleSpeed * 3;
             _smallCircle.SetActive(CurrentState == FingerprintState.Idle);
-            _isVaidating = false;
+            _isValidating = false;
         }
 
         private IEnumerator CloseAfterDelay()

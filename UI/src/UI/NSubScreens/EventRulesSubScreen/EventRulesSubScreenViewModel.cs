@@ -61,12 +61,12 @@ namespace UI.NSubScreens.EventRulesSubScreen
                 }
                 else
                 {
-                    var center = rule.RightParams != null ?
+                    var right = rule.RightParams != null ?
                     NLocaleSystem.GetString(rule.Right, rule.RightParams)
                     :
                     NLocaleSystem.GetString(rule.Right);
 
-                    ItemsData.Add(_dataPool.Get().Setup(i, left, center));
+                    ItemsData.Add(_dataPool.Get().Setup(i, left, right));
                 }
             }
         }
@@ -76,10 +76,10 @@ namespace UI.NSubScreens.EventRulesSubScreen
             // The format is underscore-separated: the second part names a ScreenType and, for
             // Building, the third part is passed on. For example "function_Building_X" opens the
             // buildings screen with "X".
-            string[] completeFunctionString = functionString.Split('_');
+            string[] functionParts = functionString.Split('_');
             // Enum.Parse throws if the name is not a ScreenType, and a string with no underscore
             // throws on the index.
-            ScreenType screenType = (ScreenType)Enum.Parse(typeof(ScreenType), completeFunctionString[1]);
+            ScreenType screenType = (ScreenType)Enum.Parse(typeof(ScreenType), functionParts[1]);
 
             // Without UI animation this screen is closed before the target opens; with animation
             // it stays in the stack.
@@ -110,7 +110,7 @@ namespace UI.NSubScreens.EventRulesSubScreen
                     if (GameSceneManager.CurrentGameModeType != GameModeType.GlobalMap) Core.MainApplication.Instance.GetScene<GameSceneManager>().ActivateGlobalMapMode();
                     break;
                 case ScreenType.Building:
-                    ShowUIScreen.ShowBaseBuildingsScreen(completeFunctionString[2]);
+                    ShowUIScreen.ShowBaseBuildingsScreen(functionParts[2]);
                     break;
                 default:
                     QUATELORSystem.Instance.ShowScreen(screenType);

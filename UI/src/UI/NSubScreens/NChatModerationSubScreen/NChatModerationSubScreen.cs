@@ -118,13 +118,13 @@ namespace UI.NSubScreens.NChatModerationSubScreen
 
 		private void OnConfirmButtonClick()
 		{
-			int result;
+			int hours;
 			// Any integer is accepted, including zero and negative numbers. Only text that does
 			// not parse shows the error dialog.
-			bool flag = int.TryParse(HoursInput.value, out result);
+			bool flag = int.TryParse(HoursInput.value, out hours);
 			if (flag)
 			{
-				BanUser(result);
+				BanUser(hours);
 				return;
 			}
 			MainApplication.Instance.DialogManager.Show(QUATELORDialogType.Message, new MessageDialogParameters(NLocaleSystem.GetString("MessageDialog_ChatModeration_ParseError_Title"), NLocaleSystem.GetString("MessageDialog_ChatModeration_ParseError_Message"), NLocaleSystem.GetString("common_okbtn")), null, null);

@@ -107,23 +107,23 @@ namespace UI.NSubScreens.NCorporationPowerSelectionSubScreen
 
         private void OnInputValueChanged()
         {
-            int val;
+            int power;
             // Text that does not parse, such as an empty or overflowing number, leaves the
             // previous value and toggle unchanged.
-            if (!Int32.TryParse(PowerInput.value, out val)) { return; }
+            if (!Int32.TryParse(PowerInput.value, out power)) { return; }
 
             // если сменилось начение с кода игнорируем
-            if (_valuePower == val) { return; }
+            if (_valuePower == power) { return; }
 
             // Thresholds: 1000000 and above selects the third preset, 10000 and above the second,
             // anything lower (negative values too) the first; 25000, for example, selects the
             // second.
-            if (val >= 1000000)
+            if (power >= 1000000)
             {
                 _toggleViaInput = true;
                 ThirdPowerToggle.value = true;
             }
-            else if (val >= 10000)
+            else if (power >= 10000)
             {
                 _toggleViaInput = true;
                 SecondPowerToggle.value = true;
@@ -135,7 +135,7 @@ namespace UI.NSubScreens.NCorporationPowerSelectionSubScreen
             }
             // Stored after the toggle switch, so the duplicate check above ignores the same value
             // arriving again.
-            _valuePower = val;
+            _valuePower = power;
             // Cleared here as well, in case the toggle was already on and its handler never
             // consumed the flag.
             _toggleViaInput = false;

@@ -67,11 +67,11 @@ namespace UI.NSubScreens.NCorporationRegionSelectionSubScreen
             }
         }
 
-        private void Select(bool acivate)
+        private void Select(bool selected)
         {
             // Sets the checkbox and fires its change handlers.
-            _checkBox.Set(acivate, true);
-            _isSelected = acivate;
+            _checkBox.Set(selected, true);
+            _isSelected = selected;
             RefreshBackgroundColor();
         }
 

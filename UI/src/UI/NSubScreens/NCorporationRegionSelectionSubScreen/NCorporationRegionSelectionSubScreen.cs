@@ -37,17 +37,17 @@ namespace UI.NSubScreens.NCorporationRegionSelectionSubScreen
             // list widget unset up.
             RegionItems = new ExtendedList<NCorporationRegionListItemData>();
             var regions = Enum.GetValues(typeof(Regions));
-            var CorporationRegions = parameters as NCorporationRegionSelectionSubScreenParameters;
-            if (CorporationRegions == null)
+            var screenParameters = parameters as NCorporationRegionSelectionSubScreenParameters;
+            if (screenParameters == null)
             {
                 return;
             }
-            _selectedRegion = CorporationRegions.PreviouslySelectedRegions;
+            _selectedRegion = screenParameters.PreviouslySelectedRegions;
             foreach (Regions region in regions)
             {
                 // One row per value of Regions; only the one equal to PreviouslySelectedRegions
                 // starts selected.
-                RegionItems.Add(new NCorporationRegionListItemData(region, OnItemSelected, region == CorporationRegions.PreviouslySelectedRegions));
+                RegionItems.Add(new NCorporationRegionListItemData(region, OnItemSelected, region == screenParameters.PreviouslySelectedRegions));
             }
             _regionsList.Setup(RegionItems);
         }

@@ -52,14 +52,14 @@ namespace UI.NSubScreens.NShareLinkSubScreen
             {
                 return false;
             }
-            string linkMesageString = LinkMessage.ToString();
+            string linkMessageText = LinkMessage.ToString();
             if (isGroup)
             {
-                Messenger.Transport.PostToGroup(linkMesageString, id);
+                Messenger.Transport.PostToGroup(linkMessageText, id);
             }
             else
             {
-                Messenger.Transport.PostToContact(linkMesageString, id, new Callback<MessagePostConfirmation>(result =>
+                Messenger.Transport.PostToContact(linkMessageText, id, new Callback<MessagePostConfirmation>(result =>
                 {
                     if (!result.Succeed)
                     {

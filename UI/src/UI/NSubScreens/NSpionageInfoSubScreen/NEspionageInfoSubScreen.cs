@@ -172,10 +172,10 @@ namespace UI.NSubScreens.NSpionageInfoSubScreen
         {
             // Reports are matched on defender id and then on the opponent's report entity id; the
             // newest by creation time wins, or null if none.
-            var espionageReports = GameClient.Instance.ReportStore.Reports.OfType<EspionageReport>().Where(z => z.GetDefenderInfo().Id == entity.Id);
+            var espionageReports = GameClient.Instance.ReportStore.Reports.OfType<EspionageReport>().Where(report => report.GetDefenderInfo().Id == entity.Id);
             var foundReport = espionageReports
-                .Where(z => z.OpponentParticipant.ReportEntityId == entity.ReportEntityId)
-                .OrderByDescending(z => z.TimeCreatedUTC)
+                .Where(report => report.OpponentParticipant.ReportEntityId == entity.ReportEntityId)
+                .OrderByDescending(report => report.TimeCreatedUTC)
                 .FirstOrDefault();
             return foundReport;
         }

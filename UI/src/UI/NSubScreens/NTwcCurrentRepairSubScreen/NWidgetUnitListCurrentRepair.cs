@@ -24,8 +24,8 @@ namespace UI.NSubScreens.NTwcCurrentRepairSubScreen
         {
             while (_unitItems.Count < units.Count)
             {
-                var goTable = NGUITools.AddChild(_tableGameObject, _unitItemPrefab);
-                _unitItems.Add(goTable.AddComponent<NWidgetUnitSimpleItem>());
+                var itemObject = NGUITools.AddChild(_tableGameObject, _unitItemPrefab);
+                _unitItems.Add(itemObject.AddComponent<NWidgetUnitSimpleItem>());
             }
 
             for (int i = 0; i < _unitItems.Count; i++)

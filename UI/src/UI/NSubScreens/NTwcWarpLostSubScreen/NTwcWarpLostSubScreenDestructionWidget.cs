@@ -116,13 +116,13 @@ namespace UI.NSubScreens.NTwcWarpLostSubScreen
 
                 var time = Time.time;
 
-                var cc = currentDisappearIndex + 1;
+                var firstRemainingIndex = currentDisappearIndex + 1;
 
-                // Each remaining stack moves down to spot i minus cc; e.g. after stack 0 vanishes,
+                // Each remaining stack moves down to spot i minus firstRemainingIndex; e.g. after stack 0 vanishes,
                 // stack 2 goes to spot 1.
-                for (int i = cc; i < _cachedAmountOfStacks; i++)
+                for (int i = firstRemainingIndex; i < _cachedAmountOfStacks; i++)
                 {
-                    var targetIndex = i - cc;
+                    var targetIndex = i - firstRemainingIndex;
                     _targets[i].StepToNewPosition(_targetSpots[targetIndex], time);
                     // Captures a copy of the index so every tween closure keeps its own value
                     // rather than the loop's final one.

@@ -33,7 +33,7 @@ namespace UI.NSubScreens.NUnitInfoSubScreen
         /// Number of extra layout passes left; the value 2 gives three passes, counting down
         /// through 2, 1 and 0.
         /// </summary>
-        private int _workaroundApplied = 2;
+        private int _layoutPassCountdown = 2;
 
         protected override void OnActivated(bool instantly)
         {
@@ -84,18 +84,18 @@ namespace UI.NSubScreens.NUnitInfoSubScreen
         {
             // For the first frames after enabling, the tables are laid out again, because one pass
             // may run before the widget sizes are final.
-            if (_workaroundApplied < 0)
+            if (_layoutPassCountdown < 0)
                 return;
             _paramsTableWrapperLeft.RefreshWithTable();
             _paramsTableWrapperRight.RefreshWithTable();
             _paramsTable.RefreshWithTable();
-            _workaroundApplied--;
+            _layoutPassCountdown--;
         }
 
         private void OnEnable()
         {
             // Every enable starts the extra layout passes again.
-            _workaroundApplied = 2;
+            _layoutPassCountdown = 2;
         }
     }
 }

@@ -50,10 +50,10 @@ namespace UI.NSubScreens.NUnitInfoSubScreen
 
             _vulnerableAgainstList.StartTransaction();
             _vulnerableAgainstList.Clear();
-            var against = GameParams.Instance.GetRapidFiresAgainst(unitParams.Id);
-            if (against != null && against.Count > 0)
+            var rapidFiresAgainst = GameParams.Instance.GetRapidFiresAgainst(unitParams.Id);
+            if (rapidFiresAgainst != null && rapidFiresAgainst.Count > 0)
             {
-                _vulnerableAgainstList.AddRange(against);
+                _vulnerableAgainstList.AddRange(rapidFiresAgainst);
             }
 
             _vulnerableAgainstList.CommitTransaction();
