@@ -91,9 +91,9 @@ namespace UI.NStandalones
             {
                 Core.Hardware.MainPerformance.PerformanceStatus? performanceStatus = GlobalMapEnvironment.PreviousStatus;
                 FpsResult = StringFps + MainApplication.Instance.Performance.CurrentValue.ToString( StringFormatF2 );
-                // Game mode type 0 shows the base average FPS and any other value the map average;
+                // The Base game mode shows the base average FPS and any other mode the map average;
                 // only the map branch appends the performance status.
-                FpsLabel.text = FpsResult + "/~" + ( (int) Game.GameSceneManager.CurrentGameModeType == 0 ? main.Performance.AverFpsAtBase.ToString( StringFormatF2 ) : main.Performance.AverFpsAtMap.ToString( StringFormatF2 ) + ( performanceStatus == null ? string.Empty : "/" + performanceStatus.Value ) );
+                FpsLabel.text = FpsResult + "/~" + ( Game.GameSceneManager.CurrentGameModeType == Game.Common.Modes.GameModeType.Base ? main.Performance.AverFpsAtBase.ToString( StringFormatF2 ) : main.Performance.AverFpsAtMap.ToString( StringFormatF2 ) + ( performanceStatus == null ? string.Empty : "/" + performanceStatus.Value ) );
             }
 
             long now = System.Diagnostics.Stopwatch.GetTimestamp();

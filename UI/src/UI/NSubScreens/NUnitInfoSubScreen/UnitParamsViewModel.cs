@@ -135,7 +135,7 @@ namespace UI.NSubScreens.NUnitInfoSubScreen
         /// </summary>
         private float ConvertBoostValueToDelta(decimal boostValue)
         {
-            var result = (float)((boostValue - 0) * 100);
+            var result = (float)((boostValue - DefaultBoostValue) * 100);
             return result;
         }
 
