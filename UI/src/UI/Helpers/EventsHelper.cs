@@ -137,9 +137,7 @@ namespace UI.Helpers
             // Falls back to the default goal string when no type-specific key exists.
             string key = string.Format("events_type_{0}_milestonegoal", type.ToString().ToLower());
             bool hasKey = NLocaleSystem.HasString(key);
-            string goal = hasKey ? NLocaleSystem.GetString(key) : NLocaleSystem.GetString("events_type_default_milestonegoal");
-
-            return goal;
+            return hasKey ? NLocaleSystem.GetString(key) : NLocaleSystem.GetString("events_type_default_milestonegoal");
         }
 
         #endregion

@@ -138,8 +138,7 @@ namespace UI.Helpers
 		public static int GetReportIndex(Report report)
 		{
 			// Gives -1 when the report is not in the store.
-			var index = GameClient.Instance.ReportStore.Reports.IndexOf(report);
-			return index;
+			return GameClient.Instance.ReportStore.Reports.IndexOf(report);
 		}
 
 		public static void ResizeByContent(UIWidget widget, int offset = 0)

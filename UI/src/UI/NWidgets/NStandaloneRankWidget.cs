@@ -67,8 +67,7 @@ namespace UI.NWidgets
                 band.MinValue < score && band.MaxValue > score).Rangs;
 
             // Ranked entries use the frame icon, the rest the plain power icon at _rankSpriteSize.
-            var spriteName = hasRank ? CommonUIHelpers.GetIconPowerFrame(_userScoreRang) : CommonUIHelpers.GetIconPower(_userScoreRang, _rankSpriteSize);
-            _rankSprite.spriteName = spriteName;
+            _rankSprite.spriteName = hasRank ? CommonUIHelpers.GetIconPowerFrame(_userScoreRang) : CommonUIHelpers.GetIconPower(_userScoreRang, _rankSpriteSize);
 
             // The colour code name is built as "TextRank" plus the band name; Enum.Parse throws if
             // that enum member does not exist.

@@ -181,8 +181,7 @@ namespace UI.NStandalones.TooltipContainerContent
                 return string.Empty;
 
             var remainingTime = GetRemainingTime();
-            var format = TimeFormatHelper.ApplyFormatTime(remainingTime, NFormatHelperEnums.ValueFormatTime.Process);
-            return format;
+            return TimeFormatHelper.ApplyFormatTime(remainingTime, NFormatHelperEnums.ValueFormatTime.Process);
         }
 
         private System.TimeSpan GetRemainingTime()

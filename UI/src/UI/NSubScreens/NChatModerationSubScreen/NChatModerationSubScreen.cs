@@ -121,8 +121,7 @@ namespace UI.NSubScreens.NChatModerationSubScreen
 			int hours;
 			// Any integer is accepted, including zero and negative numbers. Only text that does
 			// not parse shows the error dialog.
-			bool flag = int.TryParse(HoursInput.value, out hours);
-			if (flag)
+			if (int.TryParse(HoursInput.value, out hours))
 			{
 				BanUser(hours);
 				return;

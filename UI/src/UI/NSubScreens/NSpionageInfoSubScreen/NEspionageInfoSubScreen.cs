@@ -164,8 +164,7 @@ namespace UI.NSubScreens.NSpionageInfoSubScreen
             SA.Shared.Logic.Storable.UserLogic.Resources requiredResources = GetSpyCost();
             UserPlanet userPlanet = GameClient.Instance.User.Planets.Planet;
 
-            var haveResources = !userPlanet.Resources.IsLess(requiredResources, true);
-            return haveResources;
+            return !userPlanet.Resources.IsLess(requiredResources, true);
         }
 
         private EspionageReport FindLastReport(GalaxyEntity entity)

@@ -135,8 +135,7 @@ namespace UI.NSubScreens.NUnitInfoSubScreen
         /// </summary>
         private float ConvertBoostValueToDelta(decimal boostValue)
         {
-            var result = (float)((boostValue - DefaultBoostValue) * 100);
-            return result;
+            return (float)((boostValue - DefaultBoostValue) * 100);
         }
 
 

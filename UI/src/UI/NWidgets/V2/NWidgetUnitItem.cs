@@ -40,7 +40,7 @@ namespace UI.NWidgets.V2
         /// </summary>
         public string UnitId => _unitSharedData.Unit == null ? string.Empty : _unitSharedData.Unit.Id;
 
-        public UnitSharedData SharedData => _unitSharedData ?? _unitSharedData;
+        public UnitSharedData SharedData => _unitSharedData;
 
         /// <summary>
         /// The context component is fetched on first use and cached, so calls made before Awake
