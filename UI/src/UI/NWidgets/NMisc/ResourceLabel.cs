@@ -50,19 +50,19 @@ namespace UI.NWidgets.NMisc
 		private void SetIcon(ResourceLabel.ResourceType type)
 		{
 			if (icon_blue != null)
-				CommonUIHelpers.SetActive(icon_blue, type == ResourceType.Blue ? true : false);
+				CommonUIHelpers.SetActive(icon_blue, type == ResourceType.Blue);
 
 			if (icon_gray != null)
-				CommonUIHelpers.SetActive(icon_gray, type == ResourceType.Gray ? true : false);
+				CommonUIHelpers.SetActive(icon_gray, type == ResourceType.Gray);
 
 			if (icon_green != null)
-				CommonUIHelpers.SetActive(icon_green, type == ResourceType.Green ? true : false);
+				CommonUIHelpers.SetActive(icon_green, type == ResourceType.Green);
 
 			if (icon_yellow != null)
-				CommonUIHelpers.SetActive(icon_yellow, type == ResourceType.Yellow ? true : false);
+				CommonUIHelpers.SetActive(icon_yellow, type == ResourceType.Yellow);
 
 			if (icon_time != null)
-				CommonUIHelpers.SetActive(icon_time, type == ResourceType.Time ? true : false);
+				CommonUIHelpers.SetActive(icon_time, type == ResourceType.Time);
 		}
 	}
 }

@@ -125,9 +125,7 @@ namespace UI.NWidgets.V2
         private uint GetInstantCost()
         {
             // The cost depends on remaining seconds and the process type's name.
-            var cost = TimelinesModule.CalculateSpeedUpCost((float)RemainingTime.TotalSeconds, ViewParams.ProcessType.ToString());
-
-            return cost;
+            return TimelinesModule.CalculateSpeedUpCost((float)RemainingTime.TotalSeconds, ViewParams.ProcessType.ToString());
         }
 
         #endregion
