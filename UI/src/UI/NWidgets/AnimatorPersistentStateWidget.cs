@@ -69,8 +69,8 @@ namespace UI.NWidgets
 
         private void OnEnable()
         {
-            foreach (KeyValuePair<string, bool> key in _boolParams)
-                Animator.SetBool(key.Key, key.Value);
+            foreach (KeyValuePair<string, bool> boolParam in _boolParams)
+                Animator.SetBool(boolParam.Key, boolParam.Value);
 
             foreach (string key in _triggerParams)
                 Animator.SetTrigger(key);

@@ -27,7 +27,7 @@ namespace UI.NWidgets
             
             // Bounds are exclusive: a score exactly equal to a band's MinValue or MaxValue matches
             // no band, and FirstOrDefault then yields null.
-            var scoreBand = ClientGameParams.Instance.UserScoreRangsList.FirstOrDefault(z =>z.MinValue < score && z.MaxValue > score);
+            var scoreBand = ClientGameParams.Instance.UserScoreRangsList.FirstOrDefault(band =>band.MinValue < score && band.MaxValue > score);
             if (scoreBand == null)
             {
                 return;
