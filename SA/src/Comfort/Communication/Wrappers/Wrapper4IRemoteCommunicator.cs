@@ -76,7 +76,7 @@ namespace Comfort.Communication.Wrappers
 
         /// <summary>
         /// Rejects a count that is negative or larger than the number of bytes left, before the
-        /// ids is allocated. For example, with 10 bytes left a count of 11 throws. This check is
+        /// array is allocated. For example, with 10 bytes left a count of 11 throws. This check is
         /// only possible when the stream can seek.
         /// </summary>
         private static int ReadCount(BinaryReader reader)
