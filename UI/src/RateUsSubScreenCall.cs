@@ -69,7 +69,7 @@ public class RateUsSubScreenCall : MonoBehaviour
     {
         // "declined" is written by the view's close button. Any other value, or a missing key,
         // counts as not declined.
-        _rateUsSubScreenDeclined = PlayerPrefs.GetString("RateUsScreen", string.Empty) == "declined" ? true : false;
+        _rateUsSubScreenDeclined = PlayerPrefs.GetString("RateUsScreen", string.Empty) == "declined";
 
         // Если окно было отклонено, то попытаться получить данные о времени отклонения
         if (_rateUsSubScreenDeclined)
@@ -132,7 +132,7 @@ public class RateUsSubScreenCall : MonoBehaviour
 
     private void RateUsSubScreenDeclineEventHandler()
     {
-        _rateUsSubScreenDeclined = PlayerPrefs.GetString("RateUsScreen", string.Empty) == "declined" ? true : false;
+        _rateUsSubScreenDeclined = PlayerPrefs.GetString("RateUsScreen", string.Empty) == "declined";
 
         if (_rateUsSubScreenDeclined)
             DateTime.TryParse(PlayerPrefs.GetString("RateUsScreenDeclineTime"), out _declineTime);
