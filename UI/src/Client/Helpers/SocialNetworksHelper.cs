@@ -19,11 +19,10 @@ namespace Client.Helpers
         private const string RANDOM_URL = @"http://placeimg.com/{1}/{2}/any/{0}.png";
 
         /// <summary>
-        /// Despite the name, this returns the primary network, or null. It is non-null only when
-        /// that network is Facebook, the Facebook-login feature is available, and the network is
-        /// both inited and logged in.
+        /// The primary network, or null. It is non-null only when that network is Facebook, the
+        /// Facebook-login feature is available, and the network is both inited and logged in.
         /// </summary>
-        public static ISocialNetwork IsFacebookLoggedIn
+        public static ISocialNetwork LoggedInFacebookNetwork
         {
             get
             {

@@ -26,23 +26,21 @@ namespace Login.Tasks
 			}
 
 			controller.WrappersUpdateBehaviour.Init(controller);
-			// Despite its name, this holds the chunk coordinate of the home planet, not a planet
-			// id.
-			var centerPlanetId = GameClient.Instance.Map.GetChunkCoordByPlanetId(GameClient.Instance.User.HomePlanetId);
+			var centerChunkCoord = GameClient.Instance.Map.GetChunkCoordByPlanetId(GameClient.Instance.User.HomePlanetId);
 			// The home chunk and its eight neighbours, a 3x3 block; for centre (5,5) that covers X
 			// 4..6 and Y 4..6. Casts to short wrap at the coordinate range limits.
 			var chunksForLoad =
 				new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId[]
 				{
-					centerPlanetId,
-					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = centerPlanetId.X, Y = (short) (centerPlanetId.Y - 1)},
-					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = centerPlanetId.X, Y = (short) (centerPlanetId.Y + 1)},
-					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = (short) (centerPlanetId.X - 1), Y = (short) (centerPlanetId.Y + 1)},
-					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = (short) (centerPlanetId.X - 1), Y = (short) (centerPlanetId.Y - 1)},
-					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = (short) (centerPlanetId.X + 1), Y = (short) (centerPlanetId.Y - 1)},
-					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = (short) (centerPlanetId.X + 1), Y = (short) (centerPlanetId.Y + 1)},
-					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = (short) (centerPlanetId.X - 1), Y = centerPlanetId.Y},
-					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = (short) (centerPlanetId.X + 1), Y = centerPlanetId.Y}
+					centerChunkCoord,
+					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = centerChunkCoord.X, Y = (short) (centerChunkCoord.Y - 1)},
+					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = centerChunkCoord.X, Y = (short) (centerChunkCoord.Y + 1)},
+					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = (short) (centerChunkCoord.X - 1), Y = (short) (centerChunkCoord.Y + 1)},
+					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = (short) (centerChunkCoord.X - 1), Y = (short) (centerChunkCoord.Y - 1)},
+					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = (short) (centerChunkCoord.X + 1), Y = (short) (centerChunkCoord.Y - 1)},
+					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = (short) (centerChunkCoord.X + 1), Y = (short) (centerChunkCoord.Y + 1)},
+					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = (short) (centerChunkCoord.X - 1), Y = centerChunkCoord.Y},
+					new SA.Shared.Logic.Modules.World.GalaxyLogic.PlanetId() {X = (short) (centerChunkCoord.X + 1), Y = centerChunkCoord.Y}
 				};
 			foreach (var mapChunkId in chunksForLoad)
 			{

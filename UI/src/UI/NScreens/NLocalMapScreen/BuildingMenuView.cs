@@ -193,26 +193,26 @@ namespace UI.NScreens.NLocalMapScreen
 				ViewModel.BuildingBoosted,
 				ViewModel.CanStartConstruction,
 				Core.MainApplication.Instance.MainVersioning.CheckIfAvailable(ViewModel.Specialization));
-			// Despite its name this is true while construction is running; upgrade is offered only
-			// when nothing is in progress, finish and speed-up only while something is.
-			bool constructionProcessIsNull = ViewModel.IsConstructionInProgress;
+			// Upgrade is offered only when nothing is in progress, finish and speed-up only while
+			// something is.
+			bool isConstructionInProgress = ViewModel.IsConstructionInProgress;
 
 			// First button
-			_buttonUpgrade.gameObject.SetActive(!constructionProcessIsNull && !ViewModel.IsBuildingMaxLevel);
+			_buttonUpgrade.gameObject.SetActive(!isConstructionInProgress && !ViewModel.IsBuildingMaxLevel);
 
 			// Second button
 			bool isFinishFree = ViewModel.InstantCost == 0;
 			// Zero instant cost shows the free-finish button and its radial decor instead of the
 			// paid finish and speed-up buttons; the two sets are never shown together.
-			_buttonFreeFinish.gameObject.SetActive(constructionProcessIsNull && isFinishFree);
+			_buttonFreeFinish.gameObject.SetActive(isConstructionInProgress && isFinishFree);
 			_decorRadialButtonFinishFree.SetActive(_buttonFreeFinish.gameObject.activeSelf);
-			_buttonFinish.gameObject.SetActive(constructionProcessIsNull && !isFinishFree);
+			_buttonFinish.gameObject.SetActive(isConstructionInProgress && !isFinishFree);
 			// The cost label is only refreshed for a paid finish, so it may keep a stale number
 			// while hidden.
 			if (!isFinishFree) _finishCost.text = ViewModel.InstantCost.ToString();
 
 			// Third button
-			_buttonSpeedup.gameObject.SetActive(constructionProcessIsNull && !isFinishFree);
+			_buttonSpeedup.gameObject.SetActive(isConstructionInProgress && !isFinishFree);
 
 			// Title
 			_buttonUpgradeLabel.text = ViewModel.BuildingExists ? QUATELOR.Localization.NLocaleSystem.GetString("hudmenu_upgrade") : QUATELOR.Localization.NLocaleSystem.GetString("hudmenu_build");

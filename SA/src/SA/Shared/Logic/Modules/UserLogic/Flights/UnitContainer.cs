@@ -180,22 +180,20 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 				return ErrorCode.None;
 			}
 
-			int sign;
+			int delta;
 			switch(operation)
 			{
 			case UnitMoveOperation.Add:
-				// Despite the name, this holds the signed delta (the count), not plus or minus
-				// one.
-				sign = unit.Count;
+				delta = unit.Count;
 				break;
 			case UnitMoveOperation.Remove:
-				sign = -unit.Count;
+				delta = -unit.Count;
 				break;
 			default:
 				throw new ArgumentOutOfRangeException("operation", operation, null);
 			}
 
-			var result = ModifyUnitAmountFinal(unit.Params, sign, validateOnly);
+			var result = ModifyUnitAmountFinal(unit.Params, delta, validateOnly);
 
 			if(result.Failure)
 			{
