@@ -129,7 +129,7 @@ namespace Comfort.Dispatching
                     if (channel != null)
                         channel.CloseWhenAllSent();
                 });
-                ((IConnection)session.Context.Connection).ClosedEvent += args => Forget(session);
+                session.Context.Connection.ClosedEvent += args => Forget(session);
                 lock (_owner._sessions)
                     _owner._sessions[connectionId] = session;
 

@@ -109,7 +109,7 @@ namespace SA.Common.Misc
             }
 
             var range = (ulong)((long)max - min);
-            return (int)(min + (long)(((ulong)NextUInt() * range) >> 32));
+            return (int)(min + (long)((NextUInt() * range) >> 32));
         }
 
         public long NextLong()

@@ -126,7 +126,7 @@ namespace SA.Shared.Logic.Utilities
         {
             // The release strategy is chosen once here so Release needs no limit check per call
             // when unbounded.
-            _release = limit >= 0 ? (Action<T>)ReleaseInternalWithLimit : ReleaseInternal;
+            _release = limit >= 0 ? ReleaseInternalWithLimit : ReleaseInternal;
             _limit = limit;
         }
 

@@ -14,7 +14,7 @@ namespace SA.Shared.Logic.Modules.UserLogic
         public static double FleetPowerToScore(long fleetPower)
         {
             return Math.Round(
-                (double)fleetPower / (double)GameParams.Instance.FirepowerFromPriceCoeff * GameParams.Instance.GlobalPowerFactor);
+                fleetPower / (double)GameParams.Instance.FirepowerFromPriceCoeff * GameParams.Instance.GlobalPowerFactor);
         }
 
         /// <summary>

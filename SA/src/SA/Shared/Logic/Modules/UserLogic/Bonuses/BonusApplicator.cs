@@ -339,7 +339,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Bonuses
             try
             {
                 result = isBonus
-                    ? (long)((decimal)value * (bonus + 1))
+                    ? (long)(value * (bonus + 1))
                     : value;
             }
             catch (OverflowException ex)

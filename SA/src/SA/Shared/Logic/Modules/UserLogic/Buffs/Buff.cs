@@ -139,7 +139,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Buffs
             var info = new NormalBuffInfo
             {
                 Id = Params.Id,
-                NotificationTimelineId = _notificationTimeline.IsInited ? (int?) _notificationTimeline.Id.TimelineId : null,
+                NotificationTimelineId = _notificationTimeline.IsInited ? _notificationTimeline.Id.TimelineId : null,
             };
             this.SetTimelineEntityInfo(info);
             return info;

@@ -373,7 +373,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 
 			// Power is damage plus HP divided by KHp, scaled by FleetPowerFactor and then cut to a
 			// long. Example: damage 10, HP 200, KHp 20 and factor 1 give 30.
-			var power = (long) (((decimal) dmg + hp / GameParams.Instance.KHp) * GameParams.Instance.FleetPowerFactor);
+			var power = (long) ((dmg + hp / GameParams.Instance.KHp) * GameParams.Instance.FleetPowerFactor);
 
 			if (dmg < 0 || hp < 0)
 			{

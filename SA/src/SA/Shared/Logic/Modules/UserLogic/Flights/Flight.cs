@@ -149,7 +149,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 			var tlState = TimelineState;
 			// Yields a timeline only while the flight is in exactly the requested stage; otherwise
 			// null, even if another stage has one.
-			return (tlState.Timeline.HasValue && tlState.Status == status) ? tlState.Timeline : (Timeline<UserTimelineId>?) null;
+			return (tlState.Timeline.HasValue && tlState.Status == status) ? tlState.Timeline : null;
 			}
 
 		/// <summary>
@@ -162,7 +162,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 		/// A null behaviour casts 0 to FlightStatusType, which AllowedBehaviorTransitions treats as
 		/// None.
 		/// </summary>
-		public FlightStatusType Status => (FlightStatusType) (_flightBehavior?.Status ?? 0);
+		public FlightStatusType Status => _flightBehavior?.Status ?? 0;
 		public FlightActionResult ActionResult { get; internal set; }
 
 		public event Action Done;

@@ -34,7 +34,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
             var distance = (float) CalculateDistance(fromTarget, toTarget);
             // Plain time ignores units and bonuses: distance divided by 5000, floored at
             // FlightMinTimeS. Example: distance 100000 gives 20 s unless the minimum is higher.
-            var time = Math.Max((float) GameParams.Instance.FlightMinTimeS, distance / PlainFlight.ProbeSpeed);
+            var time = Math.Max(GameParams.Instance.FlightMinTimeS, distance / PlainFlight.ProbeSpeed);
             return time;
         }
 
@@ -72,7 +72,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
             // Speed factor is clamped to MinSpeedFactor..1 before dividing, so a lower factor
             // lengthens the flight. Example: time 100 s at factor 0.5 gives 200 s.
             var flightTime = time / CorrectSpeedFactor(speedFactor);
-            var result = Math.Max((decimal) GameParams.Instance.FlightMinTimeS, flightTime);
+            var result = Math.Max(GameParams.Instance.FlightMinTimeS, flightTime);
             return result;
         }
 

@@ -292,7 +292,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 			
 			IFlightTarget target = targetEntity.IsNpc ? 
 				new NpcTarget(targetEntity.Id, ((NpcStation)targetEntity).NpcId) : 
-				(IFlightTarget) new PlayerTarget(targetEntity.Id, targetEntity.UserId);
+				new PlayerTarget(targetEntity.Id, targetEntity.UserId);
 			return target;
 		}
 

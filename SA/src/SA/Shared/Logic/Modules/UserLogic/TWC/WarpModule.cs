@@ -190,7 +190,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.TWC
 		{
 			WarpSlotHistoryEvent lastEvent = HistoryEvents.LastOrDefault();
 
-			return null != lastEvent ? lastEvent.ConflictingFlightId : (int?)null;
+			return null != lastEvent ? lastEvent.ConflictingFlightId : null;
 		}
 
 		/// <summary>
