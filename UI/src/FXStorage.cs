@@ -29,7 +29,7 @@ public class FXStorage
         // The load is run as a coroutine; the callback fires only after the pool has finished its
         // Get for this type.
         ICoroutineProcessorPausable processor = Core.MainApplication.Instance.CoroutineManager.StartCoroutine(this, WaitRequestComplete(pool, type, requestCallback), null);
-        _waitProcessors.Add((ICoroutineProcessor)processor);
+        _waitProcessors.Add(processor);
     }
 
     public void Release()

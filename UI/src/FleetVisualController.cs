@@ -248,7 +248,7 @@ public class FleetVisualController : MonoBehaviour
 
 		// Tile size in atlas UV space; with GridResolution 4 each tile spans 0.25, so uv must be
 		// the tile's lower-left corner.
-		float uvTileSize = 1f / (float)atlas.GridResolution;
+		float uvTileSize = 1f / atlas.GridResolution;
 
 		// set uv to a tile in the texture atlas
 		Vector2[] uvs = new Vector2[4]

@@ -47,7 +47,7 @@ public class LanguageChatSelectionSettings : MonoBehaviour
 
 	private void CreateButton(ChatRegion region)
 	{
-		GameObject button = Instantiate(_buttonGO) as GameObject;
+		GameObject button = Instantiate(_buttonGO);
 		button.AddComponent<UICenterOnClick>();
 		button.transform.parent = _tableButtons.transform;
 		button.name = $"{_regionCount}_{region.ChannelGroupID}";

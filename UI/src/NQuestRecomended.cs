@@ -65,7 +65,7 @@ public class NQuestRecomended : MonoBehaviour
         _labelDescription.text = QuestHelper.GetQuestGoal(_model.Quest);
 
         _progressBar.SetValueTo(_model.Quest.Progress.AmountCompleted + "/" + _model.Quest.Progress.AmountTotal,
-                                (float)(_model.Quest.Progress.AmountCompleted / _model.Quest.Progress.AmountTotal));
+                                _model.Quest.Progress.AmountCompleted / _model.Quest.Progress.AmountTotal);
 
         // Old reward items are destroyed before new ones are made, so repeated refreshes do not
         // pile up children under the table.

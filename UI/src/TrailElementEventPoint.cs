@@ -228,7 +228,7 @@ public class TrailElementEventPoint : MonoBehaviour, IWidgetPoolable
 		_lineTrail.positionCount = _lineSegments + 1;
 		for (int i = 0; i <= _lineSegments; i++)
 		{
-			float ratio = (float)i / (float)_lineSegments;
+			float ratio = (float)i / _lineSegments;
 			var point = CubicBezierPoint(ratio, start, _startMid, _endMid, end);
 			_lineTrail.SetPosition(i, point);
 		}

@@ -102,8 +102,8 @@ namespace Client.Base
                 25f);
             
             _netClient = new ComfortNetClient(settings,
-                (INetClientQueue) mainApplication.Queue,
-                this, (MonoBehaviour) WrappersUpdateBehaviour);
+                mainApplication.Queue,
+                this, WrappersUpdateBehaviour);
             _netClient.StatusChanged += StatusChanged;
             
             // DotNetty's internal logging is routed to Unity's logger. This must be set before the

@@ -451,7 +451,7 @@ namespace Client.Helpers
 		private static void ShowChestLockedDialogue(CustomChestItem chest, ChestLockState chestLockState)
 		{
 			MessageDialogParameters dialogParameters;
-			var item = ((CustomItem) chest).GetItemParams();
+			var item = chest.GetItemParams();
 			var chestType = GetChestType(chest);
 
 			if (chestLockState == ChestLockState.LockedNoItem)

@@ -84,7 +84,7 @@ namespace Client.Utilities
 							return;
 						}
 
-						defenderInfo = entity.IsNpc ? (ParticipantInfo)new NpcParticipantInfo(entity as NpcStation) : new UserParticipantInfo(entity);
+						defenderInfo = entity.IsNpc ? new NpcParticipantInfo(entity as NpcStation) : new UserParticipantInfo(entity);
 
 						action(new[] { attackerInfo, defenderInfo });
 					});
@@ -95,7 +95,7 @@ namespace Client.Utilities
 				var target = GameClient.Instance.User.Galaxy.GetEntity(flight.TargetPlanetId);
 				if (target != null)
 				{
-					defenderInfo = target.IsNpc ? (ParticipantInfo)new NpcParticipantInfo(target as NpcStation) : new UserParticipantInfo(target);
+					defenderInfo = target.IsNpc ? new NpcParticipantInfo(target as NpcStation) : new UserParticipantInfo(target);
 				}
 
 				action(new[] { attackerInfo, defenderInfo });
@@ -131,7 +131,7 @@ namespace Client.Utilities
 					return;
 				}
 
-				defenderInfo = entity.IsNpc ? (ParticipantInfo)new NpcParticipantInfo(entity as NpcStation) : new UserParticipantInfo(entity);
+				defenderInfo = entity.IsNpc ? new NpcParticipantInfo(entity as NpcStation) : new UserParticipantInfo(entity);
 				action(new[] { attackerInfo, defenderInfo });
 			});
 			return;

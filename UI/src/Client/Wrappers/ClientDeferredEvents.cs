@@ -48,11 +48,11 @@ namespace Client.Wrappers
         private void OnBuildingUpgradedEvent(User user, UserPlanet userPlanet, Construction construction)
         {
             var currentScreen = QUATELORSystem.Instance.CurrentScreen;
-            if (currentScreen != null && (ScreenType)currentScreen.ScreenType == ScreenType.Base)
+            if (currentScreen != null && currentScreen.ScreenType == ScreenType.Base)
             {
                 ShowDelayForBuilding(user.PassedTutorial, construction.Params.Id);
             }
-            else if (currentScreen != null && (ScreenType)currentScreen.ScreenType == ScreenType.Cheats)
+            else if (currentScreen != null && currentScreen.ScreenType == ScreenType.Cheats)
             {
             }
             else
@@ -131,7 +131,7 @@ namespace Client.Wrappers
             {
                 return;
             }
-            if ((ScreenType)screen.ScreenType == ScreenType.Base)
+            if (screen.ScreenType == ScreenType.Base)
             {
                 // When server events were replayed, the locally held id is left untouched and is
                 // shown on a later visit to the local map instead.

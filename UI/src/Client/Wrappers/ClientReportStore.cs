@@ -124,7 +124,7 @@ namespace Client.Wrappers
         public DateTime? GetSeenTime(Report report)
         {
             DateTime time;
-            return report != null && _seenTimes.TryGetValue(report.Id, out time) ? time : (DateTime?)null;
+            return report != null && _seenTimes.TryGetValue(report.Id, out time) ? time : null;
         }
 
         public void MarkAsSeen(Report report)

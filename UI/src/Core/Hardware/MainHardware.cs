@@ -260,7 +260,7 @@ namespace Core.Hardware
 
 								if (level != -1 && scale != -1)
 								{
-									retval = ((float) level / (float) scale) * 100.0f;
+									retval = ((float) level / scale) * 100.0f;
 								}
 							}
 						}

@@ -574,7 +574,7 @@ namespace Core.Statistics
 				action.OfferTimeLeftSec = (uint)left;
 			// The count of the user's promos is truncated to a byte, so counts above 255 wrap.
 			action.OfferConcurrent = (byte)GameClient.Instance.User.PromoModule.Count;
-			action.OfferProfit = (long)promo.Profit;
+			action.OfferProfit = promo.Profit;
 		}
 	}
 }

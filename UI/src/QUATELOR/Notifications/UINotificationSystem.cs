@@ -32,7 +32,7 @@ namespace QUATELOR.Notifications
 
             _notificationsPrefabs.ToList().ForEach(content =>
             {
-                var obj = (GameObject)Instantiate(content);
+                var obj = Instantiate(content);
                 obj.transform.parent = _contentContainer.transform;
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;

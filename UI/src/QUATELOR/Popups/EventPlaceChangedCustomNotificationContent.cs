@@ -108,7 +108,7 @@ namespace QUATELOR.Popups
             {
                 // The cast assumes the corporation info is a BasicCorporationInfo; any other type
                 // throws here.
-                _widgetUserAvatar.Setup(((BasicCorporationInfo)ViewModel.User.Corporations.CorporationInfo).Flag);
+                _widgetUserAvatar.Setup(ViewModel.User.Corporations.CorporationInfo.Flag);
             }
             else
             {

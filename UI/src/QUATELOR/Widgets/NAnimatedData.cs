@@ -206,12 +206,12 @@ namespace QUATELOR.Widgets
 
         public static string TimeFormatLong(long value)
         {
-            return UI.Helpers.CommonUIHelpers.TimeToString((float) value, NFormatHelperEnums.ValueFormatTime.Default);
+            return UI.Helpers.CommonUIHelpers.TimeToString(value, NFormatHelperEnums.ValueFormatTime.Default);
         }
 
         public static string TimeProcessFormatLong(long value)
         {
-            return TimeFormatHelper.ApplyFormatTime((float) value, NFormatHelperEnums.ValueFormatTime.Process);
+            return TimeFormatHelper.ApplyFormatTime(value, NFormatHelperEnums.ValueFormatTime.Process);
         }
 
         public static string DefaultFormat(long value)

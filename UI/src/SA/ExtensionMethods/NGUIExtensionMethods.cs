@@ -48,7 +48,7 @@ namespace SA.ExtensionMethods
                 return;
             }
 
-            var aspectRatio = (float)sprite.width / (float)sprite.height;
+            var aspectRatio = (float)sprite.width / sprite.height;
             s.height = height;
             s.width = Mathf.RoundToInt(height * aspectRatio);
         }
@@ -72,14 +72,14 @@ namespace SA.ExtensionMethods
 
             if (sprite.width > sprite.height)
             {
-                aspectRatio = (float)sprite.height / (float)sprite.width;
+                aspectRatio = (float)sprite.height / sprite.width;
 
                 s.width = maxSize;
                 s.height = Mathf.RoundToInt(maxSize * aspectRatio);
             }
             else
             {
-                aspectRatio = (float)sprite.width / (float)sprite.height;
+                aspectRatio = (float)sprite.width / sprite.height;
 
                 s.height = maxSize;
                 s.width = Mathf.RoundToInt(maxSize * aspectRatio);

@@ -323,7 +323,7 @@ namespace UI.Helpers
 			OnShowSpeedUp.NullCheckInvoke();
 			// The cast requires the process to be keyed by a user timeline id; any other process
 			// type throws an InvalidCastException here.
-			var target = new ItemTarget {Id = entityParams.Id, TargetType = entityParams.Class, TimelineId = ((ITimelineProcess<UserTimelineId>) timelineProcess).TimelineId};
+			var target = new ItemTarget {Id = entityParams.Id, TargetType = entityParams.Class, TimelineId = timelineProcess.TimelineId};
 			var data = new NSpeedupContextUseScreenParameters(timelineProcess, title, IconsHelper.GetDefaultEntitySpriteName(entityParams), target, speedUpSuf, effectTarget);
 
 			QUATELORSystem.Instance.ShowScreen(ScreenType.SpeedupContext, data);

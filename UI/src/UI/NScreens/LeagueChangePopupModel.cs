@@ -61,7 +61,7 @@ namespace UI.NScreens
             }
 
             // A PreviousLeagueId of 0 or below means there was no previous league.
-            PrevLevel = report.PreviousLeagueId > 0 ? (LeagueLevel)report.PreviousLeagueId : (LeagueLevel?)null;
+            PrevLevel = report.PreviousLeagueId > 0 ? (LeagueLevel)report.PreviousLeagueId : null;
             NewLevel = (LeagueLevel)report.NewLeagueId;
 
             ParseChests();

@@ -95,7 +95,7 @@ namespace UI.NScreens
             // Folds immediately when the fleet is gone, so the row never stays open with nothing
             // to list.
             if (!ViewModel.HasFleet) _visualController.FoldInstant();
-            _entityInfo.Setup((GalaxyEntity)ViewParams.Slot.User.Planet);
+            _entityInfo.Setup(ViewParams.Slot.User.Planet);
             _arrowMark.gameObject.SetActive(ViewModel.HasFleet);
             _fleetPowerObject.gameObject.SetActive(ViewModel.HasFleet);
             _avatar.SetTexture(ViewParams.Slot.User.AvatarUrl);

@@ -167,7 +167,7 @@ namespace UI.NScreens
                 // Stores the rating minus the first-step stars, cast through byte. If the
                 // submitted total is lower than RateUsStars1, the value wraps, for example 2 - 3
                 // becomes 255.
-                _windowAction.RateUsStars2 = (uint)(byte)(rating - _windowAction.RateUsStars1);
+                _windowAction.RateUsStars2 = (byte)(rating - _windowAction.RateUsStars1);
                 Invoke("SwitchStateFinal", 0.5f);
             }
         }
@@ -205,7 +205,7 @@ namespace UI.NScreens
                 trailItem.Type = ItemParams.ItemType.Premium;
                 trailItem.Quantity = 250f;
                 QUATELOR.QUATELORSystem.Instance.TrailEffectSystem.Play(trailItem, _buttonGoToStore.transform, 3, false);
-                _windowAction.RateUsStars1 = (uint)(byte)rating;
+                _windowAction.RateUsStars1 = (byte)rating;
                 widgets[0].Show(250, new ValueChangeNotificationWidgetParams(), ValueFormatDouble.DefaultWithSign);
                 // Calls "SwitchState" by name. Invoke needs an exact method name on this
                 // component.

@@ -73,7 +73,7 @@ namespace UI.NScreens
             SetName(BuyItemId);
 
             _visualController.SetupBuyItem();
-            _buyButton.SetCost((uint)cost);
+            _buyButton.SetCost(cost);
         }
 
         public void SetSelection(bool selected)

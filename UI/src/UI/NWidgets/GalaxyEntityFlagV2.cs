@@ -14,12 +14,12 @@ namespace UI.NWidgets
 
         public void Setup(GalaxyEntityViewInfo entityInfo, bool blueEmptyFlag)
         {
-            Setup(entityInfo, blueEmptyFlag ? BlueEmptyUser : (System.Action<bool, CorporationFlag, GalaxyEntityFlagParams>)null);
+            Setup(entityInfo, blueEmptyFlag ? BlueEmptyUser : null);
         }
 
         public void SetupUser(bool inCorporation, CorporationFlag flag, bool blueEmptyFlag)
         {
-            SetupUser(inCorporation, flag, blueEmptyFlag ? BlueEmptyUser : (System.Action<bool, CorporationFlag, GalaxyEntityFlagParams>)null);
+            SetupUser(inCorporation, flag, blueEmptyFlag ? BlueEmptyUser : null);
         }
 
         private static void BlueEmptyUser(bool inCorporation, CorporationFlag flag, GalaxyEntityFlagParams flagParams)

@@ -30,7 +30,7 @@ namespace Client.Wrappers.UserState
                 var user = GameClient.Instance.User;
                 // ToList gives a new list, so adding fake flights never changes the user's flight
                 // collection.
-                var currentFlights = user.Flights.Flights.ToList() as List<IFlight>;
+                var currentFlights = user.Flights.Flights.ToList();
 
                 if (_fakeFlights.Count > 0)
                 {

@@ -47,7 +47,7 @@ namespace Core.Utilities.Other
             DailyEventPlaceChangedNotice notice = null;
             // The id fills the first three Guid fields and the rest are zero, so each id yields a
             // distinct, repeatable identifier.
-            Guid newguid = new Guid((int)id, id, id, 0, 0, 0, 0, 0, 0, 0, 0);
+            Guid newguid = new Guid(id, id, id, 0, 0, 0, 0, 0, 0, 0, 0);
             switch (id)
             {
                 // Cases differ mainly in league, whether a next participant exists, and how many

@@ -69,7 +69,7 @@ namespace Game.Common.Visual
                 GetComponent<MeshRenderer>().material = _matInstance;
 
                 // Uses _MainTex when set, otherwise falls back to _DiffTex.
-                _atlas = (Texture)_matInstance.mainTexture;
+                _atlas = _matInstance.mainTexture;
                 if (_atlas != null)
                 {
                     _atlasTexProperty = "_MainTex";

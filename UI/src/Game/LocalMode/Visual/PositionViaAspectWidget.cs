@@ -24,7 +24,7 @@ namespace Game.LocalMode.Visual
         [ContextMenu("SetPositionAccrodingToAspect")]
         private void SetPositionAccrodingToAspect()
         {
-            float screenAspect = (float) Screen.width / (float) Screen.height;
+            float screenAspect = (float) Screen.width / Screen.height;
             float realAspect = screenAspect;
             // Sorts the presets by how close their aspect is to the screen aspect, nearest first.
             var orderedAspects = _positionViaAspectProperties.OrderBy(q => Mathf.Abs(q.Aspect - realAspect));

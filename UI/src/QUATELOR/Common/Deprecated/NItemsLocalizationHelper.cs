@@ -32,7 +32,7 @@ namespace QUATELOR.Common.Deprecated
         {
             return NLocaleSystem.GetString(ItemInfoKey + item.Id)
                 .Replace("{quantity}", GetItemQuantityString(item))
-                .Replace("{duration}", CommonUIHelpers.TimeToString((float)item.BuffDuration, NFormatHelperEnums.ValueFormatTime.Default));
+                .Replace("{duration}", CommonUIHelpers.TimeToString(item.BuffDuration, NFormatHelperEnums.ValueFormatTime.Default));
         }
 
         /// <summary>

@@ -246,8 +246,8 @@ namespace QUATELOR.Common.NMasking {
 
 			// Scale is the mask's share of the target, corrected by target to screen width.
 			// Example: a 1024-wide target, a 256-wide mask and a 1024-wide screen give 0.25.
-			Vector2 scale = new Vector2(1.0f / ((float)tmpRenderTexture.width / (float)maskItem.Mask.width), 1.0f / ((float)tmpRenderTexture.height / (float)maskItem.Mask.height));
-			TextureScaleShader.mainTextureScale = scale * (((float)tmpRenderTexture.width) / (float)RenderingScreen.width);
+			Vector2 scale = new Vector2(1.0f / ((float)tmpRenderTexture.width / maskItem.Mask.width), 1.0f / ((float)tmpRenderTexture.height / maskItem.Mask.height));
+			TextureScaleShader.mainTextureScale = scale * (((float)tmpRenderTexture.width) / RenderingScreen.width);
 			Graphics.Blit(tmpRenderTexture, newRT, TextureScaleShader, 0);
 
 			// ReadPixels copies from whichever render texture is active, so newRT must be set

@@ -59,7 +59,7 @@ namespace QUATELOR.Widgets.Grids
 			int gridWidth = (int)cellWidth * itemsOnLine;
 
 			// NOTE: рассчёт высоты грида 
-			int rows = Mathf.CeilToInt((float)count / (float)itemsOnLine);
+			int rows = Mathf.CeilToInt((float)count / itemsOnLine);
 			// The height is the offsets plus rows times cell height, e.g. 20+20+3*50 gives 190.
 			int gridHeight = topOffset + botOffset + ((int)cellHeight * rows);
 

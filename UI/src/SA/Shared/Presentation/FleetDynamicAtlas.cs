@@ -77,7 +77,7 @@ namespace SA.Shared.Presentation
             get
             {
                 // Fraction of the camera image one tile covers, e.g. 256 / 512 gives 0.5.
-                return (float)TileResolution / (float)_cameraResolution;
+                return (float)TileResolution / _cameraResolution;
             }
         }
         public Material GetMaterial()

@@ -53,7 +53,7 @@ namespace UI.NScreens.EventsScreen
             PointsAcquired = EventModelSource.IsCurrent ? EventModelSource.RankingInfo.Points : 0;
 
             // Only the first league's milestones are used; First throws if there are none.
-            var milestones = ((IEnumerable<EventLeagueMilestones>) EventModelSource.Params.Milestones).First().Milestones;
+            var milestones = EventModelSource.Params.Milestones.First().Milestones;
 
             ActualMilestone = null;
             MilestoneIndex = 0;

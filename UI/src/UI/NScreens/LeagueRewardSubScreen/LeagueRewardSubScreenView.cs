@@ -46,7 +46,7 @@ namespace UI.NScreens.LeagueRewardSubScreen
             // The chest counts as opened when it can no longer be opened.
             bool isOpened = !InventoryHelper.CanOpenChest(ViewModel.ChestItem);
             // The rank is shown only for corporate league chests.
-            bool isRank = ViewModel.ChestType == InventoryHelper.ChestType.League && (ViewModel.ChestItem as CustomChestItem).IsCorporate;
+            bool isRank = ViewModel.ChestType == InventoryHelper.ChestType.League && ViewModel.ChestItem.IsCorporate;
             int displayRank = 0;
             if (isRank)
             {

@@ -27,7 +27,7 @@ namespace UI.NScreens.LeagueRewardSubScreen
             LeagueLevel = InventoryHelper.GetLeague(ChestItem);
             LeagueType = ChestItem.IsCorporate ? LeagueType.Corporate : LeagueType.Regular;
             // The chest is cast to CustomItem to read its item parameters.
-            ChestParams = ((CustomItem)ChestItem).GetItemParams();
+            ChestParams = ChestItem.GetItemParams();
             ChestType = InventoryHelper.GetChestType(ChestItem);
         }
     }

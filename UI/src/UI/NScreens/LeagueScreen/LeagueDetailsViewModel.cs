@@ -31,7 +31,7 @@ namespace UI.NScreens.LeagueScreen
         /// Null when the viewer has no entity of the current type.
         /// </summary>
         public LeagueEntity CurrentEntity => (CurrentLeagueType == LeagueType.Players)
-            ? (LeagueEntity) MyLeagueUser
+            ? MyLeagueUser
             : MyLeagueCorp;
         
         public LeagueParam CurrentLeague => (CurrentLeagueType == LeagueType.Players)

@@ -56,7 +56,7 @@ namespace UI.NScreens.LeagueScreen
             get
             {
                 var isChampion = MyLeagueUser != null && MyLeagueUser.LeagueId > 0;
-                return isChampion ? (LeagueLevel?) (LeagueLevel) MyLeagueUser.LeagueId : null;
+                return isChampion ? (LeagueLevel) MyLeagueUser.LeagueId : null;
             }
         }
 
@@ -65,7 +65,7 @@ namespace UI.NScreens.LeagueScreen
             get
             {
                 var isChampion = MyLeagueCorp != null && MyLeagueCorp.LeagueId > 0;
-                return isChampion ? (LeagueLevel?) (LeagueLevel) MyLeagueCorp.LeagueId : null;
+                return isChampion ? (LeagueLevel) MyLeagueCorp.LeagueId : null;
             }
         }
 

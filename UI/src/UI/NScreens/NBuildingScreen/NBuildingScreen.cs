@@ -375,7 +375,7 @@ namespace UI.NScreens.NBuildingScreen
             // is truncated to uint.
             var isFree = GameParams.Instance.SpeedUpParams.CanTimeCostFree(suf.ToString(), totalSeconds);
             var cost = isFree ? 0 : GameParams.Instance.SpeedUpParams.GetTimeCost(suf.ToString(), totalSeconds);
-            return (uint)cost;
+            return cost;
         }
 
         protected override void ScreenShowStarted()

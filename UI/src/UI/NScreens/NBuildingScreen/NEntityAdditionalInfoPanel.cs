@@ -148,7 +148,7 @@ namespace UI.NScreens.NBuildingScreen
             {
                 // For a technology, the level argument is replaced by the player's researched
                 // level. A level of 0 means it has not been researched, so no row is selected.
-                level = GameClient.Instance.User.Technologies.GetTechnologyLevel(((EntityParams)_currentEntity).Id);
+                level = GameClient.Instance.User.Technologies.GetTechnologyLevel(_currentEntity.Id);
                 var userUpgradingTech = level > 0;
                 var levelsInfo = GameParams.Instance.Technologies[entityID];
                 maxParamsCount = GetMaxTechParamsCount(levelsInfo);

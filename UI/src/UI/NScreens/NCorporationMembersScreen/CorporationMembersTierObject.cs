@@ -126,7 +126,7 @@ namespace UI.NScreens.NCorporationMembersScreen
                 {
                     // The row's width is taken from the slot, because pooled rows can come from
                     // slots of different widths.
-                    MemberObject.SetWidth((int) Widget.width);
+                    MemberObject.SetWidth(Widget.width);
                     MemberObject.Activate(ModelData, _interactionAction, _toolTipAction, _parentScrollView);
                 }
             }

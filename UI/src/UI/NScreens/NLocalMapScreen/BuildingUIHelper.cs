@@ -289,7 +289,7 @@ namespace UI.NScreens.NLocalMapScreen
 			bool couldBeFree = GameParams.Instance.SpeedUpParams.CanTimeCostFree(suf.ToString(), totalSeconds);
 			// A duration inside the free window costs 0. Any other value is truncated to uint by
 			// the cast.
-			uint cost = (uint)(couldBeFree ? 0 : GameParams.Instance.SpeedUpParams.GetTimeCost(suf.ToString(), totalSeconds));
+			uint cost = couldBeFree ? 0 : GameParams.Instance.SpeedUpParams.GetTimeCost(suf.ToString(), totalSeconds);
 			return cost;
 		}
 

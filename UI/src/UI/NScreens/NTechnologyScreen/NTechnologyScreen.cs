@@ -300,7 +300,7 @@ namespace UI.NScreens.NTechnologyScreen
         {
             bool done = GameParams.Instance.SpeedUpParams.CanTimeCostFree(suf.ToString(), totalSeconds);
             // Returns 0 when the remaining time qualifies as free under this speed-up kind.
-            return (uint)(done ? 0 : GameParams.Instance.SpeedUpParams.GetTimeCost(suf.ToString(), totalSeconds));
+            return done ? 0 : GameParams.Instance.SpeedUpParams.GetTimeCost(suf.ToString(), totalSeconds);
         }
 
         private void SendInstantCompleteCommand(InstantResearchCmd cmd)

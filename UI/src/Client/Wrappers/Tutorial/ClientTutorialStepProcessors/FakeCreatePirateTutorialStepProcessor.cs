@@ -171,7 +171,7 @@ namespace Client.Wrappers.Tutorial.ClientTutorialStepProcessors
             UserMap.UserMap map = GameClient.Instance.Map;
             SA.Shared.Client.UserGalaxy userGalaxy = GameClient.Instance.UserGalaxy;
             bool isEmpty = userGalaxy.GetEntity(id) == null && map.GetSolarInfo(id) == null;
-            return isEmpty ? (PlanetId?)id : null;
+            return isEmpty ? id : null;
         }
 
         private void RemoveNpcsExceptFake()

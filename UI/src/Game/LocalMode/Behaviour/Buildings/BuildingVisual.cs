@@ -128,7 +128,7 @@ namespace Game.LocalMode.Behaviour.Buildings
         /// </summary>
         public int? GetPersistentLayer()
         {
-            return _persistentLayer < 0 ? (int?)null : _persistentLayer;
+            return _persistentLayer < 0 ? null : _persistentLayer;
         }
 
         public Renderer GetActiveRenderer()

@@ -67,7 +67,7 @@ namespace UI.NScreens.LeagueScreen.Model
         public PublicCorporationInfo CorporationInfo { get; private set; }
         public string CorporationName { get { return CorporationInfo != null ? CorporationInfo.Name : null; } }
         public string CorporationTag { get { return CorporationInfo != null ? GetCorporationTag(CorporationInfo) : null; } }
-        public CorporationFlag? Flag { get { return CorporationInfo == null ? (CorporationFlag?)null : CorporationInfo.Flag; } }
+        public CorporationFlag? Flag { get { return CorporationInfo == null ? null : CorporationInfo.Flag; } }
 
         private void Setup(LeagueEntity source, LeagueEntity currentEntity)
         {

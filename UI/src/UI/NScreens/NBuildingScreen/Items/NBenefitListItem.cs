@@ -308,7 +308,7 @@ namespace UI.NScreens.NBuildingScreen.Items
         {
             // Percentage change relative to prevValue: 120 against 100 gives 20. A prevValue of 0
             // divides by zero, but the caller skips the diff whenever prevValue is default.
-            float result = ((float) currentValue - (float) prevValue) * 100f / prevValue;
+            float result = ((float) currentValue - prevValue) * 100f / prevValue;
             return result;
         }
     }

@@ -37,7 +37,7 @@ namespace UI.NScreens.NMccScreen.Model
                     // A static boost never expires, so MaxValue stands for unlimited time.
                     return _staticBoost != null ? TimeSpan.MaxValue : TimeSpan.Zero;
                 }
-                return CurrentBuff != null ? ((TimelineEntityBase)CurrentBuff).RemainingTime : TimeSpan.Zero;
+                return CurrentBuff != null ? CurrentBuff.RemainingTime : TimeSpan.Zero;
             }
         }
 

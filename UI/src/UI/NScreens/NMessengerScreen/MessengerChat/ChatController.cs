@@ -106,9 +106,9 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
         public void SetupGroupChat(MessengerScreenChatChannelModel channelChatModel) {
             // The world group is checked before the public list, so it stays WorldGroup even if
             // its id is also in PublicGroupIds.
-            MessageDestination = (channelChatModel.Channel as Group).UniqueId == "WORLD_GROUP"
+            MessageDestination = channelChatModel.Channel.UniqueId == "WORLD_GROUP"
                 ? ChatListController.MessageDestination.WorldGroup
-                : (ChatHelper.PublicGroupIds.Contains((channelChatModel.Channel as Group).UniqueId) ? ChatListController.MessageDestination.PublicGroup
+                : (ChatHelper.PublicGroupIds.Contains(channelChatModel.Channel.UniqueId) ? ChatListController.MessageDestination.PublicGroup
                         : ChatListController.MessageDestination.PrivateGroup);
 
             // MessageDestination must be set before Setup, because Setup picks the header from
@@ -147,7 +147,7 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
             var groupChannel = this._model as MessengerScreenChatChannelModel;
             // Only public groups get the settings button; the world group and private chats hide
             // it.
-            this._settingsButton.gameObject.SetActive(groupChannel != null && ChatHelper.PublicGroupIds.Contains(((Group)groupChannel.Channel).UniqueId));
+            this._settingsButton.gameObject.SetActive(groupChannel != null && ChatHelper.PublicGroupIds.Contains(groupChannel.Channel.UniqueId));
             // AddIfNotPresent prevents a duplicate handler when the same controller is set up
             // again for another chat.
             this._settingsButton.onClick.AddIfNotPresent(new EventDelegate.Callback(this.OnSettingsButtonClick));
@@ -380,7 +380,7 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
                         // The profanity filter applies only to world and public groups, and only
                         // when FilterOutgoingMessages is on; private groups and private chats are
                         // sent unfiltered.
-                        if (((Group)contactGroup).UniqueId == "WORLD_GROUP" || ChatHelper.PublicGroupIds.Contains(((Group)contactGroup).UniqueId)) {
+                        if (contactGroup.UniqueId == "WORLD_GROUP" || ChatHelper.PublicGroupIds.Contains(contactGroup.UniqueId)) {
                             processedText = ProfanityFilter.Instance.RemoveBadWords(processedText);
                         }
                     }

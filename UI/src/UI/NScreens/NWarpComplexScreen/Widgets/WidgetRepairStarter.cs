@@ -46,7 +46,7 @@ namespace UI.NScreens.NWarpComplexScreen.Widgets
             }
             else
             {
-                _widgetVolume.AnimateValue((long) value);
+                _widgetVolume.AnimateValue(value);
             }
         }
 

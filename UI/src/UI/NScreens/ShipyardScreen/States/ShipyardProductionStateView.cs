@@ -137,7 +137,7 @@ namespace UI.NScreens.ShipyardScreen.States
 			_substateButton.gameObject.SetActive( true );
 
 			// The cast assumes UnitParams is always an EntityParams; any other type throws here.
-			_unitDetails.Setup(((EntityParams)ViewModel.UnitParams).Id);
+			_unitDetails.Setup(ViewModel.UnitParams.Id);
 
 			// Runs last, so the widgets are already set up before the view model starts raising
 			// its events.
@@ -224,7 +224,7 @@ namespace UI.NScreens.ShipyardScreen.States
 			checked
 			{
 				_slider.ConfigureSlider(0, (int)ViewModel.LimitByQueue, (int) ViewModel.MinBuildLimit,
-					(int) ViewModel.MaxBuildLimit, ( int? )ViewModel.MaxCountWeCanBuy, true );
+					(int) ViewModel.MaxBuildLimit, ViewModel.MaxCountWeCanBuy, true );
 			}
 
 			// Reconfiguring can clamp the slider's current value; the clamped count is pushed back

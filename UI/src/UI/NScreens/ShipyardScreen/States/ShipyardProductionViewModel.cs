@@ -189,7 +189,7 @@ namespace UI.NScreens.ShipyardScreen.States
             
             // Total cost for the chosen count; if any resource, AM included, is short, the
             // resource screen opens instead of building.
-            Resources res = UnitParams.Resources * (double)UnitsToBuild;
+            Resources res = UnitParams.Resources * UnitsToBuild;
             if (Model.UserPlanet.Resources.IsLess(res, true))
             {
                 NResourcesContextUseScreenParameters screenParameters = new NResourcesContextUseScreenParameters(res, TimelineHelper.GetFullUnitTimelineProcessName(UnitParams, UnitsToBuild), IconsHelper.GetDefaultEntitySpriteName(UnitParams), new ItemTarget() { Id = UnitParams.Id, TargetType = EntityParams.EntityType.Unit });
