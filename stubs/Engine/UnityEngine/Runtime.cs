@@ -140,8 +140,8 @@ namespace UnityEngine
                     {
                         var o = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(FilePath));
                         foreach (var p in o.Properties())
-                            s_Values[p.Name] = p.Value.Type == Newtonsoft.Json.Linq.JTokenType.Integer ? (object)(int)p.Value
-                                : p.Value.Type == Newtonsoft.Json.Linq.JTokenType.Float ? (object)(float)p.Value : (string)p.Value;
+                            s_Values[p.Name] = p.Value.Type == Newtonsoft.Json.Linq.JTokenType.Integer ? (int)p.Value
+                                : p.Value.Type == Newtonsoft.Json.Linq.JTokenType.Float ? (float)p.Value : (string)p.Value;
                     }
                 }
                 catch (Exception e) { Debug.LogWarning("PlayerPrefs: " + e.Message); }
