@@ -615,7 +615,7 @@ namespace QUATELOR.Widgets.WrapContent
                     var withinMinMax = realInd >= minIndex && realInd <= maxIndex;
                     var withinVisibleBounds = nextents <= dist && dist <= dextents;
                     var shouldShow = IsWrapUnlimited || (withinMinMax && withinVisibleBounds);
-                    NGUITools.SetActive(t.gameObject, shouldShow, false); // NW-66
+                    NGUITools.SetActive(t.gameObject, shouldShow, false);
                 }
             }
 

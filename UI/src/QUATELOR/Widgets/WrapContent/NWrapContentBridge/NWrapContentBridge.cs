@@ -73,7 +73,7 @@ namespace QUATELOR.Widgets.WrapContent.NWrapContentBridge
         {
             var count = _source.Count;
             // Returns early on an empty source, so the modulo below never divides by zero.
-            if (_source.Count == 0) return; // NW-434 fix: no modulo with 0
+            if (_source.Count == 0) return; // no modulo with 0
             if (_wrapContent.IsWrapUnlimited)
             {
                 // The index is brought into 0..count-1; C# % can give a negative result, hence the
