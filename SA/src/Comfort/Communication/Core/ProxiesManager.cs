@@ -74,10 +74,10 @@ namespace Comfort.Communication.Core
 			if (creator != null)
 			{
 				// 255 is passed as the offset for top-level proxies.
-				var obj = creator(ref id, 255, _pipe);
-				if (obj != null)
+				var proxyObject = creator(ref id, 255, _pipe);
+				if (proxyObject != null)
 				{
-					var proxy = new Proxy(obj);
+					var proxy = new Proxy(proxyObject);
 					// The duplicate check comes after the proxy is created, so a duplicate id
 					// still builds an object first. The existing entry wins.
 					lock (_items)

@@ -122,14 +122,14 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 
         public T GetBuildingBoostValue<T>(BoostTypes boostType)
         {
-            var obj = this.GetBuildingBoostValue(boostType);
+            var boostValue = this.GetBuildingBoostValue(boostType);
 
-            var u = Nullable.GetUnderlyingType(typeof(T));
+            var underlyingType = Nullable.GetUnderlyingType(typeof(T));
             // A null result is allowed only for Nullable<T>; for non-nullable T, including
             // reference types, it throws.
-            if (obj == null)
+            if (boostValue == null)
             {
-                if (u != null)
+                if (underlyingType != null)
                 {
                     return default(T);
                 }
@@ -139,34 +139,34 @@ namespace SA.Shared.Logic.Parameters.GameParameters
                 }
             }
 
-            if (obj is T t)
+            if (boostValue is T t)
             {
                 return t;
             }
 
-            var type = u ?? typeof(T);
+            var type = underlyingType ?? typeof(T);
             // Numbers parsed from JSON may come in as another numeric type, so they are converted
             // here instead of cast.
             if (type == typeof(long))
             {
-                return (T)(object)Convert.ToInt64(obj);
+                return (T)(object)Convert.ToInt64(boostValue);
             }
 
             if (type.IsPrimitive)
             {
                 if (type == typeof(double) || type == typeof(float))
                 {
-                    return (T) Convert.ChangeType(obj, type, CultureInfo.InvariantCulture);
+                    return (T) Convert.ChangeType(boostValue, type, CultureInfo.InvariantCulture);
                 }
 
                 // Other primitives go through Int64 first, so fractions are rounded and values
                 // too large for the target type throw OverflowException; for example 2.6 requested
                 // as int gives 3.
-                var l = Convert.ToInt64(obj);
-                return (T) Convert.ChangeType(l, type, CultureInfo.InvariantCulture);
+                var longValue = Convert.ToInt64(boostValue);
+                return (T) Convert.ChangeType(longValue, type, CultureInfo.InvariantCulture);
             }
 
-            throw new Exception($"Json type missmatch for type: {boostType}. Requested type {type} but the object type is {obj.GetType()}");
+            throw new Exception($"Json type missmatch for type: {boostType}. Requested type {type} but the object type is {boostValue.GetType()}");
         }
         #endregion
     }

@@ -77,11 +77,11 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic
         /// </summary>
         public override string ToString()
         {
-            string res = string.Empty;
-            if (Metal) res += "Resource: Ore\n";
-            if (Polymer) res += "Resource: MetaMaterials\n";
-            if (AM) res += "Resource: AntiMatter\n";
-            return Entities.Aggregate(res, (current, entity) => current + (entity.Id + " " + entity.Level + "\n"));
+            string resourceLines = string.Empty;
+            if (Metal) resourceLines += "Resource: Ore\n";
+            if (Polymer) resourceLines += "Resource: MetaMaterials\n";
+            if (AM) resourceLines += "Resource: AntiMatter\n";
+            return Entities.Aggregate(resourceLines, (current, entity) => current + (entity.Id + " " + entity.Level + "\n"));
         }
     }
 }

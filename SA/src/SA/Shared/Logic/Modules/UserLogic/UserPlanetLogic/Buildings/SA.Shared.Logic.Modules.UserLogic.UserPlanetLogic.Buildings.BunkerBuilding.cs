@@ -249,20 +249,20 @@ namespace SA.Shared.Logic.Modules.UserLogic.UserPlanetLogic.Buildings
             {
                 // Only the unit id is read here; unknown ids fail with the id attached to the
                 // error.
-                var p = GetParams(unit.Id);
+                var unitParams = GetParams(unit.Id);
 
-                if (p == null)
+                if (unitParams == null)
                 {
                     return VoidResult.CreateFailed(ErrorCode.Fleet_UnitNotFound, unit.Id);
                 }
                 
                 //Проверка класса юнити
-                if (p.Category == UnitParams.CategoryType.Defense)
+                if (unitParams.Category == UnitParams.CategoryType.Defense)
                 {
                     return ErrorCode.Bunker_CantSendDefenseUnitToBunker;
                 }
 
-                spaceRequired += p.Units * unit.Count;
+                spaceRequired += unitParams.Units * unit.Count;
             }
 
             // An empty list, or units whose total size is zero, counts as an empty request.
