@@ -140,9 +140,9 @@ namespace QUATELOR.Common
         /// </summary>
         private static bool HasTaggedAncestor(Transform widget, Transform content)
         {
-            for (var t = widget.parent; t != null && t != content; t = t.parent)
+            for (var ancestor = widget.parent; ancestor != null && ancestor != content; ancestor = ancestor.parent)
             {
-                if (t.GetComponent<NTableDepricatedIgnoreTag>() != null)
+                if (ancestor.GetComponent<NTableDepricatedIgnoreTag>() != null)
                 {
                     return true;
                 }

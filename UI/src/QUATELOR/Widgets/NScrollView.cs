@@ -794,12 +794,12 @@ namespace QUATELOR.Widgets
                     DisableSpring();
                     mLastPos = UICamera.lastWorldPosition;
                     mPlane = new Plane(mTrans.rotation*Vector3.back, mLastPos);
-                    var v = panel.clipOffset;
+                    var clipOffset = panel.clipOffset;
                     // Positions are rounded at press so a drag starts from whole units, matching
                     // pixel-rounded widgets.
-                    v.x = Mathf.Round(v.x);
-                    v.y = Mathf.Round(v.y);
-                    panel.clipOffset = v;
+                    clipOffset.x = Mathf.Round(clipOffset.x);
+                    clipOffset.y = Mathf.Round(clipOffset.y);
+                    panel.clipOffset = clipOffset;
                     var lp = mTrans.localPosition;
                     lp.x = Mathf.Round(lp.x);
                     lp.y = Mathf.Round(lp.y);

@@ -88,15 +88,15 @@ namespace QUATELOR.Common.NTextureProcessing
         /// </summary>
         private static float MapToSource(int target, int targetSize, int sourceSize, float lowBorder, float highBorder)
         {
-            float t = target + 0.5f;
-            if (t < lowBorder)
+            float targetCentre = target + 0.5f;
+            if (targetCentre < lowBorder)
             {
-                return t;
+                return targetCentre;
             }
 
-            if (t >= targetSize - highBorder)
+            if (targetCentre >= targetSize - highBorder)
             {
-                return sourceSize - (targetSize - t);
+                return sourceSize - (targetSize - targetCentre);
             }
 
             float targetMiddle = targetSize - lowBorder - highBorder;
@@ -106,7 +106,7 @@ namespace QUATELOR.Common.NTextureProcessing
                 return lowBorder;
             }
 
-            return lowBorder + (t - lowBorder) * sourceMiddle / targetMiddle;
+            return lowBorder + (targetCentre - lowBorder) * sourceMiddle / targetMiddle;
         }
 
         private static void CopyBlock(Texture2D source, Texture2D target, int sx, int sy, int tx, int ty, int w, int h)

@@ -96,10 +96,10 @@ namespace QUATELOR.Widgets.Grids
         {
             var go = GameObjectUtilities.Instantiate(_rowPrototype);
             go.name = name;
-            var tr = go.transform;
-            tr.SetParent(transform);
-            tr.localScale = Vector3.one;
-            var item = tr.GetComponent<NTextDataGridItem>();
+            var rowTransform = go.transform;
+            rowTransform.SetParent(transform);
+            rowTransform.localScale = Vector3.one;
+            var item = rowTransform.GetComponent<NTextDataGridItem>();
             _items.Add(item);
             if (SidesAnchor == null)
             {
@@ -214,14 +214,14 @@ namespace QUATELOR.Widgets.Grids
         {
             var go = GameObjectUtilities.Instantiate(_cellPrototype);
             go.name = name + "_" + index;
-            var tr = go.transform;
-            tr.SetParent(transform);
-            tr.localScale = Vector3.one;
+            var cellTransform = go.transform;
+            cellTransform.SetParent(transform);
+            cellTransform.localScale = Vector3.one;
             var cell = go.GetComponent<UIWidget>();
             _cells[index] = cell;
             // The prototype must contain a UILabel, the first one found, inactive ones included;
             // otherwise indexing throws.
-            var label = tr.GetComponentsInChildren<UILabel>(true)[0];
+            var label = cellTransform.GetComponentsInChildren<UILabel>(true)[0];
             _labels[index] = label;
             SetCell(index, data, anchorLeft, anchorRight, requiresLocalization);
         }

@@ -81,13 +81,13 @@ namespace QUATELOR.Widgets.Tables
 
             for (int i = 0, imax = children.Count; i < imax; ++i)
             {
-                Transform t = children[i];
+                Transform child = children[i];
 
                 // A child tagged "IgnoreChildrenBounds" is measured without its own children, so
                 // nested content cannot enlarge its cell.
-                bool ignoreChildrenBounds = _ignoreChildrenContentsWithTagScriptForPositioning && t.tag == "IgnoreChildrenBounds";
-                var relativeWidgetBounds = QUATELORMathHelper.CalculateRelativeWidgetBounds(t, t, !hideInactive, !ignoreChildrenBounds, _ignoreChildrenContentsWithTagScriptForPositioning, false);
-                var scale = t.localScale;
+                bool ignoreChildrenBounds = _ignoreChildrenContentsWithTagScriptForPositioning && child.tag == "IgnoreChildrenBounds";
+                var relativeWidgetBounds = QUATELORMathHelper.CalculateRelativeWidgetBounds(child, child, !hideInactive, !ignoreChildrenBounds, _ignoreChildrenContentsWithTagScriptForPositioning, false);
+                var scale = child.localScale;
                 // Bounds are scaled by the child's local scale so that a scaled child takes up its
                 // scaled size in the grid.
                 relativeWidgetBounds.min = Vector3.Scale(relativeWidgetBounds.min, scale);
@@ -112,13 +112,13 @@ namespace QUATELOR.Widgets.Tables
 
             for (int i = 0, imax = children.Count; i < imax; ++i)
             {
-                Transform t = children[i];
+                Transform child = children[i];
                 Bounds b = bounds[columnIndex, cellIndex];
 
                 Bounds maxBoundForColumn = boundsForRows[cellIndex];
                 Bounds maxBoundForRow = boundsForColumns[columnIndex];
 
-                Vector3 pos = t.localPosition;
+                Vector3 pos = child.localPosition;
                 pos.x = x + b.extents.x - b.center.x;
                 // Lerp by the pivot offset shifts a smaller cell within its slot: 0 aligns it
                 // left, 1 aligns it right, and 0.5 centres it.
@@ -143,7 +143,7 @@ namespace QUATELOR.Widgets.Tables
                 pos.x = Mathf.RoundToInt(pos.x);
                 pos.y = Mathf.RoundToInt(pos.y);
 
-                t.localPosition = pos;
+                child.localPosition = pos;
 
                 // Advance the column
                 if (++cellIndex >= columns && columns > 0)

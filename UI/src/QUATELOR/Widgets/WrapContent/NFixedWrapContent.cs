@@ -54,8 +54,8 @@ namespace QUATELOR.Widgets.WrapContent {
 
         public void UpdateWrappedContent() {
             for ( int i = 0, imax = mChildren.Count; i < imax; ++i ) {
-                Transform t = mChildren[i];
-                UpdateItem( t, i );
+                Transform child = mChildren[i];
+                UpdateItem( child, i );
             }
         }
 
@@ -91,8 +91,8 @@ namespace QUATELOR.Widgets.WrapContent {
         private void UpdateSize() {
             Widget.UpdateAnchors();
             var offSet = PaddingBot + PaddingTop;
-            var l = Widget.leftAnchor.absolute;
-            var r = Widget.rightAnchor.absolute;
+            var leftAnchorOffset = Widget.leftAnchor.absolute;
+            var rightAnchorOffset = Widget.rightAnchor.absolute;
             Widget.UpdateAnchors();
             // The height is (maxIndex + 1) * itemWithPaddingsSize + PaddingTop + PaddingBot, and
             // the bottom edge sits that far below the local y. With maxIndex 9, rows of 115 and
@@ -102,19 +102,19 @@ namespace QUATELOR.Widgets.WrapContent {
                             0,
                             ( maxIndex + 1 ) * itemWithPaddingsSize + offSet );
 
-            Widget.leftAnchor.absolute = l;
-            Widget.rightAnchor.absolute = r;
+            Widget.leftAnchor.absolute = leftAnchorOffset;
+            Widget.rightAnchor.absolute = rightAnchorOffset;
             Widget.UpdateAnchors();
         }
 
         protected override void ResetChildPositions() {
             for ( int i = 0, imax = mChildren.Count; i < imax; ++i ) {
-                Transform t = mChildren[i];
-                t.localPosition = mHorizontal
+                Transform child = mChildren[i];
+                child.localPosition = mHorizontal
                                       ? new Vector3( i * itemSize - transform.localPosition.y, 0f, 0f )
                                       : new Vector3( 0f, -( i * itemWithPaddingsSize + PaddingItemTop ) + _offsetY - PaddingTop, 0f );
 
-                UpdateItem( t, i );
+                UpdateItem( child, i );
             }
         }
 
@@ -133,9 +133,9 @@ namespace QUATELOR.Widgets.WrapContent {
             var panelWorldCorners = mPanel.worldCorners;
             var widgetWorldCorners = Widget.worldCorners;
             for ( int i = 0; i < 4; ++i ) {
-                Vector3 v = panelWorldCorners[i];
-                v = mTrans.InverseTransformPoint( v );
-                panelWorldCorners[i] = v;
+                Vector3 corner = panelWorldCorners[i];
+                corner = mTrans.InverseTransformPoint( corner );
+                panelWorldCorners[i] = corner;
             }
 
             Vector3 center = Vector3.Lerp( panelWorldCorners[0], panelWorldCorners[2], 0.5f );
@@ -145,15 +145,15 @@ namespace QUATELOR.Widgets.WrapContent {
                 float min = panelWorldCorners[0].x - itemSize;
                 float max = panelWorldCorners[2].x + itemSize;
                 for ( int i = 0, imax = mChildren.Count; i < imax; ++i ) {
-                    Transform t = mChildren[i];
-                    if ( t == null ) {
+                    Transform child = mChildren[i];
+                    if ( child == null ) {
                         Debug.LogWarning( "Null children at index " + i );
                         continue;
                     }
 
-                    float distance = t.localPosition.x - center.x;
+                    float distance = child.localPosition.x - center.x;
                     if ( distance < -childPosition ) {
-                        Vector3 pos = t.localPosition;
+                        Vector3 pos = child.localPosition;
                         pos.x += ext;
                         distance = pos.x - center.x;
                         int realIndex = Mathf.RoundToInt( pos.x / itemSize );
@@ -161,28 +161,28 @@ namespace QUATELOR.Widgets.WrapContent {
                         // minIndex..maxIndex. Otherwise it stays in place, and the scroll view is
                         // told to keep content inside the panel.
                         if ( minIndex <= realIndex && realIndex <= maxIndex ) {
-                            t.localPosition = pos;
-                            UpdateItem( t, i );
+                            child.localPosition = pos;
+                            UpdateItem( child, i );
                         }
                         else {
                             allWithinRange = false;
                         }
                     }
                     else if ( distance > childPosition ) {
-                        Vector3 pos = t.localPosition;
+                        Vector3 pos = child.localPosition;
                         pos.x -= ext;
                         distance = pos.x - center.x;
                         int realIndex = Mathf.RoundToInt( pos.x / itemSize );
                         if ( minIndex <= realIndex && realIndex <= maxIndex ) {
-                            t.localPosition = pos;
-                            UpdateItem( t, i );
+                            child.localPosition = pos;
+                            UpdateItem( child, i );
                         }
                         else {
                             allWithinRange = false;
                         }
                     }
                     else if ( mFirstTime ) {
-                        UpdateItem( t, i );
+                        UpdateItem( child, i );
                     }
 
                     if ( !cullContent ) continue;
@@ -190,9 +190,9 @@ namespace QUATELOR.Widgets.WrapContent {
 
                     // Pressed rows are not shown or hidden here, so a row is never toggled while
                     // it is held.
-                    if ( !UICamera.IsPressed( t.gameObject ) ) {
+                    if ( !UICamera.IsPressed( child.gameObject ) ) {
                         bool vis = ( distance > min ) && ( distance < max );
-                        NGUITools.SetActive( t.gameObject, vis, false );
+                        NGUITools.SetActive( child.gameObject, vis, false );
                     }
                 }
             }
@@ -200,52 +200,52 @@ namespace QUATELOR.Widgets.WrapContent {
                 float min = panelWorldCorners[0].y - itemSize;
                 float max = panelWorldCorners[2].y + itemSize;
                 for ( int i = 0, imax = mChildren.Count; i < imax; ++i ) {
-                    Transform t = mChildren[i];
-                    if ( t == null ) {
+                    Transform child = mChildren[i];
+                    if ( child == null ) {
                         Debug.LogWarning( "Null children at index " + i );
                         continue;
                     }
 
-                    float distance = t.localPosition.y - center.y;
+                    float distance = child.localPosition.y - center.y;
                     if ( distance < -paddedChildPosition ) {
-                        Vector3 pos = t.localPosition;
+                        Vector3 pos = child.localPosition;
                         pos.y += ext;
                         distance = pos.y - center.y;
                         int realIndex = -Mathf.RoundToInt( ( pos.y - _offsetY + PaddingTop + PaddingItemTop ) / itemWithPaddingsSize );
                         if ( minIndex <= realIndex && realIndex <= maxIndex ) {
-                            t.localPosition = pos;
-                            UpdateItem( t, i );
+                            child.localPosition = pos;
+                            UpdateItem( child, i );
                         }
                         else {
                             allWithinRange = false;
                         }
                     }
                     else if ( distance > paddedChildPosition ) {
-                        Vector3 pos = t.localPosition;
+                        Vector3 pos = child.localPosition;
                         pos.y -= ext;
                         distance = pos.y - center.y;
                         int realIndex = -Mathf.RoundToInt( ( pos.y - _offsetY + PaddingTop + PaddingItemTop ) / itemWithPaddingsSize );
                         if ( minIndex <= realIndex && realIndex <= maxIndex ) {
-                            t.localPosition = pos;
-                            UpdateItem( t, i );
+                            child.localPosition = pos;
+                            UpdateItem( child, i );
                         }
                         else {
                             allWithinRange = false;
                         }
                     }
                     else if ( mFirstTime ) {
-                        UpdateItem( t, i );
+                        UpdateItem( child, i );
                     }
 
                     if ( !cullContent ) continue;
                     distance += mPanel.clipOffset.y - mTrans.localPosition.y;
-                    var isPressed = UICamera.IsPressed( t.gameObject );
+                    var isPressed = UICamera.IsPressed( child.gameObject );
                     if ( isPressed ) continue;
                     bool visible = ( distance > min ) && ( distance < max );
                     // Besides the panel range, a row is visible only if its world y lies within
                     // the widget's bottom and top corners.
-                    visible &= t.position.y > widgetWorldCorners[0].y && t.position.y <= widgetWorldCorners[2].y;
-                    NGUITools.SetActive( t.gameObject, visible, false );
+                    visible &= child.position.y > widgetWorldCorners[0].y && child.position.y <= widgetWorldCorners[2].y;
+                    NGUITools.SetActive( child.gameObject, visible, false );
                 }
             }
             // Restricting to the panel is turned on only when some row could not wrap because it

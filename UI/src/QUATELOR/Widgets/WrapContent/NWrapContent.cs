@@ -191,11 +191,11 @@ namespace QUATELOR.Widgets.WrapContent
 
                 var mainApplication = Core.MainApplication.Instance;
                 var isNewResourceSystem = mainApplication != null;
-                var l = isNewResourceSystem ? mainApplication.MainResources : new MainResources();
+                var resources = isNewResourceSystem ? mainApplication.MainResources : new MainResources();
                 
                 if (!isNewResourceSystem)
                 {
-                    l.Init();
+                    resources.Init();
                 }
 
                 // Creating needed number of items and arrange them
@@ -211,7 +211,7 @@ namespace QUATELOR.Widgets.WrapContent
 
                     if (!string.IsNullOrEmpty(WrapItemPrototypePath))
                     {
-                        itemInstance = l.GetAndCreate(WrapItemPrototypePath).Instance;
+                        itemInstance = resources.GetAndCreate(WrapItemPrototypePath).Instance;
                         // Here parent GO has to be updated
                         NGUITools.AddInstanceChild(gameObject, itemInstance);
                     }
@@ -282,8 +282,8 @@ namespace QUATELOR.Widgets.WrapContent
         {
             for (int i = 0, imax = mChildren.Count; i < imax; i++)
             {
-                Transform t = mChildren[i];
-                UpdateItem(t, i);
+                Transform child = mChildren[i];
+                UpdateItem(child, i);
             }
         }
 
@@ -338,26 +338,26 @@ namespace QUATELOR.Widgets.WrapContent
             if (IsHorizontal)
             {
                 var self = Widget.localCorners;
-                var v = new Vector3(realIndex * ItemWithPaddingsSize + PaddingTopOrLeft, 0);
-                var o = new Vector3(ItemWithPaddingsSize, 0);
+                var slotStart = new Vector3(realIndex * ItemWithPaddingsSize + PaddingTopOrLeft, 0);
+                var slotSize = new Vector3(ItemWithPaddingsSize, 0);
 
-                result[1] = self[1] + v; // Top left
-                result[0] = self[0] + v; // Bot left
+                result[1] = self[1] + slotStart; // Top left
+                result[0] = self[0] + slotStart; // Bot left
 
-                result[2] = result[1] + o; // Top right
-                result[3] = result[0] + o; // Bot right
+                result[2] = result[1] + slotSize; // Top right
+                result[3] = result[0] + slotSize; // Bot right
             }
             else
             {
                 var self = Widget.localCorners;
-                var v = new Vector3(0, -(realIndex * ItemWithPaddingsSize + PaddingTopOrLeft));
-                var o = new Vector3(0, -(ItemWithPaddingsSize));
+                var slotStart = new Vector3(0, -(realIndex * ItemWithPaddingsSize + PaddingTopOrLeft));
+                var slotSize = new Vector3(0, -(ItemWithPaddingsSize));
 
-                result[1] = self[1] + v; // Top left
-                result[2] = self[2] + v; // Top right
+                result[1] = self[1] + slotStart; // Top left
+                result[2] = self[2] + slotStart; // Top right
 
-                result[0] = result[1] + o; // Bot left
-                result[3] = result[2] + o; // Bot right
+                result[0] = result[1] + slotSize; // Bot left
+                result[3] = result[2] + slotSize; // Bot right
             }
 
             // Converting to the world space
@@ -512,14 +512,14 @@ namespace QUATELOR.Widgets.WrapContent
         {
             for (int i = 0, imax = mChildren.Count; i < imax; i++)
             {
-                Transform t = mChildren[i];
+                Transform child = mChildren[i];
 
                 if (mHorizontal)
-                    t.localPosition = new Vector3(i * ItemWithPaddingsSize + PaddingItemTopOrLeft + PaddingTopOrLeft, AnchorTopOrLeft, 0);
+                    child.localPosition = new Vector3(i * ItemWithPaddingsSize + PaddingItemTopOrLeft + PaddingTopOrLeft, AnchorTopOrLeft, 0);
                 else
-                    t.localPosition = new Vector3(AnchorTopOrLeft, -(i * ItemWithPaddingsSize + PaddingItemTopOrLeft) - PaddingTopOrLeft, 0);
+                    child.localPosition = new Vector3(AnchorTopOrLeft, -(i * ItemWithPaddingsSize + PaddingItemTopOrLeft) - PaddingTopOrLeft, 0);
 
-                UpdateItem(t, i);
+                UpdateItem(child, i);
             }
         }
 
@@ -551,9 +551,9 @@ namespace QUATELOR.Widgets.WrapContent
 
             for (int i = 0; i < 4; ++i)
             {
-                var v = corners[i];
-                v = MyTransform.InverseTransformPoint(v);
-                corners[i] = v;
+                var corner = corners[i];
+                corner = MyTransform.InverseTransformPoint(corner);
+                corners[i] = corner;
             }
 
             var center = Vector3.Lerp(corners[0], corners[2], 0.5f);
@@ -564,16 +564,16 @@ namespace QUATELOR.Widgets.WrapContent
             //  If they are out of range -- arrange them inside or outside extents
             for (int i = 0, imax = mChildren.Count; i < imax; ++i)
             {
-                Transform t = mChildren[i];
+                Transform child = mChildren[i];
 
-                if (t == null)
+                if (child == null)
                 {
                     Debug.LogWarning($"Null children at index {i}");
                     continue; // MODIFIED: prevents from breaking any further
                 }
 
                 // I guess it's the current pos
-                float dist = t.localPosition[vIndex] - center[vIndex];
+                float dist = child.localPosition[vIndex] - center[vIndex];
 
                 if (mHorizontal)
                 {
@@ -582,14 +582,14 @@ namespace QUATELOR.Widgets.WrapContent
                     if (isForward || IsOutOfExtentsInFront(dist, itemTotalSizeHalf))
                     {
                         //  Calculate an item-from-outside-range position
-                        var pos = CalculateItemPosition(isForward, t, vIndex, itemTotalSizeHalf, itemOneWithTotalSize, center, ref dist);
+                        var pos = CalculateItemPosition(isForward, child, vIndex, itemTotalSizeHalf, itemOneWithTotalSize, center, ref dist);
                         // Same mapping from position to index as GetRealIndex; it must stay in
                         // step with ResetChildPositions.
                         var realInd = Mathf.RoundToInt((pos.x - PaddingTopOrLeft) * _itemWithPaddingsSizeReverse);
-                        MoveAndUpdateItem(t, pos, realInd, i, ref allWithinRange);
+                        MoveAndUpdateItem(child, pos, realInd, i, ref allWithinRange);
                     }
                     else if (mFirstTime)
-                        UpdateItem(t, i);
+                        UpdateItem(child, i);
                 }
                 else
                 {
@@ -598,24 +598,24 @@ namespace QUATELOR.Widgets.WrapContent
                     if (isForward || IsOutOfExtentsInFront(dist, itemTotalSizeHalf))
                     {
                         //  Calculate an item-from-outside-range position
-                        var pos = CalculateItemPosition(isForward, t, vIndex, itemTotalSizeHalf, itemOneWithTotalSize, center, ref dist);
+                        var pos = CalculateItemPosition(isForward, child, vIndex, itemTotalSizeHalf, itemOneWithTotalSize, center, ref dist);
                         var realInd = -Mathf.RoundToInt((pos.y + PaddingTopOrLeft) * _itemWithPaddingsSizeReverse);
-                        MoveAndUpdateItem(t, pos, realInd, i, ref allWithinRange);
+                        MoveAndUpdateItem(child, pos, realInd, i, ref allWithinRange);
                     }
                     else if (mFirstTime)
-                        UpdateItem(t, i);
+                        UpdateItem(child, i);
                 }
 
                 // Items being pressed are never hidden, so a drag or touch that is under way is
                 // not broken.
-                if (cullContent && !UICamera.IsPressed(t.gameObject))
+                if (cullContent && !UICamera.IsPressed(child.gameObject))
                     //  maxIndex implements NCrossScroll-Vertical "max index" JumpTo feature correctly
                 {
-                    int realInd = GetRealIndex(t, i);
+                    int realInd = GetRealIndex(child, i);
                     var withinMinMax = realInd >= minIndex && realInd <= maxIndex;
                     var withinVisibleBounds = nextents <= dist && dist <= dextents;
                     var shouldShow = IsWrapUnlimited || (withinMinMax && withinVisibleBounds);
-                    NGUITools.SetActive(t.gameObject, shouldShow, false);
+                    NGUITools.SetActive(child.gameObject, shouldShow, false);
                 }
             }
 
