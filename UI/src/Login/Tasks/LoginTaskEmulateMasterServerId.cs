@@ -13,8 +13,8 @@ namespace Login.Tasks
 
 			var id = 0;
 
-			var str = PlayerPrefs.GetString("fake_master_id", string.Empty);
-			if (!string.IsNullOrEmpty(str) && !int.TryParse(str, out id))
+			var storedId = PlayerPrefs.GetString("fake_master_id", string.Empty);
+			if (!string.IsNullOrEmpty(storedId) && !int.TryParse(storedId, out id))
 			{
 				id = 0;
 			}

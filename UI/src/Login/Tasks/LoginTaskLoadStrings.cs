@@ -27,8 +27,8 @@ namespace Login.Tasks
 				return;
 			}
 
-			var loc = SharedJson.Deserialize<NStringsCollection>(commonStringsFile.text);
-			NLocaleSystem.SetCommonCollection(loc);
+			var commonStrings = SharedJson.Deserialize<NStringsCollection>(commonStringsFile.text);
+			NLocaleSystem.SetCommonCollection(commonStrings);
 
 			var foulWordsFile = MainResources.GetResourceDirectStatic("EmbeddedSettings/OffensiveWords") as TextAsset;
 			if (foulWordsFile == null)
@@ -60,8 +60,8 @@ namespace Login.Tasks
 			// This file is not null-checked, unlike the two files above.
 			var systemStringsFile = MainResources.GetResourceDirectStatic<TextAsset>(NLocaleSystem.GetSystemLocalizationFilePath());
 			
-			var loc = SharedJson.Deserialize<NStringsCollection>(systemStringsFile.text);
-			NLocaleSystem.SetSystemCollection(loc);
+			var systemStrings = SharedJson.Deserialize<NStringsCollection>(systemStringsFile.text);
+			NLocaleSystem.SetSystemCollection(systemStrings);
 		}
 	}
 }

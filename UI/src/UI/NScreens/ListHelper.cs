@@ -155,16 +155,16 @@ namespace UI.NScreens
 			var cc = panelTrans.InverseTransformPoint(panelPos);
 			// Any axis the view cannot scroll on is zeroed below so the list never drifts
 			// sideways.
-			Vector3 v = cp - cc - offset;
+			Vector3 scrollDelta = cp - cc - offset;
 
 			// Restrict on drag
-			if (!scrollView.canMoveHorizontally) v.x = 0f;
-			if (!scrollView.canMoveVertically) v.y = 0f;
-			v.z = 0f;
+			if (!scrollView.canMoveHorizontally) scrollDelta.x = 0f;
+			if (!scrollView.canMoveVertically) scrollDelta.y = 0f;
+			scrollDelta.z = 0f;
 
 			if (!immediately)
 			{
-				SpringPanel.Begin(scrollView.panel.cachedGameObject, panelTrans.localPosition - v, springStrength);
+				SpringPanel.Begin(scrollView.panel.cachedGameObject, panelTrans.localPosition - scrollDelta, springStrength);
 			}
 			else
 			{
@@ -173,12 +173,12 @@ namespace UI.NScreens
 				if (spr != null) spr.enabled = false;
 
 				// Manually move the scroll view
-				panelTrans.localPosition -= v;
+				panelTrans.localPosition -= scrollDelta;
 				// The clip offset has to move by the opposite amount of the transform so the
 				// clipped content stays lined up on screen.
 				Vector4 co = scrollView.panel.clipOffset;
-				co.x += v.x;
-				co.y += v.y;
+				co.x += scrollDelta.x;
+				co.y += scrollDelta.y;
 				scrollView.panel.clipOffset = co;
 			}
 		}

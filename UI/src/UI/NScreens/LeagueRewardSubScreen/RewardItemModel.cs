@@ -55,9 +55,9 @@ namespace UI.NScreens.LeagueRewardSubScreen
 			MainApplication.Instance.UIPopupSystem.BlockedTypes = PopupNotificationType.None;
 			// If the stored value is "declined" the rating prompt is always published; otherwise
 			// it needs an item with a null Id and a count of at least 75.
-			var str = PlayerPrefs.GetString("RateUsScreen");
+			var rateUsState = PlayerPrefs.GetString("RateUsScreen");
 			
-			if (str != "declined")
+			if (rateUsState != "declined")
 			{
 				if (_itemInfo.Id == null && _itemInfo.Count >= 75 )
 					RateUsSubScreenCallEvent.Publish();

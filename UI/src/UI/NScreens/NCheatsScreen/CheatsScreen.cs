@@ -700,10 +700,10 @@ namespace UI.NScreens.NCheatsScreen
                                                                  : "Activate") + " Planets", null);
                 this.SetCheatTemplateCallback(planetsItem, string.Empty, () =>
                 {
-                    GameObject obj = globalMapMode.ModeController.Objects.PlanetsContainer.gameObject;
+                    GameObject planetsContainer = globalMapMode.ModeController.Objects.PlanetsContainer.gameObject;
                     // Flips the container's visibility, then relabels the row from the resulting
                     // state.
-                    globalMapMode.ModeController.Objects.PlanetsContainer.gameObject.SetActive(!obj.activeSelf);
+                    globalMapMode.ModeController.Objects.PlanetsContainer.gameObject.SetActive(!planetsContainer.activeSelf);
                     planetsItem.title.text = (globalMapMode.ModeController.Objects.PlanetsContainer.gameObject.activeSelf ? "Disable" : "Activate") + " Planets";
                 });
 
@@ -713,8 +713,8 @@ namespace UI.NScreens.NCheatsScreen
 
                 this.SetCheatTemplateCallback(npcItem, string.Empty, () =>
                 {
-                    GameObject obj = globalMapMode.ModeController.Objects.NpcsContainer.gameObject;
-                    globalMapMode.ModeController.Objects.NpcsContainer.gameObject.SetActive(!obj.activeSelf);
+                    GameObject npcsContainer = globalMapMode.ModeController.Objects.NpcsContainer.gameObject;
+                    globalMapMode.ModeController.Objects.NpcsContainer.gameObject.SetActive(!npcsContainer.activeSelf);
                     npcItem.title.text = (globalMapMode.ModeController.Objects.NpcsContainer.gameObject.activeSelf ? "Disable" : "Activate") + " NPCs";
                 });
 
@@ -723,8 +723,8 @@ namespace UI.NScreens.NCheatsScreen
                                                                  : "Activate") + " Solars", null);
                 this.SetCheatTemplateCallback(solarsItem, string.Empty, () =>
                 {
-                    GameObject obj = globalMapMode.ModeController.Objects.SunsContainer.gameObject;
-                    globalMapMode.ModeController.Objects.SunsContainer.gameObject.SetActive(!obj.activeSelf);
+                    GameObject sunsContainer = globalMapMode.ModeController.Objects.SunsContainer.gameObject;
+                    globalMapMode.ModeController.Objects.SunsContainer.gameObject.SetActive(!sunsContainer.activeSelf);
                     solarsItem.title.text = (globalMapMode.ModeController.Objects.SunsContainer.gameObject.activeSelf ? "Disable" : "Activate") + " Solars";
                 });
 

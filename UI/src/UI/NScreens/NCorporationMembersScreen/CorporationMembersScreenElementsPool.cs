@@ -29,7 +29,7 @@ namespace UI.NScreens.NCorporationMembersScreen
         public void FillUp()
         {
             Clear();
-            for (var t = 0; t < PoolSize; t++)
+            for (var i = 0; i < PoolSize; i++)
             {
                 var row = NGUITools.AddChild(ParentGameObject, PrefabObject);
                 var controller = row.GetComponent<IPoolableObject>();

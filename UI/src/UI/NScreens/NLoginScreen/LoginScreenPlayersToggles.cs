@@ -95,37 +95,37 @@ namespace UI.NScreens.NLoginScreen
 
         public bool GetAndKeepPreferMainRealm()
         {
-            var val = TogglePreferMainRealm.value;
-            PlayerPrefs.SetInt(PreferMainRealmOption, val ? 1 : 0);
-            return val;
+            var preferMainRealm = TogglePreferMainRealm.value;
+            PlayerPrefs.SetInt(PreferMainRealmOption, preferMainRealm ? 1 : 0);
+            return preferMainRealm;
         }
 
         public bool GetAndKeepSendNetworks()
         {
-            var val = ToggleSendNetworks.value;
-            PlayerPrefs.SetInt(PreferSendNetworksOption, val ? 1 : 0);
-            return val;
+            var sendNetworks = ToggleSendNetworks.value;
+            PlayerPrefs.SetInt(PreferSendNetworksOption, sendNetworks ? 1 : 0);
+            return sendNetworks;
         }
 
         public string GetAndKeepInput()
         {
-            var val = InputCustomId.value;
-            PlayerPrefs.SetString(InputCustomId.savedAs, val);
-            return val;
+            var customId = InputCustomId.value;
+            PlayerPrefs.SetString(InputCustomId.savedAs, customId);
+            return customId;
         }
 
         public string GetAndKeepForceGameServerIdInput()
         {
-            var val = InputForceGameId.value;
-            PlayerPrefs.SetString(InputForceGameId.savedAs, val);
-            return val;
+            var forcedGameServerId = InputForceGameId.value;
+            PlayerPrefs.SetString(InputForceGameId.savedAs, forcedGameServerId);
+            return forcedGameServerId;
         }
         
         public string GetAndKeepForceInputRealmIdInput()
         {
-            var val = InputRealmId.value;
-            PlayerPrefs.SetString(InputRealmId.savedAs, val);
-            return val;
+            var realmId = InputRealmId.value;
+            PlayerPrefs.SetString(InputRealmId.savedAs, realmId);
+            return realmId;
         }
     }
 }

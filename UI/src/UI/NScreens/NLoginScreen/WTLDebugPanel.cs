@@ -57,11 +57,11 @@ namespace UI.NScreens.NLoginScreen
 
         private void OnOverwriteToggled()
         {
-            var val = ToggleOverwriteLogParams.value;
-            ToggleShowDebugWindow.gameObject.SetActive(val);
-            ToggleLogsWarnsErrsOnly.gameObject.SetActive(val);
-            ToggleEnableUnityLogs.gameObject.SetActive(val);
-            ToggleEnableFileLogs.gameObject.SetActive(val);
+            var overwriteLogParams = ToggleOverwriteLogParams.value;
+            ToggleShowDebugWindow.gameObject.SetActive(overwriteLogParams);
+            ToggleLogsWarnsErrsOnly.gameObject.SetActive(overwriteLogParams);
+            ToggleEnableUnityLogs.gameObject.SetActive(overwriteLogParams);
+            ToggleEnableFileLogs.gameObject.SetActive(overwriteLogParams);
         }
 
         private void LoadToggle(UIToggle toggle, string key, int defaultValue)

@@ -27,9 +27,9 @@ namespace UI.NScreens.NLoginScreen
 
         private void OnSystemLanguageToggled()
         {
-            var val = UseSystemLanguage.value;
+            var useSystemLanguage = UseSystemLanguage.value;
             // The manual list is shown only while the system language is not used.
-            _list.gameObject.SetActive(!val);
+            _list.gameObject.SetActive(!useSystemLanguage);
         }
 
         public string GetSelectedLanguage()

@@ -280,10 +280,10 @@ namespace UI.NScreens.NGlobalMapScreen.Widgets
             // decimals for display.
             Distance = Math.Round(Vector2.Distance(EntityTilePosition, viewportCenterPointTiled), 2);
 
-            var m = EntityWorldPosition - cameraPointOnPlane;
+            var entityOffset = EntityWorldPosition - cameraPointOnPlane;
             // Projecting onto the plane perpendicular to the view keeps only the on-screen
             // component of the offset, so the direction stays correct when the camera is tilted.
-            var directionVector = Vector3.ProjectOnPlane(m, cameraForward) + cameraPointOnPlane;
+            var directionVector = Vector3.ProjectOnPlane(entityOffset, cameraForward) + cameraPointOnPlane;
 
             var viewportDirectionPoint = Camera.main.WorldToViewportPoint(directionVector);
             // Depth is dropped so that Direction is a purely 2D viewport offset.

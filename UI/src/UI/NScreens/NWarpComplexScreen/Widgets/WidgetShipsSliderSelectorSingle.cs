@@ -249,10 +249,10 @@ namespace UI.NScreens.NWarpComplexScreen.Widgets
                 return;
             }
             
-            var val = Mathf.RoundToInt(Value);
+            var roundedValue = Mathf.RoundToInt(Value);
 
             UpdateQuantity();
-            OnValueChanged.NullCheckInvoke(TypeId, val);
+            OnValueChanged.NullCheckInvoke(TypeId, roundedValue);
         }
 
         private void ButtonIncreaseClicked()
