@@ -373,20 +373,20 @@ public class FleetVisualController : MonoBehaviour
 
 	IEnumerator FormationAppearSequence(FleetVisualShipFormation formation, Action<object> endAnimationHandler, object context, float duration)
 	{
-		var t = 0f;
+		var elapsed = 0f;
 		var indexFired = formation.Ships.Count;
-		while (t <= duration)
+		while (elapsed <= duration)
 		{
-			t += Time.deltaTime;
+			elapsed += Time.deltaTime;
 
-			var tn = duration > 0
-				? t / duration
+			var progress = duration > 0
+				? elapsed / duration
 				: 1f;
 			// Ships fire from the last index toward 0 as the curve input runs from 1 to 0; with 5
 			// ships and a curve value of 0.5 the index is (int)(0.5*4)=2. Only index 0 gets the
 			// end handler, so completion is reported by the last ship to start, assuming the curve
 			// reaches 0 at its end.
-			var currentIndex = (int)(FormationAppearCurve.Evaluate(1-tn) * (formation.Ships.Count - 1));
+			var currentIndex = (int)(FormationAppearCurve.Evaluate(1-progress) * (formation.Ships.Count - 1));
 
 			// An index can be skipped when the curve moves more than one step in a frame; those
 			// ships never get an appear sequence and keep whatever scale they had.
@@ -405,17 +405,17 @@ public class FleetVisualController : MonoBehaviour
 
 	IEnumerator FormationDispppearSequence(FleetVisualShipFormation formation, Action<object> endAnimationHandler, object context)
 	{
-		var t = 0f;
+		var elapsed = 0f;
 		var indexFired = -1;
 		// Unlike the appear sequence, duration is read directly and divided without a zero check,
 		// so a duration of 0 skips the loop entirely and no ship disappears.
-		while (t < formationApperDuration)
+		while (elapsed < formationApperDuration)
 		{
-			t += Time.deltaTime;
-			var tn = t / formationApperDuration;
+			elapsed += Time.deltaTime;
+			var progress = elapsed / formationApperDuration;
 			// Mirror of the appear order: ships vanish from index 0 upward, and the handler is
 			// attached to index 0, which is the first ship to start disappearing, not the last.
-			var currentIndex = (int)(FormationAppearCurve.Evaluate(tn) * (formation.Ships.Count - 1));
+			var currentIndex = (int)(FormationAppearCurve.Evaluate(progress) * (formation.Ships.Count - 1));
 			if (indexFired < currentIndex)
 			{
 				if (currentIndex == 0)
@@ -437,12 +437,12 @@ public class FleetVisualController : MonoBehaviour
 
 	IEnumerator ShipAppearSequence(FleetVisualShip ship, Action<object> endAnimationHandler, object context)
 	{
-		var t = 0f;
-		while (t < shipApperDuration)
+		var elapsed = 0f;
+		while (elapsed < shipApperDuration)
 		{
-			t += Time.deltaTime;
-			var tn = t / shipApperDuration;
-			var scale = ShipAppearCurve.Evaluate(tn);
+			elapsed += Time.deltaTime;
+			var progress = elapsed / shipApperDuration;
+			var scale = ShipAppearCurve.Evaluate(progress);
 			ship.Scale = scale;
 			ship.ShipFormationOffset = scale;
 			yield return null;
@@ -453,12 +453,12 @@ public class FleetVisualController : MonoBehaviour
 
 	IEnumerator ShipDisappearSequence(FleetVisualShip ship, Action<object> endAnimationHandler, object context)
 	{
-		var t = 0f;
-		while (t < shipApperDuration)
+		var elapsed = 0f;
+		while (elapsed < shipApperDuration)
 		{
-			t += Time.deltaTime;
-			var tn = t / shipApperDuration;
-			var scale = ShipAppearCurve.Evaluate(1 - tn);
+			elapsed += Time.deltaTime;
+			var progress = elapsed / shipApperDuration;
+			var scale = ShipAppearCurve.Evaluate(1 - progress);
 			ship.Scale = scale;
 			ship.ShipFormationOffset = scale;
 			yield return null;

@@ -271,18 +271,18 @@ public class NPCExplosionVisualEffect : VisualEffect
         phase = Mathf.Clamp01(phase);
 
         int explosionCounter = 0;
-        float t = 0;
+        float elapsed = 0;
         bool skip = false;
 
         while (explosionCounter < _majorChunks.Length)
         {
-            t += Time.deltaTime;
+            elapsed += Time.deltaTime;
 
             // A chunk is skipped when its index is below phase times the chunk count; with phase 1
             // and 10 chunks all 10 are skipped.
             skip = explosionCounter < phase * _majorChunks.Length;
 
-            if (_majorChunks[explosionCounter].EmissionTime < t)
+            if (_majorChunks[explosionCounter].EmissionTime < elapsed)
             {
                 StartCoroutine(EmitBurst(_majorChunks[explosionCounter], skip, phase));
                 explosionCounter++;
@@ -411,11 +411,11 @@ public class NPCExplosionVisualEffect : VisualEffect
 
         if (explosionCounter > 0)
         {
-            var p = new ParticleSystem.EmitParams();
+            var emitParams = new ParticleSystem.EmitParams();
             // Offset is only in positive X and Y, from 0 to _explosionPositionDeviation.
-            p.position = basePosition + new Vector3(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), 0) * _explosionPositionDeviation;
+            emitParams.position = basePosition + new Vector3(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), 0) * _explosionPositionDeviation;
             int index = UnityEngine.Random.Range(0, _particleSystems.Length);
-            _particleSystems[index].Emit(p, 1);
+            _particleSystems[index].Emit(emitParams, 1);
             StartCoroutine(EmitExplosion(basePosition, explosionCounter));
         }
     }

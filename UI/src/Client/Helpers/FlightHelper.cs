@@ -180,9 +180,9 @@ namespace Client.Helpers
 		{
 			var connectTime = MainApplication.Instance.SystemInfoProvider.ConnectTime;
 
-			bool ret = connectTime + FlightsInitTimeout > flight.TimeFlightEnded;
+			bool isOvertime = connectTime + FlightsInitTimeout > flight.TimeFlightEnded;
 
-			return ret;
+			return isOvertime;
 		}
 
 		public static void ShowAllUnitsDestroyedDialog()

@@ -42,17 +42,17 @@ namespace Nordanor.VSM
                     if (animatedUILabelSize != null && property == "Size")
                     {
                         // Scalar properties read only the x component of the packed vector.
-                        float val = value.x;
-                        if (System.Math.Abs(animatedUILabelSize.Size - val) < float.Epsilon) return null;
+                        float targetValue = value.x;
+                        if (System.Math.Abs(animatedUILabelSize.Size - targetValue) < float.Epsilon) return null;
                         if (System.Math.Abs(tweenTime) < float.Epsilon)
                         {
-                            SetValue(component, componentName, property, new Vector4(val, 0));
+                            SetValue(component, componentName, property, new Vector4(targetValue, 0));
                             return null;
                         }
 
                         // Scalar values are packed into x with y zero so they can share the vector
                         // tween type.
-                        return new TweenTo(new Vector4(animatedUILabelSize.Size, 0), new Vector4(val, 0), tweenTime, ease);
+                        return new TweenTo(new Vector4(animatedUILabelSize.Size, 0), new Vector4(targetValue, 0), tweenTime, ease);
                     }
                     break;
 
@@ -106,15 +106,15 @@ namespace Nordanor.VSM
                     AnimatedSpriteSwitch animatedSpriteSwitch = component as AnimatedSpriteSwitch;
                     if (animatedSpriteSwitch != null && property == "m_CurrentSpriteIndex")
                     {
-                        float val = value.x;
-                        if (System.Math.Abs(animatedSpriteSwitch.CurrentSpriteIndex - val) < float.Epsilon) return null;
+                        float targetValue = value.x;
+                        if (System.Math.Abs(animatedSpriteSwitch.CurrentSpriteIndex - targetValue) < float.Epsilon) return null;
                         if (System.Math.Abs(tweenTime) < float.Epsilon)
                         {
-                            SetValue(component, componentName, property, new Vector4(val, 0));
+                            SetValue(component, componentName, property, new Vector4(targetValue, 0));
                             return null;
                         }
 
-                        return new TweenTo(new Vector4(animatedSpriteSwitch.CurrentSpriteIndex, 0), new Vector4(val, 0), tweenTime, ease);
+                        return new TweenTo(new Vector4(animatedSpriteSwitch.CurrentSpriteIndex, 0), new Vector4(targetValue, 0), tweenTime, ease);
                     }
                     break;
                 
@@ -123,10 +123,10 @@ namespace Nordanor.VSM
                     if (animatedVisibility != null && property == "Visible")
                     {
                         // Any nonzero x counts as visible.
-                        bool val = System.Convert.ToBoolean(value.x);
-                        if (animatedVisibility.Visible == val) return null;
+                        bool visible = System.Convert.ToBoolean(value.x);
+                        if (animatedVisibility.Visible == visible) return null;
                         // ignore tween
-                        animatedVisibility.Visible = val;
+                        animatedVisibility.Visible = visible;
                         return null;
                     }
                     break;
@@ -139,27 +139,27 @@ namespace Nordanor.VSM
                         // PTopAnchorAbs directly; PTopAnchor goes through the base setter.
                         if (property == "PTopAnchorAbs")
                         {
-                            float val = value.x;
-                            if (System.Math.Abs(animatedAnchors.PTopAnchorAbs - val) < float.Epsilon) return null;
+                            float targetValue = value.x;
+                            if (System.Math.Abs(animatedAnchors.PTopAnchorAbs - targetValue) < float.Epsilon) return null;
                             if (System.Math.Abs(tweenTime) < float.Epsilon)
                             {
-                                SetValue(component, componentName, property, new Vector4(val, 0));
+                                SetValue(component, componentName, property, new Vector4(targetValue, 0));
                                 return null;
                             }
 
-                            return new TweenTo(new Vector4(animatedAnchors.PTopAnchorAbs, 0), new Vector4(val, 0), tweenTime, ease);
+                            return new TweenTo(new Vector4(animatedAnchors.PTopAnchorAbs, 0), new Vector4(targetValue, 0), tweenTime, ease);
                         }
                         if (property == "PTopAnchor")
                         {
-                            float val = value.x;
-                            if (System.Math.Abs(animatedAnchors.PTopAnchor - val) < float.Epsilon) return null;
+                            float targetValue = value.x;
+                            if (System.Math.Abs(animatedAnchors.PTopAnchor - targetValue) < float.Epsilon) return null;
                             if (System.Math.Abs(tweenTime) < float.Epsilon)
                             {
-                                SetValue(component, componentName, property, new Vector4(val, 0));
+                                SetValue(component, componentName, property, new Vector4(targetValue, 0));
                                 return null;
                             }
 
-                            return new TweenTo(new Vector4(animatedAnchors.PTopAnchor, 0), new Vector4(val, 0), tweenTime, ease);
+                            return new TweenTo(new Vector4(animatedAnchors.PTopAnchor, 0), new Vector4(targetValue, 0), tweenTime, ease);
                         }
                     }
                     break;
@@ -168,15 +168,15 @@ namespace Nordanor.VSM
                     AnimatedAlpha animatedAlpha = component as AnimatedAlpha;
                     if (animatedAlpha != null && property == "Alpha")
                     {
-                        float val = value.x;
-                        if (System.Math.Abs(animatedAlpha.Alpha - val) < float.Epsilon) return null;
+                        float targetValue = value.x;
+                        if (System.Math.Abs(animatedAlpha.Alpha - targetValue) < float.Epsilon) return null;
                         if (System.Math.Abs(tweenTime) < float.Epsilon)
                         {
-                            SetValue(component, componentName, property, new Vector4(val, 0));
+                            SetValue(component, componentName, property, new Vector4(targetValue, 0));
                             return null;
                         }
 
-                        return new TweenTo(new Vector4(animatedAlpha.Alpha, 0), new Vector4(val, 0), tweenTime, ease);
+                        return new TweenTo(new Vector4(animatedAlpha.Alpha, 0), new Vector4(targetValue, 0), tweenTime, ease);
                     }
                     break;
             }

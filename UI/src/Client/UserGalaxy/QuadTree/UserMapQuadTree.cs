@@ -120,10 +120,10 @@ namespace Client.UserGalaxy.QuadTree
 			bool onlyAttackable
 			)
 		{
-			var r = new Rect(rect.Left, rect.Top, rect.Width, rect.Height);
+			var unityRect = new Rect(rect.Left, rect.Top, rect.Width, rect.Height);
 			_root.GetGalaxyEntitiesInRect(
 				ref result, 
-				r
+				unityRect
 				, GetLookUpDepth(rect)
 				, CommonCategories
 				, exceptRects
@@ -138,10 +138,10 @@ namespace Client.UserGalaxy.QuadTree
 			bool onlyAttackable
 			)
 		{
-			var r = new Rect(rect.Left, rect.Top, rect.Width, rect.Height);
+			var unityRect = new Rect(rect.Left, rect.Top, rect.Width, rect.Height);
 			_root.GetGalaxyEntitiesInRect(
 				ref result,
-				r
+				unityRect
 				, GetLookUpDepth(rect)
 				, NPCLimitedCategories
 				,null

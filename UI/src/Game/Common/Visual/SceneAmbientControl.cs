@@ -123,22 +123,22 @@ namespace Game.Common.Visual
 
         private IEnumerator SoftTransitionCoroutine(float tDuration)
         {
-            float t = tDuration;
-            while (t > 0)
+            float timeLeft = tDuration;
+            while (timeLeft > 0)
             {
-                // The lerp factor goes from 0 up toward 1 as t counts down. For example, with
-                // tDuration 2 and t 0.5 the factor is 0.75.
-                RenderSettings.ambientEquatorColor = Color.Lerp(_oldEquatorColor, EquatorColor, 1 - t / tDuration);
-                RenderSettings.ambientGroundColor = Color.Lerp(_oldGroundColor, GroundColor, 1 - t / tDuration);
-                RenderSettings.ambientSkyColor = Color.Lerp(_oldSkyColor, SkyColor, 1 - t / tDuration);
-                RenderSettings.fogColor = Color.Lerp(_oldFogColor, FogColor, 1 - t / tDuration);
+                // The lerp factor goes from 0 up toward 1 as timeLeft counts down. For example, with
+                // tDuration 2 and timeLeft 0.5 the factor is 0.75.
+                RenderSettings.ambientEquatorColor = Color.Lerp(_oldEquatorColor, EquatorColor, 1 - timeLeft / tDuration);
+                RenderSettings.ambientGroundColor = Color.Lerp(_oldGroundColor, GroundColor, 1 - timeLeft / tDuration);
+                RenderSettings.ambientSkyColor = Color.Lerp(_oldSkyColor, SkyColor, 1 - timeLeft / tDuration);
+                RenderSettings.fogColor = Color.Lerp(_oldFogColor, FogColor, 1 - timeLeft / tDuration);
 
                 RenderSettings.fogStartDistance = Mathf.Lerp(_oldFogStartDistance, FogStartDistance,
-                    1 - t / tDuration);
+                    1 - timeLeft / tDuration);
 
-                RenderSettings.fogEndDistance = Mathf.Lerp(_oldFogEndDistance, FogEndDistance, 1 - t / tDuration);
+                RenderSettings.fogEndDistance = Mathf.Lerp(_oldFogEndDistance, FogEndDistance, 1 - timeLeft / tDuration);
 
-                t -= Time.deltaTime;
+                timeLeft -= Time.deltaTime;
 
                 // Pausing with yield one frame per step makes the fade follow real frame time
                 // through Time.deltaTime.

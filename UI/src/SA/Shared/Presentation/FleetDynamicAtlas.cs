@@ -130,9 +130,9 @@ namespace SA.Shared.Presentation
             // and tile 256 read from offset 128.
             int halfTileSize = TileResolution / 2;
             int halfCameraRes = _cameraResolution / 2;
-            int d = halfCameraRes - halfTileSize;
+            int readOffset = halfCameraRes - halfTileSize;
             var xy = IndexToXy(index);
-            texture.ReadPixels(new Rect(d, d, TileResolution, TileResolution), Mathf.RoundToInt(xy.x) * TileResolution, Mathf.RoundToInt(xy.y) * TileResolution);            texture.Apply();
+            texture.ReadPixels(new Rect(readOffset, readOffset, TileResolution, TileResolution), Mathf.RoundToInt(xy.x) * TileResolution, Mathf.RoundToInt(xy.y) * TileResolution);            texture.Apply();
             camera.targetTexture = null;
             camera.enabled = false;
 

@@ -171,8 +171,8 @@ namespace Game.GlobalMode.Behaviour.Controllers
             var result = "[";
             for (var i = 0; i < address.Length; i++)
             {
-                var t = address[i];
-                result += t;
+                var addressPart = address[i];
+                result += addressPart;
                 if (i != address.Length - 1)
                 {
                     result += ":";

@@ -37,10 +37,10 @@ namespace Game.LocalMode.Visual.Rover
         public void SpawnRover(RoverWaypoint roverStartWaypoint)
         {
             var mainApplication = MainApplication.Instance;
-            var mr = mainApplication.MainResources;
+            var mainResources = mainApplication.MainResources;
             // The world position is written to localPosition before the rover is parented, so this
             // relies on the new instance having no parent yet.
-            var go = mr.GetAndCreate("DynamicContent/LocalMap/BuildingsObjects/Effects/Rover").Instance;
+            var go = mainResources.GetAndCreate("DynamicContent/LocalMap/BuildingsObjects/Effects/Rover").Instance;
             go.transform.localPosition = roverStartWaypoint.transform.position;
             go.transform.localRotation = roverStartWaypoint.transform.rotation;
             var roverController = go.GetComponent<RoverController>();

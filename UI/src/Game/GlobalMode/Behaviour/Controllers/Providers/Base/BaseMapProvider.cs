@@ -92,8 +92,8 @@ namespace Game.GlobalMode.Behaviour.Controllers.Providers.Base
             // The delayed call is cleared before replaying. If the throttle fires again, the
             // replay saves a new delayed call.
             _delayedCall = default;
-            var rt = mode.ModeModel.GlobalMapCameraViewport.GetViewportTiledRect();
-            CameraPositionUpdate(rt, false);
+            var tiledRect = mode.ModeModel.GlobalMapCameraViewport.GetViewportTiledRect();
+            CameraPositionUpdate(tiledRect, false);
         }
 
         public virtual void CameraPositionUpdate(Rect tiledRect, bool slowZooming = false)
