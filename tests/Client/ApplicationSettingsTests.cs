@@ -4,11 +4,14 @@ using System.Linq;
 using QUATELOR.Localization;
 using SA.Common.SharedProviders;
 using GameSettings;
+using Newtonsoft.Json;
+using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Resources;
 using Xunit;
 
 namespace Tests.Client
 {
+    [Collection("Shared logic")]
     public class ApplicationSettingsTests
     {
         [Fact]
@@ -70,6 +73,24 @@ namespace Tests.Client
                     Assert.Equal(english, Keys(file));
                 }
             }
+        }
+
+        [Fact]
+        public void TheParamsAreReadWithTheGamesTypesThatTheyNameAndANameOfAnyOtherTypeIsRefused()
+        {
+            // ClientSharedJson reads the params files, also those that the server sends and the client keeps
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "UI", "Resources")))
+            {
+                dir = dir.Parent;
+            }
+
+            SharedJson.SetConverter(new global::Client.SharedProviders.ClientSharedJson());
+            var file = Path.Combine(dir.FullName, "UI", "Resources", "EmbeddedSettings", "Params", "GameParams.json");
+            var gameParams = SharedJson.Deserialize<GameParams>(File.ReadAllText(file));
+            Assert.IsType<SA.Shared.Logic.Storable.UserLogic.Resources>(gameParams.Buildings["Bunker"][1].BuildingBoosts[BoostTypes.Bank]);
+            Assert.Throws<JsonSerializationException>(() =>
+                SharedJson.Deserialize<object>("{\"$type\": \"Tests.Client.ApplicationSettingsTests, Tests\"}"));
         }
 
         private static string[] Keys(string file)

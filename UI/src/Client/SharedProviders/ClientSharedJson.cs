@@ -36,6 +36,7 @@ namespace Client.SharedProviders
 				new JsonSerializerSettings
 				{
 					TypeNameHandling = TypeNameHandling.All,
+					SerializationBinder = new ClientSerializationBinder(),
 				});
 		}
 		
