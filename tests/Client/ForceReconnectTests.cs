@@ -5,7 +5,9 @@ using System.Runtime.CompilerServices;
 using Client.Base;
 using ConnectionManager.Persistent.Common;
 using Core;
+using Core.ErrorHandling;
 using Core.SceneLoader;
+using SA.Common.SharedProviders.Reporter;
 using SA.Shared;
 using SA.Shared.Logic.Transferable;
 using SA.Shared.Protocol;
@@ -80,6 +82,25 @@ namespace Tests.Client
             {
                 GameClient.Instance = null;
                 UnityEngine.Object.DestroyImmediate(preloader.gameObject);
+                UnityEngine.Object.DestroyImmediate(MainApplication.Instance.gameObject);
+            }
+        }
+
+        /// <summary>A pause after the first fixed update (a short one, so no soft reload) is counted in the session's summary.</summary>
+        [Fact]
+        public void APauseAfterTheFirstFixedUpdateIsCounted()
+        {
+            SharedActionsReporter.Instance.Init(new ClientActionsReporter());
+            MainApplication.Create(null);
+            try
+            {
+                typeof(MainApplication).GetMethod("FixedUpdate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(MainApplication.Instance, null);
+                MainApplication.Instance.OnApplicationPause(true);
+
+                Assert.Contains("Session Pauses: 1", MainApplication.Instance.State.GetSummary());
+            }
+            finally
+            {
                 UnityEngine.Object.DestroyImmediate(MainApplication.Instance.gameObject);
             }
         }

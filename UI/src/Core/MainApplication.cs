@@ -315,9 +315,8 @@ public class MainApplication : MonoBehaviour, ITimeProvider
 			{
 				//Soft reload. App has been paused
 				PreloaderManager.ReloadSoft();
+				return;
 			}
-
-			return;
 		}
 
 		State.OnApplicationPause(pause);
