@@ -46,9 +46,8 @@ public struct MCAdvancedTouch
 	}
 	public float DeltaWorldMagnitude()
 	{
-		// This is the change in distance from the world origin, not the length of the delta.
 		if(currTouchWorld != null)
-			return currTouchWorld.Value.magnitude - prevTouchWorld.magnitude;
+			return (currTouchWorld.Value - prevTouchWorld).magnitude;
 		else
 			return 0.0f;
 	}

@@ -63,10 +63,8 @@ namespace Game.Common.Input
         
         public float DeltaWorldMagnitude()
         {
-            // This is a difference of lengths, not the length of the difference. Moving from
-            // (5,0,0) to (0,5,0) gives 0.
             if (_currTouchWorld != null)
-                return ((Vector3)_currTouchWorld).magnitude - _prevTouchWorld.magnitude;
+                return ((Vector3)_currTouchWorld - _prevTouchWorld).magnitude;
 
             return 0;
         }
