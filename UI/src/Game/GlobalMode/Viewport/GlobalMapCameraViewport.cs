@@ -400,12 +400,12 @@ namespace Game.GlobalMode.Viewport
         }
         
         /// <summary>
-        /// The level index is passed as the raw Z value, which then goes through the Z clamp.
+        /// The camera goes to that zoom level's local Z, which then goes through the Z clamp.
         /// </summary>
         public void SetZoomLevel(int level)
         {
             _currentZoomLevel = level;
-            ChangeCameraPosition(_cameraContTransform.position.x, _cameraContTransform.position.y, _currentZoomLevel);
+            ChangeCameraPosition(_cameraContTransform.position.x, _cameraContTransform.position.y, _cameraLocalZ[_currentZoomLevel]);
         }
 
         public void ManualUpdate()
