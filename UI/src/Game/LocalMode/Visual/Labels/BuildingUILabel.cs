@@ -519,7 +519,10 @@ namespace Game.LocalMode.Visual.Labels
             else if (_buildingSpecialization == BuildingParams.SpecializationType.UnitManufacturer 
                      || _buildingSpecialization == BuildingParams.SpecializationType.CyberPlant)
             {
-                UpdateProductionState(false);
+                if (!UpdateProductionState(false))
+                {
+                    ViewStateControllerAdapter.SetNone(false);
+                }
             }
         }
 
