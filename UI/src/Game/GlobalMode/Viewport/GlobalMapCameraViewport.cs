@@ -531,7 +531,7 @@ namespace Game.GlobalMode.Viewport
                 if (!isWithinZoom) continue;
                 if (i != _currentZoomLevel)
                 {
-                    var level = i;
+                    var level = _currentZoomLevel;
                     var time = 0.0;
                     if (previousZoomTime != DateTime.MinValue)
                     {
