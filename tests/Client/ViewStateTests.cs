@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using Nordanor.VSM;
+using QUATELOR.Common.BaseMVVM;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,24 @@ namespace Tests.Client
 
             controller.SwitchIntoState("Manager", "Shown", 0.5f);
             Assert.True(child.activeSelf);
+        }
+
+        private class PlainViewModel : ViewModelBase { }
+        private class PlainComponent : ViewComponentBase { }
+        private class SelfActivatingView : ViewBase<PlainViewModel>
+        {
+            protected override void OnInitialized() => Activate();
+        }
+
+        /// <summary>A view that activates itself in OnInitialized finds its components initialized and activates them.</summary>
+        [Fact]
+        public void AViewActivatedInOnInitializedActivatesItsComponents()
+        {
+            var gameObject = new GameObject("view");
+            var component = gameObject.AddComponent<PlainComponent>();
+            gameObject.AddComponent<SelfActivatingView>().Initialize();
+
+            Assert.True(component.IsActive);
         }
     }
 }

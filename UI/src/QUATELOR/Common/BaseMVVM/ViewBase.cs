@@ -59,12 +59,9 @@ namespace QUATELOR.Common.BaseMVVM
       this.ViewModel = viewModel;
       this.ViewModel.Initialize();
 
-      // The flag is set before OnInitialized and before the components are gathered, so an
-      // override already sees the view as initialized while its components are not yet
-      // initialized.
+      // The flag is set before the components are gathered and OnInitialized runs last, so an
+      // override sees the view and its components initialized and may activate the view.
       this.IsInitialized = true;
-
-      this.OnInitialized();
 
       // Only components on this same GameObject are found, not on children. Components added after
       // this point never receive lifecycle calls.
@@ -72,6 +69,8 @@ namespace QUATELOR.Common.BaseMVVM
 
       foreach (var viewComponent in _viewComponents)
         viewComponent.Initialize(this);
+
+      this.OnInitialized();
     }
 
     /// <summary>
