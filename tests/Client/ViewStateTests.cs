@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using Nordanor.VSM;
 using QUATELOR.Common.BaseMVVM;
+using QUATELOR.Common.NAnimation.AnimationWidgets;
 using UnityEngine;
 using Xunit;
 
@@ -49,6 +50,22 @@ namespace Tests.Client
             gameObject.AddComponent<SelfActivatingView>().Initialize();
 
             Assert.True(component.IsActive);
+        }
+
+        /// <summary>A Show chained from a hide's completion handler plays and reports its own completion.</summary>
+        [Fact]
+        public void AShowChainedFromAHidesCompletionCompletes()
+        {
+            var gameObject = new GameObject("widget");
+            gameObject.AddComponent<WidgetAlphaAnimationWidget>();
+            var widget = gameObject.AddComponent<AlphaShowHideAnimationWidget>();
+            var shown = false;
+
+            widget.Hide(() => widget.Show(() => shown = true));
+            widget.FinishAnimation(true);
+            widget.FinishAnimation(true);
+
+            Assert.True(shown);
         }
     }
 }

@@ -64,6 +64,9 @@ namespace QUATELOR.Common.NAnimation.AnimationWidgets
 	            if (_isPlaying == value)
 	                return;
 	
+	            // Stored before completion fires, so a handler that chains a Show or Hide starts it.
+	            _isPlaying = value;
+	
 	            if (!value)
 	            {
 	                // The status is still Showing or Hiding at this point, so it selects the
@@ -71,8 +74,6 @@ namespace QUATELOR.Common.NAnimation.AnimationWidgets
 	                OnComplete.SafeInvoke(_status == Status.Showing ? CompleteState.Shown : CompleteState.Hidden);
 	                OnCompleteHandler.SafeInvoke();
 	            }
-	
-	            _isPlaying = value;
 	        }
 	    }
 	
