@@ -208,9 +208,14 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 
 					Debug.Log(AnimatorRef.GetLayerName(i) + " - GetCurrentAnimatorStateInfo = " + AnimatorRef.GetCurrentAnimatorStateInfo(i));
 
+					// The layer's state names are not known here: its current state, the default, is
+					// kept as its one unnamed state, so a replayed switch finds it and Start leaves it.
 					var stateInfo = new StateManagerInfo()
 					{
-						DefaultStateHash = AnimatorRef.GetCurrentAnimatorStateInfo(i).shortNameHash
+						DefaultStateHash = AnimatorRef.GetCurrentAnimatorStateInfo(i).shortNameHash,
+						AvaliableStates = new List<string> { null },
+						AvaliableStateTimings = new float[1],
+						HasBeenSet = true
 					};
 					stateInfo.CurrentStateHash = stateInfo.DefaultStateHash;
 					stateInfo.Name = AnimatorRef.GetLayerName(i);
@@ -228,7 +233,7 @@ namespace QUATELOR.Common.NAnimation.NAnimationController
 			foreach (var stateManagerInfo in StateInfos)
 			{
 				// Start skips managers that received a switch before it ran, so early requests are
-				// not overwritten by defaults.
+				// not overwritten by defaults, and those that Init read from the animator.
 				if (dontResetIfAlreadySet && stateManagerInfo.HasBeenSet)
 					continue;
 
