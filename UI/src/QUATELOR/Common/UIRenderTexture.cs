@@ -88,14 +88,13 @@ namespace QUATELOR.Common {
 
             UpdateRenderTarget();
 
-            // Tells the GPU the old contents need not be preserved before the next render
-            // overwrites them.
-            _rt.DiscardContents();
-
             if (@dynamic) {
                 // targetFrameRate of zero or less renders every frame; 30 renders at most once per
                 // 1/30 s.
                 if (targetFrameRate <= 0 || Time.time - _lastTextureUpdate > 1f / targetFrameRate) {
+                    // Tells the GPU the old contents need not be preserved before the next render
+                    // overwrites them.
+                    _rt.DiscardContents();
                     UpdateTexture();
                 }
             }
