@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using Nordanor.VSM;
+using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Common.NAnimation.AnimationWidgets;
 using UnityEngine;
@@ -66,6 +67,18 @@ namespace Tests.Client
             widget.FinishAnimation(true);
 
             Assert.True(shown);
+        }
+
+        /// <summary>A table-based sizer whose table has no active row yet runs its update without an error.</summary>
+        [Fact]
+        public void ATableSizerWithNoActiveRowRunsWithoutAnError()
+        {
+            var sizer = new GameObject("sizer").AddComponent<UIWidget>().gameObject.AddComponent<UIWidgetPercentSizer>();
+            sizer.Container = new GameObject("container").AddComponent<UIWidget>();
+            sizer.TableRef = new GameObject("table").AddComponent<UITable>();
+            sizer.UseTable = sizer.SetWidth = true;
+
+            typeof(UIWidgetPercentSizer).GetMethod("Update", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(sizer, null);
         }
     }
 }

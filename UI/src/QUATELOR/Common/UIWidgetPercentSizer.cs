@@ -53,9 +53,9 @@ namespace QUATELOR.Common {
             if (widget != null) {
                 if (UseTable && (TableRef != null)) {
                     // Only active children count, so each gets an equal share of the container
-                    // width; zero active children divides by zero.
+                    // width; with no active child the width is left as it is.
                     var rows = CountChildren(TableRef.gameObject, true);
-                    if (SetWidth) {
+                    if (SetWidth && rows > 0) {
                         widget.width = (int)Mathf.Round(Container.width / rows); 
                     }
                 } else {
