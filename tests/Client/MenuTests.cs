@@ -1,5 +1,10 @@
 using System.Collections.Generic;
+using System.Reflection;
+using Core;
+using QUATELOR.Common.NAnimation.NAnimationController;
 using QUATELOR.Widgets.Buttons;
+using UI.NScreens.NCorporationLobbyScreen;
+using UI.NScreens.NLocalMapScreen;
 using UnityEngine;
 using Xunit;
 
@@ -41,6 +46,29 @@ namespace Tests.Client
                 UICamera.InputAnimationLocked = false;
                 Object.DestroyImmediate(menu);
                 Object.DestroyImmediate(other);
+            }
+        }
+
+        /// <summary>The menu's corporation button shows the lobby (QUATELORSystem's three-argument Show): one show, one show event.</summary>
+        [Fact]
+        public void AScreenShownOncePublishesItsShowEventOnce()
+        {
+            MainApplication.Create(null);
+            var screen = new GameObject("NCorporationLobbyScreen").AddComponent<NCorporationLobbyScreen>();
+            foreach (var name in new[] { "SearchCorpButton", "CreateCorpButton" })
+                typeof(NCorporationLobbyScreen).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(screen, screen.gameObject.AddComponent<UIButton>());
+            screen.ScreenAnimators = new QUATELORAnimatorBasicShowHide[0];
+            var shows = 0;
+            MainApplication.Instance.QUATELORScreenOnShow.Subscribe((shown, parameters) => shows++);
+            try
+            {
+                screen.Show(new BaseScreenParameters(), false, 0);
+                Assert.Equal(1, shows);
+            }
+            finally
+            {
+                Object.DestroyImmediate(screen.gameObject);
+                Object.DestroyImmediate(MainApplication.Instance.gameObject);
             }
         }
     }

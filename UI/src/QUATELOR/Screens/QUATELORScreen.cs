@@ -161,18 +161,15 @@ namespace QUATELOR.Screens
 		}
 
 		/// <summary>
-		/// This overload publishes QUATELORScreenOnShow and then the three-argument overload publishes
-		/// it again, so one call to it sends that event twice.
+		/// QUATELORScreenOnShow is published once a show, from ScreenShowStarted.
 		/// </summary>
 		public void Show(AbstractScreenParameters parameters)
 		{
-			MainApplication.Instance.QUATELORScreenOnShow.Publish(this, parameters);
 			Show(parameters, false, 0);
 		}
 
 		public void Show(AbstractScreenParameters parameters, bool sendToStatistics, float showStartTimeS)
 		{
-			MainApplication.Instance.QUATELORScreenOnShow.Publish(this, parameters);
 			// Clears the back latch so Back() works again after each fresh show.
 			_isBackTriggered = false;
 			ShowParameters = parameters;
