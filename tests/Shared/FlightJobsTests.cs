@@ -19,6 +19,7 @@ using SA.Shared.Logic.Storable.Reports.Flight;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
 using SA.Shared.Logic.Storable.UserLogic;
+using QUATELOR.Widgets.Tables;
 using UI.NPopups;
 using Xunit;
 
@@ -260,6 +261,28 @@ namespace Tests.Shared
             Assert.Empty(sender.Flights.Flights);
             Assert.Equal(4, sender.Planets.Planet.Fleet.GetUnitCount("Fighter"));
             Assert.Equal(metal, sender.Planets.Planet.Resources.Metal, 3);
+        }
+
+        /// <summary>
+        /// A rapid-fire row of the send screen's unit details follows its table's parent: narrower
+        /// than the row's base size, it takes the parent's width and keeps its own height.
+        /// </summary>
+        [Fact]
+        public void ARapidFireRowNarrowsWithItsPanelAndKeepsItsHeight()
+        {
+            var panel = new UnityEngine.GameObject("panel").AddComponent<UIWidget>();
+            panel.SetDimensions(400, 400);
+            var table = new UnityEngine.GameObject("againstTable").AddComponent<UITable>();
+            table.transform.SetParent(panel.transform);
+            var row = new UnityEngine.GameObject("Prefab_RapidFireItem").AddComponent<UIWidget>();
+            row.transform.SetParent(table.transform);
+            row.SetDimensions(200, 100);
+            row.gameObject.AddComponent<NTableSizeAdaptingWidgetAndPanelHelper>().Init(table);
+
+            panel.SetDimensions(150, 400);
+
+            Assert.Equal((150, 100), (row.width, row.height));
+            UnityEngine.Object.DestroyImmediate(panel.gameObject);
         }
     }
 }

@@ -162,13 +162,9 @@ namespace QUATELOR.Widgets.Tables
                                     : _baseWidth, 
                                         wHeight < _baseHeight 
                                             ? wHeight 
-                                            : _baseWidth);
+                                            : _baseHeight);
                         break;
                     }
-                    
-                    // This runs after the switch and overrides whatever size it set with a
-                    // minDimension square.
-                    _widget.SetDimensions(minDimension, minDimension);
                 }
             }
             else if (_widget.width < _baseWidth || _widget.height < _baseHeight)
