@@ -302,8 +302,8 @@ namespace UI.NScreens.NCorporationMembersScreen
         private CorporationMemberFullViewModel RemoveFromExpander(CorporationMembersTierScript expander, int userId)
         {
             var result = expander.RemoveUser(userId);
-            // A collapsed expander is destroyed as soon as any member is removed from it. An
-            // expanded one stays even if it is now empty.
+            // RemoveUser collapses an expander only when it takes its last member, so an emptied
+            // expander is destroyed here and one that still holds members stays.
             if (!expander.Expanded)
             {
                 expander.Release();
