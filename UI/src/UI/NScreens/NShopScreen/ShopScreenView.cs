@@ -210,15 +210,14 @@ namespace UI.NScreens.NShopScreen
         }
 
         /// <summary>
-        /// Category click path. In the shop, only priced items whose `SpeedUpType` is
-        /// `Conversation` or `Research` are listed. This filter is narrower than the one
-        /// `ForceRefresh` uses.
+        /// Category click path. In the shop, only priced items are listed, as `ForceRefresh`
+        /// lists them.
         /// </summary>
         private void ShowItems(ShopScreenViewParams.CategoryTab category, bool forced)
         {
             if (_isShopShowed)
             {
-                ShowItems(category, info => info.Params.Cost != 0 && (info.Params.SpeedUpType == SpeedUpParams.Sufs.Conversation || info.Params.SpeedUpType == SpeedUpParams.Sufs.Tech), forced);
+                ShowItems(category, info => info.Params.Cost != 0, forced);
             }
             else
             {
