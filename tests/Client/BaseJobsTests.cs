@@ -2,17 +2,28 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
+using Client.Base;
+using Client.Utilities;
+using Client.Wrappers.Timelines;
+using Core;
+using Core.ErrorHandling;
 using Game.LocalMode.Behaviour.Buildings;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using QUATELOR.Notifications;
 using QUATELOR.Widgets.WrapContent;
+using SA.Common.SharedProviders.Reporter;
 using SA.Shared;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Common;
+using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Protocol;
+using Tests.Shared;
+using UI.NScreens.NLocalMapScreen;
 using UnityEngine;
 using Xunit;
 
@@ -51,6 +62,70 @@ namespace Tests.Client
                 Assert.IsType(command.GetType(), received);
                 Assert.Equal(JsonConvert.SerializeObject(command), JsonConvert.SerializeObject(received));
             }
+        }
+
+        /// <summary>
+        /// A construction label's free button (LocalModeTimelineViewModel.OnFreeButtonClick) sends the speed-up with the
+        /// timeline's own speed-up type, the one that its free check priced (Buildings), not the label's process type.
+        /// </summary>
+        [Fact]
+        public void AConstructionLabelsFreeSpeedUpCarriesItsTimelinesSpeedUpType()
+        {
+            SharedProtocol.Init();
+            TestGame.CreateParams();
+            SharedActionsReporter.Instance.Init(new ClientActionsReporter());
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            user.PremiumModule.AddForFree(100000);
+            Assert.True(user.Run(new StartBuildingProcessCmd { EntityId = "Mcc" }).Success);
+            var construction = user.Planets.Planet.BuildingsModule.GetConstruction("Mcc");
+            MainApplication.Create(null);
+            MainApplication.Instance.NotificationSystem = new GameObject().AddComponent<UINotificationSystem>();
+            GameClient.Instance = (GameClientController)RuntimeHelpers.GetUninitializedObject(typeof(GameClientController));
+            var localTimelines = new ClientLocalTimelines();
+            localTimelines.Init(user, false);
+            foreach (var (name, value) in new (string, object)[] { ("HelperBehaviour", GameClientHelperBehaviour.Create()), ("User", user), ("LocalTimelines", localTimelines) })
+                typeof(GameClientController).GetProperty(name).SetValue(GameClient.Instance, value);
+            var sent = new List<SpeedUpCmd>();
+            var commander = new Commander(new ExecuteWire(sent), new GameClientConnectionStatus());
+            commander.Open();
+            typeof(GameClientController).GetProperty("Commander").SetValue(GameClient.Instance, commander);
+            try
+            {
+                var label = new LocalModeTimelineViewModel();
+                label.Setup(new LocalModeTimelineViewParams(new BuildingUIHelper.SpecializationTimelineInfo(
+                    "Mcc", null, construction, 0, null, false, BuildingUIHelper.ProcessType.Construction)));
+                label.OnFreeButtonClick();
+                for (var i = 0; i < 5; i++)
+                {
+                    EngineLoop.Step();
+                    commander.FixedUpdate();
+                }
+
+                Assert.Equal(new[] { "Buildings" }, sent.Select(c => c.TypeSpeedUp));
+            }
+            finally
+            {
+                localTimelines.Uninit();
+                UnityEngine.Object.DestroyImmediate(GameClient.Instance.HelperBehaviour.gameObject);
+                GameClient.Instance = null;
+                UnityEngine.Object.DestroyImmediate(MainApplication.Instance.gameObject);
+            }
+        }
+
+        /// <summary>The connection to the game server: it records each speed-up command and accepts it.</summary>
+        private sealed class ExecuteWire : TestWire
+        {
+            private readonly List<SpeedUpCmd> _sent;
+
+            public ExecuteWire(List<SpeedUpCmd> sent) { _sent = sent; }
+
+            public override T Get<T>() => typeof(T) != typeof(Protocol.ExecuteCommand) ? null : new Protocol.ExecuteCommand((data, callback) =>
+            {
+                if (data.MessagePackDeserialize<ClientToGameProtocol.ExecuteCommand>().Command is SpeedUpCmd speedUp)
+                    _sent.Add(speedUp);
+                callback(VoidResult.CreateSuccess().MessagePackSerialize());
+            }) as T;
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace UI.NScreens.NLocalMapScreen
 
         public void OnFreeButtonClick()
         {
-            var type = ProcessType.ToString();
+            var type = Timeline.SpeedUpType.ToString();
             var cmd = new SpeedUpCmd { TimelineProcessId = Timeline.TimelineId, TypeSpeedUp = type };
             GameClient.Instance.Commander.EnqueueCommand(cmd, CommandFailBehaviour.RollbackChanges);
 

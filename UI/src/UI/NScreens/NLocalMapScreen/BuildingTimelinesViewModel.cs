@@ -114,9 +114,9 @@ namespace UI.NScreens.NLocalMapScreen
 
         public void OnFreeButtonClick(int indexTimeLine)
         {
-            // indexTimeLine must be a valid index into the current Timelines list; the type name
-            // is sent as the speed-up kind.
-            var type = Timelines[indexTimeLine].ProcessType.ToString();
+            // indexTimeLine must be a valid index into the current Timelines list; the timeline's
+            // own speed-up type is sent as the speed-up kind.
+            var type = Timelines[indexTimeLine].ActionEntity.SpeedUpType.ToString();
             var cmd = new SpeedUpCmd {TimelineProcessId = Timelines[indexTimeLine].ActionEntity.TimelineId, TypeSpeedUp = type};
             // On a failed command the client rolls back its local changes.
             GameClient.Instance.Commander.EnqueueCommand(cmd, CommandFailBehaviour.RollbackChanges);

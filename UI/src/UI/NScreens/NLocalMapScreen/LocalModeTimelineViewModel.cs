@@ -148,7 +148,7 @@ namespace UI.NScreens.NLocalMapScreen
 
         public void OnFreeButtonClick()
         {
-            var sufsType = ProcessType.ToString();
+            var sufsType = Timeline.SpeedUpType.ToString();
 
             GameClient.Instance.Commander.EnqueueCommand(new SpeedUpCmd()
             { 
