@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using Client.Base;
 using Client.Wrappers;
 using Core;
+using Core.Resources.Atlases;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
@@ -13,6 +15,8 @@ using SA.Shared.Logic.SharedLogic.Commands;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.Quests;
 using SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived;
+using UI.NScreens.NQuestScreen;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Shared
@@ -75,6 +79,41 @@ namespace Tests.Shared
                 UnityEngine.Object.DestroyImmediate(MainApplication.Instance.gameObject);
             }
         }
+
+        /// <summary>
+        /// A quest's reward row (NQuestRewardListItem) takes a ship pack's unit sprite from the icons atlas and an item's
+        /// icon from the items atlas, as the league reward rows do.
+        /// </summary>
+        [Fact]
+        public void AQuestRewardRowTakesItsIconFromTheAtlasThatHoldsIt()
+        {
+            TestGame.CreateParams();
+            MainApplication.Create(null);
+            var atlases = new GameObject().AddComponent<AtlasProvider>();
+            var icons = new GameObject().AddComponent<UIAtlas>();
+            var items = new GameObject().AddComponent<UIAtlas>();
+            Set(atlases, "_iconsAtlas", icons);
+            Set(atlases, "_itemsAtlas", items);
+            MainApplication.Instance.AtlasProvider = atlases;
+            var row = new GameObject().AddComponent<NQuestRewardListItem>();
+            var icon = new GameObject().AddComponent<UISprite>();
+            Set(row, "_icon", icon);
+            Set(row, "_quantity", new GameObject().AddComponent<UILabel>());
+            try
+            {
+                row.Setup(new CustomShipPackUserQuestReward { ShipId = "Fighter", Quantity = 3 });
+                Assert.Same(icons, icon.atlas);
+                row.Setup(new ItemUserQuestReward { TargetId = "Metal_Pack", Quantity = 2 });
+                Assert.Same(items, icon.atlas);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(MainApplication.Instance.gameObject);
+            }
+        }
+
+        private static void Set(object owner, string field, object value) =>
+            owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, value);
 
         [Fact]
         public void FinishingTheTutorialMarksItPassedWithoutTheNicknamePrompt()

@@ -41,8 +41,9 @@ namespace UI.NScreens.NQuestScreen
 			
             _quantity.text = CommonUIHelpers.ReductValue(reward.Quantity);
             var spriteName = QuestHelper.GetRewardSpriteName(reward, GameParameters.ItemGrade.Common, null);
-            // Item rewards use the icons atlas; every other reward type uses the items atlas.
-            _icon.atlas = reward.RewardType == UserQuestRewardType.Item
+            // Ship packs show a unit sprite from the icons atlas; every other reward type uses the
+            // items atlas.
+            _icon.atlas = reward.RewardType == UserQuestRewardType.CustomShipPack
 							? Core.MainApplication.Instance.AtlasProvider.IconsAtlas
 							: Core.MainApplication.Instance.AtlasProvider.ItemsAtlas;
 
