@@ -518,6 +518,8 @@ namespace Player
                 { "UI.NScreens.NWarpComplexScreen.WarpBeacons.SoftTutorialPanelWidget", (null, null, new[] { "UI.NScreens.NWarpComplexScreen.WarpBeacons.SoftTutorialPanelWidgetContext" }) },
                 // BuildingTimelinesView.GetTimelineView: AddChild(table, _timelineViewPrefab).GetComponent<BuildingTimelineView>() (the building menu's process rows)
                 { "UI.NScreens.NLocalMapScreen.BuildingTimelinesView._timelineViewPrefab", (null, null, new[] { "UIWidget", "UI.NScreens.NLocalMapScreen.BuildingTimelineView" }) },
+                // BuildingTimelinesView.ShowOfferButton: AddChild(table, _buttonGoOffer).GetComponent<NBaseButton>(), <BuildingMenuButtonOfferActivateSecondLine>()
+                { "UI.NScreens.NLocalMapScreen.BuildingTimelinesView._buttonGoOffer", (null, null, new[] { "UIWidget", "QUATELOR.Widgets.Buttons.NBaseButton", "BuildingMenuButtonOfferActivateSecondLine" }) },
             };
 
         /// <summary>Lists that the scene fills with rows (a wrap content's children), keyed "Type.field": how many rows and
@@ -584,6 +586,7 @@ namespace Player
             "UI.NScreens.NWarpComplexScreen.Views.WarpBeaconsScrollerView._warpBeaconCellPrefab",
             "QUATELOR.Widgets.MerryGoRoundWidget._prefabTarget",
             "UI.NScreens.NLocalMapScreen.BuildingTimelinesView._timelineViewPrefab",
+            "UI.NScreens.NLocalMapScreen.BuildingTimelinesView._buttonGoOffer",
             "UI.NScreens.AgressorWidget._tooltipPrefab",
             // the send fleet screen's tooltip prefabs (the header's volume text, a spied unit's info)
             "UI.NScreens.NFleetSendScreen.NSendFleetHeaderInfoItem._tooltipPrefab",

@@ -53,15 +53,17 @@ namespace UI.NScreens.NLocalMapScreen
                 }
 
                 // The offer appears only when exactly one process runs, it is neither production
-                // nor construction, and the building is Infiltration, Espionage or Smuggling.
+                // nor construction, and the building is one whose offer click acts: a unit factory
+                // or the tech developer.
                 if (this.ViewModel.Timelines.Count == 1
                     && this.ViewModel.Timelines[0].ProcessType !=
                     BuildingUIHelper.ProcessType.UnitProduction
                     && this.ViewModel.Timelines[0].ProcessType != BuildingUIHelper.ProcessType.Construction
-                    && (this.ViewModel.ViewParams.Specialization == GameParameters.BuildingParams.SpecializationType.Infiltration
-                        || this.ViewModel.ViewParams.Specialization == GameParameters.BuildingParams.SpecializationType.Espionage
+                    && this.ViewModel.Timelines[0].ProcessType != BuildingUIHelper.ProcessType.Idle
+                    && (this.ViewModel.ViewParams.Specialization == GameParameters.BuildingParams.SpecializationType.UnitsFactory
+                        || this.ViewModel.ViewParams.Specialization == GameParameters.BuildingParams.SpecializationType.CrateUnitsFactory
                         || this.ViewModel.ViewParams.Specialization == GameParameters.BuildingParams.SpecializationType
-                            .Smuggling))
+                            .TechDeveloper))
                 {
                     this.ShowOfferButton();
                 }
