@@ -58,8 +58,8 @@ namespace UI.NScreens.NLocalMapScreen
 
         private void Refresh()
         {
-            // Entries from an earlier refresh are left as they are when hiding. With process slots
-            // but no timelines, the panel still shows, with an empty table.
+            // Entries from an earlier refresh are left as they are when hiding. A free process slot
+            // is an entry of its own, so only a building that lists nothing hides the panel.
             if (!ViewModel.HasActiveTimelinesOrProcessSlots)
             {
                 Hide();
