@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using SA.Shared.Logic.Modules.NoticeSystem.Handlers;
 using SA.Shared.Logic.Modules.World.Corporations;
 using SA.Shared.Logic.Storable.Corporations;
@@ -7,6 +8,12 @@ using SA.Shared.Logic.Transferable.Corporations;
 using SA.Shared.Logic.Transferable.Notices.Corporations;
 using SA.Shared.Client.Corporations;
 using UI.NScreens.NCorporationMembersScreen.CorporationMembersContextMenuOptions;
+using UI.NSubScreens.NCorporationRegionSelectionSubScreen;
+using Core.Utilities.ExtendedTypes;
+using QUATELOR.Widgets;
+using QUATELOR.Widgets.WrapContent;
+using SA.Shared.Logic.Parameters.GameParameters;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Shared
@@ -96,6 +103,34 @@ namespace Tests.Shared
             Assert.False(raise.OptionIsAvailable || lower.OptionIsAvailable);
             Assert.True(kick.OptionIsAvailable);
             Assert.Equal("corporationmembers_leave", kick.OptionTitle);
+        }
+
+        /// <summary>The region screen builds a new list each time it opens; its rows must show that list, not the last one.</summary>
+        [Fact]
+        public void TheRegionListShowsTheListOfEachOpening()
+        {
+            var scroll = new GameObject("ScrollView");
+            scroll.AddComponent<UIPanel>();
+            var context = new GameObject("wrapContext").AddComponent<NWrapContentContext>();
+            context.ScrollView = scroll.AddComponent<NScrollView>();
+            context.WrapContent = new GameObject("WrapContent").AddComponent<NWrapContent>();
+            context.WrapContent.transform.SetParent(scroll.transform);
+            var row = new GameObject("0");
+            row.transform.SetParent(context.WrapContent.transform);
+            row.AddComponent<UIWidget>();
+            var item = row.AddComponent<NCorporationRegionSelectionItem>();
+            foreach (var (field, part) in new (string, Type)[] { ("_flagSprite", typeof(UISprite)), ("_regionNameLabel", typeof(UILabel)), ("_checkBox", typeof(UIToggle)), ("_backgroundSprite", typeof(UISprite)) })
+                typeof(NCorporationRegionSelectionItem).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)
+                    .SetValue(item, new GameObject(field).AddComponent(part));
+            var list = new GameObject("regionsList").AddComponent<NCorporationRegionList>();
+            typeof(NCorporationRegionList).GetField("_wrapContext", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(list, context);
+
+            list.Setup(new ExtendedList<NCorporationRegionListItemData> { new NCorporationRegionListItemData(Regions.RegionAL, r => { }, true) });
+            list.Setup(new ExtendedList<NCorporationRegionListItemData> { new NCorporationRegionListItemData(Regions.RegionAD, r => { }, false) });
+
+            Assert.Equal(Regions.RegionAD, item.Region);
+            Assert.False(item.IsSelected);
+            UnityEngine.Object.DestroyImmediate(scroll);
         }
     }
 }

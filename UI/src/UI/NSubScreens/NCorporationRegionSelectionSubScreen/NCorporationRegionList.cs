@@ -17,12 +17,12 @@ namespace UI.NSubScreens.NCorporationRegionSelectionSubScreen
         private NWrapContentBridge<NCorporationRegionSelectionItem, NCorporationRegionListItemData, NCorporationRegionList> _wrapContentBridge;
         public void Setup(ExtendedList<NCorporationRegionListItemData> list)
         {
-            // The bridge is made only once, so later Setup calls with a new list are ignored.
+            // The bridge is made only once; each Setup binds the rows to the list it is given.
             if (_wrapContentBridge == null)
             {
                 _wrapContentBridge = new NWrapContentBridge<NCorporationRegionSelectionItem, NCorporationRegionListItemData, NCorporationRegionList>(_wrapContext, this);
-                _wrapContentBridge.Activate(list);
             }
+            _wrapContentBridge.Activate(list);
         }
     }
 }
