@@ -99,5 +99,26 @@ namespace Tests.Shared
             Assert.Equal(stop.AddSeconds(-20), timelines.Running.Single().StopTime);
             Assert.Equal(0, user.Inventory.GetItemCount("Speedup_Build_20s"));
         }
+
+        [Fact]
+        public void ASecondShieldReplacesTheFirstWhoseEndThenNeverComes()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var planet = (GalaxyPlanet)user.Galaxy.GetEntity(user.Planets.Planet.Id);
+            var ended = 0;
+            user.Context.BuffWarnings.BuffDoneEvent += buff => ended++;
+            user.Inventory.AddItem("Shield_Bought", 2);
+            Assert.True(user.Run(new ApplyItemCmd { Id = "Shield_Bought" }).Success);
+            timelines.RunUntil(SharedTime.Instance.Now.AddMinutes(30));
+
+            Assert.True(user.Run(new ApplyItemCmd { Id = "Shield_Bought" }).Success);
+            timelines.RunUntil(SharedTime.Instance.Now.AddMinutes(45));
+
+            Assert.Equal(0, ended);
+            Assert.Single(timelines.Running);
+            Assert.True(planet.IsShieldEnabled());
+        }
     }
 }

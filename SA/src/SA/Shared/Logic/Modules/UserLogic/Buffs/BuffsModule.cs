@@ -175,6 +175,8 @@ namespace SA.Shared.Logic.Modules.UserLogic.Buffs
             {
                 foreach (Buff buff in removeList)
                 {
+                    // Its timeline is stopped too, so its end does not come while the new buff runs.
+                    buff.Stop();
                     _buffs.FastRemove(buff);
                 }
             }
