@@ -1,7 +1,16 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Client.Utilities;
+using Client.Base;
+using Client.LogicContext;
+using Client.Wrappers.UserState;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
+using UI.NScreens.NWarpComplexScreen.ViewModels;
+using UI.NSubScreens.NWarpPartialSubScreen;
 using Xunit;
 
 namespace Tests.Shared
@@ -89,6 +98,37 @@ namespace Tests.Shared
             Assert.True(user.Warp.HasUnits(TestGame.Fighters(100)));
             Assert.False(user.Warp.HasUnits(TestGame.Fighters(101)));
             Assert.Equal(ErrorCode.TWC_SlotAlreadyUsed, user.Run(move).ErrorCode);
+        }
+
+        /// <summary>The partial warp screen closes when a new flight pushes its beacon's units into the locked premium slot.</summary>
+        [Fact]
+        public void ThePartialWarpScreenClosesWhenItsUnitsArePushedIntoALockedSlot()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            user.Warp.AddUnitsToSlot(TestGame.Fighters(5), 1);
+            var flags = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+            var client = GameClient.Instance = (GameClientController)RuntimeHelpers.GetUninitializedObject(typeof(GameClientController));
+            typeof(GameClientController).GetField("_listeners", flags).SetValue(client, new List<IGameClientListener>());
+            client.LogicContext = new ClientLogicContext(null);
+            var provider = new ClientUserProvider();
+            typeof(ClientUserProvider).BaseType.GetField("User", flags).SetValue(provider, user);
+            typeof(GameClientController).GetProperty("UserProvider").SetValue(client, provider);
+            var cell = new WarpBeaconCellContentViewModel();
+            cell.Initialize();
+            cell.Activate(new WarpBeaconCellContentViewParams(user.Warp.Slots[0].Contents));
+            var screen = new WarpPartialScreenViewModel(cell);
+            var closed = 0;
+            screen.SlotDeactivated += () => closed++;
+            screen.Activate();
+
+            user.Warp.AddUnitsToSlot(TestGame.Fighters(1), 2);
+
+            Assert.False(cell.IsSlotUsable);
+            Assert.Equal(1, closed);
+            screen.Deactivate();
+            cell.Deactivate();
         }
     }
 }

@@ -28,6 +28,7 @@ namespace UI.NSubScreens.NWarpPartialSubScreen
 		public void Activate()
 		{
 			ParentModel.OnContentLocked += ContentLocked;
+			ParentModel.OnContentLocked += OnQueueChanged;
 			ParentModel.OnContentOverdue += ContentOverdue;
 			ParentModel.OnRepairWorkshopFreeSpaceChanged += RepairWorkshopFreeSpaceChanged;
 		}
@@ -46,6 +47,7 @@ namespace UI.NSubScreens.NWarpPartialSubScreen
 		public void Deactivate()
 		{
 			ParentModel.OnContentLocked -= ContentLocked;
+			ParentModel.OnContentLocked -= OnQueueChanged;
 			ParentModel.OnContentOverdue -= ContentOverdue;
 			ParentModel.OnRepairWorkshopFreeSpaceChanged -= RepairWorkshopFreeSpaceChanged;
 		}
