@@ -29,6 +29,7 @@ namespace UI.NSubScreens.NWarpPartialSubScreen
 		{
 			ParentModel.OnContentLocked += ContentLocked;
 			ParentModel.OnContentLocked += OnQueueChanged;
+			ParentModel.OnChanged += OnQueueChanged;
 			ParentModel.OnContentOverdue += ContentOverdue;
 			ParentModel.OnRepairWorkshopFreeSpaceChanged += RepairWorkshopFreeSpaceChanged;
 		}
@@ -48,6 +49,7 @@ namespace UI.NSubScreens.NWarpPartialSubScreen
 		{
 			ParentModel.OnContentLocked -= ContentLocked;
 			ParentModel.OnContentLocked -= OnQueueChanged;
+			ParentModel.OnChanged -= OnQueueChanged;
 			ParentModel.OnContentOverdue -= ContentOverdue;
 			ParentModel.OnRepairWorkshopFreeSpaceChanged -= RepairWorkshopFreeSpaceChanged;
 		}
