@@ -69,6 +69,22 @@ namespace Tests.Client
             Assert.True(shown);
         }
 
+        /// <summary>A show cut short by disabling the object reports its completion as Shown.</summary>
+        [Fact]
+        public void AShowCutShortByADisableCompletesAsShown()
+        {
+            var gameObject = new GameObject("widget");
+            gameObject.AddComponent<WidgetAlphaAnimationWidget>();
+            var widget = gameObject.AddComponent<AlphaShowHideAnimationWidget>();
+            var states = new List<BaseShowHideAnimationWidget.CompleteState>();
+            widget.OnComplete += states.Add;
+
+            widget.Show();
+            gameObject.SetActive(false);
+
+            Assert.Equal(new[] { BaseShowHideAnimationWidget.CompleteState.Shown }, states);
+        }
+
         /// <summary>A table-based sizer whose table has no active row yet runs its update without an error.</summary>
         [Fact]
         public void ATableSizerWithNoActiveRowRunsWithoutAnError()

@@ -229,8 +229,8 @@ namespace QUATELOR.Common.NAnimation.AnimationWidgets
 	    {
 	        FinishAnimation();
 	        _framesTillStart = -1;
-	        _status = Status.Idle;
 	        IsPlaying = false;
+	        _status = Status.Idle;
 	        OnCompleteHandler = null;
 	    }
 	}
