@@ -85,6 +85,23 @@ namespace Tests.Client
             Assert.Equal(new[] { BaseShowHideAnimationWidget.CompleteState.Shown }, states);
         }
 
+        /// <summary>A render texture activated again while active keeps rendering the content it was given.</summary>
+        [Fact]
+        public void ARenderTextureActivatedAgainKeepsItsContent()
+        {
+            new GameObject("root").AddComponent<UIRoot>();
+            var texture = new GameObject("texture").AddComponent<UITexture>().gameObject.AddComponent<NRenderTexture>();
+            var content = new GameObject("content");
+            new GameObject("camera").AddComponent<Camera>().transform.SetParent(content.transform);
+            texture.Initialize();
+            texture.Activate(content);
+
+            texture.Activate();
+            EngineLoop.Step();
+
+            Assert.True(content != null);
+        }
+
         /// <summary>A table-based sizer whose table has no active row yet runs its update without an error.</summary>
         [Fact]
         public void ATableSizerWithNoActiveRowRunsWithoutAnError()

@@ -66,8 +66,12 @@ namespace QUATELOR.Common {
 
 		[ContextMenu("Activate")]
 		public virtual void Activate() {
+			// A repeated activation keeps its content: Deactivate would destroy it.
 			if (_isActive) {
+				var content = Content;
+				Content = null;
 				Deactivate();
+				Content = content;
 			}
 
 			if (!_isInitialized && !_isInitializedPostponed) {
