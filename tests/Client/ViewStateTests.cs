@@ -3,7 +3,9 @@ using System.Reflection;
 using Nordanor.VSM;
 using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;
+using QUATELOR.Common.Helpers.NConstants;
 using QUATELOR.Common.NAnimation.AnimationWidgets;
+using QUATELOR.Widgets.Buttons;
 using UnityEngine;
 using Xunit;
 
@@ -100,6 +102,19 @@ namespace Tests.Client
             EngineLoop.Step();
 
             Assert.True(content != null);
+        }
+
+        /// <summary>A value button checked against a value under the one it shows takes no exception colour.</summary>
+        [Fact]
+        public void AValueButtonCheckedBelowItsValueTakesNoExceptionColour()
+        {
+            var button = new GameObject("button").AddComponent<NValueButton>();
+            button.ValueLabel = button.gameObject.AddComponent<UILabel>();
+            button.Setup(100);
+
+            button.CheckValueForException(50);
+
+            Assert.NotEqual(NColoursHelper.Colour(ColourCode.TextTwcRed), button.ValueLabel.color);
         }
 
         /// <summary>A table-based sizer whose table has no active row yet runs its update without an error.</summary>

@@ -54,7 +54,7 @@ namespace QUATELOR.Widgets.Buttons
         private bool _isLegacy = true;
 
         /// <summary>
-        /// Not changed by the code shown, so CheckValueForException compares against long.MinValue.
+        /// The shown value, set by Setup; CheckValueForException compares against it.
         /// </summary>
         private long _cachedValue = long.MinValue;
 
@@ -76,6 +76,7 @@ namespace QUATELOR.Widgets.Buttons
         {
             _currentValueFormat = valueFormat;
             _currentValue = value;
+            _cachedValue = (long) value;
 
             if (ValueLabel != null)
             {
