@@ -6,6 +6,7 @@ using QUATELOR.Common.BaseMVVM;
 using QUATELOR.Common.Helpers.NConstants;
 using QUATELOR.Common.NAnimation.AnimationWidgets;
 using QUATELOR.Widgets.Buttons;
+using UI.NWidgets;
 using UnityEngine;
 using Xunit;
 
@@ -115,6 +116,23 @@ namespace Tests.Client
             button.CheckValueForException(50);
 
             Assert.NotEqual(NColoursHelper.Colour(ColourCode.TextTwcRed), button.ValueLabel.color);
+        }
+
+        /// <summary>A bool set on a persistent animator state survives a disable and is applied again on enable.</summary>
+        [Fact]
+        public void APersistentAnimatorBoolSurvivesADisable()
+        {
+            var gameObject = new GameObject("probe");
+            var animator = gameObject.AddComponent<Animator>();
+            var widget = gameObject.AddComponent<AnimatorPersistentStateWidget>();
+            widget.SetBool("IsVisible", true);
+
+            gameObject.SetActive(false);
+            animator.SetBool("IsVisible", false);
+            gameObject.SetActive(true);
+
+            Assert.True(widget.GetBool("IsVisible"));
+            Assert.True(animator.GetBool("IsVisible"));
         }
 
         /// <summary>A table-based sizer whose table has no active row yet runs its update without an error.</summary>

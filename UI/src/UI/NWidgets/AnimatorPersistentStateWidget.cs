@@ -81,9 +81,7 @@ namespace UI.NWidgets
 
         private void OnDisable()
         {
-            // Disabling drops every stored value, so only values set between a disable and the
-            // next enable are replayed.
-            _boolParams.Clear();
+            // Stored bools are kept and replayed on the next enable; pending triggers are dropped.
             _triggerParams.Clear();
         }
 
