@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
+using Game.GlobalMode.Visual.Billboard;
 using Nordanor.VSM;
 using QUATELOR.Common;
 using QUATELOR.Common.BaseMVVM;
@@ -133,6 +134,28 @@ namespace Tests.Client
 
             Assert.True(widget.GetBool("IsVisible"));
             Assert.True(animator.GetBool("IsVisible"));
+        }
+
+        private class CameraBillboard : Billboard
+        {
+            public Transform Camera { set => TargetCamera = value; }
+        }
+
+        /// <summary>A billboard left at its default (not RunOnStartOnly) keeps turning to the camera as it moves.</summary>
+        [Fact]
+        public void ABillboardFollowsAMovingCamera()
+        {
+            var camera = new GameObject("camera").transform;
+            camera.position = new Vector3(0f, 0f, 10f);
+            var billboard = new GameObject("billboard").AddComponent<CameraBillboard>();
+            billboard.Camera = camera;
+            EngineLoop.Step();
+            var rotation = billboard.transform.rotation;
+
+            camera.position = new Vector3(10f, 0f, 0f);
+            EngineLoop.Step();
+
+            Assert.NotEqual(rotation, billboard.transform.rotation);
         }
 
         /// <summary>A table-based sizer whose table has no active row yet runs its update without an error.</summary>

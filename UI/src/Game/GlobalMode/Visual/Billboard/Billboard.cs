@@ -29,12 +29,12 @@ namespace Game.GlobalMode.Visual.Billboard
         }
 
         /// <summary>
-        /// Per-frame updates run only when RunOnStartOnly is true; subclasses override this to
+        /// Per-frame updates run unless RunOnStartOnly is set; subclasses override this to
         /// decide when to refresh.
         /// </summary>
         protected virtual bool CanRun()
         {
-            return RunOnStartOnly;
+            return !RunOnStartOnly;
         }
 
         public void Init()

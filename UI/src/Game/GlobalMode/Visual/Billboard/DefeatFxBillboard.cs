@@ -31,8 +31,7 @@ namespace Game.GlobalMode.Visual.Billboard
 
         protected virtual bool CanRun()
         {
-            // This is the opposite of Billboard: here, per-frame updates run unless RunOnStartOnly
-            // is set.
+            // As in Billboard, per-frame updates run unless RunOnStartOnly is set.
             return !RunOnStartOnly;
         }
 
