@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using SA.Shared.Logic.Parameters.GameParameters;
+using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Storable.Reports;
+using SA.Shared.Logic.Transferable;
 using UI.NScreens;
 using UI.NScreens.NMccScreen.Model;
 using UI.NScreens.NMccScreen.Widgets;
@@ -48,6 +50,15 @@ namespace Tests.Client
                 Assert.Equal("common_item_bg_" + grade + "_l",
                     ((UISprite)typeof(FlightBoostItem).GetField("_activeBackground", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(slot)).spriteName);
             }
+        }
+
+        /// <summary>A foreign flight's details name the planet it flies to, not the one it comes from.</summary>
+        [Fact]
+        public void AForeignFlightsDetailsNameItsTarget()
+        {
+            var info = new FlightPublicInfo { PlanetFrom = new PlanetId(3, 4), PlanetTo = new PlanetId(5, 6), Units = new List<EntityInfo>() };
+
+            Assert.Equal(new PlanetId(5, 6), new FlightPublicInfoDetails(info).TargetPlanetId);
         }
     }
 }

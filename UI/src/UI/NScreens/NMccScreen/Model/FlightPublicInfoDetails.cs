@@ -37,10 +37,7 @@ namespace UI.NScreens.NMccScreen.Model
 
         public int Id { get { return _publicInfo.Id; } }
         public PlanetId HomePlanetId { get { return _publicInfo.HomePlanetId; } }
-        /// <summary>
-        /// Returns the home planet id, the same value as HomePlanetId.
-        /// </summary>
-        public PlanetId TargetPlanetId { get { return _publicInfo.HomePlanetId; } }
+        public PlanetId TargetPlanetId { get { return _publicInfo.TargetPlanetId; } }
         public Resources CargoResources { get { return _publicInfo.Resources; } }
         public FlightStatusType Status { get { return _publicInfo.Status; } }
         public decimal CargoCapacity { get { return _publicInfo.Capacity; } }
