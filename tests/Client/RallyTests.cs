@@ -157,5 +157,18 @@ namespace Tests.Client
                 GameClient.Instance = null;
             }
         }
+
+        /// <summary>A flight launched while the rally panel's spy flight is under way leaves the spying on.</summary>
+        [Fact]
+        public void AnotherFlightLaunchedWhileSpyingLeavesTheSpyingOn()
+        {
+            var monitor = new EspionageMonitor();
+            Set(monitor, "SpyingInProgress", true);
+
+            typeof(EspionageMonitor).GetMethod("OnFlightCreated", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(monitor, new object[] { new SA.Shared.Logic.Transferable.FlightPublicInfo { PlanetTo = OtherTarget } });
+
+            Assert.True(monitor.SpyingInProgress);
+        }
     }
 }

@@ -77,10 +77,9 @@ namespace UI.NScreens
         //__________________________________________________________________
         private void OnFlightCreated(IFlight flight)
         {
-            // Any new flight overwrites SpyingInProgress. A flight that fails the checks sets it
-            // to false and raises no event.
-            SpyingInProgress = GetEspionageStatus(flight);
-            if (!SpyingInProgress) return;
+            // A flight that fails the checks leaves SpyingInProgress as it is and raises no event.
+            if (!GetEspionageStatus(flight)) return;
+            SpyingInProgress = true;
 
             // Re-read from the flight list, so this is the first espionage flight to the target,
             // not necessarily the one just added.
