@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using Client.Base;
 using Client.Utilities;
@@ -11,6 +12,7 @@ using Core.ErrorHandling;
 using Game.LocalMode.Behaviour.Buildings;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using QUATELOR.Widgets.Sliders;
 using QUATELOR.Notifications;
 using QUATELOR.Widgets.WrapContent;
 using SA.Common.SharedProviders.Reporter;
@@ -19,10 +21,14 @@ using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Common;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Protocol;
 using Tests.Shared;
+using UI.NScreens.NHyperBunker;
+using UI.NScreens.NHyperBunker.Views;
 using UI.NScreens.NLocalMapScreen;
 using UnityEngine;
 using Xunit;
@@ -219,6 +225,28 @@ namespace Tests.Client
 
             Assert.Equal(new[] { 0, 1, 2, 3 }, Enumerable.Range(0, 4).Select(i => shown["row" + i]));
             UnityEngine.Object.DestroyImmediate(scroll);
+        }
+
+        /// <summary>
+        /// A count typed into the bunker's selection panel (UnitsSelectionPanelView.OnInputChange) moves its percent
+        /// slider to the nearest percent, from which the panel takes the count back: 98 of 99 units stays 98.
+        /// </summary>
+        [Fact]
+        public void ACountTypedIntoTheBunkerPanelKeepsItsCount()
+        {
+            var view = new GameObject("panel").AddComponent<UnitsSelectionPanelView>();
+            var slider = new GameObject("slider").AddComponent<UISlider>().gameObject.AddComponent<NSliderWrapper>();
+            slider.ConfigureSlider(1, 100, 100);
+            var input = new GameObject("input").AddComponent<UIInput>();
+            input.value = "98";
+            var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            foreach (var (name, value) in new (string, object)[] { ("_slider", slider), ("_labelInput", input),
+                ("_unit", new UnitSharedData(new Fleet.Unit(new UnitParams { Id = "Fighter" }, 99))) })
+                typeof(UnitsSelectionPanelView).GetField(name, flags).SetValue(view, value);
+
+            typeof(UnitsSelectionPanelView).GetMethod("OnInputChange", flags).Invoke(view, null);
+
+            Assert.Equal(98, Math.Round(slider.CurrentValue * 99 * 0.01f));
         }
     }
 }

@@ -250,9 +250,8 @@ namespace UI.NScreens.NHyperBunker.Views
                 _labelInput.value = currentInput.ToString();
             }
 
-            // Converts a typed count to percent with integer division, e.g. 7 of MaxCount 30 gives
-            // 23.
-            _slider.CurrentValue = currentInput * 100 / _unit.MaxCount;
+            // Converts a typed count to the nearest percent, e.g. 98 of MaxCount 99 gives 99.
+            _slider.CurrentValue = (int) Math.Round(currentInput * 100.0 / _unit.MaxCount);
         }     
 
         private void UpdateQuantity()
