@@ -6,10 +6,12 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using Client.Base;
 using Client.Utilities;
+using Client.Wrappers;
 using Client.Wrappers.Timelines;
 using Core;
 using Core.ErrorHandling;
 using Game.LocalMode.Behaviour.Buildings;
+using Game.LocalMode.Visual.Labels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using QUATELOR.Widgets.Sliders;
@@ -247,6 +249,55 @@ namespace Tests.Client
             typeof(UnitsSelectionPanelView).GetMethod("OnInputChange", flags).Invoke(view, null);
 
             Assert.Equal(98, Math.Round(slider.CurrentValue * 99 * 0.01f));
+        }
+
+        /// <summary>
+        /// While a built spaceport is being upgraded, a change elsewhere on the base (BuildingUILabel.OnAnyLocalMapChange)
+        /// keeps its label on the construction instead of the spaceport's idle production state.
+        /// </summary>
+        [Fact]
+        public void AnUpgradingBuildingsLabelKeepsTheConstructionOnAMapChange()
+        {
+            var gameParams = TestGame.CreateParams();
+            gameParams.Buildings["Spaceport"] = Enumerable.Range(1, 2).ToDictionary(level => level, level => new BuildingParams
+            {
+                Id = "Spaceport", Level = level, Time = 30, PrefabName = "Spaceport", Resources = new SA.Shared.Logic.Storable.UserLogic.Resources { Metal = 100 },
+                Entities = new PrerequisitesParams.Entity[0], Specialization = BuildingParams.SpecializationType.UnitManufacturer,
+                BuildingBoosts = new Dictionary<BoostTypes, object> { [BoostTypes.ShipUnitProductionLimit] = 10L },
+            });
+            gameParams.FirstPlanetStartBuildings["Spaceport"] = 1;
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            Assert.True(user.Run(new StartBuildingProcessCmd { EntityId = "Spaceport" }).Success);
+            GameClient.Instance = (GameClientController)RuntimeHelpers.GetUninitializedObject(typeof(GameClientController));
+            var planets = new ClientPlanetProvider();
+            planets.Init(user, false);
+            foreach (var (name, value) in new (string, object)[] { ("User", user), ("PlanetProvider", planets) })
+                typeof(GameClientController).GetProperty(name).SetValue(GameClient.Instance, value);
+            try
+            {
+                var holder = new GameObject("label");
+                holder.SetActive(false);
+                var label = holder.AddComponent<BuildingUILabel>();
+                var indicator = new GameObject("indicator");
+                indicator.AddComponent<ViewStateControllerBuildingLabel>();
+                var adapter = indicator.AddComponent<BuildingUILabelViewStateControllerAdapter>();
+                var visual = new GameObject("Spaceport").AddComponent<BuildingVisual>();
+                visual.BuildingEnum = BuildingVisualType.Spaceport;
+                var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+                foreach (var (name, value) in new (string, object)[] { ("_containerIndicator", indicator), ("_buildingExists", true),
+                    ("_buildingSpecialization", BuildingParams.SpecializationType.UnitManufacturer) })
+                    typeof(BuildingUILabel).GetField(name, flags).SetValue(label, value);
+                typeof(BuildingUILabel).GetProperty("BuildingVisual", flags).SetValue(label, visual);
+
+                typeof(BuildingUILabel).GetMethod("OnAnyLocalMapChange", flags).Invoke(label, null);
+
+                Assert.Equal("Upgrade", typeof(BuildingUILabelViewStateControllerAdapter).GetField("_previousProcessType", flags).GetValue(adapter)?.ToString());
+            }
+            finally
+            {
+                GameClient.Instance = null;
+            }
         }
     }
 }

@@ -498,12 +498,12 @@ namespace Game.LocalMode.Visual.Labels
         }
 
         /// <summary>
-        /// Map changes only refresh the specialization state, and only for built buildings;
-        /// construction changes come through the building events.
+        /// Map changes only refresh the specialization state, and only for built buildings with no
+        /// construction running; construction changes come through the building events.
         /// </summary>
         private void OnAnyLocalMapChange()
         {
-            if (!_buildingExists)
+            if (!_buildingExists || UpdateConstructionState(false))
             {
                 return;
             }
