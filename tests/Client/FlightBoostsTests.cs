@@ -1,10 +1,21 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+using Client.Base;
+using Client.LogicContext;
+using Client.LogicContext.Warnings;
+using Client.Utilities;
+using Client.Wrappers;
+using Client.Wrappers.UserState;
+using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Storable.Reports;
 using SA.Shared.Logic.Transferable;
+using Tests.Shared;
 using UI.NScreens;
 using UI.NScreens.NMccScreen.Model;
 using UI.NScreens.NMccScreen.Widgets;
@@ -59,6 +70,45 @@ namespace Tests.Client
             var info = new FlightPublicInfo { PlanetFrom = new PlanetId(3, 4), PlanetTo = new PlanetId(5, 6), Units = new List<EntityInfo>() };
 
             Assert.Equal(new PlanetId(5, 6), new FlightPublicInfoDetails(info).TargetPlanetId);
+        }
+
+        /// <summary>
+        /// A reconnect that brings a new user (FlightsEventsMonitor.Reconnect reloads it) detaches the MCC's monitor from
+        /// the old user's warnings, so their late events no longer reach the screen.
+        /// </summary>
+        [Fact]
+        public void AReconnectDetachesTheFlightsMonitorFromTheOldUsersWarnings()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var oldUser = TestGame.CreateUser(timelines);
+            var newUser = TestGame.CreateUser(timelines, 2, 12, 12);
+            foreach (var user in new[] { oldUser, newUser })
+                typeof(User).GetProperty("Context").SetValue(user, new ClientLogicContext(null));
+            var users = new ClientUserProvider();
+            var state = typeof(ClientBase).GetField("User", BindingFlags.Instance | BindingFlags.NonPublic);
+            state.SetValue(users, oldUser);
+            GameClient.Instance = (GameClientController)RuntimeHelpers.GetUninitializedObject(typeof(GameClientController));
+            typeof(GameClientController).GetField("_listeners", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(GameClient.Instance, new List<IGameClientListener>());
+            typeof(GameClientController).GetProperty("UserProvider").SetValue(GameClient.Instance, users);
+            try
+            {
+                var monitor = new FlightsEventsMonitor();
+                monitor.Activate();
+                state.SetValue(users, newUser);
+                monitor.Reconnect();
+                var changes = 0;
+                monitor.OnUserFlightsChanged += () => changes++;
+
+                ((Action<User, Flight>)typeof(ClientGlobalMapWarnings).GetField("FlightToTargetStartEvent", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .GetValue(oldUser.Context.GlobalMapWarnings))(oldUser, null);
+
+                Assert.Equal(0, changes);
+            }
+            finally
+            {
+                GameClient.Instance = null;
+            }
         }
     }
 }

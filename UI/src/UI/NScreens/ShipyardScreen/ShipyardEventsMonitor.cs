@@ -32,13 +32,13 @@ namespace UI.NScreens.ShipyardScreen
         }
 
         /// <summary>
-        /// Reloads values before re-subscribing so handlers attach to the reloaded sources, not the
-        /// old ones.
+        /// Detaches from the old sources, then reloads values before re-subscribing so handlers
+        /// attach to the reloaded sources.
         /// </summary>
         public override void Reconnect()
         {
-            ReloadValues();
             Unsubscribe();
+            ReloadValues();
             Subscribe();
         }
 

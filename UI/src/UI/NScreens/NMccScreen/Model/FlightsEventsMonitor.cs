@@ -75,13 +75,14 @@ namespace UI.NScreens.NMccScreen.Model
         }
 
         /// <summary>
-        /// Values are reloaded before subscribing again, so the handlers attach to the current
-        /// context's warning objects; listeners hear of the reconnect only afterwards.
+        /// Handlers are detached from the old user's warning objects, then values are reloaded
+        /// before subscribing again, so the handlers attach to the current context's warning
+        /// objects; listeners hear of the reconnect only afterwards.
         /// </summary>
         public override void Reconnect()
         {
-            ReloadValues();
             Unsubscribe();
+            ReloadValues();
             Subscribe();
             OnReconnectPerformed.Invoke();
         }
