@@ -8,6 +8,7 @@ using QUATELOR.Localization;
 using QUATELOR.Widgets.Buttons;
 using SA.Shared.Client;
 using SA.Shared.Logic.Modules.UserLogic;
+using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.Modules.NoticeSystem.Handlers;
 using SA.Shared.Logic.Modules.World.Corporations;
@@ -169,6 +170,42 @@ namespace Tests.Client
                 .Invoke(monitor, new object[] { new SA.Shared.Logic.Transferable.FlightPublicInfo { PlanetTo = OtherTarget } });
 
             Assert.True(monitor.SpyingInProgress);
+        }
+
+        /// <summary>The rally panel's own spy flight to its target, on its way out, counts as spying in progress.</summary>
+        [Fact]
+        public void AnOutgoingSpyFlightToTheTargetIsSpyingInProgress()
+        {
+            using var timelines = new TestTimelines();
+            try
+            {
+                var user = Client(timelines, true);
+                var monitor = new EspionageMonitor();
+                Set(monitor, "_target", user.Galaxy.GetEntity(Target));
+
+                typeof(EspionageMonitor).GetMethod("OnFlightCreated", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(monitor, new object[] { new SpyFlight { HomePlanetId = user.HomePlanetId, TargetPlanetId = Target } });
+
+                Assert.True(monitor.SpyingInProgress);
+            }
+            finally
+            {
+                GameClient.Instance = null;
+            }
+        }
+
+        private sealed class SpyFlight : IFlight
+        {
+            public int Id => 1;
+            public DateTime TimeFlightStarted => DateTime.UtcNow;
+            public DateTime TimeFlightEnded => DateTime.UtcNow.AddMinutes(1);
+            public PlanetId HomePlanetId { get; set; }
+            public PlanetId TargetPlanetId { get; set; }
+            public FlightStatusType Status => FlightStatusType.ToTarget;
+            public bool Fake => false;
+            public int UnitsCount => 1;
+            public FlightMissionType Mission => FlightMissionType.GeneralEspionage;
+            public SA.Shared.Logic.Storable.UserLogic.FlightInfoBase ToInfo() => null;
         }
     }
 }

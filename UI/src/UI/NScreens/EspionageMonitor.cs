@@ -131,8 +131,8 @@ namespace UI.NScreens
             if (flight.Mission != FlightMissionType.GeneralEspionage) return false;
             if (flight.HomePlanetId != GameClient.Instance.User.HomePlanetId) return false;
             if (flight.TargetPlanetId != _target.Id) return false;
-            // Only a flight in Stop status counts as an active espionage.
-            if (flight.Status != FlightStatusType.Stop) return false;
+            // Only an outgoing flight counts as an active espionage.
+            if (flight.Status != FlightStatusType.ToTarget) return false;
 
             return true;
         }
