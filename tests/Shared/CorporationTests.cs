@@ -1,9 +1,11 @@
 using System;
 using System.Reflection;
 using SA.Shared.Logic.Modules.NoticeSystem.Handlers;
+using SA.Shared.Logic.Modules.UserLogic.Corporations;
 using SA.Shared.Logic.Modules.World.Corporations;
 using SA.Shared.Logic.Storable.Corporations;
 using SA.Shared.Logic.Storable.Reports.Corporations;
+using SA.Shared.Logic.Storable.UserLogic;
 using SA.Shared.Logic.Transferable.Corporations;
 using SA.Shared.Logic.Transferable.Notices.Corporations;
 using SA.Shared.Client.Corporations;
@@ -45,6 +47,22 @@ namespace Tests.Shared
 
             Assert.False(user.Corporations.InCorporation);
             Assert.Equal("SVN", Assert.Single(user.Corporations.GetCorporationHistory()).Tag);
+        }
+
+        [Fact]
+        public void TheHistoryLoadsAndIsKeptWithoutCorporationData()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var info = new UserInfo();
+            info.CorporationModule.CorporationHistory = new[] { new HistoricalCorporationInfo("Seven", "SVN", DateTime.UtcNow.AddDays(-2), DateTime.UtcNow) };
+
+            var module = new CorporationModule(user, info, null);
+            module.ToInfo(info);
+
+            Assert.Equal("SVN", Assert.Single(module.GetCorporationHistory()).Tag);
+            Assert.Equal("SVN", Assert.Single(info.CorporationModule.CorporationHistory).Tag);
         }
 
         [Fact]

@@ -47,21 +47,21 @@ namespace SA.Shared.Logic.Modules.UserLogic.Corporations
                     }
                 }
 
-                // History is read from info, not from corporationData, but only when
-                // corporationData is present.
-                if (info.CorporationModule.CorporationHistory != null)
-                {
-                    var sortedByDate = info.CorporationModule.CorporationHistory.OrderBy(ar => ar.TimeJoined);
-
-                    foreach (var history in sortedByDate)
-                    {
-                        _corporationHistory.Add(history);
-                    }
-                }
-
                 if (corporationData.FullMemberInfo != null)
                 {
                     fullMemberInfoTimeJoined = corporationData.FullMemberInfo.TimeJoined;
+                }
+            }
+
+            // History is read from info, not from corporationData, so it loads whether or not
+            // corporationData is present.
+            if (info.CorporationModule.CorporationHistory != null)
+            {
+                var sortedByDate = info.CorporationModule.CorporationHistory.OrderBy(ar => ar.TimeJoined);
+
+                foreach (var history in sortedByDate)
+                {
+                    _corporationHistory.Add(history);
                 }
             }
 
