@@ -13,6 +13,7 @@ using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.Quests;
 using SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived;
+using SA.Shared.Logic.Storable.UserLogic;
 using UI.NScreens.NShopScreen;
 using UnityEngine;
 using Xunit;
@@ -98,6 +99,24 @@ namespace Tests.Shared
 
             Assert.Equal(ErrorCode.Chest_NotInCorporation, user.Run(new ApplyItemCmd { Id = "Chest_Corporate" }).ErrorCode);
             Assert.Equal(0, user.Inventory.GetItemCount("Metal_Pack"));
+        }
+
+        [Fact]
+        public void AnEventPlaceRewardKeepsItsPlaceAndEventThroughSaveAndLoad()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            user.Inventory.Rewards.Add(new EventPlaceCustomReward(1, "Event_Place", new ItemInfo[0], DateTime.UtcNow, 3, 42));
+            var info = new UserInfo();
+            user.Inventory.ToInfo(info);
+
+            var saved = Assert.IsType<EventPlaceCustomRewardInfo>(Assert.Single(info.InventoryModule.Rewards));
+            Assert.Equal(3, saved.Place);
+            Assert.Equal(42, saved.EventId);
+            var loaded = Assert.IsType<EventPlaceCustomReward>(Assert.Single(new InventoryModule(user, info).Rewards));
+            Assert.Equal(3, loaded.Place);
+            Assert.Equal(42, loaded.EventId);
         }
 
         [Fact]

@@ -30,5 +30,18 @@ namespace SA.Shared.Logic.Modules.UserLogic.Items
 			Place = place;
 			EventId = eventId;
 		}
+
+		public override CustomRewardInfo ToInfo()
+		{
+			return new EventPlaceCustomRewardInfo
+			{
+				Id = Id,
+				Items = Items.ToArray(),
+				Description = Description,
+				ReceiveDate = ReceiveDate,
+				Place = Place,
+				EventId = EventId
+			};
+		}
 	}
 }

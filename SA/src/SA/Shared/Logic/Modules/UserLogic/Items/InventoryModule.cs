@@ -59,7 +59,9 @@ namespace SA.Shared.Logic.Modules.UserLogic.Items
             {
                 foreach (var rewardInfo in info.InventoryModule.Rewards)
                 {
-                    Rewards.Add(new CustomReward(rewardInfo));
+                    Rewards.Add(rewardInfo is EventPlaceCustomRewardInfo placeInfo ? new EventPlaceCustomReward(placeInfo)
+                        : rewardInfo is MilestoneCustomRewardInfo milestoneInfo ? new MilestoneCustomReward(milestoneInfo)
+                        : new CustomReward(rewardInfo));
                 }
             }
 

@@ -22,5 +22,18 @@ namespace SA.Shared.Logic.Modules.UserLogic.Items
             Milestone = milestone;
             EventId = eventId;
         }
+
+        public override CustomRewardInfo ToInfo()
+        {
+            return new MilestoneCustomRewardInfo
+            {
+                Id = Id,
+                Items = Items.ToArray(),
+                Description = Description,
+                ReceiveDate = ReceiveDate,
+                Milestone = Milestone,
+                EventId = EventId
+            };
+        }
     }
 }
