@@ -10,11 +10,13 @@ using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
+using SA.Shared.Logic.Modules.UserLogic.Quests.Dependencies;
 using SA.Shared.Logic.Modules.UserLogic.VisualEvents;
 using SA.Shared.Logic.SharedLogic.Commands;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.Quests;
 using SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived;
+using SA.Shared.Logic.Transferable.Quests;
 using UI.NScreens.NQuestScreen;
 using UnityEngine;
 using Xunit;
@@ -48,6 +50,20 @@ namespace Tests.Shared
             Assert.Equal(25u, user.PremiumModule.Total);
             Assert.True(user.Quests.IsQuestCompleted(1));
             Assert.Equal(ErrorCode.Quest_Null, user.Run(new GetQuestRewardCmd { QuestId = 1 }).ErrorCode);
+        }
+
+        [Fact]
+        public void AStartedQuestStaysStartedOnceCompletedAndRewarded()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            var user = TestGame.CreateUser(timelines);
+            var started = new QuestStartedDependency(new QuestStartedDependencyInfo { TargetId = 1 });
+            user.Quests.StartQuests(new[] { BuildQuest(1, 1) });
+
+            Assert.True(started.IsComplete(user));
+            Assert.True(user.Run(new GetQuestRewardCmd { QuestId = 1 }).Success);
+            Assert.True(started.IsComplete(user));
         }
 
         /// <summary>

@@ -7,8 +7,8 @@ using SA.Shared.Logic.Transferable.Quests.Abstract;
 namespace SA.Shared.Logic.Modules.UserLogic.Quests.Dependencies
 {
     /// <summary>
-    /// Met only while the quest is present and not yet complete; once it completes, this returns
-    /// false again.
+    /// Met once the quest has started: while it is present, and after it completes or its reward
+    /// is claimed.
     /// </summary>
     public sealed class QuestStartedDependency :
         QuestDependency<QuestStartedDependencyInfo>,
@@ -38,7 +38,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Quests.Dependencies
         {
             UserQuest quest = user.Quests.FindQuest(q => q.Id == TargetId);
 
-            return quest != null && !quest.IsComplete;
+            return quest != null || user.Quests.IsQuestCompleted(TargetId);
         }
 
         public override QuestStartedDependencyInfo ToInfoT()
