@@ -92,6 +92,16 @@ namespace Tests.Shared
         }
 
         [Fact]
+        public void AShortUnitProductionSpeedUpIsNeverFree()
+        {
+            var speedUps = new SpeedUpParams { SpeedUpTimeForFree = 300, SpeedUpCoefK1 = 1, SpeedUpCoefK2 = 1 };
+            var fighter = new UnitParams { Id = "Fighter" };
+
+            Assert.False(speedUps.CanTimeCostFree(fighter, 10));
+            Assert.Equal(10u, speedUps.GetTimeCost(fighter, 10));
+        }
+
+        [Fact]
         public void CancellingUnitProductionRefundsTheConfiguredShare()
         {
             TestGame.CreateParams();

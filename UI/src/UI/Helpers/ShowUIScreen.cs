@@ -390,7 +390,7 @@ namespace UI.Helpers
 			if (unitProduction == null || timelineProcess == null)
 				return;
 			var title = TimelineHelper.GetFullTimelineProcessName(unitProduction);
-			ShowSpeedUpScreen(title, unitProduction.Params, timelineProcess, SpeedUpParams.Sufs.Unit, effectTarget);
+			ShowSpeedUpScreen(title, unitProduction.Params, timelineProcess, SpeedUpParams.Sufs.Fleet, effectTarget);
 		}
 		
 		public static void ShowSpeedUpScreen(Construction construction, ITimelineProcess timelineProcess, Transform effectTarget = null)

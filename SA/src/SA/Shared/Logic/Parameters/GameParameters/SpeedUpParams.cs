@@ -85,6 +85,9 @@ namespace SA.Shared.Logic.Parameters.GameParameters
 					case TechnologyParams _:
 						typeKey = Sufs.Tech.ToString();
 						break;
+					case UnitParams _:
+						typeKey = Sufs.Fleet.ToString();
+						break;
 				}
 			}
 
