@@ -14,6 +14,7 @@ using SA.Shared.Logic.Modules.UserLogic.Bonuses;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using SA.Shared.Logic.SharedLogic.Commands;
+using SA.Shared.Logic.Statistics.Events;
 using SA.Shared.Logic.Storable.Reports;
 using SA.Shared.Logic.Storable.Reports.Flight;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle;
@@ -172,6 +173,18 @@ namespace Tests.Shared
             {
                 GameClient.Instance = null;
             }
+        }
+
+        [Fact]
+        public void APveEventRecordsTheFactionOfTheNpc()
+        {
+            var polymer = new EventsAction();
+            polymer.SetPve(100, NpcFaction.Polymer, 1);
+            var antimatter = new EventsAction();
+            antimatter.SetPve(100, NpcFaction.Antimatter, 1);
+
+            Assert.Equal(SA.Shared.Logic.Statistics.Events.PdEnums.NpcFaction.Polymer, polymer.NpcType);
+            Assert.Equal(SA.Shared.Logic.Statistics.Events.PdEnums.NpcFaction.Antimatter, antimatter.NpcType);
         }
 
         [Fact]

@@ -143,10 +143,10 @@ namespace SA.Shared.Logic.Statistics.Events
                     NpcType = PdEnums.NpcFaction.Metal;
                     break;
                 case GalaxyNpcFaction.Polymer:
-                    NpcType = PdEnums.NpcFaction.Antimatter;
+                    NpcType = PdEnums.NpcFaction.Polymer;
                     break;
                 case GalaxyNpcFaction.Antimatter:
-                    NpcType = PdEnums.NpcFaction.Polymer;
+                    NpcType = PdEnums.NpcFaction.Antimatter;
                     break;
             }
         }
