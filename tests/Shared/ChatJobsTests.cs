@@ -8,8 +8,10 @@ using Comfort.Common;
 using QUATELOR.Widgets.WrapContent;
 using SA.Messenger.Client;
 using SA.Messenger.Models;
+using SA.Shared.Client;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UI.NScreens.NMessengerScreen.MessengerChat;
+using UI.NWidgets;
 using UnityEngine;
 using Xunit;
 
@@ -110,6 +112,29 @@ namespace Tests.Shared
             Assert.Equal(new PlanetId((short)14, (short)-3), parsed.PlanetId);
             Assert.Equal(2, parsed.OwnerUserId);
             Assert.Equal(ChatListController.MessageType.Incoming, ChatHelper.GetMessageType(From(Friend, LinkMessage.LinkPrefix), 1));
+        }
+
+        /// <summary>
+        /// The share link screen's rank widget (NStandaloneRankWidget.Setup) writes out a nonzero rank and leaves
+        /// the label empty for rank 0, the no rank that the share link screen passes.
+        /// </summary>
+        [Fact]
+        public void TheRankWidgetShowsARankAndLeavesNoRankEmpty()
+        {
+            new ClientGameParams { UserScoreRangsList = new List<ClientGameParams.UserScoreRangInfo>
+            {
+                new ClientGameParams.UserScoreRangInfo { MinValue = -1, MaxValue = 100000, Rangs = UserScoreRangs.Blue },
+                new ClientGameParams.UserScoreRangInfo { MinValue = 99999, MaxValue = long.MaxValue, Rangs = UserScoreRangs.Silver },
+            } };
+            var widget = new GameObject("rank").AddComponent<NStandaloneRankWidget>();
+            var label = new GameObject("rankLabel").AddComponent<UILabel>();
+            foreach (var (name, value) in new (string, object)[] { ("_rankLabel", label), ("_rankSprite", new GameObject("rankSprite").AddComponent<UISprite>()) })
+                typeof(NStandaloneRankWidget).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(widget, value);
+
+            widget.Setup(500, 3);
+            Assert.Equal("3", label.text);
+            widget.Setup(500);
+            Assert.Equal(string.Empty, label.text);
         }
 
         /// <summary>

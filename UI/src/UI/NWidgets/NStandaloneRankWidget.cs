@@ -52,8 +52,8 @@ namespace UI.NWidgets
 
             if (_rankLabel != null)
             {
-                // A nonzero rank yields empty text and rank 0 is written out as "0".
-                _rankLabel.text = hasRank ? string.Empty : rank.ToString();
+                // A nonzero rank is written out and rank 0 leaves the label empty.
+                _rankLabel.text = hasRank ? rank.ToString() : string.Empty;
             }
             if (_bpLabel != null)
             {
