@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
+using Client.Base;
+using Client.Helpers;
 using Core.Purchasing;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
@@ -99,6 +102,31 @@ namespace Tests.Shared
 
             Assert.Equal(ErrorCode.Chest_NotInCorporation, user.Run(new ApplyItemCmd { Id = "Chest_Corporate" }).ErrorCode);
             Assert.Equal(0, user.Inventory.GetItemCount("Metal_Pack"));
+        }
+
+        /// <summary>
+        /// A resource pack that the user no longer holds and the shop does not sell in its size (InventoryHelper.UseItem
+        /// from the resources screen) reports a failed use.
+        /// </summary>
+        [Fact]
+        public void UsingAResourcePackNeitherHeldNorSoldInItsSizeFails()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            GameClient.Instance = (GameClientController)RuntimeHelpers.GetUninitializedObject(typeof(GameClientController));
+            try
+            {
+                typeof(GameClientController).GetProperty("User").SetValue(GameClient.Instance, TestGame.CreateUser(timelines));
+                var results = new List<bool>();
+
+                InventoryHelper.UseItem(new ItemParams { Id = "Metal_Gift", Type = ItemParams.ItemType.Resource, Resources = new SA.Shared.Logic.Storable.UserLogic.Resources { Metal = 777 } }, results.Add);
+
+                Assert.Equal(new[] { false }, results);
+            }
+            finally
+            {
+                GameClient.Instance = null;
+            }
         }
 
         [Fact]

@@ -165,7 +165,8 @@ namespace Client.Helpers
 			ItemStack itemStack = itemParams.Type == ItemParams.ItemType.Resource ? GetUserRealResourceItemStack(itemParams) : GetRealItemStack(itemParams);
 
 			// An owned stack is applied directly. Otherwise a buy-and-apply is sent, and for
-			// resource packs it uses the shop pack of the same size.
+			// resource packs it uses the shop pack of the same size; with no such pack the use
+			// fails.
 			if (itemStack != null && itemStack.Count > 0)
 			{
 				MelveLia.UnityLogClient.LogManager.SendCustomLogMessage(LogTypeEnum.item.ToString(),LogCmdEnum.apply.ToString(), itemParams.Id);
@@ -183,6 +184,11 @@ namespace Client.Helpers
 				// For non-resource items, itemStack here comes from GetRealItemStack and may be a
 				// shop entry with Count 0.
 				itemStack = itemParams.Type == ItemParams.ItemType.Resource ? GetRealShopResourceItemStack(itemParams) : itemStack;
+				if (itemStack == null)
+				{
+					onResult?.Invoke(false);
+					return;
+				}
 				
 				MelveLia.UnityLogClient.LogManager.SendCustomLogMessage(LogTypeEnum.item.ToString(),LogCmdEnum.buyapply.ToString(), itemParams.Id);
 				
