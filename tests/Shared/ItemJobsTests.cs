@@ -4,6 +4,8 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Client.Base;
 using Client.Helpers;
+using Core;
+using QUATELOR.Deprecated.Dialogs;
 using Core.Purchasing;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
@@ -126,6 +128,34 @@ namespace Tests.Shared
             finally
             {
                 GameClient.Instance = null;
+            }
+        }
+
+        /// <summary>
+        /// A chest that the inventory does not hold (InventoryHelper.GetChest gives null) cannot be opened, and with
+        /// the dialog asked for, the dialog is shown (the test stops at its show event: it has no dialog prefabs).
+        /// </summary>
+        [Fact]
+        public void AnAbsentChestCannotBeOpenedAndItsDialogIsShown()
+        {
+            TestGame.CreateParams();
+            using var timelines = new TestTimelines();
+            MainApplication.Create(null);
+            var dialogs = new GameObject("dialogs");
+            dialogs.AddComponent<UIPanel>();
+            MainApplication.Instance.DialogManager = dialogs.AddComponent<QUATELORDialog>();
+            MainApplication.Instance.DialogManager.DialogShowEvent += () => throw new OperationCanceledException("dialog shown");
+            GameClient.Instance = (GameClientController)RuntimeHelpers.GetUninitializedObject(typeof(GameClientController));
+            try
+            {
+                typeof(GameClientController).GetProperty("User").SetValue(GameClient.Instance, TestGame.CreateUser(timelines));
+
+                Assert.Throws<OperationCanceledException>(() => InventoryHelper.CanOpenChest(InventoryHelper.GetChest("Chest_League"), true));
+            }
+            finally
+            {
+                GameClient.Instance = null;
+                UnityEngine.Object.DestroyImmediate(MainApplication.Instance.gameObject);
             }
         }
 

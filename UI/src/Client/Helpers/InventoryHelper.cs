@@ -390,8 +390,7 @@ namespace Client.Helpers
 		public static bool CanOpenChest(CustomChestItem chest, bool showDialogueIfCant = false)
 		{
 			ChestLockState lockState = ChestLockState.CanBeOpened;
-			// A null chest is reported as LockedNoItem, but if showDialogueIfCant is true, the
-			// dialog code goes on to dereference that null chest.
+			// A null chest is reported as LockedNoItem, whose dialog needs no chest.
 			if (chest == null || Inventory.GetItemCount(chest.Id) <= 0)
 			{
 				lockState = ChestLockState.LockedNoItem;
@@ -457,8 +456,8 @@ namespace Client.Helpers
 		private static void ShowChestLockedDialogue(CustomChestItem chest, ChestLockState chestLockState)
 		{
 			MessageDialogParameters dialogParameters;
-			var item = chest.GetItemParams();
-			var chestType = GetChestType(chest);
+			var item = chest?.GetItemParams();
+			var chestType = chest == null ? ChestType.Unknown : GetChestType(chest);
 
 			if (chestLockState == ChestLockState.LockedNoItem)
 			{
