@@ -6,17 +6,22 @@ using Client.Base;
 using Client.Wrappers;
 using Core;
 using Core.Resources.Atlases;
+using QUATELOR;
+using QUATELOR.Navigation;
+using QUATELOR.Screens;
 using SA.Shared.Logic.Commands;
 using SA.Shared.Logic.Commands.Results;
 using SA.Shared.Logic.Modules.UserLogic.Quests;
 using SA.Shared.Logic.Modules.UserLogic.Quests.ActionParams;
 using SA.Shared.Logic.Modules.UserLogic.Quests.Dependencies;
 using SA.Shared.Logic.Modules.UserLogic.VisualEvents;
+using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.SharedLogic.Commands;
 using SA.Shared.Logic.Storable.Planet;
 using SA.Shared.Logic.Storable.Quests;
 using SA.Shared.Logic.Storable.Quests.UserQuestRewardDerived;
 using SA.Shared.Logic.Transferable.Quests;
+using UI.NScreens.NBuildingScreen;
 using UI.NScreens.NQuestScreen;
 using UnityEngine;
 using Xunit;
@@ -174,6 +179,34 @@ namespace Tests.Shared
 
             Assert.True(user.Run(new RemoveVisualEventCmd { Id = notice.EventId }).Success);
             Assert.Empty(user.VisualEvents.Events);
+        }
+
+        /// <summary>
+        /// A route asked for from a building screen (NavigationMap.GetPathToScreen) starts at that building's screen,
+        /// as the map keys it: from the bunker's screen the quests lie through the base.
+        /// </summary>
+        [Fact]
+        public void ARouteFromABuildingsScreenStartsAtThatBuilding()
+        {
+            TestGame.CreateParams();
+            var screen = new GameObject("BuildingScreen").AddComponent<NBuildingScreen>();
+            typeof(EntityScreen).GetField("ModelParamsCurrentOrProcessing", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(screen, new BuildingParams { Id = "Bunker" });
+            var system = (QUATELORSystem)RuntimeHelpers.GetUninitializedObject(typeof(QUATELORSystem));
+            typeof(QUATELORSystem).GetProperty("CurrentScreen").SetValue(system, screen);
+            var instance = typeof(QUATELORSystem).GetProperty("Instance");
+            var previous = instance.GetValue(null);
+            instance.SetValue(null, system);
+            try
+            {
+                var path = new NavigationMap().GetPathToScreen(ScreenType.Quests);
+
+                Assert.Equal(new[] { "Building:Bunker", "Base", "Quests" }, path.Select(UINavigationSystemHelper.ToLogString));
+            }
+            finally
+            {
+                instance.SetValue(null, previous);
+            }
         }
     }
 }

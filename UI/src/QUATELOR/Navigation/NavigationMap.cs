@@ -4,6 +4,7 @@ using System.Linq;
 using Core.Utilities;
 using Game.LocalMode.Behaviour.Buildings;
 using QUATELOR.Screens;
+using UI.NScreens.NBuildingScreen;
 using UnityEngine;
 
 namespace QUATELOR.Navigation
@@ -171,12 +172,21 @@ namespace QUATELOR.Navigation
 
         public List<ScreenTarget> GetPathToScreen(ScreenType to)
         {
-            return GetPathFromToScreen(new ScreenTarget(QUATELORSystem.Instance.CurrentScreen.ScreenType), new ScreenTarget(to));
+            return GetPathFromToScreen(CurrentScreenTarget(), new ScreenTarget(to));
         }
 
         public List<ScreenTarget> GetPathToScreen(ScreenTarget to)
         {
-            return GetPathFromToScreen(new ScreenTarget(QUATELORSystem.Instance.CurrentScreen.ScreenType), to);
+            return GetPathFromToScreen(CurrentScreenTarget(), to);
+        }
+
+        /// <summary>
+        /// The current screen as the map keys it: a building screen with its building's name.
+        /// </summary>
+        private static ScreenTarget CurrentScreenTarget()
+        {
+            NBuildingScreen buildingScreen = QUATELORSystem.Instance.CurrentScreen as NBuildingScreen;
+            return new ScreenTarget(QUATELORSystem.Instance.CurrentScreen.ScreenType, buildingScreen != null ? buildingScreen.BuildingName : null);
         }
 
         public List<ScreenTarget> GetPathFromToScreen(ScreenType from, ScreenType to)

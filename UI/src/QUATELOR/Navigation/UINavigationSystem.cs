@@ -245,9 +245,9 @@ namespace QUATELOR.Navigation
 			MainApplication.Instance.BackKey.BackKeyConsumption -= GoToNextStepInSequence;
 			MainApplication.Instance.BackKey.BackKeyConsumption += GoToNextStepInSequence;
 
-			// An event route always starts from the bare current screen, without building or
-			// target details.
-			ScreenTarget start = new ScreenTarget(QUATELORSystem.Instance.CurrentScreen.ScreenType, null, null);
+			// An event route starts from the current screen, a building screen with its building
+			// and without target details.
+			ScreenTarget start = GetStartScreenTarget(null);
 			ScreenTarget end = FindFinalScreenTarget(functionString);
 
 			if (end == null)
@@ -260,7 +260,7 @@ namespace QUATELOR.Navigation
 
 		public void NavigationToBuilding(BuildingVisualType buildingId)
 		{
-			ScreenTarget start = new ScreenTarget(QUATELORSystem.Instance.CurrentScreen.ScreenType, null, null);
+			ScreenTarget start = GetStartScreenTarget(null);
 			// Without the early return, start and end are never null here.
 			ScreenTarget end = new ScreenTarget(ScreenType.Building, buildingId.ToString(), null);
 
