@@ -2,15 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+using Client.Base;
 using Client.Helpers;
 using Client.Wrappers.Messenger;
 using Comfort.Common;
+using Core;
+using QUATELOR;
+using QUATELOR.Notifications;
+using QUATELOR.Popups;
+using QUATELOR.Screens.Deprecated;
 using QUATELOR.Widgets.WrapContent;
 using SA.Messenger.Client;
 using SA.Messenger.Models;
 using SA.Shared.Client;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
 using UI.NScreens.NMessengerScreen.MessengerChat;
+using UI.NScreens.NMessengerScreen.Model;
 using UI.NWidgets;
 using UnityEngine;
 using Xunit;
@@ -21,6 +29,7 @@ namespace Tests.Shared
     /// The chat jobs through the shared messenger client: what the frontend pushes reaches the
     /// chats the way the messenger screen shows them.
     /// </summary>
+    [Collection("Shared logic")]
     public class ChatJobsTests
     {
         private static readonly Contact Friend = new Contact { ContactId = 2, Nickname = "Second" };
@@ -112,6 +121,45 @@ namespace Tests.Shared
             Assert.Equal(new PlanetId((short)14, (short)-3), parsed.PlanetId);
             Assert.Equal(2, parsed.OwnerUserId);
             Assert.Equal(ChatListController.MessageType.Incoming, ChatHelper.GetMessageType(From(Friend, LinkMessage.LinkPrefix), 1));
+        }
+
+        /// <summary>
+        /// A user whose chat ban is in force presses send (ChatController.OnSubmit): the ban popup shows and no message
+        /// goes, so no sending notification is left waiting for a message that never comes back.
+        /// </summary>
+        [Fact]
+        public void ABannedUsersSendLeavesNoSendingNotification()
+        {
+            MainApplication.Create(null);
+            var notifications = new GameObject("notifications").AddComponent<UINotificationSystem>();
+            MainApplication.Instance.NotificationSystem = notifications;
+            MainApplication.Instance.UIPopupSystem = new GameObject("popups").AddComponent<UIPopupSystem>();
+            var system = (QUATELORSystem)RuntimeHelpers.GetUninitializedObject(typeof(QUATELORSystem));
+            typeof(QUATELORSystem).GetProperty("UIEvents").SetValue(system, new BaseUIEvents());
+            typeof(MainApplication).GetProperty("QUATELORSystem").SetValue(MainApplication.Instance, system);
+            var client = (ClientMessenger)RuntimeHelpers.GetUninitializedObject(typeof(ClientMessenger));
+            typeof(ClientMessenger).GetField("<Attacher>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(client, new MessengerAttacher(new EventManager()));
+            client.BannedTill = DateTime.UtcNow.AddHours(1);
+            GameClient.Instance = (GameClientController)RuntimeHelpers.GetUninitializedObject(typeof(GameClientController));
+            typeof(GameClientController).GetProperty("ClientMessenger").SetValue(GameClient.Instance, client);
+            try
+            {
+                var chat = new GameObject("chatController").AddComponent<ChatController>();
+                var input = new GameObject("input").AddComponent<UIInput>();
+                input.value = "hello";
+                typeof(ChatController).GetField("_input", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(chat, input);
+                typeof(ChatController).GetField("_model", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .SetValue(chat, new MessengerScreenChatChannelModel(new ContactGroup { GroupId = 1, UniqueId = ChatHelper.WorldGroupId }));
+
+                typeof(ChatController).GetMethod("OnSubmit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chat, null);
+
+                Assert.Null(typeof(UINotificationSystem).GetField("loadingDelayedNotification", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(notifications));
+            }
+            finally
+            {
+                GameClient.Instance = null;
+                UnityEngine.Object.DestroyImmediate(MainApplication.Instance.gameObject);
+            }
         }
 
         /// <summary>

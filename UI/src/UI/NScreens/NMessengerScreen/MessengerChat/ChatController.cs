@@ -330,10 +330,9 @@ namespace UI.NScreens.NMessengerScreen.MessengerChat {
             {
                 var message = this.FilterSentMessage(this._input.value);
                 this._model?.SendMessage(message);
+                // The loading notification stays until OnNewMessage sees the sent message come back.
+                MainApplication.Instance.NotificationSystem.ShowNotification(NotificationType.Loading, false);
             }
-            // The loading notification is shown even when the ban popup blocks sending;
-            // OnNewMessage hides it when the sent message comes back.
-            MainApplication.Instance.NotificationSystem.ShowNotification(NotificationType.Loading, false);
         }
 
         private bool CanSend(string message) {
