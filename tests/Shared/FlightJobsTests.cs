@@ -205,6 +205,29 @@ namespace Tests.Shared
             spy.StartTime = SharedTime.Instance.Now;
             Assert.True(user.Run(spy).Success);
         }
+        private sealed class FlightEvents : BaseGlobalMapWarnings
+        {
+            public readonly List<FlightEventType> Seen = new List<FlightEventType>();
+            public override void FlightEventHandler(Flight flight, FlightEventType type) => Seen.Add(type);
+        }
+
+        /// <summary>
+        /// A flight just sent tells the map that it flies to its target, not that it comes home.
+        /// </summary>
+        [Fact]
+        public void ASentFlightIsAnnouncedAsFlyingToItsTarget()
+        {
+            using var timelines = new TestTimelines();
+            var user = UserWithEnemy(timelines, 4);
+            var events = new FlightEvents();
+            typeof(BaseLogicContext).GetProperty("GlobalMapWarnings").SetValue(user.Context, events);
+
+            var attack = new SendFleetFlightCmd { Units = TestGame.Fighters(2), TargetPlanet = Target, Mission = FlightMissionType.Attack, Resources = new Resources(), TimeStart = SharedTime.Instance.Now };
+            Assert.True(user.Run(attack).Success);
+
+            Assert.Equal(new[] { FlightEventType.ToTarget }, events.Seen);
+        }
+
         [Fact]
         public void ARecalledFlightTurnsHomeBeforeTheTargetAndCannotBeRecalledTwice()
         {

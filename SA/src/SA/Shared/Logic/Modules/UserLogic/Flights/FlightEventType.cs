@@ -9,5 +9,6 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
         ToTargetDone = 1,
         ToHome     = 2,
         ToHomeDone = 3,
+        ToTarget   = 4,
     }
 }

@@ -308,7 +308,7 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 			SharedLogs.Instance.Log("Add Flight " + flight.Id);
 			OnFlightAdded?.Invoke(flight);
 			
-			OnFlightEvent(flight, FlightEventType.ToHome);
+			OnFlightEvent(flight, FlightEventType.ToTarget);
 
 			_user.Context.UserWarnings.OnFleetSent(_user, flight);
 			_user.Context.IncomingFlightsWarnings.GenerateWarning(flight);
