@@ -13,6 +13,7 @@ using SA.Shared.Logic.Modules.UserLogic;
 using SA.Shared.Logic.Modules.UserLogic.Bonuses;
 using SA.Shared.Logic.Modules.UserLogic.Flights;
 using SA.Shared.Logic.Modules.World.GalaxyLogic;
+using SA.Shared.Logic.Parameters.GameParameters;
 using SA.Shared.Logic.SharedLogic.Commands;
 using SA.Shared.Logic.Statistics.Events;
 using SA.Shared.Logic.Storable.Reports;
@@ -20,6 +21,7 @@ using SA.Shared.Logic.Storable.Reports.Flight;
 using SA.Shared.Logic.Storable.Reports.Flight.Battle;
 using SA.Shared.Logic.Storable.Reports.Flight.Espionage;
 using SA.Shared.Logic.Storable.UserLogic;
+using SA.Shared.Protocol;
 using QUATELOR.Widgets.Tables;
 using UI.NPopups;
 using Xunit;
@@ -96,6 +98,39 @@ namespace Tests.Shared
             Assert.Equal(10 - lost, planet.Fleet.GetUnitCount("Fighter"));
             Assert.Equal(metal + 50, planet.Resources.Metal, 3);
             Assert.Equal(1, user.WinsCount);
+        }
+
+        /// <summary>
+        /// A flight saved at its target after its battle, and loaded again (as at a login), ends its
+        /// mission there and flies home in the time its outward leg took.
+        /// </summary>
+        [Fact]
+        public void AFlightLoadedAtItsTargetEndsItsMissionAndFliesHomeInItsOutwardTime()
+        {
+            SA.Shared.SharedProtocol.Init();
+            using var timelines = new TestTimelines();
+            var user = UserWithEnemy(timelines, 10);
+            GameParams.Instance.GlobalDistanceCoef = 10;
+            var attack = new SendFleetFlightCmd { Units = TestGame.Fighters(10), TargetPlanet = Target, Mission = FlightMissionType.Attack, Resources = new Resources(), TimeStart = SharedTime.Instance.Now };
+            Assert.True(user.Run(attack).Success);
+            var flight = user.Flights.FleetFlights.Single();
+            var outward = flight.ToTargetTP.Value.TotalTime;
+            timelines.RunUntil(flight.TimeFlightEnded);
+            var report = Fight(user, flight, 2);
+            report.UserResources = new BattleReport.BattleResources();
+            new ClientMissionReportHandler(user, new NoNpcs()).Apply(report);
+            Assert.Equal(FlightStatusType.OnMission, flight.Status);
+
+            var saved = user.ToInfo().MessagePackSerialize().MessagePackDeserialize<UserInfo>();
+            using var loadedTimelines = new TestTimelines();
+            var loaded = TestGame.CreateUser(loadedTimelines, saved: saved);
+            ((UserGalaxy)loaded.Galaxy).AddPlanet(new GalaxyPlanet(Target) { UserId = 2, MccLevel = 1 }.ToPlanetDynamicInfo(), false);
+            var again = loaded.Flights.FleetFlights.Single();
+            Assert.Equal(FlightStatusType.OnMission, again.Status);
+
+            loadedTimelines.RunUntil(loadedTimelines.Running.Max(t => t.StopTime));
+            Assert.Equal(FlightStatusType.ToHome, again.Status);
+            Assert.Equal(outward, again.ToHomeTP.Value.TotalTime);
         }
 
         [Fact]

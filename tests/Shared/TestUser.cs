@@ -137,13 +137,17 @@ namespace Tests.Shared
             };
         }
 
-        public static User CreateUser(TestTimelines timelines, int id = 1, short x = 10, short y = 10)
+        /// <summary>A saved user's info (saved) is loaded as it is; else a new user is made.</summary>
+        public static User CreateUser(TestTimelines timelines, int id = 1, short x = 10, short y = 10, UserInfo saved = null)
         {
-            var info = new UserInfo();
-            info.GameStatsModule.Name = "Commander " + id;
-            info.SystemModule.RealmHistory = new[] { "test" };
-            info.SystemModule.LoginTime = SharedTime.Instance.Now;
-            info.PlanetsModule.Planet = UserPlanet.CreateDefaultPlanetInfo(new PlanetId(x, y), StartResources);
+            var info = saved ?? new UserInfo();
+            if (saved == null)
+            {
+                info.GameStatsModule.Name = "Commander " + id;
+                info.SystemModule.RealmHistory = new[] { "test" };
+                info.SystemModule.LoginTime = SharedTime.Instance.Now;
+                info.PlanetsModule.Planet = UserPlanet.CreateDefaultPlanetInfo(new PlanetId(x, y), StartResources);
+            }
 
             var galaxy = new UserGalaxy();
             galaxy.AddPlanet(new GalaxyPlanet(new PlanetId(x, y)) { UserId = id }.ToPlanetDynamicInfo(), false);

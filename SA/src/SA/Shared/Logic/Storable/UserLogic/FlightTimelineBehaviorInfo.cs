@@ -14,5 +14,14 @@ namespace SA.Shared.Logic.Storable.UserLogic {
             get;
             set;
         }
+
+        /// <summary>
+        /// The outward leg's duration, kept by the mission stage for the return leg.
+        /// </summary>
+        [Key(6)]
+        public System.TimeSpan? ToTargetDuration {
+            get;
+            set;
+        }
     }
 }

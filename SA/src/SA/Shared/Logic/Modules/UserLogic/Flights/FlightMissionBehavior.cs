@@ -29,6 +29,8 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
 
         public FlightMissionBehavior(FlightBehaviorInfo info, Flight flight) : base(info, flight)
         {
+            _hasPerformed = info.Status == FlightStatusType.OnMission;
+            _toTargetDuration = (info as FlightTimelineBehaviorInfo)?.ToTargetDuration;
         }
 
         /// <summary>
@@ -114,6 +116,13 @@ namespace SA.Shared.Logic.Modules.UserLogic.Flights
         protected override void Callback()
         {
             Flight.OnMissionEnded(_toTargetDuration);
+        }
+
+        public override FlightBehaviorInfo ToInfo()
+        {
+            var info = (FlightTimelineBehaviorInfo)base.ToInfo();
+            info.ToTargetDuration = _toTargetDuration;
+            return info;
         }
     }
 }

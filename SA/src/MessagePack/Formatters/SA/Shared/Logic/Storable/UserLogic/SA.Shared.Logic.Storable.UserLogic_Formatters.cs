@@ -365,14 +365,15 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Storable.UserLogic
             }
             
             var startOffset = offset;
-            // Six elements; adding a field means changing this count and adding a case 6.
-            offset += global::MessagePack.MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 6);
+            // Seven elements; adding a field means changing this count and adding a case 7.
+            offset += global::MessagePack.MessagePackBinary.WriteFixedArrayHeaderUnsafe(ref bytes, offset, 7);
             offset += formatterResolver.GetFormatterWithVerify<global::SA.Shared.Logic.Modules.UserLogic.Flights.FlightStatusType>().Serialize(ref bytes, offset, value.Status, formatterResolver);
             offset += formatterResolver.GetFormatterWithVerify<global::System.Nullable<global::System.DateTime>>().Serialize(ref bytes, offset, value.TimePreEntered, formatterResolver);
             offset += formatterResolver.GetFormatterWithVerify<global::System.Nullable<global::System.DateTime>>().Serialize(ref bytes, offset, value.TimeEntered, formatterResolver);
             offset += formatterResolver.GetFormatterWithVerify<global::System.Nullable<global::System.DateTime>>().Serialize(ref bytes, offset, value.TimeCanceled, formatterResolver);
             offset += formatterResolver.GetFormatterWithVerify<global::System.Nullable<global::System.DateTime>>().Serialize(ref bytes, offset, value.TimeFinished, formatterResolver);
             offset += formatterResolver.GetFormatterWithVerify<global::SA.Shared.Logic.Storable.UserLogic.TimelineProcessInfo>().Serialize(ref bytes, offset, value.TimelineProcess, formatterResolver);
+            offset += formatterResolver.GetFormatterWithVerify<global::System.Nullable<global::System.TimeSpan>>().Serialize(ref bytes, offset, value.ToTargetDuration, formatterResolver);
             return offset - startOffset;
         }
 
@@ -395,6 +396,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Storable.UserLogic
             var __TimeEntered__ = default(global::System.Nullable<global::System.DateTime>);
             var __TimeCanceled__ = default(global::System.Nullable<global::System.DateTime>);
             var __TimeFinished__ = default(global::System.Nullable<global::System.DateTime>);
+            var __ToTargetDuration__ = default(global::System.Nullable<global::System.TimeSpan>);
             
             for (int i = 0; i < length; i++)
             {
@@ -418,6 +420,9 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Storable.UserLogic
                     case 5:
                         __TimelineProcess__ = formatterResolver.GetFormatterWithVerify<global::SA.Shared.Logic.Storable.UserLogic.TimelineProcessInfo>().Deserialize(bytes, offset, formatterResolver, out readSize);
                         break;
+                    case 6:
+                        __ToTargetDuration__ = formatterResolver.GetFormatterWithVerify<global::System.Nullable<global::System.TimeSpan>>().Deserialize(bytes, offset, formatterResolver, out readSize);
+                        break;
                     default:
                         readSize = global::MessagePack.MessagePackBinary.ReadNextBlock(bytes, offset);
                         break;
@@ -434,6 +439,7 @@ namespace MessagePack.Formatters.SA.Shared.Logic.Storable.UserLogic
         ____result.TimeEntered = __TimeEntered__;
         ____result.TimeCanceled = __TimeCanceled__;
         ____result.TimeFinished = __TimeFinished__;
+        ____result.ToTargetDuration = __ToTargetDuration__;
         return ____result;
         }
     }
