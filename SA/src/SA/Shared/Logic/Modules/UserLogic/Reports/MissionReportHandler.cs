@@ -220,9 +220,9 @@ namespace SA.Shared.Logic.Modules.UserLogic.Reports
                 if (User.Id == transportReport.OpponentParticipant.UserId)
                 {
                     var planet = User.Planets.Planet;
-                    // Worked example: capacity 100, stored 70, sent 50 gives freeSpace 30,
-                    // afterTransportSpace -20, and replacedResources works out to 50, the full
-                    // shipment.
+                    // Subtraction clamps each resource at zero. Worked example: capacity 100,
+                    // stored 70, sent 50 gives freeSpace 30, afterTransportSpace 0, and
+                    // replacedResources 30; the 20 left over stay in Resources.
                     var freeSpace = planet.ResourcesCapacity - planet.Resources;
                     var afterTransportSpace = freeSpace - transportReport.Resources;
                     var replacedResources = freeSpace - afterTransportSpace;
